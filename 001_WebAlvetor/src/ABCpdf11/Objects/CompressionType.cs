@@ -1,0 +1,84 @@
+using System.ComponentModel;
+
+namespace WebAlvetor.ABCpdf11.Objects
+{
+    /// <summary>
+    /// CompressionType Enumeration.
+    /// </summary>
+    [Category("Settings")]
+    [Description("CompressionType Enumeration.")]
+    public enum CompressionType
+    {
+        /// <summary>
+        /// Not compressed.
+        /// </summary>
+        [Category("Settings"), Description("Not compressed.")]
+        None = 0,
+
+        /// <summary>
+        /// Compressed in an undefined or complex way.
+        /// </summary>
+        [Category("Settings"), Description("Compressed in an undefined or complex way.")]
+        Unknown,
+
+        /// <summary>
+        /// Flate compressed.
+        /// </summary>
+        [Category("Settings"), Description("Flate compressed.")]
+        Flate,
+
+        /// <summary>
+        /// LZW compressed.
+        /// </summary>
+        [Category("Settings"), Description("LZW compressed.")]
+        Lzw,
+
+        /// <summary>
+        /// CCITT compressed.
+        /// </summary>
+        [Category("Settings"), Description("CCITT compressed.")]
+        Ccitt,
+
+        /// <summary>
+        /// JPEG compressed.
+        /// </summary>
+        [Category("Settings"), Description("JPEG compressed.")]
+        Jpeg,
+
+        /// <summary>
+        /// JPEG 2000 compressed.
+        /// </summary>
+        [Category("Settings"), Description("JPEG 2000 compressed.")]
+        Jpx,
+
+        /// <summary>
+        /// ASCII Hex encoded.
+        /// </summary>
+        [Category("Settings"), Description("ASCII Hex encoded.")]
+        AsciiHex,
+
+        /// <summary>
+        /// ASCII 85 encoded.
+        /// </summary>
+        [Category("Settings"), Description("ASCII 85 encoded.")]
+        Ascii85,
+
+        /// <summary>
+        /// Run length compressed.
+        /// </summary>
+        [Category("Settings"), Description("Run length compressed.")]
+        RunLength,
+
+        /// <summary>
+        /// JBIG2 compressed.
+        /// </summary>
+        [Category("Settings"), Description("JBIG2 compressed.")]
+        Jbig2,
+
+        /// <summary>
+        /// Security handler encrypted.
+        /// </summary>
+        [Category("Settings"), Description("Security handler encrypted.")]
+        Crypt,
+    }
+}

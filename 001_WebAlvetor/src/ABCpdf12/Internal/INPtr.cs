@@ -1,0 +1,12 @@
+namespace WebAlvetor.ABCpdf12.Internal {
+
+	/// <summary>
+	/// IsNull lets callers test a wrapped pointer before dereferencing it.
+	/// </summary>
+	interface INPtr {
+
+		bool IsNull { get; }
+
+	}
+
+}

@@ -1,0 +1,135 @@
+using System;
+
+using WebAlvetor.ABCpdf14.Atoms;
+using WebAlvetor.ABCpdf14.Crypto;
+using WebAlvetor.ABCpdf14.Internal;
+using WebAlvetor.ABCpdf14.Objects;
+using WebAlvetor.ABCpdf14.Operations;
+
+namespace WebAlvetor.ABCpdf14.Elements
+{
+	/// <summary>Specifies whether optional content is to be included or excluded when printing.
+	/// Element class representing the Print Optional Content Usage Element (/Print).</summary>
+	public class OptionalContentUsagePrintElement : Element
+	{
+		/// <summary>Create an empty OptionalContentUsagePrintElement</summary>
+		public OptionalContentUsagePrintElement() : base() { }
+
+		/// <summary>Create an OptionalContentUsagePrintElement to wrap the given generic Atom</summary>
+		/// <param name="atom">value for new OptionalContentUsagePrintElement</param>
+		/// <param name="host">host for new OptionalContentUsagePrintElement</param>
+		public OptionalContentUsagePrintElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) { throw new ArgumentException(SR.Get(SRName.ElementCreationNotAtomStream)); } }
+
+		/// <summary>Create an OptionalContentUsagePrintElement to wrap the given generic IndirectObject</summary>
+		/// <param name="obj">value for new OptionalContentUsagePrintElement</param>
+		public OptionalContentUsagePrintElement(IndirectObject obj) : this() { if (!Assign(obj)) { throw new ArgumentException(SR.Get(SRName.ElementCreationNotAtomOrIndirect)); } }
+
+		/// <summary>Create element in given relation</summary>
+		/// <param name="relation">relation in which to create element</param>
+		/// <param name="options">element creation options</param>
+		public OptionalContentUsagePrintElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
+		{
+			// create options
+			if (options == CreationOptions.Indirect) { Indirect = true; }
+			// Direct clears the flag only when asked; Default keeps the constructor's setting.
+			if (options == CreationOptions.Direct) { Indirect = false; }
+
+			// create element in given relation
+			Create(relation.Host);
+		}
+
+		/// <summary>Overridden. Assign OptionalContentUsagePrintElement to atom</summary>
+		/// <param name="atom">atom to which OptionalContentUsagePrintElement will be assigned</param>
+		/// <param name="host">host of atom in which OptionalContentUsagePrintElement is assigned</param>
+		/// <returns>true if atom valid</returns>
+		public override bool Assign(Atom atom, IndirectObject host)
+		{
+			// Only dictionary atoms are accepted; anything else makes the constructor throw.
+			return base.Assign(atom, host) && Atom is DictAtom;
+		}
+
+		/// <summary>Create an independent duplicate of an OptionalContentUsagePrintElement instance.</summary>
+		/// <remarks>
+		///	This method allows you to obtain an independent copy of an item. For convenience, it returns
+		///	the result as an object, which means you won't need to cast it unless you are passing it to
+		///	a method with a fully-specified signature.
+		///	
+		///	Because the copy is independent, changes made to one will have no impact on the other.
+		///	
+		///	If 'clone' flag is set when an item is added to a Doc object, then this method will be used
+		///	to ensure that a copy of the item is added rather than the original item and avoid accidental
+		///	reuse of objects which should not be shared.
+		/// </remarks>
+		/// <returns>A clone of the OptionalContentUsagePrintElement</returns>
+		public override object Clone()
+		{
+			return Element.Clone(this, Indirect);
+		}
+
+		/// <summary>
+		/// Entry subtype
+		/// </summary>
+		public string EntrySubtype { get { return GetName(SRData.IntName_P_Subtype); } set { SetName(SRData.IntName_P_Subtype, value); } }
+
+		/// <summary>
+		/// Entry print state
+		/// </summary>
+		public string EntryPrintState { get { return GetName(SRData.IntName_P_PrintState); } set { SetName(SRData.IntName_P_PrintState, value); } }
+
+		/// <summary>Overridden. Get the earliest PDF Version in which a particular dictionary entry was defined.</summary>
+		/// <param name="entry">dictionary entry</param>
+		/// <returns>earliest PDF Version in which entry defined</returns>
+		public override PDFVersion GetEntryVersion(string entry)
+		{
+			// Nonzero base versions win; zero means this class decides.
+			PDFVersion version = base.GetEntryVersion(entry);
+			if (version != 0) return version;
+			
+			if (entry == SRData.IntName_P_Subtype) { version = PDFVersion.PDF10; }
+			if (entry == SRData.IntName_P_PrintState) { version = PDFVersion.PDF10; }
+
+			return version;
+		}
+
+		/// <summary>Overridden. Validate OptionalContentUsagePrintElement.</summary>
+		/// <param name="validation">validation activity</param>
+		public override void Validate(Validation validation)
+		{
+			try
+			{
+				if (!validation.Start(this)) { return; }
+				base.Validate(validation);
+
+				ValidationContext = validation;
+				// The subtype is read but no value or presence check follows, and neither entry is
+				// required for this class.
+				validation.Start(SRData.IntName_P_Subtype); string subtype = EntrySubtype;
+				validation.Start(SRData.IntName_P_PrintState); 
+				{
+					string name = EntryPrintState;
+					// A missing print state is allowed; a present value must be On or Off.
+					if (name != SRData.IntName_V_Off && name != SRData.IntName_V_On && name != null) validation.ReportIncorrectEntryValue(name);
+				} 
+			}
+			catch (Exception ex)
+			{
+				// Exceptions are reported against this element and do not propagate.
+				validation.ReportException(this, ex);
+			}
+			finally
+			{
+				ValidationContext = null;
+				validation.Finish(this);
+			}
+		}
+
+		/// <summary>Clear the cache objects </summary>
+		/// <remarks>Element property accessors use cache objects to access sub-elements and arrays. If underlying PDF objects are changed
+		/// by some other code, this method should be called to clear the cached values.</remarks>
+		public override void ClearCache()
+		{
+			// clear base cache
+			base.ClearCache();
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+using WebAlvetor.ABCpdf14.Atoms;
+using WebAlvetor.ABCpdf14.Objects;
+using WebAlvetor.ABCpdf14.Internal;
+
+namespace WebAlvetor.ABCpdf14.Elements
+{
+	/// <summary>
+	/// Represents a PDF generic Text Stream element.
+	/// </summary>
+	public class TextStreamElement : StreamElement
+	{
+		public TextStreamElement() : base()
+		{
+			Indirect = true;
+		}	
+		
+		public TextStreamElement(Atom atom, IndirectObject host) : this()
+		{
+			if (!Assign(atom, host)) throw new ArgumentException(StringTable.Decode(1512992882));
+		}
+
+		public TextStreamElement(IndirectObject obj) : this()
+		{
+			if (!Assign(obj)) throw new ArgumentException(StringTable.Decode(1512992830));
+		}
+		
+		public TextStreamElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
+		{
+			if (options == CreationOptions.Indirect) Indirect = true;
+			if (options == CreationOptions.Direct) Indirect = false;
+			Create(relation.Host);
+		}
+
+		public override PDFVersion GetEntryVersion(string entry)
+		{
+			// Every entry of a text stream needs at least PDF 1.5, so lower base versions are
+			// raised to 1.5, while entries already at 1.5 or above report None.
+			if (base.GetEntryVersion(entry) < PDFVersion.PDF15) return PDFVersion.PDF15;
+			return PDFVersion.None;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace WebAlvetor.ABCpdf14.Internal
+{
+    internal sealed partial class CFFConstants
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace WebAlvetor.ABCpdf14.Internal {
+	#pragma warning disable CS1591
+
+	/// <summary>
+	/// Numeric values are shared with native code and must stay stable.
+	/// </summary>
+	internal enum MediaLineCap
+	{
+		Flat = 0,
+		Square = 1,
+		Round = 2,
+		Triangle = 3
+	}
+}

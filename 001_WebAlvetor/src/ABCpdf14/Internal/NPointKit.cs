@@ -1,0 +1,122 @@
+using System;
+using System.Diagnostics;
+using System.Diagnostics.CodeAnalysis;
+using System.Security;
+using System.Runtime.InteropServices;
+using WebAlvetor.ABCpdf14.Internal;
+
+using VBool = System.SByte;
+
+namespace WebAlvetor.ABCpdf14.Internal
+{
+  [StructLayout(LayoutKind.Auto)]
+  [SecuritySafeCritical]
+  internal partial struct NPoint : INOwnedPtr, INPtr
+  {
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    private IntPtr kox;
+    /// <summary>
+    /// This constructor adds a reference, whereas the ownPtr constructor below stores the pointer
+    /// without one; only pointers that were counted should be balanced by the DecRef in Delete.
+    /// </summary>
+    NPoint(IntPtr p) { kox = p; ManagedInvoke.AddRef(kox);}
+    //NPtr
+    public Boolean IsNull { get { return kox == IntPtr.Zero; } }
+    //NOwnedPtr
+    internal NPoint(bool ownPtr, IntPtr p) { kox = p; }
+    public string AddressString { get { return Utilities.GetAddressString(kox); } }
+    //NObject
+    internal IntPtr P { get { return kox; } }
+    //object
+    public override Boolean Equals(Object obj) { return obj is NPoint && (this == (NPoint)obj); }
+    public override Int32 GetHashCode() { return kox.GetHashCode(); }
+    /// <summary>
+    /// Operator equality compares native addresses, while ValueEquals and GetValueHash compare the
+    /// point's value.
+    /// </summary>
+    public static Boolean operator==(NPoint v0, NPoint v1) { return v0.kox == v1.kox; }
+    public void Delete()
+    {
+      // The native point is freed before its managed reference is dropped.
+      if (Product.Uses32Bit) NPInvoke.Delete32(kox); else NPInvoke.Delete64(kox);
+      ManagedInvoke.DecRef(kox);
+    }
+    /// <summary>
+    /// Mode 1 asks the native compare for value equality, read as true on any non-zero result; mode
+    /// 0 returns an ordering result instead.
+    /// </summary>
+    public bool ValueEquals(NPoint other) { return (Product.Uses32Bit ? NPInvoke.Compare32(kox, other.kox, 1) : NPInvoke.Compare64(kox, other.kox, 1)) != 0; }
+    public int Compare(NPoint other) { return Product.Uses32Bit ? NPInvoke.Compare32(kox, other.kox, 0) : NPInvoke.Compare64(kox, other.kox, 0); }
+    public int GetValueHash() { return Product.Uses32Bit ? NPInvoke.GetValueHash32(kox) : NPInvoke.GetValueHash64(kox); }
+    /// <summary>
+    /// These properties are write-only in the wrapper even though native getters are declared.
+    /// </summary>
+    public string String { set { NativeInvoke.NI(); if (Product.Uses32Bit) NPInvoke.PutString32(kox, value); else NPInvoke.PutString64(kox, value); } }
+    public double X { set { NativeInvoke.NI(); if (Product.Uses32Bit) NPInvoke.PutX32(kox, value); else NPInvoke.PutX64(kox, value); } }
+    public double Y { set { NativeInvoke.NI(); if (Product.Uses32Bit) NPInvoke.PutY32(kox, value); else NPInvoke.PutY64(kox, value); } }
+    /// <summary>
+    /// The units string and context flags are passed through unchanged to the native side, with the
+    /// container given as a raw pointer.
+    /// </summary>
+    public void SetContext(string units, bool topDown, IntPtr container, bool updateCoordinates) { if (Product.Uses32Bit) NPInvoke.SetContext32(kox, units, topDown, container, updateCoordinates); else NPInvoke.SetContext64(kox, units, topDown, container, updateCoordinates); }
+    /// <summary>
+    /// Both points must wrap live native pointers; the argument order is passed straight through,
+    /// so which side receives the copy is fixed by the native call.
+    /// </summary>
+    public static void CopyPoint(NPoint point, NPoint other) { if (Product.Uses32Bit) NPInvoke.CopyPoint32(point.kox, other.kox); else NPInvoke.CopyPoint64(point.kox, other.kox); }
+    [SuppressUnmanagedCodeSecurity]
+    private static class NPInvoke
+    {
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_New", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern IntPtr New32(IntPtr data, IntPtr source);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_New", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern IntPtr New64(IntPtr data, IntPtr source);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_Delete", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void Delete32(IntPtr point);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_Delete", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void Delete64(IntPtr point);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_Compare", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern Int32 Compare32(IntPtr point, IntPtr other, Int32 mode);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_Compare", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern Int32 Compare64(IntPtr point, IntPtr other, Int32 mode);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_GetValueHash", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern Int32 GetValueHash32(IntPtr point);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_GetValueHash", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern Int32 GetValueHash64(IntPtr point);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_get_String", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      [return: MarshalAs(UnmanagedType.BStr)]
+      public static extern String GetString32(IntPtr point);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_get_String", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      [return: MarshalAs(UnmanagedType.BStr)]
+      public static extern String GetString64(IntPtr point);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_put_String", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void PutString32(IntPtr point, String value);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_put_String", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void PutString64(IntPtr point, String value);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_get_X", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern double GetX32(IntPtr point);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_get_X", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern double GetX64(IntPtr point);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_put_X", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void PutX32(IntPtr point, double value);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_put_X", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void PutX64(IntPtr point, double value);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_get_Y", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern double GetY32(IntPtr point);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_get_Y", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern double GetY64(IntPtr point);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_put_Y", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void PutY32(IntPtr point, double value);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_put_Y", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void PutY64(IntPtr point, double value);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_CopyPoint", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void CopyPoint32(IntPtr point, IntPtr other);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_CopyPoint", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void CopyPoint64(IntPtr point, IntPtr other);
+      [DllImport("ABCpdf14-32.dll", EntryPoint="NPoint_SetContext", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void SetContext32(IntPtr point, String units, Boolean topDown, IntPtr container, Boolean updateCoordinates);
+      [DllImport("ABCpdf14-64.dll", EntryPoint="NPoint_SetContext", ExactSpelling=true, CharSet=CharSet.Unicode, SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
+      public static extern void SetContext64(IntPtr point, String units, Boolean topDown, IntPtr container, Boolean updateCoordinates);
+    }
+  }
+}

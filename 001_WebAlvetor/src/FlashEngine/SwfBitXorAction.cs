@@ -1,0 +1,47 @@
+namespace WebAlvetor.FlashEngine
+{
+	/// <summary>
+	/// Implements the performance and other aspects of the Action[BitXor] SWF action.
+	/// </summary>
+	internal sealed class SwfBitXorAction : SwfAction
+	{
+		/// <summary>
+		/// Initializes a new instance of the <see cref="SwfBitXorAction"/> class.
+		/// </summary>
+		public SwfBitXorAction() { }
+
+		/// <summary>
+		/// Returns a string that describes the current action.
+		/// </summary>
+		/// <returns>The description.</returns>
+		public override string ToString()
+		{
+			return AmResources.gsi(17791);
+		}
+
+		/// <summary>
+		/// Gets the ActionScript bytecode of this action.
+		/// </summary>
+		public override SwfActionType ActionType
+		{
+			get { return SwfActionType.BitXor; }
+		}
+
+		/// <summary>
+		/// Performs the actions of this object.
+		/// </summary>
+		/// <param name="context">The current execution context.</param>
+		public override SwfData Execute(WebAlvetor.FlashEngine.Execution.SwfContext context)
+		{
+			int v0, v1;
+			// Both operands are converted to Int32 before the operator, so fractional values are
+			// truncated first.
+			SwfData error = context.PopTwoInt32(out v0, out v1);
+			if (error != null)
+				return context.PushUndefinedIfSilent(error);
+
+			// The result stays signed, so x ^ -1 gives the bitwise complement of x.
+			return context.Push(v0 ^ v1);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace WebAlvetor.FlashEngine {
+	using WebAlvetor.FlashEngine.Execution;
+	using WebAlvetor.FlashEngine.Rendering;
+	using WebAlvetor.FlashEngine.Rendering.Device;
+	using WebAlvetor.FlashEngine.Rendering.Filters;
+
+	/// <summary>
+	/// Original morph shape record. All behavior comes from the base class.
+	/// </summary>
+	internal sealed class SwfDefineMorphShapeTag : SwfDefineMorphShapeBaseTag {
+
+		public SwfDefineMorphShapeTag() { }
+
+		public override SwfTagType TagType { get { return SwfTagType.DefineMorphShape; } }
+	}
+}

@@ -1,0 +1,13 @@
+using WebAlvetor.FlashEngine.Rendering;
+
+namespace WebAlvetor.FlashEngine {
+	/// <summary>
+	/// Base for tags that define a character under a numeric id.
+	/// </summary>
+	internal abstract class SwfDefinitionTag : SwfTag {
+
+		public ushort CharacterId;
+
+		protected SwfDefinitionTag() { }
+	}
+}

@@ -1,0 +1,9 @@
+namespace WebAlvetor.FlashEngine
+{
+    internal abstract class SwfInitActionTag : SwfDoActionBaseTag
+    {
+        protected SwfInitActionTag()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WebAlvetor.FlashEngine
+{
+	abstract class SwfSpriteActions
+	{
+		public abstract SwfMovie Movie { get; }
+	}
+}

@@ -1,0 +1,13 @@
+namespace messenger_6.Common
+{
+    /// <summary>
+    /// Kinds of page in a fax being composed.
+    /// </summary>
+    public enum PageType
+    {
+        AddPage,
+        CoverPage,
+        Page,
+        Attachment
+    }
+}

@@ -1,0 +1,17 @@
+using messenger_6.DAL.Queries;
+
+namespace messenger_6.Model
+{
+    /// <summary>
+    /// Has no members, so it carries no data.
+    /// </summary>
+    public class AnnotationModel
+    {
+        public AnnotationModel()
+        {
+            
+
+
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace messenger_6.ViewModel
+{
+    public class ServiceViewModel
+    {
+       
+        public ServiceViewModel()
+        {
+          
+        }
+    }
+}
