@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace messenger_6
+{
+	public partial class App : Application
+	{
+	}
+}
