@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using WebAlvetor.ABCpdf11.Atoms;
-using WebAlvetor.ABCpdf11.Objects;
+using WebAlvetor.ABCpdf14.Atoms;
+using WebAlvetor.ABCpdf14.Objects;
 
-namespace WebAlvetor.ABCpdf11.Elements {
+namespace WebAlvetor.ABCpdf14.Elements {
     /// <summary>
     /// This class represents PDF DictElement Classes.
     /// </summary>

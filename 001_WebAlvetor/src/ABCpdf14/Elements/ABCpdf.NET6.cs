@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
 using WebAlvetor.ABCpdf14;  
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Const;
 using WebAlvetor.ABCpdf14.Objects;
 namespace WebAlvetor.ABCpdf14.Elements {
 	public class MediaCriteriaElement : Element {

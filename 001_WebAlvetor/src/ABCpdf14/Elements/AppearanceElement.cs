@@ -5,15 +5,8 @@ using System.Collections.Generic;
 using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
-using WebAlvetor.ABCpdf14.Encryption;
-
-
 namespace WebAlvetor.ABCpdf14.Elements
 {
-    using Colors = ABCpdf14.Colors;
-    using Encryptor = Encryption.Encryptor;
-    using Filter = ABCpdf14.Filters.Filter;
-
 	/// <summary>
 	/// Provides access to the data in an Appearance dictionary.
 	/// </summary>

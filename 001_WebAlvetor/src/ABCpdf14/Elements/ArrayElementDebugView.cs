@@ -9,10 +9,6 @@ using WebAlvetor.ABCpdf14.Objects;
 
 namespace WebAlvetor.ABCpdf14.Elements
 {
-    using Colors = ABCpdf14.Colors;
-    using Encryptor = Encryption.Encryptor;
-    using Filter = ABCpdf14.Filters.Filter;
-
     /// <summary>
     /// Provides debugger support for the <see cref="ArrayElement"/> class.
     /// </summary>

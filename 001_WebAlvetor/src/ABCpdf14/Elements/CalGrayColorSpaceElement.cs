@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Encrypts;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Operations;
 

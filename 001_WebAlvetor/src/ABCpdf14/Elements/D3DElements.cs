@@ -177,7 +177,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         /// throwing. Any exception is reported against this element, and the finally block always
         /// clears ValidationContext and calls Finish, even when Start returns false.
         /// </summary>
-        public override void Validate(WebAlvetor.ABCpdf14.Validation validation)
+        public override void Validate(Validation validation)
         {
             try {
                 // A false return ends validation at once. The finally block still runs Finish for
@@ -592,7 +592,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             return version;
         }
 
-        public override void Validate(WebAlvetor.ABCpdf14.Validation validation)
+        public override void Validate(Validation validation)
         {
             try {
                 if (!validation.Start(this)) {
@@ -904,7 +904,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             return version;
         }
 
-        public override void Validate(WebAlvetor.ABCpdf14.Validation validation)
+        public override void Validate(Validation validation)
         {
             try {
                 if (!validation.Start(this)) {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Operators;
 using WebAlvetor.ABCpdf14.Objects;
 
 namespace WebAlvetor.ABCpdf14.Elements {

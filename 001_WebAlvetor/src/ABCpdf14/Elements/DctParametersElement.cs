@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Operations;
-using WebAlvetor.ABCpdf14.Fonts;
-using WebAlvetor.ABCpdf14.GraphLib;
 using System.IO;
 
 namespace WebAlvetor.ABCpdf14.Elements {

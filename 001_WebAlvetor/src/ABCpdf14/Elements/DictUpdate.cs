@@ -4,7 +4,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 	/// </summary>
 	class DictUpdate {
 		private DictUpdate() {}
-		public DictUpdate(DictAtom dict,string entry,Atoms.Atom atom) {
+		public DictUpdate(Atoms.DictAtom dict,string entry,Atoms.Atom atom) {
 			mDict=dict;
 			mEntry=entry;
 			mAtom=atom;
@@ -19,7 +19,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			return null;
 		}
 
-		private DictAtom mDict;
+		private Atoms.DictAtom mDict;
 		private string mEntry;
 		private Atoms.Atom mAtom;
 	}

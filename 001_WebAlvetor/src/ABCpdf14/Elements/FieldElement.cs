@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 
 
-using am = WebAlvetor.ABCpdf14.Internal.StringUtility;
+using am = WebAlvetor.ABCpdf14.am;
 namespace WebAlvetor.ABCpdf14.Elements
 {
 	/// <summary>

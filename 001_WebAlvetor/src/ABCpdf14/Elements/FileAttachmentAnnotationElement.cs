@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using WebAlvetor.ABCpdf14.Objects;
-using WebAlvetor.ABCpdf14.Operators;
 using WebAlvetor.ABCpdf14.Atoms;
 
 namespace WebAlvetor.ABCpdf14.Elements {

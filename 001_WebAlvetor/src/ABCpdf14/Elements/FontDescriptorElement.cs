@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf14.Xml;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Internal;
@@ -296,13 +295,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 
 		#endregion
 
-		#region Validate(WebAlvetor.ABCpdf14.Xml.Validation validation)
+		#region Validate(Validation validation)
 		
 		/// <summary>
 		/// Checks each entry in a fixed order. Each validation.Start(key) call names the entry that
 		/// the reports after it belong to, so a check must stay below its own Start call.
 		/// </summary>
-		public override void Validate(WebAlvetor.ABCpdf14.Xml.Validation validation)
+		public override void Validate(Validation validation)
 		{
 			try
 			{

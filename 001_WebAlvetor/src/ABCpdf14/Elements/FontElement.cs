@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WebAlvetor.ABCpdf14.Xml;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Internal;
@@ -116,9 +115,9 @@ namespace WebAlvetor.ABCpdf14.Elements
 
 		#endregion
 
-		#region Validate(WebAlvetor.ABCpdf14.Xml.Validation validation)
+		#region Validate(Validation validation)
 		
-		public override void Validate(WebAlvetor.ABCpdf14.Xml.Validation validation)
+		public override void Validate(Validation validation)
 		{
 			try
 			{

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf14.Xml;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Internal;
@@ -110,13 +109,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 
 		#endregion
 
-		#region Validate(WebAlvetor.ABCpdf14.Xml.Validation validation)
+		#region Validate(Validation validation)
 		
 		/// <summary>
 		/// Validates each action entry that is present. All four are optional, so a missing entry
 		/// is never reported.
 		/// </summary>
-		public override void Validate(WebAlvetor.ABCpdf14.Xml.Validation validation)
+		public override void Validate(Validation validation)
 		{
 			try
 			{

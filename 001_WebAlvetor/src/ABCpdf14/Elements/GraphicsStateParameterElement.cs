@@ -6,8 +6,6 @@ namespace WebAlvetor.ABCpdf14.Elements {
 	using WebAlvetor.ABCpdf14.Atoms;
 	using WebAlvetor.ABCpdf14.Objects;
 	using WebAlvetor.ABCpdf14.Internal;
-	using WebAlvetor.ABCpdf14.Graphing;
-
 	/// <summary>
 	/// A Graphics State Parameter Dictionary (see '8.4.5 Graphics State Parameter Dictionaries' in the PDF Reference) is a PDF element identified by "/Type /ExtGState", or is an element with entries that duplicate graphics state operations. 
 	/// Entries for features such as line width, dash pattern, stroke and fill colour, blend mode, transfer function, fill alpha, and so on, can be represented.

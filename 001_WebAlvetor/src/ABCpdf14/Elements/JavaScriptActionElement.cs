@@ -3,7 +3,6 @@ namespace WebAlvetor.ABCpdf14.Elements {
     using System.Collections.Generic;
     using System.Diagnostics;
     using WebAlvetor.ABCpdf14.Atoms;
-    using WebAlvetor.ABCpdf14.Editor;
     using WebAlvetor.ABCpdf14.Objects;
 
     /// <summary>

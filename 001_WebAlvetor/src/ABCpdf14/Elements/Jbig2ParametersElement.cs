@@ -2,7 +2,6 @@ namespace WebAlvetor.ABCpdf14.Elements {
     using System;
     using System.Diagnostics;
     using WebAlvetor.ABCpdf14.Atoms;
-    using WebAlvetor.ABCpdf14.Editor;
     using WebAlvetor.ABCpdf14.Objects;
 
     /// <summary>

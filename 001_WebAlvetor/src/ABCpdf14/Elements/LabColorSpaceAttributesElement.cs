@@ -4,7 +4,6 @@ namespace WebAlvetor.ABCpdf14.Elements {
     using System.Diagnostics;
     using System.Linq;
     using WebAlvetor.ABCpdf14.Atoms;
-    using WebAlvetor.ABCpdf14.Editor;
     using WebAlvetor.ABCpdf14.Objects;
 
     /// <summary>

@@ -213,7 +213,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         /// <summary>
         /// Performs basic validation the this element.
         /// </summary>
-        public override void Validate(WebAlvetor.ABCpdf14.Objects.Validation validation)
+        public override void Validate(Validation validation)
         {
             int i;
             try

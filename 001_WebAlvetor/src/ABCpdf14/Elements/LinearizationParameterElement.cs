@@ -133,7 +133,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 
             return pdfVersion;
         }
-        public override void Validate(Objects.Validation validation)
+        public override void Validate(Validation validation)
         {
             int i;
             try

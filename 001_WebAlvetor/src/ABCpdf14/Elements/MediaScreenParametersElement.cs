@@ -3,8 +3,6 @@ using System.Diagnostics;
 using WebAlvetor.ABCpdf14.Operations;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
-using WebAlvetor.ABCpdf14.Cos;
-
 namespace WebAlvetor.ABCpdf14.Elements
 {
     /// <summary>

@@ -23,12 +23,12 @@ namespace WebAlvetor.ABCpdf14.Elements
       if (!this.Assign(obj))
         throw new ArgumentException(am.bkj(1512992830));
     }
-    public MetadataStreamElement(Element relation, Element.CreationOptions options = Element.CreationOptions.Default)
+    public MetadataStreamElement(Element relation, CreationOptions options = CreationOptions.Default)
       : this()
     {
-      if (options == Element.CreationOptions.Indirect)
+      if (options == CreationOptions.Indirect)
         this.Indirect = true;
-      if (options == Element.CreationOptions.Direct)
+      if (options == CreationOptions.Direct)
         this.Indirect = false;
       this.Create(relation.Host);
     }

@@ -27,12 +27,12 @@ namespace WebAlvetor.ABCpdf14.Elements
     }
     public MinimumBitDepthElement(
       Element relation,
-      Element.CreationOptions options = Element.CreationOptions.Default)
+      CreationOptions options = CreationOptions.Default)
       : this()
     {
-      if (options == Element.CreationOptions.Indirect)
+      if (options == CreationOptions.Indirect)
         this.Indirect = true;
-      if (options == Element.CreationOptions.Direct)
+      if (options == CreationOptions.Direct)
         this.Indirect = false;
       this.Create(relation.Host);
     }

@@ -1,7 +1,5 @@
 using System;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Config;
-
 namespace WebAlvetor.ABCpdf14.Elements
 {
 	#region NumberFormatElement

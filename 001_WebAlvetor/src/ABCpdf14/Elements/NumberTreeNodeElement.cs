@@ -1,6 +1,5 @@
 using System;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Config;
 using WebAlvetor.ABCpdf14.Objects;
 using System.Collections.Generic;
 

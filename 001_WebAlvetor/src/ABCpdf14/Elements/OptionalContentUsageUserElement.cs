@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Crypto;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Operations;

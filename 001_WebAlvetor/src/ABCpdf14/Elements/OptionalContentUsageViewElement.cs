@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Crypto;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Operations;

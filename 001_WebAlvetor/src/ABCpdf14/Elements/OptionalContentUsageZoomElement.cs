@@ -1,7 +1,6 @@
 using System;
 
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Crypto;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Operations;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Document;
 using WebAlvetor.ABCpdf14.Objects;
 
 namespace WebAlvetor.ABCpdf14.Elements

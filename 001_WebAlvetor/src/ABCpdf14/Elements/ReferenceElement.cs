@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using atom = WebAlvetor.ABCpdf14.Atoms;
-using em = WebAlvetor.ABCpdf14.Internal.ElementFactories;
+using em = WebAlvetor.ABCpdf14.Elements.ElementFactories;
 
 namespace WebAlvetor.ABCpdf14.Elements
 {

@@ -6,11 +6,6 @@ using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Operations;
-using WebAlvetor.ABCpdf14.Xps;
-using WebAlvetor.ABCpdf14.Xps.Serialise;
-using WebAlvetor.ABCpdf14.Xps.Deserialise;
-using WebAlvetor.ABCpdf14.Xps.Deserialise.Parse;
-using WebAlvetor.ABCpdf14.Text;
 namespace WebAlvetor.ABCpdf14.Elements {
 /// <remarks/>
 public  class RichMediaCommandElement : Element {

@@ -39,7 +39,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// </summary>
 		/// <param name="relation">The relating object.</param>
 		/// <param name="options">Whether to create a direct or indirect object.</param>
-		public SignatureFieldTimeStampElement(Element relation, WebAlvetor.ABCpdf14.Objects.CreationOptions options = CreationOptions.Default)
+		public SignatureFieldTimeStampElement(Element relation, CreationOptions options = CreationOptions.Default)
 			: this()
 		{
 			if (options == CreationOptions.Indirect)

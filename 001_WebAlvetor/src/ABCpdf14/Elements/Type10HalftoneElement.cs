@@ -1,7 +1,6 @@
 #pragma warning disable CS0169
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.ABCpdfGlobal;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

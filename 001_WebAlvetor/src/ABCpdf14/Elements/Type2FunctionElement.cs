@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf14.Arguments;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Objects;

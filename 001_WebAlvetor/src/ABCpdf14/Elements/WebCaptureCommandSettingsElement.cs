@@ -3,7 +3,6 @@ namespace WebAlvetor.ABCpdf14.Elements {
 using System.Diagnostics;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Streams;
 using WebAlvetor.ABCpdf14;
 	/// <summary>
 	/// Typed wrapper over a dictionary of web-capture command settings. Both entries are held as

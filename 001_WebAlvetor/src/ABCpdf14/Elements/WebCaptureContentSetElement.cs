@@ -4,7 +4,6 @@ namespace WebAlvetor.ABCpdf14.Elements {
 using System.Diagnostics;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Streams;
 using WebAlvetor.ABCpdf14;
 	/// <summary>
 	/// Shared base for page sets and image sets. It checks the entries both kinds have in common.

@@ -4,7 +4,6 @@ namespace WebAlvetor.ABCpdf14.Elements {
 using System.Diagnostics;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Streams;
 using WebAlvetor.ABCpdf14;
 	/// <summary>
 	/// Image-set variant of a content set. It adds a required integer array and limits the subtype

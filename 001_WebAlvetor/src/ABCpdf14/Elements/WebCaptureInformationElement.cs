@@ -4,7 +4,6 @@ namespace WebAlvetor.ABCpdf14.Elements {
 using System.Diagnostics;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Streams;
 using WebAlvetor.ABCpdf14;
 	/// <summary>
 	/// Top-level web-capture information. One number is required, and the command array is

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 namespace WebAlvetor.ABCpdf14.Elements {
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Streams;
 using WebAlvetor.ABCpdf14;
 	/// <summary>
 	/// Page-set variant of a content set. It allows only the first of the base class's two subtype
