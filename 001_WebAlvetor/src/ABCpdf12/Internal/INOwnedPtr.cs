@@ -1,4 +1,4 @@
-namespace WebAlvetor.ABCpdf12.Internal {
+namespace WebAlvetor.ABCpdf14.Internal {
 
 	/// <summary>
 	/// A pointer whose target this holder owns and must release through Delete.

@@ -1,4 +1,4 @@
-namespace WebAlvetor.ABCpdf12.Internal {
+namespace WebAlvetor.ABCpdf14.Internal {
 
 	/// <summary>
 	/// IsNull lets callers test a wrapped pointer before dereferencing it.

@@ -35,6 +35,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
 			return v0.handle == v1.handle;
 		}
+		public static bool operator !=(NColorPipe v0, NColorPipe v1) { return !(v0 == v1); }
 
 		public int ConvertColor(double[] color, double[] outColor)
 		{
@@ -86,6 +87,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
 			return v0.handle == v1.handle;
 		}
+		public static bool operator !=(NColorPipeMap v0, NColorPipeMap v1) { return !(v0 == v1); }
 
 		// methods
 		public void Delete()

@@ -1,8 +1,4 @@
 using System;
-using WebAlvetor.ABCpdf14.Internal.Fonts;
-using WebAlvetor.ABCpdf14.Internal.Fonts.Embedding;
-using WebAlvetor.FlashEngine;
-using System.Diagnostics;
 
 namespace WebAlvetor.ABCpdf14.Internal
 {
@@ -33,6 +29,19 @@ namespace WebAlvetor.ABCpdf14.Internal
 		~DecompressedStream()
 		{
 			this.Dispose();
+		}
+
+		/// <summary>
+		/// Hands the decompressed bytes back to the engine, which frees them when Release is set.
+		/// </summary>
+		public void Dispose()
+		{
+			if (!stream.IsNull)
+			{
+				NIndirectObject.ClearDecompressedStreamAndDelete(stream, Release);
+				stream = default(NAtom);
+			}
+			GC.SuppressFinalize(this);
 		}
 	}
 }

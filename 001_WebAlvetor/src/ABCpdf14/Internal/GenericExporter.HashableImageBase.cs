@@ -1,9 +1,7 @@
 using System;
 using System.Globalization;
-using WebAlvetor.ABCpdf14.ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 using WebAlvetor.FlashEngine;
-using WebAlvetor.ABCpdf14.Exporters.Internal;
-using WebAlvetor.ABCpdf14.Drawing.Internal;
 using WebAlvetor.ABCpdf14.Exporters;
 
 namespace WebAlvetor.ABCpdf14.Internal

@@ -1,12 +1,9 @@
 using System.Text;
 using System;
 using System.Security.Cryptography;
-using WebAlvetor.ABCpdf14.ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 using WebAlvetor.FlashEngine;
-using WebAlvetor.ABCpdf14.Forms;
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.Exporters.Internal;
-using WebAlvetor.ABCpdf14.Drawing.Internal;
 
 namespace WebAlvetor.ABCpdf14.Internal
 {

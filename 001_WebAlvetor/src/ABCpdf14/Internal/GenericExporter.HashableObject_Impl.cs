@@ -1,6 +1,5 @@
-using WebAlvetor.ABCpdf14.ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 using WebAlvetor.FlashEngine;
-using WebAlvetor.ABCpdf14.Forms;
 using WebAlvetor.ABCpdf14.Exporters;
 
 namespace WebAlvetor.ABCpdf14.Internal

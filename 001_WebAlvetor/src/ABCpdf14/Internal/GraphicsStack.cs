@@ -1,11 +1,9 @@
-using ez;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 
 using WebAlvetor.FlashEngine;
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.Exporters.Color;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 

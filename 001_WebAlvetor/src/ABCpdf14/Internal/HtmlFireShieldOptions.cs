@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using WebAlvetor.ABCpdf14.Internal.FireShield;
 
 namespace WebAlvetor.ABCpdf14.Internal
 {

@@ -5,18 +5,12 @@ using System.Security.Cryptography.X509Certificates;
 using System.Collections;
 using System.Resources;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Delegates;
 using WebAlvetor.ABCpdf14.Exporters;
 using WebAlvetor.ABCpdf14.Elements;
 using WebAlvetor.ABCpdf14.Objects;
-using WebAlvetor.ABCpdf14.RetAtoms;
-using WebAlvetor.ABCpdf14.Texts;
-using WebAlvetor.ABCpdf14.Tags;
-using WebAlvetor.ABCpdf14.Utilities;
 using System.Collections.Generic;
 using System.ComponentModel.Design.Serialization;
 using System.Text.Json;
-using RectangleF = WebAlvetor.ABCpdf14.Utilities.RectangleF;
 
 namespace WebAlvetor.ABCpdf14.Internal;
 

@@ -2,7 +2,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
     using System;
 	using System.Text;
     using System.Collections.Generic;
-    using WebAlvetor.ABCpdf14.ProxyObjects;
+    using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 
     /// <summary>
     /// Static helpers that append geometry and texture data as JSON text to a caller-supplied

@@ -5,13 +5,10 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 
 using cont = WebAlvetor.ABCpdf14;
-using conv = WebAlvetor.ABCpdf14.Utility;
 using cond = System.Diagnostics.ConditionalAttribute;
 using disc = System.Diagnostics.CodeAnalysis;
-using font = WebAlvetor.ABCpdf14.Fonts;
 using athr = WebAlvetor.ABCpdf14.Internal;
 using objs = WebAlvetor.ABCpdf14.Objects;
-using sxml = WebAlvetor.ABCpdf14.Xml;
 
 namespace WebAlvetor.ABCpdf14.Internal {
 	/// <summary>

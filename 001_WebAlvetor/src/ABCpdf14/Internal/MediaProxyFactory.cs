@@ -8,15 +8,9 @@ using System.Diagnostics;
 using System.IO;
 using WebAlvetor.ABCpdf14.Internal.HTML;
 using WebAlvetor.ABCpdf14.Internal.Office;
-using WebAlvetor.ABCpdf14.Archives;
-using WebAlvetor.ABCpdf14.Dom;
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.Raster;
-using WebAlvetor.ABCpdf14.Rendering;
-using WebAlvetor.ABCpdf14.Support;
-using WebAlvetor.ABCpdf14.Wpf;
 using WebAlvetor.FlashEngine;
-using WebAlvetor.ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 
 namespace WebAlvetor.ABCpdf14.Internal
 {

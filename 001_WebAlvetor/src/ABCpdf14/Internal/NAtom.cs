@@ -301,6 +301,7 @@ namespace WebAlvetor.ABCpdf14.Internal
         /// it agrees with this operator.
         /// </summary>
         public static bool operator ==(NAtom v0, NAtom v1) { return v0.ptr == v1.ptr; }
+        public static bool operator !=(NAtom v0, NAtom v1) { return !(v0 == v1); }
         /// <summary>
         /// Compares the underlying native objects rather than the wrapper handles, so two different
         /// handles to one object count as the same. Two null handles are the same. A null and a

@@ -9,7 +9,6 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 	using WebAlvetor.ABCpdf14;
 	using WebAlvetor.ABCpdf14.Atoms;
-	using WebAlvetor.ABCpdf14.Encryption;
 	using WebAlvetor.ABCpdf14.Objects;
 
 	using Microsoft.Win32.SafeHandles;
@@ -102,6 +101,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
 			return v0.knw == v1.knw;
 		}
+		public static bool operator !=(NColor v0, NColor v1) { return !(v0 == v1); }
 		/// <summary>
 		/// The native object is deleted first and the managed count is lowered second, both using
 		/// the same pointer. The field is not cleared afterwards. Because NColor is a struct, every

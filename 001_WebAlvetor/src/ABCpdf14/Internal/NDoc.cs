@@ -3,25 +3,17 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Text;
 using WebAlvetor.ABCpdf14.Internal;
-using WebAlvetor.ABCpdf14.Internal.Vault;
 using System.Drawing.Imaging;
 using WebAlvetor.ABCpdf14;
-using WebAlvetor.ABCpdf14.Targets;
 using System.Security.Cryptography.X509Certificates;
-using WebAlvetor.Globalization;
-using wsT = WebAlvetor.Globalization.StringTable;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
 using System.Security.Cryptography;
 using System.Security;
 using WebAlvetor.ABCpdf14.Internal.ManagedResource;
 using System.Globalization;
-using WebAlvetor.ABCpdf14.Exceptions;
 using WebAlvetor.ABCpdf14.Internal.Gecko;
 using WebAlvetor.ABCpdf14.Internal.MSHtml;
-using WebAlvetor.ABCpdf14.Internal.Text;
-using WebAlvetor.ABCpdf14.Internals;
-using ns = WebAlvetor.ABCpdf14.NativeStructs;
 using WebAlvetor.ABCpdf14.Operations;
 using Microsoft.Win32.SafeHandles;
 
@@ -119,6 +111,7 @@ namespace WebAlvetor.ABCpdf14.Internal
         {
             return v0.p == v1.p;
         }
+        public static bool operator !=(NDoc v0, NDoc v1) { return !(v0 == v1); }
 
         /// <summary>
         /// Deletes the native document and then drops this wrapper's reference. The pointer field

@@ -9,7 +9,6 @@ using System.IO;
 using System.Drawing;
 using Microsoft.Win32;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Conversions;
 
 namespace WebAlvetor.ABCpdf14.Internal
 {
@@ -56,6 +55,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
 			return (v0.m_p == v1.m_p);
 		}
+		public static bool operator !=(NFont v0, NFont v1) { return !(v0 == v1); }
 		/// <summary>
 		/// Standard object equals method.
 		/// </summary>

@@ -51,6 +51,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			// Equality compares only the native pointer, so two copies of one struct are equal.
 			return (v0.m_p == v1.m_p);
 		}
+		public static bool operator !=(NFontDecoder v0, NFontDecoder v1) { return !(v0 == v1); }
 		/// <summary>
 		/// Releases the resources of this instance.
 		/// </summary>

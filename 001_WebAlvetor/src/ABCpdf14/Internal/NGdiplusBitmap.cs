@@ -94,6 +94,7 @@ internal struct NGdiplusBitmap : INOwnedPtr, INPtr
 	{
 		return v0.mBitmap == v1.mBitmap;
 	}
+	public static bool operator !=(NGdiplusBitmap v0, NGdiplusBitmap v1) { return !(v0 == v1); }
 
 	public void Delete()
 	{

@@ -46,6 +46,7 @@ internal struct NGdiplusBitmapData : INOwnedPtr, INPtr
 	{
 		return v0.mBitmapData == v1.mBitmapData;
 	}
+	public static bool operator !=(NGdiplusBitmapData v0, NGdiplusBitmapData v1) { return !(v0 == v1); }
 
 	public void Delete()
 	{

@@ -306,6 +306,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// still compare unequal; use NativeSame when the underlying object matters.
 		/// </summary>
 		public static bool operator==(NIndirectObject v0,NIndirectObject v1){return (v0.kou==v1.kou);}
+		public static bool operator !=(NIndirectObject v0, NIndirectObject v1) { return !(v0 == v1); }
 		/// <summary>
 		/// Pointer equality is not enough here, because two different handles can wrap the same
 		/// underlying object; this compares the unwrapped objects instead. Two null handles count

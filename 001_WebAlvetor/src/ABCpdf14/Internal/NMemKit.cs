@@ -31,6 +31,7 @@ namespace WebAlvetor.ABCpdf14.Internal
     /// pointers are unequal.
     /// </summary>
     public static Boolean operator==(NMem v0, NMem v1) { return v0.kov == v1.kov; }
+    public static bool operator !=(NMem v0, NMem v1) { return !(v0 == v1); }
     public static void MemCpy(Span<Byte> dest, IntPtr src, int len)
     {
       // A zero or negative length on either side makes the copy a no-op, so no native call is made

@@ -35,6 +35,7 @@ namespace WebAlvetor.ABCpdf14.Internal
     /// point's value.
     /// </summary>
     public static Boolean operator==(NPoint v0, NPoint v1) { return v0.kox == v1.kox; }
+    public static bool operator !=(NPoint v0, NPoint v1) { return !(v0 == v1); }
     public void Delete()
     {
       // The native point is freed before its managed reference is dropped.

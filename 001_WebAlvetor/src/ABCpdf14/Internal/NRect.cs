@@ -54,6 +54,7 @@ internal partial struct NRect : INOwnedPtr, INPtr
 		/// </summary>
 		public override int GetHashCode() { return this.koy.GetHashCode(); }
 		public static bool operator ==(NRect v0,NRect v1) { return v0.koy == v1.koy; }
+		public static bool operator !=(NRect v0, NRect v1) { return !(v0 == v1); }
 		/// <summary>
 		/// Every native entry point is declared twice, once against the 32-bit library and once
 		/// against the 64-bit one. Callers pick one on each call from Product.Uses32Bit. P/Invoke
@@ -180,6 +181,7 @@ internal partial struct NRect : INOwnedPtr, INPtr
 			public override bool Equals(object? obj) { return obj is NRect.D && this == (NRect.D)obj; }
 			public override int GetHashCode() { return this.koz.GetHashCode(); }
 			public static bool operator ==(NRect.D v0,NRect.D v1) { return v0.koz == v1.koz; }
+			public static bool operator !=(D v0, D v1) { return !(v0 == v1); }
 			/// <summary>
 			/// The same 32/64 pairing rule as in NRect.Delegates applies here. This list has no
 			/// New, Delete, Compare, Pin, context or Intersect entry points.

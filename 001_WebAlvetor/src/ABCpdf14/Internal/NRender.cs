@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf14.X;
-using WebAlvetor.ABCpdf14.CustomAttributes;
 
 namespace WebAlvetor.ABCpdf14.Internal;
 
@@ -28,6 +26,7 @@ internal partial struct NRender : INOwnedPtr, INPtr {
     public override bool Equals(object obj) { return obj is NRender && this == (NRender)obj; }
     public override int GetHashCode() { return ptr.GetHashCode(); }
     public static bool operator ==(NRender v0, NRender v1) { return v0.ptr == v1.ptr; }
+    public static bool operator !=(NRender v0, NRender v1) { return !(v0 == v1); }
     /// <summary>
     /// Frees the native renderer first, then drops the managed reference taken in the constructor.
     /// </summary>

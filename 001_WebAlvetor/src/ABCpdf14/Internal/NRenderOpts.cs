@@ -4,9 +4,6 @@ using System.Runtime.InteropServices;
 using System.Security;
 using System.Diagnostics;
 using WebAlvetor.ABCpdf14;
-using WebAlvetor.ABCpdf14.Pdf;
-using WebAlvetor.ABCpdf14.X;
-using WebAlvetor.ABCpdf14.CustomAttributes;
 
 namespace WebAlvetor.ABCpdf14.Internal;
 
@@ -45,6 +42,7 @@ internal partial struct NRenderOpts : INOwnedPtr, INPtr {
     public override bool Equals(object obj) { return obj is NRenderOpts && this == (NRenderOpts)obj; }
     public override int GetHashCode() { return ptr.GetHashCode(); }
     public static bool operator ==(NRenderOpts v0, NRenderOpts v1) { return v0.ptr == v1.ptr; }
+    public static bool operator !=(NRenderOpts v0, NRenderOpts v1) { return !(v0 == v1); }
     /// <summary>
     /// Releases the native options and the reference; call it only on instances built with the
     /// one-argument constructor.

@@ -2,8 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf14.X;
-using WebAlvetor.ABCpdf14.CustomAttributes;
 
 namespace WebAlvetor.ABCpdf14.Internal;
 
@@ -25,6 +23,7 @@ internal partial struct NRenderRef : INOwnedPtr, INPtr {
     /// Equality is by pointer identity only.
     /// </summary>
     public static bool operator ==(NRenderRef v0, NRenderRef v1) { return v0.ptr == v1.ptr; }
+    public static bool operator !=(NRenderRef v0, NRenderRef v1) { return !(v0 == v1); }
     /// <summary>
     /// Deletion goes through a shared entry point that needs the global data pointer alongside the
     /// handle.

@@ -1,9 +1,7 @@
 using System.Runtime.InteropServices;
 using System.Diagnostics;
 using WebAlvetor.ABCpdf14;
-using WebAlvetor.ABCpdf14.Pdf;
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.CustomAttributes;
 
 namespace WebAlvetor.ABCpdf14.Internal;
 

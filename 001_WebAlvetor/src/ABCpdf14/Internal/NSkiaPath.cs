@@ -66,6 +66,7 @@ internal partial struct NSkiaPath : INOwnedPtr, INPtr
 	{
 		return v0.mPath == v1.mPath;
 	}
+	public static bool operator !=(NSkiaPath v0, NSkiaPath v1) { return !(v0 == v1); }
 
 	public void Delete()
 	{

@@ -45,6 +45,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		public override bool Equals(object obj) {return obj is NSoup && this==(NSoup)obj;}
 		public override int GetHashCode() {return mPtr.GetHashCode();}
 		public static bool operator ==(NSoup v0,NSoup v1) {return v0.mPtr==v1.mPtr;}
+		public static bool operator !=(NSoup v0, NSoup v1) { return !(v0 == v1); }
 		
 		/// <summary>
 		/// Frees the native table first, then drops the managed reference count taken at

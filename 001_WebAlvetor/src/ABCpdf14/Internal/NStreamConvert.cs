@@ -41,6 +41,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		public override bool Equals(object obj) {return obj is NStreamConvert && this==(NStreamConvert)obj;}
 		public override int GetHashCode() {return mPtr.GetHashCode();}
 		public static bool operator ==(NStreamConvert v0,NStreamConvert v1) {return v0.mPtr==v1.mPtr;}
+		public static bool operator !=(NStreamConvert v0, NStreamConvert v1) { return !(v0 == v1); }
 		
 		/// <summary>
 		/// Frees the native converter and then drops the reference taken in the constructor. Copies

@@ -48,6 +48,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
     public override int GetHashCode() { return ptr.GetHashCode(); }
 
     public static Boolean operator ==(NTextStyle v0, NTextStyle v1) { return v0.ptr == v1.ptr; }
+    public static bool operator !=(NTextStyle v0, NTextStyle v1) { return !(v0 == v1); }
 
     /// <summary>
     /// The native object is deleted first and the managed reference count is dropped second. The

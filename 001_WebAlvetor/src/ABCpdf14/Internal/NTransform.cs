@@ -45,6 +45,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
     public override int GetHashCode() { return ptr.GetHashCode(); }
 
     public static Boolean operator ==(NTransform v0, NTransform v1) { return v0.ptr == v1.ptr; }
+    public static bool operator !=(NTransform v0, NTransform v1) { return !(v0 == v1); }
 
     /// <summary>
     /// The native object is deleted first and the reference count is dropped second. Copies of this

@@ -5,7 +5,6 @@ using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Internal.ManagedResource;
 using WebAlvetor.ABCpdf14.Internal.Render;
-using WebAlvetor.ABCpdf14.Marshalling;
 using WebAlvetor.FlashEngine;
 
 namespace WebAlvetor.ABCpdf14.Internal

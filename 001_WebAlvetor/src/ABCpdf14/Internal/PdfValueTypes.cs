@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using WebAlvetor.ABCpdf14.Operations.Document;
 
 
 namespace WebAlvetor.ABCpdf14.Internal

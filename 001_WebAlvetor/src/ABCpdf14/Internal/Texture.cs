@@ -1,11 +1,11 @@
 using System;
 using System.IO;
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 using WebAlvetor.FlashEngine;
 namespace WebAlvetor.ABCpdf14.Internal {
 	using WebAlvetor.ABCpdf14.Objects;
-	using WebAlvetor.ABCpdf14.ProxyObjects;
+	using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 	internal sealed class Texture<ProxyFactoryT, PathT> : IDisposable where ProxyFactoryT : IProxyFactory<ProxyFactoryT, PathT>, new() {
 
 		[System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)] int origWidth, origHeight;

@@ -5,7 +5,7 @@ using WebAlvetor.FlashEngine;
 namespace WebAlvetor.ABCpdf14.Internal {
 	using WebAlvetor.ABCpdf14.Exporters;
 	using WebAlvetor.ABCpdf14.Objects;
-	using WebAlvetor.ABCpdf14.ProxyObjects;
+	using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 	internal sealed class TextureManager<ProxyFactoryT, PathT> : IDisposable where ProxyFactoryT : IProxyFactory<ProxyFactoryT, PathT>, new() {
 
 		struct TextureParam {

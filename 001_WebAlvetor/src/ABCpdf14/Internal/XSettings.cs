@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Operators;
 
 namespace WebAlvetor.ABCpdf14.Internal
 {

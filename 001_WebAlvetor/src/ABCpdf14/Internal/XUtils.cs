@@ -23,9 +23,7 @@ using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Operations;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Encryptors;
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.PrinterForms;
 using WebAlvetor.ABCpdf14.Internal.ManagedResource;
 using WebAlvetor.ABCpdf14.Internal.SVG;
 

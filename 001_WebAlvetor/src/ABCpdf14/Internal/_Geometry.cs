@@ -1,4 +1,3 @@
-using ez;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
