@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using WebAlvetor.FlashEngine;
-using am = WebAlvetor.FlashEngine.Coordination.External.ArnMarshaler;
+using am = WebAlvetor.ABCpdf14.am;
 
 namespace WebAlvetor.ABCpdf14.Internal.Drawing
 {

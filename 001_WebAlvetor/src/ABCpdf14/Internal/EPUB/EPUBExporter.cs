@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using am = WebAlvetor.FlashEngine.Coordination.External.ArnMarshaler;
+using am = WebAlvetor.ABCpdf14.am;
 
 namespace WebAlvetor.ABCpdf14.Internal.EPUB
 {

@@ -5,7 +5,7 @@ using System.Xml;
 
 namespace WebAlvetor.ABCpdf14.Internal.SVG
 {
-	using am = WebAlvetor.ABCpdf14.amr.am;
+	using am = WebAlvetor.ABCpdf14.am;
 
 	/// <summary>
 	/// Summary description for AttributesCollection.

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace WebAlvetor.ABCpdf14.Internal.SVG
 {
-	using am = WebAlvetor.ABCpdf14.amr.am;
+	using am = WebAlvetor.ABCpdf14.am;
 
 	/// <summary>
 	/// Summary description for BBoxConstructor.

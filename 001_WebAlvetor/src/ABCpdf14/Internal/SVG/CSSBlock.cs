@@ -2,7 +2,7 @@ using WebAlvetor.ABCpdf14.Internal.SVG.Attributes;
 
 namespace WebAlvetor.ABCpdf14.Internal.SVG
 {
-	using am = WebAlvetor.ABCpdf14.amr.am;
+	using am = WebAlvetor.ABCpdf14.am;
 
 	/// <summary>
 	/// Summary description for CSSBlock.

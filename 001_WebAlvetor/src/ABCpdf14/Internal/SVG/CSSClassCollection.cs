@@ -6,7 +6,7 @@ using System.IO;
 
 namespace WebAlvetor.ABCpdf14.Internal.SVG
 {
-	using am = WebAlvetor.ABCpdf14.amr.am;
+	using am = WebAlvetor.ABCpdf14.am;
 
 	/// <summary>
 	/// Summary description for CSSClassCollection.

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 
 namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 {
-	using am = WebAlvetor.ABCpdf14.amr.am;
+	using am = WebAlvetor.ABCpdf14.am;
 
 	/// <summary>
 	/// Summary description for BasicText.

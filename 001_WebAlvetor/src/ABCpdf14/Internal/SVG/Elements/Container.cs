@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 {
-	using am = WebAlvetor.ABCpdf14.amr.am;
+	using am = WebAlvetor.ABCpdf14.am;
 
 	/// <summary>
 	/// Summary description for Container.
