@@ -1043,6 +1043,352 @@ namespace WebAlvetor.ABCpdf14.Internal
             Methods.GetUnderlyingStreamData_64(p, out outData, out outLen);
         }
 
+        public static NDoc New()
+        {
+            return new NDoc(Product.Uses32Bit ? Methods.New_32(ManagedInvoke.Data) : Methods.New_64(ManagedInvoke.Data));
+        }
+
+        public static IntPtr GenericCallback(GFunc func, IntPtr req)
+        {
+            return Product.Uses32Bit ? Methods.GenericCallback_32(func, req) : Methods.GenericCallback_64(func, req);
+        }
+
+        public static IntPtr GenericStrCallback(IntPtr stream, int objectType, IntPtr pObj, string nameTyped, int nameTypedInt32, string file, int line)
+        {
+            return Product.Uses32Bit ? Methods.GenericStrCallback_32(stream, objectType, pObj, nameTyped, nameTypedInt32, file, line) : Methods.GenericStrCallback_64(stream, objectType, pObj, nameTyped, nameTypedInt32, file, line);
+        }
+
+        public static IntPtr GenericDataCallback(IntPtr pObj, IntPtr stream, byte[] data, int len, int wasError)
+        {
+            return Product.Uses32Bit ? Methods.GenericDataCallback_32(pObj, stream, data, len, wasError) : Methods.GenericDataCallback_64(pObj, stream, data, len, wasError);
+        }
+
+        public static IntPtr BitmapCallback(IntPtr data0, int width, int height, int stride, int format, IntPtr scan0)
+        {
+            return Product.Uses32Bit ? Methods.BitmapCallback_32(data0, width, height, stride, format, scan0) : Methods.BitmapCallback_64(data0, width, height, stride, format, scan0);
+        }
+
+        /// <summary>
+        /// Ownership of the engine buffer moves into the NMem wrapper.
+        /// </summary>
+        public static int DecompressFlate(byte[] str, int len, int type, int predictor, out NMem outResult, out int outLen)
+        {
+            IntPtr mem;
+            int result = Product.Uses32Bit ? Methods.DecompressFlate_32(ManagedInvoke.Data, str, len, type, predictor, out mem, out outLen) : Methods.DecompressFlate_64(ManagedInvoke.Data, str, len, type, predictor, out mem, out outLen);
+            outResult = new NMem(mem);
+            return result;
+        }
+
+        public static string InvokeStaticMethod(int id, int intValue0, int intValue1, string strValue, out string err)
+        {
+            return Product.Uses32Bit ? Methods.InvokeStaticMethod_32(ManagedInvoke.Data, id, intValue0, intValue1, strValue, out err) : Methods.InvokeStaticMethod_64(ManagedInvoke.Data, id, intValue0, intValue1, strValue, out err);
+        }
+
+        public string License
+        {
+            get { return Product.Uses32Bit ? Methods.get_License_32(p) : Methods.get_License_64(p); }
+        }
+
+        public int Root
+        {
+            get { return Product.Uses32Bit ? Methods.get_Root_32(p) : Methods.get_Root_64(p); }
+        }
+
+        public int Outline
+        {
+            get { return Product.Uses32Bit ? Methods.get_Outline_32(p) : Methods.get_Outline_64(p); }
+        }
+
+        public int LayerCount
+        {
+            get { return Product.Uses32Bit ? Methods.get_LayerCount_32(p) : Methods.get_LayerCount_64(p); }
+        }
+
+        public int PageCount
+        {
+            get { return Product.Uses32Bit ? Methods.get_PageCount_32(p) : Methods.get_PageCount_64(p); }
+        }
+
+        public int PageNumber
+        {
+            get { return Product.Uses32Bit ? Methods.get_PageNumber_32(p) : Methods.get_PageNumber_64(p); }
+            set
+            {
+                NativeInvoke.NI();
+                if (Product.Uses32Bit)
+                    Methods.put_PageNumber_32(p, value);
+                else
+                    Methods.put_PageNumber_64(p, value);
+            }
+        }
+
+        public int GetPageByNumber(int pageNumber)
+        {
+            return Product.Uses32Bit ? Methods.GetPageByNumber_32(p, pageNumber) : Methods.GetPageByNumber_64(p, pageNumber);
+        }
+
+        public int GetPageNumberByID(int id)
+        {
+            return Product.Uses32Bit ? Methods.GetPageNumberByID_32(p, id) : Methods.GetPageNumberByID_64(p, id);
+        }
+
+        public int AddPage(int flags)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddPage_32(p, flags) : Methods.AddPage_64(p, flags);
+        }
+
+        /// <summary>
+        /// Without a font object, IntPtr.Zero is sent and the engine resolves the font from its names.
+        /// </summary>
+        public int AddFont(string xui, string xef, bool keepLiga)
+        {
+            return AddFont(new NFont(IntPtr.Zero), xui, xef, keepLiga);
+        }
+
+        public int AddFont(NFont font, string xui, string xef, bool keepLiga)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddFont_32(p, font.P, xui, xef, keepLiga) : Methods.AddFont_64(p, font.P, xui, xef, keepLiga);
+        }
+
+        public int EmbedFont(string xui, string xef, bool embedOpenType, bool embedOpenTypeContents, bool allowTTC)
+        {
+            return EmbedFont(new NFont(IntPtr.Zero), xui, xef, embedOpenType, embedOpenTypeContents, allowTTC);
+        }
+
+        public int EmbedFont(NFont font, string xui, string xef, bool embedOpenType, bool embedOpenTypeContents, bool allowTTC)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.EmbedFont_32(p, font.P, xui, xef, embedOpenType, embedOpenTypeContents, allowTTC) : Methods.EmbedFont_64(p, font.P, xui, xef, embedOpenType, embedOpenTypeContents, allowTTC);
+        }
+
+        public int AddText(string text, int flags)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddText_32(p, text, flags) : Methods.AddText_64(p, text, flags);
+        }
+
+        /// <summary>
+        /// The styled form of AddText goes to the engine's HTML entry point.
+        /// </summary>
+        public int AddTextStyled(string html, int flags, int internalFlags)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddHtml_32(p, html, flags, internalFlags) : Methods.AddHtml_64(p, html, flags, internalFlags);
+        }
+
+        public int FitText(string text, int flags)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.FitText_32(p, text, flags) : Methods.FitText_64(p, text, flags);
+        }
+
+        public int FitTextStyled(string html, int flags)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.FitHtml_32(p, html, flags) : Methods.FitHtml_64(p, html, flags);
+        }
+
+        /// <summary>
+        /// Both delegates must stay reachable until this call returns.
+        /// </summary>
+        public int FormatString(string html, int flags, NRect rect, string units, bool wantPaging, bool wantWidth, bool wantHeight, bool useBaseUrl, NFont font, double style, int fontsize, double hpos, double vpos, double charAdd, double wordAdd, NIndirectObject.WriteStreamDelegate writeHtmlImage, IntPtr htmlImageContext, WriteStringDelegate writeString, IntPtr writeStringContext)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit
+                ? Methods.FormatString_32(p, html, flags, rect.P, units, wantPaging, wantWidth, wantHeight, useBaseUrl, font.P, style, fontsize, hpos, vpos, charAdd, wordAdd, writeHtmlImage, htmlImageContext, writeString, writeStringContext)
+                : Methods.FormatString_64(p, html, flags, rect.P, units, wantPaging, wantWidth, wantHeight, useBaseUrl, font.P, style, fontsize, hpos, vpos, charAdd, wordAdd, writeHtmlImage, htmlImageContext, writeString, writeStringContext);
+        }
+
+        public double MeasureText(NFont font, string text, int len, ref MeasureTextParams par, ref int outWidthChars, NAtom.AddItem add)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.MeasureText_32(p, font.P, text, len, ref par, ref outWidthChars, add) : Methods.MeasureText_64(p, font.P, text, len, ref par, ref outWidthChars, add);
+        }
+
+        public int AddLine(double x1, double y1, double x2, double y2)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddLine_32(p, x1, y1, x2, y2) : Methods.AddLine_64(p, x1, y1, x2, y2);
+        }
+
+        public int AddImageData(byte[] data, int len, int flags, bool masked, out string container)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddImageData_32(p, data, len, flags, masked, out container) : Methods.AddImageData_64(p, data, len, flags, masked, out container);
+        }
+
+        public int AddImagePath(string path, int flags, bool masked, out string container)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddImagePath_32(p, path, flags, masked, out container) : Methods.AddImagePath_64(p, path, flags, masked, out container);
+        }
+
+        public int AddImageFile(string file, int flags, bool masked, out string container)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddImageFile_32(p, file, flags, masked, out container) : Methods.AddImageFile_64(p, file, flags, masked, out container);
+        }
+
+        public int AddImageUrl(string url, string urlOrHtml, int isHtml, int flags, int responseFlags, WebAlvetor.ABCpdf14.Internal.ManagedResource.ManagedResourceManager.InvokeDelegate addHtmlImageCallback, DocAddMSHtml.DownloadResourceDelegate downloadResourceCallback, OperationCallbackDelegate operationCallback, out string err)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit
+                ? Methods.AddImageUrl_32(p, url, urlOrHtml, isHtml, flags, responseFlags, addHtmlImageCallback, downloadResourceCallback, operationCallback, out err)
+                : Methods.AddImageUrl_64(p, url, urlOrHtml, isHtml, flags, responseFlags, addHtmlImageCallback, downloadResourceCallback, operationCallback, out err);
+        }
+
+        public int AddImageUrlGecko(double width, double height, byte[] screenData, int flags, int geckoFlags, ManagedDelegate processOperation, IntPtr state, out string err)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit
+                ? Methods.AddImageUrlGecko_32(p, width, height, screenData, flags, geckoFlags, processOperation, state, out err)
+                : Methods.AddImageUrlGecko_64(p, width, height, screenData, flags, geckoFlags, processOperation, state, out err);
+        }
+
+        public int AddImageID(int id)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddImageID_32(p, id) : Methods.AddImageID_64(p, id);
+        }
+
+        public int AddImageCopy(int id)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddImageCopy_32(p, id) : Methods.AddImageCopy_64(p, id);
+        }
+
+        public int AddImageToChain(int nSrcId)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddImageToChain_32(p, nSrcId) : Methods.AddImageToChain_64(p, nSrcId);
+        }
+
+        public int AddImageObj(NAtom stream, bool masked, bool decoded, bool throwOnErr, out string container)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddImageObj_32(p, stream.P, masked, decoded, throwOnErr, out container) : Methods.AddImageObj_64(p, stream.P, masked, decoded, throwOnErr, out container);
+        }
+
+        public int AddImageDoc(NDoc srcDoc, int srcPage, NRect bounds, bool aggressive, IntPtr state)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddImageDoc_32(p, srcDoc.p, srcPage, bounds.P, aggressive, state) : Methods.AddImageDoc_64(p, srcDoc.p, srcPage, bounds.P, aggressive, state);
+        }
+
+        public IntPtr AddImageDocStateCreate()
+        {
+            return Product.Uses32Bit ? Methods.AddImageDocStateCreate_32(p) : Methods.AddImageDocStateCreate_64(p);
+        }
+
+        public int AddImageDocStateGetMap(IntPtr state, ref IntPtr outMap)
+        {
+            return Product.Uses32Bit ? Methods.AddImageDocStateGetMap_32(p, state, ref outMap) : Methods.AddImageDocStateGetMap_64(p, state, ref outMap);
+        }
+
+        public int AddPattern(IntPtr pattern, out string err)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddPattern_32(p, pattern, out err) : Methods.AddPattern_64(p, pattern, out err);
+        }
+
+        public string GetInfo(int id, string type, WebAlvetor.ABCpdf14.Internal.ManagedResource.ManagedResourceManager.InvokeDelegate validator = null)
+        {
+            return Product.Uses32Bit ? Methods.GetInfo_32(p, id, type, validator) : Methods.GetInfo_64(p, id, type, validator);
+        }
+
+        public int FrameRect(double firstChar, double lastChar, bool text)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.FrameRect_32(p, firstChar, lastChar, text) : Methods.FrameRect_64(p, firstChar, lastChar, text);
+        }
+
+        public int FillRect(double firstChar, double lastChar)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.FillRect_32(p, firstChar, lastChar) : Methods.FillRect_64(p, firstChar, lastChar);
+        }
+
+        public int AddBookmark(string name, bool open)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddBookmark_32(p, name, open) : Methods.AddBookmark_64(p, name, open);
+        }
+
+        public int AddObject(string obj)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddObject_32(p, obj) : Methods.AddObject_64(p, obj);
+        }
+
+        public int Flatten(int flags)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.Flatten_32(p, flags) : Methods.Flatten_64(p, flags);
+        }
+
+        public int AddGrid()
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddGrid_32(p) : Methods.AddGrid_64(p);
+        }
+
+        public int AddArc(double x, double y, double w, double h, double startAngle, double arcAngle, bool extent)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddArc_32(p, x, y, w, h, startAngle, arcAngle, extent) : Methods.AddArc_64(p, x, y, w, h, startAngle, arcAngle, extent);
+        }
+
+        public int AddColorSpaceFile(string path, out string err)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddColorSpaceFile_32(p, path, out err) : Methods.AddColorSpaceFile_64(p, path, out err);
+        }
+
+        public int AddColorSpaceSpot(string profName, string assigned)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddColorSpaceSpot_32(p, profName, assigned) : Methods.AddColorSpaceSpot_64(p, profName, assigned);
+        }
+
+        public int AddOval(bool big)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddOval_32(p, big) : Methods.AddOval_64(p, big);
+        }
+
+        public int AddPie(double startAngle, double arcAngle, bool transform)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddPie_32(p, startAngle, arcAngle, transform) : Methods.AddPie_64(p, startAngle, arcAngle, transform);
+        }
+
+        public int AddPolyDoubleArray(double[] quads, int quadsLen, int flags, bool forceClosed)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.AddPolyDoubleArray_32(p, quads, quadsLen, flags, forceClosed) : Methods.AddPolyDoubleArray_64(p, quads, quadsLen, flags, forceClosed);
+        }
+
+        public string InvokeMethod(int id, int intValue0, int intValue1, string strValue, out string err)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.InvokeMethod_32(p, id, intValue0, intValue1, strValue, out err) : Methods.InvokeMethod_64(p, id, intValue0, intValue1, strValue, out err);
+        }
+
+        public NRender CreatePageRender(out string err)
+        {
+            NativeInvoke.NI();
+            return new NRender(Product.Uses32Bit ? Methods.CreatePageRender_32(p, out err) : Methods.CreatePageRender_64(p, out err));
+        }
+
+        [SecuritySafeCritical]
+        public long Save(SafeFileHandle fileHandle, WebAlvetor.ABCpdf14.Internal.ManagedResource.ManagedResourceManager.InvokeDelegate conformer, out string outErr)
+        {
+            NativeInvoke.NI();
+            return Product.Uses32Bit ? Methods.Save_32(p, null, fileHandle, conformer, out outErr) : Methods.Save_64(p, null, fileHandle, conformer, out outErr);
+        }
+
         public int PatternID
         {
             get
