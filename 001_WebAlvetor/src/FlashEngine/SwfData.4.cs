@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 using WebAlvetor.FlashEngine.Execution;
-using WebAlvetor.FlashEngine.Geom;
 
 namespace WebAlvetor.FlashEngine
 {

@@ -3,7 +3,6 @@
 namespace WebAlvetor.FlashEngine;
 
 using aw = System.IO.Compression;
-using Essentials;
 using Execution;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -1,5 +1,4 @@
 using System;
-using Alvetor;
 
 namespace WebAlvetor.FlashEngine
 {

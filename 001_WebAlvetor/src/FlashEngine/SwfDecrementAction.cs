@@ -5,7 +5,6 @@ namespace WebAlvetor.FlashEngine;
 
 using aw = System.IO.Compression;
 
-using Essentials;
 using Execution;
 
 using System.Xml.Serialization;

@@ -1,8 +1,5 @@
 namespace WebAlvetor.FlashEngine {
 	using WebAlvetor.FlashEngine.Execution;
-	using WebAlvetor.FlashEngine.Rendering;
-	using WebAlvetor.FlashEngine.Rendering.Device;
-	using WebAlvetor.FlashEngine.Rendering.Filters;
 
 	/// <summary>
 	/// Morph shape variant that also carries non-stroke bounds for both ends and stroke flags.

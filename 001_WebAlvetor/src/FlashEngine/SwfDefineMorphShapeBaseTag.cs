@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace WebAlvetor.FlashEngine {
 	using WebAlvetor.FlashEngine.Execution;
-	using WebAlvetor.FlashEngine.Rendering;
 
 	/// <summary>
 	/// Bounds for morph shapes are interpolated between start and end by ratio before they are

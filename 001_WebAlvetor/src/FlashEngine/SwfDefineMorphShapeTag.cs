@@ -1,8 +1,5 @@
 namespace WebAlvetor.FlashEngine {
 	using WebAlvetor.FlashEngine.Execution;
-	using WebAlvetor.FlashEngine.Rendering;
-	using WebAlvetor.FlashEngine.Rendering.Device;
-	using WebAlvetor.FlashEngine.Rendering.Filters;
 
 	/// <summary>
 	/// Original morph shape record. All behavior comes from the base class.

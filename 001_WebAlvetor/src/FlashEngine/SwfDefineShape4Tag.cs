@@ -1,8 +1,5 @@
 namespace WebAlvetor.FlashEngine {
 	using WebAlvetor.FlashEngine.Execution;
-	using WebAlvetor.FlashEngine.Rendering;
-	using WebAlvetor.FlashEngine.Rendering.Device;
-	using WebAlvetor.FlashEngine.Rendering.Filters;
 
 	/// <summary>
 	/// Shape variant that adds non-stroke bounds and stroke flags. Bounds and hit tests still use

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 
 namespace WebAlvetor.FlashEngine {
 	using WebAlvetor.FlashEngine.Execution;
-	using WebAlvetor.FlashEngine.Rendering;
-	using WebAlvetor.FlashEngine.Rendering.Device;
-	using WebAlvetor.FlashEngine.Rendering.Filters;
 
 	/// <summary>
 	/// Static shape; ratio is ignored and the fixed Bounds feed the shared helpers.

@@ -1,6 +1,5 @@
 namespace WebAlvetor.FlashEngine {
 	using WebAlvetor.FlashEngine.Execution;
-	using WebAlvetor.FlashEngine.Rendering;
 
 	/// <summary>
 	/// A sprite definition has no geometry of its own. Bounds are null and hit tests always fail;

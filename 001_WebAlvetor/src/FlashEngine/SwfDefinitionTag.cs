@@ -1,4 +1,3 @@
-using WebAlvetor.FlashEngine.Rendering;
 
 namespace WebAlvetor.FlashEngine {
 	/// <summary>

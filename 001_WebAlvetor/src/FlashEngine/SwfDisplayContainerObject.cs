@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using WebAlvetor.FlashEngine.Rendering.Device;
 
 namespace WebAlvetor.FlashEngine {
     using WebAlvetor.FlashEngine.Execution;
-    using WebAlvetor.FlashEngine.Rendering;
-    using WebAlvetor.FlashEngine.Rendering.Filters;
 
     /// <summary>
     /// Display object holding named children. Each child is mirrored as a read-only, undeletable

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Text;
 using WebAlvetor.FlashEngine.Execution;
-using Compat=WebAlvetor.Compat;
+using Compat=WebAlvetor.ABCpdf14.am;
 
 namespace WebAlvetor.FlashEngine
 {

@@ -4,7 +4,6 @@ namespace WebAlvetor.FlashEngine;
 
 using aw = System.IO.Compression;
 
-using Essentials;
 using Execution;
 
 using System.Drawing.Imaging;

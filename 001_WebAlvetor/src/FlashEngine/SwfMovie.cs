@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.FlashEngine.Execution;
 using WebAlvetor.FlashEngine.Properties;
-using SwfData = WebAlvetor.FlashEngine.Execution.SwfData;
-using SwfDisplayList = WebAlvetor.FlashEngine.Execution.SwfDisplayList;
-using SwfMemberData = WebAlvetor.FlashEngine.Execution.SwfMemberData;
+using SwfData = WebAlvetor.FlashEngine.SwfData;
+using SwfDisplayList = WebAlvetor.FlashEngine.SwfDisplayList;
+using SwfMemberData = WebAlvetor.FlashEngine.SwfMemberData;
 
 namespace WebAlvetor.FlashEngine
 {

@@ -1,6 +1,6 @@
 using System;
 using Settings = WebAlvetor.FlashEngine.Properties.Settings;
-using SwfData = WebAlvetor.FlashEngine.Execution.SwfData;
+using SwfData = WebAlvetor.FlashEngine.SwfData;
 
 namespace WebAlvetor.FlashEngine
 {

@@ -1,5 +1,5 @@
 using System;
-using SwfSprite = WebAlvetor.FlashEngine.Execution.SwfSprite;
+using SwfSprite = WebAlvetor.FlashEngine.SwfSprite;
 using Settings = WebAlvetor.FlashEngine.Properties.Settings;
 
 namespace WebAlvetor.FlashEngine

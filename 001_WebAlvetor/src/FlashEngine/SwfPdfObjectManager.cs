@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
-using Text = WebAlvetor.ABCpdf14.Text;
 
 /// <summary>
 /// Maintains a collection of SWF colors, styles, shapes, etc. that have been turned into PDF objects.

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using WebAlvetor.ABCpdf13;
+using WebAlvetor.ABCpdf14;
 using WebAlvetor.FlashEngine;
 
 namespace WebAlvetor.FlashWrite

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
-using WebAlvetor.ABCpdf13;
+using WebAlvetor.ABCpdf14;
 using WebAlvetor.FlashEngine;
 
 namespace WebAlvetor.FlashWrite
