@@ -1,4 +1,4 @@
-namespace WebAlvetor.ABCpdf12.Internal {
+namespace WebAlvetor.ABCpdf14.Internal {
 
 	/// <summary>
 	/// Nullable values mean a figure is unknown; counts, positions and sizes stay null until set.

@@ -95,7 +95,7 @@ internal interface IExporter : IDisposable
 	void RestoreGraphicsState();
 	bool SetCurrentFont(Font inFont);
 	void PaintShade(PatternBitmap pattern);
-	void SetCurrentColor(ABCpdf14.Utilities.Color color);
+	void SetCurrentColor(Color color);
 
 	/// <summary>
 	/// Each push is matched by a pop, which receives the blend settings for the group.

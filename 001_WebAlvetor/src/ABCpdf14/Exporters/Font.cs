@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using WebAlvetor.ABCpdf14.Internal;
-using WebAlvetor.ABCpdf14.Util;
 using System.IO;
 
 namespace WebAlvetor.ABCpdf14.Exporters

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
 using System.Security;
+using WebAlvetor.ABCpdf14.Internal;
 namespace WebAlvetor.ABCpdf14.Exporters
 {
 	internal sealed partial class PathObject : ILayoutContent

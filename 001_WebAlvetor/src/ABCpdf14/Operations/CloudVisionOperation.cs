@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Net.Http;
 
-using WebAlvetor.ABCpdf14.Drawing;
 using WebAlvetor.ABCpdf14.Objects;
 
 namespace WebAlvetor.ABCpdf14.Operations {

@@ -859,7 +859,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 		}
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private PdfA.ConformanceIdentifier mIdentifier;
+		private Internal.PdfA.ConformanceIdentifier mIdentifier;
 
 		/// <summary>
 		/// Schema namespace prefix.

@@ -6,7 +6,6 @@ using System.Text;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Internal.Chrome;
-using WebAlvetor.ABCpdf14.Matrices;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Operations;
 

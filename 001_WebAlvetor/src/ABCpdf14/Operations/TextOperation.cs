@@ -6,7 +6,6 @@ using System.Diagnostics;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Internal.Drawing;
-using WebAlvetor.ABCpdf14.Internal.Gdi;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Operations;
 

@@ -25,8 +25,6 @@ using Microsoft.Win32;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Objects;
-using WebAlvetor.ABCpdf14.Operations.Query;
-using WebAlvetor.ABCpdf14.Operations.Twiddlers;
 
 namespace WebAlvetor.ABCpdf14.Operations
 {

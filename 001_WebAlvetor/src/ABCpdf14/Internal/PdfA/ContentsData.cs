@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Helpers;
 using WebAlvetor.ABCpdf14.Internal.Render;
 using WebAlvetor.ABCpdf14.Objects;
 

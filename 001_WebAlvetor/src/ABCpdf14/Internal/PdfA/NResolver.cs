@@ -1,22 +1,14 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.IO;
-using WebAlvetor.ABCpdf14.Pdf;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Atom2.Internal;
 using WebAlvetor.ABCpdf14.Internal.PdfA;
 using WebAlvetor.ABCpdf14.Internal.PdfValidation;
-using WebAlvetor.ABCpdf14.Internal.Util;
-using WebAlvetor.ABCpdf14.Internal.Face;
 using WebAlvetor.ABCpdf14.Internal.Render;
-using WebAlvetor.ABCpdf14.Cmaps;
 using WebAlvetor.ABCpdf14.Internal.ManagedResource;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Internal;
-using NPdf = WebAlvetor.ABCpdf14.NPdf;
-using am = WebAlvetor.ABCpdf14.Atom2.am;
-using cv = WebAlvetor.ABCpdf14.Internal.Pdfx.cv;
-using cg = WebAlvetor.ABCpdf14.Internal.Pdfx.cg;
+using am = WebAlvetor.ABCpdf14.am;
 
 
 namespace WebAlvetor.ABCpdf14.Internal.PdfA

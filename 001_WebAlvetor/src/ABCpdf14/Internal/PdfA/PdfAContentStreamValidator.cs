@@ -4,6 +4,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
     using WebAlvetor.ABCpdf14.Internal.PdfValidation;
     using WebAlvetor.ABCpdf14.Internal.Render;
     using WebAlvetor.ABCpdf14.Objects;
+    using GraphicsState = WebAlvetor.ABCpdf14.Internal.Render.GraphicsState;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;

@@ -1,5 +1,4 @@
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Interface;
 using WebAlvetor.ABCpdf14.Internal.Render;
 using WebAlvetor.ABCpdf14.Objects;
 using System.Runtime.InteropServices;

@@ -1,18 +1,8 @@
 namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 	using System;
 	using ABCpdf14.Atoms;
-	using ABCpdf14.Colorspaces;
-	using ABCpdf14.Content;
-	using ABCpdf14.Fonts;
-	using ABCpdf14.Net;
 	using ABCpdf14.Objects;
-	using ABCpdf14.Security;
-	using ABCpdf14.Structure;
-	using ABCpdf14.TEdit;
-	using ABCpdf14.Utility;
-	using ABCpdf14.XMP;
 	using ABCpdf14.Internal.PdfValidation;
-	using static ABCpdf14.Internal.ExceptionHelper;
 
 	partial class PdfAValidator : PdfValidator {
 

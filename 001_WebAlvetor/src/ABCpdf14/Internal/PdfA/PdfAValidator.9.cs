@@ -6,10 +6,7 @@ using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Internal.Render;
 using WebAlvetor.ABCpdf14.Internal.PdfValidation;
-using WebAlvetor.ABCpdf14.Internal.ContentValidation;
 using WebAlvetor.ABCpdf14.Objects;
-using WebAlvetor.ABCpdf14.Graphics.X2d;
-using Fonts = WebAlvetor.ABCpdf14.Internal.Fonts;
 
 using WS = WebAlvetor.ABCpdf14;
 namespace WebAlvetor.ABCpdf14.Internal.PdfA {

@@ -299,6 +299,10 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				}
 				return false;
 			}
+
+			object IEnumerator.Current { get { return Current; } }
+
+			public void Dispose() { _listEnum.Dispose(); }
 		}
 
 		[StructLayout(LayoutKind.Auto)]
