@@ -1,4 +1,3 @@
-using WebAlvetor.ABCpdf14.Playback;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Internal.SVG.Attributes;
 using WebAlvetor.FlashEngine;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using WebAlvetor.FlashEngine;
-using WebAlvetor.ABCpdf14.Playback;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Internal.SVG.Attributes;

@@ -1,5 +1,4 @@
 using WebAlvetor.ABCpdf14.Internal.SVG.Attributes;
-using WebAlvetor.ABCpdf14.Playback;
 using WebAlvetor.FlashEngine;
 
 namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
