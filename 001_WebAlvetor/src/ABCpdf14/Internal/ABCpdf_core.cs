@@ -8,11 +8,11 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Text;
 using System.Xml.XPath;
-using WebAlvetor.Org.BouncyCastle.Asn1;
-using WebAlvetor.Org.BouncyCastle.Cms;
-using WebAlvetor.Org.BouncyCastle.Math;
-using WebAlvetor.Org.BouncyCastle.Tsp;
-using WebAlvetor.Org.BouncyCastle.X509;
+using Org.BouncyCastle.Asn1;
+using Org.BouncyCastle.Cms;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Tsp;
+using Org.BouncyCastle.X509;
 
 namespace WebAlvetor.ABCpdf14.Internal
 {

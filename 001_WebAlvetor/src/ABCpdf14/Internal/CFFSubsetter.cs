@@ -437,6 +437,9 @@ namespace WebAlvetor.ABCpdf14.Internal
             public int OperatorValue;
             public List<Argument> Arguments;
 
+            /// <summary>Whether an operand was read as ArgumentValue or ArgumentNumber.</summary>
+            public enum TopDictArgumentType { Integer, Real }
+
             public sealed class Argument
             {
                 public int ArgumentValue;

@@ -1,4 +1,6 @@
 using System;
+using WebAlvetor.FlashEngine;
+using System.Diagnostics;
 
 namespace WebAlvetor.ABCpdf14.Internal
 {

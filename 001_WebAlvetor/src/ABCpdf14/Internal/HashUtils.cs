@@ -1,7 +1,7 @@
 namespace WebAlvetor.ABCpdf14.Internal
 {
   using System.IO;
-  using WebAlvetor.Org.BouncyCastle.Crypto.Digests;
+  using global::Org.BouncyCastle.Crypto.Digests;
   using System;
 
   /// <summary>

@@ -141,6 +141,22 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
 		}
 		/// <summary>
+		/// Resizes the native block. It may move, so the cached pointer is dropped; Position stays.
+		/// </summary>
+		public override void SetLength(long value)
+		{
+			if (_mem.IsNull)
+				throw new ObjectDisposedException(GetType().FullName);
+			if (value < 0)
+				throw new ArgumentOutOfRangeException(nameof(value));
+			string error;
+			_mem.Resize(value, out error);
+			if (error != null)
+				throw PDFException.Create(error);
+			Rebase();
+			_length = value;
+		}
+		/// <summary>
 		/// Returns the pointer at the base position, computing it lazily. Byte-at-a-time access
 		/// adds _offset to this pointer instead of rebasing on every byte.
 		/// </summary>

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using WebAlvetor.ABCpdf14.Internal.Gdiplus;
+using WebAlvetor.ABCpdf14.Internal.MIRINOR.Drawing;
 using System.Security;
 
 namespace WebAlvetor.ABCpdf14.Internal {

@@ -22,7 +22,26 @@ namespace WebAlvetor.ABCpdf14.Internal
     internal NMem(IntPtr p) { kov = p; ManagedInvoke.AddRef(kov);}
     //NPtr
     public Boolean IsNull { get { return kov == IntPtr.Zero; } }
-    public IntPtr P { get { return kov; } }
+    /// <summary>
+    /// Setting adopts an address handed back by the engine, with no reference taken for it.
+    /// </summary>
+    public IntPtr P { get { return kov; } set { kov = value; } }
+    /// <summary>
+    /// The handle is built even if allocation fails; callers check error.
+    /// </summary>
+    public static NMem New(long size, out String error)
+    {
+      NativeInvoke.NI();
+      return new NMem(Product.Uses32Bit ? NPInvoke.New32(ManagedInvoke.Data, size, out error) : NPInvoke.New64(ManagedInvoke.Data, size, out error));
+    }
+    /// <summary>
+    /// The engine may move the block, so the pointer is replaced; copies of this struct keep the old one.
+    /// </summary>
+    public void Resize(long size, out String error)
+    {
+      NativeInvoke.NI();
+      kov = Product.Uses32Bit ? NPInvoke.Resize32(ManagedInvoke.Data, kov, size, out error) : NPInvoke.Resize64(ManagedInvoke.Data, kov, size, out error);
+    }
     //object
     public override Boolean Equals(Object obj) { return obj is NMem && (this == (NMem)obj); }
     public override Int32 GetHashCode() { return kov.GetHashCode(); }

@@ -5,6 +5,7 @@ using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Internal.ManagedResource;
 using WebAlvetor.ABCpdf14.Internal.Render;
+using ResourceType = WebAlvetor.ABCpdf14.Internal.ManagedResource.ResourceType;
 using WebAlvetor.FlashEngine;
 
 namespace WebAlvetor.ABCpdf14.Internal

@@ -45,7 +45,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 				return new ImageInputParam(bitmap.Width, bitmap.Height, DPI, bitmap.ColorSpaceType, pixels.HasAlpha, IsLossless(bitmap), bitmap.GetPaletteRGBA(), pixels.Buffer, pixels.Stride);
 			}
 
-			public static ConvertResult ConvertIfNeeded(ColorSpaces supportedCSs, ColorSpace colorSpace, ImageBitmap bitmap)
+			public static ConvertResult ConvertIfNeeded(ColorSpaces supportedCSs, Exporters.ColorSpace colorSpace, ImageBitmap bitmap)
 			{
 				ConvertResult res = new ConvertResult
 				{

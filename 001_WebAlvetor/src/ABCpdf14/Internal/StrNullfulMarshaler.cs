@@ -45,6 +45,13 @@ internal sealed class StrNullfulMarshaler : ICustomMarshaler
 	{
 	}
 
+	/// <summary>
+	/// The engine owns the length-prefixed text; MarshalNativeToManaged copies it, so nothing is freed here.
+	/// </summary>
+	public void CleanUpNativeData(IntPtr data)
+	{
+	}
+
 	public IntPtr MarshalManagedToNative(object obj)
 	{
 		throw new NotSupportedException();

@@ -3,7 +3,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.IO;
-namespace WebAlvetor.ABCpdf12.Internal.BinaryFilter {
+namespace WebAlvetor.ABCpdf14.Internal.BinaryFilter {
 
 	/// <summary>
 	/// Asks for nothing to be replaced at the end of the data and appends the string, encoded with
@@ -21,7 +21,7 @@ namespace WebAlvetor.ABCpdf12.Internal.BinaryFilter {
 		string mToAppend;
 	}
 }
-namespace WebAlvetor.ABCpdf12.Internal.BinaryFilter {
+namespace WebAlvetor.ABCpdf14.Internal.BinaryFilter {
 using System;
 	/// <summary>
 	/// A byte range [Start, End) of the data, to be replaced by Replacement, or removed when
@@ -46,7 +46,7 @@ using System;
 		public int End;
 	}
 }
-namespace WebAlvetor.ABCpdf12.Internal.BinaryFilter {
+namespace WebAlvetor.ABCpdf14.Internal.BinaryFilter {
 	using System.Text;
 	internal static class FilterUtils {
 		/// <summary>
@@ -55,12 +55,12 @@ namespace WebAlvetor.ABCpdf12.Internal.BinaryFilter {
 		/// boundary may be split.
 		/// </summary>
 		public static string Take(byte[] data, int charCount, Encoding encoding) {
-			var byteCount = data.Length <= charCount ? data.Length : Math.Min(charCount * encoding.GetByteCount(ae.amy(-1438934449)), data.Length);
+			var byteCount = data.Length <= charCount ? data.Length : Math.Min(charCount * encoding.GetByteCount(EncodedStrings.Get(-1438934449)), data.Length);
 			return encoding.GetString(data, 0, byteCount);
 		}
 	}
 }
-namespace WebAlvetor.ABCpdf12.Internal.BinaryFilter {
+namespace WebAlvetor.ABCpdf14.Internal.BinaryFilter {
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
@@ -93,7 +93,7 @@ using System.Collections.Generic;
 		IEnumerable<Regex> mMatchRegexes;
 	}
 }
-namespace WebAlvetor.ABCpdf12.Internal.BinaryFilter {
+namespace WebAlvetor.ABCpdf14.Internal.BinaryFilter {
 using System.Collections.Generic;
 using System.Text;
 using System.IO;

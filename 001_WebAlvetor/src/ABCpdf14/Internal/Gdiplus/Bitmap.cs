@@ -1,6 +1,7 @@
 namespace WebAlvetor.ABCpdf14.Internal.Gdiplus
 {
     using System;
+    using WebAlvetor.ABCpdf14.Internal.MIRINOR.Drawing;
     using System.Diagnostics;
     using System.IO;
     using WebAlvetor.ABCpdf14.Internal;

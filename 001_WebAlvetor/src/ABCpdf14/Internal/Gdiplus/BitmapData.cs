@@ -1,6 +1,7 @@
 namespace WebAlvetor.ABCpdf14.Internal.Gdiplus
 {
     using System;
+    using WebAlvetor.ABCpdf14.Internal.MIRINOR.Drawing;
     using WebAlvetor.ABCpdf14.Internal;
 
     /// <summary>
