@@ -8,6 +8,8 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG
 	using WebAlvetor.ABCpdf14.Internal.SVG.Elements;
 	using WebAlvetor.ABCpdf14.Internal.SVG.Attributes;
 	using Path = WebAlvetor.ABCpdf14.Internal.SVG.Elements.Path;
+	using Pattern = WebAlvetor.ABCpdf14.Internal.SVG.Elements.Pattern;
+	using Image = WebAlvetor.ABCpdf14.Internal.SVG.Elements.Image;
 	internal sealed class SVGDoc
 	{
 		public readonly Dictionary<string, SVGElement> ReferencedObjects = new Dictionary<string, SVGElement>();

@@ -71,7 +71,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 			mBBox.Height=2*r;
 
 			Graphics.PaintOperation paintOp=SetStyle(content);
-			if (paintOp!=PaintOperation.NoPaint)
+			if (paintOp!=PaintOperation.None)
 			{
 				content.Move(cx+r, cy);
 				content.Bezier(cx+r, cy+r*0.552, cx+r*0.552, cy+r, cx, cy+r);

@@ -66,7 +66,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 
 			// With no attributes supplied the stored styles are used as they are, and the reparse
 			// step is skipped along with its undo.
-			ReparsedStyles rpStyles = attributes == null ? null : ReparseStyle(attributes);
+			SVGElement.ReparsedStyles rpStyles = attributes == null ? null : ReparseStyle(attributes);
 			content.SaveState();
 
 			// Percentage lengths resolve against the box width for horizontal values and the box

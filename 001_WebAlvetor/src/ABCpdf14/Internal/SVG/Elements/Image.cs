@@ -65,7 +65,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
                 {
                     // otherwise try the path relative to the document
                     FileInfo fi = new FileInfo(mDoc.FileName);
-                    string p2 = fi.DirectoryName + Path.DirectorySeparatorChar + mUri;
+                    string p2 = fi.DirectoryName + System.IO.Path.DirectorySeparatorChar + mUri;
                     if (SVGUtils.FileExists(p2)) image.SetFile(p2);
                 }
             }

@@ -177,7 +177,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
                 }
                 // Content is added only when bounds exist and the style could be set. Otherwise
                 // the drawn sub-content is discarded.
-                if (SetStyle(content) != SetStyleResult.Undefined)
+                if (SetStyle(content) != PaintOperation.None)
                 {
                     // Flips Y and moves it by the box height, so y values counted downward land
                     // correctly on the PDF page.
