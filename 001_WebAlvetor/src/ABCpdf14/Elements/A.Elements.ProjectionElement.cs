@@ -181,11 +181,11 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			}
 			set {
 				if (value != null && value.Atom is Atoms.NumAtom) {
-					mEntryPS = SetElement<Element>(am.bkj(1512967367), false, Element.ElementFactories.AutodetectFactory, value);
+					mEntryPS = SetElement<Element>(am.bkj(1512967367), false, ElementFactories.AutodetectFactory, value);
 				} else if (value != null && value.Atom is Atoms.NameAtom) {
-					mEntryPS = SetElement<Element>(am.bkj(1512967367), false, Element.ElementFactories.AutodetectFactory, value);
+					mEntryPS = SetElement<Element>(am.bkj(1512967367), false, ElementFactories.AutodetectFactory, value);
 				} else if (value != null) {
-					mEntryPS = SetElement<Element>(am.bkj(1512967367), false, Element.ElementFactories.AutodetectFactory, value);
+					mEntryPS = SetElement<Element>(am.bkj(1512967367), false, ElementFactories.AutodetectFactory, value);
 				} else {
 					mEntryPS = SetElement<Element>(am.bkj(1512967367), false, null, null);
 				}

@@ -138,7 +138,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion version = base.GetEntryVersion (entry);
-            if(version!=PDFVersion.Unknown)
+            if(version!=PDFVersion.None)
                 return version;
 
             switch(entry)

@@ -110,7 +110,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             string entry)
         {
             PDFVersion version = base.GetEntryVersion (entry);
-            if(version!=PDFVersion.Unknown)
+            if(version!=PDFVersion.None)
                 return version;
 
             switch(entry)

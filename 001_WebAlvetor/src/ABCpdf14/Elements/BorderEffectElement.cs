@@ -50,7 +50,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion v = base.GetEntryVersion(entry);
-			if (v != PDFVersion.Unspecified) return v;
+			if (v != PDFVersion.None) return v;
 			if (entry == am.bkj(1512988249)) v = PDFVersion.PDF10;//S
 			else if (entry == am.bkj(1512993850)) v = PDFVersion.PDF10;//I
 			return v;

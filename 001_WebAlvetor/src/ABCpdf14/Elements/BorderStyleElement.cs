@@ -46,7 +46,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			PDFVersion v = base.GetEntryVersion(entry);
 			// Base class versions take precedence; the local list covers only this dictionary's
 			// own keys.
-			if (v != PDFVersion.Unspecified) return v;
+			if (v != PDFVersion.None) return v;
 			if (entry == am.bkj(1512978064)) v = PDFVersion.PDF10;//Type
 			else if (entry == am.bkj(1512983319)) v = PDFVersion.PDF10;//W
 			else if (entry == am.bkj(1512988249)) v = PDFVersion.PDF10;//S

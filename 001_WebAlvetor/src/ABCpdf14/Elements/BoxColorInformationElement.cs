@@ -45,7 +45,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion v = base.GetEntryVersion(entry);
-			if (v != PDFVersion.Unspecified) return v;
+			if (v != PDFVersion.None) return v;
 			// All four box keys share one version; the base class result still takes precedence.
 			if (entry == am.bkj(1512991417)) v = PDFVersion.PDF10;//CropBox
 			else if (entry == am.bkj(1512991371)) v = PDFVersion.PDF10;//BleedBox

@@ -45,7 +45,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion v = base.GetEntryVersion(entry);
-			if (v != PDFVersion.Unspecified) return v;
+			if (v != PDFVersion.None) return v;
 			if (entry == am.bkj(1512994742)) v = PDFVersion.PDF10;//C
 			else if (entry == am.bkj(1512983319)) v = PDFVersion.PDF10;//W
 			else if (entry == am.bkj(1512988249)) v = PDFVersion.PDF10;//S

@@ -73,7 +73,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			// Assign returning false means the atom or host does not fit this element type, so
 			// construction fails rather than yielding an unbound wrapper.
-			if (!Assign(atom, host)) throw new ArgumentException(Helpers.GetString("CtorBadAssign"));
+			if (!Assign(atom, host)) throw new ArgumentException(am._("CtorBadAssign"));
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <param name="obj">The indirect object containing the element's data</param>
 		public CIDFontElement(IndirectObject obj) : this()
 		{
-			if (!Assign(obj)) throw new ArgumentException(Helpers.GetString("CtorBadAssignObj"));
+			if (!Assign(obj)) throw new ArgumentException(am._("CtorBadAssignObj"));
 		}
 
 		/// <summary>
@@ -140,7 +140,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// A version known to the base class wins; the switch below only answers for entries
 			// the base leaves NotSet.
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.NotSet) return(version);
+			if (version != PDFVersion.None) return(version);
 			switch (entry)
 			{
 				case "Type": version = PDFVersion.PDF10; break;

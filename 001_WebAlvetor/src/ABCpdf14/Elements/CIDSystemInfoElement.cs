@@ -27,7 +27,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public CIDSystemInfoElement(Atom atom, IndirectObject host) : this()
 		{
 			// Assign succeeds only when the base accepts the atom and it is a dictionary.
-			if (!Assign(atom, host)) throw new ArgumentException(Helpers.GetString("CtorBadAssign"));
+			if (!Assign(atom, host)) throw new ArgumentException(am._("CtorBadAssign"));
 		}
 
 		/// <summary>
@@ -38,7 +38,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			// An indirect object whose value cannot be assigned, for example one that is not a
 			// dictionary, makes construction fail.
-			if (!Assign(obj)) throw new ArgumentException(Helpers.GetString("CtorBadAssignObj"));
+			if (!Assign(obj)) throw new ArgumentException(am._("CtorBadAssignObj"));
 		}
 
 		/// <summary>
@@ -103,7 +103,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// Base class versions take priority; the switch only covers the three
 			// character-collection entries.
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.NotSet) return(version);
+			if (version != PDFVersion.None) return(version);
 			switch (entry)
 			{
 				case "Registry": version = PDFVersion.PDF10; break;

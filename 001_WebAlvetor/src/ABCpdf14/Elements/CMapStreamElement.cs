@@ -42,7 +42,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			// Assign fails unless the atom belongs to a stream object, so non-stream input makes
 			// construction throw.
-			if (!Assign(atom, host)) throw new ArgumentException(Helpers.GetString("CtorBadAssign"));
+			if (!Assign(atom, host)) throw new ArgumentException(am._("CtorBadAssign"));
 		}
 
 		/// <summary>
@@ -51,7 +51,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <param name="obj">The indirect object containing the element's data</param>
 		public CMapStreamElement(IndirectObject obj) : this()
 		{
-			if (!Assign(obj)) throw new ArgumentException(Helpers.GetString("CtorBadAssignObj"));
+			if (!Assign(obj)) throw new ArgumentException(am._("CtorBadAssignObj"));
 		}
 
 		/// <summary>
@@ -117,14 +117,14 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.NotSet) return(version);
+			if (version != PDFVersion.None) return(version);
 			// The stream's own entries, such as length and filters, get their versions from the
 			// stream wrapper before the CMap switch is used.
 			StreamElement stream = StreamElement;
 			if (stream != null)
 			{
 				version = stream.GetEntryVersion(entry);
-				if (version != PDFVersion.NotSet) return(version);
+				if (version != PDFVersion.None) return(version);
 			}
 			switch (entry)
 			{

@@ -78,7 +78,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		}
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion v = base.GetEntryVersion(entry);
-			if (v != PDFVersion.Any)
+			if (v != PDFVersion.None)
 				return v;
 			if (entry == "am.bkj(1512991701)")
 				v = PDFVersion.PDF10;

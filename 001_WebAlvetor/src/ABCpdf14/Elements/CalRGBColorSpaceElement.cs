@@ -54,7 +54,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// </summary>
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion v = base.GetEntryVersion(entry);
-			if (v != PDFVersion.Any)
+			if (v != PDFVersion.None)
 				return v;
 			return PDFVersion.PDF10;
 		}

@@ -70,7 +70,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// </summary>
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion v = base.GetEntryVersion(entry);
-			if (v != PDFVersion.Any)
+			if (v != PDFVersion.None)
 				return v;
 			if (entry == "am.bkj(1512964490)")
 				v = PDFVersion.PDF10;

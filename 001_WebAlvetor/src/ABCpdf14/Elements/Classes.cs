@@ -78,7 +78,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
         /// <exclude/>
         public override PDFVersion GetEntryVersion(String entry) {
             PDFVersion version = base.GetEntryVersion(entry);
-            if (version != PDFVersion.Default) return version;
+            if (version != PDFVersion.None) return version;
             if (entry == "S"){
                 version = PDFVersion.PDF10;
             }//fi
@@ -274,7 +274,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
         /// <exclude/>
         public override PDFVersion GetEntryVersion(String entry) {
             PDFVersion version = base.GetEntryVersion(entry);
-            if (version != PDFVersion.Default) return version;
+            if (version != PDFVersion.None) return version;
             if (entry == "Subtype"){
                 version = PDFVersion.PDF10;
             }//fi
@@ -428,11 +428,11 @@ namespace WebAlvetor.ABCpdf14.Elements {
         /// <exclude/>
         public override PDFVersion GetEntryVersion(String entry) {
             PDFVersion version = base.GetEntryVersion(entry);
-            if (version != PDFVersion.Default) return version;
+            if (version != PDFVersion.None) return version;
             {StreamElement element = StreamElement;
                 if (element != null) {
                     version = element.GetEntryVersion(entry);
-                    if (version != PDFVersion.Default) return version;
+                    if (version != PDFVersion.None) return version;
                 }}
             if (entry == "Type"){
                 version = PDFVersion.PDF10;
@@ -680,7 +680,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
         /// <exclude/>
         public override PDFVersion GetEntryVersion(String entry) {
             PDFVersion version = base.GetEntryVersion(entry);
-            if (version != PDFVersion.Default) return version;
+            if (version != PDFVersion.None) return version;
             if (entry == "AU"){
                 version = PDFVersion.PDF10;
             }//fi
@@ -892,7 +892,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
         /// <exclude/>
         public override PDFVersion GetEntryVersion(String entry) {
             PDFVersion version = base.GetEntryVersion(entry);
-            if (version != PDFVersion.Default) return version;
+            if (version != PDFVersion.None) return version;
             if (entry == "Subtype"){
                 version = PDFVersion.PDF10;
             }//fi

@@ -95,7 +95,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             // Versions known to the base class take precedence; the entries below are only
             // consulted when the base returns Unknown.
             PDFVersion ver = base.GetEntryVersion(entry);
-            if (ver != PDFVersion.Unknown) return ver;
+            if (ver != PDFVersion.None) return ver;
             // The Type entry needs a later version than the five colour arrays, which all share
             // the same extension level.
             if (entry == am.bkj(1512978064)) return PDFVersion.PDF20;

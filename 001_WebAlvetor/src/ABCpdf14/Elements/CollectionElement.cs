@@ -96,7 +96,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             PDFVersion ver = base.GetEntryVersion(entry);
             // Base class versions win; this list is only used for entries the base reports as
             // Unknown.
-            if (ver != PDFVersion.Unknown) return ver;
+            if (ver != PDFVersion.None) return ver;
             if (entry == am.bkj(1512978064)) return PDFVersion.PDF10;
             if (entry == am.bkj(1512991848)) return PDFVersion.PDF10;
             if (entry == am.bkj(1512994389)) return PDFVersion.PDF10;

@@ -78,7 +78,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             PDFVersion ver = base.GetEntryVersion(entry);
             // Every entry of a field needs only the base version unless the base class says
             // otherwise.
-            if (ver != PDFVersion.Unknown) return ver;
+            if (ver != PDFVersion.None) return ver;
             if (entry == am.bkj(1512978064)) return PDFVersion.PDF10;
             if (entry == am.bkj(1512964490)) return PDFVersion.PDF10;
             if (entry == am.bkj(1512993842)) return PDFVersion.PDF10;

@@ -75,7 +75,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion ver = base.GetEntryVersion(entry);
-            if (ver != PDFVersion.Unknown) return ver;
+            if (ver != PDFVersion.None) return ver;
             // Only Type has a known version; any other entry keeps whatever the base class
             // returns.
             if (entry == am.bkj(1512978064)) return PDFVersion.PDF10;

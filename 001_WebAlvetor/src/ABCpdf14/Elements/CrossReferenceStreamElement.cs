@@ -68,12 +68,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 			PDFVersion v = base.GetEntryVersion(entry);
 			// Versions known to the base class or the stream dictionary take precedence over the
 			// table below.
-			if (v != PDFVersion.NotProcessed) return v;
+			if (v != PDFVersion.None) return v;
 			StreamElement stream = StreamElement;
 			if (stream != null)
 			{
 				v = stream.GetEntryVersion(entry);
-				if (v != PDFVersion.NotProcessed) return v;
+				if (v != PDFVersion.None) return v;
 			}
 			switch (entry)
 			{

@@ -32,7 +32,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(String entry)
 		{
 			PDFVersion v = base.GetEntryVersion(entry);
-			if (v != PDFVersion.NotProcessed) return v;
+			if (v != PDFVersion.None) return v;
 			switch (entry)
 			{
 				case "5052026": return PDFVersion.PDF10;// Type

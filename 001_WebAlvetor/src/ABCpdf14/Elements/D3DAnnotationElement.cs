@@ -40,13 +40,13 @@ namespace WebAlvetor.ABCpdf14.Elements
             // Throws when the atom cannot be taken as this element, so a constructed instance is
             // always bound to its atom and host.
             if (!Assign(atom, host))
-                throw new ArgumentException(Validation.SR.GetString(Validation.SR.ArgumentElementAtomMismatch));
+                throw new ArgumentException(am._("ArgumentElementAtomMismatch"));
         }
         public D3DAnnotationElement(WebAlvetor.ABCpdf14.Objects.IndirectObject obj)
             : this()
         {
             if (!Assign(obj))
-                throw new ArgumentException(Validation.SR.GetString(Validation.SR.ArgumentElementObjectMismatch));
+                throw new ArgumentException(am._("ArgumentElementObjectMismatch"));
         }
         public D3DAnnotationElement(Element relation, CreationOptions options = CreationOptions.Default)
             : this()

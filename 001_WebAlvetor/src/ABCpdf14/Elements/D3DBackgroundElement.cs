@@ -19,13 +19,13 @@ namespace WebAlvetor.ABCpdf14.Elements
             : this()
         {
             if (!Assign(atom, host))
-                throw new ArgumentException(Validation.SR.GetString(Validation.SR.ArgumentElementAtomMismatch));
+                throw new ArgumentException(am._("ArgumentElementAtomMismatch"));
         }
         public D3DBackgroundElement(WebAlvetor.ABCpdf14.Objects.IndirectObject obj)
             : this()
         {
             if (!Assign(obj))
-                throw new ArgumentException(Validation.SR.GetString(Validation.SR.ArgumentElementObjectMismatch));
+                throw new ArgumentException(am._("ArgumentElementObjectMismatch"));
         }
         public D3DBackgroundElement(Element relation, CreationOptions options = CreationOptions.Default)
             : this()

@@ -93,7 +93,7 @@ public override PDFVersion GetEntryVersion(string entry)
 // Versions known to the base class win, so this table is only consulted for names the base does
 // not recognise.
 PDFVersion version=base.GetEntryVersion(entry);
-if(version!=PDFVersion.Unknown)return version;
+if(version!=PDFVersion.None)return version;
 // The switch on length and then on one character only narrows the search; every branch still
 // compares the whole name, so "X1" reaches case '1' and falls through to return Unknown.
 if(entry!=null)switch(entry.Length){

@@ -81,7 +81,7 @@ entries.AddRange(new string[]{ "Subtype" });
 public override PDFVersion GetEntryVersion(string entry)
 {
 PDFVersion version=base.GetEntryVersion(entry);
-if(version!=PDFVersion.Unknown)return version;
+if(version!=PDFVersion.None)return version;
 // Versions come from the base class first; these three names are used only when it returns
 // Unknown, and any other name gives Unknown back.
 if(entry=="Type")return PDFVersion.PDF17Extension3;

@@ -88,7 +88,7 @@ entries.AddRange(new string[]{ "N","Instance" });
 public override PDFVersion GetEntryVersion(string entry)
 {
 PDFVersion version=base.GetEntryVersion(entry);
-if(version!=PDFVersion.Unknown)return version;
+if(version!=PDFVersion.None)return version;
 // Type, M, N, O and V return PDF10, while Data, Instance and RM return the extension version; as
 // elsewhere, the whole name is compared inside each branch.
 if(entry!=null)switch(entry.Length){

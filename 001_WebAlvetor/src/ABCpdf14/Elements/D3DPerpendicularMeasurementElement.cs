@@ -34,7 +34,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
             // Assign returns false when the atom is not a dictionary of this kind. The constructor
             // turns that into an ArgumentException instead of leaving a half-bound element.
             if (!Assign(atom, host)) {
-                throw new System.ArgumentException(RS.WRS("InvalidObjectType"));
+                throw new System.ArgumentException(am._("InvalidObjectType"));
             }
         }
 
@@ -42,7 +42,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
             : this() {
             // Same rule as above, for an element built from an existing indirect object.
             if (!Assign(obj)) {
-                throw new System.ArgumentException(RS.WRS("InvalidObjectType"));
+                throw new System.ArgumentException(am._("InvalidObjectType"));
             }
         }
 
@@ -77,8 +77,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
             PDFVersion ret = base.GetEntryVersion(entry);
             // A version known to the base class takes priority. Only entries the base does not
             // recognise fall through to this class's list. Any name in neither list stays
-            // PDFVersion.Unknown.
-            if (ret != PDFVersion.Unknown) {
+            // PDFVersion.None.
+            if (ret != PDFVersion.None) {
                 return ret;
             }
             switch (entry) {

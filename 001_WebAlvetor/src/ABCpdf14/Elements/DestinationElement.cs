@@ -42,7 +42,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// here with an ArgumentException.
 			if(!Assign(atom, host))
 			{
-				throw new ArgumentException(StringRes.ParameterTypeMismatch);
+				throw new ArgumentException(am._("ParameterTypeMismatch"));
 			}
 		}
 
@@ -55,7 +55,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// Fails unless the object's atom is an array.
 			if(!Assign(obj))
 			{
-				throw new ArgumentException(StringRes.ParameterTypeMismatch);
+				throw new ArgumentException(am._("ParameterTypeMismatch"));
 			}
 		}
 

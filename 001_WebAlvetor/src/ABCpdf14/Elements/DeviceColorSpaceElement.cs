@@ -31,7 +31,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			if(!Assign(atom, host))
 			{
-				throw new ArgumentException(StringRes.ParameterTypeMismatch);
+				throw new ArgumentException(am._("ParameterTypeMismatch"));
 			}
 		}
 
@@ -43,7 +43,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			if(!Assign(obj))
 			{
-				throw new ArgumentException(StringRes.ParameterTypeMismatch);
+				throw new ArgumentException(am._("ParameterTypeMismatch"));
 			}
 		}
 

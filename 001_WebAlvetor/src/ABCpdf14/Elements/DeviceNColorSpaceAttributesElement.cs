@@ -46,7 +46,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			if(!Assign(atom, host))
 			{
 				// Thrown when the atom is not a dictionary.
-				throw new ArgumentException(StringRes.ParameterTypeMismatch);
+				throw new ArgumentException(am._("ParameterTypeMismatch"));
 			}
 		}
 
@@ -58,7 +58,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			if(!Assign(obj))
 			{
-				throw new ArgumentException(StringRes.ParameterTypeMismatch);
+				throw new ArgumentException(am._("ParameterTypeMismatch"));
 			}
 		}
 
@@ -130,13 +130,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// Returns the introduction version of an entry in the dictionary.
 		/// </summary>
 		/// <param name="entry">The key of the entry in dictionary.</param>
-		/// <returns>A &lt;see cref="PDFVersion"/&gt; value indicating the version of the entry or &lt;see cref="PDFVersion.Undefined"/&gt; if this was not
+		/// <returns>A &lt;see cref="PDFVersion"/&gt; value indicating the version of the entry or &lt;see cref="PDFVersion.None"/&gt; if this was not
 		/// possible; to determine the version.</returns>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			// A version known to the base class wins over the table below.
 			PDFVersion result = base.GetEntryVersion(entry);
-			if(result != PDFVersion.Undefined)
+			if(result != PDFVersion.None)
 			{
 				return result;
 			}

@@ -44,7 +44,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			if(!Assign(atom, host))
 			{
-				throw new ArgumentException(StringRes.ParameterTypeMismatch);
+				throw new ArgumentException(am._("ParameterTypeMismatch"));
 			}
 		}
 
@@ -57,7 +57,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			if(!Assign(obj))
 			{
 				// Thrown when the object's atom is not a dictionary.
-				throw new ArgumentException(StringRes.ParameterTypeMismatch);
+				throw new ArgumentException(am._("ParameterTypeMismatch"));
 			}
 		}
 
@@ -128,14 +128,14 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// Returns the introduction version of an entry in the dictionary.
 		/// </summary>
 		/// <param name="entry">The key of the entry in dictionary.</param>
-		/// <returns>A &lt;see cref="PDFVersion"/&gt; value indicating the version of the entry or &lt;see cref="PDFVersion.Undefined"/&gt; if this was not
+		/// <returns>A &lt;see cref="PDFVersion"/&gt; value indicating the version of the entry or &lt;see cref="PDFVersion.None"/&gt; if this was not
 		/// possible; to determine the version.</returns>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			// A version known to the base class wins; the three entries below are reported as PDF
 			// 1.0.
 			PDFVersion result = base.GetEntryVersion(entry);
-			if(result != PDFVersion.Undefined)
+			if(result != PDFVersion.None)
 			{
 				return result;
 			}

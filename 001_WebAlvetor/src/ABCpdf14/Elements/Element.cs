@@ -599,7 +599,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			}
 		}
 		
-		internal T GetElement<T>(String name, Boolean indirect, Factory factory) where T: Element, new() {
+		internal T GetElement<T>(String name, Boolean indirect = false, Factory factory = null) where T: Element, new() {
 			if (DictAtom == null) {
 				if (ValidationContext != null) {
 					ValidationContext.ReportIncorrectItemType(typeof(DictAtom).Name, (Atom != null)? Atom.GetType().Name: am.bkj(1512991438), Atom);
@@ -647,7 +647,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			return element;
 		}
 
-		internal T GetElement<T>(int index, Boolean indirect, Factory factory) where T: Element, new() {
+		internal T GetElement<T>(int index, Boolean indirect = false, Factory factory = null) where T: Element, new() {
 			if (ArrayAtom == null) {
 				return null;
 			}
@@ -692,7 +692,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			return element;
 		}
 
-		internal DictElement<T> GetDictElement<T>(String name, Boolean indirect, Factory factory) where T: Element, new() {
+		internal DictElement<T> GetDictElement<T>(String name, Boolean indirect = false, Factory factory = null) where T: Element, new() {
 			// The dictionary itself is read as a direct element; the indirect flag and the factory
 			// apply to its entries, not to the dictionary.
 			DictElement<T> result = GetElement<DictElement<T>>(name, false, null);
@@ -714,7 +714,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			return element;
 		}
 				
-		internal ArrayElement<T> GetArrayElement<T>(String name, Boolean indirect, Boolean allowSingular, Boolean allowNullable, Factory factory) where T: Element, new() {
+		internal ArrayElement<T> GetArrayElement<T>(String name, Boolean indirect = false, Boolean allowSingular = false, Boolean allowNullable = false, Factory factory = null) where T: Element, new() {
 			if (DictAtom == null) {
 				if (ValidationContext != null) {
 					ValidationContext.ReportIncorrectItemType(typeof(DictAtom).Name, (Atom != null)? Atom.GetType().Name: am.bkj(1512991438), Atom);
@@ -1064,6 +1064,14 @@ namespace WebAlvetor.ABCpdf14.Elements {
 				mEntryMetadata = SetElement<MetadataStreamElement>(am.bkj(1512990833), true, null, value);
 			}
 		}
+
+		internal T SetElement<T>(String name, T element) where T: Element, new() { return SetElement<T>(name, false, null, element); }
+		internal T SetElement<T>(String name, Boolean indirect, T element) where T: Element, new() { return SetElement<T>(name, indirect, null, element); }
+		internal T SetElement<T>(int index, Boolean indirect, T element) where T: Element, new() { return SetElement<T>(index, indirect, null, element); }
+		internal DictElement<T> SetDictElement<T>(String name, DictElement<T> element) where T: Element, new() { return SetDictElement<T>(name, false, null, element); }
+		internal ArrayElement<T> SetArrayElement<T>(String name, ArrayElement<T> element) where T: Element, new() { return SetArrayElement<T>(name, false, false, false, null, element); }
+		internal ArrayElement<T> SetArrayElement<T>(String name, Boolean indirect, ArrayElement<T> element) where T: Element, new() { return SetArrayElement<T>(name, indirect, false, false, null, element); }
+		internal ArrayElement<T> SetArrayElement<T>(String name, Boolean indirect, Boolean allowSingular, ArrayElement<T> element) where T: Element, new() { return SetArrayElement<T>(name, indirect, allowSingular, false, null, element); }
 
 		internal delegate Element Factory(Atom atom, IndirectObject host, Object reference);
 	}

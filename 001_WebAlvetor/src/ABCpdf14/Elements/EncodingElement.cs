@@ -36,7 +36,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// A false result means the atom is not a dictionary or the base class rejected it; the
 			// element is never left half-assigned for callers.
 			if (!Assign(atom, host))
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Universal.GetString(1512992882));
+				throw new ArgumentException(am.bkj(1512992882));
 		}
 		/// <summary>
 		/// This constructor is called in the normal course of a document load 
@@ -50,7 +50,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			: this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Universal.GetString(1512992830));
+				throw new ArgumentException(am.bkj(1512992830));
 		}
 		/// <summary>
 		/// Creates an Encoding element.
@@ -113,15 +113,15 @@ namespace WebAlvetor.ABCpdf14.Elements
 			PDFVersion ret = base.GetEntryVersion(entry);
 			if (ret != PDFVersion.None)
 				return ret;
-			if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1512978064))//Type
+			if (entry == am.bkj(1512978064))//Type
 			{
 				ret = PDFVersion.PDF10;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1513011194))//BaseEncoding
+			else if (entry == am.bkj(1513011194))//BaseEncoding
 			{
 				ret = PDFVersion.PDF10;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1513011145))//Differences
+			else if (entry == am.bkj(1513011145))//Differences
 			{
 				ret = PDFVersion.PDF10;
 			}
@@ -155,28 +155,28 @@ namespace WebAlvetor.ABCpdf14.Elements
 				// validation through this element; it is cleared in the finally block.
 				ValidationContext = validation;
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1512978064));//Type
+				validation.Start(am.bkj(1512978064));//Type
 				val = EntryType;
 				// A missing Type is accepted; only a present value other than the expected name is
 				// reported.
-				if (!(val == WebAlvetor.ABCpdf14.Universal.GetString(1512964595)) &&
+				if (!(val == am.bkj(1512964595)) &&
 					val != null)
 				{
 					validation.ReportIncorrectEntryValue(val);
 				}
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1513011194));//BaseEncoding
+				validation.Start(am.bkj(1513011194));//BaseEncoding
 				val = EntryBaseEncoding;
 				// BaseEncoding may be absent; a present value must be one of three allowed names.
-				if (!(val == WebAlvetor.ABCpdf14.Universal.GetString(1512976918) ||
-						val == WebAlvetor.ABCpdf14.Universal.GetString(1512977401) ||
-						val == WebAlvetor.ABCpdf14.Universal.GetString(1512979726)) &&
+				if (!(val == am.bkj(1512976918) ||
+						val == am.bkj(1512977401) ||
+						val == am.bkj(1512979726)) &&
 						val != null)
 				{
 					validation.ReportIncorrectEntryValue(val);
 				}
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1513011145));//Differences
+				validation.Start(am.bkj(1513011145));//Differences
 				// Reading the property fills the cached field, so mEntryDifferences is non-null
 				// whenever diffs is.
 				ArrayElement<Element> diffs = EntryDifferences;
@@ -225,11 +225,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1512978064));//Type
+				return GetName(am.bkj(1512978064));//Type
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1512978064), value);//Type
+				SetName(am.bkj(1512978064), value);//Type
 			}
 		}
 
@@ -243,11 +243,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1513011194));//BaseEncoding
+				return GetName(am.bkj(1513011194));//BaseEncoding
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1513011194), value);//BaseEncoding
+				SetName(am.bkj(1513011194), value);//BaseEncoding
 			}
 		}
 
@@ -269,13 +269,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 				// The array is looked up once and cached until ClearCache resets the field; a
 				// missing entry stays null and is looked up again on the next read.
 				if (mEntryDifferences == null)
-					return (ArrayElement<Element>)(mEntryDifferences = GetArrayElement<Element>(WebAlvetor.ABCpdf14.Universal.GetString(1513011145), false, false, false, ElementFactories.AutodetectFactory));//Differences
+					return (ArrayElement<Element>)(mEntryDifferences = GetArrayElement<Element>(am.bkj(1513011145), false, false, false, ElementFactories.AutodetectFactory));//Differences
 				return mEntryDifferences;
 			}
 			set
 			{
 				// The cache holds whatever SetArrayElement returns, not the value passed in.
-				mEntryDifferences = SetArrayElement<Element>(WebAlvetor.ABCpdf14.Universal.GetString(1513011145), false, false, false, ElementFactories.AutodetectFactory, value);//Differences
+				mEntryDifferences = SetArrayElement<Element>(am.bkj(1513011145), false, false, false, ElementFactories.AutodetectFactory, value);//Differences
 			}
 		}
 

@@ -28,7 +28,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			// A false result means the atom is not a dictionary or the base class rejected it.
 			if (!Assign(atom, host))
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Universal.GetString(1512992882));
+				throw new ArgumentException(am.bkj(1512992882));
 		}
 		/// <summary>
 		/// This constructor is called in the normal course of a document load 
@@ -42,7 +42,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			: this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Universal.GetString(1512992830));
+				throw new ArgumentException(am.bkj(1512992830));
 		}
 		/// <summary>
 		/// Creates an EncryptedPayload element.
@@ -104,7 +104,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// Names listed here are added during validation when absent from the dictionary.
 			entries.AddRange(new string[]
 			{
-				WebAlvetor.ABCpdf14.Universal.GetString(1512964490),//Subtype
+				am.bkj(1512964490),//Subtype
 			}
 			);
 		}
@@ -125,15 +125,15 @@ namespace WebAlvetor.ABCpdf14.Elements
 			if (ret != PDFVersion.None)
 				return ret;
 			// Every entry this class knows about dates from PDF 2.0.
-			if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1512978064))//Type
+			if (entry == am.bkj(1512978064))//Type
 			{
 				ret = PDFVersion.PDF20;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1512964490))//Subtype
+			else if (entry == am.bkj(1512964490))//Subtype
 			{
 				ret = PDFVersion.PDF20;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1512991578))//Version
+			else if (entry == am.bkj(1512991578))//Version
 			{
 				ret = PDFVersion.PDF20;
 			}
@@ -160,16 +160,16 @@ namespace WebAlvetor.ABCpdf14.Elements
 				base.Validate(validation);
 				ValidationContext = validation;
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1512978064));//Type
+				validation.Start(am.bkj(1512978064));//Type
 				val = EntryType;
 				// A missing Type is allowed; only a wrong value is reported.
-				if (!(val == WebAlvetor.ABCpdf14.Universal.GetString(1513011167)) &&
+				if (!(val == am.bkj(1513011167)) &&
 					val != null)
 				{
 					validation.ReportIncorrectEntryValue(val);
 				}
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1512964490));//Subtype
+				validation.Start(am.bkj(1512964490));//Subtype
 				// Subtype is required, so its absence is reported even though no particular value
 				// is checked.
 				if (EntrySubtype == null)
@@ -177,7 +177,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					validation.ReportMissingRequiredEntry();
 				}
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1512991578));//Version
+				validation.Start(am.bkj(1512991578));//Version
 				// Version is read but has no value check.
 				val = EntryVersion;
 			}
@@ -204,11 +204,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1512978064));//Type
+				return GetName(am.bkj(1512978064));//Type
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1512978064), value);//Type
+				SetName(am.bkj(1512978064), value);//Type
 			}
 		}
 
@@ -222,11 +222,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1512964490));//Subtype
+				return GetName(am.bkj(1512964490));//Subtype
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1512964490), value);//Subtype
+				SetName(am.bkj(1512964490), value);//Subtype
 			}
 		}
 
@@ -240,11 +240,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1512991578));//Version
+				return GetName(am.bkj(1512991578));//Version
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1512991578), value);//Version
+				SetName(am.bkj(1512991578), value);//Version
 			}
 		}
 

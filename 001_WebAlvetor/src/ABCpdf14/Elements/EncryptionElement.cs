@@ -39,7 +39,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			// A false result means the atom is not a dictionary or the base class rejected it.
 			if (!Assign(atom, host))
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Universal.GetString(1512992882));
+				throw new ArgumentException(am.bkj(1512992882));
 		}
 		/// <summary>
 		/// This constructor is called in the normal course of a document load 
@@ -53,7 +53,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			: this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Universal.GetString(1512992830));
+				throw new ArgumentException(am.bkj(1512992830));
 		}
 		/// <summary>
 		/// Creates an Encryption element.
@@ -114,8 +114,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 			base.GetRequiredEntries(entries);
 			entries.AddRange(new string[]
 			{
-				WebAlvetor.ABCpdf14.Universal.GetString(1513010856),//Filter
-				WebAlvetor.ABCpdf14.Universal.GetString(1512991402),//V
+				am.bkj(1513010856),//Filter
+				am.bkj(1512991402),//V
 			}
 			);
 		}
@@ -135,39 +135,39 @@ namespace WebAlvetor.ABCpdf14.Elements
 			PDFVersion ret = base.GetEntryVersion(entry);
 			if (ret != PDFVersion.None)
 				return ret;
-			if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1513010856))//Filter
+			if (entry == am.bkj(1513010856))//Filter
 			{
 				ret = PDFVersion.PDF10;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1513011110))//SubFilter
+			else if (entry == am.bkj(1513011110))//SubFilter
 			{
 				ret = PDFVersion.PDF13;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1512991402))//V
+			else if (entry == am.bkj(1512991402))//V
 			{
 				// V is dated by its current value, not by its name, so the result depends on the
 				// dictionary's contents.
 				ret = VersionForAlgorithm(EntryV);
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1512997131))//Length
+			else if (entry == am.bkj(1512997131))//Length
 			{
 				// Flags are combined: the entry appeared in PDF 1.4 and is marked deprecated in
 				// PDF 2.0.
 				ret = PDFVersion.PDF14 | PDFVersion.PDF20Deprecated;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1513011126))//CF
+			else if (entry == am.bkj(1513011126))//CF
 			{
 				ret = PDFVersion.PDF15;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1513011087))//StmF
+			else if (entry == am.bkj(1513011087))//StmF
 			{
 				ret = PDFVersion.PDF15;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1513011098))//StrF
+			else if (entry == am.bkj(1513011098))//StrF
 			{
 				ret = PDFVersion.PDF15;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1513011089))//EFF
+			else if (entry == am.bkj(1513011089))//EFF
 			{
 				ret = PDFVersion.PDF16;
 			}
@@ -213,25 +213,25 @@ namespace WebAlvetor.ABCpdf14.Elements
 				base.Validate(validation);
 				ValidationContext = validation;
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1513010856));//Filter
+				validation.Start(am.bkj(1513010856));//Filter
 				// Filter is required, so its absence is reported.
 				if (EntryFilter == null)
 				{
 					validation.ReportMissingRequiredEntry();
 				}
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1513011110));//SubFilter
+				validation.Start(am.bkj(1513011110));//SubFilter
 				val = EntrySubFilter;
 				// SubFilter is optional; a present value must be one of three allowed names.
-				if (!(val == WebAlvetor.ABCpdf14.Universal.GetString(1513026625) ||
-						val == WebAlvetor.ABCpdf14.Universal.GetString(1513026645) ||
-						val == WebAlvetor.ABCpdf14.Universal.GetString(1513026617)) &&
+				if (!(val == am.bkj(1513026625) ||
+						val == am.bkj(1513026645) ||
+						val == am.bkj(1513026617)) &&
 						val != null)
 				{
 					validation.ReportIncorrectEntryValue(val.ToString());
 				}
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1512991402));//V
+				validation.Start(am.bkj(1512991402));//V
 				valNum = EntryV;
 				// The allowed range for V is 0 to 5, matching VersionForAlgorithm. A null V
 				// compares false both ways, so a missing V is not reported here.
@@ -241,22 +241,22 @@ namespace WebAlvetor.ABCpdf14.Elements
 					validation.ReportIncorrectEntryValue(valNum.ToString());
 				}
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1512997131));//Length
+				validation.Start(am.bkj(1512997131));//Length
 				// Length, StmF, StrF and EFF are read but have no value checks.
 				valNum = EntryLength;
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1513011126));//CF
+				validation.Start(am.bkj(1513011126));//CF
 				// The CF dictionary is checked only when present.
 				if ((elem = EntryCF) != null)
 					elem.Validate(validation);
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1513011087));//StmF
+				validation.Start(am.bkj(1513011087));//StmF
 				val = EntryStmF;
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1513011098));//StrF
+				validation.Start(am.bkj(1513011098));//StrF
 				val = EntryStrF;
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1513011089));//EFF
+				validation.Start(am.bkj(1513011089));//EFF
 				val = EntryEFF;
 			}
 			catch (Exception e)
@@ -282,11 +282,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1513010856));//Filter
+				return GetName(am.bkj(1513010856));//Filter
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1513010856), value);//Filter
+				SetName(am.bkj(1513010856), value);//Filter
 			}
 		}
 
@@ -299,11 +299,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1513011110));//SubFilter
+				return GetName(am.bkj(1513011110));//SubFilter
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1513011110), value);//SubFilter
+				SetName(am.bkj(1513011110), value);//SubFilter
 			}
 		}
 
@@ -317,11 +317,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetNum(WebAlvetor.ABCpdf14.Universal.GetString(1512991402));//V
+				return GetNum(am.bkj(1512991402));//V
 			}
 			set
 			{
-				SetNum(WebAlvetor.ABCpdf14.Universal.GetString(1512991402), value);//V
+				SetNum(am.bkj(1512991402), value);//V
 			}
 		}
 
@@ -334,11 +334,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetNum(WebAlvetor.ABCpdf14.Universal.GetString(1512997131));//Length
+				return GetNum(am.bkj(1512997131));//Length
 			}
 			set
 			{
-				SetNum(WebAlvetor.ABCpdf14.Universal.GetString(1512997131), value);//Length
+				SetNum(am.bkj(1512997131), value);//Length
 			}
 		}
 
@@ -359,13 +359,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 				// Cached after the first successful lookup until ClearCache; a missing entry is
 				// looked up again on each read.
 				if (mEntryCF == null)
-					return (Element)(mEntryCF = GetElement<Element>(WebAlvetor.ABCpdf14.Universal.GetString(1513011126), false, null));//CF
+					return (Element)(mEntryCF = GetElement<Element>(am.bkj(1513011126), false, null));//CF
 				return mEntryCF;
 			}
 			set
 			{
 				// The cache holds the value returned by SetElement.
-				mEntryCF = SetElement<Element>(WebAlvetor.ABCpdf14.Universal.GetString(1513011126), false, null, value);//CF
+				mEntryCF = SetElement<Element>(am.bkj(1513011126), false, null, value);//CF
 			}
 		}
 
@@ -380,11 +380,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1513011087));//StmF
+				return GetName(am.bkj(1513011087));//StmF
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1513011087), value);//StmF
+				SetName(am.bkj(1513011087), value);//StmF
 			}
 		}
 
@@ -398,11 +398,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1513011098));//StrF
+				return GetName(am.bkj(1513011098));//StrF
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1513011098), value);//StrF
+				SetName(am.bkj(1513011098), value);//StrF
 			}
 		}
 
@@ -417,11 +417,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1513011089));//EFF
+				return GetName(am.bkj(1513011089));//EFF
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1513011089), value);//EFF
+				SetName(am.bkj(1513011089), value);//EFF
 			}
 		}
 

@@ -38,7 +38,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			// A false result means the atom is not a dictionary or the base class rejected it.
 			if (!Assign(atom, host))
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Universal.GetString(1512992882));
+				throw new ArgumentException(am.bkj(1512992882));
 		}
 		/// <summary>
 		/// This constructor is called in the normal course of a document load 
@@ -52,7 +52,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			: this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Universal.GetString(1512992830));
+				throw new ArgumentException(am.bkj(1512992830));
 		}
 		/// <summary>
 		/// Creates an Extensions element.
@@ -110,11 +110,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 			PDFVersion ret = base.GetEntryVersion(entry);
 			if (ret != PDFVersion.None)
 				return ret;
-			if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1512978064))//Type
+			if (entry == am.bkj(1512978064))//Type
 			{
 				ret = PDFVersion.PDF10;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1513011055))//ADBE
+			else if (entry == am.bkj(1513011055))//ADBE
 			{
 				ret = PDFVersion.PDF17Extension3;
 			}
@@ -142,16 +142,16 @@ namespace WebAlvetor.ABCpdf14.Elements
 				base.Validate(validation);
 				ValidationContext = validation;
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1512978064));//Type
+				validation.Start(am.bkj(1512978064));//Type
 				val = EntryType;
 				// A missing Type is allowed; only a wrong value is reported.
-				if (!(val == WebAlvetor.ABCpdf14.Universal.GetString(1512991526)) &&
+				if (!(val == am.bkj(1512991526)) &&
 						val != null)
 				{
 					validation.ReportIncorrectEntryValue(val);
 				}
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1513011055));//ADBE
+				validation.Start(am.bkj(1513011055));//ADBE
 				// ADBE is optional and is validated as its own element only when present.
 				if ((e = EntryADBE) != null)
 					e.Validate(validation);
@@ -179,11 +179,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1512978064));//Type
+				return GetName(am.bkj(1512978064));//Type
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1512978064), value);//Type
+				SetName(am.bkj(1512978064), value);//Type
 			}
 		}
 
@@ -199,12 +199,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				// Cached after the first successful lookup until ClearCache.
 				if (mEntryADBE == null)
-					return (DeveloperExtensionsElement)(mEntryADBE = GetElement<DeveloperExtensionsElement>(WebAlvetor.ABCpdf14.Universal.GetString(1513011055), false, null));//ADBE
+					return (DeveloperExtensionsElement)(mEntryADBE = GetElement<DeveloperExtensionsElement>(am.bkj(1513011055), false, null));//ADBE
 				return mEntryADBE;
 			}
 			set
 			{
-				mEntryADBE = SetElement<DeveloperExtensionsElement>(WebAlvetor.ABCpdf14.Universal.GetString(1513011055), false, null, value);//ADBE
+				mEntryADBE = SetElement<DeveloperExtensionsElement>(am.bkj(1513011055), false, null, value);//ADBE
 			}
 		}
 

@@ -35,7 +35,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			// A false result means the atom is not a dictionary or the base class rejected it.
 			if (!Assign(atom, host))
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Universal.GetString(1512992882));
+				throw new ArgumentException(am.bkj(1512992882));
 		}
 		/// <summary>
 		/// This constructor is called in the normal course of a document load 
@@ -49,7 +49,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			: this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Universal.GetString(1512992830));
+				throw new ArgumentException(am.bkj(1512992830));
 		}
 		/// <summary>
 		/// Creates an ExternalData element.
@@ -111,8 +111,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// missing M3DREF only for one Subtype.
 			entries.AddRange(new string[]
 			{
-				WebAlvetor.ABCpdf14.Universal.GetString(1512964490),//Subtype
-				WebAlvetor.ABCpdf14.Universal.GetString(1513011066),//M3DREF
+				am.bkj(1512964490),//Subtype
+				am.bkj(1513011066),//M3DREF
 			}
 			);
 		}
@@ -132,15 +132,15 @@ namespace WebAlvetor.ABCpdf14.Elements
 			PDFVersion ret = base.GetEntryVersion(entry);
 			if (ret != PDFVersion.None)
 				return ret;
-			if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1512978064))//Type
+			if (entry == am.bkj(1512978064))//Type
 			{
 				ret = PDFVersion.PDF10;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1512964490))//Subtype
+			else if (entry == am.bkj(1512964490))//Subtype
 			{
 				ret = PDFVersion.PDF10;
 			}
-			else if (entry == WebAlvetor.ABCpdf14.Universal.GetString(1513011066))//M3DREF
+			else if (entry == am.bkj(1513011066))//M3DREF
 			{
 				ret = PDFVersion.PDF17Extension3;
 			}
@@ -168,24 +168,24 @@ namespace WebAlvetor.ABCpdf14.Elements
 				base.Validate(validation);
 				ValidationContext = validation;
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1512978064));//Type
+				validation.Start(am.bkj(1512978064));//Type
 				val = EntryType;
 				// A missing Type is allowed; only a wrong value is reported.
-				if (!(val == WebAlvetor.ABCpdf14.Universal.GetString(1513011063)) &&
+				if (!(val == am.bkj(1513011063)) &&
 						val != null)
 				{
 					validation.ReportIncorrectEntryValue(val);
 				}
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1512964490));//Subtype
+				validation.Start(am.bkj(1512964490));//Subtype
 				// Subtype is read first because whether M3DREF is required depends on it.
 				subtype = EntrySubtype;
 
-				validation.Start(WebAlvetor.ABCpdf14.Universal.GetString(1513011066));//M3DREF
+				validation.Start(am.bkj(1513011066));//M3DREF
 				m3dref = EntryM3DREF;
 				// M3DREF counts as missing only when Subtype has one particular value; for any
 				// other Subtype its absence is accepted.
-				if (subtype == WebAlvetor.ABCpdf14.Universal.GetString(1513026573) &&
+				if (subtype == am.bkj(1513026573) &&
 					m3dref == null)
 				{
 					validation.ReportMissingRequiredEntry();
@@ -217,11 +217,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1512978064));//Type
+				return GetName(am.bkj(1512978064));//Type
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1512978064), value);//Type
+				SetName(am.bkj(1512978064), value);//Type
 			}
 		}
 
@@ -235,11 +235,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(WebAlvetor.ABCpdf14.Universal.GetString(1512964490));//Subtype
+				return GetName(am.bkj(1512964490));//Subtype
 			}
 			set
 			{
-				SetName(WebAlvetor.ABCpdf14.Universal.GetString(1512964490), value);//Subtype
+				SetName(am.bkj(1512964490), value);//Subtype
 			}
 		}
 
@@ -258,12 +258,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 				// Cached after the first successful lookup; the autodetect factory decides how the
 				// stored object is read.
 				if (mEntryM3DREF == null)
-					return (D3DMeasurementElement)(mEntryM3DREF = GetElement<D3DMeasurementElement>(WebAlvetor.ABCpdf14.Universal.GetString(1513011066), false, ElementFactories.AutodetectFactory));//M3DREF
+					return (D3DMeasurementElement)(mEntryM3DREF = GetElement<D3DMeasurementElement>(am.bkj(1513011066), false, ElementFactories.AutodetectFactory));//M3DREF
 				return mEntryM3DREF;
 			}
 			set
 			{
-				mEntryM3DREF = SetElement<D3DMeasurementElement>(WebAlvetor.ABCpdf14.Universal.GetString(1513011066), false, ElementFactories.AutodetectFactory, value);//M3DREF
+				mEntryM3DREF = SetElement<D3DMeasurementElement>(am.bkj(1513011066), false, ElementFactories.AutodetectFactory, value);//M3DREF
 			}
 		}
 

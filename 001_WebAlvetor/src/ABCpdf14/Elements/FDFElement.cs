@@ -59,7 +59,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			PDFVersion version = base.GetEntryVersion(entry);
 			// A version known to the base class wins; only entries it leaves as Unknown are looked
 			// up here, and unlisted entries stay Unknown.
-			if (version != PDFVersion.Unknown) return version;
+			if (version != PDFVersion.None) return version;
 
 			if (entry == am.bkj(1512980394)) version = PDFVersion.PDF10;
 			else if (entry == am.bkj(1512997238)) version = PDFVersion.PDF10;

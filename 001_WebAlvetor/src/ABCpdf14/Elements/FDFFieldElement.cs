@@ -364,13 +364,13 @@ public class FDFFieldElement : Element
 		{
 			if (mEntryKids == null)
 			{
-				mEntryKids = GetArrayElement<FieldElement>(am.bkj(1512965796), create: true, false, sortable: false, ElementFactories.FieldElementFromAtom);
+				mEntryKids = GetArrayElement<FieldElement>(am.bkj(1512965796), true, false, false, ElementFactories.FieldElementFromAtom);
 			}
 			return mEntryKids;
 		}
 		set
 		{
-			mEntryKids = SetArrayElement<FieldElement>(am.bkj(1512965796), create: true, false, sortable: false, ElementFactories.FieldElementFromAtom, value);
+			mEntryKids = SetArrayElement<FieldElement>(am.bkj(1512965796), true, false, false, ElementFactories.FieldElementFromAtom, value);
 		}
 	}
 
@@ -403,7 +403,7 @@ public class FDFFieldElement : Element
 					}
 					else if (atom2 is ArrayAtom || atom2 is StringAtom)
 					{
-						mEntryV = GetAtomicArrayElement<string>(am.bkj(1512991402), create: true, AtomicTypes.Strings);
+						mEntryV = GetAtomicArrayElement<string>(am.bkj(1512991402), true, AtomicTypes.Strings);
 					}
 					else if (atom2 is NullAtom)
 					{
@@ -425,7 +425,7 @@ public class FDFFieldElement : Element
 		{
 			if (value != null && value.Atom is NameAtom)
 			{
-				mEntryV = SetElement(am.bkj(1512991402), create: false, ElementFactories.AutodetectFactory, value);
+				mEntryV = SetElement(am.bkj(1512991402), false, ElementFactories.AutodetectFactory, value);
 			}
 			else if (value is AtomicArrayElement<string> atomicArrayElement)
 			{
@@ -433,24 +433,24 @@ public class FDFFieldElement : Element
 			}
 			else if (value != null && value.Atom is NullAtom)
 			{
-				mEntryV = SetElement(am.bkj(1512991402), create: false, null, value);
+				mEntryV = SetElement(am.bkj(1512991402), false, null, value);
 			}
 			else if (value is SignatureElement signatureElement)
 			{
-				mEntryV = SetElement(am.bkj(1512991402), create: false, null, signatureElement);
+				mEntryV = SetElement(am.bkj(1512991402), false, null, signatureElement);
 			}
 			else if (value is StreamElement streamElement)
 			{
-				mEntryV = SetElement(am.bkj(1512991402), create: false, null, streamElement);
+				mEntryV = SetElement(am.bkj(1512991402), false, null, streamElement);
 			}
 			else if (value != null)
 			{
-				mEntryV = SetElement(am.bkj(1512991402), create: false, ElementFactories.AutodetectFactory, value);
+				mEntryV = SetElement(am.bkj(1512991402), false, ElementFactories.AutodetectFactory, value);
 			}
 			else
 			{
 				// Passing null removes the entry from the dictionary and clears the cache.
-				mEntryV = SetElement<Element>(am.bkj(1512991402), create: false, null, null);
+				mEntryV = SetElement<Element>(am.bkj(1512991402), false, null, null);
 			}
 		}
 	}
@@ -539,7 +539,7 @@ public class FDFFieldElement : Element
 		}
 		set
 		{
-			mEntryAP = SetElement(am.bkj(1512976453), create: false, null, value);
+			mEntryAP = SetElement(am.bkj(1512976453), false, null, value);
 		}
 	}
 
@@ -555,7 +555,7 @@ public class FDFFieldElement : Element
 		}
 		set
 		{
-			mEntryAPRef = SetElement(am.bkj(1513010353), create: false, null, value);
+			mEntryAPRef = SetElement(am.bkj(1513010353), false, null, value);
 		}
 	}
 
@@ -571,7 +571,7 @@ public class FDFFieldElement : Element
 		}
 		set
 		{
-			mEntryIF = SetElement(am.bkj(1512993876), create: false, null, value);
+			mEntryIF = SetElement(am.bkj(1512993876), false, null, value);
 		}
 	}
 
@@ -583,13 +583,13 @@ public class FDFFieldElement : Element
 			{
 				// Opt items can have mixed types, so the autodetect factory picks a wrapper for
 				// each item.
-				mEntryOpt = GetArrayElement<Element>(am.bkj(1512980459), create: false, false, sortable: false, ElementFactories.AutodetectFactory);
+				mEntryOpt = GetArrayElement<Element>(am.bkj(1512980459), false, false, false, ElementFactories.AutodetectFactory);
 			}
 			return mEntryOpt;
 		}
 		set
 		{
-			mEntryOpt = SetArrayElement<Element>(am.bkj(1512980459), create: false, false, sortable: false, ElementFactories.AutodetectFactory, value);
+			mEntryOpt = SetArrayElement<Element>(am.bkj(1512980459), false, false, false, ElementFactories.AutodetectFactory, value);
 		}
 	}
 
@@ -599,13 +599,13 @@ public class FDFFieldElement : Element
 		{
 			if (mEntryA == null)
 			{
-				mEntryA = GetElement<ActionElement>(am.bkj(1512987307), create: false, ElementFactories.AutodetectFactory);
+				mEntryA = GetElement<ActionElement>(am.bkj(1512987307), false, ElementFactories.AutodetectFactory);
 			}
 			return mEntryA;
 		}
 		set
 		{
-			mEntryA = SetElement(am.bkj(1512987307), create: false, ElementFactories.AutodetectFactory, value);
+			mEntryA = SetElement(am.bkj(1512987307), false, ElementFactories.AutodetectFactory, value);
 		}
 	}
 
@@ -621,7 +621,7 @@ public class FDFFieldElement : Element
 		}
 		set
 		{
-			mEntryAA = SetElement(am.bkj(1512990803), create: false, null, value);
+			mEntryAA = SetElement(am.bkj(1512990803), false, null, value);
 		}
 	}
 
@@ -641,7 +641,7 @@ public class FDFFieldElement : Element
 					}
 					else
 					{
-						mEntryRV = GetElement<TextStreamElement>(am.bkj(1513010384), create: true, null);
+						mEntryRV = GetElement<TextStreamElement>(am.bkj(1513010384), true, null);
 					}
 				}
 			}
@@ -651,19 +651,19 @@ public class FDFFieldElement : Element
 		{
 			if (value != null && value.Atom is StringAtom)
 			{
-				mEntryRV = SetElement(am.bkj(1513010384), create: false, ElementFactories.AutodetectFactory, value);
+				mEntryRV = SetElement(am.bkj(1513010384), false, ElementFactories.AutodetectFactory, value);
 			}
 			else if (value is TextStreamElement textStreamElement)
 			{
-				mEntryRV = SetElement(am.bkj(1513010384), create: true, null, textStreamElement);
+				mEntryRV = SetElement(am.bkj(1513010384), true, null, textStreamElement);
 			}
 			else if (value != null)
 			{
-				mEntryRV = SetElement(am.bkj(1513010384), create: true, ElementFactories.AutodetectFactory, value);
+				mEntryRV = SetElement(am.bkj(1513010384), true, ElementFactories.AutodetectFactory, value);
 			}
 			else
 			{
-				mEntryRV = SetElement<Element>(am.bkj(1513010384), create: false, null, null);
+				mEntryRV = SetElement<Element>(am.bkj(1513010384), false, null, null);
 			}
 		}
 	}

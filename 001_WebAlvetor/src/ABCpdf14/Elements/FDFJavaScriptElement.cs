@@ -185,7 +185,7 @@ public class FDFJavaScriptElement : Element
 					}
 					else
 					{
-						mEntryBefore = GetElement<TextStreamElement>(am.bkj(1513010328), create: true, null);
+						mEntryBefore = GetElement<TextStreamElement>(am.bkj(1513010328), true, null);
 					}
 				}
 			}
@@ -195,22 +195,22 @@ public class FDFJavaScriptElement : Element
 		{
 			if (value != null && value.Atom is StringAtom)
 			{
-				mEntryBefore = SetElement(am.bkj(1513010328), create: false, ElementFactories.AutodetectFactory, value);
+				mEntryBefore = SetElement(am.bkj(1513010328), false, ElementFactories.AutodetectFactory, value);
 			}
 			else if (value is TextStreamElement textStreamElement)
 			{
-				mEntryBefore = SetElement(am.bkj(1513010328), create: true, null, textStreamElement);
+				mEntryBefore = SetElement(am.bkj(1513010328), true, null, textStreamElement);
 			}
 			else if (value != null)
 			{
 				// Values that are neither a string nor a text stream are still stored, with create
 				// true and the autodetect factory choosing the wrapper.
-				mEntryBefore = SetElement(am.bkj(1513010328), create: true, ElementFactories.AutodetectFactory, value);
+				mEntryBefore = SetElement(am.bkj(1513010328), true, ElementFactories.AutodetectFactory, value);
 			}
 			else
 			{
 				// A null value removes the entry.
-				mEntryBefore = SetElement<Element>(am.bkj(1513010328), create: false, null, null);
+				mEntryBefore = SetElement<Element>(am.bkj(1513010328), false, null, null);
 			}
 		}
 	}
@@ -231,7 +231,7 @@ public class FDFJavaScriptElement : Element
 					}
 					else
 					{
-						mEntryAfter = GetElement<TextStreamElement>(am.bkj(1513010325), create: true, null);
+						mEntryAfter = GetElement<TextStreamElement>(am.bkj(1513010325), true, null);
 					}
 				}
 			}
@@ -241,19 +241,19 @@ public class FDFJavaScriptElement : Element
 		{
 			if (value != null && value.Atom is StringAtom)
 			{
-				mEntryAfter = SetElement(am.bkj(1513010325), create: false, ElementFactories.AutodetectFactory, value);
+				mEntryAfter = SetElement(am.bkj(1513010325), false, ElementFactories.AutodetectFactory, value);
 			}
 			else if (value is TextStreamElement textStreamElement)
 			{
-				mEntryAfter = SetElement(am.bkj(1513010325), create: true, null, textStreamElement);
+				mEntryAfter = SetElement(am.bkj(1513010325), true, null, textStreamElement);
 			}
 			else if (value != null)
 			{
-				mEntryAfter = SetElement(am.bkj(1513010325), create: true, ElementFactories.AutodetectFactory, value);
+				mEntryAfter = SetElement(am.bkj(1513010325), true, ElementFactories.AutodetectFactory, value);
 			}
 			else
 			{
-				mEntryAfter = SetElement<Element>(am.bkj(1513010325), create: false, null, null);
+				mEntryAfter = SetElement<Element>(am.bkj(1513010325), false, null, null);
 			}
 		}
 	}
@@ -274,7 +274,7 @@ public class FDFJavaScriptElement : Element
 					}
 					else
 					{
-						mEntryAfterPermsReady = GetElement<TextStreamElement>(am.bkj(1513010273), create: true, null);
+						mEntryAfterPermsReady = GetElement<TextStreamElement>(am.bkj(1513010273), true, null);
 					}
 				}
 			}
@@ -284,19 +284,19 @@ public class FDFJavaScriptElement : Element
 		{
 			if (value != null && value.Atom is StringAtom)
 			{
-				mEntryAfterPermsReady = SetElement(am.bkj(1513010273), create: false, ElementFactories.AutodetectFactory, value);
+				mEntryAfterPermsReady = SetElement(am.bkj(1513010273), false, ElementFactories.AutodetectFactory, value);
 			}
 			else if (value is TextStreamElement textStreamElement)
 			{
-				mEntryAfterPermsReady = SetElement(am.bkj(1513010273), create: true, null, textStreamElement);
+				mEntryAfterPermsReady = SetElement(am.bkj(1513010273), true, null, textStreamElement);
 			}
 			else if (value != null)
 			{
-				mEntryAfterPermsReady = SetElement(am.bkj(1513010273), create: true, ElementFactories.AutodetectFactory, value);
+				mEntryAfterPermsReady = SetElement(am.bkj(1513010273), true, ElementFactories.AutodetectFactory, value);
 			}
 			else
 			{
-				mEntryAfterPermsReady = SetElement<Element>(am.bkj(1513010273), create: false, null, null);
+				mEntryAfterPermsReady = SetElement<Element>(am.bkj(1513010273), false, null, null);
 			}
 		}
 	}
@@ -308,13 +308,13 @@ public class FDFJavaScriptElement : Element
 			if (mEntryDoc == null)
 			{
 				// There is no factory here, so items come back as plain elements.
-				mEntryDoc = GetArrayElement<Element>(am.bkj(1513010251), create: false, false, sortable: false, null);
+				mEntryDoc = GetArrayElement<Element>(am.bkj(1513010251), false, false, false, null);
 			}
 			return mEntryDoc;
 		}
 		set
 		{
-			mEntryDoc = SetArrayElement<Element>(am.bkj(1513010251), create: false, false, sortable: false, null, value);
+			mEntryDoc = SetArrayElement<Element>(am.bkj(1513010251), false, false, false, null, value);
 		}
 	}
 

@@ -98,15 +98,15 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// Gets the first PDF specification in which given entry was specified.
 		/// </summary>
 		/// <param name="entry">The entry.</param>
-		/// <returns>first PDF version in which given entry was specified, or <see cref="PDFVersion.Unknown">Unknown</see> if given entry was not specified in any PDF specification</returns>
+		/// <returns>first PDF version in which given entry was specified, or <see cref="PDFVersion.None">Unknown</see> if given entry was not specified in any PDF specification</returns>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			var result = base.GetEntryVersion(entry);
-			if (result != PDFVersion.Unknown) return result;
+			if (result != PDFVersion.None) return result;
 			var widgetAnnotation = WidgetAnnotationElement;
 			// Entries the widget annotation knows are answered from it before the field's own
 			// list, because a field and its widget can share one dictionary.
-			if (widgetAnnotation != null) { result = widgetAnnotation.GetEntryVersion(entry); if (result != PDFVersion.Unknown) return result; }
+			if (widgetAnnotation != null) { result = widgetAnnotation.GetEntryVersion(entry); if (result != PDFVersion.None) return result; }
 			if (entry == am.bkj(1513010832) /*entry FT*/) return PDFVersion.PDF10;
 			if (entry == am.bkj(1512976456) /*entry Parent*/) return PDFVersion.PDF10;
 			if (entry == am.bkj(1512965796) /*entry Kids*/) return PDFVersion.PDF10;
@@ -358,12 +358,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 			/// Builds child and parent fields from atoms; the FieldElement constructor throws if
 			/// the atom is not a dictionary.
 			/// </summary>
-			public static Factory FieldElementFromAtom = new Factory(delegate(Atoms.Atom atom, Objects.IndirectObject host) { return new FieldElement(atom, host); });
+			public static Factory FieldElementFromAtom = new Factory(delegate(Atoms.Atom atom, Objects.IndirectObject host, Object reference) { return new FieldElement(atom, host); });
 			/// <summary>
 			/// Throws when the atom is not a dictionary or has no FT entry, so only field
 			/// dictionaries can be set through this factory.
 			/// </summary>
-			public static Factory AutodetectFactory = new Factory(delegate(Atoms.Atom atom, Objects.IndirectObject host) { var dict = atom as Atoms.DictAtom; if (dict == null || dict[am.bkj(1513010832) /*entry FT*/] == null) throw new ArgumentException(am.bkj(1512991404));return new Element(atom, host); });
+			public static Factory AutodetectFactory = new Factory(delegate(Atoms.Atom atom, Objects.IndirectObject host, Object reference) { var dict = atom as Atoms.DictAtom; if (dict == null || dict[am.bkj(1513010832) /*entry FT*/] == null) throw new ArgumentException(am.bkj(1512991404));return new Element(atom, host); });
 		}
 		#endregion
 
@@ -419,11 +419,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// Gets the first PDF specification in which given entry was specified.
 		/// </summary>
 		/// <param name="entry">The entry.</param>
-		/// <returns>first PDF version in which given entry was specified, or <see cref="PDFVersion.Unknown">Unknown</see> if given entry was not specified in any PDF specification</returns>
+		/// <returns>first PDF version in which given entry was specified, or <see cref="PDFVersion.None">Unknown</see> if given entry was not specified in any PDF specification</returns>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			var result = base.GetEntryVersion(entry);
-			if (result != PDFVersion.Unknown) return result;
+			if (result != PDFVersion.None) return result;
 			if (entry == am.bkj(1512978064) /*entry Type*/) return PDFVersion.PDF10;
 			if (entry == am.bkj(1512993224) /*entry Action*/) return PDFVersion.PDF10;
 			if (entry == am.bkj(1513011008) /*entry Fields*/) return PDFVersion.PDF10;

@@ -67,7 +67,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			// A version known to a base class wins; the entries below are only looked up when the
 			// base reports Unknown.
 			var version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.Unknown) return version;
+			if (version != PDFVersion.None) return version;
 
 			// An entry not listed here keeps Unknown, which callers treat as definitive.
 			if (entry == am.bkj(1512964490)) version = PDFVersion.PDF10;

@@ -81,7 +81,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		public override PDFVersion GetEntryVersion(string entry) {
 			// Base class versions take priority; the list below is consulted only for Unknown.
 			var version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.Unknown) return version;
+			if (version != PDFVersion.None) return version;
 
 			// Some entries here are not in the required list, so they are optional but still carry
 			// a version.

@@ -96,7 +96,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			// Base class versions take priority; the entries below are consulted only when the
 			// base reports Unknown.
 			var version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.Unknown) return version;
+			if (version != PDFVersion.None) return version;
 
 			if (entry == am.bkj(1512978064)) version = PDFVersion.PDF10;
 			else if (entry == am.bkj(1512977176)) version = PDFVersion.PDF10;

@@ -60,7 +60,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		public override PDFVersion GetEntryVersion(string entry) {
 			// Base class versions take priority over the rules below.
 			var version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.Unknown) return version;
+			if (version != PDFVersion.None) return version;
 
 			if (entry == am.bkj(1513010628)) version = PDFVersion.PDF10;
 			else if (entry == am.bkj(1512991845)) version = (EntryColors.GetValueOrDefault()<=4 ? PDFVersion.PDF10 : PDFVersion.PDF12);

@@ -127,7 +127,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			
 			ret = base.GetEntryVersion(entry);
 
-			if (ret != PDFVersion.Undefined) return ret;
+			if (ret != PDFVersion.None) return ret;
 			// A null entry falls back to the base result instead of being dereferenced by the
 			// length switch.
 			if (entry == null) return ret;

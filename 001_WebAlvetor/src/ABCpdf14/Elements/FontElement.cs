@@ -102,7 +102,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			
 			ret = base.GetEntryVersion(entry);
 
-			if (ret != PDFVersion.Undefined) return ret;
+			if (ret != PDFVersion.None) return ret;
 			// A null entry returns the base result unchanged.
 			if (entry == null) return ret;
 

@@ -97,7 +97,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 
 			// A null entry needs no guard here. Comparing null with == against each key is false,
 			// so Undefined is returned.
-			if (ret != PDFVersion.Undefined) return ret;
+			if (ret != PDFVersion.None) return ret;
 
 			if (entry == am.bkj(1512981740)) ret = PDFVersion.PDF13;
 			else if (entry == am.bkj(1512980394)) ret = PDFVersion.PDF13;

@@ -35,12 +35,12 @@ public class FullFileSpecificationElement : FileSpecificationElement
     {
         // Throws rather than leaving a half-assigned element when the atom is rejected.
         if (!Assign(atom, host))
-            throw new ArgumentException(AtomResource.String["All_AssignInvalidDescription"]);
+            throw new ArgumentException(am._("All_AssignInvalidDescription"));
     }
     public FullFileSpecificationElement(WebAlvetor.ABCpdf14.Objects.IndirectObject obj) : this()
     {
         if (!Assign(obj))
-            throw new ArgumentException(AtomResource.String["All_AssignInvalidDescription"]);
+            throw new ArgumentException(am._("All_AssignInvalidDescription"));
     }
     public FullFileSpecificationElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
     {
@@ -88,7 +88,7 @@ public class FullFileSpecificationElement : FileSpecificationElement
     {
         // A version known to the base class takes precedence over the cases below.
         PDFVersion version = base.GetEntryVersion(entry);
-        if (version != PDFVersion.Unknown)
+        if (version != PDFVersion.None)
             return version;
         switch (entry)
         {
@@ -122,7 +122,7 @@ public class FullFileSpecificationElement : FileSpecificationElement
             case "AFRelationship":
                 return PDFVersion.PDF20;
         }
-        // Unlisted entries fall through as PDFVersion.Unknown.
+        // Unlisted entries fall through as PDFVersion.None.
         return version;
     }
     public override void Validate(Validation validation)

@@ -22,12 +22,12 @@ public class FunctionElement : Element
     public FunctionElement(Atom atom, WebAlvetor.ABCpdf14.Objects.IndirectObject host) : this()
     {
         if (!Assign(atom, host))
-            throw new ArgumentException(AtomResource.String["All_AssignInvalidDescription"]);
+            throw new ArgumentException(am._("All_AssignInvalidDescription"));
     }
     public FunctionElement(WebAlvetor.ABCpdf14.Objects.IndirectObject obj) : this()
     {
         if (!Assign(obj))
-            throw new ArgumentException(AtomResource.String["All_AssignInvalidDescription"]);
+            throw new ArgumentException(am._("All_AssignInvalidDescription"));
     }
     public FunctionElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
     {
@@ -68,7 +68,7 @@ public class FunctionElement : Element
     public override PDFVersion GetEntryVersion(string entry)
     {
         PDFVersion version = base.GetEntryVersion(entry);
-        if (version != PDFVersion.Unknown)
+        if (version != PDFVersion.None)
             return version;
         switch (entry)
         {

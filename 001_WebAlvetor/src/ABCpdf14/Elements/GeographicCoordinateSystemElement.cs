@@ -16,12 +16,12 @@ public class GeographicCoordinateSystemElement : Element
     public GeographicCoordinateSystemElement(Atom atom, WebAlvetor.ABCpdf14.Objects.IndirectObject host) : this()
     {
         if (!Assign(atom, host))
-            throw new ArgumentException(AtomResource.String["All_AssignInvalidDescription"]);
+            throw new ArgumentException(am._("All_AssignInvalidDescription"));
     }
     public GeographicCoordinateSystemElement(WebAlvetor.ABCpdf14.Objects.IndirectObject obj) : this()
     {
         if (!Assign(obj))
-            throw new ArgumentException(AtomResource.String["All_AssignInvalidDescription"]);
+            throw new ArgumentException(am._("All_AssignInvalidDescription"));
     }
     public GeographicCoordinateSystemElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
     {
@@ -58,7 +58,7 @@ public class GeographicCoordinateSystemElement : Element
     public override PDFVersion GetEntryVersion(string entry)
     {
         PDFVersion version = base.GetEntryVersion(entry);
-        if (version != PDFVersion.Unknown)
+        if (version != PDFVersion.None)
             return version;
         switch (entry)
         {

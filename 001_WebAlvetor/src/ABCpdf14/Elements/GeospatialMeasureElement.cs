@@ -63,7 +63,7 @@ namespace WebAlvetor.ABCpdf14.Elements
       public override PDFVersion GetEntryVersion(string entry)
       {
          PDFVersion a = base.GetEntryVersion(entry);
-         if(a!=PDFVersion.Default)
+         if(a!=PDFVersion.None)
          {
             return a;
          }

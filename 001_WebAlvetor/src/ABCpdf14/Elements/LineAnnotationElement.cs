@@ -163,7 +163,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             PDFVersion pdfVersion = base.GetEntryVersion(entry);
 
             //if the base class has not yet provided the version, we do
-            if (pdfVersion == PDFVersion.Unknown)
+            if (pdfVersion == PDFVersion.None)
             {
                 switch (entry)
                 {

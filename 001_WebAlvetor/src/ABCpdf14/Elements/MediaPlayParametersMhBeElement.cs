@@ -61,7 +61,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         public override PDFVersion GetEntryVersion(String entry)
         {
             PDFVersion version = base.GetEntryVersion(entry);
-            if (version != PDFVersion.Unspecified)
+            if (version != PDFVersion.None)
                 return version;
             else if (entry == am.bkj(1512991402))
                 version = PDFVersion.PDF10;

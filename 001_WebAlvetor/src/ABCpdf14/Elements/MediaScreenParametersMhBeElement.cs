@@ -72,13 +72,13 @@ namespace WebAlvetor.ABCpdf14.Elements
     public override PDFVersion GetEntryVersion(string entry)
     {
       PDFVersion entryVersion = base.GetEntryVersion(entry);
-      if (entryVersion != PDFVersion.Undefined)
+      if (entryVersion != PDFVersion.None)
         return entryVersion;
       if (entry == am.bkj(1512983319))
         return PDFVersion.PDF10;
       if (entry == am.bkj(1512982751) || entry == am.bkj(1512994265) || (entry == am.bkj(1512994750) || entry == am.bkj(1512980394)))
         return PDFVersion.PDF10;
-      return PDFVersion.Undefined;
+      return PDFVersion.None;
     }
     public override void Validate(Validation validation)
     {

@@ -58,7 +58,7 @@ namespace WebAlvetor.ABCpdf14.Elements
     public override PDFVersion GetEntryVersion(string entry)
     {
       PDFVersion entryVersion = base.GetEntryVersion(entry);
-      if (entryVersion != PDFVersion.Undefined)
+      if (entryVersion != PDFVersion.None)
         return entryVersion;
       // Stream dictionary entries are looked up next, so they win over the two entries handled
       // here.
@@ -66,12 +66,12 @@ namespace WebAlvetor.ABCpdf14.Elements
       if (streamElement != null)
       {
         entryVersion = streamElement.GetEntryVersion(entry);
-        if (entryVersion != PDFVersion.Undefined)
+        if (entryVersion != PDFVersion.None)
           return entryVersion;
       }
       if (entry == am.bkj(1512978064) || entry == am.bkj(1512964490))
         return PDFVersion.PDF10;
-      return PDFVersion.Undefined;
+      return PDFVersion.None;
     }
     public override void Validate(Validation validation)
     {

@@ -57,13 +57,13 @@ namespace WebAlvetor.ABCpdf14.Elements
     public override PDFVersion GetEntryVersion(string entry)
     {
       PDFVersion entryVersion = base.GetEntryVersion(entry);
-      if (entryVersion != PDFVersion.Undefined)
+      if (entryVersion != PDFVersion.None)
         return entryVersion;
       if (entry == am.bkj(1512978064))
         return PDFVersion.PDF10;
       if (entry == am.bkj(1512991402) || entry == am.bkj(1512994750))
         return PDFVersion.PDF10;
-      return PDFVersion.Undefined;
+      return PDFVersion.None;
     }
     public override void Validate(Validation validation)
     {

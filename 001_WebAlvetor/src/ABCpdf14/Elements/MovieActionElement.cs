@@ -60,13 +60,13 @@ namespace WebAlvetor.ABCpdf14.Elements
     public override PDFVersion GetEntryVersion(string entry)
     {
       var entryVersion = base.GetEntryVersion(entry);
-      if (entryVersion != PDFVersion.Undefined)
+      if (entryVersion != PDFVersion.None)
         return entryVersion;
       if (entry == am.bkj(1512988249))
         return PDFVersion.PDF10;
       if (entry == am.bkj(1513005626) || entry == am.bkj(1512991442) || entry == am.bkj(1513005579))
         return PDFVersion.PDF10;
-      return PDFVersion.Undefined;
+      return PDFVersion.None;
     }
 
     public override void Validate(Validation validation)

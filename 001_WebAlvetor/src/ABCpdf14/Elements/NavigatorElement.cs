@@ -31,12 +31,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public NavigatorElement(Atom atom, Objects.IndirectObject host) : this()
 		{
 			if(!Assign(atom, host))
-				throw new ArgumentException(XSTRING.ElementNoAssign);
+				throw new ArgumentException(am._("ElementNoAssign"));
 		}
 		public NavigatorElement(Objects.IndirectObject obj) : this()
 		{
 			if(!Assign(obj))
-				throw new ArgumentException(XSTRING.ElementNoAssign);
+				throw new ArgumentException(am._("ElementNoAssign"));
 		}
 		/// <summary>
 		/// CreationOptions.Default keeps the indirect default set by the parameterless constructor.

@@ -22,12 +22,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public NumberFormatElement(Atom atom, Objects.IndirectObject host) : this()
 		{
 			if(!Assign(atom, host))
-				throw new ArgumentException(XSTRING.ElementNoAssign);
+				throw new ArgumentException(am._("ElementNoAssign"));
 		}
 		public NumberFormatElement(Objects.IndirectObject obj) : this()
 		{
 			if(!Assign(obj))
-				throw new ArgumentException(XSTRING.ElementNoAssign);
+				throw new ArgumentException(am._("ElementNoAssign"));
 		}
 		public NumberFormatElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
 		{

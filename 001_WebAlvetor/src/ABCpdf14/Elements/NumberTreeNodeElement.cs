@@ -31,12 +31,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public NumberTreeNodeElement(Atom atom, Objects.IndirectObject host) : this()
 		{
 			if(!Assign(atom, host))
-				throw new ArgumentException(XSTRING.ElementNoAssign);
+				throw new ArgumentException(am._("ElementNoAssign"));
 		}
 		public NumberTreeNodeElement(Objects.IndirectObject obj) : this()
 		{
 			if(!Assign(obj))
-				throw new ArgumentException(XSTRING.ElementNoAssign);
+				throw new ArgumentException(am._("ElementNoAssign"));
 		}
 		public NumberTreeNodeElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
 		{

@@ -68,11 +68,11 @@ public class ObjectReferenceElement: Element {
 	}
 	/// <summary>Gets the PDF specification version in which a given entry became legal.</summary>
 	/// <param name="entry">The entry name in question.</param>
-	/// <returns>The specification version required to make the given entry legal. <see cref="PDFVersion.PDFUnknown"/> is returned if no version is specified.</returns>
+	/// <returns>The specification version required to make the given entry legal. <see cref="PDFVersion.None"/> is returned if no version is specified.</returns>
 	public override PDFVersion GetEntryVersion(string entry) {
 		PDFVersion version = base.GetEntryVersion(entry);
 		// A version known to the base class wins, so entries shared with it keep the base answer.
-		if (version != PDFVersion.PDFUnknown) { return version; }
+		if (version != PDFVersion.None) { return version; }
 		if (entry == am.bkj(1512978064)) { version = PDFVersion.PDF10; //Type
 		} else if (entry == am.bkj(1513005823)) { version = PDFVersion.PDF10; //Pg
 		} else if (entry == am.bkj(1513006903)) { version = PDFVersion.PDF10; //Obj

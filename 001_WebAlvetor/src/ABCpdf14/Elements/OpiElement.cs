@@ -54,10 +54,10 @@ public class OpiElement: Element {
 	}
 	/// <summary>Gets the PDF specification version in which a given entry became legal.</summary>
 	/// <param name="entry">The entry name in question.</param>
-	/// <returns>The specification version required to make the given entry legal. <see cref="PDFVersion.PDFUnknown"/> is returned if no version is specified.</returns>
+	/// <returns>The specification version required to make the given entry legal. <see cref="PDFVersion.None"/> is returned if no version is specified.</returns>
 	public override PDFVersion GetEntryVersion(string entry) {
 		PDFVersion version = base.GetEntryVersion(entry);
-		if (version != PDFVersion.PDFUnknown) { return version; }
+		if (version != PDFVersion.None) { return version; }
 		if (entry == am.bkj(1512978064)) { version = PDFVersion.PDF10; //Type
 		} else if (entry == am.bkj(1512991578)) { version = PDFVersion.PDF10; //Version
 		}

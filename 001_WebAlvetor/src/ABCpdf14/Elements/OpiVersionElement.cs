@@ -48,10 +48,10 @@ public class OpiVersionElement: Element {
 
 	/// <summary>Gets the PDF specification version in which a given entry became legal.</summary>
 	/// <param name="entry">The entry name in question.</param>
-	/// <returns>The specification version required to make the given entry legal. <see cref="PDFVersion.PDFUnknown"/> is returned if no version is specified.</returns>
+	/// <returns>The specification version required to make the given entry legal. <see cref="PDFVersion.None"/> is returned if no version is specified.</returns>
 	public override PDFVersion GetEntryVersion(string entry) {
 		PDFVersion version = base.GetEntryVersion(entry);
-		if (version != PDFVersion.PDFUnknown) { return version; }
+		if (version != PDFVersion.None) { return version; }
 		// Both entries need PDF 1.2, newer than the 1.0 used by the other dictionaries shown.
 		if (entry == am.bkj(1513010935)) { version = PDFVersion.PDF12; //13
 		} else if (entry == am.bkj(1513010893)) { version = PDFVersion.PDF12; //20

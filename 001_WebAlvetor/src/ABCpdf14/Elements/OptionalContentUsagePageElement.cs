@@ -18,11 +18,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <summary>Create an OptionalContentUsagePageElement to wrap the given generic Atom</summary>
 		/// <param name="atom">value for new OptionalContentUsagePageElement</param>
 		/// <param name="host">host for new OptionalContentUsagePageElement</param>
-		public OptionalContentUsagePageElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) { throw new ArgumentException(SR.Get(SRName.ElementCreationNotAtomStream)); } }
+		public OptionalContentUsagePageElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) { throw new ArgumentException(am._("ElementCreationNotAtomStream")); } }
 
 		/// <summary>Create an OptionalContentUsagePageElement to wrap the given generic IndirectObject</summary>
 		/// <param name="obj">value for new OptionalContentUsagePageElement</param>
-		public OptionalContentUsagePageElement(IndirectObject obj) : this() { if (!Assign(obj)) { throw new ArgumentException(SR.Get(SRName.ElementCreationNotAtomOrIndirect)); } }
+		public OptionalContentUsagePageElement(IndirectObject obj) : this() { if (!Assign(obj)) { throw new ArgumentException(am._("ElementCreationNotAtomOrIndirect")); } }
 
 		/// <summary>Create element in given relation</summary>
 		/// <param name="relation">relation in which to create element</param>

@@ -18,11 +18,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <summary>Create an OptionalContentUsageViewElement to wrap the given generic Atom</summary>
 		/// <param name="atom">value for new OptionalContentUsageViewElement</param>
 		/// <param name="host">host for new OptionalContentUsageViewElement</param>
-		public OptionalContentUsageViewElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) { throw new ArgumentException(SR.Get(SRName.ElementCreationNotAtomStream)); } }
+		public OptionalContentUsageViewElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) { throw new ArgumentException(am._("ElementCreationNotAtomStream")); } }
 
 		/// <summary>Create an OptionalContentUsageViewElement to wrap the given generic IndirectObject</summary>
 		/// <param name="obj">value for new OptionalContentUsageViewElement</param>
-		public OptionalContentUsageViewElement(IndirectObject obj) : this() { if (!Assign(obj)) { throw new ArgumentException(SR.Get(SRName.ElementCreationNotAtomOrIndirect)); } }
+		public OptionalContentUsageViewElement(IndirectObject obj) : this() { if (!Assign(obj)) { throw new ArgumentException(am._("ElementCreationNotAtomOrIndirect")); } }
 
 		/// <summary>Create element in given relation</summary>
 		/// <param name="relation">relation in which to create element</param>

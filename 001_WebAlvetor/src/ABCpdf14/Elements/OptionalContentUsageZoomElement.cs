@@ -17,11 +17,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <summary>Create an OptionalContentUsageZoomElement to wrap the given generic Atom</summary>
 		/// <param name="atom">value for new OptionalContentUsageZoomElement</param>
 		/// <param name="host">host for new OptionalContentUsageZoomElement</param>
-		public OptionalContentUsageZoomElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) { throw new ArgumentException(SR.Get(SRName.ElementCreationNotAtomStream)); } }
+		public OptionalContentUsageZoomElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) { throw new ArgumentException(am._("ElementCreationNotAtomStream")); } }
 
 		/// <summary>Create an OptionalContentUsageZoomElement to wrap the given generic IndirectObject</summary>
 		/// <param name="obj">value for new OptionalContentUsageZoomElement</param>
-		public OptionalContentUsageZoomElement(IndirectObject obj) : this() { if (!Assign(obj)) { throw new ArgumentException(SR.Get(SRName.ElementCreationNotAtomOrIndirect)); } }
+		public OptionalContentUsageZoomElement(IndirectObject obj) : this() { if (!Assign(obj)) { throw new ArgumentException(am._("ElementCreationNotAtomOrIndirect")); } }
 
 		/// <summary>Create element in given relation</summary>
 		/// <param name="relation">relation in which to create element</param>

@@ -40,11 +40,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <summary>Create an OutlineElement to wrap the given generic Atom</summary>
 		/// <param name="atom">value for new OutlineElement</param>
 		/// <param name="host">host for new OutlineElement</param>
-		public OutlineElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) { throw new ArgumentException(SR.Get(SRName.ElementCreationNotAtomStream)); } }
+		public OutlineElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) { throw new ArgumentException(am._("ElementCreationNotAtomStream")); } }
 
 		/// <summary>Create an OutlineElement to wrap the given generic IndirectObject</summary>
 		/// <param name="obj">value for new OutlineElement</param>
-		public OutlineElement(IndirectObject obj) : this() { if (!Assign(obj)) { throw new ArgumentException(SR.Get(SRName.ElementCreationNotAtomOrIndirect)); } }
+		public OutlineElement(IndirectObject obj) : this() { if (!Assign(obj)) { throw new ArgumentException(am._("ElementCreationNotAtomOrIndirect")); } }
 
 		/// <summary>Create element in given relation</summary>
 		/// <param name="relation">relation in which to create element</param>

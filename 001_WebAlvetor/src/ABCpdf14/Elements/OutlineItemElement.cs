@@ -53,7 +53,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// dictionary check must succeed.
 			if (!Assign(atom, host))
 			{
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Internal.Exceptions.CouldNotValidateAsType);
+				throw new ArgumentException(am._("CouldNotValidateAsType"));
 			}
 		}
 		
@@ -65,7 +65,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			if (!Assign(obj))
 			{
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Internal.Exceptions.CouldNotValidateAsType);
+				throw new ArgumentException(am._("CouldNotValidateAsType"));
 			}
 		}
 		

@@ -38,7 +38,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			if (!Assign(atom, host))
 			{
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Internal.Exceptions.CouldNotValidateAsType);
+				throw new ArgumentException(am._("CouldNotValidateAsType"));
 			}
 		}
 		
@@ -50,7 +50,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			if (!Assign(obj))
 			{
-				throw new ArgumentException(WebAlvetor.ABCpdf14.Internal.Exceptions.CouldNotValidateAsType);
+				throw new ArgumentException(am._("CouldNotValidateAsType"));
 			}
 		}
 		

@@ -89,7 +89,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                         // Unknown are resolved here, and any entry matched by neither stays
                         // Unknown.
                         PDFVersion v = base.GetEntryVersion(entry);
-                        if (v != PDFVersion.Unknown)
+                        if (v != PDFVersion.None)
                         {
                                 return v;
                         }
@@ -478,7 +478,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                         {
                                 if (mEntryMeasure==null)
                                 {
-                                mEntryMeasure = (MeasureElement)GetElement("Measure", false, ElementFactories.MeasureElementFactory);
+                                mEntryMeasure = (MeasureElement)GetElement<MeasureElement>("Measure", false, ElementFactories.MeasureElementFactory);
                                 }
                                 return mEntryMeasure;
                         }

@@ -62,7 +62,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                 public override PDFVersion GetEntryVersion(string entry)
                 {
                         PDFVersion v = base.GetEntryVersion(entry);
-                        if (v != PDFVersion.Unknown)
+                        if (v != PDFVersion.None)
                         {
                                 return v;
                         }
@@ -146,7 +146,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                                 // The true argument asks for the entry as an indirect reference,
                                 // and the result is cast to AnnotationElement, so the factory must
                                 // produce an annotation type.
-                                mEntryParent = (AnnotationElement)GetElement("Parent", true, ElementFactories.AutodetectFactory);
+                                mEntryParent = (AnnotationElement)GetElement<AnnotationElement>("Parent", true, ElementFactories.AutodetectFactory);
                                 }
                                 return mEntryParent;
                         }

@@ -58,7 +58,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                 public override PDFVersion GetEntryVersion(string entry)
                 {
                         PDFVersion v = base.GetEntryVersion(entry);
-                        if (v != PDFVersion.Unknown)
+                        if (v != PDFVersion.None)
                         {
                                 return v;
                         }

@@ -29,7 +29,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			// The message passed to the exception is stored encoded and decoded here through
 			// Utils.FromBase64.
-			if (!Assign(atom, host)) { throw new ArgumentException(Utils.FromBase64("VW5hYmxlIHRvIGNyZWF0ZSBvYmplY3QgdXNpbmcgc3BlY2lmaWVkIG9iamVjdCBpbmZvcm1hdGlvbi4=")); }
+			if (!Assign(atom, host)) { throw new ArgumentException(am._("VW5hYmxlIHRvIGNyZWF0ZSBvYmplY3QgdXNpbmcgc3BlY2lmaWVkIG9iamVjdCBpbmZvcm1hdGlvbi4=")); }
 		}
 
 		/// <summary>
@@ -39,7 +39,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <exception cref="ArgumentException">Unable to create object using specified objifnormation.</exception>
 		public RelatedFileSetElement(IndirectObject obj) : this()
 		{
-			if (!Assign(obj)) { throw new ArgumentException(Utils.FromBase64("VW5hYmxlIHRvIGNyZWF0ZSBvYmplY3QgdXNpbmcgc3BlY2lmaWVkIG9iamVjdCBpbmZvcm1hdGlvbi4=")); }
+			if (!Assign(obj)) { throw new ArgumentException(am._("VW5hYmxlIHRvIGNyZWF0ZSBvYmplY3QgdXNpbmcgc3BlY2lmaWVkIG9iamVjdCBpbmZvcm1hdGlvbi4=")); }
 		}
 
 		/// <summary>

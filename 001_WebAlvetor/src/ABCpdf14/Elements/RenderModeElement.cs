@@ -28,7 +28,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <exception cref="ArgumentException">Unable to create object using specified objifnormation.</exception>
 		public RenderModeElement(Atom atom, IndirectObject host) : this()
 		{
-			if (!Assign(atom, host)) { throw new ArgumentException(Utils.FromBase64("VW5hYmxlIHRvIGNyZWF0ZSBvYmplY3QgdXNpbmcgc3BlY2lmaWVkIG9iamVjdCBpbmZvcm1hdGlvbi4=")); }
+			if (!Assign(atom, host)) { throw new ArgumentException(am._("VW5hYmxlIHRvIGNyZWF0ZSBvYmplY3QgdXNpbmcgc3BlY2lmaWVkIG9iamVjdCBpbmZvcm1hdGlvbi4=")); }
 		}
 
 		/// <summary>
@@ -38,7 +38,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <exception cref="ArgumentException">Unable to create object using specified objifnormation.</exception>
 		public RenderModeElement(IndirectObject obj) : this()
 		{
-			if (!Assign(obj)) { throw new ArgumentException(Utils.FromBase64("VW5hYmxlIHRvIGNyZWF0ZSBvYmplY3QgdXNpbmcgc3BlY2lmaWVkIG9iamVjdCBpbmZvcm1hdGlvbi4=")); }
+			if (!Assign(obj)) { throw new ArgumentException(am._("VW5hYmxlIHRvIGNyZWF0ZSBvYmplY3QgdXNpbmcgc3BlY2lmaWVkIG9iamVjdCBpbmZvcm1hdGlvbi4=")); }
 		}
 
 		/// <summary>

@@ -26,13 +26,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <exception cref = "ArgumentException">Throws if the atom is not compatible with this object type.</exception>
 		/// <exception cref = "IndirectObjectHostNotFoundException">Throws if the atom is an IndirectAtom not owned by the host or the host cannot be resolved.</exception>
 		/// <exception cref = "IndirectObjectZombieException">Throws if the atom is an IndirectAtom targeting a zombie object.</exception>
-		public ResetFormActionElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) throw new ArgumentException(Resource.Message(Errors.InvalidAtom)); }
+		public ResetFormActionElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) throw new ArgumentException(am._("InvalidAtom")); }
 		/// <summary>
 		/// Constructs a new instance of the class.
 		/// </summary>
 		/// <param name="obj">The indirect object to initialize with.</param>
 		/// <exception cref = "ArgumentException">Throws if the atom is not compatible with this object type.</exception>
-		public ResetFormActionElement(IndirectObject obj) : this() { if (!Assign(obj)) throw new ArgumentException(Resource.Message(Errors.InvalidAtom)); }
+		public ResetFormActionElement(IndirectObject obj) : this() { if (!Assign(obj)) throw new ArgumentException(am._("InvalidAtom")); }
 		/// <summary>
 		/// Manually constructs a new instance of the class.
 		/// <para>Construction logic is conditional on options provided.</para>
@@ -70,7 +70,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// Entries known to the base class keep the base version; only names it leaves
 			// Unspecified are resolved here.
 			var version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.Unspecified) return version;
+			if (version != PDFVersion.None) return version;
 			if (entry == "S") return PDFVersion.PDF10;
 			if (entry == "Fields") return PDFVersion.PDF10;
 			if (entry == "Flags") return PDFVersion.PDF10;

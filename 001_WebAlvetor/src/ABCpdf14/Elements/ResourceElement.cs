@@ -40,13 +40,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <exception cref = "ArgumentException">Throws if the atom is not compatible with this object type.</exception>
 		/// <exception cref = "IndirectObjectHostNotFoundException">Throws if the atom is an IndirectAtom not owned by the host or the host cannot be resolved.</exception>
 		/// <exception cref = "IndirectObjectZombieException">Throws if the atom is an IndirectAtom targeting a zombie object.</exception>
-		public ResourceElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) throw new ArgumentException(Resource.Message(Errors.InvalidAtom)); }
+		public ResourceElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) throw new ArgumentException(am._("InvalidAtom")); }
 		/// <summary>
 		/// Constructs a new instance of the class.
 		/// </summary>
 		/// <param name="obj">The indirect object to initialize with.</param>
 		/// <exception cref = "ArgumentException">Throws if the atom is not compatible with this object type.</exception>
-		public ResourceElement(IndirectObject obj) : this() { if (!Assign(obj)) throw new ArgumentException(Resource.Message(Errors.InvalidAtom)); }
+		public ResourceElement(IndirectObject obj) : this() { if (!Assign(obj)) throw new ArgumentException(am._("InvalidAtom")); }
 		/// <summary>
 		/// Manually constructs a new instance of the class.
 		/// <para>Construction logic is conditional on options provided.</para>
@@ -90,7 +90,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			var version = base.GetEntryVersion(entry);
 			// Base-class entries win; this switch only covers names the base left Unspecified, and
 			// unknown names stay Unspecified.
-			if (version != PDFVersion.Unspecified) return version;
+			if (version != PDFVersion.None) return version;
 			switch(entry)
 			{
 				case("ExtGState"): return PDFVersion.PDF10;

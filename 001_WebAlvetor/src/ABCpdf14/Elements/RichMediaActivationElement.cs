@@ -33,13 +33,13 @@ namespace WebAlvetor.ABCpdf14.Elements
     /// <exception cref = "ArgumentException">Throws if the atom is not compatible with this object type.</exception>
     /// <exception cref = "IndirectObjectHostNotFoundException">Throws if the atom is an IndirectAtom not owned by the host or the host cannot be resolved.</exception>
     /// <exception cref = "IndirectObjectZombieException">Throws if the atom is an IndirectAtom targeting a zombie object.</exception>
-    public RichMediaActivationElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) throw new ArgumentException(Resource.Message(Errors.InvalidAtom)); }
+    public RichMediaActivationElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) throw new ArgumentException(am._("InvalidAtom")); }
     /// <summary>
     /// Constructs a new instance of the class.
     /// </summary>
     /// <param name="obj">The indirect object to initialize with.</param>
     /// <exception cref = "ArgumentException">Throws if the atom is not compatible with this object type.</exception>
-    public RichMediaActivationElement(IndirectObject obj) : this() { if (!Assign(obj)) throw new ArgumentException(Resource.Message(Errors.InvalidAtom)); }
+    public RichMediaActivationElement(IndirectObject obj) : this() { if (!Assign(obj)) throw new ArgumentException(am._("InvalidAtom")); }
     /// <summary>
     /// Manually constructs a new instance of the class.
     /// <para>Construction logic is conditional on options provided.</para>
@@ -82,7 +82,7 @@ namespace WebAlvetor.ABCpdf14.Elements
       var version = base.GetEntryVersion(entry);
       // Names the base class already versions keep that answer; all entries listed here arrive
       // with PDF 1.7 extension level 3.
-      if (version != PDFVersion.Unspecified) return version;
+      if (version != PDFVersion.None) return version;
       switch(entry)
       {
         case("Type"): return PDFVersion.PDF17Extension3;

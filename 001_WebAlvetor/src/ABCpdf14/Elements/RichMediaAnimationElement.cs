@@ -21,13 +21,13 @@ namespace WebAlvetor.ABCpdf14.Elements
     /// <exception cref = "ArgumentException">Throws if the atom is not compatible with this object type.</exception>
     /// <exception cref = "IndirectObjectHostNotFoundException">Throws if the atom is an IndirectAtom not owned by the host or the host cannot be resolved.</exception>
     /// <exception cref = "IndirectObjectZombieException">Throws if the atom is an IndirectAtom targeting a zombie object.</exception>
-    public RichMediaAnimationElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) throw new ArgumentException(Resource.Message(Errors.InvalidAtom)); }
+    public RichMediaAnimationElement(Atom atom, IndirectObject host) : this() { if (!Assign(atom, host)) throw new ArgumentException(am._("InvalidAtom")); }
     /// <summary>
     /// Constructs a new instance of the class.
     /// </summary>
     /// <param name="obj">The indirect object to initialize with.</param>
     /// <exception cref = "ArgumentException">Throws if the atom is not compatible with this object type.</exception>
-    public RichMediaAnimationElement(IndirectObject obj) : this() { if (!Assign(obj)) throw new ArgumentException(Resource.Message(Errors.InvalidAtom)); }
+    public RichMediaAnimationElement(IndirectObject obj) : this() { if (!Assign(obj)) throw new ArgumentException(am._("InvalidAtom")); }
     /// <summary>
     /// Manually constructs a new instance of the class.
     /// <para>Construction logic is conditional on options provided.</para>
@@ -71,7 +71,7 @@ namespace WebAlvetor.ABCpdf14.Elements
       var version = base.GetEntryVersion(entry);
       // Base-class names keep their base version; the entries here all need PDF 1.7 extension
       // level 3.
-      if (version != PDFVersion.Unspecified) return version;
+      if (version != PDFVersion.None) return version;
       switch(entry)
       {
         case("Type"): return PDFVersion.PDF17Extension3;

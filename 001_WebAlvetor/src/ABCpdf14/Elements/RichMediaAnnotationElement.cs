@@ -65,11 +65,11 @@ public  class RichMediaAnnotationElement : AnnotationElement {
 		// A version known to the base class wins. Only entries the base does not recognise fall
 		// through to the checks below.
 		PDFVersion v = base.GetEntryVersion(entry);
-		if (v != PDFVersion.Unknown) return v;
+		if (v != PDFVersion.None) return v;
 		if (entry == am.bkj(1512964490)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1513012615)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1513009905)) return PDFVersion.PDF17Extension3;
-		return PDFVersion.Unknown;
+		return PDFVersion.None;
 	}
 
 	/// <remarks/>

@@ -57,11 +57,11 @@ public  class RichMediaCommandElement : Element {
 	/// <remarks/>
 	public override PDFVersion GetEntryVersion(string entry) {
 		PDFVersion v = base.GetEntryVersion(entry);
-		if (v != PDFVersion.Unknown) return v;
+		if (v != PDFVersion.None) return v;
 		if (entry == am.bkj(1512978064)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1512994742)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1512987307)) return PDFVersion.PDF17Extension3;
-		return PDFVersion.Unknown;
+		return PDFVersion.None;
 	}
 
 	/// <remarks/>

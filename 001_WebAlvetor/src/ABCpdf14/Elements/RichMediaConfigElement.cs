@@ -54,12 +54,12 @@ public  class RichMediaConfigElement : Element {
 	/// <remarks/>
 	public override PDFVersion GetEntryVersion(string entry) {
 		PDFVersion v = base.GetEntryVersion(entry);
-		if (v != PDFVersion.Unknown) return v;
+		if (v != PDFVersion.None) return v;
 		if (entry == am.bkj(1512978064)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1512964490)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1512998614)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1513021186)) return PDFVersion.PDF17Extension3;
-		return PDFVersion.Unknown;
+		return PDFVersion.None;
 	}
 
 	/// <remarks/>

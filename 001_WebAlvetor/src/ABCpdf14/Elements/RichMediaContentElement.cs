@@ -51,12 +51,12 @@ public  class RichMediaContentElement : Element {
 	/// <remarks/>
 	public override PDFVersion GetEntryVersion(string entry) {
 		PDFVersion v = base.GetEntryVersion(entry);
-		if (v != PDFVersion.Unknown) return v;
+		if (v != PDFVersion.None) return v;
 		if (entry == am.bkj(1512978064)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1513020666)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1513020663)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1513020632)) return PDFVersion.PDF17Extension3;
-		return PDFVersion.Unknown;
+		return PDFVersion.None;
 	}
 
 	/// <remarks/>

@@ -44,12 +44,12 @@ public  class RichMediaDeactivationElement : Element {
 	/// <remarks/>
 	public override PDFVersion GetEntryVersion(string entry) {
 		PDFVersion v = base.GetEntryVersion(entry);
-		if (v != PDFVersion.Unknown) return v;
+		if (v != PDFVersion.None) return v;
 		if (entry == am.bkj(1512978064)) return PDFVersion.PDF17Extension3;
 		// Both entries of this dictionary report the same version. Base entries are resolved
 		// first.
 		if (entry == am.bkj(1513021341)) return PDFVersion.PDF17Extension3;
-		return PDFVersion.Unknown;
+		return PDFVersion.None;
 	}
 
 	/// <remarks/>

@@ -44,12 +44,12 @@ public  class RichMediaDimensionsElement : Element {
 	/// <remarks/>
 	public override PDFVersion GetEntryVersion(string entry) {
 		PDFVersion v = base.GetEntryVersion(entry);
-		if (v != PDFVersion.Unknown) return v;
+		if (v != PDFVersion.None) return v;
 		// Default, Max and Min all report the same version.
 		if (entry == am.bkj(1513008786)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1513019796)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1513019806)) return PDFVersion.PDF17Extension3;
-		return PDFVersion.Unknown;
+		return PDFVersion.None;
 	}
 
 	/// <remarks/>

@@ -57,12 +57,12 @@ public  class RichMediaExecuteActionElement : ActionElement {
 	public override PDFVersion GetEntryVersion(string entry) {
 		// Versions the base action class knows take precedence over the ones listed here.
 		PDFVersion v = base.GetEntryVersion(entry);
-		if (v != PDFVersion.Unknown) return v;
+		if (v != PDFVersion.None) return v;
 		if (entry == am.bkj(1512988249)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1513009624)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1512992074)) return PDFVersion.PDF17Extension3;
 		if (entry == am.bkj(1513020628)) return PDFVersion.PDF17Extension3;
-		return PDFVersion.Unknown;
+		return PDFVersion.None;
 	}
 
 	/// <remarks/>

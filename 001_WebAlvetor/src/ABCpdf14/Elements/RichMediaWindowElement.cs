@@ -84,7 +84,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			PDFVersion version = base.GetEntryVersion(entry);
 			// Entries the base class knows take precedence; only unknown entries fall through to
 			// the checks below.
-			if (version != PDFVersion.PDFUnknown) {
+			if (version != PDFVersion.None) {
 				return version;
 			}
 

@@ -66,7 +66,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// <param name="entry">Entry.</param>
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.PDFUnknown) {
+			if (version != PDFVersion.None) {
 				return version;
 			}
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
 using AM = WebAlvetor.ABCpdf14.Util.AppMessages;
+using static WebAlvetor.ABCpdf14.Elements.SignatureEntryNames;
 
 namespace WebAlvetor.ABCpdf14.Elements
 {
@@ -24,7 +25,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public SignatureFieldSeedValueElement(Atom atom, IndirectObject host)
 			: this()
 		{
-			if (!Assign(atom, host)) throw new System.ArgumentException(AM.FailedToLoad(EntryTypeName));
+			if (!Assign(atom, host)) throw new System.ArgumentException(AM.FailedToLoad(GetType().Name));
 		}
 		/// <summary>
 		/// Initializes a new instance using an <see cref="IndirectObject"/>.
@@ -34,7 +35,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public SignatureFieldSeedValueElement(IndirectObject obj)
 			: this()
 		{
-			if (!Assign(obj)) throw new System.ArgumentException(AM.FailedToLoad(EntryTypeName));
+			if (!Assign(obj)) throw new System.ArgumentException(AM.FailedToLoad(GetType().Name));
 		}
 		/// <summary>
 		/// Initializes a new instance.

@@ -30,7 +30,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// Assign fails unless the atom is a dictionary, so any other atom type is turned into
 			// an ArgumentException here rather than failing on a later entry access.
 			if(!Assign(atom,host))
-				throw new ArgumentException(Utility.GetResString("CtorBadAtom"));
+				throw new ArgumentException(am._("CtorBadAtom"));
 		}
 		/// <summary>
 		/// Create a new PDF signature validation related information element from an indirect object.
@@ -39,7 +39,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public SignatureValidationRelatedInformationElement(IndirectObject obj):this()
 		{
 			if(!Assign(obj))
-				throw new ArgumentException(Utility.GetResString("CtorBadIndirectObject"));
+				throw new ArgumentException(am._("CtorBadIndirectObject"));
 		}
 		/// <summary>
 		/// Create a new PDF signature validation related information element as a child of an existing element.
@@ -82,7 +82,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// A version known to the base class takes precedence; the switch below only covers
 			// entries the base leaves as Unknown.
 			PDFVersion version=base.GetEntryVersion(entry);
-			if(version!=PDFVersion.Unknown)
+			if(version!=PDFVersion.None)
 				return version;
 			switch(entry)
 			{

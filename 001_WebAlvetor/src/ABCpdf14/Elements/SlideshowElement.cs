@@ -27,7 +27,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public SlideshowElement(Atom atom,IndirectObject host):this()
 		{
 			if(!Assign(atom,host))
-				throw new ArgumentException(Utility.GetResString("CtorBadAtom"));
+				throw new ArgumentException(am._("CtorBadAtom"));
 		}
 		/// <summary>
 		/// Create a new PDF slideshow element from an indirect object.
@@ -36,7 +36,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public SlideshowElement(IndirectObject obj):this()
 		{
 			if(!Assign(obj))
-				throw new ArgumentException(Utility.GetResString("CtorBadIndirectObject"));
+				throw new ArgumentException(am._("CtorBadIndirectObject"));
 		}
 		/// <summary>
 		/// Create a new PDF slideshow element as a child of an existing element.
@@ -75,7 +75,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version=base.GetEntryVersion(entry);
-			if(version!=PDFVersion.Unknown)
+			if(version!=PDFVersion.None)
 				return version;
 			switch(entry)
 			{

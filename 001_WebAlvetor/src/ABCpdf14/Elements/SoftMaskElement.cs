@@ -26,7 +26,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public SoftMaskElement(Atom atom,IndirectObject host):this()
 		{
 			if(!Assign(atom,host))
-				throw new ArgumentException(Utility.GetResString("CtorBadAtom"));
+				throw new ArgumentException(am._("CtorBadAtom"));
 		}
 		/// <summary>
 		/// Create a new PDF soft mask element from an indirect object.
@@ -35,7 +35,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public SoftMaskElement(IndirectObject obj):this()
 		{
 			if(!Assign(obj))
-				throw new ArgumentException(Utility.GetResString("CtorBadIndirectObject"));
+				throw new ArgumentException(am._("CtorBadIndirectObject"));
 		}
 		/// <summary>
 		/// Create a new PDF soft mask element as a child of an existing element.
@@ -68,7 +68,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// The base version wins when it is known. The switch only supplies PDF 1.0 for mask
 			// entries the base leaves Unknown.
 			PDFVersion version=base.GetEntryVersion(entry);
-			if(version!=PDFVersion.Unknown)
+			if(version!=PDFVersion.None)
 				return version;
 			switch(entry)
 			{

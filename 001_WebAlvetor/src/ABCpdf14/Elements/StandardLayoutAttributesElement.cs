@@ -74,7 +74,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			// Base class entries take priority, and Unknown falls through to the layout entries.
 			// An unmatched entry returns Unknown.
 			PDFVersion retVal=base.GetEntryVersion(entry);
-			if (retVal!=PDFVersion.Unknown)
+			if (retVal!=PDFVersion.None)
 				return retVal;
 			if (entry==am.bkj(1513017511))
 				return PDFVersion.PDF10; //Placement

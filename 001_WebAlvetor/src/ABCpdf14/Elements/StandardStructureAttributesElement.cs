@@ -73,7 +73,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             // Base-class entries take precedence, so an entry defined there is never given the
             // version listed below.
             var baseVersion = base.GetEntryVersion(entry);
-            if (baseVersion != PDFVersion.Unknown)
+            if (baseVersion != PDFVersion.None)
                 return baseVersion;
 
             switch (entry)
@@ -112,7 +112,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             }
 
             // Unknown tells the caller the entry is not part of this dictionary type.
-            return PDFVersion.Unknown;
+            return PDFVersion.None;
         }
 
         public override void Validate(Validation validation)
@@ -365,9 +365,9 @@ namespace WebAlvetor.ABCpdf14.Elements
             {
                 if (mEntryHeaders == null)
                     mEntryHeaders = GetAtomicArrayElement<string>(
-                        entry: "Headers",
-                        array: false,
-                        t: AtomicTypes.Strings);
+                        "Headers",
+                        false,
+                        AtomicTypes.Strings);
                 return mEntryHeaders;
             }
             set
@@ -375,10 +375,10 @@ namespace WebAlvetor.ABCpdf14.Elements
                 // The setter returns the new wrapper, replacing the cached one so the getter stays
                 // consistent with what was written.
                 mEntryHeaders = SetAtomicArrayElement<string>(
-                    entry: "Headers",
-                    t: AtomicTypes.Strings,
-                    arrayMine: mEntryHeaders,
-                    value: value);
+                    "Headers",
+                    AtomicTypes.Strings,
+                    mEntryHeaders,
+                    value);
             }
         }
 

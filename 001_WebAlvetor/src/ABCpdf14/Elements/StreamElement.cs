@@ -82,7 +82,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             var baseVersion = base.GetEntryVersion(entry);
-            if (baseVersion != PDFVersion.Unknown)
+            if (baseVersion != PDFVersion.None)
                 return baseVersion;
 
             switch (entry)
@@ -106,7 +106,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                     return PDFVersion.PDF15;
             }
 
-            return PDFVersion.Unknown;
+            return PDFVersion.None;
         }
 
         /// <summary>
@@ -314,9 +314,9 @@ namespace WebAlvetor.ABCpdf14.Elements
             {
                 if (mEntryFilter == null)
                     mEntryFilter = GetAtomicArrayElement<string>(
-                        entry: "Filter",
-                        array: true,
-                        t: AtomicTypes.Names);
+                        "Filter",
+                        true,
+                        AtomicTypes.Names);
                 return mEntryFilter;
             }
             set
@@ -324,10 +324,10 @@ namespace WebAlvetor.ABCpdf14.Elements
                 // Filter is always presented as a list (array: true) of names, even when stored as
                 // a single name.
                 mEntryFilter = SetAtomicArrayElement<string>(
-                    entry: "Filter",
-                    t: AtomicTypes.Names,
-                    arrayMine: mEntryFilter,
-                    value: value);
+                    "Filter",
+                    AtomicTypes.Names,
+                    mEntryFilter,
+                    value);
             }
         }
 
@@ -339,8 +339,8 @@ namespace WebAlvetor.ABCpdf14.Elements
                 // allowNulls keeps null placeholders aligned with their filters.
                 if (mEntryDecodeParms == null)
                     mEntryDecodeParms = GetArrayElement<ParameterElement>(
-                        entry: "DecodeParms",
-                        array: false,
+                        "DecodeParms",
+                        false,
                         allowNulls: true,
                         allowSingle: true,
                         createElement: CreateDecodeParms);
@@ -349,12 +349,12 @@ namespace WebAlvetor.ABCpdf14.Elements
             set
             {
                 mEntryDecodeParms = SetArrayElement<ParameterElement>(
-                    entry: "DecodeParms",
-                    array: false,
+                    "DecodeParms",
+                    false,
                     allowNulls: true,
                     allowSingle: true,
                     createElement: CreateDecodeParms,
-                    value: value);
+                    value);
             }
         }
 
@@ -364,7 +364,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             { 
                 if (mEntryF == null)
                     mEntryF = GetElement<FileSpecificationElement>(
-                        entry: "F",
+                        "F",
                         required: false,
                         createElement: ElementFactories.FileSpecificationFactory);
                 return mEntryF;
@@ -372,10 +372,10 @@ namespace WebAlvetor.ABCpdf14.Elements
             set
             {
                 mEntryF = SetElement<FileSpecificationElement>(
-                    entry: "F",
+                    "F",
                     required: false,
                     createElement: ElementFactories.FileSpecificationFactory,
-                    value: value);
+                    value);
             }
         }
 
@@ -385,18 +385,18 @@ namespace WebAlvetor.ABCpdf14.Elements
             {
                 if (mEntryFFilter == null)
                     mEntryFFilter = GetAtomicArrayElement<string>(
-                        entry: "FFilter",
-                        array: true,
-                        t: AtomicTypes.Names);
+                        "FFilter",
+                        true,
+                        AtomicTypes.Names);
                 return mEntryFFilter;
             }
             set
             {
                 mEntryFFilter = SetAtomicArrayElement<string>(
-                    entry: "FFilter",
-                    t: AtomicTypes.Names,
-                    arrayMine: mEntryFFilter,
-                    value: value);
+                    "FFilter",
+                    AtomicTypes.Names,
+                    mEntryFFilter,
+                    value);
             }
         }
 
@@ -407,8 +407,8 @@ namespace WebAlvetor.ABCpdf14.Elements
                 // Unlike DecodeParms, FDecodeParms is read with allowSingle false.
                 if (mEntryFDecodeParms == null)
                     mEntryFDecodeParms = GetArrayElement<ParameterElement>(
-                        entry: "FDecodeParms",
-                        array: false,
+                        "FDecodeParms",
+                        false,
                         allowNulls: true,
                         allowSingle: false,
                         createElement: CreateDecodeParms);
@@ -417,12 +417,12 @@ namespace WebAlvetor.ABCpdf14.Elements
             set
             {
                 mEntryFDecodeParms = SetArrayElement<ParameterElement>(
-                    entry: "FDecodeParms",
-                    array: false,
+                    "FDecodeParms",
+                    false,
                     allowNulls: true,
                     allowSingle: false,
                     createElement: CreateDecodeParms,
-                    value: value);
+                    value);
             }
         }
 

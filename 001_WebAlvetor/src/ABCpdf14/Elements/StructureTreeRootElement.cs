@@ -288,7 +288,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			// Entries known to the base class keep the base version; only names it reports as
 			// UNKNOWN are looked up here.
 			PDFVersion ret = base.GetEntryVersion(entry);
-			if(ret != PDFVersion.UNKNOWN)
+			if(ret != PDFVersion.None)
 				return ret;
 			if(entry == am.bkj(1512978064) // Type
 				|| entry == am.bkj(1512981740) // K

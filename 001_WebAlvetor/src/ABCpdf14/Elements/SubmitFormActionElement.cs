@@ -133,7 +133,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// <returns>The lowest supporting PDF version.</returns>
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion ret = base.GetEntryVersion(entry);
-			if(ret != PDFVersion.UNKNOWN)
+			if(ret != PDFVersion.None)
 				return ret;
 			if(entry == am.bkj(1512988249) // S
 				|| entry == am.bkj(1512980394) // F

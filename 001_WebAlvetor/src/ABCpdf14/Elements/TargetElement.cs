@@ -183,7 +183,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// <returns>The lowest supporting PDF version.</returns>
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion ret = base.GetEntryVersion(entry);
-			if(ret != PDFVersion.UNKNOWN)
+			if(ret != PDFVersion.None)
 				return ret;
 			// All target entries are reported as PDF 1.0 here.
 			if(entry == am.bkj(1512987189) // R

@@ -34,7 +34,7 @@ namespace WebAlvetor.ABCpdf14.Elements
       // an ArgumentException and no half-built element escapes.
       if (!Assign(atom, host))
       {
-        throw new ArgumentException(Local.GetText("CreateFromAtom"));
+        throw new ArgumentException(am._("CreateFromAtom"));
       }
     }
 
@@ -48,7 +48,7 @@ namespace WebAlvetor.ABCpdf14.Elements
     {
       if (!Assign(obj))
       {
-        throw new ArgumentException(Local.GetText("CreateFromIndirectObject"));
+        throw new ArgumentException(am._("CreateFromIndirectObject"));
       }
     }
 
@@ -111,7 +111,7 @@ namespace WebAlvetor.ABCpdf14.Elements
       // A version the base class already knows takes precedence; the table below answers only when
       // the base returns LegacyPDF.
       PDFVersion version = base.GetEntryVersion(entry);
-      if (PDFVersion.LegacyPDF != version)
+      if (PDFVersion.None != version)
       {
         return version;
       }

@@ -34,7 +34,7 @@ namespace WebAlvetor.ABCpdf14.Elements
       // rather than leaving an unassigned element.
       if (!Assign(atom, host))
       {
-        throw new ArgumentException(Local.GetText("CreateFromAtom"));
+        throw new ArgumentException(am._("CreateFromAtom"));
       }
     }
 
@@ -48,7 +48,7 @@ namespace WebAlvetor.ABCpdf14.Elements
     {
       if (!Assign(obj))
       {
-        throw new ArgumentException(Local.GetText("CreateFromIndirectObject"));
+        throw new ArgumentException(am._("CreateFromIndirectObject"));
       }
     }
 
@@ -103,7 +103,7 @@ namespace WebAlvetor.ABCpdf14.Elements
       // The base class answers first; only names it leaves at LegacyPDF are looked up below, and
       // unknown names stay LegacyPDF.
       PDFVersion version = base.GetEntryVersion(entry);
-      if (PDFVersion.LegacyPDF != version)
+      if (PDFVersion.None != version)
       {
         return version;
       }

@@ -30,7 +30,7 @@ namespace WebAlvetor.ABCpdf14.Elements
     {
       if (!Assign(atom, host))
       {
-        throw new ArgumentException(Local.GetText("CreateFromAtom"));
+        throw new ArgumentException(am._("CreateFromAtom"));
       }
     }
 
@@ -44,7 +44,7 @@ namespace WebAlvetor.ABCpdf14.Elements
     {
       if (!Assign(obj))
       {
-        throw new ArgumentException(Local.GetText("CreateFromIndirectObject"));
+        throw new ArgumentException(am._("CreateFromIndirectObject"));
       }
     }
 
@@ -110,7 +110,7 @@ namespace WebAlvetor.ABCpdf14.Elements
     public override PDFVersion GetEntryVersion(string entry)
     {
       PDFVersion version = base.GetEntryVersion(entry);
-      if (PDFVersion.LegacyPDF != version)
+      if (PDFVersion.None != version)
       {
         return version;
       }
@@ -121,7 +121,7 @@ namespace WebAlvetor.ABCpdf14.Elements
       if (null != stream)
       {
         version = stream.GetEntryVersion(entry);
-        if (PDFVersion.LegacyPDF != version)
+        if (PDFVersion.None != version)
         {
           return version;
         }

@@ -96,12 +96,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <returns>A <c>PDFVersion</c>.</returns>
 		/// <param name="entry">The entry to check.</param>
 		/// <remarks>
-		/// <para>This method will return <c>PDFVersion.Unknown</c> if the entry is not recognized.</para>
+		/// <para>This method will return <c>PDFVersion.None</c> if the entry is not recognized.</para>
 		/// </remarks>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.Unknown) return version;
+			if (version != PDFVersion.None) return version;
 
 			if (entry == EncodedStrings.Get(1512978064))
 			{

@@ -40,7 +40,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// The host is an argument to Assign, so a failure here comes from the atom not
 			// resolving to a dictionary this wrapper accepts.
 			if (!Assign(atom, host))
-				throw new ArgumentException(MC.SampleHostForInt(atom));
+				throw new ArgumentException(am._("SampleHostForInt"));
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// Fails when the object does not hold a dictionary, leaving no half-built wrapper
 			// behind.
 			if (!Assign(obj))
-				throw new ArgumentException(MC.NonDictionaryObject(obj));
+				throw new ArgumentException(am._("NonDictionaryObject"));
 		}
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// A version known to the base class wins; the switch below only answers entries the
 			// base leaves NotSpecified, and unknown names stay NotSpecified.
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.NotSpecified)
+			if (version != PDFVersion.None)
 				return version;
 			switch (entry)
 			{

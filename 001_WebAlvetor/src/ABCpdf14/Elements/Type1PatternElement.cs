@@ -46,7 +46,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			: this()
 		{
 			if (!Assign(atom, host))
-				throw new ArgumentException(MC.SampleHostForInt(atom));
+				throw new ArgumentException(am._("SampleHostForInt"));
 		}
 
 		/// <summary>
@@ -56,7 +56,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			: this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(MC.NonDictionaryObject(obj));
+				throw new ArgumentException(am._("NonDictionaryObject"));
 		}
 
 		/// <summary>
@@ -107,7 +107,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.NotSpecified)
+			if (version != PDFVersion.None)
 				return version;
 			// Stream entries such as Length are versioned by the stream element before the pattern
 			// entries are looked up.
@@ -115,7 +115,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			if (selement != null)
 			{
 				version = selement.GetEntryVersion(entry);
-				if (version != PDFVersion.NotSpecified)
+				if (version != PDFVersion.None)
 					return version;
 			}
 			switch (entry)

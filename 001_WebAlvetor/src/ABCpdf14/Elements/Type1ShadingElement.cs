@@ -43,7 +43,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			: this()
 		{
 			if (!Assign(atom, host))
-				throw new ArgumentException(MC.SampleHostForInt(atom));
+				throw new ArgumentException(am._("SampleHostForInt"));
 		}
 
 		/// <summary>
@@ -53,7 +53,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			: this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(MC.NonDictionaryObject(obj));
+				throw new ArgumentException(am._("NonDictionaryObject"));
 		}
 
 		/// <summary>
@@ -89,7 +89,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.NotSpecified)
+			if (version != PDFVersion.None)
 				return version;
 			switch (entry)
 			{

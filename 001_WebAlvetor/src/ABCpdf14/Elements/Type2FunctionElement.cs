@@ -72,7 +72,7 @@ namespace WebAlvetor.ABCpdf14.Elements
       // The base class answers first for shared entries; only an Any result falls through to the
       // entries checked here.
       PDFVersion entryVersion = base.GetEntryVersion(entry);
-      if (entryVersion != PDFVersion.Any)
+      if (entryVersion != PDFVersion.None)
         return entryVersion;
       if (entry == am.bkj(1513009593))
         return PDFVersion.PDF10;
@@ -82,7 +82,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         return PDFVersion.PDF10;
       if (entry == am.bkj(1512993842))
         return PDFVersion.PDF10;
-      return PDFVersion.Any;
+      return PDFVersion.None;
     }
 
     public override void Validate(Validation validation)

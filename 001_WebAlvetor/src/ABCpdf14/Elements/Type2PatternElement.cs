@@ -71,7 +71,7 @@ namespace WebAlvetor.ABCpdf14.Elements
     public override PDFVersion GetEntryVersion(string entry)
     {
       PDFVersion entryVersion = base.GetEntryVersion(entry);
-      if (entryVersion != PDFVersion.Any)
+      if (entryVersion != PDFVersion.None)
         return entryVersion;
       if (entry == am.bkj(1513009548))
         return PDFVersion.PDF10;
@@ -81,7 +81,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         return PDFVersion.PDF10;
       if (entry == am.bkj(1512977546))
         return PDFVersion.PDF10;
-      return PDFVersion.Any;
+      return PDFVersion.None;
     }
 
     public override void Validate(Validation validation)

@@ -74,7 +74,7 @@ namespace WebAlvetor.ABCpdf14.Elements
     public override PDFVersion GetEntryVersion(string entry)
     {
       PDFVersion entryVersion = base.GetEntryVersion(entry);
-      if (entryVersion != PDFVersion.Any)
+      if (entryVersion != PDFVersion.None)
         return entryVersion;
       if (entry == am.bkj(1513009554))
         return PDFVersion.PDF10;
@@ -86,7 +86,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         return PDFVersion.PDF10;
       if (entry == am.bkj(1513017011))
         return PDFVersion.PDF10;
-      return PDFVersion.Any;
+      return PDFVersion.None;
     }
 
     public override void Validate(Validation validation)

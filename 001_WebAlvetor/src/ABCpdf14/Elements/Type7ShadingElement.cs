@@ -109,11 +109,11 @@ namespace WebAlvetor.ABCpdf14.Elements {
             // The base class and the stream dictionary are asked first; the switch below handles
             // only the mesh-specific keys.
             PDFVersion vers = base.GetEntryVersion(entry);
-            if (vers != PDFVersion.Unknown) return vers;
+            if (vers != PDFVersion.None) return vers;
             StreamElement ele = StreamElement;
             if (ele != null) {
                 vers = ele.GetEntryVersion(entry);
-                if (vers != PDFVersion.Unknown) return vers;
+                if (vers != PDFVersion.None) return vers;
             }
             switch (entry) {
                 case "ShadingType":
@@ -129,7 +129,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
                 case "BitsPerFlag":
                     return PDFVersion.PDF10;
                 default:
-                    return PDFVersion.Unknown;
+                    return PDFVersion.None;
             }
         }
 

@@ -71,7 +71,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
         public override PDFVersion GetEntryVersion(string entry) {
             // Base entries win; the switch covers only the usage-rights keys.
             PDFVersion vers = base.GetEntryVersion(entry);
-            if (vers != PDFVersion.Unknown) return vers;
+            if (vers != PDFVersion.None) return vers;
             switch (entry) {
                 case "Type":
                     return PDFVersion.PDF10;
@@ -112,7 +112,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
                 case "P":
                     return PDFVersion.PDF16;
                 default:
-                    return PDFVersion.Unknown;
+                    return PDFVersion.None;
             }
         }
 

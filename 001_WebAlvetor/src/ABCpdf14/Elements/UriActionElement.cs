@@ -83,13 +83,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			if (ret != PDFVersion.None)
 				return ret;
 			switch (entry) {
-				case am.bkj(1512988249)://S
+				case var _ when entry == am.bkj(1512988249)://S
 					ret = PDFVersion.PDF10;
 			break;
-				case am.bkj(1512993118)://URI
+				case var _ when entry == am.bkj(1512993118)://URI
 					ret = PDFVersion.PDF10;
 			break;
-				case am.bkj(1513017111)://IsMap
+				case var _ when entry == am.bkj(1513017111)://IsMap
 					ret = PDFVersion.PDF10;
 			break;
 			}

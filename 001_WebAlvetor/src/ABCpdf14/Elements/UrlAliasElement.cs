@@ -78,10 +78,10 @@ namespace WebAlvetor.ABCpdf14.Elements
 			if (ret != PDFVersion.None)
 				return ret;
 			switch (entry) {
-				case am.bkj(1512994349)://U
+				case var _ when entry == am.bkj(1512994349)://U
 					ret = PDFVersion.PDF10;
 			break;
-				case am.bkj(1512994742)://C
+				case var _ when entry == am.bkj(1512994742)://C
 					ret = PDFVersion.PDF10;
 			break;
 			}

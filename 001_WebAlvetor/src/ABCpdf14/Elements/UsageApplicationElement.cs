@@ -77,13 +77,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			if (ret != PDFVersion.None)
 				return ret;
 			switch (entry) {
-				case am.bkj(1512998501)://Event
+				case var _ when entry == am.bkj(1512998501)://Event
 					ret = PDFVersion.PDF10;
 			break;
-				case am.bkj(1513006201)://OCGs
+				case var _ when entry == am.bkj(1513006201)://OCGs
 					ret = PDFVersion.PDF10;
 			break;
-				case am.bkj(1513006981)://Category
+				case var _ when entry == am.bkj(1513006981)://Category
 					ret = PDFVersion.PDF10;
 			break;
 			}

@@ -113,7 +113,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion entryVersion = base.GetEntryVersion(entry);
-			if (entryVersion != PDFVersion.Unknown)
+			if (entryVersion != PDFVersion.None)
 			{
 				return entryVersion;
 			}

@@ -100,7 +100,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             // Entries known to the base class take precedence; the list below is consulted only
             // when the base has no answer.
             PDFVersion v = base.GetEntryVersion(entry);
-            if (v != PDFVersion.Undefined) return v;
+            if (v != PDFVersion.None) return v;
 
             switch(entry)
             {
@@ -133,7 +133,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                     // Enforce needs an extension level of 1.7, not a plain version number.
                     return PDFVersion.PDF17Extension3;
                 default:
-                    return PDFVersion.Undefined;
+                    return PDFVersion.None;
             }
         }
         #endregion

@@ -105,7 +105,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         {
             // Base class versions win; only entries the base does not know are looked up below.
             PDFVersion v = base.GetEntryVersion(entry);
-            if (v != PDFVersion.Undefined) return v;
+            if (v != PDFVersion.None) return v;
 
             switch (entry)
             {
@@ -118,7 +118,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                     // PtData needs an extension level of 1.7, not a plain version number.
                     return PDFVersion.PDF17Extension3;
                 default:
-                    return PDFVersion.Undefined;
+                    return PDFVersion.None;
             }
         }
         #endregion

@@ -99,7 +99,7 @@ namespace WebAlvetor.ABCpdf14.Elements
             // Base annotation entries take precedence; only Subtype and FixedPrint are answered
             // here.
             PDFVersion v = base.GetEntryVersion(entry);
-            if (v != PDFVersion.Undefined) return v;
+            if (v != PDFVersion.None) return v;
 
             switch (entry)
             {
@@ -107,7 +107,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                 case "FixedPrint":
                     return PDFVersion.PDF10;
                 default:
-                    return PDFVersion.Undefined;
+                    return PDFVersion.None;
             }
         }
         #endregion

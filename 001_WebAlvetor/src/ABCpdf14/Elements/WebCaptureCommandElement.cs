@@ -101,7 +101,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         {
             // Base entries take precedence over the short single-letter keys below.
             PDFVersion v = base.GetEntryVersion(entry);
-            if (v != PDFVersion.Undefined) return v;
+            if (v != PDFVersion.None) return v;
 
             switch (entry)
             {
@@ -114,7 +114,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                 case "S":
                     return PDFVersion.PDF10;
                 default:
-                    return PDFVersion.Undefined;
+                    return PDFVersion.None;
             }
         }
         #endregion

@@ -46,7 +46,7 @@ using WebAlvetor.ABCpdf14;
 		/// </summary>
 		public override PDFVersion GetEntryVersion(String entry) {
 			PDFVersion version = base.GetEntryVersion (entry);
-			if (version != PDFVersion.Unknown)
+			if (version != PDFVersion.None)
 				return version;
 			if (entry == am.bkj(1512973970)) {
 				version = PDFVersion.PDF10;

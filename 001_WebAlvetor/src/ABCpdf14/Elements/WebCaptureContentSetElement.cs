@@ -41,7 +41,7 @@ using WebAlvetor.ABCpdf14;
 		entries.AddRange(new String[] {am.bkj(1512988249),am.bkj(1512997238),am.bkj(1512994265),am.bkj(1513013877)}); }
 		public override PDFVersion GetEntryVersion(String entry) {
 			PDFVersion version = base.GetEntryVersion (entry);
-			if (version != PDFVersion.Unknown)
+			if (version != PDFVersion.None)
 				return version;
 			if (entry == am.bkj(1512978064)) {
 				version = PDFVersion.PDF10;

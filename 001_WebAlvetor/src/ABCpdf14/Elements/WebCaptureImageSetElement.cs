@@ -39,7 +39,7 @@ using WebAlvetor.ABCpdf14;
 		entries.AddRange(new String[] {am.bkj(1512988249),am.bkj(1512987189)}); }
 		public override PDFVersion GetEntryVersion(String entry) {
 			PDFVersion version = base.GetEntryVersion (entry);
-			if (version != PDFVersion.Unknown)
+			if (version != PDFVersion.None)
 				return version;
 			if (entry == am.bkj(1512988249)) {
 				version = PDFVersion.PDF10;

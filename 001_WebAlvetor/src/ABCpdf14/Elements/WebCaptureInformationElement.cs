@@ -40,7 +40,7 @@ using WebAlvetor.ABCpdf14;
 		entries.AddRange(new String[] {am.bkj(1512991402)}); }
 		public override PDFVersion GetEntryVersion(String entry) {
 			PDFVersion version = base.GetEntryVersion (entry);
-			if (version != PDFVersion.Unknown)
+			if (version != PDFVersion.None)
 				return version;
 			if (entry == am.bkj(1512991402)) {
 				version = PDFVersion.PDF10;

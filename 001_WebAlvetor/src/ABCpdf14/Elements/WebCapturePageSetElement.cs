@@ -37,7 +37,7 @@ using WebAlvetor.ABCpdf14;
 		entries.AddRange(new String[] {am.bkj(1512988249)}); }
 		public override PDFVersion GetEntryVersion(String entry) {
 			PDFVersion version = base.GetEntryVersion (entry);
-			if (version != PDFVersion.Unknown)
+			if (version != PDFVersion.None)
 				return version;
 			if (entry == am.bkj(1512988249)) {
 				version = PDFVersion.PDF10;

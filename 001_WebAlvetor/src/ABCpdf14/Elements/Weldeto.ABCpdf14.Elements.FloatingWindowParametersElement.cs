@@ -59,7 +59,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		//<inheritdoc />
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion r = base.GetEntryVersion(entry);
-			if (r != PDFVersion.Unspecified) {
+			if (r != PDFVersion.None) {
 				return r;
 			}
 

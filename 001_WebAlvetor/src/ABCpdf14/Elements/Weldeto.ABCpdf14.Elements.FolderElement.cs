@@ -70,7 +70,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			// Versions known to the base class take precedence; only unknown entries fall through
 			// to this table.
 			PDFVersion r = base.GetEntryVersion(entry);
-			if (r != PDFVersion.Unspecified) {
+			if (r != PDFVersion.None) {
 				return r;
 			}
 

@@ -71,10 +71,10 @@ namespace WebAlvetor.ABCpdf14.Elements
 			if (ret != PDFVersion.None)
 				return ret;
 			switch (entry) {
-				case am.bkj(1512994265)://O
+				case var _ when entry == am.bkj(1512994265)://O
 					ret = PDFVersion.PDF10;
 			break;
-				case am.bkj(1512964928)://P
+				case var _ when entry == am.bkj(1512964928)://P
 					ret = PDFVersion.PDF10;
 			break;
 			}
@@ -248,16 +248,16 @@ namespace WebAlvetor.ABCpdf14.Elements
 			if (ret != PDFVersion.None)
 				return ret;
 			switch (entry) {
-				case am.bkj(1512993842)://N
+				case var _ when entry == am.bkj(1512993842)://N
 					ret = PDFVersion.PDF10;
 			break;
-				case am.bkj(1512991402)://V
+				case var _ when entry == am.bkj(1512991402)://V
 					ret = PDFVersion.PDF10;
 			break;
-				case am.bkj(1512980394)://F
+				case var _ when entry == am.bkj(1512980394)://F
 					ret = PDFVersion.PDF10;
 			break;
-				case am.bkj(1512991810)://H
+				case var _ when entry == am.bkj(1512991810)://H
 					ret = PDFVersion.PDF10;
 			break;
 			}
