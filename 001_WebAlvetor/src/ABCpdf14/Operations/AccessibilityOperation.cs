@@ -386,7 +386,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 					entryMCR.Append(']');
 
 					var para = context.Paragraph.Block;
-					if (para != null && (para.ListType != TextBlockListType.None || para.TableColumns != null))
+					if (para != null && (para.ListType != TagUtils.ListType.None || para.TableColumns != null))
 					{
 						// needed for binding up lists
 						tableAndListToStructureLookup[para] = entryStructure;

@@ -153,6 +153,24 @@ namespace WebAlvetor.ABCpdf14.Operations {
 					GC.KeepAlive(_processor);
 					GC.KeepAlive(_soup);
 				}
+
+				/// <summary>
+				/// The engine's call for an object it is about to process: raises ProcessingObject and
+				/// passes Cancel back as Handled, except for source types set as non-cancellable. A
+				/// null function id carries no object and is left to the derived classes.
+				/// </summary>
+				public virtual void Callback(GFunc func, IntPtr data) {
+					if (func.IsNull || !_processor.HasProcessingObjectEvent)
+						return;
+					OperationCallbackParams p = (OperationCallbackParams)SafeUtils.Marshal_PtrToStructure(data, typeof(OperationCallbackParams));
+					IndirectObject item = (p.Id != 0 && _soup != null) ? _soup[p.Id] : null;
+					ProcessingObjectEventArgs e = new ProcessingObjectEventArgs(item, CreateInfo(ref p));
+					_processor.OnProcessingObject(e);
+					if ((_nonCancellableSourcesMask & (1 << (int)p.EventType)) == 0) {
+						p.Handled = e.Cancel;
+						SafeUtils.Marshal_StructureToPtr(p, data, true);
+					}
+				}
 				#endregion
 
 				#region Protected Methods
