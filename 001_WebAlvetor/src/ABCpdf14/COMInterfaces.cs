@@ -5,7 +5,7 @@ using System.ComponentModel;
 
 using WebAlvetor.ABCpdf14.Objects;
 
-namespace WebAlvetor.ABCpdf14 {
+namespace WebAlvetor.ABCpdf14.Internal {
 	/// <summary>
 	/// XForm functions and properties. Wraps the AcroForm structure of a PDF document.
 	/// </summary>
@@ -779,7 +779,7 @@ namespace WebAlvetor.ABCpdf14 {
 		/// Assign a soft mask to the image.
 		/// </summary>
 		[Category("Settings"), Description("Assign a soft mask to the image.")]
-		void SetMask (WebAlvetor.ABCpdf14.Objects.XImage mask, bool invert);
+		void SetMask (WebAlvetor.ABCpdf14.XImage mask, bool invert);
 		/// <summary>
 		/// The type of image.
 		/// </summary>

@@ -172,7 +172,7 @@ namespace WebAlvetor.ABCpdf14.Objects {
 			// Streams longer than 64 bytes are flate-compressed. Smaller ones are left raw, since
 			// compression would gain little on them.
 			if (mEmbeddedFileObject.Length > 64) mEmbeddedFileObject.CompressFlate();
-			EmbeddedFileStreamElement mEmbeddedFileStreamElement = new EmbeddedFileStreamElement(mEmbeddedFileObject) { EntryType = Defines.kTYPE, EntrySubtype = GetMimeType(iPath) };
+			EmbeddedFileStreamElement mEmbeddedFileStreamElement = new EmbeddedFileStreamElement(mEmbeddedFileObject) { EntryType = Defines.kEMBEDDEDFILE, EntrySubtype = GetMimeType(iPath) };
 			mEmbeddedFileStreamElement.EntryParams = new EmbeddedFileParameterElement(mEmbeddedFileStreamElement);
 			// The size recorded is the original file length, taken before any compression.
 			mEmbeddedFileStreamElement.EntryParams.EntrySize = (int)file.Length;
@@ -184,7 +184,7 @@ namespace WebAlvetor.ABCpdf14.Objects {
 		{
 			StreamObject mEmbeddedFileObject = new StreamObject(Soup, data);
 			if (mEmbeddedFileObject.Length > 64) mEmbeddedFileObject.CompressFlate();
-			EmbeddedFileStreamElement mEmbeddedFileStreamElement = new EmbeddedFileStreamElement(mEmbeddedFileObject) { EntryType = Defines.kTYPE, EntrySubtype = GetMimeType(name) };
+			EmbeddedFileStreamElement mEmbeddedFileStreamElement = new EmbeddedFileStreamElement(mEmbeddedFileObject) { EntryType = Defines.kEMBEDDEDFILE, EntrySubtype = GetMimeType(name) };
 			mEmbeddedFileStreamElement.EntryParams = new EmbeddedFileParameterElement(mEmbeddedFileStreamElement);
 			mEmbeddedFileStreamElement.EntryParams.EntrySize = data.Length;
 			mEmbeddedFileStreamElement.EntryParams.EntryModDate = StringAtom.DateToString(modDate);
@@ -491,7 +491,7 @@ namespace WebAlvetor.ABCpdf14.Objects {
 		}
 
 		internal Annotation(NIndirectObject inIndirectObject, ObjectSoup objects) : base(inIndirectObject, objects) { SetAnnotationElement(new Elements.AnnotationElement(this)); }
-		internal Annotation(Doc doc, string type) : base(Defines.kTYPE + "/" + type + Defines.kSUBTYPE + "/" + Defines.kANNOT) {
+		internal Annotation(Doc doc, string type) : base("<<" + Defines.kTYPE + "/" + Defines.kANNOT + Defines.kSUBTYPE + "/" + type + ">>") {
 			// The document's current page must be a page object, because the new annotation is
 			// added to the object soup and then attached to that page.
 			if (!(doc.ObjectSoup[doc.Page] is Page)) throw new Exception(Defines.kAA_ERROR_NO_ROOT);
