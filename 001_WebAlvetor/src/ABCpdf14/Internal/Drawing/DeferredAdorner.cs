@@ -35,7 +35,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 
         public override void Rect(double x, double y, double w, double h)
         {
-            Path.AddRect(new(x, y, w, h));
+            Path.AddRect(new RectV(x, y, w, h));
         }
 
         public override void ClosePath()

@@ -79,6 +79,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 		double M20 { get; }
 		double M21 { get; }
 		bool TypeIsRightAngle { get; }
+		RectV TransformRect(RectV rect);
 	}
 
 	internal interface IColorSystem {

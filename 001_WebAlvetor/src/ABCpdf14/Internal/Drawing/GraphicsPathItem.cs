@@ -12,7 +12,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing {
 			get { return Path.Types[Pos] & GraphicsPathV.PointType.TypeMask; }
 		}
 		public bool IsMove {
-			get { return (Path.Types[Pos] & GraphicsPathV.PointType.TypeMask) == GraphicsPathV.PointType.Move; }
+			get { return (Path.Types[Pos] & GraphicsPathV.PointType.TypeMask) == GraphicsPathV.PointType.Start; }
 		}
 		public bool IsLine {
 			get { return (Path.Types[Pos] & GraphicsPathV.PointType.TypeMask) == GraphicsPathV.PointType.Line; }
@@ -76,10 +76,10 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing {
 		public void Clear(PointV pt) {
 			// Each point of the segment is turned into a Move at pt, so the point count is kept
 			// but nothing is drawn.
-			var type = Type == GraphicsPathV.PointType.Move ? GraphicsPathV.PointType.Line : Type;
+			var type = Type == GraphicsPathV.PointType.Start ? GraphicsPathV.PointType.Line : Type;
 			var sz = (int)type;
 			for (var i = 0; i < sz; i++) {
-				Path.Types[Pos + i] = GraphicsPathV.PointType.Move;
+				Path.Types[Pos + i] = GraphicsPathV.PointType.Start;
 				Path.Points[Pos + i] = pt;
 			}
 		}

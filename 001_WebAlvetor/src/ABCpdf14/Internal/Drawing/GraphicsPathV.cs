@@ -378,7 +378,7 @@ internal class GraphicsPathV : IGraphicsPath<int>
 	/// false, closing ends are sent as plain LineTo or BezierTo calls. lastType holds the type of
 	/// the entry at i, taken from the previous step's nextType.
 	/// </summary>
-	public void AddTo<ContextT,PathT>(ref ContextT context, ref PathT path, bool closed, MatrixV? matrix) where PathT:IGraphicsPath<ContextT>
+	public void AddTo<ContextT,PathT>(ref ContextT context, ref PathT path, bool closed = false, MatrixV? matrix = null) where PathT:IGraphicsPath<ContextT>
 	{
 		PointType nextType;
 		BezierToPoints bz;

@@ -696,7 +696,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 				this.pointTypes.Add( (GraphicsPathV.PointType)GraphicsPathV.PointType.Start );
 				this.pointTypes.Add( (GraphicsPathV.PointType)GraphicsPathV.PointType.Line );
 				this.pointTypes.Add( (GraphicsPathV.PointType)GraphicsPathV.PointType.Line );
-				this.pointTypes.Add( (GraphicsPathV.PointType)(GraphicsPathV.PointType.Line | GraphicsPathV.PointType.CloseSubpath) );
+				this.pointTypes.Add( (GraphicsPathV.PointType)(GraphicsPathV.PointType.Line | GraphicsPathV.PointType.Closed) );
 				
 				this.points = new List<PointV>( 4 );
 				this.points.Add( new PointV( this.rect.X, this.rect.Y ) );
