@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using WebAlvetor.ABCpdf12.Internal;
+using WebAlvetor.ABCpdf14.Internal;
 using System.Linq;
 using System.Text;
-namespace WebAlvetor.ABCpdf12.Internal {
+namespace WebAlvetor.ABCpdf14.Internal {
 	/// <summary>
 	/// Reorders text with mixed directions into a single visual or logical order, using a
 	/// simplified set of rules on each Append. Runs against the base direction are held on a stack
@@ -333,7 +333,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 		}
 	}
 }
-namespace WebAlvetor.ABCpdf12.Internal {
+namespace WebAlvetor.ABCpdf14.Internal {
 	using System.Collections.Generic;
 	using System.Text;
 	using Internal.MSOfficeDetails;
@@ -360,7 +360,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 		}
 	}
 }
-namespace WebAlvetor.ABCpdf12.Internal {
+namespace WebAlvetor.ABCpdf14.Internal {
 	
 	/// <summary>
 	/// Compares byte arrays by content so they can be used as dictionary keys.

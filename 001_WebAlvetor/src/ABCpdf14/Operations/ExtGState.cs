@@ -321,7 +321,7 @@ namespace WebAlvetor.ABCpdf14.Operations
         public static BlendMode GetBlendMode( string v )
         {
             // Compatible is treated the same as Normal.
-            if (v == "Normal" || v == "Compatible") return BlendMode.Normal;
+            if (v == "Normal" || v == "Compatible") return Operations.BlendMode.Normal;
             BlendMode rv;
             // Enum.TryParse also accepts numeric strings and comma-separated names, so a name like
             // "1" parses without throwing.

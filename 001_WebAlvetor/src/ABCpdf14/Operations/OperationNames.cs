@@ -83,3 +83,22 @@ namespace WebAlvetor.ABCpdf14.Operations {
 		}
 	}
 }
+
+namespace WebAlvetor.ABCpdf14.Operations {
+	/// <summary>Messages of the page contents and conformance identification.</summary>
+	internal static class SR {
+		public const string DocPageNumberOutOfRange = "The page number is out of range.";
+		public const string DocEndPageNumberOutOfRange = "The end page number is out of range.";
+		public const string PageContentsNotPreprocessed = "The page contents have not been added.";
+		public const string PageContentsDeinlineProperty = "This property cannot be changed once pages have been added.";
+		public const string PageContentsPreflightProperty = "This property cannot be changed once pages have been added.";
+		public const string PageContentsIncludeAnnotationsProperty = "This property cannot be changed once pages have been added.";
+		public const string PageContentsIncludeColorProperty = "This property cannot be changed once pages have been added.";
+		public const string PageContentsIncludeImagesProperty = "This property cannot be changed once pages have been added.";
+		public const string PageContentsRegenerateUnicodeProperty = "This property cannot be changed once pages have been added.";
+		public const string PageContentsUniqueStreams = "This property cannot be changed once pages have been added.";
+		public const string ExcludeInlineImageOperatorsProperty = "This property cannot be changed once pages have been added.";
+		public const string ExcludeNonClippingPathOperatorsProperty = "This property cannot be changed once pages have been added.";
+		public const string PdfConformanceInvalidArgument = "The conformance is not a PDF/A or PDF/UA level.";
+	}
+}

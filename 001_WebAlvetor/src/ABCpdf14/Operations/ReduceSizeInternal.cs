@@ -4,6 +4,7 @@ using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
 using System.Text;
+using ComparisonType = WebAlvetor.ABCpdf14.Objects.ComparisonType;
 
 namespace WebAlvetor.ABCpdf14.Operations
 {
@@ -1145,9 +1146,9 @@ namespace WebAlvetor.ABCpdf14.Operations
 					}
 				}
 				CompressionType[] compressions = streamObject.Compressions;
-				CompressionType compressionType2 = ((compressions.Length != 0) ? compressions[0] : CompressionType.Null);
+				CompressionType compressionType2 = ((compressions.Length != 0) ? compressions[0] : CompressionType.None);
 				// Uncompressed, unknown and Flate-first streams get Flate applied as well.
-				if (compressionType2 == CompressionType.Null || compressionType2 == CompressionType.Unknown || compressionType2 == CompressionType.Flate)
+				if (compressionType2 == CompressionType.None || compressionType2 == CompressionType.Unknown || compressionType2 == CompressionType.Flate)
 				{
 					streamObject.CompressFlate();
 				}

@@ -819,7 +819,7 @@ namespace WebAlvetor.ABCpdf14.Operations
                                     }
                                     if (bitWidthIndex > lastCode)
                                     {
-                                        lastCode = Math.Min(255, bitWidthIndex);
+                                        lastCode = Math.Min(255, (int)bitWidthIndex);
                                     }
                                 }
                             }

@@ -467,6 +467,34 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfValidation
 				}
 				return Type;
 			}
+
+			/// <summary>
+			/// Finds the filter that the parms dictionary belongs to: the parms entry itself when
+			/// it is a dictionary, or the array slot holding it, which pairs with the same slot of
+			/// the filter array. The filter's name picks the subtype.
+			/// </summary>
+			private bool Validates(IResolver resolver, Atom atom, Atom filtersAtom, Atom parmsAtom, out PdfObjectType res)
+			{
+				res = Type;
+				int index = -1;
+				if (parmsAtom is DictAtom)
+				{
+					if (parmsAtom.Equals(atom)) index = 0;
+				}
+				else if (parmsAtom is ArrayAtom parmsArray)
+				{
+					for (int i = 0; i < parmsArray.Count && index < 0; ++i)
+						if (atom.Equals(resolver.Resolve(parmsArray[i]))) index = i;
+				}
+				if (index < 0) return false;
+				NameAtom filter = filtersAtom as NameAtom;
+				if (filtersAtom is ArrayAtom filtersArray)
+					filter = index < filtersArray.Count ? resolver.Resolve(filtersArray[index]) as NameAtom : null;
+				else if (index != 0)
+					filter = null;
+				if (filter == null || Subtypes == null) return false;
+				return Subtypes.TryGetValue(filter.Text, out res);
+			}
 		}
 	}
 

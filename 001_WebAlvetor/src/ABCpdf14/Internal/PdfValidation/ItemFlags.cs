@@ -36,5 +36,7 @@ internal enum ItemFlags {
     /// <summary>
     /// Set outside every mask above, so masking leaves it untouched.
     /// </summary>
-    AbortIfInvalid = 0x1000
+    AbortIfInvalid = 0x1000,
+    MatchCreated = 0x2000,
+    Obsolete = 0x4000
 }
