@@ -68,6 +68,27 @@ namespace WebAlvetor.ABCpdf14.Internal
             this.PDF_check_zero(Interlocked.Add(ref mSyncLongVal, -1073741823L), 1073741823);
         }
 
+        /// <summary>
+        /// Counts a native pointer that a managed wrapper now holds; Delete pairs it with DecRef.
+        /// </summary>
+        public static void AddRef(IntPtr p)
+        {
+            Interlocked.Increment(ref Instance.mSyncLongVal);
+        }
+
+        public static void DecRef(IntPtr p)
+        {
+            Interlocked.Decrement(ref Instance.mSyncLongVal);
+        }
+
+        /// <summary>
+        /// At finalization every counted pointer should have been released, leaving zero.
+        /// </summary>
+        private void PDF_check_zero(long count, int start)
+        {
+            System.Diagnostics.Trace.WriteLineIf(count != 0, string.Format(NumberFormatInfo.InvariantInfo, "{0} native references of {1} were not released.", count, start));
+        }
+
         private static ManagedInvoke Instance
         {
             get

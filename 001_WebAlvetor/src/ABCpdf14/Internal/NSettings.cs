@@ -211,6 +211,88 @@ namespace WebAlvetor.ABCpdf14.Internal {
                 Api.NSettings_put_LicenseX64(ManagedInvoke.Data, val);
         }
         /// <summary>
+        /// Starts the engine with the managed callbacks and the struct sizes it checks against; a
+        /// rejected entry is named in unexpectedMethod.
+        /// </summary>
+        static public IntPtr InitializeCoreEngine(int appDomainId, ref ManagedMethodList methods, ref StructSizeList structSizes, out string unexpectedMethod) {
+            if (Product.Uses32Bit)
+                return Api.NSettings_InitializeCoreEngine(appDomainId, ref methods, ref structSizes, out unexpectedMethod);
+            return Api.NSettings_InitializeCoreEngineX64(appDomainId, ref methods, ref structSizes, out unexpectedMethod);
+        }
+        static public int AddRefCoreEngine(IntPtr pNSettings, bool addRef) {
+            return Product.Uses32Bit ? Api.NSettings_AddRefCoreEngine(pNSettings, addRef) : Api.NSettings_AddRefCoreEngineX64(pNSettings, addRef);
+        }
+        static public string get_License() {
+            return Product.Uses32Bit ? Api.NSettings_get_License(ManagedInvoke.Data) : Api.NSettings_get_LicenseX64(ManagedInvoke.Data);
+        }
+        static public string get_Licensee() {
+            return Product.Uses32Bit ? Api.NSettings_get_Licensee(ManagedInvoke.Data) : Api.NSettings_get_LicenseeX64(ManagedInvoke.Data);
+        }
+        /// <summary>The raw licence type; XSettings casts it to the public LicenseType.</summary>
+        static public int LicenseType {
+            get { return Product.Uses32Bit ? Api.NSettings_get_LicenseType(ManagedInvoke.Data) : Api.NSettings_get_LicenseTypeX64(ManagedInvoke.Data); }
+        }
+        static public bool get_LicenseValid() {
+            return Product.Uses32Bit ? Api.NSettings_get_LicenseValid(ManagedInvoke.Data) : Api.NSettings_get_LicenseValidX64(ManagedInvoke.Data);
+        }
+        static public bool InstallLicense(string license, bool forceActivate) {
+            return Product.Uses32Bit ? Api.NSettings_InstallLicense(ManagedInvoke.Data, license, forceActivate) : Api.NSettings_InstallLicenseX64(ManagedInvoke.Data, license, forceActivate);
+        }
+        static public bool InstallTrialLicense(string license) {
+            return Product.Uses32Bit ? Api.NSettings_InstallTrialLicense(ManagedInvoke.Data, license) : Api.NSettings_InstallTrialLicenseX64(ManagedInvoke.Data, license);
+        }
+        /// <summary>
+        /// The native setter answers an error message, or null on success; a message is thrown.
+        /// </summary>
+        static public bool LogErrors {
+            get { return Product.Uses32Bit ? Api.NSettings_get_LogErrors(ManagedInvoke.Data) : Api.NSettings_get_LogErrorsX64(ManagedInvoke.Data); }
+            set {
+                string msg = Product.Uses32Bit ? Api.NSettings_put_LogErrors(ManagedInvoke.Data, value) : Api.NSettings_put_LogErrorsX64(ManagedInvoke.Data, value);
+                if (msg != null)
+                    throw PDFException.Create(msg);
+            }
+        }
+        static public int Register() {
+            return Product.Uses32Bit ? Api.NSettings_Register(ManagedInvoke.Data) : Api.NSettings_RegisterX64(ManagedInvoke.Data);
+        }
+        static public string get_Key() {
+            return Product.Uses32Bit ? Api.NSettings_get_Key(ManagedInvoke.Data) : Api.NSettings_get_KeyX64(ManagedInvoke.Data);
+        }
+        static public string TempDir {
+            get { return Product.Uses32Bit ? Api.NSettings_get_TempDir(ManagedInvoke.Data) : Api.NSettings_get_TempDirX64(ManagedInvoke.Data); }
+        }
+        /// <summary>
+        /// One export reads and writes a preference: a null value pointer reads it.
+        /// </summary>
+        static public string GetPrefString(string name) {
+            return Product.Uses32Bit ? Api.NSettings_GetPrefString(ManagedInvoke.Data, name, IntPtr.Zero) : Api.NSettings_GetPrefStringX64(ManagedInvoke.Data, name, IntPtr.Zero);
+        }
+        /// <summary>
+        /// Writes the preference; a null value is sent as an empty string so that it is not taken
+        /// for a read. A non-empty answer is an error message and is thrown.
+        /// </summary>
+        static public void SetPrefString(string name, string value) {
+            string ret = Product.Uses32Bit ? Api.NSettings_GetPrefString(ManagedInvoke.Data, name, value ?? string.Empty) : Api.NSettings_GetPrefStringX64(ManagedInvoke.Data, name, value ?? string.Empty);
+            if (!string.IsNullOrEmpty(ret))
+                throw PDFException.Create(ret);
+        }
+        static public int GetPrefInt(string name) {
+            return Product.Uses32Bit ? Api.NSettings_GetPrefInt(ManagedInvoke.Data, name, IntPtr.Zero) : Api.NSettings_GetPrefIntX64(ManagedInvoke.Data, name, IntPtr.Zero);
+        }
+        static public bool FileSignatureOK(string filePath, ref string status) {
+            status = null;
+            return Product.Uses32Bit ? Api.NSettings_FileSignatureOK(ManagedInvoke.Data, filePath, out status) : Api.NSettings_FileSignatureOKX64(ManagedInvoke.Data, filePath, out status);
+        }
+        static public int ConfigureMSHtml(int version, out string message) {
+            return Product.Uses32Bit ? Api.NSettings_ConfigureMSHtml(ManagedInvoke.Data, version, out message) : Api.NSettings_ConfigureMSHtmlX64(ManagedInvoke.Data, version, out message);
+        }
+        /// <summary>
+        /// With no buffer only the size is answered; a negative size means there is no such file.
+        /// </summary>
+        static public int GetEmbeddedFile(string filePath, string entryName, byte[] buffer, int len) {
+            return Product.Uses32Bit ? Api.NSettings_GetEmbeddedFile(ManagedInvoke.Data, filePath, entryName, buffer, len) : Api.NSettings_GetEmbeddedFileX64(ManagedInvoke.Data, filePath, entryName, buffer, len);
+        }
+        /// <summary>
         /// Professional and TimePeriod licences both count as professional. Every other licence
         /// type, including any value the enum does not name, yields false.
         /// </summary>

@@ -6,9 +6,26 @@ namespace WebAlvetor.ABCpdf14.Internal
 {
     internal struct NativeInvoke
     {
+        /// <summary>
+        /// Passed to End by calls whose errors are logged.
+        /// </summary>
+        public enum Logging
+        {
+            Log,
+        }
+
         public static NativeInvoke NI()
         {
             return new NativeInvoke();
+        }
+
+        /// <summary>
+        /// Loads the engine library for this bitness, found as DllImport finds it, before a call
+        /// that may come first (for example shutdown). Loading twice keeps one library.
+        /// </summary>
+        public static void EnsureLoaded()
+        {
+            NativeLibrary.Load(Product.Uses32Bit ? Product.DllName32 : Product.DllName64, typeof(NativeInvoke).Assembly, null);
         }
 
         /// <summary>
