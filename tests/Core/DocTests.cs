@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using WebAlvetor.ABCpdf14;
+using Xunit;
+
+namespace WebAlvetor.Tests
+{
+	/// <summary>
+	/// The jobs of the library's core, followed from a Doc as a caller does: create and save, read,
+	/// append, page add and selection, rect and transform handling, info, the licence check.
+	/// </summary>
+	public class DocTests : IDisposable
+	{
+		private readonly string mPath = Path.Combine(Path.GetTempPath(), "core-doc-" + Guid.NewGuid().ToString("N") + ".pdf");
+
+		public void Dispose()
+		{
+			if (File.Exists(mPath)) File.Delete(mPath);
+		}
+
+		private void SaveWithPages(int pages)
+		{
+			using (Doc doc = new Doc())
+			{
+				for (int i = 0; i < pages; i++)
+					doc.Page = doc.AddPage();
+				doc.Save(mPath);
+			}
+		}
+
+		[Fact]
+		public void CreateAndSaveWritesAPdfFile()
+		{
+			SaveWithPages(1);
+			byte[] data = File.ReadAllBytes(mPath);
+			Assert.True(data.Length > 4);
+			Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(data, 0, 4));
+		}
+
+		[Fact]
+		public void ReadTakesBackTheSavedPages()
+		{
+			SaveWithPages(2);
+			using (Doc doc = new Doc())
+			{
+				doc.Read(mPath);
+				Assert.Equal(2, doc.PageCount);
+			}
+		}
+
+		[Fact]
+		public void AppendAddsThePagesOfTheOtherDocument()
+		{
+			SaveWithPages(2);
+			using (Doc read = new Doc())
+			using (Doc doc = new Doc())
+			{
+				read.Read(mPath);
+				doc.Page = doc.AddPage();
+				doc.Append(read);
+				Assert.Equal(3, doc.PageCount);
+			}
+		}
+
+		[Fact]
+		public void PageNumberSelectsTheAddedPages()
+		{
+			using (Doc doc = new Doc())
+			{
+				int first = doc.AddPage();
+				int second = doc.AddPage();
+				Assert.NotEqual(first, second);
+				doc.PageNumber = 1;
+				Assert.Equal(first, doc.Page);
+				doc.PageNumber = 2;
+				Assert.Equal(second, doc.Page);
+				doc.Page = first;
+				Assert.Equal(1, doc.PageNumber);
+			}
+		}
+
+		[Fact]
+		public void RectIsKeptOnTheDocument()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Rect.String = "10 20 110 220";
+				XRect rect = doc.Rect;
+				Assert.Equal(100, rect.Width);
+				Assert.Equal(200, rect.Height);
+				Assert.Equal("10 20 110 220", rect.String);
+			}
+		}
+
+		[Fact]
+		public void TransformMapsOneRectOntoAnother()
+		{
+			XTransform transform = new XTransform(XRect.FromSides(0, 0, 10, 20), XRect.FromSides(100, 200, 120, 260));
+			Assert.Equal("2 0 0 3 100 200", transform.String);
+		}
+
+		[Fact]
+		public void InfoSetIsReadBack()
+		{
+			using (Doc doc = new Doc())
+			{
+				int id = doc.AddObject("<</Type/Example>>");
+				doc.SetInfo(id, "/Title", "Example");
+				doc.SetInfo(id, "/Count", 7);
+				Assert.Equal("Example", doc.GetInfo(id, "/Title"));
+				Assert.Equal(7, doc.GetInfoInt(id, "/Count"));
+			}
+		}
+
+		[Fact]
+		public void LicenceCheckRefusesAnyKey()
+		{
+			Assert.False(XSettings.InstallLicense("demo"));
+			Assert.Throws<Exception>(() => XSettings.InstallLicense("some key"));
+			Assert.False(XSettings.LicenseValid);
+			Assert.Equal(LicenseType.None, XSettings.LicenseType);
+		}
+	}
+}
