@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Diagnostics;
+using WebAlvetor.ABCpdf14.Operations;
 
 namespace WebAlvetor.ABCpdf14;
 

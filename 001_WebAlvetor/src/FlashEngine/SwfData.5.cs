@@ -4,7 +4,7 @@ namespace WebAlvetor.FlashEngine
 	{
 		public sealed partial class GlobalObject : SwfData.Object
 		{
-			internal sealed partial class azs : SwfData.ayd
+			internal sealed partial class azs : SwfData.ConstructorFunction
 			{
 				/// <summary>
 				/// Builds a matrix from up to six optional numeric arguments in the order a, b, c,
@@ -73,7 +73,7 @@ namespace WebAlvetor.FlashEngine
 				}
 			}
 			
-			internal sealed class ButtonConstructorFunction : SwfData.ayf
+			internal sealed class ButtonConstructorFunction : SwfData.BasicConstructorFunction
 			{
 				public ButtonConstructorFunction(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Button prototype)
 					 : base(info, funcPrototype, prototype, 0) {
@@ -141,7 +141,7 @@ namespace WebAlvetor.FlashEngine
 				}
 			}
 			
-			internal sealed class TextFieldConstructorFunction : SwfData.ayf
+			internal sealed class TextFieldConstructorFunction : SwfData.BasicConstructorFunction
 			{
 				public TextFieldConstructorFunction(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.TextField prototype, SwfData.Function staticFunction)
 					 : base(info, funcPrototype, prototype, 0) {
@@ -151,7 +151,7 @@ namespace WebAlvetor.FlashEngine
 				}
 			}
 			
-			internal sealed class GlowFilterConstructorFunction : SwfData.ayf
+			internal sealed class GlowFilterConstructorFunction : SwfData.BasicConstructorFunction
 			{
 				public GlowFilterConstructorFunction(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Flash_Filters_GlowFilter prototype)
 					 : base(info, funcPrototype, prototype, 0) {
@@ -202,14 +202,14 @@ namespace WebAlvetor.FlashEngine
 				}
 			}
 			
-			internal sealed class MovieClipConstructorFunction : SwfData.ayf
+			internal sealed class MovieClipConstructorFunction : SwfData.BasicConstructorFunction
 			{
 				public MovieClipConstructorFunction(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.MovieClip prototype)
 					 : base(info, funcPrototype, prototype, 0) {
 				}
 			}
 			
-			internal sealed class XMLNodeConstructorFunction : SwfData.ayd
+			internal sealed class XMLNodeConstructorFunction : SwfData.ConstructorFunction
 			{
 				public XMLNodeConstructorFunction(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.SwfXMLNode prototype)
 					 : base(info, funcPrototype, prototype, 0) {
@@ -223,14 +223,14 @@ namespace WebAlvetor.FlashEngine
 				}
 			}
 			
-			internal sealed class DropShadowFilterConstructorFunction : SwfData.ayf
+			internal sealed class DropShadowFilterConstructorFunction : SwfData.BasicConstructorFunction
 			{
 				public DropShadowFilterConstructorFunction(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Flash_Filters_DropShadowFilter prototype)
 					 : base(info, funcPrototype, prototype, 0) {
 				}
 			}
 			
-			internal sealed class BitmapFilterConstructorFunction : SwfData.ayd
+			internal sealed class BitmapFilterConstructorFunction : SwfData.ConstructorFunction
 			{
 				public BitmapFilterConstructorFunction(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Flash_Filters_BitmapFilter prototype)
 					 : base(info, funcPrototype, prototype, 0) {
@@ -313,7 +313,7 @@ namespace WebAlvetor.FlashEngine
 				}
 			}
 			
-			internal sealed class RectangleConstructorFunction : SwfData.ayd
+			internal sealed class RectangleConstructorFunction : SwfData.ConstructorFunction
 			{
 				public RectangleConstructorFunction(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Flash_Geom_Rectangle prototype)
 					 : base(info, funcPrototype, prototype, 4) {

@@ -62,16 +62,8 @@ namespace WebAlvetor.FlashEngine {
             // Runs inside the text's sprite when there is one, otherwise in the current
             // environment and scope.
             SwfData result = context.Run(spriteA == null ? context.Environment : new SwfEnvironment(spriteA), spriteA == null ? context.ScopeChain : context.ScopeChain.NewSpriteScopeChain(spriteA.ActionObject), null, 0, 0, delegate {
-                SwfDefineEditTextTag.Flags flags = tag.Flags;
-                if((flags & SwfDefineEditTextTag.Flags.HasText) == 0) { return; }
-                // Only empty initial text continues, combined with the HasText and HasFont flags.
-                if(tag.InitialText != string.Empty) { return; }
-                if((flags & SwfDefineEditTextTag.Flags.HasFont) == 0) { return; }
-                if(!(context.ScopeChain[0].Value is SwfSprite spriteB)) { return; }
-                if(!(spriteB.GetSymbol(tag.FontId) is SwfFontSymbol fontSymbol)) { return; }
-                // Stores a new TextLabelPool instance built from the font and text settings. A
-                // failure is logged, not returned.
-                SwfData errorData = context.SetVariable(string.Concat("_global.", context.ConstStore.FlashGeomString, ".__textLabels__"), context.New(context.GetVariable(string.Concat("_global.", context.ConstStore.FlashGeomString, ".TextLabelPool"), null, null), context.Import<SwfData.Font>(new SwfData.Font(fontSymbol)), context.Import (tag.FontHeight), context.Import(tag.Color), context.Import(tag.VariableName), context.Import(tag.InitialText), context.Import(tag.MaxLength)));
+                // The text field's variable takes the initial text.
+                SwfData errorData = context.SetVariable(tag.VariableName, new SwfData.String(tag.InitialText));
                 if(errorData != null) { context.LogUnhandledException(errorData); }
 
             });

@@ -1104,7 +1104,7 @@ namespace WebAlvetor.FlashEngine
 
         private Resource<Image> GetIndexedLossLessImage(SwfDefineBitsLossLessBaseTag tag, ISwfColorTransform colorTransform, bool opaque, bool needValue)
         {
-            return GetIndexedLossLessImageCore(tag, colorTransform, opaque, needValue);
+            return GetIndexedLossLessImageCore(tag, colorTransform, needValue, opaque);
         }
 
         private Resource<Image> GetIndexedLossLessImageCore(SwfDefineBitsLossLessBaseTag tag, ISwfColorTransform colorTransform, bool needValue, bool opaque)

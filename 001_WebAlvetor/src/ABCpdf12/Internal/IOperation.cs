@@ -1,10 +1,10 @@
-namespace WebAlvetor.ABCpdf12.Internal {
+namespace WebAlvetor.ABCpdf14.Internal {
 
 	using System;
-	using WebAlvetor.ABCpdf12.Objects;
-	using WebAlvetor.ABCpdf12.Operations;
+	using WebAlvetor.ABCpdf14.Objects;
+	using WebAlvetor.ABCpdf14.Operations;
 	using WebAlvetor.FlashEngine;
-	using WebAlvetor.FlashEngine.SwfData;
+	using static WebAlvetor.FlashEngine.SwfData;
 
 	/// <summary>
 	/// The processing info is a struct, so each NewProcessingInfo result is a separate copy built

@@ -1,4 +1,4 @@
-namespace WebAlvetor.ABCpdf12.Internal {
+namespace WebAlvetor.ABCpdf14.Internal {
 
 	/// <summary>
 	/// IsNull marks an info with no content, which is checked before use.
