@@ -7,9 +7,7 @@ using System.Web;
 
 using WebAlvetor.FlashEngine;
 using System.Diagnostics.CodeAnalysis;
-using XPCOMDefs;
 using System.Runtime.InteropServices;
-using ABCImageCodecDS;
 using System.Threading.Channels;
 using System.Xml.Serialization;
 

@@ -1750,9 +1750,9 @@ namespace WebAlvetor.ABCpdf14.Internal.Render
                 return;
 
             // Bit 2 of the PDF mode (modes 4 to 7) means clipping.
-            TextRenderingMode tr = (i & (int)TextRenderingMode.Clipping) == 0
-                                    ? TextRenderingMode.Standard
-                                    : TextRenderingMode.Clipping;
+            TextRenderingMode tr = (i & (int)TextRenderingMode.Clip) == 0
+                                    ? TextRenderingMode.None
+                                    : TextRenderingMode.Clip;
 
             // Maps the low two bits of the PDF mode to fill and stroke flags. Mode 0 gives 1
             // (fill), 1 gives 2 (stroke), 2 gives 3 (both), and 3 gives 0 (invisible).

@@ -6,7 +6,6 @@ using System.Drawing.Text;
 using WebAlvetor.FlashEngine;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
-using WebAlvetor.ABCpdf14.Internal.Render.Transparency;
 using System.Xml.Serialization;
 
 namespace WebAlvetor.ABCpdf14.Internal.Render

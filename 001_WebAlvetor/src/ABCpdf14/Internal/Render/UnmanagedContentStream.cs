@@ -133,7 +133,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Render
 		public override string ReadPixMapOnBI(Page page, bool skipOnly, out PixMap outPixMap)
 		{
 			uint position = _position;
-			string text = page.ReadPixMapOnProcessBI(_validator, verbose: false, skipOnly, _data, _length, ref position, out outPixMap);
+			string text = page.ReadPixMapOnProcessBI(_validator, passEI: false, skipOnly, _data, _length, ref position, out outPixMap);
 			if (text == null)
 			{
 				_position = Math.Min(position, _length);
@@ -146,7 +146,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Render
 		public override string ReadDictOnBI(Page page, out DictAtom outDict)
 		{
 			uint position = _position;
-			string text = page.ReadDictOnProcessBI(_validator, verbose: false, _data, _length, ref position, out outDict);
+			string text = page.ReadDictOnProcessBI(_validator, passEI: false, _data, _length, ref position, out outDict);
 			if (text == null)
 			{
 				_position = Math.Min(position, _length);

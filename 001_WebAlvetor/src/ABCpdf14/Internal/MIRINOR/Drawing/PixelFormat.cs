@@ -7,6 +7,7 @@ namespace WebAlvetor.ABCpdf14.Internal.MIRINOR.Drawing
     internal enum PixelFormat
     {
         /* System.Drawing.Imaging.PixelFormat:  */
+        Undefined = 0,
         Format8bppIndexed = 0x30803,
         Format16bppRgb555 = 0x21005,
         Format24bppRgb = 0x21808,
