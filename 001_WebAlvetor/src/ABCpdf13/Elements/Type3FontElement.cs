@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf13.Atoms;
-using WebAlvetor.ABCpdf13.Graphics.Colors;
-using WebAlvetor.ABCpdf13.Objects;
+using WebAlvetor.ABCpdf14.Atoms;
+using WebAlvetor.ABCpdf14.Objects;
 
-namespace WebAlvetor.ABCpdf13.Elements
+namespace WebAlvetor.ABCpdf14.Elements
 {
 	/// <summary>
 	/// Typed view of a user-drawn (Type 3) font dictionary. Entry getters read lazily and keep the

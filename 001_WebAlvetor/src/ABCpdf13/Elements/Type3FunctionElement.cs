@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf13.Atoms;
-using WebAlvetor.ABCpdf13.Graphics.Colors;
-using WebAlvetor.ABCpdf13.Objects;
-using WebAlvetor.ABCpdf13.Operations;
-using WebAlvetor.ABCpdf13.Operators;
+using WebAlvetor.ABCpdf14.Atoms;
+using WebAlvetor.ABCpdf14.Objects;
+using WebAlvetor.ABCpdf14.Operations;
 
-namespace WebAlvetor.ABCpdf13.Elements
+namespace WebAlvetor.ABCpdf14.Elements
 {
 	/// <summary>
 	/// Typed view of a stitching (type 3) function dictionary. Its entries are cached in the same

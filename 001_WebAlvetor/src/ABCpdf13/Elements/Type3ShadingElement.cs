@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf13.Atoms;
-using WebAlvetor.ABCpdf13.Graphics;
-using WebAlvetor.ABCpdf13.Graphics.Colors;
-using WebAlvetor.ABCpdf13.Graphics.Gradients;
-using WebAlvetor.ABCpdf13.Objects;
-using WebAlvetor.ABCpdf13.Operations;
-using WebAlvetor.ABCpdf13.Operators;
-using WebAlvetor.ABCpdf13.Resources;
+using WebAlvetor.ABCpdf14.Atoms;
+using WebAlvetor.ABCpdf14.Objects;
+using WebAlvetor.ABCpdf14.Operations;
 
-namespace WebAlvetor.ABCpdf13.Elements
+namespace WebAlvetor.ABCpdf14.Elements
 {
 	/// <summary>
 	/// Typed view of a radial (type 3) shading dictionary.

@@ -189,7 +189,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         /// </summary>
         static class ElementFactories
         {
-            public static Factory AutodetectFactory=new Factory(AutodetectElement);
+            public static Factory AutodetectFactory=new Factory(WebAlvetor.ABCpdf14.Elements.ElementFactories.AutodetectFactory);
         }
         #endregion
 

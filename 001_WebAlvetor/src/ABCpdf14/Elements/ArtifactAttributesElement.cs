@@ -34,13 +34,13 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// <inheritdoc cref="Element._ctor(Atom,IndirectObject)"/>
 		public ArtifactAttributesElement(Atom atom, IndirectObject host): this() {
 			if (!Assign(atom, host))
-				throw new ArgumentException(BAD_ATOM);
+				throw new ArgumentException(am._("BAD_ATOM"));
 		}
 
 		/// <inheritdoc cref="Element._ctor(IndirectObject)"/>
 		public ArtifactAttributesElement(IndirectObject obj): this() {
 			if (!Assign(obj))
-				throw new ArgumentException(BAD_ATOM);
+				throw new ArgumentException(am._("BAD_ATOM"));
 		}
 
 		/// <inheritdoc cref="Element._ctor(Element,CreationOptions)" />

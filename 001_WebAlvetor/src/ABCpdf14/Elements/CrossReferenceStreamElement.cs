@@ -103,7 +103,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				// Without a stream the entries cannot be read as a cross-reference stream, so this
 				// is reported as a missing required entry.
 				if (stream == null) validation.ReportMissingRequiredEntry();
-				bool bT = validation.Start("5052026");// Type
+				validation.Start("5052026");// Type
 				{
 					String val = EntryType;
 					if (val == null) validation.ReportMissingRequiredEntry();
@@ -112,7 +112,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					if (val != "5058033")// XRef
 					if (val != null) validation.ReportIncorrectEntryValue(val);
 				}
-				bool bS = validation.Start("5058099");// Size
+				validation.Start("5058099");// Size
 				{
 					Nullable<int> val = EntrySize;
 					if (!val.HasValue) validation.ReportMissingRequiredEntry();
@@ -125,7 +125,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					if (GetEntryHasReferences("5058099"))
 						validation.ReportIncorrectEntryValue(val.ToString());
 				}
-				bool bI = validation.Start("5058097");// Index
+				validation.Start("5058097");// Index
 				{
 					IList<int> val = EntryIndex;
 					// Index must be held directly in the dictionary; a reference is reported as an
@@ -166,7 +166,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 						finally { mEntryIndex.ValidationContext = null; }
 					}
 				}
-				bool bP = validation.Start("5058067");// Prev
+				validation.Start("5058067");// Prev
 				{
 					Nullable<int> val = EntryPrev;
 					// Prev is optional, but when present it must also be direct rather than
@@ -174,7 +174,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					if (GetEntryHasReferences("5058067"))
 						validation.ReportIncorrectEntryValue(val.ToString());
 				}
-				bool bW = validation.Start("5058128");// W
+				validation.Start("5058128");// W
 				{
 					IList<int> val = EntryW;
 					if (val == null) validation.ReportMissingRequiredEntry();
@@ -196,7 +196,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 						finally { mEntryW.ValidationContext = null; }
 					}
 				}
-				bool bR = validation.Start("5058145");// Root
+				validation.Start("5058145");// Root
 				{
 					CatalogElement val = EntryRoot;
 					if (val == null) validation.ReportMissingRequiredEntry();
@@ -208,12 +208,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 						val.Validate(validation);
 					}
 				}
-				bool bE = validation.Start("5058149");// Encrypt
+				validation.Start("5058149");// Encrypt
 				{
 					EncryptionElement val = EntryEncrypt;
 					if (val != null) val.Validate(validation);
 				}
-				bool bD = validation.Start("5049129");// Info
+				validation.Start("5049129");// Info
 				{
 					DocumentInformationElement val = EntryInfo;
 					if (val != null)
@@ -224,7 +224,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 						val.Validate(validation);
 					}
 				}
-				bool bI2 = validation.Start("5058131");// ID
+				validation.Start("5058131");// ID
 				{
 					IList<String> val = EntryID;
 					if (val != null)

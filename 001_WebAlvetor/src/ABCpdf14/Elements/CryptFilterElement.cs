@@ -49,14 +49,14 @@ namespace WebAlvetor.ABCpdf14.Elements
 				if (!validation.Start(this)) return;
 				base.Validate(validation);
 				ValidationContext = validation;
-				bool bT = validation.Start("5052026");// Type
+				validation.Start("5052026");// Type
 				{
 					String val = EntryType;
 					// Type is optional here, but when present it must be CryptFilter.
 					if (val != "5058049")// CryptFilter
 					if (val != null) validation.ReportIncorrectEntryValue(val);
 				}
-				bool bS = validation.Start("5058053");// CFM
+				validation.Start("5058053");// CFM
 				{
 					String val = EntryCFM;
 					// The nested ifs report CFM only when it matches none of Identity, AESV2,
@@ -67,7 +67,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					if (val != "5058077")// V2
 					if (val != null) validation.ReportIncorrectEntryValue(val);
 				}
-				bool bI = validation.Start("5058063");// AuthEvent
+				validation.Start("5058063");// AuthEvent
 				{
 					String val = EntryAuthEvent;
 					// AuthEvent may be DocOpen or EFOpen; anything else is reported and absence is
@@ -76,7 +76,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					if (val != "5058064")// EFOpen
 					if (val != null) validation.ReportIncorrectEntryValue(val);
 				}
-				bool bP = validation.Start("5058051");// Length
+				validation.Start("5058051");// Length
 				{
 					// Length is read but no range is checked, so any number or absence passes.
 					Nullable<int> val = EntryLength;

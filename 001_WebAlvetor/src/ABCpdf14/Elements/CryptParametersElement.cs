@@ -47,14 +47,14 @@ namespace WebAlvetor.ABCpdf14.Elements
 				if (!validation.Start(this)) return;
 				base.Validate(validation);
 				ValidationContext = validation;
-				bool bT = validation.Start("5052026");// Type
+				validation.Start("5052026");// Type
 				{
 					String val = EntryType;
 					// Type is optional, but when present it must be CryptFilterDecodeParms.
 					if (val != "5058092")// CryptFilterDecodeParms
 					if (val != null) validation.ReportIncorrectEntryValue(val);
 				}
-				bool bS = validation.Start("5058070");// Name
+				validation.Start("5058070");// Name
 				{
 					// Name is read but not checked, so any name or absence is accepted.
 					String val = EntryName;

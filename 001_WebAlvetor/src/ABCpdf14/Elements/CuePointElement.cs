@@ -65,14 +65,14 @@ namespace WebAlvetor.ABCpdf14.Elements
 				if (!validation.Start(this)) return;
 				base.Validate(validation);
 				ValidationContext = validation;
-				bool bT = validation.Start("5052026");// Type
+				validation.Start("5052026");// Type
 				{
 					String val = EntryType;
 					// Type is optional, but when present it must be Cue.
 					if (val != "5057359")// Cue
 					if (val != null) validation.ReportIncorrectEntryValue(val);
 				}
-				bool bS = validation.Start("5058081");// Subtype
+				validation.Start("5058081");// Subtype
 				{
 					String val = EntrySubtype;
 					// Subtype may be Video or Audio; other values are reported, and absence is
@@ -81,20 +81,20 @@ namespace WebAlvetor.ABCpdf14.Elements
 					if (val != "5057361")// Audio
 					if (val != null) validation.ReportIncorrectEntryValue(val);
 				}
-				bool bI = validation.Start("5058070");// Name
+				validation.Start("5058070");// Name
 				{
 					String val = EntryName;
 					// Name, T and A are required, matching the list in GetRequiredEntries.
 					if (val == null) validation.ReportMissingRequiredEntry();
 				}
-				bool bP = validation.Start("5057370");// T
+				validation.Start("5057370");// T
 				{
 					Nullable<double> val = EntryTime;
 					// T is read as a real number, so integer and real values are both accepted;
 					// only its absence is reported.
 					if (!val.HasValue) validation.ReportMissingRequiredEntry();
 				}
-				bool bA = validation.Start("5057415");// A
+				validation.Start("5057415");// A
 				{
 					ActionElement val = EntryA;
 					if (val == null) validation.ReportMissingRequiredEntry();

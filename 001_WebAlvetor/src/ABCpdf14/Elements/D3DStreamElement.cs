@@ -22,14 +22,14 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// <param name="atom">The atom that defines the element.</param>
 		/// <param name="host">The host that owns the element.</param>
 		public D3DStreamElement(Atom atom, IndirectObject host) : this() {
-			if(!Assign(atom,host)) throw new ArgumentException(abc3("System.ArgumentException_InvalidAtom"));
+			if(!Assign(atom,host)) throw new ArgumentException(am._("System.ArgumentException_InvalidAtom"));
 		}
 		/// <summary>
 		/// Construct an element from an indirect object.
 		/// </summary>
 		/// <param name="obj">The indirect object that defines the base info for this element</param>
 		public D3DStreamElement(IndirectObject obj) : this() {
-			if(!Assign(obj)) throw new ArgumentException(abc3("System.ArgumentException_InvalidIndirectObject"));
+			if(!Assign(obj)) throw new ArgumentException(am._("System.ArgumentException_InvalidIndirectObject"));
 		}
 		/// <summary>
 		/// Create an empty, indirect element, that shares the host of relation.
@@ -289,7 +289,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		protected ColorSpaceElement mEntryColorSpace;
 		///<summary>Colour space used by the artwork.</summary>
-		public ColorSpaceElement EntryColorSpace { get { return mEntryColorSpace==null ? mEntryColorSpace=(ColorSpaceElement)GetUnresolvedElement("ColorSpace",false,ElementFactories.ColorSpaceFactory) : mEntryColorSpace; } set { mEntryColorSpace=SetElement<ColorSpaceElement>("ColorSpace",false,ElementFactories.ColorSpaceFactory,value); } }
+		public ColorSpaceElement EntryColorSpace { get { return mEntryColorSpace==null ? mEntryColorSpace=GetElement<ColorSpaceElement>("ColorSpace",false,ElementFactories.ColorSpaceFactory) : mEntryColorSpace; } set { mEntryColorSpace=SetElement<ColorSpaceElement>("ColorSpace",false,ElementFactories.ColorSpaceFactory,value); } }
 		/// <summary>
 		/// Every cached entry must be reset here, or stale wrappers survive after the underlying
 		/// dictionary changes.

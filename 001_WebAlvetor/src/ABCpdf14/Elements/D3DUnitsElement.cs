@@ -19,14 +19,14 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// <param name="atom">The atom that defines the element.</param>
 		/// <param name="host">The host that owns the element.</param>
 		public D3DUnitsElement(Atom atom, IndirectObject host) : this() {
-			if(!Assign(atom,host)) throw new ArgumentException(abc3("System.ArgumentException_InvalidAtom"));
+			if(!Assign(atom,host)) throw new ArgumentException(am._("System.ArgumentException_InvalidAtom"));
 		}
 		/// <summary>
 		/// Construct an element from an indirect object.
 		/// </summary>
 		/// <param name="obj">The indirect object that defines the base info for this element</param>
 		public D3DUnitsElement(IndirectObject obj) : this() {
-			if(!Assign(obj)) throw new ArgumentException(abc3("System.ArgumentException_InvalidIndirectObject"));
+			if(!Assign(obj)) throw new ArgumentException(am._("System.ArgumentException_InvalidIndirectObject"));
 		}
 		/// <summary>
 		/// Create an empty, indirect element, that shares the host of relation.

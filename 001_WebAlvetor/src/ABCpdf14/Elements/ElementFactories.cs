@@ -38,7 +38,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                 NameAtom nat = host.Resolve(atom) as NameAtom;
                 // A name that is a recognised colour space becomes a colour space element. Any
                 // other name stays a plain element.
-                if (ColorSpaceElement.GetColorSpaceType(host, nat) != ColorSpaceType.Invalid)
+                if (ColorSpaceElement.GetColorSpaceType(host, nat) != ColorSpaceType.None)
                 {
                     return ColorSpaceFactory(atom, host, reference);
                 }
@@ -49,11 +49,11 @@ namespace WebAlvetor.ABCpdf14.Elements
                 ArrayAtom arr = host.Resolve(atom) as ArrayAtom;
                 // Colour space arrays are checked before destinations, so an array that qualifies
                 // as both is treated as a colour space.
-                if (ColorSpaceElement.GetColorSpaceType(host, arr) != ColorSpaceType.Invalid)
+                if (ColorSpaceElement.GetColorSpaceType(host, arr) != ColorSpaceType.None)
                 {
                     return ColorSpaceFactory(atom, host, reference);
                 }
-                if (DestinationElement.GetDestinationType(arr, host) != DestinationType.Invalid)
+                if (DestinationElement.GetDestinationType(arr, host) != DestinationType.None)
                 {
                     return new DestinationElement(atom, host);
                 }
@@ -413,7 +413,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                     // version other than Version.None. A single unknown key disqualifies the
                     // class.
                     foreach (var entry in eo.DictAtom)
-                        if (eo.GetEntryVersion(entry.Key) != Version.None) { }
+                        if (eo.GetEntryVersion(entry.Key) != PDFVersion.None) { }
                         else
                         {
                             bOK = false;

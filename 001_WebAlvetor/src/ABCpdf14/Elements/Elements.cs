@@ -62,6 +62,10 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// 48.
 		/// </summary>
 		None = 0,
+		/// <summary>
+		/// The name that the elements of the other versions use for None.
+		/// </summary>
+		Unknown = None,
 		PDF10 = 1,
 		PDF11 = 2,
 		PDF12 = 4,

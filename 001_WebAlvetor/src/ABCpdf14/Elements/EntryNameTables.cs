@@ -308,4 +308,58 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		internal const string kURL = "kURL";
 		internal const string kV = "kV";
 	}
+	internal static class SubtypeEnum {
+		internal const string Angular = "SubtypeEnum.Angular";
+		internal const string EaseIn = "SubtypeEnum.EaseIn";
+		internal const string EaseOut = "SubtypeEnum.EaseOut";
+		internal const string Linear = "SubtypeEnum.Linear";
+	}
+	internal static class TypeEnum {
+		internal const string D3D = "TypeEnum.D3D";
+		internal const string D3DMeasure = "TypeEnum.D3DMeasure";
+	}
+	internal static class AfterActivationStateEnum {
+		internal const string Hidden = "AfterActivationStateEnum.Hidden";
+		internal const string Shown = "AfterActivationStateEnum.Shown";
+	}
+	internal static class DeactivationStyleEnum {
+		internal const string Fade = "DeactivationStyleEnum.Fade";
+		internal const string Hyperlink = "DeactivationStyleEnum.Hyperlink";
+		internal const string None = "DeactivationStyleEnum.None";
+	}
+	internal static class ActivationStrengthEnum {
+		internal const string Container = "ActivationStrengthEnum.Container";
+		internal const string HyperLink = "ActivationStrengthEnum.HyperLink";
+		internal const string Text = "ActivationStrengthEnum.Text";
+	}
+	internal static class NavigationStyleEnum {
+		internal const string Unwindowed = "NavigationStyleEnum.Unwindowed";
+		internal const string Windowed = "NavigationStyleEnum.Windowed";
+	}
+	internal static class AfterDeactivationStateEnum {
+		internal const string Restore = "AfterDeactivationStateEnum.Restore";
+	}
+	internal static class EntryNames {
+		internal const string Animation = "em.Animation";
+		internal const string ColorSpace = "em.ColorSpace";
+		internal const string Condition = "em.Condition";
+		internal const string Configuration = "em.Configuration";
+		internal const string ExtGState = "em.ExtGState";
+		internal const string Fields = "em.Fields";
+		internal const string Flags = "em.Flags";
+		internal const string Font = "em.Font";
+		internal const string Pattern = "em.Pattern";
+		internal const string PlayCount = "em.PlayCount";
+		internal const string Presentation = "em.Presentation";
+		internal const string ProcSet = "em.ProcSet";
+		internal const string Properties = "em.Properties";
+		internal const string S = "em.S";
+		internal const string Scripts = "em.Scripts";
+		internal const string Shading = "em.Shading";
+		internal const string Speed = "em.Speed";
+		internal const string Subtype = "em.Subtype";
+		internal const string Type = "em.Type";
+		internal const string View = "em.View";
+		internal const string XObject = "em.XObject";
+	}
 }

@@ -33,13 +33,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			// A rejected atom throws here rather than leaving a half-assigned element behind.
 			if (!Assign(atom, host))
-				throw new ArgumentException(am._(1512992882));
+				throw new ArgumentException(am.bkj(1512992882));
 		}
 
 		public MediaClipDataElement(IndirectObject obj) : this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(am._(1512992830));
+				throw new ArgumentException(am.bkj(1512992830));
 		}
 
 		public MediaClipDataElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
@@ -61,7 +61,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			base.GetRequiredEntries(entries);
 			// Extends the base list rather than replacing it, so the base class's required entry
 			// stays listed.
-			entries.AddRange(new[] { am._(1512988249), am._(1512994389) });
+			entries.AddRange(new[] { am.bkj(1512988249), am.bkj(1512994389) });
 		}
 
 		public override PDFVersion GetEntryVersion(string entry)
@@ -74,15 +74,15 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				// The switch matches the literal key and some cases also compare with the
 				// looked-up key; both must agree for those cases to set a version.
-				case "Type": if (entry == am._(1512978064)) version = PDFVersion.PDF10; break;
+				case "Type": if (entry == am.bkj(1512978064)) version = PDFVersion.PDF10; break;
 				case "S": version = PDFVersion.PDF10; break;
 				case "D": version = PDFVersion.PDF10; break;
-				case "CT": if (entry == am._(1513005728)) version = PDFVersion.PDF10; break;
+				case "CT": if (entry == am.bkj(1513005728)) version = PDFVersion.PDF10; break;
 				case "P": version = PDFVersion.PDF10; break;
-				case "Alt": if (entry == am._(1513005711)) version = PDFVersion.PDF10; break;
-				case "PL": if (entry == am._(1513005753)) version = PDFVersion.PDF10; break;
-				case "MH": if (entry == am._(1513005750)) version = PDFVersion.PDF10; break;
-				case "BE": if (entry == am._(1512992558)) version = PDFVersion.PDF10; break;
+				case "Alt": if (entry == am.bkj(1513005711)) version = PDFVersion.PDF10; break;
+				case "PL": if (entry == am.bkj(1513005753)) version = PDFVersion.PDF10; break;
+				case "MH": if (entry == am.bkj(1513005750)) version = PDFVersion.PDF10; break;
+				case "BE": if (entry == am.bkj(1512992558)) version = PDFVersion.PDF10; break;
 			}
 			return version;
 		}
@@ -99,43 +99,43 @@ namespace WebAlvetor.ABCpdf14.Elements
 				// block.
 				ValidationContext = validation;
 
-				validation.Start(am._(1512978064));
+				validation.Start(am.bkj(1512978064));
 				{
 					var value = EntryType;
 					// An absent value is allowed; only a value that is present and different is
 					// reported.
-					if (value != am._(1513005701) && value != null) validation.ReportIncorrectEntryValue(value);
+					if (value != am.bkj(1513005701) && value != null) validation.ReportIncorrectEntryValue(value);
 				}
 
-				validation.Start(am._(1512988249));
+				validation.Start(am.bkj(1512988249));
 				{
 					var value = EntryS;
 					if (value == null) validation.ReportMissingRequiredEntry();
 					// This class accepts one subtype value, which is narrower than the two values
 					// the base class accepts.
-					if (value != am._(1513009194) && value != null) validation.ReportIncorrectEntryValue(value);
+					if (value != am.bkj(1513009194) && value != null) validation.ReportIncorrectEntryValue(value);
 				}
 
-				validation.Start(am._(1512994389));
+				validation.Start(am.bkj(1512994389));
 				{
 					var value = EntryD;
 					if (value != null) value.Validate(validation);
 				}
 
-				validation.Start(am._(1513005728));
+				validation.Start(am.bkj(1513005728));
 				{
 					// Read only so the lookup runs under this entry's Start; no value check
 					// follows.
 					var value = EntryCT;
 				}
 
-				validation.Start(am._(1512964928));
+				validation.Start(am.bkj(1512964928));
 				{
 					var value = EntryP;
 					if (value != null) value.Validate(validation);
 				}
 
-				validation.Start(am._(1513005711));
+				validation.Start(am.bkj(1513005711));
 				{
 					var value = EntryAlt;
 					if (value != null)
@@ -158,19 +158,19 @@ namespace WebAlvetor.ABCpdf14.Elements
 					}
 				}
 
-				validation.Start(am._(1513005753));
+				validation.Start(am.bkj(1513005753));
 				{
 					var value = EntryPL;
 					if (value != null) value.Validate(validation);
 				}
 
-				validation.Start(am._(1513005750));
+				validation.Start(am.bkj(1513005750));
 				{
 					var value = EntryMH;
 					if (value != null) value.Validate(validation);
 				}
 
-				validation.Start(am._(1512992558));
+				validation.Start(am.bkj(1512992558));
 				{
 					var value = EntryBE;
 					if (value != null) value.Validate(validation);
@@ -199,14 +199,14 @@ namespace WebAlvetor.ABCpdf14.Elements
 				// until ClearCache or the setter replaces it.
 				if (mEntryD == null)
 				{
-					var atom = DictAtom[am._(1512994389)];
+					var atom = DictAtom[am.bkj(1512994389)];
 					var resolved = Host.Resolve(atom);
 					if (resolved != null)
 					{
 						// A dictionary that lacks the probed key is read as a file specification;
 						// anything else, a stream included, is read as a form XObject.
-						if (resolved is DictAtom && ((DictAtom)resolved)[am._(1512997131)] == null) mEntryD = GetElement<FileSpecificationElement>(am._(1512994389), true, ElementFactories.FileSpecificationFactory);
-						else mEntryD = GetElement<FormXObjectElement>(am._(1512994389), true, null);
+						if (resolved is DictAtom && ((DictAtom)resolved)[am.bkj(1512997131)] == null) mEntryD = GetElement<FileSpecificationElement>(am.bkj(1512994389), true, ElementFactories.FileSpecificationFactory);
+						else mEntryD = GetElement<FormXObjectElement>(am.bkj(1512994389), true, null);
 					}
 				}
 				return mEntryD;
@@ -215,10 +215,10 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				// The setter tests the runtime type so the stored wrapper matches what the getter
 				// would build for the same value.
-				if (value is FileSpecificationElement) mEntryD = SetElement<FileSpecificationElement>(am._(1512994389), true, ElementFactories.FileSpecificationFactory, value as FileSpecificationElement);
-				else if (value is FormXObjectElement) mEntryD = SetElement<FormXObjectElement>(am._(1512994389), true, null, value as FormXObjectElement);
-				else if (value != null) mEntryD = SetElement<Element>(am._(1512994389), true, ElementFactories.AutodetectFactory, value);
-				else mEntryD = SetElement<Element>(am._(1512994389), false, null, null);
+				if (value is FileSpecificationElement) mEntryD = SetElement<FileSpecificationElement>(am.bkj(1512994389), true, ElementFactories.FileSpecificationFactory, value as FileSpecificationElement);
+				else if (value is FormXObjectElement) mEntryD = SetElement<FormXObjectElement>(am.bkj(1512994389), true, null, value as FormXObjectElement);
+				else if (value != null) mEntryD = SetElement<Element>(am.bkj(1512994389), true, ElementFactories.AutodetectFactory, value);
+				else mEntryD = SetElement<Element>(am.bkj(1512994389), false, null, null);
 			}
 		}
 
@@ -226,11 +226,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetString(am._(1513005728));
+				return GetString(am.bkj(1513005728));
 			}
 			set
 			{
-				SetString(am._(1513005728), value);
+				SetString(am.bkj(1513005728), value);
 			}
 		}
 
@@ -240,13 +240,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				if (mEntryP == null)
 				{
-					mEntryP = GetElement<MediaPermissionsElement>(am._(1512964928), false, null);
+					mEntryP = GetElement<MediaPermissionsElement>(am.bkj(1512964928), false, null);
 				}
 				return mEntryP;
 			}
 			set
 			{
-				mEntryP = SetElement<MediaPermissionsElement>(am._(1512964928), false, null, value);
+				mEntryP = SetElement<MediaPermissionsElement>(am.bkj(1512964928), false, null, value);
 			}
 		}
 
@@ -257,13 +257,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 				if (mEntryAlt == null)
 				{
 					// Returned as IList, so callers edit the cached array wrapper directly.
-					mEntryAlt = GetAtomicArrayElement<string>(am._(1513005711), false, AtomicTypes.Strings);
+					mEntryAlt = GetAtomicArrayElement<string>(am.bkj(1513005711), false, AtomicTypes.Strings);
 				}
 				return mEntryAlt;
 			}
 			set
 			{
-				mEntryAlt = SetAtomicArrayElement<string>(am._(1513005711), AtomicTypes.Strings, mEntryAlt, value);
+				mEntryAlt = SetAtomicArrayElement<string>(am.bkj(1513005711), AtomicTypes.Strings, mEntryAlt, value);
 			}
 		}
 
@@ -273,13 +273,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				if (mEntryPL == null)
 				{
-					mEntryPL = GetElement<MediaPlayersElement>(am._(1513005753), false, null);
+					mEntryPL = GetElement<MediaPlayersElement>(am.bkj(1513005753), false, null);
 				}
 				return mEntryPL;
 			}
 			set
 			{
-				mEntryPL = SetElement<MediaPlayersElement>(am._(1513005753), false, null, value);
+				mEntryPL = SetElement<MediaPlayersElement>(am.bkj(1513005753), false, null, value);
 			}
 		}
 
@@ -289,13 +289,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				if (mEntryMH == null)
 				{
-					mEntryMH = GetElement<Element>(am._(1513005750), false, null);
+					mEntryMH = GetElement<Element>(am.bkj(1513005750), false, null);
 				}
 				return mEntryMH;
 			}
 			set
 			{
-				mEntryMH = SetElement<Element>(am._(1513005750), false, null, value);
+				mEntryMH = SetElement<Element>(am.bkj(1513005750), false, null, value);
 			}
 		}
 
@@ -305,13 +305,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				if (mEntryBE == null)
 				{
-					mEntryBE = GetElement<Element>(am._(1512992558), false, null);
+					mEntryBE = GetElement<Element>(am.bkj(1512992558), false, null);
 				}
 				return mEntryBE;
 			}
 			set
 			{
-				mEntryBE = SetElement<Element>(am._(1512992558), false, null, value);
+				mEntryBE = SetElement<Element>(am.bkj(1512992558), false, null, value);
 			}
 		}
 

@@ -17,13 +17,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public MediaClipDataMhBeElement(Atom atom, IndirectObject host) : this()
 		{
 			if (!Assign(atom, host))
-				throw new ArgumentException(am._(1512992882));
+				throw new ArgumentException(am.bkj(1512992882));
 		}
 
 		public MediaClipDataMhBeElement(IndirectObject obj) : this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(am._(1512992830));
+				throw new ArgumentException(am.bkj(1512992830));
 		}
 
 		public MediaClipDataMhBeElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
@@ -50,7 +50,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			var version = base.GetEntryVersion(entry);
 			if (version != PDFVersion.None) return version;
 			// Every other key stays at the base answer, which is Unknown unless the base knows it.
-			if (entry == am._(1513005717)) version = PDFVersion.PDF10;
+			if (entry == am.bkj(1513005717)) version = PDFVersion.PDF10;
 			return version;
 		}
 
@@ -64,7 +64,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 
 				// The entry is only read here, so a failed lookup reaches the catch below and is
 				// reported.
-				validation.Start(am._(1513005717));
+				validation.Start(am.bkj(1513005717));
 				{
 					var value = EntryBU;
 				}
@@ -84,11 +84,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetString(am._(1513005717));
+				return GetString(am.bkj(1513005717));
 			}
 			set
 			{
-				SetString(am._(1513005717), value);
+				SetString(am.bkj(1513005717), value);
 			}
 		}
 

@@ -18,13 +18,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public MediaClipElement(Atom atom, IndirectObject host) : this()
 		{
 			if (!Assign(atom, host))
-				throw new ArgumentException(am._(1512992882));
+				throw new ArgumentException(am.bkj(1512992882));
 		}
 
 		public MediaClipElement(IndirectObject obj) : this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(am._(1512992830));
+				throw new ArgumentException(am.bkj(1512992830));
 		}
 
 		public MediaClipElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
@@ -50,16 +50,16 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			base.GetRequiredEntries(entries);
 			// Only the subtype entry is required at this level; subclasses add their own keys.
-			entries.AddRange(new[] { am._(1512988249) });
+			entries.AddRange(new[] { am.bkj(1512988249) });
 		}
 
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			var version = base.GetEntryVersion(entry);
 			if (version != PDFVersion.None) return version;
-			if (entry == am._(1512978064)) version = PDFVersion.PDF10;
-			else if (entry == am._(1512988249)) version = PDFVersion.PDF10;
-			else if (entry == am._(1512993842)) version = PDFVersion.PDF10;
+			if (entry == am.bkj(1512978064)) version = PDFVersion.PDF10;
+			else if (entry == am.bkj(1512988249)) version = PDFVersion.PDF10;
+			else if (entry == am.bkj(1512993842)) version = PDFVersion.PDF10;
 			return version;
 		}
 
@@ -71,22 +71,22 @@ namespace WebAlvetor.ABCpdf14.Elements
 				base.Validate(validation);
 				ValidationContext = validation;
 
-				validation.Start(am._(1512978064));
+				validation.Start(am.bkj(1512978064));
 				{
 					var value = EntryType;
-					if (value != am._(1513005701) && value != null) validation.ReportIncorrectEntryValue(value);
+					if (value != am.bkj(1513005701) && value != null) validation.ReportIncorrectEntryValue(value);
 				}
 
-				validation.Start(am._(1512988249));
+				validation.Start(am.bkj(1512988249));
 				{
 					var value = EntryS;
 					if (value == null) validation.ReportMissingRequiredEntry();
 					// Either of the two accepted subtype values passes; a subclass that accepts
 					// only one reports the other as well.
-					if (value != am._(1513009194) && value != am._(1513009184) && value != null) validation.ReportIncorrectEntryValue(value);
+					if (value != am.bkj(1513009194) && value != am.bkj(1513009184) && value != null) validation.ReportIncorrectEntryValue(value);
 				}
 
-				validation.Start(am._(1512993842));
+				validation.Start(am.bkj(1512993842));
 				{
 					// The name is read but never checked, so any string value is accepted.
 					var value = EntryN;
@@ -107,11 +107,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(am._(1512978064));
+				return GetName(am.bkj(1512978064));
 			}
 			set
 			{
-				SetName(am._(1512978064), value);
+				SetName(am.bkj(1512978064), value);
 			}
 		}
 
@@ -119,11 +119,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetName(am._(1512988249));
+				return GetName(am.bkj(1512988249));
 			}
 			set
 			{
-				SetName(am._(1512988249), value);
+				SetName(am.bkj(1512988249), value);
 			}
 		}
 
@@ -131,11 +131,11 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			get
 			{
-				return GetString(am._(1512993842));
+				return GetString(am.bkj(1512993842));
 			}
 			set
 			{
-				SetString(am._(1512993842), value);
+				SetString(am.bkj(1512993842), value);
 			}
 		}
 

@@ -28,13 +28,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public MediaClipSectionElement(Atom atom, IndirectObject host) : this()
 		{
 			if (!Assign(atom, host))
-				throw new ArgumentException(am._(1512992882));
+				throw new ArgumentException(am.bkj(1512992882));
 		}
 
 		public MediaClipSectionElement(IndirectObject obj) : this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(am._(1512992830));
+				throw new ArgumentException(am.bkj(1512992830));
 		}
 
 		public MediaClipSectionElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
@@ -54,19 +54,19 @@ namespace WebAlvetor.ABCpdf14.Elements
 			base.GetRequiredEntries(entries);
 			// The subtype is listed again even though the base already lists it, so the list holds
 			// that key twice.
-			entries.AddRange(new[] { am._(1512988249), am._(1512994389) });
+			entries.AddRange(new[] { am.bkj(1512988249), am.bkj(1512994389) });
 		}
 
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			var version = base.GetEntryVersion(entry);
 			if (version != PDFVersion.None) return version;
-			if (entry == am._(1512978064)) version = PDFVersion.PDF10;
-			else if (entry == am._(1512988249)) version = PDFVersion.PDF10;
-			else if (entry == am._(1512994389)) version = PDFVersion.PDF10;
-			else if (entry == am._(1513005711)) version = PDFVersion.PDF10;
-			else if (entry == am._(1513005750)) version = PDFVersion.PDF10;
-			else if (entry == am._(1512992558)) version = PDFVersion.PDF10;
+			if (entry == am.bkj(1512978064)) version = PDFVersion.PDF10;
+			else if (entry == am.bkj(1512988249)) version = PDFVersion.PDF10;
+			else if (entry == am.bkj(1512994389)) version = PDFVersion.PDF10;
+			else if (entry == am.bkj(1513005711)) version = PDFVersion.PDF10;
+			else if (entry == am.bkj(1513005750)) version = PDFVersion.PDF10;
+			else if (entry == am.bkj(1512992558)) version = PDFVersion.PDF10;
 			return version;
 		}
 
@@ -80,22 +80,22 @@ namespace WebAlvetor.ABCpdf14.Elements
 				base.Validate(validation);
 				ValidationContext = validation;
 
-				validation.Start(am._(1512978064));
+				validation.Start(am.bkj(1512978064));
 				{
 					var value = EntryType;
-					if (value != am._(1513005701) && value != null) validation.ReportIncorrectEntryValue(value);
+					if (value != am.bkj(1513005701) && value != null) validation.ReportIncorrectEntryValue(value);
 				}
 
-				validation.Start(am._(1512988249));
+				validation.Start(am.bkj(1512988249));
 				{
 					var value = EntryS;
 					if (value == null) validation.ReportMissingRequiredEntry();
 					// Only one subtype is accepted here; a value that passes the base check can
 					// still be reported a second time.
-					if (value != am._(1513009184) && value != null) validation.ReportIncorrectEntryValue(value);
+					if (value != am.bkj(1513009184) && value != null) validation.ReportIncorrectEntryValue(value);
 				}
 
-				validation.Start(am._(1512994389));
+				validation.Start(am.bkj(1512994389));
 				{
 					var value = EntryD;
 					// D is required, so its absence is reported even though the getter returned
@@ -106,7 +106,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					if (value != null) value.Validate(validation);
 				}
 
-				validation.Start(am._(1513005711));
+				validation.Start(am.bkj(1513005711));
 				{
 					var value = EntryAlt;
 					if (value != null)
@@ -127,13 +127,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 					}
 				}
 
-				validation.Start(am._(1513005750));
+				validation.Start(am.bkj(1513005750));
 				{
 					var value = EntryMH;
 					if (value != null) value.Validate(validation);
 				}
 
-				validation.Start(am._(1512992558));
+				validation.Start(am.bkj(1512992558));
 				{
 					var value = EntryBE;
 					if (value != null) value.Validate(validation);
@@ -158,13 +158,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 				{
 					// The flag passed here is false, where the data clip's D passes true, so this
 					// lookup is set up differently.
-					mEntryD = GetElement<MediaClipSectionElement>(am._(1512994389), false, null);
+					mEntryD = GetElement<MediaClipSectionElement>(am.bkj(1512994389), false, null);
 				}
 				return mEntryD;
 			}
 			set
 			{
-				mEntryD = SetElement<MediaClipSectionElement>(am._(1512994389), false, null, value);
+				mEntryD = SetElement<MediaClipSectionElement>(am.bkj(1512994389), false, null, value);
 			}
 		}
 
@@ -174,13 +174,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				if (mEntryAlt == null)
 				{
-					mEntryAlt = GetAtomicArrayElement<string>(am._(1513005711), false, AtomicTypes.Strings);
+					mEntryAlt = GetAtomicArrayElement<string>(am.bkj(1513005711), false, AtomicTypes.Strings);
 				}
 				return mEntryAlt;
 			}
 			set
 			{
-				mEntryAlt = SetAtomicArrayElement<string>(am._(1513005711), AtomicTypes.Strings, mEntryAlt, value);
+				mEntryAlt = SetAtomicArrayElement<string>(am.bkj(1513005711), AtomicTypes.Strings, mEntryAlt, value);
 			}
 		}
 
@@ -190,13 +190,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				if (mEntryMH == null)
 				{
-					mEntryMH = GetElement<Element>(am._(1513005750), false, null);
+					mEntryMH = GetElement<Element>(am.bkj(1513005750), false, null);
 				}
 				return mEntryMH;
 			}
 			set
 			{
-				mEntryMH = SetElement<Element>(am._(1513005750), false, null, value);
+				mEntryMH = SetElement<Element>(am.bkj(1513005750), false, null, value);
 			}
 		}
 
@@ -206,13 +206,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				if (mEntryBE == null)
 				{
-					mEntryBE = GetElement<Element>(am._(1512992558), false, null);
+					mEntryBE = GetElement<Element>(am.bkj(1512992558), false, null);
 				}
 				return mEntryBE;
 			}
 			set
 			{
-				mEntryBE = SetElement<Element>(am._(1512992558), false, null, value);
+				mEntryBE = SetElement<Element>(am.bkj(1512992558), false, null, value);
 			}
 		}
 

@@ -22,13 +22,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public MediaClipSectionMhBeElement(Atom atom, IndirectObject host) : this()
 		{
 			if (!Assign(atom, host))
-				throw new ArgumentException(am._(1512992882));
+				throw new ArgumentException(am.bkj(1512992882));
 		}
 
 		public MediaClipSectionMhBeElement(IndirectObject obj) : this()
 		{
 			if (!Assign(obj))
-				throw new ArgumentException(am._(1512992830));
+				throw new ArgumentException(am.bkj(1512992830));
 		}
 
 		public MediaClipSectionMhBeElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
@@ -54,8 +54,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 		{
 			var version = base.GetEntryVersion(entry);
 			if (version != PDFVersion.None) return version;
-			if (entry == am._(1512982751)) version = PDFVersion.PDF10;
-			else if (entry == am._(1512994373)) version = PDFVersion.PDF10;
+			if (entry == am.bkj(1512982751)) version = PDFVersion.PDF10;
+			else if (entry == am.bkj(1512994373)) version = PDFVersion.PDF10;
 			// Only these two keys get a version here; any other key keeps the base result.
 			return version;
 		}
@@ -68,7 +68,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				base.Validate(validation);
 				ValidationContext = validation;
 
-				validation.Start(am._(1512982751));
+				validation.Start(am.bkj(1512982751));
 				{
 					var value = EntryB;
 					// Each offset validates itself only when present, and a failure inside is
@@ -76,7 +76,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					if (value != null) value.Validate(validation);
 				}
 
-				validation.Start(am._(1512994373));
+				validation.Start(am.bkj(1512994373));
 				{
 					var value = EntryE;
 					if (value != null) value.Validate(validation);
@@ -101,7 +101,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				{
 					// Autodetect lets the factory choose the concrete offset wrapper from the
 					// stored value.
-					mEntryB = GetElement<MediaOffsetElement>(am._(1512982751), false, ElementFactories.AutodetectFactory);
+					mEntryB = GetElement<MediaOffsetElement>(am.bkj(1512982751), false, ElementFactories.AutodetectFactory);
 				}
 				return mEntryB;
 			}
@@ -109,7 +109,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				// The setter uses the same factory as the getter so a value that was set reads
 				// back as the same wrapper type.
-				mEntryB = SetElement<MediaOffsetElement>(am._(1512982751), false, ElementFactories.AutodetectFactory, value);
+				mEntryB = SetElement<MediaOffsetElement>(am.bkj(1512982751), false, ElementFactories.AutodetectFactory, value);
 			}
 		}
 
@@ -119,13 +119,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			{
 				if (mEntryE == null)
 				{
-					mEntryE = GetElement<MediaOffsetElement>(am._(1512994373), false, ElementFactories.AutodetectFactory);
+					mEntryE = GetElement<MediaOffsetElement>(am.bkj(1512994373), false, ElementFactories.AutodetectFactory);
 				}
 				return mEntryE;
 			}
 			set
 			{
-				mEntryE = SetElement<MediaOffsetElement>(am._(1512994373), false, ElementFactories.AutodetectFactory, value);
+				mEntryE = SetElement<MediaOffsetElement>(am.bkj(1512994373), false, ElementFactories.AutodetectFactory, value);
 			}
 		}
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
+using em = WebAlvetor.ABCpdf14.Elements.EntryNames;
 
 namespace WebAlvetor.ABCpdf14.Elements
 {

@@ -1,6 +1,7 @@
 using System;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
+using em = WebAlvetor.ABCpdf14.Elements.EntryNames;
 
 namespace WebAlvetor.ABCpdf14.Elements
 {

@@ -45,7 +45,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			PDFVersion version = base.GetEntryVersion(entry);
 			// Entries known to the base element keep the base version; only unknown entries fall
 			// through to this switch, and an entry matched by neither stays Error.
-			if (version != PDFVersion.Error) {
+			if (version != PDFVersion.None) {
 				return version;
 			}
 			switch (entry) {

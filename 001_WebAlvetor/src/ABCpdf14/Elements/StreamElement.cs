@@ -341,9 +341,9 @@ namespace WebAlvetor.ABCpdf14.Elements
                     mEntryDecodeParms = GetArrayElement<ParameterElement>(
                         "DecodeParms",
                         false,
-                        allowNulls: true,
-                        allowSingle: true,
-                        createElement: CreateDecodeParms);
+                        allowNullable: true,
+                        allowSingular: true,
+                        factory: CreateDecodeParms);
                 return mEntryDecodeParms;
             }
             set
@@ -351,10 +351,10 @@ namespace WebAlvetor.ABCpdf14.Elements
                 mEntryDecodeParms = SetArrayElement<ParameterElement>(
                     "DecodeParms",
                     false,
-                    allowNulls: true,
-                    allowSingle: true,
-                    createElement: CreateDecodeParms,
-                    value);
+                    allowNullable: true,
+                    allowSingular: true,
+                    factory: CreateDecodeParms,
+                    element: value);
             }
         }
 
@@ -365,17 +365,17 @@ namespace WebAlvetor.ABCpdf14.Elements
                 if (mEntryF == null)
                     mEntryF = GetElement<FileSpecificationElement>(
                         "F",
-                        required: false,
-                        createElement: ElementFactories.FileSpecificationFactory);
+                        indirect: false,
+                        factory: ElementFactories.FileSpecificationFactory);
                 return mEntryF;
             }
             set
             {
                 mEntryF = SetElement<FileSpecificationElement>(
                     "F",
-                    required: false,
-                    createElement: ElementFactories.FileSpecificationFactory,
-                    value);
+                    indirect: false,
+                    factory: ElementFactories.FileSpecificationFactory,
+                    element: value);
             }
         }
 
@@ -409,9 +409,9 @@ namespace WebAlvetor.ABCpdf14.Elements
                     mEntryFDecodeParms = GetArrayElement<ParameterElement>(
                         "FDecodeParms",
                         false,
-                        allowNulls: true,
-                        allowSingle: false,
-                        createElement: CreateDecodeParms);
+                        allowNullable: true,
+                        allowSingular: false,
+                        factory: CreateDecodeParms);
                 return mEntryFDecodeParms;
             }
             set
@@ -419,10 +419,10 @@ namespace WebAlvetor.ABCpdf14.Elements
                 mEntryFDecodeParms = SetArrayElement<ParameterElement>(
                     "FDecodeParms",
                     false,
-                    allowNulls: true,
-                    allowSingle: false,
-                    createElement: CreateDecodeParms,
-                    value);
+                    allowNullable: true,
+                    allowSingular: false,
+                    factory: CreateDecodeParms,
+                    element: value);
             }
         }
 
@@ -459,7 +459,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                     if (ValidationContext != null)
                         ValidationContext.ReportIncorrectNumberOfEntries(
                             expected: index + 1,
-                            got: count);
+                            found: count);
                     return null;
                 }
                 var entryName = filter[index];

@@ -22,7 +22,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 
             // Fails when the atom cannot be taken on or is not a stream object, since the Assign
             // override below requires a StreamObject.
-            if (!Assign(atom, host)) throw new ArgumentException(soupExceptionFormat);
+            if (!Assign(atom, host)) throw new ArgumentException(am._("soupExceptionFormat"));
         }
 
 
@@ -33,7 +33,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
         public Type7ShadingElement(IndirectObject obj) : this() {
 
             // Throws rather than leaving a wrapper with no valid backing object.
-            if (!Assign(obj)) throw new ArgumentException(hostExceptionFormat);
+            if (!Assign(obj)) throw new ArgumentException(am._("hostExceptionFormat"));
         }
 
 

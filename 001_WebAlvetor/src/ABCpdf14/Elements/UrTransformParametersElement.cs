@@ -22,7 +22,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 
             // Throws when Assign rejects the atom or host; unlike the shading classes, this class
             // adds no stream requirement.
-            if (!Assign(atom, host)) throw new ArgumentException(soupExceptionFormat);
+            if (!Assign(atom, host)) throw new ArgumentException(am._("soupExceptionFormat"));
         }
 
 
@@ -32,7 +32,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
         /// <param name="obj"></param>
         public UrTransformParametersElement(IndirectObject obj) : this() {
 
-            if (!Assign(obj)) throw new ArgumentException(hostExceptionFormat);
+            if (!Assign(obj)) throw new ArgumentException(am._("hostExceptionFormat"));
         }
 
 

@@ -162,11 +162,11 @@ using WebAlvetor.ABCpdf14;
 		public ArrayElement<Element> EntryO {
 			get {
 				if (mEntryO == null)
-					mEntryO = GetArrayElement<Element>(am.bkj(1512994265), false, false, false, ElementFactories.Autodetect);
+					mEntryO = GetArrayElement<Element>(am.bkj(1512994265), false, false, false, ElementFactories.AutodetectFactory);
 				return mEntryO;
 			}
 			set {
-				mEntryO = SetArrayElement(am.bkj(1512994265), false, false, false, ElementFactories.Autodetect, value);
+				mEntryO = SetArrayElement(am.bkj(1512994265), false, false, false, ElementFactories.AutodetectFactory, value);
 			}
 		}
 		public ArrayElement<SourceInformationElement> EntrySI {

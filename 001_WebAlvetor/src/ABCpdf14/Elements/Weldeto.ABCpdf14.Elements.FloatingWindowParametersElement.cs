@@ -13,13 +13,13 @@ namespace WebAlvetor.ABCpdf14.Elements {
 
 		public FloatingWindowParametersElement(Atom atom, IndirectObject? host) : this() {
 			if (!Assign(atom, host)) {
-				throw new System.ArgumentException(DOC_Construction);
+				throw new System.ArgumentException(am._("DOC_Construction"));
 			}
 		}
 
 		public FloatingWindowParametersElement(IndirectObject? obj) : this() {
 			if (!Assign(obj)) {
-				throw new System.ArgumentException(DOC_Construction);
+				throw new System.ArgumentException(am._("DOC_Construction"));
 			}
 		}
 

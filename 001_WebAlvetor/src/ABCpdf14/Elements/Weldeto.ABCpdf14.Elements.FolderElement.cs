@@ -18,14 +18,14 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		//<inheritdoc cref="DOC_FolderElement" />
 		public FolderElement(Atom atom, IndirectObject? host) : this() {
 			if (!Assign(atom, host)) {
-				throw new System.ArgumentException(DOC_Construction);
+				throw new System.ArgumentException(am._("DOC_Construction"));
 			}
 		}
 
 		//<inheritdoc cref="DOC_FolderElement" />
 		public FolderElement(IndirectObject? obj) : this() {
 			if (!Assign(obj)) {
-				throw new System.ArgumentException(DOC_Construction);
+				throw new System.ArgumentException(am._("DOC_Construction"));
 			}
 		}
 
