@@ -92,6 +92,14 @@ namespace WebAlvetor.ABCpdf14
 		/// The returned wrapper is created with false, so it does not take ownership of the
 		/// pointer.
 		/// </summary>
+		/// <summary>
+		/// Hands the native image to library code, which passes ManagedInvoke.Data as its key.
+		/// </summary>
+		IntPtr Internal.IXImage.GetInternalData(IntPtr p)
+		{
+			return p == Internal.ManagedInvoke.Data ? Internal.XUtils.KeepAlive(this, mImage.P) : IntPtr.Zero;
+		}
+
 		internal static NImage GetInternalData(Internal.IXImage image)
 		{
 			IntPtr p = image.GetInternalData(Internal.ManagedInvoke.Data);

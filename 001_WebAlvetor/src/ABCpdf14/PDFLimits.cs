@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using WebAlvetor.ABCpdf14.Internal;
-using am=WebAlvetor.ABCpdf14.Internal.Base;
 
 namespace WebAlvetor.ABCpdf14
 {

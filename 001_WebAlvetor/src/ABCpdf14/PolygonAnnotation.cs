@@ -4,7 +4,6 @@ using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Elements;
-using WebAlvetor.ABCpdf14.XInvocation;
 
 namespace WebAlvetor.ABCpdf14 {
 /// <summary>
@@ -24,7 +23,7 @@ public class PolygonAnnotation: Annotation {
 		PolygonElement.EntryVertices=vertices;
 		// The annotation rect is derived from the vertices with a 0.5 margin so the drawn border
 		// is not clipped. The vertices are a flat array of x, y pairs.
-		PolygonElement.EntryRect=new RectangleElement(ArrayAtom.FromXRect(myo(vertices,0.5)),this);
+		PolygonElement.EntryRect=new RectangleElement(ArrayAtom.FromXRect(GetVerticesRect(vertices,0.5)),this);
 		// C and IC take the raw color components, so the number of components sets the color model
 		// that is written.
 		PolygonElement.EntryC=borderColor.Components;

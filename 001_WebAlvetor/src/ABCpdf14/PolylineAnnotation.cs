@@ -4,7 +4,6 @@ using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Elements;
-using WebAlvetor.ABCpdf14.XInvocation;
 
 namespace WebAlvetor.ABCpdf14 {
 /// <summary>
@@ -25,7 +24,7 @@ public class PolylineAnnotation: Annotation {
 		PolylineElement.EntryVertices = vertices;
 		// The bounds come from the vertices with a 0.5 margin, the same way as the polygon, so the
 		// stroke stays inside the rect.
-		PolylineElement.EntryRect=new RectangleElement(ArrayAtom.FromXRect(myo(vertices,0.5)),this);
+		PolylineElement.EntryRect=new RectangleElement(ArrayAtom.FromXRect(GetVerticesRect(vertices,0.5)),this);
 		PolylineElement.EntryC=borderColor.Components;
 	}
 	

@@ -94,6 +94,13 @@ namespace WebAlvetor.ABCpdf14 {
 			} // ComFactory
 
 
+			/// <summary>
+			/// Hands the native rect to library code, which passes ManagedInvoke.Data as its key.
+			/// </summary>
+			IntPtr WebAlvetor.ABCpdf14.Internal.IXRect.GetInternalData(IntPtr p) {
+				return p == WebAlvetor.ABCpdf14.Internal.ManagedInvoke.Data ? WebAlvetor.ABCpdf14.Internal.XUtils.KeepAlive(this, mRect.P) : IntPtr.Zero;
+			}
+
 			internal static WebAlvetor.ABCpdf14.Internal.NRect GetInternalData(WebAlvetor.ABCpdf14.Internal.IXRect rect) {
 				IntPtr p = rect.GetInternalData(WebAlvetor.ABCpdf14.Internal.ManagedInvoke.Data);
 				if (p == IntPtr.Zero) {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using WebAlvetor.ABCpdf14.Internal;
-using am=WebAlvetor.ABCpdf14.Internal.Base;
 
 namespace WebAlvetor.ABCpdf14.Atoms {
 
@@ -95,7 +94,7 @@ public sealed class OpAtom
 	/// </summary>
 	[Category("Settings")]
 	[Description("Finds all the OpAtom entries in an array.")]
-	public static IList<Tuple<string,int>> Find(ArrayAtom array,string[] names)
+	public static IList<Tuple<string,int>> Find(ArrayAtom array,params string[] names)
 	{
 		IList<Tuple<string,int>> retVal=ObjectUtils.FindOpAtoms(array.mAtom,names);
 		GC.KeepAlive(array);

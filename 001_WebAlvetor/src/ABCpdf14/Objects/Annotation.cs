@@ -191,6 +191,19 @@ namespace WebAlvetor.ABCpdf14.Objects {
 			mEmbeddedFileStreamElement.EntryParams.EntryCreationDate = StringAtom.DateToString(creationDate);
 			return mEmbeddedFileStreamElement;
 		}
+		/// <summary>
+		/// The bounds of a flat array of x, y pairs, widened on every side by the margin.
+		/// </summary>
+		private protected static XRect GetVerticesRect(double[] vertices, double margin)
+		{
+			double left = double.MaxValue, bottom = double.MaxValue, right = double.MinValue, top = double.MinValue;
+			for (int i = 0; i + 1 < vertices.Length; i += 2) {
+				left = Math.Min(left, vertices[i]); right = Math.Max(right, vertices[i]);
+				bottom = Math.Min(bottom, vertices[i + 1]); top = Math.Max(top, vertices[i + 1]);
+			}
+			return XRect.FromSides(left - margin, bottom - margin, right + margin, top + margin);
+		}
+
 		private protected static string GetMimeType(string path)
 		{
 			return GetMimeType(path, path.Length);
@@ -328,21 +341,34 @@ namespace WebAlvetor.ABCpdf14.Objects {
 			// this annotation.
 			if ((color != null) && (cached != null)) if (!ReferenceEquals(color, cached)) { cached.SetOnChangeHandler(null, null); cached = null; }
 			// Only gray, RGB and CMYK colours can be stored; any other colour space throws.
-			switch (color?.ColorSpace ?? XColor.XColorSpace.None)
+			switch (color?.ColorSpace ?? ColorOperatorType.None)
 			{
-				case XColor.XColorSpace.None:
+				case ColorOperatorType.None:
 					// A null colour, or one with no colour space, is written as the default value
 					// rather than removing the entry.
 					SetInfo(key, Defines.kFDF_ATTRIBUTE_DEF_MK_BG_MULTI);
 					break;
-				case XColor.XColorSpace.Gray:
-				case XColor.XColorSpace.Rgb:
-				case XColor.XColorSpace.Cmyk:
+				case ColorOperatorType.DeviceGray:
+				case ColorOperatorType.DeviceRGB:
+				case ColorOperatorType.DeviceCMYK:
 					SetInfo(key, color.ToArrayAtom().ToString());
 					break;
 				default:
 					throw new ArgumentException(Defines.kAA_ERROR_ILLEGAL_ARGUMENT);
 			}
+		}
+		/// <summary>
+		/// Writes an edit of the returned background or border color back into the annotation.
+		/// </summary>
+		private static void FieldBackgroundColorChanged(XColor color, object observer)
+		{
+			Annotation annotation = (Annotation)observer;
+			annotation.SetFieldColor(Defines.kAA_MK_BG, ref annotation.mFieldBackgroundColor, color);
+		}
+		private static void FieldBorderColorChanged(XColor color, object observer)
+		{
+			Annotation annotation = (Annotation)observer;
+			annotation.SetFieldColor(Defines.kAA_MK_BC, ref annotation.mFieldBorderColor, color);
 		}
 		private XColor GetFieldColor(string key, ref XColor cached, XColor.OnChangedHandler handler)
 		{

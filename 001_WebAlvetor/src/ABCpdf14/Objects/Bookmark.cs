@@ -28,6 +28,17 @@ namespace WebAlvetor.ABCpdf14.Objects
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)] IComFactory IBookmark.ComFactory { get { return ComFactory.Instance; } }
 		
+		/// <summary>
+		/// Hands the native object and its soup to library code, which passes ManagedInvoke.Data as
+		/// its key.
+		/// </summary>
+		IntPtr IBookmark.GetInternalData(IntPtr p, out IntPtr outSoup)
+		{
+			bool key = p == ManagedInvoke.Data;
+			outSoup = key && mObjects != null ? mObjects.mSoup.P : IntPtr.Zero;
+			return key ? XUtils.KeepAlive(this, mIndirectObject.P) : IntPtr.Zero;
+		}
+
 		static private NIndirectObject GetNativeData(IBookmark value, out NSoup soup)
 		{
 			nint v; nint p = value.GetInternalData(ManagedInvoke.Data, out v);

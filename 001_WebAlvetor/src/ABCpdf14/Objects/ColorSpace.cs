@@ -223,7 +223,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 						mWhitePoint.ColorSpace = ColorOperatorType.ColorSpace;
 						// Edits made to the returned colour are written back into this space
 						// through the change handler.
-						mWhitePoint.SetOnChangeHandler((object that) => { var cs = that as ColorSpace; if (cs != null) cs.SetInfo(am.bkj(1512965760), cs.mWhitePoint.ToArrayAtom().ToString()); }, this);
+						mWhitePoint.SetOnChangeHandler((XColor color, object that) => { var cs = that as ColorSpace; if (cs != null) cs.SetInfo(am.bkj(1512965760), cs.mWhitePoint.ToArrayAtom().ToString()); }, this);
 					}
 				}
 				return mWhitePoint;
@@ -277,7 +277,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 						mBlackPoint.ColorSpace = ColorOperatorType.ColorSpace;
 						// Edits made to the returned colour are written back into this space
 						// through the change handler.
-						mBlackPoint.SetOnChangeHandler((object that) => { var cs = that as ColorSpace; if (cs != null) cs.SetInfo(am.bkj(1512966148), cs.mBlackPoint.ToArrayAtom().ToString()); }, this);
+						mBlackPoint.SetOnChangeHandler((XColor color, object that) => { var cs = that as ColorSpace; if (cs != null) cs.SetInfo(am.bkj(1512966148), cs.mBlackPoint.ToArrayAtom().ToString()); }, this);
 					}
 				}
 				return mBlackPoint;

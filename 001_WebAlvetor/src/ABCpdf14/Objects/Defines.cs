@@ -43,6 +43,7 @@ namespace WebAlvetor.ABCpdf14.Objects {
 		internal const string kSUBTYPE_SCREEN = "Screen";
 		internal const string kSUBTYPE_WIDGET = "Widget";
 		internal const string kSUBTYPE_RICHMEDIA = "RichMedia";
+		internal const string kSUBTYPE_3D = "3D";
 	}
 
 	/// <summary>

@@ -738,6 +738,14 @@ namespace WebAlvetor.ABCpdf14.Objects
 
 
         /// <summary>
+        /// Writes an edit of the returned text color back into the field's default appearance.
+        /// </summary>
+        private static void Field_SetColor(XColor color, object observer)
+        {
+            ((Field)observer).TextColor = color;
+        }
+
+        /// <summary>
         /// Update the Appearance Stream for all the Annotations associated with this field.
         /// </summary>
         [Category("Settings")] //@

@@ -216,8 +216,8 @@ namespace WebAlvetor.ABCpdf14.Objects
 			get
 			{
 				List<string> names = new List<string>();
-				foreach (Field field in this)
-					names.Add(field.PartialName);
+				foreach (Field @field in this)
+					names.Add(@field.PartialName);
 				return names;
 			}
 		}
@@ -584,12 +584,12 @@ namespace WebAlvetor.ABCpdf14.Objects
 			FullFileSpecificationElement fs = new FullFileSpecificationElement(FileAttachmentElement, CreationOptions.Default);
 			fs.EntryType = am.bkj(1513012280);
 			// Only the file's name, without its directory, is stored as the displayed file name.
-			// The contents come from the path through myo.
+			// The contents come from the path through CreateEmbeddedFile.
 			System.IO.FileInfo fi = new System.IO.FileInfo(filePath);
 			fs.EntryF = fi.Name;
 			fs.EntryUF = fi.Name;
 			fs.EntryEF = new EmbeddedFileSetElement(FileAttachmentElement,CreationOptions.Default);
-			fs.EntryEF.EntryF = myo(fi);
+			fs.EntryEF.EntryF = CreateEmbeddedFile(fi);
 			FileAttachmentElement.EntryFS = fs;
 		}
 		/// <summary>
@@ -609,11 +609,11 @@ namespace WebAlvetor.ABCpdf14.Objects
 			FullFileSpecificationElement fs = new FullFileSpecificationElement(FileAttachmentElement, CreationOptions.Default);
 			fs.EntryType = am.bkj(1513012280);
 			// The same name is used for both name entries, and the data together with the given
-			// dates are embedded through myo.
+			// dates are embedded through CreateEmbeddedFile.
 			fs.EntryF = fileName;
 			fs.EntryUF = fileName;
 			fs.EntryEF = new EmbeddedFileSetElement(FileAttachmentElement,CreationOptions.Default);
-			fs.EntryEF.EntryF = myo(data,fileName,modDate,creationDate);
+			fs.EntryEF.EntryF = CreateEmbeddedFile(data,fileName,modDate,creationDate);
 			FileAttachmentElement.EntryFS = fs;
 		}
 		internal FileAttachmentAnnotation(NIndirectObject inIndirectObject,ObjectSoup objects)

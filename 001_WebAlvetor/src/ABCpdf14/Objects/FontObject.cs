@@ -6,10 +6,8 @@ using System.Text;
 using System.Diagnostics;
 using System.Collections.Generic;
 using WebAlvetor.ABCpdf14;
-using WebAlvetor.ABCpdf14.SUtils;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Handles;
 #if NETCOREAPP
 using System.Runtime.InteropServices;
 #endif
@@ -677,8 +675,8 @@ namespace WebAlvetor.ABCpdf14.Objects
             set
             {
                 // trick to clear the object
-                _ = SetInfo("DescendentFont", string.Empty);
-                _ = SetInfoInt("X.FontObjDescendFontID", value);
+                SetInfo("DescendentFont", string.Empty);
+                SetInfoInt("X.FontObjDescendFontID", value);
             }
         }
 

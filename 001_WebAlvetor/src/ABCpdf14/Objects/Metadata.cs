@@ -22,7 +22,7 @@ namespace WebAlvetor.ABCpdf14.Objects
         /// <param name="soup">The object soup collection.</param>
         [Category("Settings"), Description("Metadata constructor.")]
         public Metadata(WebAlvetor.ABCpdf14.Objects.ObjectSoup soup)
-          : base(WebAlvetor.ABCpdf14.Internal.ObjectType.Metadata)
+          : base(WebAlvetor.ABCpdf14.Internal.ObjectType.Metadata.ToString())
         {
             // Without a soup the object is not part of any document until it is added explicitly.
             if (soup != null)
@@ -37,7 +37,7 @@ namespace WebAlvetor.ABCpdf14.Objects
         /// <param name="path">The path to the source file.</param>
         [Category("Settings"), Description("Metadata constructor.")]
         public Metadata(WebAlvetor.ABCpdf14.Objects.ObjectSoup soup, string path)
-          : base(WebAlvetor.ABCpdf14.Internal.ObjectType.Metadata)
+          : base(WebAlvetor.ABCpdf14.Internal.ObjectType.Metadata.ToString())
         {
             // The content is loaded before the object joins the soup, so the soup never holds it
             // empty.
@@ -55,7 +55,7 @@ namespace WebAlvetor.ABCpdf14.Objects
         /// <param name="data">The source image.</param>
         [Category("Settings"), Description("Metadata constructor.")]
         public Metadata(WebAlvetor.ABCpdf14.Objects.ObjectSoup soup, byte[] data)
-          : base(WebAlvetor.ABCpdf14.Internal.ObjectType.Metadata)
+          : base(WebAlvetor.ABCpdf14.Internal.ObjectType.Metadata.ToString())
         {
             // As with the file constructor, the data goes in before the object is added.
             this.SetData(data);

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Doms;
 using WebAlvetor.ABCpdf14.Internal;
 
 /*

@@ -25,6 +25,24 @@ namespace WebAlvetor.ABCpdf14.Objects
             {
                 this.Map = inMap;
             }
+
+            public Dictionary<int, IndirectObject> Objs { get { return Map; } }
+
+            public IndirectObject CreateObj(NIndirectObject p, ObjectSoup soup) { return IndirectObjectFactory.Create(p, soup); }
+
+            public NIndirectObject GetN(IndirectObject obj) { return obj.mIndirectObject; }
+
+            public ObjectType GetCreationType(IndirectObject obj) { return obj.mCreationType; }
+
+            /// <summary>
+            /// The map type that XUtils.GetObject is given.
+            /// </summary>
+            public XUtils.ObjMap<IndirectObject, ObjectSoup> nbc() { return this; }
+
+            /// <summary>
+            /// True for a default instance, which has no map.
+            /// </summary>
+            public bool nbd() { return Map == null; }
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Collections.ObjectModel;
 
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Doms;
 using WebAlvetor.ABCpdf14.Internal;
 
 namespace WebAlvetor.ABCpdf14.Objects
@@ -346,13 +345,13 @@ namespace WebAlvetor.ABCpdf14.Objects
         /// <summary>
         /// Get an IndirectObject. Adds a ref.
         /// </summary>
-        internal IndirectObject GetObject(int index, bool throwException, ManagedResource.ManagedResourceManager.InvokeDelegate validator)
+        internal IndirectObject GetObject(int index, bool throwException, Internal.ManagedResource.ManagedResourceManager.InvokeDelegate validator)
         {
             return XUtils.GetObject<ObjectCache, IndirectObject, ObjectSoup>(this.mCache.nbc(), this.mCache, this, this.mSoup, index, throwException, validator);
         }
 		
 		// get the Trailer PDF dictionary or XRef stream object. 
-		internal StreamObject GetTrailer(ManagedResource.ManagedResourceManager.InvokeDelegate validator)
+		internal StreamObject GetTrailer(Internal.ManagedResource.ManagedResourceManager.InvokeDelegate validator)
 		{
             return XUtils.GetTrailer<ObjectCache, IndirectObject, ObjectSoup>(this.mCache.nbc(), this.mCache, this, this.mSoup, validator) as StreamObject;
 		}

@@ -25,6 +25,14 @@ namespace WebAlvetor.ABCpdf14.Objects {
 		private const string kProperties = "Properties";
 		private const string kProcSet = "ProcSet";
 		private const string kActiveGState = "GSActive";
+		// Stream dictionary keys that belong to the stream itself, not to the content
+		private const string LengthID = "Length";
+		private const string FilterID = "Filter";
+		private const string DecodeParmsID = "DecodeParms";
+		private const string FileID = "F";
+		private const string FFilterID = "FFilter";
+		private const string FDecodeParmsID = "FDecodeParms";
+		private const string DID = "DL";
 
 		// GetInfo/SetInfo paths
 		private const string kContentsID = "/Contents";

@@ -216,7 +216,7 @@ public partial class Page : IndirectObject, IEquatable<Page> {
 		public StreamObject SetContentData(byte[] buffer, int index, int count, bool compress) {
 			if (Doc == null)
 				throw new System.NullReferenceException(kDocRequired);
-			StreamObject so = new StreamObject(null);
+			StreamObject so = new StreamObject((ObjectSoup)null);
 			so.SetData(buffer, index, count, true);
 			return SetContentData(so, compress);
 		}
@@ -227,7 +227,7 @@ public partial class Page : IndirectObject, IEquatable<Page> {
 		internal StreamObject SetContentData(ByteSpan buffer, bool compress) {
 			if (Doc == null)
 				throw new System.NullReferenceException(kDocRequired);
-			StreamObject so = new StreamObject(null);
+			StreamObject so = new StreamObject((ObjectSoup)null);
 			so.SetData(buffer, true);
 			return SetContentData(so, compress);
 		}

@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Internal;
-using WebAlvetor.ABCpdf14.XRendering;
+using static WebAlvetor.ABCpdf14.XRendering;
 using WebAlvetor.FlashEngine;
 
 namespace WebAlvetor.ABCpdf14.Objects {

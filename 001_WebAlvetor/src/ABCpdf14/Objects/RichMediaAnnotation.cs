@@ -33,7 +33,7 @@ namespace WebAlvetor.ABCpdf14.Objects {
                 fileSpec.EntryEF = new EmbeddedFileSetElement(RichMediaElement, CreationOptions.Default);
                 // Embedding reads the file here, so a missing or unreadable path fails during
                 // construction.
-                fileSpec.EntryEF.EntryF = this.myo(fileInfo);
+                fileSpec.EntryEF.EntryF = this.CreateEmbeddedFile(fileInfo);
                 text = EncodeFileName(fileInfo.Name);
             }
 

@@ -25,7 +25,7 @@ namespace WebAlvetor.ABCpdf14.Objects {
                     num = filePathOrUrl.Length;
                 }
 
-                contentType = myo(filePathOrUrl, num);
+                contentType = GetMimeType(filePathOrUrl, num);
                 if (contentType == null) {
                     // No content type given and none could be derived is an error, since the media
                     // clip needs one.
@@ -46,7 +46,7 @@ namespace WebAlvetor.ABCpdf14.Objects {
                 fileSpec.EntryF = fileInfo.Name;
                 fileSpec.EntryUF = fileInfo.Name;
                 fileSpec.EntryEF = new EmbeddedFileSetElement(ScreenElement, CreationOptions.Default);
-                fileSpec.EntryEF.EntryF = this.myo(fileInfo);
+                fileSpec.EntryEF.EntryF = this.CreateEmbeddedFile(fileInfo);
             }
 
             MediaClipDataElement mediaClipData = new MediaClipDataElement(ScreenElement, CreationOptions.Indirect);
