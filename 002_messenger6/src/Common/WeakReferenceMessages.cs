@@ -3,8 +3,8 @@ using messenger_6.Model;
 using messenger_6.Model.API;
 using messenger_6.View;
 using messenger_6.ViewModel;
-using messenger_6.ViewModels;
 using System.Collections.Generic;
+using ContactResponseModel = messenger_6.Model.API.ContactResponseModel;
 
 namespace messenger_6.Common
 {

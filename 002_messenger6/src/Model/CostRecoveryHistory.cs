@@ -1,4 +1,3 @@
-using messenger_6.DAL.Queries;
 
 namespace messenger_6.Model
 {

@@ -1,5 +1,4 @@
 using messenger_6.Common;
-using messenger_6.DAL.Queries;
 using System.Collections.Generic;
 
 namespace messenger_6.Model

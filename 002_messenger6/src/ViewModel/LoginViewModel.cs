@@ -13,7 +13,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using System.ComponentModel.DataAnnotations;
 using static System.Net.WebRequestMethods;
 using messenger_6.ViewModel.Common;
-using messenger_6.Common.Controls;
 
 namespace messenger_6.ViewModel
 {

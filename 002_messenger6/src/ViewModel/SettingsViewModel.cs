@@ -16,7 +16,6 @@ using messenger_6.Model;
 using messenger_6.View;
 using messenger_6.ViewModel.Common;
 using CommunityToolkit.Mvvm.ComponentModel;
-using messenger_6.Helpers;
 using Microsoft.Extensions.DependencyInjection;
 using DbfDataReader;
 

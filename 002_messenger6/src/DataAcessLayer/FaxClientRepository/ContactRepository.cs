@@ -9,6 +9,7 @@ using System.Net;
 using System.Threading.Tasks;
 using messenger_6.Common;
 using messenger_6.Model;
+using ContactResponseModel = messenger_6.Model.ContactResponseModel;
 
 namespace messenger_6.DataAcessLayer.FaxClientRepository;
 

@@ -1,8 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
 using messenger_6.Common;
-using messenger_6.DataAcessLayer.CollaborationServer;
 using messenger_6.Model;
-using messenger_6.UserControls.AddAddress.AddressBook;
 using System;
 using System.Net;
 using System.Net.Http;

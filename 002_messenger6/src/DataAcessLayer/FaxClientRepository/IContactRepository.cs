@@ -2,6 +2,7 @@ using messenger_6.Common;
 using messenger_6.Model;
 using messenger_6.Model.API;
 using System.Threading.Tasks;
+using ContactResponseModel = messenger_6.Model.ContactResponseModel;
 
 namespace messenger_6.DataAcessLayer.FaxClientRepository
 {

@@ -1,6 +1,5 @@
 using messenger_6.Common;
 using messenger_6.DataAcessLayer.FaxClientRepository;
-using messenger_6.Helper;
 using messenger_6.Model;
 using messenger_6.Model.API;
 using System;
@@ -10,6 +9,7 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using CommunityToolkit.Mvvm.Messaging;
 using messenger_6_logging;
+using ContactResponseModel = messenger_6.Model.ContactResponseModel;
 
 namespace messenger_6.DataAcessLayer.FedRampRepository
 {
@@ -121,6 +121,29 @@ namespace messenger_6.DataAcessLayer.FedRampRepository
                 _logHelper.WriteError("Component:" + Component + ", Message:" + ex.Message, ErrorSeverity.Error, System.Reflection.MethodBase.GetCurrentMethod().Name);
                 return null;
             }
+        }
+
+        /// <summary>
+        /// One page of the address book in the fax service's list form. The service pages by
+        /// 100 contacts: the page holding offset is read and the requested part of it returned.
+        /// </summary>
+        public Task<ContactListResponseModel> GetContactList(int recPerPage, int offset, contactSortBy sortBy, SortDirection sortingDirection)
+        {
+            ContactResponseModel page = GetFedrampContacts(offset / contactListPageLength + 1);
+            if (page == null || page.error_flag || page.contacts == null)
+            {
+                return Task.FromResult(new ContactListResponseModel { ContactList = new ContactList { Code = "500", Message = page?.error_message ?? "FAILED_TO_FETCH_CONTACTS" } });
+            }
+            var contacts = page.contacts.Skip(offset % contactListPageLength).Take(recPerPage).Select(contact => new messenger_6.Model.API.ContactResponseModel
+            {
+                contactId = contact.contact_id,
+                firstName = contact.first_name,
+                lastName = contact.last_name,
+                company = contact.company,
+                fax = contact.fax_number,
+                email = contact.email_address
+            }).ToList();
+            return Task.FromResult(new ContactListResponseModel { ContactList = new ContactList { contacts = contacts, totalRecords = GetFedrampContactsCount().contacts_count.ToString(), pageStartIndex = offset.ToString(), pageSize = recPerPage.ToString() } });
         }
 
         /// <summary>

@@ -4,8 +4,6 @@ using messenger_6.BusinessLogicLayer;
 using messenger_6.Common;
 using messenger_6.Model;
 using messenger_6.Model.API;
-using messenger_6.Model.WebRequestModel;
-using messenger_6.ViewModel.Client;
 using messenger_6.ViewModel.Common;
 using messenger_6_logging;
 using System;
@@ -15,6 +13,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using ContactResponseModel = messenger_6.Model.API.ContactResponseModel;
 
 namespace messenger_6.ViewModel.Common
 {
