@@ -30,6 +30,17 @@ namespace WebAlvetor.ABCpdf14 {
 	}
 
 	/// <summary>
+	/// The same hidden-string lookup under the name the native document wrapper uses; returns the key itself.
+	/// </summary>
+	internal static class EncodedText {
+
+		public static string Get(int key) {
+			return EncodedStrings.Get(key);
+		}
+
+	}
+
+	/// <summary>
 	/// Hidden strings read by the engine start-up code; each returns its own name as placeholder.
 	/// </summary>
 	internal static class XInput {

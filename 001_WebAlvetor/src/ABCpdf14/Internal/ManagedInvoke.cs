@@ -23,7 +23,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             dx.NoLog = true;
             structSizeList = new StructSizeList(false);
             i32 = structSizeList.VersionMajor * 1000 + structSizeList.VersionMinor * 100 + structSizeList.VersionBuild * 10 + structSizeList.VersionRevision;
-            serviceVersion = XSettings.Version;
+            serviceVersion = WebAlvetor.ABCpdf14.XSettings.Version;
             if (serviceVersion < i32)
                 throw dx.Create(string.Format(NumberFormatInfo.InvariantInfo, XInput.string_src_358,
                     XInput.string_src_730, (Product.Uses32Bit ? XInput.string_src_57 : XInput.string_src_28), serviceVersion,

@@ -328,6 +328,47 @@ namespace WebAlvetor.ABCpdf14.Internal
         /// bounds are checked on the managed side.
         /// </summary>
         public void InsertRange(int index, NAtom source, int sourceIndex, int count) { NativeInvoke.NI(); if (Product.Uses32Bit) NativeMethods.InsertRangeX86(ptr, index, source.ptr, sourceIndex, count); else NativeMethods.InsertRangeX64(ptr, index, source.ptr, sourceIndex, count); }
+        public static NAtom NewFromType(AtomType type) { NativeInvoke.NI(); return new NAtom(Product.Uses32Bit ? NativeMethods.NewFromTypeX86(ManagedInvoke.Data, (int)type) : NativeMethods.NewFromTypeX64(ManagedInvoke.Data, (int)type)); }
+        public static NAtom NewFromString(string value) { NativeInvoke.NI(); return new NAtom(Product.Uses32Bit ? NativeMethods.NewFromStringX86(ManagedInvoke.Data, value) : NativeMethods.NewFromStringX64(ManagedInvoke.Data, value)); }
+        public static NAtom NewArrayFromStream(byte[] stream, int length) { NativeInvoke.NI(); return new NAtom(Product.Uses32Bit ? NativeMethods.NewArrayFromStreamX86(ManagedInvoke.Data, stream, length, null) : NativeMethods.NewArrayFromStreamX64(ManagedInvoke.Data, stream, length, null)); }
+        /// <summary>
+        /// The engine hands the offset of each atom found back through the AddItem callback.
+        /// </summary>
+        public static NAtom NewArrayFromStream(byte[] stream, int length, out IList<int> offsets) { Int32Adder a = new Int32Adder { List = new List<int>() }; NativeInvoke.NI(); NAtom atom = new NAtom(Product.Uses32Bit ? NativeMethods.NewArrayFromStreamX86(ManagedInvoke.Data, stream, length, a.Add) : NativeMethods.NewArrayFromStreamX64(ManagedInvoke.Data, stream, length, a.Add)); offsets = a.List; return atom; }
+        public static NAtom NewArrayFromLayers(IntPtr[] layers, int count, out string error) { NativeInvoke.NI(); return new NAtom(Product.Uses32Bit ? NativeMethods.NewArrayFromLayersX86(ManagedInvoke.Data, layers, count, null, out error) : NativeMethods.NewArrayFromLayersX64(ManagedInvoke.Data, layers, count, null, out error)); }
+        public static NAtom NewArrayFromLayers(IntPtr[] layers, int count, out IList<int> offsets, out string error) { Int32Adder a = new Int32Adder { List = new List<int>() }; NativeInvoke.NI(); NAtom atom = new NAtom(Product.Uses32Bit ? NativeMethods.NewArrayFromLayersX86(ManagedInvoke.Data, layers, count, a.Add, out error) : NativeMethods.NewArrayFromLayersX64(ManagedInvoke.Data, layers, count, a.Add, out error)); offsets = a.List; return atom; }
+        /// <summary>
+        /// Orders the two atoms; mode 0 asks for an ordering rather than the equality of ValueEquals.
+        /// </summary>
+        public int Compare(NAtom other) { return Product.Uses32Bit ? NativeMethods.CompareX86(ptr, other.ptr, 0) : NativeMethods.CompareX64(ptr, other.ptr, 0); }
+        /// <summary>
+        /// Inserts count empty items at index; the engine answers index + count on success.
+        /// </summary>
+        public int AllocateRange(int index, int count) { NativeInvoke.NI(); return Product.Uses32Bit ? NativeMethods.AllocRotateRangeX86(ptr, index, count, 0) : NativeMethods.AllocRotateRangeX64(ptr, index, count, 0); }
+        /// <summary>
+        /// Moves the count items at index on by amount places; true when the engine did it.
+        /// </summary>
+        public bool RotateRange(int index, int count, int amount) { NativeInvoke.NI(); return (Product.Uses32Bit ? NativeMethods.AllocRotateRangeX86(ptr, index, count, amount) : NativeMethods.AllocRotateRangeX64(ptr, index, count, amount)) == index + count; }
+        public int get_PropInt32(int type, int index) { return Product.Uses32Bit ? NativeMethods.GetPropInt32X86(ptr, type, index) : NativeMethods.GetPropInt32X64(ptr, type, index); }
+        public long get_PropInt64(int type, int index) { return Product.Uses32Bit ? NativeMethods.GetPropInt64X86(ptr, type, index) : NativeMethods.GetPropInt64X64(ptr, type, index); }
+        public double get_PropDouble(int type, int index) { return Product.Uses32Bit ? NativeMethods.GetPropDoubleX86(ptr, type, index) : NativeMethods.GetPropDoubleX64(ptr, type, index); }
+        public string get_PropString(int type, int index) { return Product.Uses32Bit ? NativeMethods.GetPropStringX86(ptr, type, index) : NativeMethods.GetPropStringX64(ptr, type, index); }
+        public NAtom get_PropAtom(int type, int index) { return new NAtom(Product.Uses32Bit ? NativeMethods.GetPropIntPtrX86(ptr, type, index) : NativeMethods.GetPropIntPtrX64(ptr, type, index)); }
+        public byte[] GetPropData(int type, int index, int trimStartBytes, int trimEndBytes) { return ObjectUtils.GetPropData(this, type, index, trimStartBytes, trimEndBytes); }
+        public NAtom get_NamedAtom(int type, string name) { return new NAtom(Product.Uses32Bit ? NativeMethods.GetNamedIntPtrX86(ptr, type, name) : NativeMethods.GetNamedIntPtrX64(ptr, type, name)); }
+        public int get_NamedInt32(int type, string name) { return Product.Uses32Bit ? NativeMethods.GetNamedInt32X86(ptr, type, name) : NativeMethods.GetNamedInt32X64(ptr, type, name); }
+        public double get_NamedDouble(int type, string name) { return Product.Uses32Bit ? NativeMethods.GetNamedDoubleX86(ptr, type, name) : NativeMethods.GetNamedDoubleX64(ptr, type, name); }
+        public string get_NamedString(int type, string name) { return Product.Uses32Bit ? NativeMethods.GetNamedStringX86(ptr, type, name) : NativeMethods.GetNamedStringX64(ptr, type, name); }
+        public int GetIndexOfItem(int type, int start, int count, NAtom item) { return Product.Uses32Bit ? NativeMethods.GetIndexOfItemX86(ptr, type, start, count, item.ptr) : NativeMethods.GetIndexOfItemX64(ptr, type, start, count, item.ptr); }
+        public bool GetInt32(NSoup soup, int type, ref int value) { return Product.Uses32Bit ? NativeMethods.GetInt32X86(ptr, soup.P, type, ref value) : NativeMethods.GetInt32X64(ptr, soup.P, type, ref value); }
+        public bool GetDouble(NSoup soup, int type, ref double value) { return Product.Uses32Bit ? NativeMethods.GetDoubleX86(ptr, soup.P, type, ref value) : NativeMethods.GetDoubleX64(ptr, soup.P, type, ref value); }
+        public string GetString(NSoup soup, int type) { return Product.Uses32Bit ? NativeMethods.GetStringX86(ptr, soup.P, type) : NativeMethods.GetStringX64(ptr, soup.P, type); }
+        public bool GetItemInt32(NSoup soup, int type, int index, ref int value) { return Product.Uses32Bit ? NativeMethods.GetIndexedItemInt32X86(ptr, soup.P, type, index, ref value) : NativeMethods.GetIndexedItemInt32X64(ptr, soup.P, type, index, ref value); }
+        public bool GetItemDouble(NSoup soup, int type, int index, ref double value) { return Product.Uses32Bit ? NativeMethods.GetIndexedItemDoubleX86(ptr, soup.P, type, index, ref value) : NativeMethods.GetIndexedItemDoubleX64(ptr, soup.P, type, index, ref value); }
+        public string GetItemString(NSoup soup, int type, int index) { return Product.Uses32Bit ? NativeMethods.GetIndexedItemStringX86(ptr, soup.P, type, index) : NativeMethods.GetIndexedItemStringX64(ptr, soup.P, type, index); }
+        public bool GetItemInt32(NSoup soup, int type, string key, ref int value) { return Product.Uses32Bit ? NativeMethods.GetMappedItemInt32X86(ptr, soup.P, type, key, ref value) : NativeMethods.GetMappedItemInt32X64(ptr, soup.P, type, key, ref value); }
+        public bool GetItemDouble(NSoup soup, int type, string key, ref double value) { return Product.Uses32Bit ? NativeMethods.GetMappedItemDoubleX86(ptr, soup.P, type, key, ref value) : NativeMethods.GetMappedItemDoubleX64(ptr, soup.P, type, key, ref value); }
+        public string GetItemString(NSoup soup, int type, string key) { return Product.Uses32Bit ? NativeMethods.GetMappedItemStringX86(ptr, soup.P, type, key) : NativeMethods.GetMappedItemStringX64(ptr, soup.P, type, key); }
         public void set_PropInt32(int type, int index, int val) { NativeInvoke.NI(); if (Product.Uses32Bit) NativeMethods.SetPropInt32X86(ptr, type, index, val); else NativeMethods.SetPropInt32X64(ptr, type, index, val); }
         public void set_PropInt64(int type, int index, long val) { NativeInvoke.NI(); if (Product.Uses32Bit) NativeMethods.SetPropInt64X86(ptr, type, index, val); else NativeMethods.SetPropInt64X64(ptr, type, index, val); }
         public void set_PropDouble(int type, int index, double val) { NativeInvoke.NI(); if (Product.Uses32Bit) NativeMethods.SetPropDoubleX86(ptr, type, index, val); else NativeMethods.SetPropDoubleX64(ptr, type, index, val); }
@@ -390,17 +431,39 @@ namespace WebAlvetor.ABCpdf14.Internal
         /// still casts and does not throw.
         /// </summary>
         public AtomType Type { get { return (AtomType)this.get_PropInt32(AtomMethod.Type, 0); } }
+        /// <summary>
+        /// The dictionary setters take one entry per call: the key is keyLength UTF-16 chars, the
+        /// value is read from the pointer that fits its type. Dict is made on the first entry.
+        /// </summary>
         private sealed partial class DoubleDictSetter
         {
             public Dictionary<string, double> Dict;
+            public bool Set(int ok, int keyLength, IntPtr key, IntPtr vInts, IntPtr vDoubles)
+            {
+                if (Dict == null) Dict = new Dictionary<string, double>();
+                if (ok != 0) Dict[Marshal.PtrToStringUni(key, keyLength)] = BitConverter.Int64BitsToDouble(Marshal.ReadInt64(vDoubles));
+                return true;
+            }
         }
         private sealed partial class StringDictSetter
         {
             public Dictionary<string, string> Dict;
+            public bool Set(int ok, int keyLength, IntPtr key, IntPtr vData, IntPtr vLens, IntPtr vInts)
+            {
+                if (Dict == null) Dict = new Dictionary<string, string>();
+                if (ok != 0) Dict[Marshal.PtrToStringUni(key, keyLength)] = vData == IntPtr.Zero ? null : Marshal.PtrToStringUni(vData, Marshal.ReadInt32(vLens));
+                return true;
+            }
         }
         private sealed partial class Int32DictSetter
         {
             public Dictionary<string, int> Dict;
+            public bool Set(int ok, int keyLength, IntPtr key, IntPtr vInts, IntPtr vDoubles)
+            {
+                if (Dict == null) Dict = new Dictionary<string, int>();
+                if (ok != 0) Dict[Marshal.PtrToStringUni(key, keyLength)] = Marshal.ReadInt32(vInts);
+                return true;
+            }
         }
         /// <summary>
         /// Bridges a native fill-this-array callback to a managed array. Create pins the array and

@@ -408,6 +408,50 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// </summary>
 		public void set_PropData(int type,int index,IntPtr data,int len) {NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_set_PropData(kou,type,index,data,len);else ProductI64133.NThing_set_PropData(kou,type,index,data,len);}
 
+		public static NIndirectObject NewFromString(string val){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?ProductI32133.NThing_NewFromString(ManagedInvoke.Data,val):ProductI64133.NThing_NewFromString(ManagedInvoke.Data,val));}
+		public static NIndirectObject NewFromTypeCode(ObjectType type){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?ProductI32133.NThing_NewFromTypeCode(ManagedInvoke.Data,(int)type):ProductI64133.NThing_NewFromTypeCode(ManagedInvoke.Data,(int)type));}
+		public NIndirectObject Clone(){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?ProductI32133.NThing_Clone(kou):ProductI64133.NThing_Clone(kou));}
+		public NIndirectObject Transcode(){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?ProductI32133.NThing_Transcode(kou):ProductI64133.NThing_Transcode(kou));}
+		/// <summary>
+		/// Compares the data of the two objects, not their handles.
+		/// </summary>
+		public bool DataEquals(NIndirectObject other){return (Product.Uses32Bit?ProductI32133.NThing_Compare(kou,other.kou,1):ProductI64133.NThing_Compare(kou,other.kou,1))!=0;}
+		public NAtom get_Atom(){return new NAtom(Product.Uses32Bit?ProductI32133.NThing_get_Atom(kou):ProductI64133.NThing_get_Atom(kou));}
+		/// <summary>
+		/// Copies the data of other into this object; the engine answers 0 on success.
+		/// </summary>
+		public bool CopyData(NIndirectObject other){NativeInvoke.NI();return (Product.Uses32Bit?ProductI32133.NThing_CopyData(kou,other.kou):ProductI64133.NThing_CopyData(kou,other.kou))==0;}
+		public string GetInfo(string type,ManagedResource.ManagedResourceManager.InvokeDelegate invokeDel){return Product.Uses32Bit?ProductI32133.NThing_GetInfo(kou,type,invokeDel):ProductI64133.NThing_GetInfo(kou,type,invokeDel);}
+		public int get_PropInt32(int type,int index){return Product.Uses32Bit?ProductI32133.NThing_get_PropInt32(kou,type,index):ProductI64133.NThing_get_PropInt32(kou,type,index);}
+		/// <summary>
+		/// With no writer the engine answers the whole value as one string.
+		/// </summary>
+		public string get_PropString(int type,int index){return Product.Uses32Bit?ProductI32133.NThing_get_PropString(kou,type,index,0,null,IntPtr.Zero):ProductI64133.NThing_get_PropString(kou,type,index,0,null,IntPtr.Zero);}
+		public string InvokeMethod(int id,int arrayType,int arrayIndex,string opt){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_InvokeMethod(kou,id,arrayType,arrayIndex,opt):ProductI64133.NThing_InvokeMethod(kou,id,arrayType,arrayIndex,opt);}
+		public string EnumeratePageContent(ManagedDelegate del,IntPtr marshal,NRender result,int compressLen){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_EnumeratePageContent(kou,del,marshal,result.P,compressLen):ProductI64133.NThing_EnumeratePageContent(kou,del,marshal,result.P,compressLen);}
+		/// <summary>
+		/// The engine answers the size and hands out the bytes with the filter that owns them; the
+		/// DecompressedStream gives both back when it is disposed.
+		/// </summary>
+		public DecompressedStream GetStreamRawData(bool release){NativeInvoke.NI();IntPtr data,owner;uint size=Product.Uses32Bit?ProductI32133.NThing_GetStreamRawData(kou,out data,out owner):ProductI64133.NThing_GetStreamRawData(kou,out data,out owner);return new DecompressedStream(new NAtom(owner),data,size,release);}
+		/// <summary>
+		/// Asks only whether the raw data can be had, without writing it anywhere.
+		/// </summary>
+		public bool TestStreamRawData(){return (Product.Uses32Bit?ProductI32133.NThing_GetStreamRawData(kou,IntPtr.Zero,IntPtr.Zero):ProductI64133.NThing_GetStreamRawData(kou,IntPtr.Zero,IntPtr.Zero))!=0;}
+		public bool get_MediaBox(NRect outRect){return Product.Uses32Bit?ProductI32133.NThing_get_MediaBox(kou,outRect.P):ProductI64133.NThing_get_MediaBox(kou,outRect.P);}
+		public bool get_CropBox(NRect outRect){return Product.Uses32Bit?ProductI32133.NThing_get_CropBox(kou,outRect.P):ProductI64133.NThing_get_CropBox(kou,outRect.P);}
+		public bool get_TrimBox(NRect outRect){return Product.Uses32Bit?ProductI32133.NThing_get_TrimBox(kou,outRect.P):ProductI64133.NThing_get_TrimBox(kou,outRect.P);}
+		public bool get_ArtBox(NRect outRect){return Product.Uses32Bit?ProductI32133.NThing_get_ArtBox(kou,outRect.P):ProductI64133.NThing_get_ArtBox(kou,outRect.P);}
+		public bool get_BleedBox(NRect outRect){return Product.Uses32Bit?ProductI32133.NThing_get_BleedBox(kou,outRect.P):ProductI64133.NThing_get_BleedBox(kou,outRect.P);}
+		public bool CompressFlate(bool brute,int level){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_CompressFlate(kou,brute,level):ProductI64133.NThing_CompressFlate(kou,brute,level);}
+		public double UserUnit { get {return Product.Uses32Bit?ProductI32133.NThing_get_UserUnit(kou):ProductI64133.NThing_get_UserUnit(kou);}}
+		public NRenderOpts RenderInit(){NativeInvoke.NI();return new NRenderOpts(Product.Uses32Bit?ProductI32133.NThing_RenderInit(kou):ProductI64133.NThing_RenderInit(kou));}
+		public string RenderSave(string fileName,NRenderOpts context){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_RenderSave(kou,fileName,context.P):ProductI64133.NThing_RenderSave(kou,fileName,context.P);}
+		public string GetRenderBitmapInfo(NRenderOpts context,out int outWidth,out int outHeight,out int outDepth){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_GetRenderBitmapInfo(kou,context.P,out outWidth,out outHeight,out outDepth):ProductI64133.NThing_GetRenderBitmapInfo(kou,context.P,out outWidth,out outHeight,out outDepth);}
+		public string RenderBitmap(string explicitRenderConfig,NRenderOpts context,int gsHandle,int width,int depth,int flags,IntPtr outData){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_RenderBitmap(kou,explicitRenderConfig,context.P,gsHandle,width,depth,flags,outData):ProductI64133.NThing_RenderBitmap(kou,explicitRenderConfig,context.P,gsHandle,width,depth,flags,outData);}
+		public NFont BaseFont { get {return new NFont(Product.Uses32Bit?ProductI32133.NThing_get_BaseFont(kou):ProductI64133.NThing_get_BaseFont(kou));}}
+		public bool Vertical { get {return Product.Uses32Bit?ProductI32133.NThing_get_Vertical(kou):ProductI64133.NThing_get_Vertical(kou);}}
+
 		/// <summary>
 		/// Static because it works on a stream atom rather than on this object; release is passed
 		/// straight through to the native engine.
