@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.FlashEngine;
+using SafeUtils = WebAlvetor.ABCpdf14.Internal.SafeUtils;
 namespace WebAlvetor.ABCpdf14.Exporters
 {
 	/// <summary>

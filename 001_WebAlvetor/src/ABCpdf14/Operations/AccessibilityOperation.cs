@@ -144,7 +144,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 			// Reading direction is right-to-left only when the catalog's viewer preferences say
 			// /R2L. It also controls the order of table cells.
 			TagUtils.ReadingDirectionLeftRight = doc.GetInfo(doc.Root, "/ViewerPreferences/Direction") != "/R2L";
-			top.Direction = (TagUtils.ReadingDirectionLeftRight ? XTextStyle.DirectionType.LTR : XTextStyle.DirectionType.RTL);
+			top.Direction = (TagUtils.ReadingDirectionLeftRight ? XTextStyle.DirectionType.LeftToRight : XTextStyle.DirectionType.RightToLeft);
 
 			List<TextParagraph> paras = mOperationSemanticAnalysis.Paragraphs;
 			int[] levels = mOperationSemanticAnalysis.HeaderLevels;

@@ -126,7 +126,7 @@ namespace WebAlvetor.ABCpdf14.Operations
                     // When tags are not kept, existing structure is stripped at once. A true
                     // result from the removal selects removal of leaf content on save, and a false
                     // result selects full tag removal.
-                    var detagOption = keepTags ? AutoTagOperation.DetagOption.None : (AutoTagOperation.RemoveStructTreeRootChildren(doc) ? AutoTagOperation.DetagOption.RemoveLeafContent : AutoTagOperation.DetagOption.RemoveTags);
+                    var detagOption = keepTags ? AutoTagOperation.DetagOption.KeepTags : (AutoTagOperation.RemoveStructTreeRootChildren(doc) ? AutoTagOperation.DetagOption.AutoRemoveTags : AutoTagOperation.DetagOption.RemoveTags);
                     tagData = tagging.ToData();
                     // Clears the cached page list so that TaggedPageNumbers is rebuilt from the
                     // new tag data.

@@ -102,3 +102,15 @@ namespace WebAlvetor.ABCpdf14.Operations {
 		public const string PdfConformanceInvalidArgument = "The conformance is not a PDF/A or PDF/UA level.";
 	}
 }
+
+namespace WebAlvetor.ABCpdf14.Internal {
+	/// <summary>
+	/// Hidden strings read by key (BookmarkBuilder). The table is not part of the source, so each
+	/// lookup returns a placeholder made from the key, never the text.
+	/// </summary>
+	internal static class ae {
+		internal static string amy(int key) {
+			return key.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		}
+	}
+}

@@ -36,7 +36,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
 				return true;
 			List<FormXObject> stack;
 			List<FormXObject> forms = new List<FormXObject>();
-			foreach (Atom key in page.GetResourcesByType(ObjectSoup.ResourceType_XObject, includeAnnotations, true, true, true, skip)) {
+			foreach (Atom key in page.GetResourcesByType("XObject", includeAnnotations, true, true, true, skip)) {
 				IndirectObject obj = page.ResolveObj(key);
 				if (obj != null)
 					skip.Add(obj.ID);
@@ -48,7 +48,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
 				FormXObject fx = stack[stack.Count - 1];
 				stack.RemoveAt(stack.Count - 1);
 				var xobjects = new HashSet<Atom>();
-				fx.GetResourceMap(ObjectSoup.ResourceType_XObject, true, true, skip, xobjects);
+				fx.GetResourceMap("XObject", true, true, skip, xobjects);
 				foreach (Atom key in xobjects) {
 					IndirectObject o = page.ResolveObj(key);
 					if (o != null && !skip.Contains(o.ID)) {

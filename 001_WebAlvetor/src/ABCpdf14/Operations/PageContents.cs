@@ -370,7 +370,7 @@ namespace WebAlvetor.ABCpdf14.Operations
             if (deInline && PageContentUtilities.PageNeedsDeInline(page, mTextParams.IncludeAnnotations, mPageIDs))
             {
                 page.DeInline(true);
-                Layer[] lLayers = page.GetLayers();
+                StreamObject[] lLayers = page.GetLayers();
                 if (lLayers.Length == 1 && lLayers[0].Compressed)
                 {
                     CompressedObjectIDs.Add(lLayers[0].ID);
@@ -379,7 +379,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 
             if (this.mRegenerateUnicode)
             {
-                List<Atom> fontAtoms = page.GetResourcesByType("Font", mTextParams.IncludeAnnotations, true, true, true, mFontIDs);
+                ISet<Atom> fontAtoms = page.GetResourcesByType("Font", mTextParams.IncludeAnnotations, true, true, true, mFontIDs);
                 foreach (Atom fontAtom in fontAtoms)
                 {
                     FontObject font = page.ResolveObj(fontAtom) as FontObject;
@@ -396,7 +396,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 			}
 			if (this.mUniqueStreams)
 			{
-				Layer[] lLayers = page.GetLayers();
+				StreamObject[] lLayers = page.GetLayers();
 				for (int i = 0; i < lLayers.Length; i++)
 				{
                     if (!this.mEncounteredStreamIDs.Contains(lLayers[i].ID))

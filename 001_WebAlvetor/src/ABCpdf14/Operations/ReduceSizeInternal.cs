@@ -727,7 +727,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 								{
 									var page = mOp.PageContents.Doc.ObjectSoup[ext.PageID] as Page; 
 									if (page != null)
-										xObjectAtoms = page.GetResourcesByType("XObject", true, true, true, true);
+										xObjectAtoms = page.GetResourcesByType("XObject", true, true, true, true, null);
 									else
 										xObjectAtoms = new HashSet<Atom>();
 									usedOnPage[ext.PageID] = xObjectAtoms;
@@ -1100,7 +1100,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 				int count = streamObjectOfTypeSearchPattern.Count;
 				for (int i = 0; i < count; i++)
 				{
-					StreamObject streamObject = streamObjectOfTypeSearchPattern.GetStreamObjectOfType(i);
+					StreamObject streamObject = streamObjectOfTypeSearchPattern.GetStreamObjectOfType(i, null);
 					if (streamObject != null)
 					{
 						list.Add(streamObject);

@@ -154,6 +154,14 @@ namespace WebAlvetor.ABCpdf14.Operations
 			return res;
 		}
 
+		/// <summary>The key of an owner's resource dictionary, as GetRez reads it.</summary>
+		internal static readonly string ResourcesKey = am.bkj(1512976504);
+
+		internal static string ResourceTypeToPdfKeyString( ResourceType type )
+		{
+			return rezType[(int)type];
+		}
+
 		internal static Atom GetRez( IndirectObject owner, string type, string name )
 		{
 			// Only a page lookup climbs the parent chain; any other owner checks its own resources

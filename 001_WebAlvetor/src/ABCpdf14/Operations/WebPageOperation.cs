@@ -135,7 +135,7 @@ WebPageOperation
 		// Only the engines not listed here are accepted; Chrome, Gecko and WebKit throw.
 		switch( this.Doc.HtmlOptions.Engine )
         {
-			case EngineType.Chrome:
+			case EngineType.Chrome65: case EngineType.Chrome86: case EngineType.Chrome117: case EngineType.Chrome123: case EngineType.Chrome146:
 			case EngineType.Gecko:
 			case EngineType.WebKit:
 			{
