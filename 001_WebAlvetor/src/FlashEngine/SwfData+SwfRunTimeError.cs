@@ -1,3 +1,4 @@
+using am = WebAlvetor.ABCpdf14.am;
 namespace WebAlvetor.FlashEngine;
 partial class SwfData {
 	/// <summary>

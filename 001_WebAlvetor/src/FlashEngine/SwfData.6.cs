@@ -39,6 +39,25 @@ internal abstract partial class SwfData : SwfFreeData
       Variable    = DontEnum | DontDelete,
       Predefined  = DontEnum | DontDelete,
       Fixed       = DontEnum | DontDelete | ReadOnly,
+
+      /// <summary>
+      /// The kinds that the built-in classes give their members: a plain read-write value, a
+      /// hidden back-link, a hidden constant, a read-only accessor and a read-write accessor.
+      /// </summary>
+      ReadWrite   = 0,
+      External    = DontEnum,
+      ExternalFixed = Fixed,
+      ExternGetter = Fixed,
+      ExternStatic = DontEnum | DontDelete,
+      HideExternal = DontEnum | DontDelete,
+    }
+
+    /// <summary>
+    /// The attributes that built-in methods are added with: hidden, fixed and read-only.
+    /// </summary>
+    internal static class FunctionAttributes
+    {
+      public const PropertyAttributes ExternConstructorReadOnly = PropertyAttributes.Fixed;
     }
 
     internal void SetOwnPropertyAttributes( string[] keyList, PropertyAttributes setAttr, PropertyAttributes clearAttr )

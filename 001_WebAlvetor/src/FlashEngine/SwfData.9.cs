@@ -1,3 +1,4 @@
+using am = WebAlvetor.ABCpdf14.am;
 #pragma warning disable 1591
 
 namespace WebAlvetor.FlashEngine;

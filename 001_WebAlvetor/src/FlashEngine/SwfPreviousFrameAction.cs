@@ -1,3 +1,4 @@
+using am = WebAlvetor.ABCpdf14.am;
 using System.Drawing.Drawing2D;
 
 using WebAlvetor.FlashEngine.Execution;

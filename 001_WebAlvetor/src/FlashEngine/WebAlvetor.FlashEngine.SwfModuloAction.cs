@@ -1,3 +1,4 @@
+using am = WebAlvetor.ABCpdf14.am;
 using System;
 using WebAlvetor.FlashEngine.Execution;
 

@@ -1,3 +1,4 @@
+using GraphicsState = WebAlvetor.ABCpdf14.Internal.Render.GraphicsState;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
