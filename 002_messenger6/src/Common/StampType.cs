@@ -8,6 +8,8 @@ namespace messenger_6.Common
         Generated,
         Image,
         Custom,
-        CoverpageField 
+        CoverpageField,
+        Text,
+        Default
     }
 }

@@ -374,7 +374,7 @@ namespace messenger_6.ViewModel
                     // message is still shown for any other extension.
                     if (extension == ".pdf")// save as pdf
                     {
-                        WebAlvetor.ABCpdf12.Doc pdf = null;
+                        WebAlvetor.ABCpdf14.Doc pdf = null;
 
                         // The first page creates the document and later pages are appended in
                         // Pages order, so the PDF keeps page order. With no pages, nothing is
@@ -383,12 +383,12 @@ namespace messenger_6.ViewModel
                         {
                             if (pdf == null)
                             {
-                                pdf = new WebAlvetor.ABCpdf12.Doc();
+                                pdf = new WebAlvetor.ABCpdf14.Doc();
                                 pdf.Read(fax.FullPath);
                             }
                             else
                             {
-                                WebAlvetor.ABCpdf12.Doc doc = new WebAlvetor.ABCpdf12.Doc();
+                                WebAlvetor.ABCpdf14.Doc doc = new WebAlvetor.ABCpdf14.Doc();
                                 doc.Read(fax.FullPath);
                                 pdf.Append(doc);
                             }
