@@ -31,6 +31,10 @@ namespace WebAlvetor.ABCpdf14
 		[System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
 		internal XReadOptions mReadOptions;
 		[System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+		internal ReadModuleType mReadModule;
+		[System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+		internal double mRenderResolution;
+		[System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
 		internal string mReadPath;
 		[System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
 		internal bool mOwnPath;
@@ -312,6 +316,22 @@ namespace WebAlvetor.ABCpdf14
 			if (i != null)
 				Assign(i, this);
 		}
+        /// <summary>
+        /// Load an image from the data of a stream. With fromCurrentPosition the data is read from
+        /// where the stream stands (its caller has recorded that position); otherwise a seekable
+        /// stream is read from its start.
+        /// </summary>
+        internal void SetStreamUnmanaged(Stream stream, XReadOptions options, bool fromCurrentPosition)
+        {
+			if (!fromCurrentPosition && stream.CanSeek)
+				stream.Position = 0;
+			using (MemoryStream copy = new MemoryStream())
+			{
+				stream.CopyTo(copy);
+				SetDataUnmanaged(copy.ToArray(), options);
+			}
+		}
+
         internal void SetDataUnmanaged(byte[] data, XReadOptions options)
         {
 			Clear();

@@ -605,6 +605,24 @@ public sealed partial class HtmlParameterDictionary : IDictionary<string, HtmlPa
     		Index = -0001;
     		Value = value;
     	}
+    	/// <summary>
+    	/// A later native occurrence of the key takes over the record.
+    	/// </summary>
+    	public void Update(HtmlParameterStruct value) {
+    		State = (ItemState)value.State;
+    		Index = value.Index;
+    		Value = new HtmlParameter(value);
+    	}
+    	/// <summary>
+    	/// A later removed occurrence makes the record a tombstone at that native index.
+    	/// </summary>
+    	public void Update(int index) {
+    		State = ItemState.Removed;
+    		Index = index;
+    	}
+    	public HtmlParameterStruct ToStruct(string name) {
+    		return Value.ToStruct((int)State, Index, name);
+    	}
     }
 
     /// <summary>

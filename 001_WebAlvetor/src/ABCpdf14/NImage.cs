@@ -168,11 +168,7 @@ namespace WebAlvetor.ABCpdf14
 			public void SetModule(int val){  if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetModule32(kot,val); else UnsafeNativeMethods.NImage_SetModule64(kot,val); }
 			public void SetEPSDefaults(int errorHandling){  if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetEPSDefaults32(kot,errorHandling); else UnsafeNativeMethods.NImage_SetEPSDefaults64(kot,errorHandling); }
 			public double FrameRate {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_FrameRate32(kot); else return UnsafeNativeMethods.NImage_get_FrameRate64(kot);}}
-			/// <summary>
-			/// The frame is write-only here; FrameRate is the only frame value read back through
-			/// this handle.
-			/// </summary>
-			public int Frame {set { NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_put_Frame32(kot,value); else UnsafeNativeMethods.NImage_put_Frame64(kot,value); } }
+			public int Frame {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Frame32(kot); else return UnsafeNativeMethods.NImage_get_Frame64(kot);} set { NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_put_Frame32(kot,value); else UnsafeNativeMethods.NImage_put_Frame64(kot,value); } }
 			/// <summary>
 			/// The rectangle is wrapped with the non-adding constructor form, so no reference is
 			/// taken on the returned pointer here.

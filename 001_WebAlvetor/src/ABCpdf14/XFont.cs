@@ -1235,6 +1235,39 @@ namespace WebAlvetor.ABCpdf14
 			}
 
 			/// <summary>
+			/// Loads the font file through a document whose native font store is this store, then
+			/// finds the fonts it gave by their path. The store keeps the files it is to delete.
+			/// </summary>
+			private XFont AddFontInternal(string path, bool autoDeleteFile, bool wantAll, out XFont[] fonts)
+			{
+				fonts = null;
+				if (!File.Exists(path))
+				{
+					throw new FileNotFoundException("Font file not found.", path);
+				}
+				string fullPath = Path.GetFullPath(path);
+				using (Doc doc = new Doc())
+				{
+					doc.mDoc.SetFontStore(NPtr, GetAddFontFromNative());
+					if (doc.AddFont(fullPath) == 0)
+					{
+						throw new InvalidDataException("Could not load font");
+					}
+				}
+				XFont[] found = aa.NFont.FindName<XFont, Factory>(NPtr, default(Factory), fullPath);
+				XFont font = found != null && found.Length > 0 ? found[0] : null;
+				if (autoDeleteFile && font != null)
+				{
+					KeepFontFiles(fullPath, font);
+				}
+				if (wantAll)
+				{
+					fonts = found;
+				}
+				return font;
+			}
+
+			/// <summary>
 			/// Adds a font to a font store.
 			/// </summary>
 			/// <param name="path">The absolute path to a font file.</param>
@@ -1294,7 +1327,7 @@ namespace WebAlvetor.ABCpdf14
 
 					if (stored.Mapped.ContainsFontOrAddToStore(ShareId, stored) ?? false)
 					{
-						return nstore.AddFonts(stored);
+						return nstore.AddFonts<XFont>(stored);
 
 					}
 

@@ -74,9 +74,9 @@ namespace WebAlvetor.ABCpdf14
 
                 if (mFields == null)
                 {
-                    Field field = Field.Create(mDoc.Root, mDoc.ObjectSoup);
+                    Field @field = Field.Create(mDoc.Root, mDoc.ObjectSoup);
                     // When the root gives no field, Fields is null instead of an empty collection.
-                    mFields = (field != null) ? new Fields(field) : null;
+                    mFields = (@field != null) ? new Fields(@field) : null;
                 }
 
                 return mFields;
@@ -527,7 +527,7 @@ namespace WebAlvetor.ABCpdf14
         {
             if (type == am.bkj(1513037649) || type == am.bkj(1513037600))
             {
-                Objects.ChoiceFieldAnnotation annot = new Objects.ChoiceFieldAnnotation(mDoc, rect);
+                ChoiceFieldAnnotation annot = new ChoiceFieldAnnotation(mDoc, rect);
                 Objects.Field field = Objects.Field.Create(annot.ID, annot.Soup);
                 this[name] = field;
 
@@ -605,7 +605,7 @@ namespace WebAlvetor.ABCpdf14
 
         public Objects.Field AddCheckbox(XRect rect, string name, bool value)
         {
-            Objects.CheckBoxAnnotation annot = new Objects.CheckBoxAnnotation(mDoc, rect, value);
+            CheckBoxAnnotation annot = new CheckBoxAnnotation(mDoc, rect, value);
             Objects.Field field = Objects.Field.Create(annot.ID, annot.Soup);
             this[name] = field;
 

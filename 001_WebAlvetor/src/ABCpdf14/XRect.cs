@@ -647,7 +647,7 @@ namespace WebAlvetor.ABCpdf14 {
 
 
 			internal bool IntersectsWith(XPoint start, XPoint end) {
-				return IntersectsWith(start, end, WebAlvetor.ABCpdf14.Atoms.PDFLimits.Epsilon);
+				return IntersectsWith(start, end, WebAlvetor.ABCpdf14.PDFLimits.Epsilon);
 			} // IntersectsWith
 
 

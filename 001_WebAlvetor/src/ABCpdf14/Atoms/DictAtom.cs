@@ -75,6 +75,16 @@ namespace WebAlvetor.ABCpdf14.Atoms
 
 		#region Accessibility
 
+        /// <summary>
+        /// The entry name of the dictionary held under category, as in a resource dictionary
+        /// (/ColorSpace, /ExtGState, ...); null when either is missing.
+        /// </summary>
+        internal Atom Lookup(string category, string name)
+        {
+            DictAtom dict = this[category] as DictAtom;
+            return dict != null ? dict[name] : null;
+        }
+
         [Category("Settings")]
         [Description("Get or set the Atom with the specified key.")]
         public Atom this[string key]

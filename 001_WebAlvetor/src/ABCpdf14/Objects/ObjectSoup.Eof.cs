@@ -279,6 +279,19 @@ namespace WebAlvetor.ABCpdf14.Objects
                 }
 
                 /// <summary>
+                /// Drops the cached XRefs and the reader. Called with true by the owning Eof.
+                /// </summary>
+                public void Dispose(bool disposing)
+                {
+                    this.XRefMap = null;
+                    this.XRefReader = default(NSoup.NXRefReader);
+                    if (disposing)
+                    {
+                        GC.SuppressFinalize(this);
+                    }
+                }
+
+                /// <summary>
                 /// XRefs are cached by file position, so each position is parsed once and shared
                 /// between Prev and XRefStm chains. Positions that turned out to hold no stream are
                 /// cached as null, so they are not read again.

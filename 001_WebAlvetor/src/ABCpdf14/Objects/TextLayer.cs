@@ -202,7 +202,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 					// Built from this layer alone on its page, so the text and fragments cover
 					// only what this layer drew.
 					TextOperation t = new TextOperation(Doc);
-					t.PageContents.AddLayers(Page, this);
+					t.PageContents.AddLayers(Page, new Layer[] { this });
 					// An infinite affinity makes word grouping as permissive as possible across
 					// the layer.
 					t.WordAffinity = Double.PositiveInfinity;
