@@ -44,6 +44,12 @@ namespace WebAlvetor.ABCpdf14.Internal
 			return ConvertColor(color, color.Length, outColor, outColor.Length);
 		}
 
+		public int ConvertColor(double[] color, int colorCount, double[] outColor, int outCount)
+		{
+			NativeInvoke.NI();
+			return Product.Uses32Bit ? NativeMethods.ConvertColor32(ManagedInvoke.Data, this.handle, color, colorCount, outColor, outCount) : NativeMethods.ConvertColor64(ManagedInvoke.Data, this.handle, color, colorCount, outColor, outCount);
+		}
+
 		#region nativeMethods
 
 		[SuppressUnmanagedCodeSecurity]
@@ -70,6 +76,12 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 		// constructors
 		private NColorPipeMap(IntPtr a) { this.handle = a; ManagedInvoke.AddRef(this.handle); }
+		public static NColorPipeMap New() { NativeInvoke.NI(); return new NColorPipeMap(Product.Uses32Bit ? NativeMethods.New32(ManagedInvoke.Data) : NativeMethods.New64(ManagedInvoke.Data)); }
+		/// <summary>
+		/// The pipe converts colours of the page from source to destination space; params names
+		/// the settings and is sent with its length.
+		/// </summary>
+		public NColorPipe GetColorPipe(NIndirectObject page, string settings, NAtom source, NAtom destination) { NativeInvoke.NI(); int len = settings == null ? 0 : settings.Length; return new NColorPipe(Product.Uses32Bit ? NativeMethods.GetColorPipe32(page.P, this.handle, settings, len, source.P, destination.P) : NativeMethods.GetColorPipe64(page.P, this.handle, settings, len, source.P, destination.P)); }
 
 		// properties
 		public bool IsNull { get { return this.handle == IntPtr.Zero; } }

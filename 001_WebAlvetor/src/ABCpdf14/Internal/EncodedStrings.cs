@@ -30,6 +30,17 @@ namespace WebAlvetor.ABCpdf14 {
 	}
 
 	/// <summary>
+	/// The same hidden-string lookup under the name the HTML options use; returns the key itself.
+	/// </summary>
+	internal static class AM {
+
+		public static string A(int key) {
+			return EncodedStrings.Get(key);
+		}
+
+	}
+
+	/// <summary>
 	/// The same hidden-string lookup under the name the native document wrapper uses; returns the key itself.
 	/// </summary>
 	internal static class EncodedText {

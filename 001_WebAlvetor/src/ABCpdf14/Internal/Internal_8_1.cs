@@ -128,6 +128,40 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			ManagedInvoke.DecRef(ptr);
 		}
 
+		public static NFontStore New() {
+			NativeInvoke.NI();
+			return new NFontStore(Product.Uses32Bit ? Proc.Private_NFontStore_New32((ManagedInvoke.Data), IntPtr.Zero) : Proc.Private_NFontStore_New64((ManagedInvoke.Data), IntPtr.Zero));
+		}
+
+		/// <summary>
+		/// A new store holding the fonts of this one.
+		/// </summary>
+		public NFontStore Clone() {
+			NativeInvoke.NI();
+			return new NFontStore(Product.Uses32Bit ? Proc.Private_NFontStore_New32((ManagedInvoke.Data), ptr) : Proc.Private_NFontStore_New64((ManagedInvoke.Data), ptr));
+		}
+
+		/// <summary>
+		/// A null value pointer reads the property instead of writing it.
+		/// </summary>
+		public int get_PropInt32(Prop type, Int32 index) {
+			return Product.Uses32Bit ? Proc.Private_NFontStore_set_PropInt32_32((ManagedInvoke.Data), ptr, (Int32)type, index, IntPtr.Zero) : Proc.Private_NFontStore_set_PropInt32_64((ManagedInvoke.Data), ptr, (Int32)type, index, IntPtr.Zero);
+		}
+
+		public IntPtr AddFont(NFont font) {
+			NativeInvoke.NI();
+			return Product.Uses32Bit ? Proc.Private_NFontStore_AddFont32((ManagedInvoke.Data), ptr, null, IntPtr.Zero, font.P, null) : Proc.Private_NFontStore_AddFont64((ManagedInvoke.Data), ptr, null, IntPtr.Zero, font.P, null);
+		}
+
+		/// <summary>
+		/// The fonts that no other store holds, which go when this store goes.
+		/// </summary>
+		public System.Collections.Generic.List<NFont.XConstruct> GetSolelyOwnedFonts() {
+			NFont.FontMaker maker = new NFont.FontMaker { Fonts = new System.Collections.Generic.List<NFont.XConstruct>() };
+			if (Product.Uses32Bit) Proc.Private_NFontStore_GetSolelyOwnedFonts32((ManagedInvoke.Data), ptr, maker.Add, IntPtr.Zero); else Proc.Private_NFontStore_GetSolelyOwnedFonts64((ManagedInvoke.Data), ptr, maker.Add, IntPtr.Zero);
+			return maker.Fonts;
+		}
+
 		public Access GetAccess(bool privateOnly) {
 			return new Access(this, privateOnly);
 		}

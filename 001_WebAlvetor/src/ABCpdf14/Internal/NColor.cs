@@ -45,6 +45,18 @@ namespace WebAlvetor.ABCpdf14.Internal
 			knw = p;
 		}
 
+		public static NColor New()
+		{
+			NativeInvoke.NI();
+			return new NColor(Product.Uses32Bit ? NativeMethods.NColor_New32(ManagedInvoke.Data, IntPtr.Zero) : NativeMethods.NColor_New64(ManagedInvoke.Data, IntPtr.Zero));
+		}
+
+		public NColor Clone()
+		{
+			NativeInvoke.NI();
+			return new NColor(Product.Uses32Bit ? NativeMethods.NColor_New32(ManagedInvoke.Data, knw) : NativeMethods.NColor_New64(ManagedInvoke.Data, knw));
+		}
+
 		/// <summary>
 		/// A default NColor holds IntPtr.Zero and reports true here. Nothing else in this struct
 		/// checks for zero before passing the pointer to native code, so callers should test IsNull

@@ -303,6 +303,93 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// <summary>
 		/// Gets the name menu family in the specified form (in TT language).
 		/// </summary>
+		public string GetOptionString(int option, int value)
+		{
+			return Product.Uses32Bit ? NFontGetOptionStringP.w(ManagedInvoke.Data, m_p, option, value) : NFontGetOptionStringP.Q(ManagedInvoke.Data, m_p, option, value);
+		}
+		public int GetOptionInt(int option, int value)
+		{
+			return Product.Uses32Bit ? NFontGetOptionP.w(ManagedInvoke.Data, m_p, option, value) : NFontGetOptionP.Q(ManagedInvoke.Data, m_p, option, value);
+		}
+		public int TextWidth(string text)
+		{
+			return Product.Uses32Bit ? NFontTextWidthD.w(ManagedInvoke.Data, m_p, text) : NFontTextWidthD.Q(ManagedInvoke.Data, m_p, text);
+		}
+		/// <summary>
+		/// The font of this family closest to the weight and slant asked for; a null Font in the
+		/// answer when there is none.
+		/// </summary>
+		public XConstruct GetFontWithStyle(NFontStore store, int weight, bool italic)
+		{
+			NativeInvoke.NI();
+			return Product.Uses32Bit ? NFontGetFontWithStyleF.w(store.P, IntPtr.Zero, m_p, weight, italic) : NFontGetFontWithStyleF.Q(store.P, IntPtr.Zero, m_p, weight, italic);
+		}
+		/// <summary>
+		/// The id is sent as its number; the font is wrapped with no reference taken.
+		/// </summary>
+		public static NFont GetBuiltInFont(BuiltInFont id)
+		{
+			return new NFont(Product.Uses32Bit ? NFontGetStandardFontA.w(ManagedInvoke.Data, (int)id) : NFontGetStandardFontA.Q(ManagedInvoke.Data, (int)id));
+		}
+		/// <summary>
+		/// The number of fonts the access sees; start and epoch are written by the engine.
+		/// </summary>
+		public static int GetCount(NFontStore.Access access, ref int start, ref int epoch)
+		{
+			return Product.Uses32Bit ? NFontGetCountG.w(ManagedInvoke.Data, ref access, ref start, ref epoch) : NFontGetCountG.Q(ManagedInvoke.Data, ref access, ref start, ref epoch);
+		}
+		private static int GetFontNative(NFontStore.Access access, ReturnFontDelegate returnFont, IntPtr context, int i)
+		{
+			NativeInvoke.NI();
+			return Product.Uses32Bit ? NFontGetFontU.w(ManagedInvoke.Data, ref access, returnFont, context, i) : NFontGetFontU.Q(ManagedInvoke.Data, ref access, returnFont, context, i);
+		}
+		/// <summary>
+		/// With no callback the engine writes the first font of the family into the context.
+		/// </summary>
+		public static NFont FindFamily(string name)
+		{
+			IntPtr font = IntPtr.Zero;
+			NativeInvoke.NI();
+			if (Product.Uses32Bit) NFontFindFamilyA.w(ManagedInvoke.Data, IntPtr.Zero, IntPtr.Zero, ref font, name, IntPtr.Zero); else NFontFindFamilyA.Q(ManagedInvoke.Data, IntPtr.Zero, IntPtr.Zero, ref font, name, IntPtr.Zero);
+			return new NFont(font);
+		}
+		/// <summary>
+		/// The first family found among the names, in their order.
+		/// </summary>
+		public static NFont FindFamily(string[] names)
+		{
+			IntPtr font = IntPtr.Zero;
+			NativeInvoke.NI();
+			if (Product.Uses32Bit) NFontFindFamilyG.w(ManagedInvoke.Data, IntPtr.Zero, IntPtr.Zero, ref font, IntPtr.Zero, names); else NFontFindFamilyG.Q(ManagedInvoke.Data, IntPtr.Zero, IntPtr.Zero, ref font, IntPtr.Zero, names);
+			return new NFont(font);
+		}
+		/// <summary>
+		/// Every font of the store with that name, each wrapped by the factory.
+		/// </summary>
+		public static XFontT[] FindName<XFontT, XFontFactoryT>(NFontStore store, XFontFactoryT factory, string name)
+			where XFontT : class, INPtrCapsule<NFont>
+			where XFontFactoryT : INPtrCapsuleFactory<XFontT, NFont>
+		{
+			FontMaker maker = new FontMaker { Fonts = new List<XConstruct>() };
+			NativeInvoke.NI();
+			if (Product.Uses32Bit) NFontFindNameF.w(store.P, IntPtr.Zero, maker.Add, IntPtr.Zero, name); else NFontFindNameF.Q(store.P, IntPtr.Zero, maker.Add, IntPtr.Zero, name);
+			XFontT[] fonts = new XFontT[maker.Fonts.Count];
+			for (int i = 0; i < fonts.Length; i++)
+				fonts[i] = factory.New(maker.Fonts[i]);
+			return fonts;
+		}
+		/// <summary>
+		/// The engine's table from codes of the language's encoding to Unicode; ptr receives it and
+		/// the answer is its length.
+		/// </summary>
+		public static int GetToUnicodeEncoding(string language, bool vertical, ref IntPtr ptr)
+		{
+			return Product.Uses32Bit ? NFontGetToUnicodeEncodingA.w(ManagedInvoke.Data, language, vertical, ref ptr) : NFontGetToUnicodeEncodingA.Q(ManagedInvoke.Data, language, vertical, ref ptr);
+		}
+		public static int GetToCIDEncoding(string language, bool vertical, ref IntPtr ptr)
+		{
+			return Product.Uses32Bit ? NFontGetToCIDEncodingA.w(ManagedInvoke.Data, language, vertical, ref ptr) : NFontGetToCIDEncodingA.Q(ManagedInvoke.Data, language, vertical, ref ptr);
+		}
 		public string GetFamilyName(int lang)
 		{
 			// The lang value is passed straight through as the option argument for the family name
@@ -459,6 +546,14 @@ namespace WebAlvetor.ABCpdf14.Internal
 		internal sealed class FontMaker
 		{
 			public System.Collections.Generic.List<XConstruct> Fonts;
+			/// <summary>
+			/// Keeps every font the engine hands back and asks for the next one.
+			/// </summary>
+			public int Add(IntPtr context, XConstruct construct, int i)
+			{
+				Fonts.Add(construct);
+				return i + 1;
+			}
 		}
 		/// <summary>
 		/// The returned int tells the native caller which index to ask for next; MakeFont returns

@@ -24,6 +24,8 @@ namespace WebAlvetor.ABCpdf14.Internal
     public Boolean IsNull { get { return kox == IntPtr.Zero; } }
     //NOwnedPtr
     internal NPoint(bool ownPtr, IntPtr p) { kox = p; }
+    public static NPoint New() { NativeInvoke.NI(); return new NPoint(Product.Uses32Bit ? NPInvoke.New32(ManagedInvoke.Data, IntPtr.Zero) : NPInvoke.New64(ManagedInvoke.Data, IntPtr.Zero)); }
+    public NPoint Clone() { NativeInvoke.NI(); return new NPoint(Product.Uses32Bit ? NPInvoke.New32(ManagedInvoke.Data, kox) : NPInvoke.New64(ManagedInvoke.Data, kox)); }
     public string AddressString { get { return Utilities.GetAddressString(kox); } }
     //NObject
     internal IntPtr P { get { return kox; } }

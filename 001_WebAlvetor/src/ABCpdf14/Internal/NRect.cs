@@ -56,6 +56,12 @@ internal partial struct NRect : INOwnedPtr, INPtr
 		public static bool operator ==(NRect v0,NRect v1) { return v0.koy == v1.koy; }
 		public static bool operator !=(NRect v0, NRect v1) { return !(v0 == v1); }
 		/// <summary>
+		/// New gives an empty native rectangle; Clone copies this one's values into a new one.
+		/// </summary>
+		public static NRect New() { NativeInvoke.NI(); return new NRect(Product.Uses32Bit ? Delegates.New32(ManagedInvoke.Data, IntPtr.Zero) : Delegates.New64(ManagedInvoke.Data, IntPtr.Zero)); }
+		public NRect Clone() { NativeInvoke.NI(); return new NRect(Product.Uses32Bit ? Delegates.New32(ManagedInvoke.Data, this.koy) : Delegates.New64(ManagedInvoke.Data, this.koy)); }
+		public int GetValueHash() { return Product.Uses32Bit ? Delegates.GetValueHash32(this.koy) : Delegates.GetValueHash64(this.koy); }
+		/// <summary>
 		/// Every native entry point is declared twice, once against the 32-bit library and once
 		/// against the 64-bit one. Callers pick one on each call from Product.Uses32Bit. P/Invoke
 		/// binds a DllImport on its first call, so the library of the other bitness is never

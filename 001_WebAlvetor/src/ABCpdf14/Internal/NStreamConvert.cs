@@ -37,6 +37,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		}
 
 		public bool IsNull {get {return mPtr==System.IntPtr.Zero;}}
+		public static NStreamConvert New(int type,int level,int flags,string options) {NativeInvoke.NI();return new NStreamConvert(Product.Uses32Bit?NativeMethods.New32(ManagedInvoke.Data,type,level,flags,options):NativeMethods.New64(ManagedInvoke.Data,type,level,flags,options));}
 		
 		public override bool Equals(object obj) {return obj is NStreamConvert && this==(NStreamConvert)obj;}
 		public override int GetHashCode() {return mPtr.GetHashCode();}

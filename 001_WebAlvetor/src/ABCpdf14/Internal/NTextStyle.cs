@@ -25,6 +25,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
     /// reference the caller already holds is handed to this wrapper and released by Delete.
     /// </summary>
     internal NTextStyle(bool ownPtr , IntPtr p) { ptr = p; }
+    public static NTextStyle New() { NativeInvoke.NI(); return new NTextStyle(Product.Uses32Bit ? NativeMethods.Create32(ManagedInvoke.Data) : NativeMethods.Create64(ManagedInvoke.Data)); }
 
     /// <summary>
     /// A zero handle means no native object; calling any property on it passes the zero pointer
@@ -211,6 +212,11 @@ namespace WebAlvetor.ABCpdf14.Internal {
     public Boolean PreferBoldOutline {
       get { return GetPropBoolean(XMethod.PreferBoldOutline, 0); }
       set { SetProp(XMethod.PreferBoldOutline, 0, value); }
+    }
+
+    private String GetPropString(Int32 command , int argument) {
+      if (Product.Uses32Bit) return NativeMethods.GetString32(this.ptr, command , argument);
+      else return NativeMethods.GetString64(this.ptr, command , argument);
     }
 
     /// <summary>

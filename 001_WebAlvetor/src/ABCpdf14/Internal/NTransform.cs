@@ -25,6 +25,8 @@ namespace WebAlvetor.ABCpdf14.Internal {
     /// existing reference is handed to this wrapper and released by Delete.
     /// </summary>
     internal NTransform(bool ownPtr , IntPtr p) { ptr = p; }
+    public static NTransform New() { NativeInvoke.NI(); return new NTransform(Product.Uses32Bit ? NativeMethods.Create32(ManagedInvoke.Data, IntPtr.Zero) : NativeMethods.Create64(ManagedInvoke.Data, IntPtr.Zero)); }
+    public NTransform Clone() { NativeInvoke.NI(); return new NTransform(Product.Uses32Bit ? NativeMethods.Create32(ManagedInvoke.Data, ptr) : NativeMethods.Create64(ManagedInvoke.Data, ptr)); }
 
     public bool IsNull { get { return ptr==IntPtr.Zero; } }
 
