@@ -647,7 +647,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 				HashSet<FontObject> fonts = new HashSet<FontObject>();
 				foreach (var page in doc.ObjectSoup.Catalog.Pages.GetPageArrayAll())
 				{
-					foreach (var fa in page.GetResourcesByType("Font", true, true, true, true))
+					foreach (var fa in page.GetResourcesByType("Font", true, true, true, true, null))
 					{
 						FontObject fontObj = page.ResolveObj(fa) as FontObject;
 						if (fontObj != null)

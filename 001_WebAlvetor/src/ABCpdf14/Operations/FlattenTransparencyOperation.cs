@@ -277,7 +277,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 			// finally, transform each valid page
 			foreach (Page page in a_page)
 			{
-				Atom oObjects = page.mObjects;
+				var oObjects = page.mObjects;
 
 				string result = page.mIndirectObject.InvokeMethod(XMethod.FlattenTransparency, 0, 0, parameters);
 				Similarity[page] = ParseResult(result);

@@ -111,6 +111,15 @@ namespace WebAlvetor.ABCpdf14.Operations {
                 operation.IncludeFormXObjects = false;
             }
 
+            /// <summary>
+            /// Scans the given layers of a page, with the page as the owner of their resources.
+            /// </summary>
+            public void ntd(int pageID, Layer[] layers) {
+                page = owner.pageContents.Doc.ObjectSoup[pageID] as Page;
+                operation.AddPages(page.PageNumber, layers);
+                Process(page, operation.ArrayAtoms[page]);
+            }
+
             public override void ProcessItem(IndirectObject io, ArrayAtom aa, string op, int opCode) {
                 // The base call runs first so State, including the CTM and soft mask, is up to
                 // date before it is read.
@@ -171,6 +180,40 @@ namespace WebAlvetor.ABCpdf14.Operations {
                 owner = parent;
                 page = null;
                 ids = null;
+            }
+
+            /// <summary>
+            /// Records each Do operator of the page XML whose id names an image: the page, the
+            /// stream and place of the operator, and the transform given with it. An element
+            /// without a stream id is taken to be in the page's own content.
+            /// </summary>
+            public void nth(PageContents.PageXmlData data) {
+                Doc doc = owner.pageContents.Doc;
+                page = doc.ObjectSoup[data.PageId] as Page;
+                ids = new List<int>();
+                var settings = new System.Xml.XmlReaderSettings();
+                settings.ConformanceLevel = System.Xml.ConformanceLevel.Fragment;
+                settings.IgnoreWhitespace = true;
+                settings.IgnoreComments = true;
+                using (var textReader = data.Svg.NewTextReader())
+                using (var reader = System.Xml.XmlReader.Create(textReader, settings)) {
+                    while (reader.Read()) {
+                        if (reader.NodeType != System.Xml.XmlNodeType.Element || reader.GetAttribute("op") != "Do")
+                            continue;
+                        if (!int.TryParse(reader.GetAttribute("id"), out int id) || !(doc.ObjectSoup[id] is PixMap))
+                            continue;
+                        int.TryParse(reader.GetAttribute("objid"), out int streamID);
+                        int.TryParse(reader.GetAttribute("offset"), out int offset);
+                        int.TryParse(reader.GetAttribute("length"), out int length);
+                        string transform = reader.GetAttribute("transform");
+                        if (!owner.images.TryGetValue(id, out ImageProperties properties)) {
+                            properties = new ImageProperties(doc, id);
+                            owner.images.Add(id, properties);
+                        }
+                        properties.Add(data.PageId, streamID != 0 ? streamID : data.PageId, offset, length, string.IsNullOrEmpty(transform) ? new XTransform() : new XTransform(transform));
+                        ids.Add(id);
+                    }
+                }
             }
         }
     }

@@ -27,6 +27,19 @@ namespace WebAlvetor.ABCpdf14.Operations {
 		public const string Figure = "Figure";
 	}
 
+	/// <summary>Operators, resource types and join strings that text extraction reads.</summary>
+	internal static class Constants {
+		/// <summary>Fill colour operators; the first is a prefix of the second.</summary>
+		public const string No = "sc";
+		public const string NoStar = "scn";
+		public const string Cs = "cs";
+		public const string ResourcesFont = "Font";
+		public const string ResourcesColorspace = "ColorSpace";
+		public const string Space = " ";
+		/// <summary>A line end is CRLF whatever the platform.</summary>
+		public const string NewLine = "\r\n";
+	}
+
 	/// <summary>Separator of the fields in a parameter string passed to the engine.</summary>
 	internal static class XSep {
 		public const string CS = "|";

@@ -1626,6 +1626,71 @@ namespace WebAlvetor.ABCpdf14.Operations
             public int Level;
             public HeaderNode Parent;
             public List<HeaderNode> Kids = new List<HeaderNode>();
+
+            public static HeaderNode Create(string className, double fontSize, HeaderNode parent)
+            {
+                HeaderNode node = new HeaderNode { ClassName = className, FontSize = fontSize, Parent = parent };
+                if (parent != null) parent.Kids.Add(node);
+                return node;
+            }
+
+            /// <summary>
+            /// Places paragraph index under the tree and returns the node that later paragraphs
+            /// follow. Body text (a null class) changes nothing. A header of a class seen before
+            /// becomes a sibling of the last header of that class; a new class goes under the
+            /// nearest header above it with a larger font.
+            /// </summary>
+            public HeaderNode Add(string className, int index, double fontSize, Dictionary<string, List<HeaderNode>> nodesByClass)
+            {
+                if (className == null) return this;
+                HeaderNode parent;
+                if (nodesByClass.TryGetValue(className, out List<HeaderNode> same))
+                    parent = same[same.Count - 1].Parent;
+                else
+                {
+                    same = new List<HeaderNode>();
+                    nodesByClass[className] = same;
+                    parent = this;
+                    while (parent.Parent != null && parent.FontSize <= fontSize)
+                        parent = parent.Parent;
+                }
+                HeaderNode node = Create(className, fontSize, parent);
+                node.Index = index;
+                same.Add(node);
+                return node;
+            }
+
+            /// <summary>
+            /// A header whose only kid has the same font size is one level with it: the kid's
+            /// kids move up so that both get the same level.
+            /// </summary>
+            public void Prune()
+            {
+                foreach (HeaderNode kid in Kids.ToArray())
+                    kid.Prune();
+                if (Parent != null && Kids.Count == 1 && Kids[0].FontSize == FontSize)
+                {
+                    HeaderNode kid = Kids[0];
+                    Kids.Clear();
+                    Parent.Kids.Insert(Parent.Kids.IndexOf(this) + 1, kid);
+                    kid.Parent = Parent;
+                }
+            }
+
+            /// <summary>
+            /// Writes the level of each header paragraph: one for the root's kids, one more for
+            /// each step down, at most maxLevel.
+            /// </summary>
+            public void GetLevels(int[] levels, int level, int maxLevel)
+            {
+                if (Parent != null)
+                {
+                    Level = Math.Min(level, maxLevel);
+                    levels[Index] = Level;
+                }
+                foreach (HeaderNode kid in Kids.ToArray())
+                    kid.GetLevels(levels, level + 1, maxLevel);
+            }
         }
     }
 }

@@ -397,6 +397,60 @@ namespace WebAlvetor.ABCpdf14.Operations
 
 		internal int StartPos { get { return m_startPos; } set { m_startPos = value; } }
 
+		/// <summary>
+		/// Geometric reading order: higher lines first, then along the line, left to right for a
+		/// positive paragraph direction and right to left for a negative one.
+		/// </summary>
+		internal int Compare(TextFragment other, double paraDir)
+		{
+			XRect a = Rect, b = other.Rect;
+			if (a.Top != b.Top) return a.Top > b.Top ? -1 : 1;
+			if (a.Left != b.Left) return (a.Left < b.Left ? -1 : 1) * Math.Sign(paraDir);
+			return 0;
+		}
+
+		/// <summary>
+		/// Whether the text runs against the reading direction: turned half round for left to
+		/// right reading, or not for right to left reading.
+		/// </summary>
+		internal bool IsRotated(bool leftToRight)
+		{
+			return (Rotation == 180) == leftToRight;
+		}
+
+		/// <summary>
+		/// The direction of the text's x axis on the page, and whether the transform mirrors.
+		/// </summary>
+		internal struct Axes
+		{
+			public Vector BxBy;
+			public bool Flip;
+		}
+
+		internal struct Vector
+		{
+			public double X, Y;
+			public Vector(double x, double y) { X = x; Y = y; }
+			public double Dot(Vector v) { return X * v.X + Y * v.Y; }
+		}
+
+		internal Axes CharacterTransform
+		{
+			get
+			{
+				double m11 = 1, m12 = 0, m21 = 0, m22 = 1, dx = 0, dy = 0;
+				Transform.mTrans.GetTransform(ref m11, ref m12, ref m21, ref m22, ref dx, ref dy);
+				GC.KeepAlive(m_transform);
+				return new Axes { BxBy = new Vector(m11, m12), Flip = m11 * m22 - m12 * m21 < 0 };
+			}
+		}
+
+		/// <summary>
+		/// The text matrix as far as the content stream gives it here: Trm, the same as the
+		/// character transform.
+		/// </summary>
+		internal Axes TextMatrix { get { return CharacterTransform; } }
+
 		internal XRect GetRect(XTransform xf)
 		{
 			// The box spans -0.2 to 0.8 text-space units around the baseline. With a scale of 10

@@ -18,6 +18,9 @@ namespace WebAlvetor.ABCpdf14.Operations
     {
 		#region Members and Properties
 
+		/// <summary>The content type that the printing application is asked for (a hidden string).</summary>
+		internal static readonly string ContentType = am.bkj(1512980541);
+
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private AnnotationFlags _annotations = AnnotationFlags.None;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -199,7 +199,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 						RegisterStructParent(item, result, hashSet);
 					}
 				}
-				Atom[] resourcesByType = item3.GetResourcesByType(am.bkj(1512967730), true, true, true, true, null);
+				var resourcesByType = item3.GetResourcesByType(am.bkj(1512967730), true, true, true, true, null);
 				foreach (Atom atom in resourcesByType)
 				{
 					RegisterStructParent(structure.Catalog.ResolveObj(atom), result, hashSet);
