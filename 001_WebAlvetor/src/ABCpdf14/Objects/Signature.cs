@@ -610,6 +610,14 @@ namespace WebAlvetor.ABCpdf14.Objects
 		}
 
 		/// <summary>
+		/// The word the validation log gives a validity result.
+		/// </summary>
+		internal static string NotOKString(bool isOK)
+		{
+			return isOK ? "OK" : "not OK";
+		}
+
+		/// <summary>
 		/// Runs the PAdES B-LT/B-LTA finishing steps once per signature. It returns false without
 		/// doing anything when already committing, when the level is below B-LT (3), or when the
 		/// level came from Validate rather than being set by the caller.
