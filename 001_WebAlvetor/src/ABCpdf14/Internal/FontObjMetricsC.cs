@@ -299,7 +299,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             DecompressedStream decompressedStream = null;
             try
             {
-                encodingStreamObj = XUtils.GetObjectOfType(doc.Soup, streamID, true, true, null, 0);
+                encodingStreamObj = XUtils.GetObjectOfType(doc.get_Soup(), streamID, true, true, null, 0);
                 if (encodingStreamObj.IsNull)
                     return null;
                 decompressedStream = encodingStreamObj.GetStreamRawData(true);

@@ -1191,14 +1191,17 @@ namespace WebAlvetor.ABCpdf14.Internal
         }
 
         /// <summary>
-        /// Both delegates must stay reachable until this call returns.
+        /// Lays out text in the rectangle x, y, width, height with the font and style given, and
+        /// hands the output to the two writers; the text is sent with its length. Both delegates
+        /// must stay reachable until this call returns.
         /// </summary>
-        public int FormatString(string html, int flags, NRect rect, string units, bool wantPaging, bool wantWidth, bool wantHeight, bool useBaseUrl, NFont font, double style, int fontsize, double hpos, double vpos, double charAdd, double wordAdd, NIndirectObject.WriteStreamDelegate writeHtmlImage, IntPtr htmlImageContext, WriteStringDelegate writeString, IntPtr writeStringContext)
+        public int FormatString(string text, NFont font, string name, bool flag1, bool flag2, bool flag3, bool flag4, NTextStyle style, double size, int mode, double x, double y, double width, double height, NIndirectObject.WriteStreamDelegate writeStream, IntPtr streamData, WriteStringDelegate writeString, IntPtr stringData)
         {
             NativeInvoke.NI();
+            int length = text == null ? 0 : text.Length;
             return Product.Uses32Bit
-                ? Methods.FormatString_32(p, html, flags, rect.P, units, wantPaging, wantWidth, wantHeight, useBaseUrl, font.P, style, fontsize, hpos, vpos, charAdd, wordAdd, writeHtmlImage, htmlImageContext, writeString, writeStringContext)
-                : Methods.FormatString_64(p, html, flags, rect.P, units, wantPaging, wantWidth, wantHeight, useBaseUrl, font.P, style, fontsize, hpos, vpos, charAdd, wordAdd, writeHtmlImage, htmlImageContext, writeString, writeStringContext);
+                ? Methods.FormatString_32(p, text, length, font.P, name, flag1, flag2, flag3, flag4, style.P, size, mode, x, y, width, height, writeStream, streamData, writeString, stringData)
+                : Methods.FormatString_64(p, text, length, font.P, name, flag1, flag2, flag3, flag4, style.P, size, mode, x, y, width, height, writeStream, streamData, writeString, stringData);
         }
 
         public double MeasureText(NFont font, string text, int len, ref MeasureTextParams par, ref int outWidthChars, NAtom.AddItem add)

@@ -49,6 +49,18 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// Frees through the library that matches the process bitness, then drops the managed
 		/// reference. The handle must not be used afterwards.
 		/// </summary>
+		public static NEffect NewFromString(string name) { NativeInvoke.NI(); return new NEffect(Product.Uses32Bit ? Native.NewFromString32(ManagedInvoke.Data, name) : Native.NewFromString64(ManagedInvoke.Data, name)); }
+		/// <summary>
+		/// The names of all effects, separated by tabs.
+		/// </summary>
+		public static string GetNames() { return Product.Uses32Bit ? Native.GetNames32(ManagedInvoke.Data) : Native.GetNames64(ManagedInvoke.Data); }
+		public string Description { get { return Product.Uses32Bit ? Native.GetDescription32(ptr) : Native.GetDescription64(ptr); } }
+		public string Parameters { get { return Product.Uses32Bit ? Native.GetParameters32(ptr) : Native.GetParameters64(ptr); } }
+		/// <summary>
+		/// Sets one parameter; the answer is an error message, or null.
+		/// </summary>
+		public string ApplyParameter(string name, string value) { NativeInvoke.NI(); return Product.Uses32Bit ? Native.ApplyParameter32(ptr, name, value) : Native.ApplyParameter64(ptr, name, value); }
+		public string Apply(NIndirectObject target) { NativeInvoke.NI(); return Product.Uses32Bit ? Native.Apply32(ptr, target.P) : Native.Apply64(ptr, target.P); }
 		public void Delete() { if (Product.Uses32Bit) { Native.Delete32(ptr); } else { Native.Delete64(ptr); } ManagedInvoke.DecRef(ptr); }
 		#endregion
 

@@ -55,6 +55,16 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// <summary>
 		/// Releases the resources of this instance.
 		/// </summary>
+		public static NFontDecoder New() {NativeInvoke.NI(); return new NFontDecoder(Product.Uses32Bit ? NFontDecoderNewU.w(ManagedInvoke.Data) : NFontDecoderNewU.Q(ManagedInvoke.Data));}
+		/// <summary>
+		/// The font is named by its bytes and given by its object and atom on the page; each call
+		/// below sends them in that order.
+		/// </summary>
+		public bool GetFontPropInt32(NIndirectObject page, byte[] fontName, NIndirectObject fontObj, NAtom fontAtom, int type, int index, int flags, out int value) {NativeInvoke.NI(); return Product.Uses32Bit ? NFontDecoderGetFontPropInt32.w(page.P, m_p, fontName, fontObj.P, fontAtom.P, type, index, flags, out value) : NFontDecoderGetFontPropInt32.Q(page.P, m_p, fontName, fontObj.P, fontAtom.P, type, index, flags, out value);}
+		public bool ToFontChar(NIndirectObject page, byte[] fontName, NIndirectObject fontObj, NAtom fontAtom, string text, int length, out IntPtr outFontText, out int outLen) {NativeInvoke.NI(); return Product.Uses32Bit ? NFontDecoderToFontChar.w(page.P, m_p, fontName, fontObj.P, fontAtom.P, text, length, out outFontText, out outLen) : NFontDecoderToFontChar.Q(page.P, m_p, fontName, fontObj.P, fontAtom.P, text, length, out outFontText, out outLen);}
+		public int GetGlyph(NIndirectObject page, byte[] fontName, NIndirectObject fontObj, NAtom fontAtom, uint fontCh, out char outCh, out string outStr, out bool outIsSpace, out IntPtr outPath) {NativeInvoke.NI(); return Product.Uses32Bit ? NFontDecoderGetGlyph.w(page.P, m_p, fontName, fontObj.P, fontAtom.P, fontCh, out outCh, out outStr, out outIsSpace, out outPath) : NFontDecoderGetGlyph.Q(page.P, m_p, fontName, fontObj.P, fontAtom.P, fontCh, out outCh, out outStr, out outIsSpace, out outPath);}
+		public int GetEmbeddedGlyphWidths(NIndirectObject page, byte[] fontName, NIndirectObject fontObj, NAtom fontAtom, int flags, uint[] fontChIntervals, int intervalCount, ManagedDelegate callback) {NativeInvoke.NI(); return Product.Uses32Bit ? NFontDecoderGetEmbeddedGlyphWidths.w(page.P, m_p, fontName, fontObj.P, fontAtom.P, flags, fontChIntervals, intervalCount, callback) : NFontDecoderGetEmbeddedGlyphWidths.Q(page.P, m_p, fontName, fontObj.P, fontAtom.P, flags, fontChIntervals, intervalCount, callback);}
+		public int GetGlyphNames(NIndirectObject page, byte[] fontName, NIndirectObject fontObj, NAtom fontAtom, uint firstCh, uint lastCh, ManagedDelegate callback) {NativeInvoke.NI(); return Product.Uses32Bit ? NFontDecoderGetGlyphNames.w(page.P, m_p, fontName, fontObj.P, fontAtom.P, firstCh, lastCh, callback) : NFontDecoderGetGlyphNames.Q(page.P, m_p, fontName, fontObj.P, fontAtom.P, firstCh, lastCh, callback);}
 		public void Delete()
 		{
 			// The native object is deleted before the managed reference is dropped; calling Delete

@@ -131,6 +131,37 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// The ID -2 asks put_Item to add the object rather than replace a given ID; the returned
 		/// int comes straight from that call.
 		/// </summary>
+		public NIndirectObject get_Item(int id, ManagedResourceManager.InvokeDelegate invoke) {return new NIndirectObject(Product.Uses32Bit ? NativeMethods.GetItem32(mPtr,id,invoke) : NativeMethods.GetItem64(mPtr,id,invoke));}
+		/// <summary>
+		/// An id of -2 adds the object under a new id; the answer is the id used.
+		/// </summary>
+		public int put_Item(int id, NIndirectObject obj) {NativeInvoke.NI(); return Product.Uses32Bit ? NativeMethods.PutItem32(mPtr,id,obj.P) : NativeMethods.PutItem64(mPtr,id,obj.P);}
+		public NIndirectObject GetOfType(int start, bool streamOnly, ObjectType[] types, int count) {return new NIndirectObject(Product.Uses32Bit ? NativeMethods.GetOfType32(mPtr,start,streamOnly,types,count) : NativeMethods.GetOfType64(mPtr,start,streamOnly,types,count));}
+		public int GetRevisionEOFs(int start, long[] eofs, int count) {return Product.Uses32Bit ? NativeMethods.GetRevisionEOFs32(mPtr,start,eofs,count) : NativeMethods.GetRevisionEOFs64(mPtr,start,eofs,count);}
+		/// <summary>
+		/// The end of file offset of one revision, counted from 1.
+		/// </summary>
+		public long GetRevisionEOF(int revision) {long eof=0; if(Product.Uses32Bit) NativeMethods.GetRevisionEOFs32(mPtr,revision,ref eof,1); else NativeMethods.GetRevisionEOFs64(mPtr,revision,ref eof,1); return eof;}
+		public long GetXREFPosFromEOF(long eof, out string error) {return Product.Uses32Bit ? NativeMethods.GetXRefPosFromEof32(mPtr,eof,out error) : NativeMethods.GetXRefPosFromEof64(mPtr,eof,out error);}
+		/// <summary>
+		/// Reads the cross-reference section at pos with the given reader; the engine answers the
+		/// object found and writes the reader to use next.
+		/// </summary>
+		public NXRefReader GetXREFFromPos(NXRefReader reader, int index, long pos, out NIndirectObject obj, ref long outStart, ref long outEnd, ref long outPrev, ref long outSize, ref long outLength, out string error)
+		{
+			NativeInvoke.NI();
+			nint next = reader.P;
+			nint found = Product.Uses32Bit ? NativeMethods.GetXRefFromPos32(mPtr,reader.P,index,pos,ref next,ref outStart,ref outEnd,ref outPrev,ref outSize,ref outLength,out error) : NativeMethods.GetXRefFromPos64(mPtr,reader.P,index,pos,ref next,ref outStart,ref outEnd,ref outPrev,ref outSize,ref outLength,out error);
+			obj = new NIndirectObject(found);
+			return new NXRefReader(next);
+		}
+		public long GetUnderlyingStreamData(long pos, long size, byte[] data, char chars) {return Product.Uses32Bit ? NativeMethods.GetUnderlyingStreamData32(mPtr,pos,size,data,ref chars) : NativeMethods.GetUnderlyingStreamData64(mPtr,pos,size,data,ref chars);}
+		public byte[] GetUnderlyingStreamDataAsBytes(long pos, long size)
+		{
+			byte[] data = new byte[size > 0 ? size : 0];
+			if (data.Length > 0) GetUnderlyingStreamData(pos, size, data, '\0');
+			return data;
+		}
 		public int Add(NIndirectObject obj) {return put_Item(-2,obj);}
 		
 		/// <summary>
