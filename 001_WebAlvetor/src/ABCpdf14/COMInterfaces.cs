@@ -7,6 +7,13 @@ using WebAlvetor.ABCpdf14.Objects;
 
 namespace WebAlvetor.ABCpdf14.Internal {
 	/// <summary>
+	/// The COM view of a Doc, as ComFactory.CreateDoc hands it out.
+	/// </summary>
+	[ComVisible(true), InterfaceType(ComInterfaceType.InterfaceIsDual), Category("Component"), Description("IDoc interface.")]
+	public interface IDoc {
+	}
+
+	/// <summary>
 	/// XForm functions and properties. Wraps the AcroForm structure of a PDF document.
 	/// </summary>
 	/// <remarks>

@@ -17,7 +17,7 @@ namespace WebAlvetor.ABCpdf14
 	/// classes do through their own N structs.
 	/// </summary>
 	[Category("Component"), Description("An object encapsulating a PDF document.")]
-	public partial class Doc : IDisposable
+	public partial class Doc : IDoc, IDisposable
 	{
 		/// <summary>
 		/// The native document handle. The Doc owns it and deletes it on Dispose, unless a derived

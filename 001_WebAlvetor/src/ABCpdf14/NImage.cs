@@ -167,6 +167,28 @@ namespace WebAlvetor.ABCpdf14
 			/// </summary>
 			public void SetModule(int val){  if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetModule32(kot,val); else UnsafeNativeMethods.NImage_SetModule64(kot,val); }
 			public void SetEPSDefaults(int errorHandling){  if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetEPSDefaults32(kot,errorHandling); else UnsafeNativeMethods.NImage_SetEPSDefaults64(kot,errorHandling); }
+			/// <summary>
+			/// A new native image; the private constructor takes the reference that Delete drops.
+			/// </summary>
+			public static NImage New() { IntPtr p = Product.Uses32Bit ? UnsafeNativeMethods.NImage_New32(ManagedInvoke.Data) : UnsafeNativeMethods.NImage_New64(ManagedInvoke.Data); return p == IntPtr.Zero ? new NImage() : new NImage(p); }
+			public string Type {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Type32(kot); else return UnsafeNativeMethods.NImage_get_Type64(kot);}}
+			public int FrameCount {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_FrameCount32(kot); else return UnsafeNativeMethods.NImage_get_FrameCount64(kot);}}
+			public int Width {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Width32(kot); else return UnsafeNativeMethods.NImage_get_Width64(kot);}}
+			public int Height {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Height32(kot); else return UnsafeNativeMethods.NImage_get_Height64(kot);}}
+			public bool HasRealRes {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_HasRealRes32(kot); else return UnsafeNativeMethods.NImage_get_HasRealRes64(kot);}}
+			public double HRes {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_HRes32(kot); else return UnsafeNativeMethods.NImage_get_HRes64(kot);}}
+			public double VRes {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_VRes32(kot); else return UnsafeNativeMethods.NImage_get_VRes64(kot);}}
+			public int Orientation {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Orientation32(kot); else return UnsafeNativeMethods.NImage_get_Orientation64(kot);}}
+			public string GetInfo(string what) { return Product.Uses32Bit ? UnsafeNativeMethods.NImage_GetInfo32(kot, what) : UnsafeNativeMethods.NImage_GetInfo64(kot, what); }
+			/// <summary>
+			/// The orientation applied to the current frame: read back through GetInfo and applied
+			/// through the engine's ApplyOrientation.
+			/// </summary>
+			public int AppliedOrientation
+			{
+				get { int v; int.TryParse(GetInfo("AppliedOrientation"), out v); return v; }
+				set { NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_ApplyOrientation32(kot, value); else UnsafeNativeMethods.NImage_ApplyOrientation64(kot, value); }
+			}
 			public double FrameRate {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_FrameRate32(kot); else return UnsafeNativeMethods.NImage_get_FrameRate64(kot);}}
 			public int Frame {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Frame32(kot); else return UnsafeNativeMethods.NImage_get_Frame64(kot);} set { NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_put_Frame32(kot,value); else UnsafeNativeMethods.NImage_put_Frame64(kot,value); } }
 			/// <summary>

@@ -2693,7 +2693,7 @@ namespace WebAlvetor.ABCpdf14 {
     /// Exposes a Doc through the IDoc interface used by the MS Office importer. Every member
     /// forwards to the wrapped Doc.
     /// </summary>
-    internal sealed class DocForMSOffice : IDoc {
+    internal sealed class DocForMSOffice : Internal.MSOfficeDetails.IDoc {
       private Doc doc;
 
       public DocForMSOffice(Doc doc) {

@@ -336,7 +336,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 		{
 			get
 			{
-				return Atom.CreateFromIntPtr(KeepAlive(this, mIndirectObject.Atom));
+				return Atom.CreateFromIntPtr(KeepAlive(this, mIndirectObject.get_Atom()));
 			}
 			set
 			{
@@ -345,7 +345,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 				if (!Equals(value))
 				{
 					value = value.GetInsertable();
-					mIndirectObject.Atom = value.mAtom;
+					mIndirectObject.set_Atom(value.mAtom);
 					GC.KeepAlive(this);
 					GC.KeepAlive(value);
 				}
