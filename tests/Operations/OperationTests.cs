@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using WebAlvetor.ABCpdf14;
+using WebAlvetor.ABCpdf14.Internal;
+using WebAlvetor.ABCpdf14.Internal.PdfValidation;
+using WebAlvetor.ABCpdf14.Operations;
+using Xunit;
+
+namespace WebAlvetor.Tests
+{
+	/// <summary>
+	/// The operations as a caller starts them from a Doc, and the managed rules they rest on: the
+	/// events, the recolor parameters, content stream rewriting, paragraph assembly and the
+	/// validation definitions.
+	/// </summary>
+	public class OperationTests
+	{
+		private static Doc NewDocWithPage()
+		{
+			Doc doc = new Doc();
+			doc.Page = doc.AddPage();
+			return doc;
+		}
+
+		[Fact]
+		public void TextOperationSelectNeedsTheTextFirst()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				TextOperation op = new TextOperation(doc);
+				Assert.ThrowsAny<Exception>(() => op.Select(0, 1));
+			}
+		}
+
+		[Fact]
+		public void ImageOperationFindsNoImagesOnAnEmptyPage()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				ImageOperation op = new ImageOperation(doc);
+				op.PageContents.AddPages();
+				Assert.Empty(op.GetImageProperties());
+			}
+		}
+
+		[Fact]
+		public void ReduceSizeTakesOnlyCompressionsThatSuitTheImageKind()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				ReduceSizeOperation colour = new ReduceSizeOperation(doc);
+				colour.ColorImageCompression = WebAlvetor.ABCpdf14.Objects.CompressionType.Ccitt;
+				Assert.ThrowsAny<Exception>(() => colour.Compact(true));
+
+				ReduceSizeOperation mono = new ReduceSizeOperation(doc);
+				mono.MonochromeImageCompression = WebAlvetor.ABCpdf14.Objects.CompressionType.Jpeg;
+				Assert.ThrowsAny<Exception>(() => mono.Compact(true));
+			}
+		}
+
+		[Fact]
+		public void ProcessingObjectHandlersRunAndTheirFaultsStayInside()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				ImageOperation op = new ImageOperation(doc);
+				int calls = 0;
+				op.ProcessingObject += (sender, e) => { calls++; e.Cancel = true; };
+				op.ProcessingObject += (sender, e) => { calls++; throw new InvalidOperationException(); };
+				ProcessingObjectEventArgs args = new ProcessingObjectEventArgs(null, new ProcessingInfo(ProcessingSourceType.Image));
+				op.OnProcessingObject(args);
+				Assert.Equal(2, calls);
+				Assert.True(args.Cancel);
+			}
+		}
+
+		[Fact]
+		public void RecolorParametersKeepTheirFieldOrder()
+		{
+			string parameters = RecolorOperation.EncodeParameters(null, "rgb.icc", "cmyk.icc", "out.icc", 1, RecolorOperation.CombinePreserveK(0x3, true), "cb", 0, 2, true, false);
+			Assert.Equal("cb|64|2|1||" + "|rgb.icc|cmyk.icc|out.icc|1|" + (0x103).ToString(), parameters);
+			Assert.Equal(0x3, RecolorOperation.CombinePreserveK(0x103, false));
+		}
+
+		private sealed class RecordingRewriter : ContentRewriter
+		{
+			public readonly List<string> Calls = new List<string>();
+
+			public RecordingRewriter(PageContents contents, HashSet<string> skip) : base(contents, skip) { }
+
+			public override void StreamChanging(int oldID, int newID)
+			{
+				Calls.Add(oldID + ">" + newID);
+			}
+
+			public override void Rewrite(Doc doc, string command, string op, string id, string offset, string length)
+			{
+				Calls.Add(command + "@" + IndentLevel + ":" + id + "/" + offset + "/" + length);
+			}
+		}
+
+		[Fact]
+		public void ContentRewriterIndentsSkipsAndFollowsStreams()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				PageContents contents = new PageContents(doc);
+				contents.AddPages(1);
+				contents.PageXml[1] = new PageContents.PageXmlData(doc.Page, new CompressibleString(
+					"<ContentData><a op=\"q\" id=\"5\" offset=\"0\" length=\"1\"/><a op=\"1 0 0 1 0 0 cm\" id=\"5\" offset=\"2\" length=\"14\"/>" +
+					"<a op=\"BT\" id=\"5\" offset=\"17\" length=\"2\"/><a op=\"Q\" id=\"5\" offset=\"20\" length=\"1\"/><a op=\"ET\" id=\"6\" offset=\"0\" length=\"2\"/><a id=\"6\"/></ContentData>"));
+				RecordingRewriter rewriter = new RecordingRewriter(contents, new HashSet<string> { "cm" });
+				rewriter.IndentRightCommands = new HashSet<string> { "q" };
+				rewriter.IndentLeftCommands = new HashSet<string> { "Q" };
+				rewriter.Rewrite();
+				Assert.Equal(new[] { "0>5", "q@0:5/0/1", "BT@1:5/17/2", "Q@0:5/20/1", "5>6", "ET@0:6/0/2", "6>0" }, rewriter.Calls);
+			}
+		}
+
+		private static TextLine Line(int number, double bottom, double left, double right, string text)
+		{
+			TextLine line = new TextLine(number, 1, 1, 0, null, XRect.FromSides(left, bottom, right, bottom + 12), text);
+			return line;
+		}
+
+		[Fact]
+		public void ParagraphsTakeLinesAtTheSpacingTheyStartWith()
+		{
+			TextParagraph para = new TextParagraph(Line(1, 700, 72, 500, "one"));
+			Assert.True(para.Adopt(Line(2, 686, 72, 480, "two"), null, 0.05));
+			Assert.Equal(14, para.LineSpacing, 6);
+			Assert.True(para.Adopt(Line(3, 672, 72, 490, "three"), null, 0.05));
+			// A gap of twice the spacing starts a new paragraph.
+			Assert.False(para.Adopt(Line(4, 644, 72, 490, "four"), null, 0.05));
+			Assert.Equal(3, para.Lines.Count);
+		}
+
+		[Fact]
+		public void ParagraphsRefuseListItemsOtherFontsAndLinesCloserToTheNext()
+		{
+			TextLine item = Line(2, 686, 72, 480, "two");
+			item.ListItemPrefix = "-";
+			Assert.False(new TextParagraph(Line(1, 700, 72, 500, "one")).Adopt(item, null, 0.05));
+
+			TextLine other = Line(2, 686, 72, 480, "two");
+			other.FontFamily = "Times";
+			Assert.False(new TextParagraph(Line(1, 700, 72, 500, "one")).Adopt(other, null, 0.05));
+
+			// The candidate sits 30 below the paragraph but only 14 above the line after it.
+			Assert.False(new TextParagraph(Line(1, 700, 72, 500, "one")).Adopt(Line(2, 670, 72, 480, "two"), Line(3, 656, 72, 480, "three"), 0.05));
+		}
+
+		[Fact]
+		public void StringOrStreamAlternativesDropTheVersionFlags()
+		{
+			VariantItemDef def = VariantItemDef.NewStringOrVerStream(ItemDef.PdfSpecDef, ItemFlags.Required | ItemFlags.MatchCreated | ItemFlags.Obsolete);
+			Assert.Equal(ItemFlags.Required | ItemFlags.MatchCreated | ItemFlags.Obsolete, def.Flags);
+			Assert.Equal(2, def.Defs.Length);
+			foreach (ItemDef alternative in def.Defs)
+				Assert.Equal(ItemFlags.Required, alternative.Flags);
+		}
+	}
+}
