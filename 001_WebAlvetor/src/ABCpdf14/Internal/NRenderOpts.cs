@@ -34,6 +34,37 @@ internal partial struct NRenderOpts : INOwnedPtr, INPtr {
     sealed partial class Managed {
         bool changed;
         IDictionary<string, string> metadata;
+        /// <summary>
+        /// The dictionary is handed out to be changed, so it counts as changed from then on.
+        /// </summary>
+        public IDictionary<string, string> GetMetadata(NRenderOpts opts) {
+            if (metadata == null) metadata = new Dictionary<string, string>();
+            changed = true;
+            return metadata;
+        }
+        public void SetMetadata(IDictionary<string, string> value) {
+            metadata = value;
+            changed = true;
+        }
+        /// <summary>
+        /// Pushes a changed dictionary to the native options as keys and values, each escaped and
+        /// ended by a null character.
+        /// </summary>
+        public void Apply(NRenderOpts opts) {
+            if (!changed) return;
+            System.Text.StringBuilder builder = new System.Text.StringBuilder();
+            char[] escape = null;
+            if (metadata != null) {
+                foreach (KeyValuePair<string, string> pair in metadata) {
+                    Utilities.AppendEscapeString(builder, pair.Key, '\0', ref escape);
+                    builder.Append('\0');
+                    Utilities.AppendEscapeString(builder, pair.Value ?? string.Empty, '\0', ref escape);
+                    builder.Append('\0');
+                }
+            }
+            opts.SetValue(XMethod.Metadata, metadata == null ? null : builder.ToString());
+            changed = false;
+        }
     }
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     readonly Managed managed;
@@ -86,6 +117,9 @@ internal partial struct NRenderOpts : INOwnedPtr, INPtr {
     /// Any non-zero native value reads back as true.
     /// </summary>
     bool GetBool(int key) { return GetInt(key) != 0; }
+    double GetDouble(int key) { return Product.Uses32Bit ? Native.GetDoubleX86(ptr, key) : Native.GetDoubleX64(ptr, key); }
+    string GetString(int key) { return Product.Uses32Bit ? Native.GetStringX86(ptr, key) : Native.GetStringX64(ptr, key); }
+    int GetInt(int key) { return Product.Uses32Bit ? Native.GetIntX86(ptr, key) : Native.GetIntX64(ptr, key); }
     /// <summary>
     /// The rectangle is passed by its native handle, not by value.
     /// </summary>

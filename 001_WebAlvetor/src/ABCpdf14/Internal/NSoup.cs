@@ -116,7 +116,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			NIndirectObject cmp=new NIndirectObject();
 			try
 			{
-				cmp=XUtils.GetObject(this,obj.ID,false);
+				cmp=XUtils.GetObject(this,obj.ID,false,null);
 				return NIndirectObject.NativeSame(obj,cmp);
 			}
 			finally
@@ -155,11 +155,20 @@ namespace WebAlvetor.ABCpdf14.Internal
 			obj = new NIndirectObject(found);
 			return new NXRefReader(next);
 		}
-		public long GetUnderlyingStreamData(long pos, long size, byte[] data, char chars) {return Product.Uses32Bit ? NativeMethods.GetUnderlyingStreamData32(mPtr,pos,size,data,ref chars) : NativeMethods.GetUnderlyingStreamData64(mPtr,pos,size,data,ref chars);}
+		public long GetUnderlyingStreamData(long pos, long size, byte[] data, int chars) {char ch=(char)chars; return Product.Uses32Bit ? NativeMethods.GetUnderlyingStreamData32(mPtr,pos,size,data,ref ch) : NativeMethods.GetUnderlyingStreamData64(mPtr,pos,size,data,ref ch);}
+		/// <summary>
+		/// The soup of the objects an indirect object holds, such as an object stream.
+		/// </summary>
+		public static NSoup NewFromThing(NIndirectObject thing) {NativeInvoke.NI(); return new NSoup(Product.Uses32Bit ? NativeMethods.NewFromThing32(ManagedInvoke.Data,thing.P) : NativeMethods.NewFromThing64(ManagedInvoke.Data,thing.P));}
+		/// <summary>
+		/// The number of revisions; the engine writes the end of file, cross-reference position
+		/// and offset width of the last.
+		/// </summary>
+		public int GetRevisions(ref long outEof, ref long outPos, ref long outWidth) {return Product.Uses32Bit ? NativeMethods.GetRevisions32(mPtr,ref outEof,ref outPos,ref outWidth) : NativeMethods.GetRevisions64(mPtr,ref outEof,ref outPos,ref outWidth);}
 		public byte[] GetUnderlyingStreamDataAsBytes(long pos, long size)
 		{
 			byte[] data = new byte[size > 0 ? size : 0];
-			if (data.Length > 0) GetUnderlyingStreamData(pos, size, data, '\0');
+			if (data.Length > 0) GetUnderlyingStreamData(pos, size, data, 0);
 			return data;
 		}
 		public int Add(NIndirectObject obj) {return put_Item(-2,obj);}

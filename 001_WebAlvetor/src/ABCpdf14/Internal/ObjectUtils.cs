@@ -462,7 +462,7 @@ namespace WebAlvetor.ABCpdf14.Internal
       /// outData is null. A null count means "read everything". The native buffer is always
       /// released in finally.
       /// </summary>
-      public static byte[] GetPropData(NIndirectObject obj, int type, int typeIndex, byte[] outData, int index, int? count)
+      public static byte[] GetPropData(NIndirectObject obj, int type, int typeIndex, byte[] outData, int index, int? count = null)
       {
          if (outData != null)
          {

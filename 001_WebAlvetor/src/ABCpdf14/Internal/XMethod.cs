@@ -118,6 +118,8 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		public static readonly int FlateCompression = Utilities.GetCode("FlateCompression");
 		public static readonly int PngFilters = Utilities.GetCode("PngFilters");
 		public static readonly int OpsToIgnore = Utilities.GetCode("OpsToIgnore");
+		/// <summary>Joins the operators of OpsToIgnore, which reads them back split at commas.</summary>
+		public const string OpsSeparator = ",";
 		public static readonly int Type4FunctionCacheSize = Utilities.GetCode("Type4FunctionCacheSize");
 		public static readonly int Compatibility = Utilities.GetCode("Compatibility");
 	}
