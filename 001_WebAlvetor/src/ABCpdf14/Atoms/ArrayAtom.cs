@@ -88,10 +88,10 @@ namespace WebAlvetor.ABCpdf14.Atoms
 			string error = null;
 			NAtom atom;
 			if ( wantOffsets ) {
-				atom = NAtom.NewArrayFromLayers( layer.mIndirectObject, out offsets, out error );
+				atom = NAtom.NewArrayFromLayers( new IntPtr[] { layer.mIndirectObject.P }, 1, out offsets, out error );
 			} else {
 				offsets = null;
-				atom = NAtom.NewArrayFromLayers( layer.mIndirectObject, out error );
+				atom = NAtom.NewArrayFromLayers( new IntPtr[] { layer.mIndirectObject.P }, 1, out error );
 			}
 			// Keeps the layer, and so its native indirect object, reachable until the native call
 			// has finished with the pointer taken from it.

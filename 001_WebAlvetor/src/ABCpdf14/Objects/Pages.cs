@@ -34,7 +34,7 @@ public class Pages: IndirectObject, IEquatable<Pages> {
 	public Pages Parent {
 		get {
 			// With no object soup there is nothing to resolve, so the parent is null.
-			return mObjects==null ? null : mObjects[XUtils.KeepAlive(this,mIndirectObject.get_PropInt32(ObjectMethod.Parent))] as Pages;
+			return mObjects==null ? null : mObjects[XUtils.KeepAlive(this,mIndirectObject.get_PropInt32(ObjectMethod.Parent, 0))] as Pages;
 		}
 	}
 	
@@ -44,7 +44,7 @@ public class Pages: IndirectObject, IEquatable<Pages> {
 	[Category("Settings"),Description("The number of visible pages under this node.")]
 	public int Count {
 		get {
-			return XUtils.KeepAlive(this,mIndirectObject.get_PropInt32(ObjectMethod.Count));
+			return XUtils.KeepAlive(this,mIndirectObject.get_PropInt32(ObjectMethod.Count, 0));
 		}
 	}
 	
@@ -113,7 +113,7 @@ public class Pages: IndirectObject, IEquatable<Pages> {
 	}
 	
 	internal int[] GetKidIDArray() {
-		string kidString=mIndirectObject.get_PropString(ObjectMethod.Pages);
+		string kidString=mIndirectObject.get_PropString(ObjectMethod.Pages, 0);
 		GC.KeepAlive(this);
 		return Utilities.StringToIntArray(kidString);
 	}
