@@ -53,7 +53,7 @@ namespace WebAlvetor.FlashEngine
 					case SwfColorTransformType.RgbD : return new RgbTransformD( (SwfRgbTransform)v0, (RgbTransformD)v1 );
 					case SwfColorTransformType.RgbaD : return new RgbaTransformD( (SwfRgbTransform)v0, (RgbaTransformD)v1 );
 					case SwfColorTransformType.MatrixD : return new ColorMatrixD( (SwfRgbTransform)v0, (ColorMatrixD)v1 );
-					default : throw new ArgumentException( Debug.GetMessage( "Unknown error code" ) );
+					default : throw new ArgumentException( "Unknown error code" );
 				}
 			case SwfColorTransformType.Rgba:
 				switch (v1.TransformType)
@@ -64,7 +64,7 @@ namespace WebAlvetor.FlashEngine
 					case SwfColorTransformType.RgbD : return new RgbaTransformD( (SwfRgbaTransform)v0, (RgbTransformD)v1 );
 					case SwfColorTransformType.RgbaD : return new RgbaTransformD( (SwfRgbaTransform)v0, (RgbaTransformD)v1 );
 					case SwfColorTransformType.MatrixD : return new ColorMatrixD( (SwfRgbaTransform)v0, (ColorMatrixD)v1 );
-					default : throw new ArgumentException( Debug.GetMessage( "Unknown error code" ) );
+					default : throw new ArgumentException( "Unknown error code" );
 				}
 			case SwfColorTransformType.Matrix:
 				switch (v1.TransformType)
@@ -75,7 +75,7 @@ namespace WebAlvetor.FlashEngine
 					case SwfColorTransformType.RgbD : return new ColorMatrixD( (SwfColorMatrix)v0, (RgbTransformD)v1 );
 					case SwfColorTransformType.RgbaD : return new ColorMatrixD( (SwfColorMatrix)v0, (RgbaTransformD)v1 );
 					case SwfColorTransformType.MatrixD : return new ColorMatrixD( (SwfColorMatrix)v0, (ColorMatrixD)v1 );
-					default : throw new ArgumentException( Debug.GetMessage( "Unknown error code" ) );
+					default : throw new ArgumentException( "Unknown error code" );
 				}
 			case SwfColorTransformType.RgbD:
 				switch (v1.TransformType)
@@ -86,7 +86,7 @@ namespace WebAlvetor.FlashEngine
 					case SwfColorTransformType.RgbD : return new RgbTransformD( (RgbTransformD)v0, (RgbTransformD)v1 );
 					case SwfColorTransformType.RgbaD : return new RgbaTransformD( (RgbTransformD)v0, (RgbaTransformD)v1 );
 					case SwfColorTransformType.MatrixD : return new ColorMatrixD( (RgbTransformD)v0, (ColorMatrixD)v1 );
-					default : throw new ArgumentException( Debug.GetMessage( "Unknown error code" ) );
+					default : throw new ArgumentException( "Unknown error code" );
 				}
 			case SwfColorTransformType.RgbaD:
 				switch (v1.TransformType)
@@ -97,7 +97,7 @@ namespace WebAlvetor.FlashEngine
 					case SwfColorTransformType.RgbD : return new RgbaTransformD( (RgbaTransformD)v0, (RgbTransformD)v1 );
 					case SwfColorTransformType.RgbaD : return new RgbaTransformD( (RgbaTransformD)v0, (RgbaTransformD)v1 );
 					case SwfColorTransformType.MatrixD : return new ColorMatrixD( (RgbaTransformD)v0, (ColorMatrixD)v1 );
-					default : throw new ArgumentException( Debug.GetMessage( "Unknown error code" ) );
+					default : throw new ArgumentException( "Unknown error code" );
 				}
 			case SwfColorTransformType.MatrixD:
 				switch (v1.TransformType)
@@ -108,11 +108,11 @@ namespace WebAlvetor.FlashEngine
 					case SwfColorTransformType.RgbD : return new ColorMatrixD( (ColorMatrixD)v0, (RgbTransformD)v1 );
 					case SwfColorTransformType.RgbaD : return new ColorMatrixD( (ColorMatrixD)v0, (RgbaTransformD)v1 );
 					case SwfColorTransformType.MatrixD : return new ColorMatrixD( (ColorMatrixD)v0, (ColorMatrixD)v1 );
-					default : throw new ArgumentException( Debug.GetMessage( "Unknown error code" ) );
+					default : throw new ArgumentException( "Unknown error code" );
 				}
 			// This is reached when v0 has a kind not listed above. The inner defaults cover an
 			// unknown v1 in the same way.
-			default : throw new ArgumentException( Debug.GetMessage( "Unknown error code" ) );
+			default : throw new ArgumentException( "Unknown error code" );
 			}
 		}
 	}

@@ -1118,6 +1118,22 @@ namespace WebAlvetor.FlashEngine
 			return true;
 		}
 
+		/// <summary>
+		/// Sets the blend mode of what is drawn next, through a cached ExtGState; false when the
+		/// mode has none.
+		/// </summary>
+		public bool SetBlendMode(WebAlvetor.ABCpdf14.Internal.Render.BlendMode mode)
+		{
+			Objects.IndirectObject blendExtGState = GetObjectManager().GetBlendModeExtGState(mode);
+			PdfName pdfName = blendExtGState == null ? null : AddExtGState(blendExtGState);
+			if (pdfName == null)
+			{
+				return false;
+			}
+			_contentStream.SetExtGState(pdfName);
+			return true;
+		}
+
 		public Objects.StreamObject NewTransparencyGroup()
 		{
 			return NewTransparencyGroup(isMask: true);

@@ -6,6 +6,16 @@ namespace WebAlvetor.FlashEngine {
 	/// Stored with its leading slash, as in "/Pattern".
 	/// </summary>
 	sealed class PdfName : PdfData {
+		/// <summary>
+		/// Dictionary keys, without the slash: the soft mask of a graphics state, its subtype and
+		/// group, the blend mode and a bounding box.
+		/// </summary>
+		public const string SMask = "SMask";
+		public const string S = "S";
+		public const string G = "G";
+		public const string BM = "BM";
+		public const string BBOX = "BBox";
+
 		string m_name;
 
 		public PdfName(string name) {

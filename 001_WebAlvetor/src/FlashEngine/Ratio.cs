@@ -55,6 +55,10 @@ namespace WebAlvetor.FlashEngine {
 			return !(v0 == v1);
 		}
 
+		public PointD Interpolate(ushort ratio) {
+			return new PointD(RatioMath.Interpolate(ratio, Value0.X, Value1.X), RatioMath.Interpolate(ratio, Value0.Y, Value1.Y));
+		}
+
 		public static explicit operator RatioPointD(RatioPoint v) {
 			return new RatioPointD(v.Value0, v.Value1);
 		}

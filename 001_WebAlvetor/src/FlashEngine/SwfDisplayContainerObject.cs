@@ -63,9 +63,7 @@ namespace WebAlvetor.FlashEngine {
             // environment and scope.
             SwfData result = context.Run(spriteA == null ? context.Environment : new SwfEnvironment(spriteA), spriteA == null ? context.ScopeChain : context.ScopeChain.NewSpriteScopeChain(spriteA.ActionObject), null, 0, 0, delegate {
                 // The text field's variable takes the initial text.
-                SwfData errorData = context.SetVariable(tag.VariableName, new SwfData.String(tag.InitialText));
-                if(errorData != null) { context.LogUnhandledException(errorData); }
-
+                return context.SetVariable(tag.VariableName, new SwfData.String(tag.InitialText));
             });
             if(!context.ErrorIsNullOrSilent(result)) { context.LogUnhandledException(result); }
 

@@ -390,7 +390,7 @@ namespace WebAlvetor.FlashEngine {
 			mlls.Width.Value0 = BitStream.ToUInt16( buffer, 0 );
 			mlls.Width.Value1 = BitStream.ToUInt16( buffer, 2 );
 			mlls.StrokeFlags.RawUInt16 = BitStream.ToUInt16( buffer, 4 );
-			if ( mlls.StrokeFlags.Join != SwfJoin.Round ) {
+			if ( mlls.StrokeFlags.Join != WebAlvetor.ABCpdf14.Internal.MediaLineJoin.Miter ) {
 				// When no miter limit is stored, it is set from the constant 3 instead.
 				mlls.MiterLimit.FromUInt( 3 );
 			} else {

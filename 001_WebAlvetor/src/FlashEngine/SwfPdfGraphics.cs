@@ -1004,7 +1004,7 @@ namespace WebAlvetor.FlashEngine
 			{
 				return gstate;
 			}
-			DictAtom gsGroup = gsDict[PdfName.G] as DictAtom;
+			DictAtom gsGroup = gsDict[PdfName.SMask] as DictAtom;
 			if (gsGroup == null)
 			{
 				return gstate;

@@ -8,7 +8,7 @@ namespace WebAlvetor.FlashEngine
 {
 	#region Base Class
 
-	abstract class SwfRenderer
+	abstract partial class SwfRenderer
 	{
 		protected ISwfColorTransform _colorTransform;
 		protected Argb? _defaultBackgroundColor;

@@ -13,6 +13,8 @@ namespace WebAlvetor.FlashEngine
 			}
 
 			public Argb Color;
+
+			Argb ISwfSimpleLineStyle.Color => Color;
 		}
 
 		public SwfSimpleMorphLineStyle()

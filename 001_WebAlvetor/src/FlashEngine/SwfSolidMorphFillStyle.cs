@@ -45,6 +45,8 @@ namespace WebAlvetor.FlashEngine
 			}
 
 			public Argb Color;
+
+			Argb ISwfSolidFillStyle.Color => Color;
 		}
 
 		public SwfSolidMorphFillStyle()

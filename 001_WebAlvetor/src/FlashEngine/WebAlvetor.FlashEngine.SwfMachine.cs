@@ -549,6 +549,8 @@ namespace WebAlvetor.FlashEngine
             private SwfSprite _sprite;
             private SwfData.InternalArguments _args;
 
+            protected SwfData.InternalArguments Args => this._args;
+
             public abstract SwfData Invoke(SwfContext context);
         }
 

@@ -26,6 +26,12 @@ namespace WebAlvetor.FlashEngine
 			public UFixed16 MiterLimit;
 
 			public ISwfFillStyle FillStyle;
+
+			SwfStrokeFlags ISwfStrokeStyle.StrokeFlags => StrokeFlags;
+
+			float ISwfStrokeStyle.MiterLimit => MiterLimit.Float;
+
+			ISwfFillStyle ISwfStrokeStyle.FillStyle => FillStyle;
 		}
 	}
 }

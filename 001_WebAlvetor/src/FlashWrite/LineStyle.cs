@@ -77,7 +77,7 @@ namespace WebAlvetor.FlashWrite
 			uint byteCount = 4;
 
 			// The miter limit is only present for miter joins.
-			if (styleFlags.Join == SwfStrokeJoin.Miter)
+			if (styleFlags.Join == WebAlvetor.ABCpdf14.Internal.MediaLineJoin.Miter)
 			{
 				writer.WriteUInt16(mMiterLimit.RawUInt16);
 
