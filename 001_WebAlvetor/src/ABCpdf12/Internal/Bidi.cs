@@ -342,7 +342,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 	/// numbers; otherwise the two coordinates are appended as fixed fallback values.
 	/// </summary>
 	internal static class BookmarkBuilder {
-		public static int MakeAndAddBookmark(IDoc doc, string rect, string title, int pageIndex) {
+		public static int MakeAndAddBookmark(MSOfficeDetails.IDoc doc, string rect, string title, int pageIndex) {
 			int newBookmark = doc.AddNewBookmark();
 			double[] array = ConversionUtils.RectToDoubles(rect);
 			doc.SetInfo(newBookmark, ae.amy(-1439009470), title);

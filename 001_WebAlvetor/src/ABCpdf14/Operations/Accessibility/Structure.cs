@@ -640,6 +640,27 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			}
 
 			/// <summary>
+			/// Drops the references to content that is no longer there, and the emptied elements
+			/// of the given types. The root's flag goes into a list of its own.
+			/// </summary>
+			public static void nft( Doc doc, StructureElementElement root, HashSet<string> removeTypes )
+			{
+				PurgeScanner scanner = new PurgeScanner();
+				scanner._doc = doc;
+				scanner._removeTypes = removeTypes;
+				scanner._keep.Push( new List<bool>() );
+				scanner.ForAll( root );
+			}
+
+			/// <summary>
+			/// The MCIDs marked in the owner's content; none without an owner.
+			/// </summary>
+			private HashSet<int> nft( StructParent owner )
+			{
+				return ( owner != null && owner.MCIDs != null ) ? new HashSet<int>( owner.MCIDs.Keys ) : new HashSet<int>();
+			}
+
+			/// <summary>
 			/// Each structure element adds a keep flag to its parent's list, then opens a list for
 			/// its own kids. It also pushes the MCIDs found in its page content. The first Peek
 			/// needs a list already on the stack.
@@ -711,6 +732,78 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			private Stack<Entry> _entries = new Stack<Entry>();
 			public ActualTextScanner()
 			{
+			}
+
+			public static void nfy( Doc doc, StructureElementElement root, bool erase, bool regenerate, string separator )
+			{
+				ActualTextScanner scanner = new ActualTextScanner();
+				scanner._erase = erase;
+				scanner._regenerate = regenerate;
+				scanner._separator = separator ?? string.Empty;
+				scanner.ForAll( root );
+			}
+
+			/// <summary>
+			/// Adds the text and bounds drawn by the operators of one marked content sequence to
+			/// the element being regenerated.
+			/// </summary>
+			private void nfy( StructParent owner, int mcid )
+			{
+				if ( owner == null || owner.MCIDs == null || !owner.MCIDs.TryGetValue( mcid, out Structure.StructParent.Range range ) )
+				{
+					return;
+				}
+				owner.LoadText();
+				this.Add( owner, range.Start, range.End );
+			}
+
+			/// <summary>
+			/// Adds all the text and bounds of an object's content, as for an annotation.
+			/// </summary>
+			private void nfy( StructParent owner )
+			{
+				if ( owner == null )
+				{
+					return;
+				}
+				owner.LoadText();
+				this.Add( owner, int.MinValue, int.MaxValue );
+			}
+
+			private void Add( StructParent owner, int start, int end )
+			{
+				Entry entry = this._entries.Peek();
+				foreach ( KeyValuePair<int, string> text in owner.Texts )
+				{
+					if ( text.Key < start || text.Key > end || string.IsNullOrEmpty( text.Value ) )
+					{
+						continue;
+					}
+					if ( entry.Text.Length > 0 )
+					{
+						entry.Text.Append( this._separator );
+					}
+					entry.Text.Append( text.Value );
+				}
+				if ( owner.Rects == null )
+				{
+					return;
+				}
+				foreach ( KeyValuePair<int, XRect> rect in owner.Rects )
+				{
+					if ( rect.Key < start || rect.Key > end )
+					{
+						continue;
+					}
+					if ( entry.Bounds == null )
+					{
+						entry.Bounds = rect.Value.Clone();
+					}
+					else
+					{
+						entry.Bounds.Union( rect.Value, true );
+					}
+				}
 			}
 
 			public override void Start(StructureElementElement item, Page page)
@@ -795,6 +888,39 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			{
 			}
 
+			/// <summary>
+			/// Draws the structure on the pages: a frame round each element, labelled with its type,
+			/// and a line joining consecutive elements in reading order.
+			/// </summary>
+			public static void ngg( Doc doc, StructureElementElement root )
+			{
+				BoundsScanner bounds = new BoundsScanner();
+				bounds.ForAll( root );
+				MarkupScanner scanner = new MarkupScanner();
+				scanner._doc = doc;
+				scanner._bounds = bounds.Bounds;
+				scanner._items.Push( new List<MarkupItem>() );
+				scanner.ForAll( root );
+			}
+
+			private void ngg( StructureElementElement item, XRect rect, int depth )
+			{
+				this._index++;
+				this._doc.Rect.SetRect( rect );
+				this._doc.FrameRect();
+				this._doc.AddText( this._index + " " + item.EntryS );
+			}
+
+			private void ngg( MarkupItem from, MarkupItem to )
+			{
+				// Only elements on the same page can be joined by a line.
+				if ( from.Page == null || to.Page == null || from.Page.ID != to.Page.ID )
+				{
+					return;
+				}
+				this._doc.AddLine( from.Rect.Left, from.Rect.Bottom, to.Rect.Left, to.Rect.Top );
+			}
+
 			public override void Start(StructureElementElement item, Page page)
 			{
 				int depth = this._items.Count - 1;
@@ -861,6 +987,23 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			public DetagScanner()
 			{
 			}
+
+			/// <summary>
+			/// Deletes the objects of every element of the old structure tree.
+			/// </summary>
+			public static void ngl( Doc doc, StructureElementElement root )
+			{
+				DetagScanner scanner = new DetagScanner();
+				scanner._doc = doc;
+				scanner.ForAll( root );
+				foreach ( StructureElementElement element in scanner._elements )
+				{
+					if ( element.Object != null )
+					{
+						doc.Delete( element.Object.ID );
+					}
+				}
+			}
 			public override void Start( StructureElementElement item, Page page )
 			{
 				this._elements.Add( item );
@@ -874,7 +1017,10 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			private Dictionary<StructureElementElement, Dictionary<Page, XRect>> _bounds = new Dictionary<StructureElementElement, Dictionary<Page, XRect>>();
 			public BoundsScanner()
 			{
+				this._items.Push( new List<BoundsItem>() );
 			}
+
+			public Dictionary<StructureElementElement, Dictionary<Page, XRect>> Bounds { get { return this._bounds; } }
 
 			public override void Start(StructureElementElement item, Page page)
 			{
@@ -1243,6 +1389,17 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 				public TextScanner( TextScanner prev ) : base( prev )
 				{
 					this.Operators = prev.Operators;
+				}
+
+				/// <summary>
+				/// Scans the contents, gathering the text and the bounds drawn by each operator, as
+				/// asked.
+				/// </summary>
+				public void nhd( IndirectObject owner, ArrayAtom contents, bool text, bool rects )
+				{
+					this.TextMap = text ? new SortedDictionary<int, StringBuilder>() : null;
+					this.RectMap = rects ? new SortedDictionary<int, XRect>() : null;
+					this.Process( owner, contents );
 				}
 	
 				public override void ProcessItem( IndirectObject owner, ArrayAtom operands, string op, int index )
