@@ -42,6 +42,20 @@ namespace WebAlvetor.ABCpdf14.Internal
             internal readonly object SyncRoot = new object();
             internal byte[] InputBuffer = Array.Empty<byte>();
             internal byte[] OutputBuffer = Array.Empty<byte>();
+            /// <summary>
+            /// Grows the input buffer to hold at least size bytes; it never shrinks.
+            /// </summary>
+            internal void kns(int size)
+            {
+                if (InputBuffer.Length < size) InputBuffer = new byte[size];
+            }
+            /// <summary>
+            /// Grows the output buffer to hold at least size bytes; it never shrinks.
+            /// </summary>
+            internal void knt(int size)
+            {
+                if (OutputBuffer.Length < size) OutputBuffer = new byte[size];
+            }
         }
 
         private sealed class EncoderState : CodecState

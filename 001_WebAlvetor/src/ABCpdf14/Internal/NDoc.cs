@@ -1268,10 +1268,10 @@ namespace WebAlvetor.ABCpdf14.Internal
             return Product.Uses32Bit ? Methods.AddImageToChain_32(p, nSrcId) : Methods.AddImageToChain_64(p, nSrcId);
         }
 
-        public int AddImageObj(NAtom stream, bool masked, bool decoded, bool throwOnErr, out string container)
+        public int AddImageObj(NImage image, bool masked, bool decoded, bool throwOnErr, out string container)
         {
             NativeInvoke.NI();
-            return Product.Uses32Bit ? Methods.AddImageObj_32(p, stream.P, masked, decoded, throwOnErr, out container) : Methods.AddImageObj_64(p, stream.P, masked, decoded, throwOnErr, out container);
+            return Product.Uses32Bit ? Methods.AddImageObj_32(p, image.P, masked, decoded, throwOnErr, out container) : Methods.AddImageObj_64(p, image.P, masked, decoded, throwOnErr, out container);
         }
 
         public int AddImageDoc(NDoc srcDoc, int srcPage, NRect bounds, bool aggressive, IntPtr state)

@@ -172,6 +172,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			return data;
 		}
 		public int Add(NIndirectObject obj) {return put_Item(-2,obj);}
+		public int Remove(int id) {NativeInvoke.NI(); return Product.Uses32Bit ? NativeMethods.Remove32(mPtr,id) : NativeMethods.Remove64(mPtr,id);}
 		
 		/// <summary>
 		/// Lazily attaches an object table to the indirect object once. Later calls return early,

@@ -869,7 +869,7 @@ namespace WebAlvetor.ABCpdf14.Internal
       public static ABCpdf14.Objects.FontObject.FontFlags GetFontObjFlags(NDoc doc, NIndirectObject obj)
       {
          int id = GetFontObjDescendent(obj);
-         return id != 0 ? (ABCpdf14.Objects.FontObject.FontFlags)doc.GetInfoInt(id, "Flags", null) : ABCpdf14.Objects.FontObject.FontFlags.None;
+         return id != 0 ? (ABCpdf14.Objects.FontObject.FontFlags)doc.GetInfoInt(id, "Flags", null) : default(ABCpdf14.Objects.FontObject.FontFlags);
       }
 
       /// <summary>
