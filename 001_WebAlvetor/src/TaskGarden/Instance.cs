@@ -181,9 +181,9 @@ namespace WebAlvetor.TaskGarden
 			{
 				if( dp.Def == _base ) return method;
 
-				return new DelegateProxy( _base, dp.Target, dp.Method ).DoFunc;
+				return new DelegateProxy( _base, dp.Target, dp.Method ).DoFunc<T1, T2, T3, TResult>;
 			}
-			return new DelegateProxy( _base, Delegate.Target, Delegate.Method ).DoFunc;
+			return new DelegateProxy( _base, Delegate.Target, Delegate.Method ).DoFunc<T1, T2, T3, TResult>;
 		}
 	}
 }

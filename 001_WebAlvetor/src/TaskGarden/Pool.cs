@@ -210,9 +210,9 @@ namespace WebAlvetor.TaskGarden
 				if (ReferenceEquals(dlgProxy.Def, _base)) {
 					return method;
 				}
-				return new DelegateProxy(_base, dlgProxy.Target, dlgProxy.Method).DoFunc;
+				return new DelegateProxy(_base, dlgProxy.Target, dlgProxy.Method).DoFunc<T1, T2, T3, TResult>;
 			}
-			return new DelegateProxy(_base, dlg.Target, dlg.Method).DoFunc;
+			return new DelegateProxy(_base, dlg.Target, dlg.Method).DoFunc<T1, T2, T3, TResult>;
 		}
 	}
 }

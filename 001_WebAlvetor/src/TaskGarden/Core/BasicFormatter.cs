@@ -1,4 +1,5 @@
 using System;
+using am = WebAlvetor.TaskGarden.Internal.R;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq.Expressions;

@@ -84,7 +84,7 @@ namespace WebAlvetor.TaskGarden.Core
 
 				switch (StartInfo.RunIn)
 				{
-					case RpcIn.Process:
+					case RunIn.NewProcess:
 						EnsureCache();
 						EnsureTemplate();
 						_caller = new RpcCaller(this);
@@ -104,7 +104,7 @@ namespace WebAlvetor.TaskGarden.Core
 
 		public static IMethodValidity ValidateMethod(IMethodValidity oldValidity, InstanceDef def, object instTarget, object target, MethodBase method, bool doParameters)
 		{
-			if (def.StartInfo.RunIn != RpcIn.Process)
+			if (def.StartInfo.RunIn != RunIn.NewProcess)
 				return default(IMethodValidity);
 			return RpcCaller.ValidateMethod(oldValidity, instTarget, target, method, doParameters);
 		}
@@ -119,7 +119,7 @@ namespace WebAlvetor.TaskGarden.Core
 
 		public static ICallValidity ValidateCall(IMethodValidity validity, InstanceDef def, object instTarget, MethodBase method, object[] args)
 		{
-			if (def.StartInfo.RunIn != RpcIn.Process)
+			if (def.StartInfo.RunIn != RunIn.NewProcess)
 				return InProcCaller.ValidateCall(method, args);
 			return RpcCaller.ValidateCall(validity, instTarget, method, args);
 		}

@@ -1,11 +1,12 @@
 using System;
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text;
-using Cp = System.CodeDom.Compiler.CodeDomProvider;
-using Csc = Microsoft.CSharp.CSharpCodeProvider;
+using System.Reflection.Emit;
+using System.Reflection.Metadata;
+using System.Reflection.Metadata.Ecma335;
+using System.Reflection.PortableExecutable;
 
 namespace WebAlvetor.TaskGarden.Core
 {
@@ -69,49 +70,53 @@ namespace WebAlvetor.TaskGarden.Core
 				default: throw new ArgumentException("Invalid target framework.", "framework");
 			}
 
-			using (Cp codeProvider = new Csc(dict))
+			// .NET has no run-time C# compiler (CodeDom's compiler is .NET Framework only), so the host
+			// program is emitted instead. Its Main loads the method's assembly and calls the method with
+			// the loading strategy, no resolver of its own, and the command-line arguments; the
+			// method installs the assembly resolver.
+			PersistedAssemblyBuilder ab = new PersistedAssemblyBuilder(new AssemblyName("TaskGardenHost"), typeof(object).Assembly);
+			TypeBuilder program = ab.DefineDynamicModule("TaskGardenHost").DefineType("Program", TypeAttributes.NotPublic | TypeAttributes.Sealed | TypeAttributes.Abstract);
+			MethodBuilder main = program.DefineMethod("Main", MethodAttributes.Private | MethodAttributes.Static, typeof(void), new Type[] { typeof(string[]) });
+			ILGenerator il = main.GetILGenerator();
+			il.Emit(OpCodes.Ldstr, method.Module.FullyQualifiedName);
+			il.Emit(OpCodes.Call, typeof(Assembly).GetMethod("LoadFrom", new Type[] { typeof(string) }));
+			il.Emit(OpCodes.Ldstr, method.DeclaringType.FullName);
+			il.Emit(OpCodes.Callvirt, typeof(Assembly).GetMethod("GetType", new Type[] { typeof(string) }));
+			il.Emit(OpCodes.Ldstr, method.Name);
+			il.Emit(OpCodes.Ldc_I4, (int)(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.InvokeMethod | BindingFlags.Static));
+			il.Emit(OpCodes.Callvirt, typeof(Type).GetMethod("GetMethod", new Type[] { typeof(string), typeof(BindingFlags) }));
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Ldc_I4_3);
+			il.Emit(OpCodes.Newarr, typeof(object));
+			il.Emit(OpCodes.Dup);
+			il.Emit(OpCodes.Ldc_I4_0);
+			il.Emit(OpCodes.Ldc_I4, (int)loadingStrategy);
+			il.Emit(OpCodes.Box, typeof(int));
+			il.Emit(OpCodes.Stelem_Ref);
+			il.Emit(OpCodes.Dup);
+			il.Emit(OpCodes.Ldc_I4_2);
+			il.Emit(OpCodes.Ldarg_0);
+			il.Emit(OpCodes.Stelem_Ref);
+			il.Emit(OpCodes.Callvirt, typeof(MethodBase).GetMethod("Invoke", new Type[] { typeof(object), typeof(object[]) }));
+			il.Emit(OpCodes.Pop);
+			il.Emit(OpCodes.Ret);
+			program.CreateType();
+			MetadataBuilder metadata = ab.GenerateMetadata(out BlobBuilder ilStream, out BlobBuilder fieldData);
+			BlobBuilder pe = new BlobBuilder();
+			new ManagedPEBuilder(PEHeaderBuilder.CreateExecutableHeader(), new MetadataRootBuilder(metadata), ilStream, fieldData, entryPoint: MetadataTokens.MethodDefinitionHandle(main.MetadataToken)).Serialize(pe);
+			if (OperatingSystem.IsWindows())
 			{
-				CompilerParameters param = new CompilerParameters();
-				param.CompilerOptions = string.Format(System.Globalization.CultureInfo.InvariantCulture, CompilerOptions, "/nowarn:1591", targetPlatform);
-				param.GenerateExecutable = true;
-				param.GenerateInMemory = false;
-				param.OutputAssembly = fileName;
-				param.ReferencedAssemblies.Add("mscorlib.dll");
-
-				string appCustomFolder = null;
-
-				try
-				{
-					// The resolver looks for assemblies in the method's module folder first. A
-					// non-file location or any failure leaves it empty so that only the current
-					// directory is searched.
-					appCustomFolder = Path.GetDirectoryName(method.Module.FullyQualifiedName);
-					if(!string.IsNullOrEmpty(appCustomFolder))
-					{
-						Uri url = new Uri(appCustomFolder);
-						appCustomFolder = url.IsFile ? url.LocalPath : string.Empty;
-					}
-				}
-				catch
-				{
-					appCustomFolder = string.Empty;
-				}
-
-				// The strategy is passed as its integer value, which must match what the target
-				// method expects.
-				string processCode = string.Format(System.Globalization.CultureInfo.InvariantCulture, ProcessCode, assemblyAccessCode, appCustomFolder ?? string.Empty, (int)loadingStrategy, method.DeclaringType.AssemblyQualifiedName, method.Name);
-
-				CompilerResults results = codeProvider.CompileAssemblyFromSource(param, processCode);
-				if (results.Errors.Count > 0)
-				{
-					StringBuilder sb = new StringBuilder();
-					foreach (CompilerError er in results.Errors)
-					{
-						sb.AppendLine(er.ToString());
-					}
-					throw new CoreException("Failed to compile the out-of-process host: " + sb.ToString());
-				}
+				using (FileStream file = File.Create(fileName))
+					pe.WriteContentTo(file);
+				return;
 			}
+			// Elsewhere the program runs on the dotnet host, so fileName becomes a launcher script.
+			using (FileStream file = File.Create(fileName + ".dll"))
+				pe.WriteContentTo(file);
+			File.WriteAllText(fileName + ".runtimeconfig.json", "{\"runtimeOptions\":{\"framework\":{\"name\":\"Microsoft.NETCore.App\",\"version\":\"" + Environment.Version.Major + "." + Environment.Version.Minor + ".0\"}}}");
+			string host = Path.GetFullPath(Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "..", "..", "..", "dotnet"));
+			File.WriteAllText(fileName, "#!/bin/sh\nexec \"" + host + "\" exec --runtimeconfig \"" + fileName + ".runtimeconfig.json\" \"" + fileName + ".dll\" \"$@\"\n");
+			File.SetUnixFileMode(fileName, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
 		}
 	}
 }

@@ -296,7 +296,7 @@ namespace WebAlvetor.TaskGarden.Core {
 			};
 
 			var needsService = ProcessStarter.NeedsService(_startInfo.UserName);
-			if (needsService || _startInfo.Communication == InterprocessCommunication.NamedPipe) {
+			if (needsService || _startInfo.Communication == InterProcessCommunication.NamedPipe) {
 				_pipeName = "TG_" + Guid.NewGuid().ToString();
 #pragma warning disable CA1416 // This call site is reachable on all platforms. 'PipeSecurity' is unsupported on: 'ios', 'maccatalyst', 'tvos'
 				var security = new PipeSecurity();

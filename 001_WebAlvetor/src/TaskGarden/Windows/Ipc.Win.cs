@@ -20,6 +20,11 @@ namespace WebAlvetor.TaskGarden.Windows
 			if (null != _nulHandle) {
 				return;
 			}
+			// Outside Windows the standard handle stays the protocol's stream; console writes are dropped instead.
+			if (!OperatingSystem.IsWindows()) {
+				Console.SetOut(System.IO.TextWriter.Null);
+				return;
+			}
 			try {
 				_nulHandle = SafePInvoke.CreateFile(SR.Nul, SafePInvoke.FileAccessT.GenericRead | SafePInvoke.FileAccessT.GenericWrite, SafePInvoke.FileShareT.Read | SafePInvoke.FileShareT.Write, IntPtr.Zero, SafePInvoke.CreationDispositionT.OpenExisting, 0, IntPtr.Zero);
 				if (_nulHandle.IsInvalid) {

@@ -1,0 +1,95 @@
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.Win32.SafeHandles;
+
+namespace WebAlvetor.TaskGarden
+{
+	/// <summary>The Windows calls of TaskGarden.</summary>
+	internal static class SafePInvoke
+	{
+		[Flags]
+		public enum PipeAccessT : uint
+		{
+			Inbound = 0x1,
+			Outbound = 0x2,
+			Duplex = 0x3,
+			FirstPipeInstance = 0x80000,
+			NoBuffering = 0x20000000,
+			Overlapped = 0x40000000,
+			WriteThrough = 0x80000000,
+		}
+
+		[Flags]
+		public enum PipeModeT : uint
+		{
+			Byte = 0x0,
+			ReadMessage = 0x2,
+			Message = 0x4,
+		}
+
+		[Flags]
+		public enum FileAccessT : uint
+		{
+			GenericWrite = 0x40000000,
+			GenericRead = 0x80000000,
+		}
+
+		[Flags]
+		public enum FileShareT : uint
+		{
+			Read = 0x1,
+			Write = 0x2,
+		}
+
+		public enum CreationDispositionT : uint
+		{
+			OpenExisting = 3,
+		}
+
+		public enum StdHandle : int
+		{
+			STD_OUTPUT_HANDLE = -11,
+		}
+
+		public enum BOOL : int
+		{
+			FALSE = 0,
+			TRUE = 1,
+		}
+
+		[StructLayout(LayoutKind.Sequential)]
+		public struct SECURITY_ATTRIBUTES
+		{
+			public int Length;
+			public IntPtr SecurityDescriptor;
+			public int InheritHandle;
+		}
+
+		[DllImport("kernel32.dll", EntryPoint = "CreateNamedPipeW", CharSet = CharSet.Unicode, SetLastError = true)]
+		public static extern SafePipeHandle CreateNamedPipe(string name, PipeAccessT openMode, PipeModeT pipeMode, uint maxInstances, uint outBufferSize, uint inBufferSize, uint defaultTimeout, ref SECURITY_ATTRIBUTES securityAttributes);
+
+		[DllImport("kernel32.dll", EntryPoint = "CreateFileW", CharSet = CharSet.Unicode, SetLastError = true)]
+		public static extern SafeFileHandle CreateFile(string fileName, FileAccessT access, FileShareT share, IntPtr securityAttributes, CreationDispositionT creationDisposition, int flags, IntPtr template);
+
+		[DllImport("kernel32.dll", SetLastError = true)]
+		public static extern bool SetStdHandle(StdHandle stdHandle, SafeFileHandle handle);
+
+		[DllImport("kernel32.dll", EntryPoint = "DeleteFileW", CharSet = CharSet.Unicode, SetLastError = true)]
+		public static extern bool DeleteFile(string fileName);
+
+		[DllImport("kernel32.dll", EntryPoint = "CreateEventW", CharSet = CharSet.Unicode, SetLastError = true)]
+		public static extern SafeWaitHandle CreateEvent(ref SECURITY_ATTRIBUTES securityAttributes, bool manualReset, bool initialState, string name);
+
+		[DllImport("kernel32.dll", EntryPoint = "ExitProcess")]
+		static extern void ExitProcessNative(uint exitCode);
+
+		/// <summary>Ends this process at once; outside Windows through the runtime's own exit.</summary>
+		public static void ExitProcess(uint exitCode)
+		{
+			if (OperatingSystem.IsWindows()) {
+				ExitProcessNative(exitCode);
+			}
+			Environment.Exit((int)exitCode);
+		}
+	}
+}
