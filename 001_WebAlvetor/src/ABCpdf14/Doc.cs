@@ -64,14 +64,13 @@ namespace WebAlvetor.ABCpdf14
 		private List<IDisposable> mDisposables;
 
 		/// <summary>
-		/// Creates an empty document with one native handle and the initial settings.
+		/// Creates an empty document on a new native handle.
 		/// </summary>
 		[Category("Settings"), Description("Document constructor.")]
 		public Doc() : this(NDoc.New())
 		{
 			if (mDoc.IsNull)
 				throw PDFException.Create("Unable to create document.");
-			XUtils.SetV9InitialInfo(mDoc, mDoc.TextStyle);
 			Initialize(null);
 		}
 
