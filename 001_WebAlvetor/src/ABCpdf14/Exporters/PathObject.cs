@@ -39,6 +39,20 @@ namespace WebAlvetor.ABCpdf14.Exporters
 			return GenerateTessellation(settings);
 		}
 
+		/// <summary>
+		/// Asks the engine's tessellation function for the geometry; the delegate over its pointer
+		/// is made on first use. The buffer returned is read here and not released.
+		/// </summary>
+		internal PathTessellation GenerateTessellation(TessellationSettings settings)
+		{
+			if (getTesselationFunc == null)
+				getTesselationFunc = (TessellatorFunc)Marshal.GetDelegateForFunctionPointer(tesselationPtr, typeof(TessellatorFunc));
+			IntPtr buffer = IntPtr.Zero;
+			int length = 0;
+			getTesselationFunc(rootPtr, ref settings, ref buffer, ref length);
+			return new MessageReader(buffer, length).ReadGeometryInfo();
+		}
+
 		//Public properties
 		public bool IsFill => (Operation & OperationFlags.Fill) == OperationFlags.Fill;
 		public bool IsStroke => (Operation & OperationFlags.Stroke) == OperationFlags.Stroke;
