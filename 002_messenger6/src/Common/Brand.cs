@@ -7,7 +7,8 @@ namespace messenger_6.Common
     {
         zenberex,
         ecfax,
-         faxbox
+         faxbox,
+        ralbevo
     }
 
 }

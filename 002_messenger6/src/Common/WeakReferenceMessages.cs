@@ -191,7 +191,7 @@ namespace messenger_6.Common
     }
     public sealed class NavigateToAddressBook : ValueChangedMessage<object>
     {
-        public NavigateToAddressBook(object value) : base(value)
+        public NavigateToAddressBook(object value = null) : base(value)
         {
         }
     }

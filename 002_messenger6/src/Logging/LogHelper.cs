@@ -1,4 +1,5 @@
 using messenger_6.Common;
+using System.IO;
 using System.Text;
 
 namespace messenger_6_logging

@@ -1812,7 +1812,7 @@ namespace messenger_6.ViewModel
 
                     await Task.Run(() =>
                     {
-                        response = this.contactService.GetSingleContact(id);
+                        response = this.contactService.GetSingleContact(id) as ContactSingleResponseModel;
                     });
 
                     WeakReferenceMessenger.Default.Send(new messenger_6.Common.ChangeVisibilityOfProgressbar(new messenger_6.Common.ProgressBarInfo { IsVisible = false, Message = "" }));

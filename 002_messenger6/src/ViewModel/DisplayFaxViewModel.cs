@@ -40,6 +40,16 @@ namespace messenger_6.ViewModel
             ForwardFaxCommand = new RelayCommand(ForwardFax);
             ViewTagCommand = new RelayCommand(ViewTag);
             OpenExportWindowCommand = new RelayCommand(ExportFax);
+            // A stamp or signature picked in its dialog lands on the page being viewed.
+            WeakReferenceMessenger.Default.Register<AddAnnotationMessage>(this, (r, m) =>
+            {
+                Fax page = Pages?.ElementAtOrDefault(Math.Max(CurrentPage - 1, 0));
+                if (page != null)
+                {
+                    page.Annotations ??= new ObservableCollection<messenger_6.Model.Annotation>();
+                    page.Annotations.Add((messenger_6.Model.Annotation)m.Value);
+                }
+            });
         }
 
         #region Property

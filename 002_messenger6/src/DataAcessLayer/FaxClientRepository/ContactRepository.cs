@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using messenger_6.Common;
 using messenger_6.Model;
 using ContactResponseModel = messenger_6.Model.ContactResponseModel;
+using ContactSingleResponseModel = messenger_6.Model.API.ContactSingleResponseModel;
 
 namespace messenger_6.DataAcessLayer.FaxClientRepository;
 

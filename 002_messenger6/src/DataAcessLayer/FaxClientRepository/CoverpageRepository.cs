@@ -5,6 +5,7 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Net.Http.Json;
 using System.Text.Json;
 
 namespace messenger_6.DataAcessLayer.FaxClientRepository
@@ -28,7 +29,7 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*"));
                 
                 // Blocks the calling thread until the response arrives.
-                var response =  client.PostAsJsonAsync($"https://api.coverservice.example/coverpages", request).Result;
+                var response =  client.PostAsJsonAsync(System.Configuration.ConfigurationManager.AppSettings["CoverServiceUrl"], request).Result;
                 if (response.IsSuccessStatusCode)
                 {
                     var content = response.Content.ReadAsByteArrayAsync().Result;

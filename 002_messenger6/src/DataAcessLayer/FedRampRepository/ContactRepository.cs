@@ -10,6 +10,7 @@ using System.Net.Http.Json;
 using CommunityToolkit.Mvvm.Messaging;
 using messenger_6_logging;
 using ContactResponseModel = messenger_6.Model.ContactResponseModel;
+using ContactSingleResponseModel = messenger_6.Model.ContactSingleResponseModel;
 
 namespace messenger_6.DataAcessLayer.FedRampRepository
 {

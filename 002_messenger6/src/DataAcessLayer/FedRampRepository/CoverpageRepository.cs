@@ -38,7 +38,7 @@ namespace messenger_6.DataAcessLayer.FedRampRepository
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("*/*"));
 
                 // Blocks on the result, so the caller's thread waits for the whole round trip.
-                var response = client.PostAsJsonAsync("https://api.enterpriseapi.dev.fax-fedramp.example/coverpages", request).Result;
+                var response = client.PostAsJsonAsync(Helper.GetEntApiURL() + "coverpages", request).Result;
                 if (response.IsSuccessStatusCode)
                 {
                     return response.Content.ReadAsByteArrayAsync().Result;

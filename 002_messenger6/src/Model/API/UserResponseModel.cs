@@ -13,7 +13,7 @@ public class UserResponseModel : BaseResponseModel
 
 public class UserSingle : BaseResponseModel
 {
-    public User? user { get; set; }
+    public UserProfile? user { get; set; }
 }
 
 public class Account
@@ -104,7 +104,7 @@ public class DataSovereignty
 /// <summary>
 /// The user profile; its services list may be null when none are assigned.
 /// </summary>
-public class User
+public class UserProfile
 {
     public string? object_type { get; set; }
     /// <summary>

@@ -15,7 +15,7 @@ namespace messenger_6.View.Annotation
     /// two way to the annotation (Canvas.Left/Top to XPosition/YPosition, Width/Height), so moving
     /// or drawing it changes the annotation. DrawnShape is what it shows.
     /// </summary>
-    public abstract class Drawable : ContentControl
+    public abstract class Drawable : ContentControl, IDisposable
     {
         public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register(nameof(IsSelected), typeof(bool), typeof(Drawable), new PropertyMetadata(false));
         public static readonly DependencyProperty IsPrintingProperty = DependencyProperty.Register(nameof(IsPrinting), typeof(bool), typeof(Drawable), new PropertyMetadata(false));
@@ -100,6 +100,14 @@ namespace messenger_6.View.Annotation
         /// </summary>
         public virtual void RenderToDrawingContext(DrawingContext drawingContext)
         {
+        }
+
+        /// <summary>
+        /// Lets go of what the drawable loaded (image streams) once it has left the canvas.
+        /// </summary>
+        public void Dispose()
+        {
+            LoadUnloadDrawable(false);
         }
 
         public void DrawStart(Point point)

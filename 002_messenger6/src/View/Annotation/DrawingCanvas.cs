@@ -107,12 +107,13 @@ namespace messenger_6.View.Annotation
                     return;
                 }
 
-                if (this.DataContext is FaxViewModel faxViewModel)
+                if (this.DataContext is Fax faxViewModel)
                 {
                     faxViewModel.PropertyChanged -= ArtboardPage_PropertyChanged;
                 }
                 this.MouseDown -= DrawingCanvas_MouseDown;
                 this.MouseUp -= DrawingCanvas_MouseUp;
+                WeakReferenceMessenger.Default.Unregister<UpdatedDrawingModeMessage>(this);
             }
             catch (Exception ex)
             {
@@ -135,6 +136,7 @@ namespace messenger_6.View.Annotation
                 }
                 this.MouseDown += DrawingCanvas_MouseDown;
                 this.MouseUp += DrawingCanvas_MouseUp;
+                WeakReferenceMessenger.Default.Register<UpdatedDrawingModeMessage>(this, (r, m) => this.OnDrawingModeChange(m));
             }
             catch (Exception ex)
             {
@@ -149,7 +151,7 @@ namespace messenger_6.View.Annotation
                 return;
             }
 
-            var faxViewModel = DataContext as FaxViewModel;
+            var faxViewModel = DataContext as Fax;
             if (faxViewModel == null || this.Children.Count == 0)
             {
                 return;
@@ -306,7 +308,7 @@ namespace messenger_6.View.Annotation
             try
             {
                 var currentPosition = e.GetPosition(this);
-                if (this.DrawingMode == Common.DrawingMode.Crop)
+                if (this.DrawingMode == messenger_6.Common.DrawingMode.Crop)
                 {
                     // The mouse is captured first so that the drag keeps sending move and up
                     // events after the pointer leaves the canvas.
@@ -325,7 +327,7 @@ namespace messenger_6.View.Annotation
                     {
                         // Arrange To Disply Scaled
                         drawable.ArrangeDrawable(faxViewModel.XScrollTransformScale, faxViewModel.YScrollTransformScale);
-                        faxViewModel.DrawingMode = Common.DrawingMode.Crop;
+                        faxViewModel.DrawingMode = messenger_6.Common.DrawingMode.Crop;
                     }
                     return;
                 }
@@ -418,7 +420,7 @@ namespace messenger_6.View.Annotation
 
                 var faxViewmodel = this.DataContext as Fax;
                 var currentMovePoint = e.GetPosition(this);
-                if (this.DrawingMode == Common.DrawingMode.Crop)
+                if (this.DrawingMode == messenger_6.Common.DrawingMode.Crop)
                 {
                     // Points left of or above the canvas are ignored so the crop frame never
                     // starts at a negative position.
@@ -509,7 +511,7 @@ namespace messenger_6.View.Annotation
                 // whichever mode the press used.
                 this.MouseMove -= this.DrawingCanvas_MouseMove;
 
-                if (this.DrawingMode == Common.DrawingMode.Crop)
+                if (this.DrawingMode == messenger_6.Common.DrawingMode.Crop)
                 {
                     var faxViewmodel = this.DataContext as Fax;
                     var cropDrawer = this.Children[this.Children.Count - 1] as Drawable;
@@ -606,14 +608,14 @@ namespace messenger_6.View.Annotation
                 // An empty mode string falls back to plain drawing mode.
                 if (string.IsNullOrEmpty(obj.DrawingMode))
                 {
-                    this.DrawingMode = Common.DrawingMode.Drawing; // Return to drawing mode
+                    this.DrawingMode = messenger_6.Common.DrawingMode.Drawing; // Return to drawing mode
                     return;
                 }
 
                 // Convert String to DrawingMode
                 Enum.TryParse(obj.DrawingMode, true, out this.DrawingMode);
 
-                if (this.DrawingMode != Common.DrawingMode.Crop)
+                if (this.DrawingMode != messenger_6.Common.DrawingMode.Crop)
                 {
                     return;
                 }
