@@ -10,7 +10,7 @@ using WebAlvetor.ABCpdf14.Exporters;
 using WebAlvetor.ABCpdf14.Types;
 
 using WebAlvetor.FlashEngine;
-using WebAlvetor.ABCpdf14.ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 
 namespace WebAlvetor.ABCpdf14.Internal.Office {
     /// <summary>

@@ -6,7 +6,7 @@ using System.IO;
 using System.IO.Packaging;
 using System.Xml;
 using WebAlvetor.ABCpdf14.Exporters;
-using ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 
 #nullable enable
 

@@ -6,7 +6,7 @@ using System.IO.Packaging;
 using System.Text;
 using WebAlvetor.FlashEngine;
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.Internal.ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 
 namespace WebAlvetor.ABCpdf14.Internal.Office {
 

@@ -1,3 +1,4 @@
+using System.IO;
 namespace WebAlvetor.ABCpdf14.Internal.WebGL
 {
     static class CreateGLMatrixJS

@@ -5,10 +5,9 @@ using System.Text;
 using System.Xml;
 
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 
 using WebAlvetor.FlashEngine;
-using WebAlvetor.FlashEngine.Serializers;
 
 using PathTessellation = WebAlvetor.ABCpdf14.Exporters.PathTessellation;
 using PathObject = WebAlvetor.ABCpdf14.Exporters.PathObject;
@@ -16,10 +15,6 @@ using PathObject = WebAlvetor.ABCpdf14.Exporters.PathObject;
 namespace WebAlvetor.ABCpdf14.Internal.WebGL
 {
     using WebAlvetor.ABCpdf14.Internal;
-    using WebAlvetor.ABCpdf14.Internal.WebGL.GeometryManagers;
-    using WebAlvetor.ABCpdf14.Internal.WebGL.Materials;
-    using WebAlvetor.ABCpdf14.Internal.WebGL.Shaders;
-    using WebAlvetor.ABCpdf14.Internal.WebGL.Textures;
 
     /// <summary>
     /// This class collects the page meshes, with 2D content as their children, together with the

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using WebAlvetor.FlashEngine;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.Internal.ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 
 
 namespace WebAlvetor.ABCpdf14.Internal.WebGL

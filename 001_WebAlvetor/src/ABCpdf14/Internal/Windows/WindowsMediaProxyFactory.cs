@@ -8,7 +8,7 @@ using System.Windows.Media.Imaging;
 
 using Sx = WebAlvetor.FlashEngine.StaticMath;
 using WebAlvetor.FlashEngine;
-using ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 
 namespace WebAlvetor.ABCpdf14.Internal.Windows
 {

@@ -1,4 +1,4 @@
-using ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
