@@ -226,7 +226,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
                 Atom.SetItem(t3fontRef.Atom, PDFName.ToUnicode, new RefAtom(tounicode));
 
                 var dict = doc.ObjectSoup[doc.AddObject("<<>>")];
-                Atom.SetItem(dict.Atom, PDFName.Type, new NameAtom($"{FontObject.Key}{dict.ID}"));
+                Atom.SetItem(dict.Atom, PDFName.Type, new NameAtom($"{PDFName.Font}{dict.ID}"));
                 Atom.SetItem(t3fontRef.Atom, PDFName.FontBBox, new RefAtom(dict));
                 return t3fontRef.ID;
             }

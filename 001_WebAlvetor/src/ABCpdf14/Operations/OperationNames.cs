@@ -8,6 +8,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
 		public const string Type = "Type";
 		public const string ToUnicode = "ToUnicode";
 		public const string FontBBox = "FontBBox";
+		public const string Font = "Font";
 	}
 
 	internal static class PageObject {

@@ -170,11 +170,12 @@ namespace WebAlvetor.ABCpdf14.Operations
         /// </summary>
         private Atom GetResourceIndStub(List<IndirectObject> escOwners, ResourceType rtype, string name)
         {
-            AtomAndObject stub = _resorcerer.GetResource(escOwners, rtype, name);
-            if (stub == null) return null;
+            // The first owner in the chain whose resources give the name holds the stub.
+            IndirectObject owner = escOwners.Find(o => o != null && _resorcerer.GetResource(o, rtype, name) != null);
+            if (owner == null) return null;
             return Atom.GetItem(
                     Atom.GetItem(
-                        stub.Object?.Owner?.Atom,
+                        owner.Atom,
                             Resorcerer.ResourcesKey),
                                 Resorcerer.ResourceTypeToPdfKeyString(rtype)) as DictAtom;
         }

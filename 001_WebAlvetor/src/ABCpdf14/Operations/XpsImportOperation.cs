@@ -65,7 +65,19 @@ namespace WebAlvetor.ABCpdf14.Operations
             /// </summary>
             [Category("Settings")]
             [Description("Link annotation that links to an external resource (e.g. URL).")]
-            ExternalLink = 1 << 1
+            ExternalLink = 1 << 1,
+            /// <summary>
+            /// Link annotations of both kinds.
+            /// </summary>
+            [Category("Settings")]
+            [Description("Link annotations of both kinds.")]
+            Link = InternalLink | ExternalLink,
+            /// <summary>
+            /// Widget annotations for the form fields.
+            /// </summary>
+            [Category("Settings")]
+            [Description("Widget annotations for the form fields.")]
+            WidgetAnnotation = 1 << 2
 		}
 		/// <summary>
 		/// The types of annotations.
