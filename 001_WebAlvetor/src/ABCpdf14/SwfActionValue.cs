@@ -1,8 +1,7 @@
 using System.ComponentModel;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf14.Operations;
 
-namespace WebAlvetor.ABCpdf14;
+namespace WebAlvetor.ABCpdf14.Operations;
 
 /// <summary>
 /// Provides a thin wrapper over the various SWF action values.

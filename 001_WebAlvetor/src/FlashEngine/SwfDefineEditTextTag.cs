@@ -12,22 +12,22 @@ namespace WebAlvetor.FlashEngine
 	{
 		public ushort RawUInt16;
 
-		public bool HasText { get { return (RawUInt16 & 0x0080) != 0; } }
-		public bool WordWrap { get { return (RawUInt16 & 0x0040) != 0; } }
-		public bool Multiline { get { return (RawUInt16 & 0x0020) != 0; } }
-		public bool Password { get { return (RawUInt16 & 0x0010) != 0; } }
-		public bool ReadOnly { get { return (RawUInt16 & 0x0008) != 0; } }
-		public bool HasColor { get { return (RawUInt16 & 0x0004) != 0; } }
-		public bool HasMaxLength { get { return (RawUInt16 & 0x0002) != 0; } }
-		public bool HasFont { get { return (RawUInt16 & 0x0001) != 0; } }
-		public bool HasFontClass { get { return (RawUInt16 & 0x8000) != 0; } }
-		public bool AutoSize { get { return (RawUInt16 & 0x4000) != 0; } }
-		public bool HasLayout { get { return (RawUInt16 & 0x2000) != 0; } }
-		public bool NoSelect { get { return (RawUInt16 & 0x1000) != 0; } }
-		public bool Border { get { return (RawUInt16 & 0x0800) != 0; } }
-		public bool WasStatic { get { return (RawUInt16 & 0x0400) != 0; } }
-		public bool Html { get { return (RawUInt16 & 0x0200) != 0; } }
-		public bool UseOutlines { get { return (RawUInt16 & 0x0100) != 0; } }
+		public bool HasText { get { return (RawUInt16 & 0x0080) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0080) : (ushort)(RawUInt16 & ~0x0080); } }
+		public bool WordWrap { get { return (RawUInt16 & 0x0040) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0040) : (ushort)(RawUInt16 & ~0x0040); } }
+		public bool Multiline { get { return (RawUInt16 & 0x0020) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0020) : (ushort)(RawUInt16 & ~0x0020); } }
+		public bool Password { get { return (RawUInt16 & 0x0010) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0010) : (ushort)(RawUInt16 & ~0x0010); } }
+		public bool ReadOnly { get { return (RawUInt16 & 0x0008) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0008) : (ushort)(RawUInt16 & ~0x0008); } }
+		public bool HasColor { get { return (RawUInt16 & 0x0004) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0004) : (ushort)(RawUInt16 & ~0x0004); } }
+		public bool HasMaxLength { get { return (RawUInt16 & 0x0002) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0002) : (ushort)(RawUInt16 & ~0x0002); } }
+		public bool HasFont { get { return (RawUInt16 & 0x0001) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0001) : (ushort)(RawUInt16 & ~0x0001); } }
+		public bool HasFontClass { get { return (RawUInt16 & 0x8000) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x8000) : (ushort)(RawUInt16 & ~0x8000); } }
+		public bool AutoSize { get { return (RawUInt16 & 0x4000) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x4000) : (ushort)(RawUInt16 & ~0x4000); } }
+		public bool HasLayout { get { return (RawUInt16 & 0x2000) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x2000) : (ushort)(RawUInt16 & ~0x2000); } }
+		public bool NoSelect { get { return (RawUInt16 & 0x1000) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x1000) : (ushort)(RawUInt16 & ~0x1000); } }
+		public bool Border { get { return (RawUInt16 & 0x0800) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0800) : (ushort)(RawUInt16 & ~0x0800); } }
+		public bool WasStatic { get { return (RawUInt16 & 0x0400) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0400) : (ushort)(RawUInt16 & ~0x0400); } }
+		public bool Html { get { return (RawUInt16 & 0x0200) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0200) : (ushort)(RawUInt16 & ~0x0200); } }
+		public bool UseOutlines { get { return (RawUInt16 & 0x0100) != 0; } set { RawUInt16 = value ? (ushort)(RawUInt16 | 0x0100) : (ushort)(RawUInt16 & ~0x0100); } }
 	}
 
 	/// <summary>

@@ -10,14 +10,14 @@ namespace WebAlvetor.FlashEngine
 	{
 		public byte RawByte;
 
-		public bool HasLayout { get { return (RawByte & 0x80) != 0; } }
-		public bool ShiftJis { get { return (RawByte & 0x40) != 0; } }
-		public bool SmallText { get { return (RawByte & 0x20) != 0; } }
-		public bool Ansi { get { return (RawByte & 0x10) != 0; } }
-		public bool WideOffset { get { return (RawByte & 0x08) != 0; } }
-		public bool WideCode { get { return (RawByte & 0x04) != 0; } }
-		public bool Italic { get { return (RawByte & 0x02) != 0; } }
-		public bool Bold { get { return (RawByte & 0x01) != 0; } }
+		public bool HasLayout { get { return (RawByte & 0x80) != 0; } set { RawByte = value ? (byte)(RawByte | 0x80) : (byte)(RawByte & ~0x80); } }
+		public bool ShiftJis { get { return (RawByte & 0x40) != 0; } set { RawByte = value ? (byte)(RawByte | 0x40) : (byte)(RawByte & ~0x40); } }
+		public bool SmallText { get { return (RawByte & 0x20) != 0; } set { RawByte = value ? (byte)(RawByte | 0x20) : (byte)(RawByte & ~0x20); } }
+		public bool Ansi { get { return (RawByte & 0x10) != 0; } set { RawByte = value ? (byte)(RawByte | 0x10) : (byte)(RawByte & ~0x10); } }
+		public bool WideOffset { get { return (RawByte & 0x08) != 0; } set { RawByte = value ? (byte)(RawByte | 0x08) : (byte)(RawByte & ~0x08); } }
+		public bool WideCode { get { return (RawByte & 0x04) != 0; } set { RawByte = value ? (byte)(RawByte | 0x04) : (byte)(RawByte & ~0x04); } }
+		public bool Italic { get { return (RawByte & 0x02) != 0; } set { RawByte = value ? (byte)(RawByte | 0x02) : (byte)(RawByte & ~0x02); } }
+		public bool Bold { get { return (RawByte & 0x01) != 0; } set { RawByte = value ? (byte)(RawByte | 0x01) : (byte)(RawByte & ~0x01); } }
 	}
 
 	/// <summary>

@@ -251,7 +251,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                     {
                         for (i = 1; i <= pageStreams.Length; i++)
                         {
-                            page2 = doc.GetPageByNumber(i);
+                            page2 = doc.ObjectSoup[doc.GetPageByNumber(i)] as Page;
                             if (page2 == null)
                             {
                                 outErr = string.Format(am.bkj(1512593889), i);
