@@ -250,12 +250,6 @@ namespace WebAlvetor.ABCpdf14
 		[Category("Settings"), Description("The current default transformation.")]
 		public virtual XTransform Transform { get { return new XTransform(XUtils.KeepAlive(this, mDoc.Transform), this); } }
 
-		[Category("Settings"), Description("The current encryption settings.")]
-		public virtual XEncryption Encryption { get { return new XEncryption(XUtils.KeepAlive(this, mDoc.get_Encryption()), this); } }
-
-		[Category("Settings"), Description("The current licence details.")]
-		public virtual string License { get { return XUtils.KeepAlive(this, mDoc.License); } }
-
 		[Category("Settings"), Description("The measurement units used for coordinates.")]
 		public virtual UnitType Units
 		{
@@ -394,9 +388,6 @@ namespace WebAlvetor.ABCpdf14
 
 		internal int Flatten(int flags) { return XUtils.KeepAlive(this, mDoc.Flatten(flags)); }
 
-		[Category("Operation"), Description("Adds a bookmark for the current page.")]
-		public virtual int AddBookmark(string path, bool expanded) { return XUtils.KeepAlive(this, mDoc.AddBookmark(path, expanded)); }
-
 		internal string GetText(Objects.Page.TextType type, bool includeAnnotations)
 		{
 			return ((Objects.Page)mObjects[Page]).GetText(type, includeAnnotations);
@@ -416,9 +407,6 @@ namespace WebAlvetor.ABCpdf14
 		public virtual int AddFont(string font, LanguageType language, bool vertical) { return XUtils.KeepAlive(this, mDoc.AddFont(font, language.ToString(), vertical)); }
 
 		[Category("Operation"), Description("Embed a font resource - return the font ID.")]
-		public virtual int EmbedFont(string font) { return EmbedFont(font, LanguageType.Latin, false, false); }
-
-		[Category("Operation"), Description("Embed a font resource - return the font ID.")]
 		public virtual int EmbedFont(string font, LanguageType language) { return EmbedFont(font, language, false, false); }
 
 		[Category("Operation"), Description("Embed a font resource - return the font ID.")]
@@ -429,9 +417,6 @@ namespace WebAlvetor.ABCpdf14
 
 		[Category("Operation"), Description("Add a block of text - return the text ID.")]
 		public virtual int AddText(string text) { return XUtils.KeepAlive(this, mDoc.AddText(text, 0)); }
-
-		[Category("Operation"), Description("Add a block of HTML styled text - return the text ID.")]
-		public virtual int AddHtml(string html) { return AddTextStyled(html); }
 
 		internal int AddTextStyled(string html)
 		{
@@ -461,9 +446,6 @@ namespace WebAlvetor.ABCpdf14
 		public virtual int FrameRect() { return FrameRect(0.0, 0.0, false); }
 
 		[Category("Operation"), Description("Add a framed rounded rectangle - return the line ID.")]
-		public virtual int FrameRect(double radiusX, double radiusY) { return FrameRect(radiusX, radiusY, false); }
-
-		[Category("Operation"), Description("Add a framed rounded rectangle - return the line ID.")]
 		public virtual int FrameRect(double radiusX, double radiusY, bool text) { return XUtils.KeepAlive(this, mDoc.FrameRect(radiusX, radiusY, text)); }
 
 		[Category("Operation"), Description("Add a filled rectangle - return the ID.")]
@@ -479,28 +461,14 @@ namespace WebAlvetor.ABCpdf14
 
 		#region Images
 
-		[Category("Operation"), Description("Add an image file - return the image ID.")]
-		public virtual int AddImage(string path) { return AddImage(path, 1); }
-
-		[Category("Operation"), Description("Add an image file - return the image ID.")]
-		public virtual int AddImage(string path, int frame)
+		/// <summary>
+		/// Adds the first frame of an image held in data.
+		/// </summary>
+		[Category("Operation"), Description("Add an image from data - return the image ID.")]
+		public virtual int AddImage(byte[] data)
 		{
 			string problem;
-			int id = mDoc.AddImagePath(path, frame, false, out problem);
-			GC.KeepAlive(this);
-			if (problem != null) throw PDFException.Create(problem);
-			if (id == 0) throw PDFException.Create("Unable to add image.");
-			return id;
-		}
-
-		[Category("Operation"), Description("Add an image from data - return the image ID.")]
-		public virtual int AddImage(byte[] data) { return AddImage(data, 1); }
-
-		[Category("Operation"), Description("Add an image from data - return the image ID.")]
-		public virtual int AddImage(byte[] data, int frame)
-		{
-			string problem;
-			int id = mDoc.AddImageData(data, data.Length, frame, false, out problem);
+			int id = mDoc.AddImageData(data, data.Length, 1, false, out problem);
 			GC.KeepAlive(this);
 			if (problem != null) throw PDFException.Create(problem);
 			if (id == 0) throw PDFException.Create("Unable to add image.");
@@ -574,16 +542,6 @@ namespace WebAlvetor.ABCpdf14
 		public virtual void Read(string path) { Read(path, (XReadOptions)null); }
 
 		[Category("Operation"), Description("Read an existing document from file.")]
-		public virtual void Read(string path, string password)
-		{
-			using (XReadOptions options = new XReadOptions())
-			{
-				options.Password = password;
-				Read(path, options);
-			}
-		}
-
-		[Category("Operation"), Description("Read an existing document from file.")]
 		public virtual void Read(string path, XReadOptions options)
 		{
 			if (options != null) { options.Read(this, path); return; }
@@ -592,25 +550,11 @@ namespace WebAlvetor.ABCpdf14
 		}
 
 		[Category("Operation"), Description("Read an existing document from data.")]
-		public virtual void Read(byte[] data) { Read(data, (XReadOptions)null); }
-
-		[Category("Operation"), Description("Read an existing document from data.")]
 		public virtual void Read(byte[] data, XReadOptions options)
 		{
 			if (options != null) { options.Read(this, data); return; }
 			using (options = new XReadOptions())
 				options.Read(this, data);
-		}
-
-		[Category("Operation"), Description("Read an existing document from a stream.")]
-		public virtual void Read(Stream stream) { Read(stream, null); }
-
-		[Category("Operation"), Description("Read an existing document from a stream.")]
-		public virtual void Read(Stream stream, XReadOptions options)
-		{
-			if (options != null) { options.Read(this, stream); return; }
-			using (options = new XReadOptions())
-				options.Read(this, stream);
 		}
 
 		private static int ReadFlags(XReadOptions options) { return options != null && options.Repair ? 1 : 0; }
@@ -744,9 +688,6 @@ namespace WebAlvetor.ABCpdf14
 			if (problem != null) throw PDFException.Create(problem);
 		}
 
-		[Category("Operation"), Description("Write the document to a stream.")]
-		public virtual void Save(Stream stream) { SaveAsPdf(null, stream, null); }
-
 		/// <summary>
 		/// Writes the PDF to the path, or else to the stream, through the conformer when one is
 		/// given. A problem while saving to a path is returned; a stream save throws.
@@ -762,13 +703,7 @@ namespace WebAlvetor.ABCpdf14
 			return problem;
 		}
 
-		[Category("Operation"), Description("Get the document as raw data.")]
-		public virtual byte[] GetData() { return GetData(null); }
-
 		internal byte[] GetData(ManagedResourceManager.InvokeDelegate conformer) { return XUtils.KeepAlive(this, XUtils.GetData(mDoc, conformer)); }
-
-		[Category("Operation"), Description("Get the document as a stream of raw data.")]
-		public virtual Stream GetStream() { return GetStream(null); }
 
 		internal Stream GetStream(ManagedResourceManager.InvokeDelegate conformer)
 		{
@@ -784,7 +719,7 @@ namespace WebAlvetor.ABCpdf14
 		/// </summary>
 		internal void Commit()
 		{
-			byte[] data = GetData();
+			byte[] data = GetData(null);
 			string problem = ReadPDFDoc(data, null, null);
 			if (problem != null) throw PDFException.Create(problem);
 		}
