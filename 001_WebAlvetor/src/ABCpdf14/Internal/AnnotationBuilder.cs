@@ -17,7 +17,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             /// One instance is meant to be shared by a group of checkboxes so they all reference
             /// the same two appearance streams.
             /// </summary>
-            public CheckBoxAppearance(IDoc doc)
+            public CheckBoxAppearance(MSOfficeDetails.IDoc doc)
             {
                 this._doc = doc;
             }
@@ -54,10 +54,10 @@ namespace WebAlvetor.ABCpdf14.Internal
 
             bool _prepared;
             int _yesId = -1, _noId = -1;
-            IDoc _doc;
+            MSOfficeDetails.IDoc _doc;
         }
 
-        public static int MakeCheckBox(IDoc doc, string rect, int pageId, string name, bool isChecked, CheckBoxAppearance appearance)
+        public static int MakeCheckBox(MSOfficeDetails.IDoc doc, string rect, int pageId, string name, bool isChecked, CheckBoxAppearance appearance)
         {
             var annot = doc.AddObject(ANNOT_CHECKBOX);
             doc.SetInfo(annot, AnnotRect, rect);
@@ -73,7 +73,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             return annot;
         }
 
-        public static int MakeTextField(IDoc doc, int pageId, string rect, double fontSize, string name, string text)
+        public static int MakeTextField(MSOfficeDetails.IDoc doc, int pageId, string rect, double fontSize, string name, string text)
         {
             var xobj = doc.AddObject(ANNOT_TEXT_FIELD);
             doc.SetInfo(xobj, DAPropString, string.Format(NumberFormatInfo.InvariantInfo, DA_Helv_K, fontSize));
@@ -85,7 +85,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             return xobj;
         }
 
-        public static int MakeComment(IDoc doc, string rect, string author, string subject, string text, DateTime when)
+        public static int MakeComment(MSOfficeDetails.IDoc doc, string rect, string author, string subject, string text, DateTime when)
         {
             // http://www.adobe.com/devnet/pdf/pdf_reference.html
             // http://partners.adobe.com/public/developer/en/pdf/ASN_SpecMarkupAnno.pdf
@@ -115,7 +115,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             return evt;
         }
 
-        public static void MakeCommentIncludeRect(IDoc doc, int annot, string rect)
+        public static void MakeCommentIncludeRect(MSOfficeDetails.IDoc doc, int annot, string rect)
         {
             var includeRect = ConversionUtils.RectToDoubles(rect);
             if(includeRect == null || includeRect.Length < 4)
@@ -161,7 +161,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             doc.SetInfo(annot, ContentsRectPoint, y2);
         }
 
-        public static int MakeUriLink(IDoc doc, string rect, string uri)
+        public static int MakeUriLink(MSOfficeDetails.IDoc doc, string rect, string uri)
         {
             var link = doc.AddObject(ANNOT_LINK);
             doc.SetInfo(link, ALProp, uri);
@@ -169,7 +169,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             return link;
         }
 
-        public static int MakeComboBox(IDoc doc, string rect, double fontSize, int pageId, string name, IEnumerable<KeyValuePair<string, string>> pairs)
+        public static int MakeComboBox(MSOfficeDetails.IDoc doc, string rect, double fontSize, int pageId, string name, IEnumerable<KeyValuePair<string, string>> pairs)
         {
             var combo = doc.AddObject(ANNOT_COMBO_BOX);
             doc.SetInfo(combo, DAPropString, string.Format(NumberFormatInfo.InvariantInfo, DA_Helv_Combo, fontSize));
@@ -188,7 +188,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             return combo;
         }
 
-        public static int MakeFileLink(IDoc doc, string rect, string path)
+        public static int MakeFileLink(MSOfficeDetails.IDoc doc, string rect, string path)
         {
             // The file spec is created first so the annotation can reference its object id.
             var fileSpec = doc.AddObject(FILE_SPEC);

@@ -148,6 +148,14 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			return Product.Uses32Bit ? Proc.Private_NFontStore_set_PropInt32_32((ManagedInvoke.Data), ptr, (Int32)type, index, IntPtr.Zero) : Proc.Private_NFontStore_set_PropInt32_64((ManagedInvoke.Data), ptr, (Int32)type, index, IntPtr.Zero);
 		}
 
+		/// <summary>
+		/// Adds every font of the other store to this one.
+		/// </summary>
+		public int AddFonts(NFontStore other) {
+			NativeInvoke.NI();
+			return Product.Uses32Bit ? Proc.Private_NFontStore_AddFonts32((ManagedInvoke.Data), ptr, other.ptr) : Proc.Private_NFontStore_AddFonts64((ManagedInvoke.Data), ptr, other.ptr);
+		}
+
 		public IntPtr AddFont(NFont font) {
 			NativeInvoke.NI();
 			return Product.Uses32Bit ? Proc.Private_NFontStore_AddFont32((ManagedInvoke.Data), ptr, null, IntPtr.Zero, font.P, null) : Proc.Private_NFontStore_AddFont64((ManagedInvoke.Data), ptr, null, IntPtr.Zero, font.P, null);

@@ -1058,6 +1058,25 @@ namespace WebAlvetor.ABCpdf14.Internal
             return Product.Uses32Bit ? Methods.GenericStrCallback_32(stream, objectType, pObj, nameTyped, nameTypedInt32, file, line) : Methods.GenericStrCallback_64(stream, objectType, pObj, nameTyped, nameTypedInt32, file, line);
         }
 
+        /// <summary>
+        /// Hands text to a native callback: the function, its data and the text with its length.
+        /// </summary>
+        public static IntPtr GenericStrCallback(GStrFunc func, IntPtr data, string text)
+        {
+            int length = text == null ? 0 : text.Length;
+            return GenericStrCallback(func.P, 1, data, text, length, null, 0);
+        }
+
+        public static IntPtr GenericStrCallback(GStr2Func func, IntPtr data, string text1, string text2)
+        {
+            return GenericStrCallback(func.P, 2, data, text1, text1 == null ? 0 : text1.Length, text2, text2 == null ? 0 : text2.Length);
+        }
+
+        public static IntPtr GenericDataCallback(GDataFunc func, IntPtr data, byte[] buffer, int offset, int length)
+        {
+            return GenericDataCallback(func.P, data, buffer, offset, length);
+        }
+
         public static IntPtr GenericDataCallback(IntPtr pObj, IntPtr stream, byte[] data, int len, int wasError)
         {
             return Product.Uses32Bit ? Methods.GenericDataCallback_32(pObj, stream, data, len, wasError) : Methods.GenericDataCallback_64(pObj, stream, data, len, wasError);

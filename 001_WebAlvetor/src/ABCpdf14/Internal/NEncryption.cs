@@ -108,9 +108,10 @@ internal struct NEncryption : INOwnedPtr, INPtr {
     }
 
     /// <summary>
-    /// Write-only. Native getter exports exist for this value, but no getter wraps them.
+    /// Read and written through the native getter and setter.
     /// </summary>
     public string Password {
+        get { return Product.Uses32Bit ? Native.GetPassword32(ptr) : Native.GetPassword64(ptr); }
         set {
             NativeInvoke.NI();
             if (Product.Uses32Bit) {
@@ -124,9 +125,10 @@ internal struct NEncryption : INOwnedPtr, INPtr {
     }
 
     /// <summary>
-    /// Write-only, like Password. The matching native getter is declared but never used here.
+    /// Read and written like Password.
     /// </summary>
     public string OwnerPassword {
+        get { return Product.Uses32Bit ? Native.GetOwnerPassword32(ptr) : Native.GetOwnerPassword64(ptr); }
         set {
             NativeInvoke.NI();
             if (Product.Uses32Bit) {

@@ -322,7 +322,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		public XConstruct GetFontWithStyle(NFontStore store, int weight, bool italic)
 		{
 			NativeInvoke.NI();
-			return Product.Uses32Bit ? NFontGetFontWithStyleF.w(store.P, IntPtr.Zero, m_p, weight, italic) : NFontGetFontWithStyleF.Q(store.P, IntPtr.Zero, m_p, weight, italic);
+			return Product.Uses32Bit ? NFontGetFontWithStyleF.w(ManagedInvoke.Data, store.P, m_p, weight, italic) : NFontGetFontWithStyleF.Q(ManagedInvoke.Data, store.P, m_p, weight, italic);
 		}
 		/// <summary>
 		/// The id is sent as its number; the font is wrapped with no reference taken.
@@ -364,6 +364,18 @@ namespace WebAlvetor.ABCpdf14.Internal
 			return new NFont(font);
 		}
 		/// <summary>
+		/// Every font of the family in the store, each wrapped by the factory.
+		/// </summary>
+		public static XFontT[] FindFamily<XFontT, XFontFactoryT>(NFontStore store, XFontFactoryT factory, string name)
+			where XFontT : class, INPtrCapsule<NFont>
+			where XFontFactoryT : INPtrCapsuleFactory<XFontT, NFont>
+		{
+			FontMaker maker = new FontMaker { Fonts = new List<XConstruct>() };
+			NativeInvoke.NI();
+			if (Product.Uses32Bit) NFontFindFamilyE.w(ManagedInvoke.Data, store.P, maker.Add, IntPtr.Zero, name, IntPtr.Zero); else NFontFindFamilyE.Q(ManagedInvoke.Data, store.P, maker.Add, IntPtr.Zero, name, IntPtr.Zero);
+			return maker.ToFonts<XFontT, XFontFactoryT>(factory);
+		}
+		/// <summary>
 		/// Every font of the store with that name, each wrapped by the factory.
 		/// </summary>
 		public static XFontT[] FindName<XFontT, XFontFactoryT>(NFontStore store, XFontFactoryT factory, string name)
@@ -372,11 +384,8 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
 			FontMaker maker = new FontMaker { Fonts = new List<XConstruct>() };
 			NativeInvoke.NI();
-			if (Product.Uses32Bit) NFontFindNameF.w(store.P, IntPtr.Zero, maker.Add, IntPtr.Zero, name); else NFontFindNameF.Q(store.P, IntPtr.Zero, maker.Add, IntPtr.Zero, name);
-			XFontT[] fonts = new XFontT[maker.Fonts.Count];
-			for (int i = 0; i < fonts.Length; i++)
-				fonts[i] = factory.New(maker.Fonts[i]);
-			return fonts;
+			if (Product.Uses32Bit) NFontFindNameF.w(ManagedInvoke.Data, store.P, maker.Add, IntPtr.Zero, name); else NFontFindNameF.Q(ManagedInvoke.Data, store.P, maker.Add, IntPtr.Zero, name);
+			return maker.ToFonts<XFontT, XFontFactoryT>(factory);
 		}
 		/// <summary>
 		/// The engine's table from codes of the language's encoding to Unicode; ptr receives it and
@@ -553,6 +562,15 @@ namespace WebAlvetor.ABCpdf14.Internal
 			{
 				Fonts.Add(construct);
 				return i + 1;
+			}
+			public XFontT[] ToFonts<XFontT, XFontFactoryT>(XFontFactoryT factory)
+				where XFontT : class, INPtrCapsule<NFont>
+				where XFontFactoryT : INPtrCapsuleFactory<XFontT, NFont>
+			{
+				XFontT[] fonts = new XFontT[Fonts.Count];
+				for (int i = 0; i < fonts.Length; i++)
+					fonts[i] = factory.New(Fonts[i]);
+				return fonts;
 			}
 		}
 		/// <summary>
