@@ -1,0 +1,197 @@
+using System;
+using System.Threading;
+using WebAlvetor.ABCpdf14;
+using WebAlvetor.ABCpdf14.Atoms;
+using WebAlvetor.ABCpdf14.Elements;
+using WebAlvetor.ABCpdf14.Objects;
+using Xunit;
+
+namespace WebAlvetor.Tests
+{
+	/// <summary>
+	/// The typed element model, reached from a Doc as a caller does: the catalog and its pages, an
+	/// annotation, a form field, an action, a font's descriptor and a colour space; then the managed
+	/// rules the elements hold (type checks, conversions, defaults, the cache).
+	/// </summary>
+	public class ElementTests
+	{
+		private static PageObjectElement FirstPage(Doc doc)
+		{
+			return new PageObjectElement(doc.ObjectSoup[doc.Page]);
+		}
+
+		[Fact]
+		public void CatalogAndPagesAreReadAndChangedThroughTheirElements()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				CatalogElement catalog = new CatalogElement(doc.ObjectSoup.Catalog);
+				catalog.EntryLang = "en-GB";
+				PageObjectElement page = FirstPage(doc);
+				page.EntryRotate = 90;
+
+				Assert.Equal("en-GB", new CatalogElement(doc.ObjectSoup.Catalog).EntryLang);
+				Assert.Equal(90, FirstPage(doc).EntryRotate);
+			}
+		}
+
+		[Fact]
+		public void AnAnnotationAddedToAPageReadsBackTyped()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				PageObjectElement page = FirstPage(doc);
+				TextAnnotationElement note = new TextAnnotationElement(page, CreationOptions.Direct);
+				note.EntryContents = "Checked";
+				note.EntryOpen = true;
+				page.EntryAnnots = new ArrayElement<AnnotationElement>(page, CreationOptions.Direct) { note };
+
+				AnnotationElement read = FirstPage(doc).EntryAnnots[0];
+				Assert.Equal("Checked", read.EntryContents);
+				Assert.True(new TextAnnotationElement(read.Atom, read.Host).EntryOpen);
+			}
+		}
+
+		[Fact]
+		public void AFormFieldIsReachedThroughTheCatalogsForm()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				CatalogElement catalog = new CatalogElement(doc.ObjectSoup.Catalog);
+				InteractiveFormElement form = new InteractiveFormElement(catalog, CreationOptions.Direct);
+				TextFieldElement field = new TextFieldElement(catalog, CreationOptions.Direct);
+				field.EntryT = "Name";
+				field.EntryMaxLen = 40;
+				form.EntryFields = new ArrayElement<FieldElement>(catalog, CreationOptions.Direct) { field };
+				catalog.EntryAcroForm = form;
+
+				FieldElement read = new CatalogElement(doc.ObjectSoup.Catalog).EntryAcroForm.EntryFields[0];
+				Assert.Equal("Name", read.EntryT);
+				Assert.Equal(40, read.EntryMaxLen);
+			}
+		}
+
+		[Fact]
+		public void ALinksActionKeepsItsUri()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				PageObjectElement page = FirstPage(doc);
+				LinkAnnotationElement link = new LinkAnnotationElement(page, CreationOptions.Direct);
+				UriActionElement action = new UriActionElement(page, CreationOptions.Direct);
+				action.EntryURI = "https://example.org/";
+				link.EntryA = action;
+				page.EntryAnnots = new ArrayElement<AnnotationElement>(page, CreationOptions.Direct) { link };
+
+				AnnotationElement read = FirstPage(doc).EntryAnnots[0];
+				ActionElement readAction = new LinkAnnotationElement(read.Atom, read.Host).EntryA;
+				Assert.Equal("https://example.org/", new UriActionElement(readAction.Atom, readAction.Host).EntryURI);
+			}
+		}
+
+		[Fact]
+		public void AFontsDescriptorIsReadAndChanged()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				PageObjectElement page = FirstPage(doc);
+				Type1FontElement font = new Type1FontElement(page, CreationOptions.Direct);
+				IndirectObject descriptorObject = new IndirectObject();
+				descriptorObject.Atom = new DictAtom();
+				doc.ObjectSoup.Add(descriptorObject);
+				FontDescriptorElement descriptor = new FontDescriptorElement(descriptorObject);
+				descriptor.EntryFontName = "Example-Bold";
+				descriptor.EntryFlags = 32;
+				font.EntryFontDescriptor = descriptor;
+
+				FontDescriptorElement read = new Type1FontElement(font.Atom, font.Host).EntryFontDescriptor;
+				Assert.Equal("Example-Bold", read.EntryFontName);
+				Assert.Equal(32, read.EntryFlags);
+			}
+		}
+
+		[Fact]
+		public void AColourSpaceInThePageResourcesReadsBackAsItsKind()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				PageObjectElement page = FirstPage(doc);
+				ResourceElement resources = new ResourceElement(page, CreationOptions.Direct);
+				resources.EntryColorSpace = new DictElement<ColorSpaceElement>(page, CreationOptions.Direct);
+				resources.EntryColorSpace["CS0"] = new ColorSpaceElement(new NameAtom("DeviceRGB"), page.Host);
+				page.EntryResources = resources;
+
+				ColorSpaceElement read = FirstPage(doc).EntryResources.EntryColorSpace["CS0"];
+				Assert.IsType<DeviceColorSpaceElement>(read);
+				Assert.Equal(ColorSpaceType.DeviceRGB, read.ColorSpace);
+			}
+		}
+
+		[Fact]
+		public void AnElementOnlyWrapsTheAtomKindItStandsFor()
+		{
+			using (Doc doc = new Doc())
+			{
+				IndirectObject host = doc.ObjectSoup.Catalog;
+				Assert.Throws<ArgumentException>(() => new DictElement<Element>(new NameAtom("DeviceRGB"), host));
+				Assert.Throws<ArgumentException>(() => new ArrayElement<Element>(new DictAtom(), host));
+				Assert.Throws<ArgumentException>(() => new ColorSpaceElement(new NumAtom(1), host));
+				Assert.Throws<NullReferenceException>(() => new Element().Assign(new NameAtom("X"), null));
+			}
+		}
+
+		[Fact]
+		public void AnUnassignedElementRefusesAccessAndClonesToNull()
+		{
+			CatalogElement catalog = new CatalogElement();
+			Assert.Throws<ArgumentException>(() => catalog.DictAtom);
+			Assert.Null(catalog.Clone());
+			Assert.False(catalog.Equals(null));
+		}
+
+		[Fact]
+		public void EntryVersionsDefaultByTheKindOfElement()
+		{
+			// A dictionary of typed values accepts any key; a plain element knows none but private
+			// names (fifth character an underscore).
+			Assert.Equal(PDFVersion.PDF10, new DictElement<Element>().GetEntryVersion("AnyKey"));
+			Assert.Equal(PDFVersion.None, new Element().GetEntryVersion("AnyKey"));
+			Assert.Equal(PDFVersion.PDF10, new Element().GetEntryVersion("ABCD_Private"));
+		}
+
+		[Fact]
+		public void DestinationNamesConvertToTheirTypes()
+		{
+			Assert.Equal(DestinationType.FitBH, DestinationElement.GetDestinationType("FitBH"));
+			Assert.Equal(DestinationType.XYZ, DestinationElement.GetDestinationType("XYZ"));
+			Assert.Equal(DestinationType.None, DestinationElement.GetDestinationType("fit"));
+			Assert.Equal(DestinationType.None, DestinationElement.GetDestinationType((string)null));
+		}
+
+		[Fact]
+		public void TheCacheDropsTheLeastRecentlyUsedItemsOnceOverItsSize()
+		{
+			Cache<string, int> cache = new Cache<string, int>(4);
+			for (int i = 0; i < 5; i++)
+			{
+				cache.Add("k" + i, i);
+				Thread.Sleep(2);
+			}
+			// A hit makes k0 recent, so k1 is now the oldest; the sixth add purges one item.
+			Assert.True(cache.TryGetValue("k0", out int value));
+			Assert.Equal(0, value);
+			Thread.Sleep(2);
+			cache.Add("k5", 5);
+
+			Assert.False(cache.TryGetValue("k1", out _));
+			Assert.True(cache.TryGetValue("k0", out _));
+			Assert.True(cache.TryGetValue("k5", out _));
+		}
+	}
+}
