@@ -50,8 +50,8 @@ namespace messenger_6.ViewModel
             RemoveDocumentCommand = new RelayCommand<string>(document => Documents.Remove(document));
             PreviewCoverPageCommand = new RelayCommand(PreviewCoverPage);
             SendSettingsCommand = new RelayCommand(OpenSendSettings);
-            ContactsCommand = new RelayCommand(() => new MessageBoxContactsView { DataContext = App.Current.Locator.ServiceProvider.GetService(typeof(MessageBoxContactsViewModel)) }.ShowDialog());
-            CostRecoveryHistoryCommand = new RelayCommand(() => new MessageBoxCostRecoveryHistoryView { DataContext = App.Current.Locator.ServiceProvider.GetService(typeof(MessageBoxCostRecoveryHistoryViewModel)) }.ShowDialog());
+            ContactsCommand = new RelayCommand(OpenContacts);
+            CostRecoveryHistoryCommand = new RelayCommand(OpenCostRecoveryHistory);
             SendCommand = new RelayCommand(Send);
             LoadCoverPages();
 
@@ -170,6 +170,22 @@ namespace messenger_6.ViewModel
             {
                 new PreviewCoverPageView { DataContext = new PreviewCoverPageViewModel(SelectedCoverPage) }.ShowDialog();
             }
+        }
+
+        private void OpenContacts()
+        {
+            MessageBoxContactsViewModel viewModel = (MessageBoxContactsViewModel)App.Current.Locator.ServiceProvider.GetService(typeof(MessageBoxContactsViewModel));
+            MessageBoxContactsView view = new MessageBoxContactsView { DataContext = viewModel };
+            viewModel.OnClose += (sender, e) => view.Close();
+            view.ShowDialog();
+        }
+
+        private void OpenCostRecoveryHistory()
+        {
+            MessageBoxCostRecoveryHistoryViewModel viewModel = (MessageBoxCostRecoveryHistoryViewModel)App.Current.Locator.ServiceProvider.GetService(typeof(MessageBoxCostRecoveryHistoryViewModel));
+            MessageBoxCostRecoveryHistoryView view = new MessageBoxCostRecoveryHistoryView { DataContext = viewModel };
+            viewModel.OnClose += (sender, e) => view.Close();
+            view.ShowDialog();
         }
 
         private void OpenSendSettings()

@@ -142,6 +142,14 @@ namespace messenger_6.ViewModel
                 ProgressMessage = m.Value.Message;
             });
             messenger.Register<TokenExpiredMessage>(this, (r, m) => App.Current.OnSSOTokenExpired());
+            messenger.Register<ChangeLanguageMessage>(this, (r, m) =>
+            {
+                foreach (MenuViewModel item in Menus)
+                {
+                    item.Name = item.UnselectedDescription = (string)item.Menu.GetDisplayName();
+                    item.Description = item.Name;
+                }
+            });
             Navigate(Menu.Faxes);
         }
 
