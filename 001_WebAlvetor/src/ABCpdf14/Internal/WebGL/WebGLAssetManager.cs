@@ -412,7 +412,7 @@ namespace WebAlvetor.ABCpdf14.Internal.WebGL
 
             // Empty tessellations and Null geometry add nothing and leave the consolidation state
             // unchanged.
-            if (inGeo.Vertices == null || inGeo.Indices == null || inGeo.Type == PathObject.GeometryType.Null)
+            if (inGeo.Vertices == null || inGeo.Indices == null || inGeo.Type == PathObject.GeometryType.None)
                 return;
 
             // HasAlpha only ever turns on during a build. Nothing here resets it to false after

@@ -22,6 +22,10 @@ using WebAlvetor.ABCpdf14.Operations;
 using WebAlvetor.FlashEngine;
 
 using Path = WebAlvetor.ABCpdf14.Internal.Xps.Markup.Path;
+using BlendMode = WebAlvetor.ABCpdf14.Exporters.BlendMode;
+using TextObject = WebAlvetor.ABCpdf14.Exporters.TextObject;
+using GraphicsState = WebAlvetor.ABCpdf14.Internal.Render.GraphicsState;
+using IccProfile = WebAlvetor.ABCpdf14.Exporters.IccProfile;
 
 namespace WebAlvetor.ABCpdf14.Internal.Xps
 {
@@ -311,7 +315,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Xps
         {
             var settings = new PathObject.TessellationSettings(PathObject.GeometryType.Lines, PathObject.TessellationFlags.UseVertexFlags, 0);
             PathTessellation tesselation = path.GenerateTessellation(settings);
-            if (tesselation.Type == PathObject.GeometryType.Empty) return;
+            if (tesselation.Type == PathObject.GeometryType.None) return;
 
             Path p = new Path();
 
@@ -1016,7 +1020,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Xps
             bool collapse = true;
             for (n1 = 0; n1 < ptlen; n1++)
             {
-                if (t[n1] == ClipRegion.PointType.Move)
+                if (t[n1] == ClipRegion.PointType.Start)
                 {
                     count = 1;
                     first = s[n1];
@@ -1058,7 +1062,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Xps
             {
                 if (s[n1] != null)
                 {
-                    if (t[n1] == ClipRegion.PointType.Move)
+                    if (t[n1] == ClipRegion.PointType.Start)
                     {
                         if (ss.Length > 0) ss.Append(' ');
                         ss.Append(am.bkj(1512667245)).Append(s[n1]);
@@ -1092,7 +1096,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Xps
             for (int n1 = 0; n1 < pt.Vertices.Length; n1++)
             {
                 ClipRegion.PointType t = (ClipRegion.PointType)(pt.Flags[n1] & 0x7F);
-                if (t == ClipRegion.PointType.Move)
+                if (t == ClipRegion.PointType.Start)
                 {
                     Point p = TransformPoint(pt.Vertices[n1].X, pt.Vertices[n1].Y, m);
                     if (ss.Length > 0) ss.Append(' ');
