@@ -32,6 +32,9 @@ namespace messenger_6
         public Theme SelectedTheme { get; set; } = Theme.Light;
         public string SelectedSharedAddressBookpath { get; set; }
 
+        // The login screen's view model of this session; it keeps what the user signed in with.
+        private LoginViewModel loginViewModel;
+
         // The dialogs that their view models close again.
         public TagView TagView { get; set; }
         public SignatureView SignatureView { get; set; }
@@ -108,9 +111,20 @@ namespace messenger_6
             });
         }
 
+        /// <summary>
+        /// Signs out from the home view's menu: the login screen saves its settings, then the
+        /// session ends.
+        /// </summary>
+        public void OnLogout()
+        {
+            loginViewModel?.OnLogOut();
+            OnSSOTokenExpired(false);
+        }
+
         private void ShowLogin()
         {
-            ((View.MainWindow)MainWindow).ShowContent(new LoginView { DataContext = Locator.ServiceProvider.GetRequiredService<LoginViewModel>() });
+            loginViewModel = Locator.ServiceProvider.GetRequiredService<LoginViewModel>();
+            ((View.MainWindow)MainWindow).ShowContent(new LoginView { DataContext = loginViewModel });
         }
     }
 

@@ -103,17 +103,27 @@ namespace messenger_6.ViewModel
         public string UserName => User.Name;
 
         /// <summary>
-        /// Subscribes the home screen to the navigation messages the screens send, once, and
-        /// opens the fax folders.
+        /// Called by the home view when it is shown after a sign-in: subscribes the home screen
+        /// to the navigation messages the screens send (once) and opens the fax folders of the
+        /// signed-in user's line.
         /// </summary>
         public void RegisterAllServices()
         {
-            if (registered)
-            {
-                return;
-            }
-            registered = true;
             serviceKey = User.InboundServiceKeys?.FirstOrDefault()?.Key ?? User.OutboundServiceKey?.Key;
+            OnPropertyChanged(nameof(UserName));
+            if (!registered)
+            {
+                registered = true;
+                RegisterMessages();
+            }
+            Navigate(Menu.Faxes);
+        }
+
+        private void RegisterMessages()
+        {
+            // The compose screen is made first, so that it already listens when a screen sends it
+            // recipients or documents.
+            _services.GetRequiredService<ComposeFaxViewModel>();
             IMessenger messenger = WeakReferenceMessenger.Default;
             messenger.Register<ChangeContentMessage>(this, (r, m) => Navigate(m.Value));
             messenger.Register<ChangeServiceMessage>(this, (r, m) => { serviceKey = m.Value; Navigate(Menu.Faxes); });
@@ -150,7 +160,6 @@ namespace messenger_6.ViewModel
                     item.Description = item.Name;
                 }
             });
-            Navigate(Menu.Faxes);
         }
 
         private void Navigate(Menu menu)
@@ -175,9 +184,7 @@ namespace messenger_6.ViewModel
                     CurrentContent = _services.GetRequiredService<SettingsViewModel>();
                     break;
                 case Menu.Logout:
-                    WeakReferenceMessenger.Default.UnregisterAll(this);
-                    registered = false;
-                    App.Current.OnSSOTokenExpired(false);
+                    App.Current.OnLogout();
                     break;
                 case Menu.Exit:
                     App.Current.Shutdown();
