@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
-using AM = WebAlvetor.ABCpdf14.Util.AppMessages;
 using static WebAlvetor.ABCpdf14.Elements.SignatureEntryNames;
 
 namespace WebAlvetor.ABCpdf14.Elements
 {
+	using AM = WebAlvetor.ABCpdf14.Util.AppMessages;
 	/// <summary><para>Specifies the fields that should be locked when the signature field is signed.</para></summary>
 	public class SignatureFieldLockElement : Element
 	{

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Objects;
-using AM = WebAlvetor.ABCpdf14.Util.AppMessages;
 using static WebAlvetor.ABCpdf14.Elements.SignatureEntryNames;
 
 namespace WebAlvetor.ABCpdf14.Elements
 {
+	using AM = WebAlvetor.ABCpdf14.Util.AppMessages;
 	/// <summary><para>Specifies the timestamp requirements for signing a signature field.</para></summary>
 	public class SignatureFieldTimeStampElement : Element
 	{
