@@ -43,12 +43,7 @@ namespace messenger_6.ViewModel
             // A stamp or signature picked in its dialog lands on the page being viewed.
             WeakReferenceMessenger.Default.Register<AddAnnotationMessage>(this, (r, m) =>
             {
-                Fax page = Pages?.ElementAtOrDefault(Math.Max(CurrentPage - 1, 0));
-                if (page != null)
-                {
-                    page.Annotations ??= new ObservableCollection<messenger_6.Model.Annotation>();
-                    page.Annotations.Add((messenger_6.Model.Annotation)m.Value);
-                }
+                Pages?.ElementAtOrDefault(Math.Max(CurrentPage - 1, 0))?.Annotations.Add((messenger_6.Model.Annotation)m.Value);
             });
         }
 
@@ -325,6 +320,9 @@ namespace messenger_6.ViewModel
                                 // distinct UniqueFileName.
                                 fax.UniqueFileName = System.IO.Path.GetFileName(_imagePath) + "_" + uniqueNumber;
                                 fax.FullPath = path;
+                                fax.Image = App.Current.FileUtility.ImageFromFile(path, false);
+                                fax.SetSizeOfImage(fax.Image);
+                                fax.Annotations = new ObservableCollection<messenger_6.Model.Annotation>();
 
                                 // Id is the 0-based frame index, one lower than the page number
                                 // shown to the user.
@@ -382,6 +380,11 @@ namespace messenger_6.ViewModel
                     // The extension comparison is case-sensitive and exact, so only ".pdf" and
                     // ".tiff" as offered by the save dialog's filter are exported. The success
                     // message is still shown for any other extension.
+                    // The page canvases first write the annotations into the page images.
+                    foreach (Fax fax in Pages)
+                    {
+                        WeakReferenceMessenger.Default.Send(new PrintDocumentAvailableMessage(fax));
+                    }
                     if (extension == ".pdf")// save as pdf
                     {
                         WebAlvetor.ABCpdf14.Doc pdf = null;

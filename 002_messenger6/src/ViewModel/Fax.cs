@@ -63,6 +63,10 @@ namespace messenger_6.ViewModel
 
         private void DeleteAnnotation(object obj)
         {
+            if (obj is Annotation annotation)
+            {
+                Annotations?.Remove(annotation);
+            }
         }
 
         #endregion

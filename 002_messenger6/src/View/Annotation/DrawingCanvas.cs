@@ -91,9 +91,10 @@ namespace messenger_6.View.Annotation
         {
             if (e.Key == Key.Delete && SelectedDrawables != null && SelectedDrawables.Count() > 0)
             {
-                foreach (Drawable item in SelectedDrawables)
+                foreach (Drawable item in SelectedDrawables.ToList())
                 {
                     this.Children.Remove(item);
+                    (this.DataContext as Fax)?.DeleteCommand.Execute(item.Annotation);
                 }
             }
         }
@@ -114,6 +115,7 @@ namespace messenger_6.View.Annotation
                 this.MouseDown -= DrawingCanvas_MouseDown;
                 this.MouseUp -= DrawingCanvas_MouseUp;
                 WeakReferenceMessenger.Default.Unregister<UpdatedDrawingModeMessage>(this);
+                WeakReferenceMessenger.Default.Unregister<PrintDocumentAvailableMessage>(this);
             }
             catch (Exception ex)
             {
@@ -137,6 +139,7 @@ namespace messenger_6.View.Annotation
                 this.MouseDown += DrawingCanvas_MouseDown;
                 this.MouseUp += DrawingCanvas_MouseUp;
                 WeakReferenceMessenger.Default.Register<UpdatedDrawingModeMessage>(this, (r, m) => this.OnDrawingModeChange(m));
+                WeakReferenceMessenger.Default.Register<PrintDocumentAvailableMessage>(this, (r, m) => this.RenderAnnotationsIntoPage(m.Value as Fax));
             }
             catch (Exception ex)
             {
@@ -628,12 +631,59 @@ namespace messenger_6.View.Annotation
             }
         }
 
+        /// <summary>
+        /// Writes this canvas's annotations into its page's image file (for export and print),
+        /// at the image's own resolution.
+        /// </summary>
+        private void RenderAnnotationsIntoPage(Fax page)
+        {
+            try
+            {
+                if (page == null || page != this.DataContext || page.Image == null || page.Width <= 0)
+                {
+                    return;
+                }
+                var drawables = this.Children.OfType<Drawable>().Where(d => !(d is CropDrawable)).ToList();
+                if (drawables.Count == 0)
+                {
+                    return;
+                }
+                double scale = page.Image.PixelWidth / page.Width;
+                var visual = new DrawingVisual();
+                using (DrawingContext drawingContext = visual.RenderOpen())
+                {
+                    drawingContext.DrawImage(page.Image, new Rect(0, 0, page.Image.PixelWidth, page.Image.PixelHeight));
+                    drawingContext.PushTransform(new ScaleTransform(scale, scale));
+                    foreach (var drawable in drawables)
+                    {
+                        drawable.RenderToDrawingContext(drawingContext);
+                    }
+                }
+                var bitmap = new RenderTargetBitmap(page.Image.PixelWidth, page.Image.PixelHeight, 96, 96, PixelFormats.Pbgra32);
+                bitmap.Render(visual);
+                var encoder = new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(bitmap));
+                using (var file = System.IO.File.Create(page.FullPath))
+                {
+                    encoder.Save(file);
+                }
+            }
+            catch (Exception ex)
+            {
+                this.LogHelper.WriteException(ex, ErrorSeverity.Error);
+            }
+        }
+
         private void DeleteCropDrawables()
         {
             try
             {
                 for (int i = 0; i < this.Children.Count; i++)
                 {
+                    if (this.Children[i] is CropDrawable)
+                    {
+                        this.Children.RemoveAt(i--);
+                    }
                 }
             }
             catch (Exception ex)
