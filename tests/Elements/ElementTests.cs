@@ -20,6 +20,14 @@ namespace WebAlvetor.Tests
 			return new PageObjectElement(doc.ObjectSoup[doc.Page]);
 		}
 
+		private static IndirectObject NewDictionaryObject(Doc doc)
+		{
+			IndirectObject obj = new IndirectObject();
+			obj.Atom = new DictAtom();
+			doc.ObjectSoup.Add(obj);
+			return obj;
+		}
+
 		[Fact]
 		public void CatalogAndPagesAreReadAndChangedThroughTheirElements()
 		{
@@ -43,14 +51,16 @@ namespace WebAlvetor.Tests
 			{
 				doc.Page = doc.AddPage();
 				PageObjectElement page = FirstPage(doc);
-				TextAnnotationElement note = new TextAnnotationElement(page, CreationOptions.Direct);
+				TextAnnotationElement note = new TextAnnotationElement(NewDictionaryObject(doc));
 				note.EntryContents = "Checked";
 				note.EntryOpen = true;
 				page.EntryAnnots = new ArrayElement<AnnotationElement>(page, CreationOptions.Direct) { note };
 
-				AnnotationElement read = FirstPage(doc).EntryAnnots[0];
+				ArrayElement<AnnotationElement> annots = FirstPage(doc).EntryAnnots;
+				Assert.Equal(1, annots.Count);
+				TextAnnotationElement read = new TextAnnotationElement(annots.ArrayAtom[0], annots.Host);
 				Assert.Equal("Checked", read.EntryContents);
-				Assert.True(new TextAnnotationElement(read.Atom, read.Host).EntryOpen);
+				Assert.True(read.EntryOpen);
 			}
 		}
 
@@ -81,15 +91,19 @@ namespace WebAlvetor.Tests
 			{
 				doc.Page = doc.AddPage();
 				PageObjectElement page = FirstPage(doc);
-				LinkAnnotationElement link = new LinkAnnotationElement(page, CreationOptions.Direct);
+				LinkAnnotationElement link = new LinkAnnotationElement(NewDictionaryObject(doc));
 				UriActionElement action = new UriActionElement(page, CreationOptions.Direct);
+				// The library names action kinds through its hidden-string table, as its own
+				// callers do (ScreenAnnotation sets EntryS the same way).
+				action.EntryS = am.bkj(1512993118);
 				action.EntryURI = "https://example.org/";
 				link.EntryA = action;
 				page.EntryAnnots = new ArrayElement<AnnotationElement>(page, CreationOptions.Direct) { link };
 
-				AnnotationElement read = FirstPage(doc).EntryAnnots[0];
-				ActionElement readAction = new LinkAnnotationElement(read.Atom, read.Host).EntryA;
-				Assert.Equal("https://example.org/", new UriActionElement(readAction.Atom, readAction.Host).EntryURI);
+				ArrayElement<AnnotationElement> annots = FirstPage(doc).EntryAnnots;
+				LinkAnnotationElement read = new LinkAnnotationElement(annots.ArrayAtom[0], annots.Host);
+				UriActionElement readAction = Assert.IsType<UriActionElement>(read.EntryA);
+				Assert.Equal("https://example.org/", readAction.EntryURI);
 			}
 		}
 
@@ -101,10 +115,7 @@ namespace WebAlvetor.Tests
 				doc.Page = doc.AddPage();
 				PageObjectElement page = FirstPage(doc);
 				Type1FontElement font = new Type1FontElement(page, CreationOptions.Direct);
-				IndirectObject descriptorObject = new IndirectObject();
-				descriptorObject.Atom = new DictAtom();
-				doc.ObjectSoup.Add(descriptorObject);
-				FontDescriptorElement descriptor = new FontDescriptorElement(descriptorObject);
+				FontDescriptorElement descriptor = new FontDescriptorElement(NewDictionaryObject(doc));
 				descriptor.EntryFontName = "Example-Bold";
 				descriptor.EntryFlags = 32;
 				font.EntryFontDescriptor = descriptor;
