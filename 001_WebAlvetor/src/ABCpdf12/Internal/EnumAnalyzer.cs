@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 
-namespace WebAlvetor.ABCpdf12.Internal
+namespace WebAlvetor.ABCpdf14.Internal
 {
     static class EnumAnalyzer<T>
     {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using WebAlvetor.ABCpdf14.Internal;
-using static WebAlvetor.ABCpdf14.Internal.GraphicsUtils;
 using static WebAlvetor.ABCpdf14.Internal.WebGL.ShaderBase;
 using static WebAlvetor.ABCpdf14.Internal.WebGL.TriangleSetShader_Color_Light;
 using static WebAlvetor.ABCpdf14.Internal.WebGL.TriangleSetShader_Texture_Light;

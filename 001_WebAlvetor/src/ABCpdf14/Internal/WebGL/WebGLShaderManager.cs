@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using WebAlvetor.ABCpdf14.Internal;
-using static WebAlvetor.ABCpdf14.Internal.GraphicsUtils;
 using static WebAlvetor.ABCpdf14.Internal.WebGL.ShaderBase;
 using static WebAlvetor.ABCpdf14.Internal.WebGL.TriangleSetShader_Color;
 using static WebAlvetor.ABCpdf14.Internal.WebGL.TriangleSetShader_Color_Light;
