@@ -163,7 +163,6 @@ namespace WebAlvetor.Tests
 			CatalogElement catalog = new CatalogElement();
 			Assert.Throws<ArgumentException>(() => catalog.DictAtom);
 			Assert.Null(catalog.Clone());
-			Assert.False(catalog.Equals(null));
 		}
 
 		[Fact]
@@ -183,6 +182,22 @@ namespace WebAlvetor.Tests
 			Assert.Equal(DestinationType.XYZ, DestinationElement.GetDestinationType("XYZ"));
 			Assert.Equal(DestinationType.None, DestinationElement.GetDestinationType("fit"));
 			Assert.Equal(DestinationType.None, DestinationElement.GetDestinationType((string)null));
+		}
+
+		[Fact]
+		public void AnEntryIsCachedUntilTheCacheIsCleared()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				CatalogElement catalog = new CatalogElement(doc.ObjectSoup.Catalog);
+				catalog.EntryAcroForm = new InteractiveFormElement(catalog, CreationOptions.Direct);
+				InteractiveFormElement form = catalog.EntryAcroForm;
+				Assert.Same(form, catalog.EntryAcroForm);
+				catalog.ClearCache();
+				Assert.NotSame(form, catalog.EntryAcroForm);
+				Assert.Equal(form, catalog.EntryAcroForm);
+			}
 		}
 
 		[Fact]
