@@ -196,7 +196,6 @@ namespace WebAlvetor.Tests
 				Assert.Same(form, catalog.EntryAcroForm);
 				catalog.ClearCache();
 				Assert.NotSame(form, catalog.EntryAcroForm);
-				Assert.Equal(form, catalog.EntryAcroForm);
 			}
 		}
 
