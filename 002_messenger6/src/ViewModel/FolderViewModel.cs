@@ -92,7 +92,7 @@ namespace messenger_6.ViewModel
 
         private void RenameFolder()
         {
-
+            ((HomeViewModel)App.Current.Locator.ServiceProvider.GetService(typeof(HomeViewModel))).RenameFolder(this);
         }
 
         private async void onOkDelete(object sender, RoutedEventArgs e)

@@ -33,6 +33,7 @@ namespace messenger_6.ViewModel
         private string newFolderName;
         private string serviceKey;
         private bool registered;
+        private FolderViewModel folderToRename;
 
         public HomeViewModel(IFaxService faxService, IContactService contactService, IServiceProvider services)
         {
@@ -47,7 +48,7 @@ namespace messenger_6.ViewModel
             OpenFaxCommand = new RelayCommand<FaxDocumentViewModel>(OpenFax);
             SearchCommand = new RelayCommand(Search);
             CreateFolderCommand = new RelayCommand(CreateFolder);
-            OpenCreateFolderCommand = new RelayCommand(() => new FolderView { DataContext = this }.ShowDialog());
+            OpenCreateFolderCommand = new RelayCommand(() => { folderToRename = null; NewFolderName = string.Empty; new FolderView { DataContext = this }.ShowDialog(); });
         }
 
         public ObservableCollection<MenuViewModel> Menus { get; } = new ObservableCollection<MenuViewModel>();
@@ -261,18 +262,41 @@ namespace messenger_6.ViewModel
             CurrentContent = results;
         }
 
+        /// <summary>
+        /// The folder dialog renames the given folder (instead of creating one).
+        /// </summary>
+        public void RenameFolder(FolderViewModel folder)
+        {
+            folderToRename = folder;
+            NewFolderName = folder.Name;
+            new FolderView { DataContext = this }.ShowDialog();
+        }
+
         private async void CreateFolder()
         {
             if (string.IsNullOrWhiteSpace(NewFolderName) || string.IsNullOrEmpty(serviceKey))
             {
                 return;
             }
-            FolderCreateResponseModel response = await _faxService.CreateFolder(serviceKey, NewFolderName.Trim());
-            if (response?.folderCreate?.folder?.id == null)
+            if (folderToRename != null)
             {
-                MessageBoxService.Show(response?.Message ?? "CreateFolderFailedMessage");
-                return;
+                FolderUpdateResponseModel updated = await _faxService.UpdateFolder(folderToRename.ServiceKey, folderToRename.Id, NewFolderName.Trim());
+                if (updated?.folderUpdate?.folder?.id == null)
+                {
+                    MessageBoxService.Show(updated?.Message ?? "RenameFolderFailedMessage");
+                    return;
+                }
             }
+            else
+            {
+                FolderCreateResponseModel response = await _faxService.CreateFolder(serviceKey, NewFolderName.Trim());
+                if (response?.folderCreate?.folder?.id == null)
+                {
+                    MessageBoxService.Show(response?.Message ?? "CreateFolderFailedMessage");
+                    return;
+                }
+            }
+            folderToRename = null;
             NewFolderName = string.Empty;
             await LoadFolders();
         }
