@@ -681,10 +681,24 @@ namespace WebAlvetor.ABCpdf14
 
 		#region Save
 
+		/// <summary>
+		/// The path's extension picks the format: SWF writes the current page as a movie, the
+		/// types that have an exporter (XPS, DOCX, HTML) go through it, anything else is PDF.
+		/// </summary>
 		[Category("Operation"), Description("Save the document as a file.")]
 		public virtual void Save(string path)
 		{
-			string problem = SaveAsPdf(path, null, null);
+			string problem;
+			if (string.Equals(Path.GetExtension(path), ".swf", StringComparison.OrdinalIgnoreCase))
+			{
+				using (FileStream stream = new FileStream(path, FileMode.Create, FileAccess.ReadWrite))
+					SwfUtils.SaveAsSwf(this, stream, SaveOptions.Template, SaveOptions.TemplateData != null ? SaveOptions.TemplateData._data : null, out problem);
+			}
+			else if (ExporterFactory.HasExporter(path))
+				XUtils.SaveWithExporter(this, mDoc, SaveOptions.mOptions, path, out problem);
+			else
+				problem = SaveAsPdf(path, null, null);
+			GC.KeepAlive(this);
 			if (problem != null) throw PDFException.Create(problem);
 		}
 
