@@ -12,5 +12,14 @@ namespace WebAlvetor.ABCpdf14.Internal
         }
 
         public byte[] ToBytes() => Data.ToBytes();
+
+        /// <summary>
+        /// Gives the bytes back to the engine; the span is empty afterwards.
+        /// </summary>
+        public void Free()
+        {
+            if (Data.Ptr != IntPtr.Zero) NAtom.FreeData(Data.Ptr);
+            Data = default(ByteSpan);
+        }
     }
 }

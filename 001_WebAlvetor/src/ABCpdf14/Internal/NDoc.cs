@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -1221,6 +1222,22 @@ namespace WebAlvetor.ABCpdf14.Internal
             return Product.Uses32Bit
                 ? Methods.FormatString_32(p, text, length, font.P, name, flag1, flag2, flag3, flag4, style.P, size, mode, x, y, width, height, writeStream, streamData, writeString, stringData)
                 : Methods.FormatString_64(p, text, length, font.P, name, flag1, flag2, flag3, flag4, style.P, size, mode, x, y, width, height, writeStream, streamData, writeString, stringData);
+        }
+
+        /// <summary>
+        /// Measures text in a font object with the engine's own measurer: lines receives the count
+        /// of lines and outVals, when given, the values the engine hands back for the text.
+        /// valsName names those values for the caller; the engine call has no slot for it.
+        /// </summary>
+        public static double MeasureText(NIndirectObject font, string text, ref MeasureTextParams par, string valsName, out int lines, IList<double> outVals)
+        {
+            NativeInvoke.NI();
+            lines = 0;
+            NAtom.AddItem add = outVals == null ? null : (IntPtr list, int count) => { for (int i = 0; i < count; i++) outVals.Add(BitConverter.Int64BitsToDouble(Marshal.ReadInt64(list, i * 8))); };
+            int length = text == null ? 0 : text.Length;
+            double result = Product.Uses32Bit ? Methods.MeasureText_32(ManagedInvoke.Data, font.P, text, length, ref par, ref lines, add) : Methods.MeasureText_64(ManagedInvoke.Data, font.P, text, length, ref par, ref lines, add);
+            GC.KeepAlive(add);
+            return result;
         }
 
         public double MeasureText(NFont font, string text, int len, ref MeasureTextParams par, ref int outWidthChars, NAtom.AddItem add)

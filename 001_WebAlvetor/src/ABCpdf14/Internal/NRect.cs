@@ -246,7 +246,7 @@ internal partial struct NRect : INOwnedPtr, INPtr
 			/// Within D, only the String setter calls NativeInvoke.NI() before the native call.
 			/// Every other member of D goes straight to the library.
 			/// </summary>
-			public string String { set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutString32(this.koz,value); else Delegates.PutString64(this.koz,value); } }
+			public string String { get { return Product.Uses32Bit ? Delegates.GetString32(this.koz) : Delegates.GetString64(this.koz); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutString32(this.koz,value); else Delegates.PutString64(this.koz,value); } }
 			/// <summary>
 			/// The bitness check runs on every get and every set. The getter and setter can only
 			/// reach different libraries if Product.Uses32Bit changes between calls.

@@ -131,6 +131,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// The ID -2 asks put_Item to add the object rather than replace a given ID; the returned
 		/// int comes straight from that call.
 		/// </summary>
+		/// <summary>
+		/// The object with that id, as get_Item gives it.
+		/// </summary>
+		[System.Runtime.CompilerServices.IndexerName("ItemAt")]
+		public NIndirectObject this[int id, ManagedResourceManager.InvokeDelegate invoke] {get {return get_Item(id,invoke);}}
 		public NIndirectObject get_Item(int id, ManagedResourceManager.InvokeDelegate invoke) {return new NIndirectObject(Product.Uses32Bit ? NativeMethods.GetItem32(mPtr,id,invoke) : NativeMethods.GetItem64(mPtr,id,invoke));}
 		/// <summary>
 		/// An id of -2 adds the object under a new id; the answer is the id used.

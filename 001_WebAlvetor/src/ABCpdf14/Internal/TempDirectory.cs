@@ -16,6 +16,7 @@ using WebAlvetor.ABCpdf14.Objects;
 
 #pragma warning disable 1591
 
+using SafePInvoke = WebAlvetor.TaskGarden.SafePInvoke;
 namespace WebAlvetor.ABCpdf14.Internal
 {
 	/// <summary>

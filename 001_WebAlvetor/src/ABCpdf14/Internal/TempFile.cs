@@ -11,6 +11,7 @@ using WebAlvetor.ABCpdf14.Objects;
 
 #pragma warning disable 1591
 
+using SafePInvoke = WebAlvetor.TaskGarden.SafePInvoke;
 namespace WebAlvetor.ABCpdf14.Internal
 {
 	/// <summary>

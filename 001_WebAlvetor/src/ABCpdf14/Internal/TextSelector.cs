@@ -824,7 +824,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 				}
 
 				Page page = tc.Owner as Page;
-				if (tc.Owner is FormXObject || page != null)
+				if (tc.Owner is Objects.FormXObject || page != null)
 				{
 					// Removal ranges add no BDC, so they are left out of the count of MCIDs
 					// needed.

@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using WebAlvetor.FlashEngine;
 
+using SafePInvoke = WebAlvetor.TaskGarden.SafePInvoke;
 namespace WebAlvetor.ABCpdf14.Internal
 {
     internal static partial class Utilities
@@ -1088,7 +1089,7 @@ namespace WebAlvetor.ABCpdf14.Internal
         /// Extensions are compared after the same extraction, so ".pdf" and "x.pdf" both match
         /// "pdf", ignoring case.
         /// </summary>
-        public static bool HasFileExtension(string path, string[] extensions)
+        public static bool HasFileExtension(string path, params string[] extensions)
         {
             var ext = FindFileExtension(path);
 
@@ -1108,6 +1109,18 @@ namespace WebAlvetor.ABCpdf14.Internal
         /// after that dot. For example, "dir.v2/file" gives "" and "a.tar.gz" gives "gz". Null
         /// gives null.
         /// </summary>
+        /// <summary>
+        /// The file extensions, without the dot, that ExporterFactory saves through an exporter.
+        /// </summary>
+        public const string ExportTypeXPS = "xps";
+        public const string ExportTypeDocX = "docx";
+        public const string ExportTypeHTM = "htm";
+        public const string ExportTypeHTML = "html";
+        /// <summary>
+        /// Exported pages name their images by paths relative to the page's own folder.
+        /// </summary>
+        public const string ImagePathRoot = "./";
+
         public static string FindFileExtension(string inPath)
         {
             if (inPath == null)
@@ -2230,6 +2243,25 @@ namespace WebAlvetor.ABCpdf14.Internal
                 Dispose(true);
                 System.GC.SuppressFinalize(this);
             }
+
+            private void Dispose(bool disposing)
+            {
+                if (disposedValue) return;
+                if (mM_hLibraryHandle != System.IntPtr.Zero) NativeLibrary.Free(mM_hLibraryHandle);
+                mM_hLibraryHandle = System.IntPtr.Zero;
+                disposedValue = true;
+            }
+
+            /// <summary>
+            /// The exported function as a delegate of the given type, or null when the library or
+            /// the function is missing.
+            /// </summary>
+            public System.Delegate GetDelegate(string name, System.Type type)
+            {
+                nint address;
+                if (mM_hLibraryHandle == System.IntPtr.Zero || !NativeLibrary.TryGetExport(mM_hLibraryHandle, name, out address)) return null;
+                return Marshal.GetDelegateForFunctionPointer(address, type);
+            }
         }
 
         public sealed partial class MonitorSettings
@@ -2301,6 +2333,18 @@ namespace WebAlvetor.ABCpdf14.Internal
 
             public MonitorSettings()
             {
+            }
+
+            /// <summary>
+            /// Reads the screen's DPI once; the scale percentage is relative to 96 DPI.
+            /// </summary>
+            private static void _Initialize()
+            {
+                if (mM_bDwmInitialized) return;
+                using (var graphics = System.Drawing.Graphics.FromHwnd(System.IntPtr.Zero))
+                    mM_dDwmDefaultDpi = new PointD(graphics.DpiX, graphics.DpiY);
+                mM_iDwmScalePercentage = (int)System.Math.Round(mM_dDwmDefaultDpi.X * 100 / 96);
+                mM_bDwmInitialized = true;
             }
 
             #region DPI Awareness

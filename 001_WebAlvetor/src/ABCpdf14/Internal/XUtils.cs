@@ -638,7 +638,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			// The winner so far
 			XFontT	winner = null;
 			int		winnerWeightDist = 0;
-			NFont	winnerNFont = null;
+			NFont	winnerNFont = default;
 			bool?	winnerExotic = null;
 			string	winnerName = null;
 
@@ -1711,7 +1711,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 				// Winner!
 				return image;
 			}
-			else if (final is FormXObject form)
+			else if (final is Objects.FormXObject form)
 			{
 				XPoint[] pts = form.BBox.GetCorners();
 				var innerTm = form.Matrix;
