@@ -34,6 +34,8 @@ namespace messenger_6.ViewModel
         private string serviceKey;
         private bool registered;
         private FolderViewModel folderToRename;
+        private FaxDocumentViewModel selectedFax;
+        private FolderViewModel moveTargetFolder;
 
         public HomeViewModel(IFaxService faxService, IContactService contactService, IServiceProvider services)
         {
@@ -48,6 +50,7 @@ namespace messenger_6.ViewModel
             OpenFaxCommand = new RelayCommand<FaxDocumentViewModel>(OpenFax);
             SearchCommand = new RelayCommand(Search);
             CreateFolderCommand = new RelayCommand(CreateFolder);
+            MoveFaxCommand = new RelayCommand(MoveFax);
             OpenCreateFolderCommand = new RelayCommand(() => { folderToRename = null; NewFolderName = string.Empty; new FolderView { DataContext = this }.ShowDialog(); });
         }
 
@@ -57,6 +60,22 @@ namespace messenger_6.ViewModel
         public ICommand SearchCommand { get; }
         public ICommand CreateFolderCommand { get; }
         public ICommand OpenCreateFolderCommand { get; }
+        public ICommand MoveFaxCommand { get; }
+
+        /// <summary>
+        /// The fax chosen in the fax list, and the folder it is to be moved to.
+        /// </summary>
+        public FaxDocumentViewModel SelectedFax
+        {
+            get { return selectedFax; }
+            set { SetProperty(ref selectedFax, value); }
+        }
+
+        public FolderViewModel MoveTargetFolder
+        {
+            get { return moveTargetFolder; }
+            set { SetProperty(ref moveTargetFolder, value); }
+        }
 
         public object CurrentContent
         {
@@ -301,6 +320,25 @@ namespace messenger_6.ViewModel
             await LoadFolders();
         }
 
+        /// <summary>
+        /// Moves the chosen fax into the chosen folder (one that takes faxes), then shows the
+        /// current folder again.
+        /// </summary>
+        private async void MoveFax()
+        {
+            if (SelectedFax == null || MoveTargetFolder == null || !MoveTargetFolder.Droppable)
+            {
+                return;
+            }
+            BaseResponseModel response = await _faxService.MoveFaxToFolder(new List<string> { SelectedFax.FaxId }, MoveTargetFolder.Id, SelectedFax.ServiceKey);
+            if (response == null || !response.IsSuccess)
+            {
+                MessageBoxService.Show(response?.Message ?? "MoveFaxFailedMessage");
+                return;
+            }
+            await LoadFolders();
+        }
+
         private void OpenFax(FaxDocumentViewModel fax)
         {
             if (fax == null)
@@ -309,7 +347,11 @@ namespace messenger_6.ViewModel
             }
             DisplayFaxViewModel displayFax = _services.GetRequiredService<DisplayFaxViewModel>();
             displayFax.Initialize(fax.FaxId, fax.ServiceKey);
-            fax.IsRead = true;
+            if (!fax.IsRead)
+            {
+                fax.IsRead = true;
+                _ = _faxService.UpdateFax(fax.ServiceKey, fax.FaxId, true);
+            }
             CurrentContent = displayFax;
         }
 
