@@ -65,7 +65,10 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 
 	internal enum BasicColorSpace { DeviceGray, DeviceRgb, DeviceCmyk }
 
-	internal enum ResourceKind { XObject }
+	/// <summary>
+	/// The resources whose names the content buffer asks the canvas for when it is written out.
+	/// </summary>
+	internal enum ResourceKind { XObject, FillAlpha, StrokeAlpha, Font }
 
 	internal enum CanvasFormat { Pdf }
 
