@@ -41,6 +41,10 @@ namespace WebAlvetor.ABCpdf14
 		internal HtmlEmbedCallback mHtmlEmbedCallback;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		internal IFormatProvider mFormDateTimeFormat;
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private NDoc.HtmlCallback mNativeHtmlCallback;
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private NDoc.HtmlEmbedCallback mNativeHtmlEmbedCallback;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private XColor mColor;
@@ -72,6 +76,40 @@ namespace WebAlvetor.ABCpdf14
 			if (mDoc.IsNull)
 				throw PDFException.Create("Unable to create document.");
 			Initialize(null);
+			// The engine reports HTML stages and embedded objects through these; the delegates are
+			// kept in fields for as long as the native document may call them.
+			mNativeHtmlCallback = OnHtml;
+			mDoc.SetHost(mNativeHtmlCallback);
+			mNativeHtmlEmbedCallback = OnHtmlEmbed;
+			mDoc.SetHtmlEmbedCallback(mNativeHtmlEmbedCallback);
+		}
+
+		/// <summary>
+		/// Hands a stage of an HTML import to the callback set through HtmlOptions.
+		/// </summary>
+		private void OnHtml(string name, object page)
+		{
+			if (mHtmlCallback != null)
+				mHtmlCallback(name, page);
+		}
+
+		/// <summary>
+		/// Hands an object embedded in HTML to the callback set through HtmlOptions, then passes
+		/// the parameters it removed, added or changed back to the engine.
+		/// </summary>
+		private void OnHtmlEmbed(string url, string baseUrl, int embedType, bool caseSensitive, IntPtr paramSource, int paramSize, IntPtr paramList, int paramCount, IntPtr extraParam)
+		{
+			if (mHtmlEmbedCallback == null)
+				return;
+			HtmlParameterDictionary parameters = new HtmlParameterDictionary(paramSize, paramList, paramCount, caseSensitive);
+			HtmlEmbedInfo info = new HtmlEmbedInfo(caseSensitive, parameters);
+			info.SetUrls(url, baseUrl);
+			info.SetEmbedType((HtmlEmbedType)embedType);
+			mHtmlEmbedCallback(this, info);
+			int[] removeList;
+			HtmlParameterStruct[] modifyList;
+			parameters.GetModifications(out removeList, out modifyList);
+			mDoc.UpdateHtmlParams(info.BaseUrl, paramSource, removeList, removeList != null ? removeList.Length : 0, paramSize, modifyList, modifyList != null ? modifyList.Length : 0, extraParam);
 		}
 
 		/// <summary>
