@@ -133,10 +133,10 @@ namespace WebAlvetor.FlashWrite
 				writer.WriteInt16(mFocalPoint.RawInt16);
 				// Type byte, gradient, and the 2-byte focal point.
 				return 3 + byteCount;
-			case SwfFillStyleType.NonSmoothTiledBitmap:
-			case SwfFillStyleType.NonSmoothClippedBitmap:
-			case SwfFillStyleType.SmoothTiledBitmap:
-			case SwfFillStyleType.SmoothClippedBitmap:
+			case SwfFillStyleType.AliasedBitmapTile:
+			case SwfFillStyleType.AliasedBitmap:
+			case SwfFillStyleType.AntiAliasedBitmapTile:
+			case SwfFillStyleType.AntiAliasedBitmap:
 				writer.WriteByte((byte) mType);
 
 				writer.WriteUInt16(mDefineBitsId.Id);

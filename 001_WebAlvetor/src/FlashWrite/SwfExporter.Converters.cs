@@ -21,6 +21,32 @@ namespace WebAlvetor.FlashWrite
             }
 
             /// <summary>
+            /// A page-space matrix (none is the identity) as the place matrix of content that was
+            /// itself converted into Flash space.
+            /// </summary>
+            public void TransformMatrix(MatrixD matrix, out SwfMatrix outV)
+            {
+                ShapeTransform identity = new ShapeTransform(1.0, 0.0, 0.0);
+                outV = new SwfMatrix(FlashSnap(matrix, ref identity));
+            }
+
+            /// <summary>
+            /// The place matrix of a shape whose coordinates were written through transform.
+            /// </summary>
+            public void TransformShape(MatrixD matrix, ref ShapeTransform transform, out SwfMatrix outV)
+            {
+                outV = new SwfMatrix(FlashSnap(matrix, ref transform));
+            }
+
+            /// <summary>
+            /// A page-space length, such as a line width, in Flash units.
+            /// </summary>
+            public double FlashSnapDistance(double distance)
+            {
+                return distance * scale;
+            }
+
+            /// <summary>
             /// The matrix taken on into Flash space.
             /// </summary>
             protected void ToFlash(MatrixD matrix)
@@ -30,15 +56,16 @@ namespace WebAlvetor.FlashWrite
             }
 
             /// <summary>
-            /// The matrix that places a shape whose coordinates were written through transform
-            /// (scaled by transform.Scale after the transform's translation): it undoes the
-            /// transform, then applies matrix (none is the identity) and goes on into Flash space.
+            /// The matrix that places content converted into Flash space (p to p * scale - offset)
+            /// and then written through transform (scaled by transform.Scale after the transform's
+            /// translation): it undoes both, applies matrix (none is the identity) and converts the
+            /// result into Flash space again.
             /// </summary>
             protected MatrixD ToFlash(MatrixD matrix, ref ShapeTransform transform)
             {
-                MatrixD result = matrix == null ? new MatrixD() : matrix.Clone();
-                result.Translate(-transform.TranslateX, -transform.TranslateY);
-                result.Scale(1.0 / transform.Scale, 1.0 / transform.Scale);
+                MatrixD undoTransform = new MatrixD(1.0 / transform.Scale, 0.0, 0.0, 1.0 / transform.Scale, -transform.TranslateX, -transform.TranslateY);
+                MatrixD undoFlash = new MatrixD(1.0 / scale, 0.0, 0.0, 1.0 / scale, offsetX / scale, offsetY / scale);
+                MatrixD result = new MatrixD(new MatrixD(matrix ?? new MatrixD(), undoFlash), undoTransform);
                 ToFlash(result);
                 return result;
             }

@@ -1,0 +1,130 @@
+using System.IO;
+using WebAlvetor.FlashEngine;
+using Xunit;
+using M = WebAlvetor.Tests.SwfTestMovie;
+
+namespace WebAlvetor.Tests
+{
+	/// <summary>
+	/// The action machine running a movie's frame actions: arithmetic, comparisons and branches,
+	/// read from movies written byte by byte.
+	/// </summary>
+	public class SwfMachineTests
+	{
+		static SwfMachine RunFirstFrame(byte[] swf)
+		{
+			SwfMovie movie = SwfMovie.FromStream(new MemoryStream(swf), "file:///test.swf", out string message);
+			Assert.Null(message);
+			var machine = new SwfMachine(movie);
+			machine.Advance();
+			return machine;
+		}
+
+		static SwfData Variable(SwfMachine machine, string name)
+		{
+			return (SwfData)machine.Sprite.ActionObject.GetProperty(name);
+		}
+
+		static double Number(SwfMachine machine, string name)
+		{
+			Assert.Null(Variable(machine, name).ToDouble(machine.Context, out double value));
+			return value;
+		}
+
+		static string Text(SwfMachine machine, string name)
+		{
+			Assert.Null(Variable(machine, name)._ToString(machine.Context, out string value));
+			return value;
+		}
+
+		[Fact]
+		public void ArithmeticPopsOperandsInStackOrder()
+		{
+			byte[] swf = new M()
+				.DoAction(
+					// x = 7 - 2 * 3
+					M.PushString("x"), M.PushInt(7), M.PushInt(2), M.PushInt(3), M.B(0x0C), M.B(0x0B), M.B(0x1D),
+					// q = 7 / 2, r = 7 % 4
+					M.PushString("q"), M.PushInt(7), M.PushInt(2), M.B(0x0D), M.B(0x1D),
+					M.PushString("r"), M.PushInt(7), M.PushInt(4), M.B(0x3F), M.B(0x1D),
+					// s = "a" + 1 (Add2 joins text), n = "2" + 1 with Add (always numeric)
+					M.PushString("s"), M.PushString("a"), M.PushInt(1), M.B(0x47), M.B(0x1D),
+					M.PushString("n"), M.PushString("2"), M.PushInt(1), M.B(0x0A), M.B(0x1D))
+				.Tag(1)
+				.ToArray();
+
+			SwfMachine machine = RunFirstFrame(swf);
+
+			Assert.Equal(1.0, Number(machine, "x"));
+			Assert.Equal(3.5, Number(machine, "q"));
+			Assert.Equal(3.0, Number(machine, "r"));
+			Assert.Equal("a1", Text(machine, "s"));
+			Assert.Equal(3.0, Number(machine, "n"));
+		}
+
+		[Fact]
+		public void ComparisonsDriveIfAndJump()
+		{
+			byte[] skipped = Concat(M.PushString("y"), M.PushInt(20), M.B(0x1D));
+			byte[] swf = new M()
+				.DoAction(
+					M.PushString("y"), M.PushInt(10), M.B(0x1D),
+					// 3 < 5 is true, so If skips the assignment y = 20.
+					M.PushInt(3), M.PushInt(5), M.B(0x48), M.Action(0x9D, M.U16(skipped.Length)), skipped,
+					// "1" === 1 is false, so If falls through to z = 1, and Jump skips z = 2
+					// (each assignment is 15 bytes, the Jump 5).
+					M.PushString("1"), M.PushInt(1), M.B(0x66), M.Action(0x9D, M.U16(20)),
+					M.PushString("z"), M.PushInt(1), M.B(0x1D), M.Action(0x99, M.U16(15)),
+					M.PushString("z"), M.PushInt(2), M.B(0x1D),
+					// Equals2 converts: "1" == 1.
+					M.PushString("e"), M.PushString("1"), M.PushInt(1), M.B(0x49), M.B(0x1D))
+				.Tag(1)
+				.ToArray();
+
+			SwfMachine machine = RunFirstFrame(swf);
+
+			Assert.Equal(10.0, Number(machine, "y"));
+			Assert.Equal(1.0, Number(machine, "z"));
+			Assert.True(Variable(machine, "e").ToBoolean());
+		}
+
+		[Fact]
+		public void CompressedMovieReadsLikeThePlainOne()
+		{
+			var movie = new M(version: 7, frameCount: 2)
+				.DoAction(M.PushString("v"), M.PushInt(42), M.B(0x1D))
+				.Tag(1)
+				.Tag(1);
+
+			SwfMovie plain = SwfMovie.FromStream(new MemoryStream(movie.ToArray()), null, out string message);
+			Assert.Null(message);
+			SwfMovie packed = SwfMovie.FromStream(new MemoryStream(movie.ToArray(compressed: true)), null, out message);
+			Assert.Null(message);
+
+			Assert.True(packed.Header.Compressed);
+			Assert.Equal(plain.FrameCount, packed.FrameCount);
+			Assert.Equal(plain.ByteCount, packed.ByteCount);
+			Assert.Equal(11000, packed.FrameBounds.Width);
+			Assert.Equal(42.0, Number(RunFirstFrame(movie.ToArray(compressed: true)), "v"));
+		}
+
+		[Fact]
+		public void TruncatedMovieIsRefused()
+		{
+			byte[] swf = new M().DoAction(M.PushString("v"), M.PushInt(1), M.B(0x1D)).Tag(1).ToArray();
+			byte[] truncated = new byte[swf.Length - 6];
+			System.Array.Copy(swf, truncated, truncated.Length);
+
+			Assert.Null(SwfMovie.FromStream(new MemoryStream(truncated), null, out string message));
+			Assert.NotNull(message);
+		}
+
+		static byte[] Concat(params byte[][] parts)
+		{
+			var s = new MemoryStream();
+			foreach (byte[] part in parts)
+				s.Write(part, 0, part.Length);
+			return s.ToArray();
+		}
+	}
+}
