@@ -17,8 +17,8 @@ using System.Windows;
 namespace messenger_6
 {
     /// <summary>
-    /// Starts the client: the log, the services (Locator), the string and theme resources and
-    /// the main window with the login screen. After sign-in the main window shows the home view;
+    /// Starts the client: its folders, the log, the services (Locator), the string and theme
+    /// resources and the main window with the login screen. After sign-in the main window shows the home view;
     /// when a session ends it shows the login screen again.
     /// </summary>
     public partial class App : Application
@@ -46,6 +46,10 @@ namespace messenger_6
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            foreach (string folder in new[] { Constants.SettingsFolderPath, Constants.CoverPageFolderPath, Constants.StampsFolderName, Constants.SignatureFolderName, Constants.DownloadFaxFolderName, Constants.LocalTempFolderName, Constants.DocumentTempFolderName })
+            {
+                Directory.CreateDirectory(folder);
+            }
             Model.Setting settings = Helper.GetSettings();
             LogHelper = new LogHelper(Path.Combine(Constants.DocumentData, "Logs"), settings.Loglevel);
             FileUtility = new FileUtility();
