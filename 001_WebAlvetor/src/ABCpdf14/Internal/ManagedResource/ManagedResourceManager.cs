@@ -1144,6 +1144,11 @@ namespace WebAlvetor.ABCpdf14.Internal.ManagedResource
             /// Orders keys by native pointer first, then by resource type. The same pointer can
             /// therefore hold separate entries for different resource types.
             /// </summary>
+            private static Int32 CompareNative(IntPtr a, IntPtr b)
+            {
+                return ((UInt64)(Int64)a).CompareTo((UInt64)(Int64)b);
+            }
+
             public Int32 CompareTo(ManagedResourceManager.ManagedResourceKey fIRK)
             {
                 Int32 cmp;

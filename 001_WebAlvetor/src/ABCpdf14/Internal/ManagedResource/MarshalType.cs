@@ -30,4 +30,5 @@ internal enum MarshalType : int {
     BytePtr  = Byte | IntPtr,
     GStrFunc = GFunc | LPWStr,  // pointer to a managed GFunc function that takes a string type
     GDataFunc = GFunc | BytePtr,  // pointer to a managed GFunc function that takes a byte* data type
+    PtrOrArray = IntPtr,  // the modifier bit of a pointer to one value or to an array of them
 };

@@ -9,6 +9,14 @@ namespace WebAlvetor.ABCpdf14.Internal.ManagedResource
     {
         #region Helpers
 
+        /// <summary>
+        /// Every call starts with the resource's handle pointer and the Int32 method id.
+        /// </summary>
+        public static Boolean CommonParametersAreValid(IntPtr paramList, MarshalType[] typeList)
+        {
+            return (paramList != IntPtr.Zero) && (typeList != null) && (typeList.Length >= 2) && (typeList[0] == MarshalType.IntPtr) && (typeList[1] == MarshalType.Int32);
+        }
+
         [StructLayout(LayoutKind.Auto)]
         public partial struct ParameterValidator
         {
@@ -55,6 +63,28 @@ namespace WebAlvetor.ABCpdf14.Internal.ManagedResource
             public Boolean TypesAreValid(MarshalType[] typeList, IntPtr outParamList, MarshalType[] outTypeList, MarshalType outType)
             {
                 return this.TypesAreValid(typeList) && this.TypeIsValid(outParamList, outTypeList, outType);
+            }
+
+            /// <summary>
+            /// The output list must hold exactly one value, of the type given.
+            /// </summary>
+            public Boolean TypeIsValid(IntPtr outParamList, MarshalType[] outTypeList, MarshalType outType)
+            {
+                return (outParamList != IntPtr.Zero) && (outTypeList != null) && (outTypeList.Length == 1) && (outTypeList[0] == outType);
+            }
+
+            /// <summary>
+            /// For calls with one Int64 and one pointer and no outputs: gives the two array
+            /// pointers, false when the layout is wrong or either array is missing.
+            /// </summary>
+            public Boolean ReadInt64AndPtrPtr(MarshalType[] typeList, MarshalType[] outTypeList, IntPtr paramList, out IntPtr ptr64, out IntPtr ptrPtr)
+            {
+                ptr64 = IntPtr.Zero;
+                ptrPtr = IntPtr.Zero;
+                if (!this.TypesAreValid(typeList, outTypeList) || !this.CountsEqual(paramList, 1, 0, 0, 1, 0)) return false;
+                ptr64 = this.ReadInt64Ptr(paramList);
+                ptrPtr = this.ReadPtrPtr(paramList);
+                return (ptr64 != IntPtr.Zero) && (ptrPtr != IntPtr.Zero);
             }
 
             /// <summary>
