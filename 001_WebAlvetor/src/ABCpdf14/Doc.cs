@@ -148,6 +148,9 @@ namespace WebAlvetor.ABCpdf14
 		{
 			if (disposing)
 			{
+				if (mABCChrome != null)
+					mABCChrome.Dispose();
+				mABCChrome = null;
 				DisposeExtras();
 				if (mObjects != null)
 					mObjects.Dispose();
@@ -558,10 +561,32 @@ namespace WebAlvetor.ABCpdf14
 		}
 
 		[Category("Operation"), Description("Add an image of a web page - return the image ID.")]
-		public virtual int AddImageUrl(string url) { return AddImageUrlHtml(url, false); }
+		public virtual int AddImageUrl(string url)
+		{
+			if (UsesWebPageImports())
+				return GetWebPageImports().AddImageUrl(url, HtmlOptions.BrowserWidth);
+			return AddImageUrlHtml(url, false);
+		}
 
 		[Category("Operation"), Description("Add an image of HTML - return the image ID.")]
-		public virtual int AddImageHtml(string html) { return AddImageUrlHtml(html, true); }
+		public virtual int AddImageHtml(string html)
+		{
+			if (UsesWebPageImports())
+				return GetWebPageImports().AddHtml(html, HtmlOptions.BrowserWidth);
+			return AddImageUrlHtml(html, true);
+		}
+
+		/// <summary>
+		/// The Chrome and WebKit engines import through WebPageImports; MSHtml and Gecko through
+		/// the engine's own call.
+		/// </summary>
+		private bool UsesWebPageImports()
+		{
+			EngineType engine = HtmlOptions.Engine;
+			return engine != EngineType.MSHtml && engine != EngineType.Gecko;
+		}
+
+		private WebPageImports GetWebPageImports() { return mABCChrome ?? (mABCChrome = new WebPageImports(this, false)); }
 
 		private int AddImageUrlHtml(string urlOrHtml, bool isHtml)
 		{
