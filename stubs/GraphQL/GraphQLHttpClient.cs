@@ -24,7 +24,9 @@ namespace GraphQL.Client.Http
 
     /// <summary>
     /// GraphQL over HTTP POST with a JSON body. The HttpClient's default headers (for example
-    /// the bearer token) go with every request.
+    /// the bearer token) go with every request. An HTTP status other than success throws
+    /// HttpRequestException; otherwise "data" is read as the response type and "errors" as the
+    /// error list.
     /// </summary>
     public class GraphQLHttpClient : IGraphQLClient, IDisposable
     {
@@ -72,19 +74,9 @@ namespace GraphQL.Client.Http
                 Content = new StringContent(body, Encoding.UTF8, "application/json")
             };
             using HttpResponseMessage answer = await HttpClient.SendAsync(message, cancellationToken).ConfigureAwait(false);
-            string text = await answer.Content.ReadAsStringAsync(cancellationToken).ConfigureAwait(false);
-
-            JObject json;
-            try
-            {
-                json = JObject.Parse(text);
-            }
-            catch (JsonReaderException)
-            {
-                // not a GraphQL answer (for example an HTML error page): report the HTTP status
-                answer.EnsureSuccessStatusCode();
-                throw;
-            }
+            // a failed HTTP request is an exception, as with the real client
+            answer.EnsureSuccessStatusCode();
+            JObject json = JObject.Parse(await answer.Content.ReadAsStringAsync(cancellationToken).ConfigureAwait(false));
 
             GraphQLResponse<TResponse> response = new GraphQLResponse<TResponse>();
             if (json["data"] is JToken data && data.Type != JTokenType.Null)
