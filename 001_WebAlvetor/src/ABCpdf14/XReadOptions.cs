@@ -1554,10 +1554,9 @@ namespace WebAlvetor.ABCpdf14 {
         // sees a null image.
         spo.ProcessingObject += (sender, e) => {
           // Record the page count and size of the document on the image.
-          svh.mFrameCount = e.Pages;
-          svh.mRenderResolution = e.Resolution;
-          svh.mWidth = e.Size.Width;
-          svh.mHeight = e.Size.Height;
+          svh.mFrameCount = e.Info.PageCount.GetValueOrDefault();
+          svh.mWidth = e.Info.Width.GetValueOrDefault();
+          svh.mHeight = e.Info.Height.GetValueOrDefault();
           svh.mHRes = 72;
           svh.mVRes = 72;
         };
@@ -1763,7 +1762,7 @@ namespace WebAlvetor.ABCpdf14 {
       oper.ProcessingObject += (sender, e) => {
         // Every object outside the requested frame is cancelled, so only the one frame is
         // imported.
-        if (e.Frame.Number != tf) {
+        if (e.Info.FrameNumber != tf) {
           e.Cancel = true;
           return;
         }
@@ -1785,16 +1784,11 @@ namespace WebAlvetor.ABCpdf14 {
             int id = doc.Add();
             tid = id;
 
-            doc.SetInfo(id, "Width", e.Frame.W);
-            doc.SetInfo(id, "Height", e.Frame.H);
-            // A frame with a resolution of zero records ImageRes instead of Resolution, so the
-            // image is never given a zero resolution.
-            if (e.Frame.Res != 0) {
-              doc.SetInfo(id, "Resolution", e.Frame.Res);
-            }
-            else {
-              doc.SetInfo(id, "ImageRes", 1);
-            }
+            doc.SetInfo(id, "Width", e.Info.Width.GetValueOrDefault());
+            doc.SetInfo(id, "Height", e.Info.Height.GetValueOrDefault());
+            // The frame info carries no resolution, so the placeholder records ImageRes and is
+            // never given a zero resolution.
+            doc.SetInfo(id, "ImageRes", 1);
 
             // RefNum -1 marks the object as a fresh placeholder.
             doc.SetInfo(id, "RefNum", -1);
@@ -1812,15 +1806,6 @@ namespace WebAlvetor.ABCpdf14 {
           }
 
           preProcess = false;
-        }
-      };
-
-      oper.ProcessedObject += (sender, e) => {
-        // Once the requested frame has been processed, later frames are cancelled so the import
-        // stops early. Earlier frames are cancelled as well, because tf is at least their number.
-        if (tf >= e.Frame.Number) {
-          e.Cancel = true;
-          return;
         }
       };
 
@@ -1851,14 +1836,9 @@ namespace WebAlvetor.ABCpdf14 {
       };
 
       oper.ProcessingObject += (sender, e) => {
-        if (frame > 0 && e.PageNumber != frame) {
+        if (frame > 0 && e.Info.PageNumber != frame) {
           e.Cancel = true;
         }
-      };
-
-      oper.ProcessedObject += (sender, e) => {
-        // Cancelling every processed object keeps the import from keeping per-object results.
-        e.Cancel = true;
       };
 
       needDispose = true;
