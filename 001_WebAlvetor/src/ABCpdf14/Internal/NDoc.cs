@@ -1044,6 +1044,35 @@ namespace WebAlvetor.ABCpdf14.Internal
             Methods.GetUnderlyingStreamData_64(p, out outData, out outLen);
         }
 
+        /// <summary>
+        /// Called back by the engine for content it asks the managed side to make: a Flash movie
+        /// drawn into a page (SwfVector). The engine's document, objects, rectangle and transform
+        /// are borrowed for the call, with no references taken; the lists are read into arrays.
+        /// </summary>
+        public static string GetContentStream(ContentStreamType type, IntPtr pDoc, int pageId, IntPtr pStreamObj, IntPtr pDictObj, IntPtr pRect, IntPtr pTransform, IntPtr int32List, int int32Count, IntPtr doubleList, int doubleCount, IntPtr stringList, int stringCount, IntPtr ptrList, int ptrCount, out string outErr)
+        {
+            outErr = null;
+            if (type != ContentStreamType.SwfVector)
+                throw new ArgumentOutOfRangeException(nameof(type));
+            int[] ints = new int[Math.Max(int32Count, 0)];
+            double[] doubles = new double[Math.Max(doubleCount, 0)];
+            string[] strings = new string[Math.Max(stringCount, 0)];
+            IntPtr[] ptrs = new IntPtr[Math.Max(ptrCount, 0)];
+            if (ints.Length > 0) Marshal.Copy(int32List, ints, 0, ints.Length);
+            if (doubles.Length > 0) Marshal.Copy(doubleList, doubles, 0, doubles.Length);
+            if (ptrs.Length > 0) Marshal.Copy(ptrList, ptrs, 0, ptrs.Length);
+            for (int i = 0; i < strings.Length; i++)
+                strings[i] = Marshal.PtrToStringUni(Marshal.ReadIntPtr(stringList, i * IntPtr.Size));
+            using (ReincarnatedDoc doc = ReincarnatedDoc.Create(new NDoc(false, pDoc)))
+            {
+                StreamObject streamObj = pStreamObj == IntPtr.Zero ? null : IndirectObjectFactory.Create(new NIndirectObject(false, pStreamObj), doc.ObjectSoup) as StreamObject;
+                IndirectObject dictObj = pDictObj == IntPtr.Zero ? null : IndirectObjectFactory.Create(new NIndirectObject(false, pDictObj), doc.ObjectSoup);
+                XRect rect = pRect == IntPtr.Zero ? null : new XRect(new NRect(false, pRect), null, doc);
+                XTransform transform = pTransform == IntPtr.Zero ? null : new XTransform(new NTransform(false, pTransform), doc);
+                return SwfUtils.GetContentStream(doc, pageId, streamObj, dictObj, rect, transform, ints, doubles, strings, ptrs, out outErr);
+            }
+        }
+
         public static NDoc New()
         {
             return new NDoc(Product.Uses32Bit ? Methods.New_32(ManagedInvoke.Data) : Methods.New_64(ManagedInvoke.Data));
