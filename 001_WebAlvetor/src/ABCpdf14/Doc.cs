@@ -178,14 +178,17 @@ namespace WebAlvetor.ABCpdf14
 		}
 
 		/// <summary>
-		/// The object wrappers cache the native objects; after the native document has been
-		/// replaced (read, clear, append, remap) they are dropped and made anew.
+		/// The object wrappers, and the form and tagging state built on them, cache the native
+		/// objects; after the native document has been replaced (read, clear, append, remap) they
+		/// are dropped and made anew.
 		/// </summary>
 		private void ResetObjects()
 		{
 			if (mObjects != null)
 				mObjects.Dispose();
 			mObjects = new ObjectSoup(mDoc.get_Soup(), this);
+			mForm = null;
+			mTag = null;
 			GC.KeepAlive(this);
 		}
 
