@@ -7,7 +7,6 @@ using System.Xml;
 using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.Types;
 
 using WebAlvetor.FlashEngine;
 using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;

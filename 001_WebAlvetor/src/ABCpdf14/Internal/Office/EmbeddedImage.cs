@@ -5,7 +5,6 @@ using System.IO.Packaging;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Exporters;
 using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
-using WebAlvetor.ABCpdf14.Types;
 
 namespace WebAlvetor.ABCpdf14.Internal.Office {
     /// <summary>
