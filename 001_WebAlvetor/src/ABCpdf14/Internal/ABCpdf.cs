@@ -908,7 +908,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			string xmp = null;
 			NIndirectObject documentMetadataObject = default(NIndirectObject);
 			try {
-				documentMetadataObject = XUtils.GetObject(soup, documentMetadataId, true);
+				documentMetadataObject = XUtils.GetObject(soup, documentMetadataId, true, null);
 				// A metadata entry that does not resolve to a stream is treated as having no
 				// conformance claim, not as an error.
 				if (documentMetadataObject.IsNull || documentMetadataObject.get_Atom().Type != AtomType.Stream) {

@@ -30,6 +30,19 @@ namespace WebAlvetor.ABCpdf14 {
 	}
 
 	/// <summary>
+	/// The same hidden-string lookup through the shared Instance the image code uses; returns the key itself.
+	/// </summary>
+	internal sealed class Localization {
+
+		public static readonly Localization Instance = new Localization();
+
+		public string GetString(int key) {
+			return EncodedStrings.Get(key);
+		}
+
+	}
+
+	/// <summary>
 	/// The same hidden-string lookup under the name the HTML options use; returns the key itself.
 	/// </summary>
 	internal static class AM {

@@ -77,6 +77,12 @@ internal struct NGdiplusBitmap : INOwnedPtr, INPtr
 		ManagedInvoke.AddRef(mBitmap);
 	}
 
+	public static NGdiplusBitmap New(int width, int height, PixelFormat format, out string? outErr)
+	{
+		NativeInvoke.NI();
+		return new NGdiplusBitmap(Product.Uses32Bit ? IL.NGdiplus_Bitmap_New(ManagedInvoke.Data, width, height, format, out outErr) : IL.NGdiplus_Bitmap_64_New(ManagedInvoke.Data, width, height, format, out outErr));
+	}
+
 	public bool IsNull => mBitmap == IntPtr.Zero;
 
 	public IntPtr P => mBitmap;

@@ -452,7 +452,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 									// direction has to flip to keep the same visual curve.
 									if (det < 0d)
 									{ // CCW <-> CW
-										fact.SetSweepDirection(iArcSegment, fact.GetSweepDirection(iArcSegment) == MediaSweepDirection.Clockwise ? MediaSweepDirection.CounterClockwise : MediaSweepDirection.Clockwise);
+										fact.SetSweepDirection(iArcSegment, fact.GetSweepDirection(iArcSegment) == MediaSweepDirection.Clockwise ? MediaSweepDirection.Counterclockwise : MediaSweepDirection.Clockwise);
 									}
 									// see http://www.w3.org/TR/SVG/coords.html#TransformMatrixDefined for :
 									// * the correct transformation matrix
@@ -758,7 +758,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			{
 				get
 				{
-					return (HasAlpha ? MediaImageInputFlags.HasAlpha : MediaImageInputFlags.None)
+					return (HasAlpha ? MediaImageInputFlags.Transparent : MediaImageInputFlags.None)
 						| (Lossless ? MediaImageInputFlags.Lossless : MediaImageInputFlags.None);
 				}
 			}

@@ -51,4 +51,33 @@ internal sealed partial class RemapState: IDisposable
         Dispose(true);
         System.GC.SuppressFinalize(this);
     }
+
+    /// <summary>
+    /// The native state is reached through the document, so it is destroyed only on Dispose; a
+    /// finalizer just forgets it.
+    /// </summary>
+    private void Dispose(bool disposing)
+    {
+        if (_state == IntPtr.Zero) return;
+        if (disposing) XUtils.KeepAlive(_doc, _func()).AddImageDocStateDestroy(_state);
+        _state = IntPtr.Zero;
+    }
+
+    /// <summary>
+    /// Reads the object map the engine has built so far: count pairs of source and destination
+    /// ids. A source id not mapped before is noted in NewInSrc.
+    /// </summary>
+    public void LoadMap()
+    {
+        IntPtr map = IntPtr.Zero;
+        int count = XUtils.KeepAlive(_doc, _func().AddImageDocStateGetMap(_state, ref map));
+        for (int i = 0; map != IntPtr.Zero && i < count; i++)
+        {
+            long src = System.Runtime.InteropServices.Marshal.ReadInt64(map, i * 16);
+            long dst = System.Runtime.InteropServices.Marshal.ReadInt64(map, i * 16 + 8);
+            if (!SrcToDst.ContainsKey(src)) NewInSrc.Add(src);
+            SrcToDst[src] = dst;
+            DstToSrc[dst] = src;
+        }
+    }
 }
