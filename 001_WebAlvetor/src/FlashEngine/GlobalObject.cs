@@ -21,18 +21,18 @@ namespace WebAlvetor.FlashEngine
 
 			public readonly Object				ObjectPrototype;
 			public readonly Function			FunctionPrototype;
-			public readonly Array				ArrayPrototype;
+			public readonly SwfData.Array				ArrayPrototype;
 			public readonly BooleanObject		BooleanPrototype;
 			public readonly NumberObject		NumberPrototype;
 			public readonly StringObject		StringPrototype;
-			public readonly Date				DatePrototype;
+			public readonly SwfData.Date				DatePrototype;
 			public readonly SwfError			SwfErrorPrototype;
 			public readonly MovieClip			MovieClipPrototype;
 			public readonly Button				ButtonPrototype;
 			public readonly TextField_StyleSheet	TextField_StyleSheetPrototype;
 			public readonly TextField			TextFieldPrototype;
 			public readonly SwfColor			SwfColorPrototype;
-			public readonly TextFormat			TextFormatPrototype;
+			public readonly SwfData.TextFormat			TextFormatPrototype;
 			public readonly SwfXMLNode			SwfXMLNodePrototype;
 			public readonly SwfXML				SwfXMLPrototype;
 			public readonly Flash_Geom_Point			Flash_Geom_PointPrototype;
@@ -98,18 +98,18 @@ namespace WebAlvetor.FlashEngine
 				// its parent, and the object prototype's members need FunctionPrototype. Swapping
 				// these steps would leave one of them missing its link.
 				ObjectPrototype.InitializeObjectPrototype(ci, FunctionPrototype);
-				ArrayPrototype = Array.NewArrayPrototype(ci, FunctionPrototype, ObjectPrototype);
+				ArrayPrototype = SwfData.Array.NewArrayPrototype(ci, FunctionPrototype, ObjectPrototype);
 				BooleanPrototype = BooleanObject.NewBooleanPrototype(ci, FunctionPrototype, ObjectPrototype);
 				NumberPrototype = NumberObject.NewNumberPrototype(ci, FunctionPrototype, ObjectPrototype);
 				StringPrototype = StringObject.NewStringPrototype(ci, FunctionPrototype, ObjectPrototype);
-				DatePrototype = Date.NewDatePrototype(ci, FunctionPrototype, ObjectPrototype);
+				DatePrototype = SwfData.Date.NewDatePrototype(ci, FunctionPrototype, ObjectPrototype);
 				SwfErrorPrototype = SwfError.NewSwfErrorPrototype(ci, FunctionPrototype, ObjectPrototype);
 				MovieClipPrototype = MovieClip.NewMovieClipPrototype(ci, FunctionPrototype, ObjectPrototype);
 				ButtonPrototype = Button.NewButtonPrototype(ci, FunctionPrototype, ObjectPrototype);
 				TextField_StyleSheetPrototype = TextField_StyleSheet.NewStyleSheetPrototype(ci, FunctionPrototype, ObjectPrototype);
 				TextFieldPrototype = TextField.NewTextFieldPrototype(ci, FunctionPrototype, ObjectPrototype);
 				SwfColorPrototype = SwfColor.NewSwfColorPrototype(ci, FunctionPrototype, ObjectPrototype);
-				TextFormatPrototype = TextFormat.NewTextFormatPrototype(ci, FunctionPrototype, ObjectPrototype);
+				TextFormatPrototype = SwfData.TextFormat.NewTextFormatPrototype(ci, FunctionPrototype, ObjectPrototype);
 				SwfXMLNodePrototype = SwfXMLNode.NewSwfXMLNodePrototype(ci, FunctionPrototype, ObjectPrototype);
 				// The XML prototype chains to the XMLNode prototype, not to ObjectPrototype, so
 				// SwfXMLNodePrototype must already be built at this point.
@@ -129,25 +129,25 @@ namespace WebAlvetor.FlashEngine
 				
 				// Constructors are created only after all prototypes exist, since each one is
 				// bound to its prototype.
-				AddProperty("Function", FunctionConstructor = new GlobalObject.GlobalFunction(ci, FunctionPrototype), BUILTIN);
-				AddProperty("Object", ObjectConstructor = new GlobalObject.GlobalObjectFunction(ci, FunctionPrototype, ObjectPrototype), BUILTIN);
-				AddProperty("Array", ArrayConstructor = new GlobalObject.GlobalArrayFunction(ci, FunctionPrototype, ArrayPrototype), BUILTIN);
-				AddProperty("Boolean", BooleanConstructor = new GlobalObject.GlobalBooleanFunction(ci, FunctionPrototype, BooleanPrototype), BUILTIN);
-				AddProperty("Number", NumberConstructor = new GlobalObject.GlobalNumberFunction(ci, FunctionPrototype, NumberPrototype), BUILTIN);
-				AddProperty("String", StringConstructor = new GlobalObject.GlobalStringFunction(ci, FunctionPrototype, StringPrototype), BUILTIN);
-				AddProperty("Date", DateConstructor = new GlobalObject.GlobalDateFunction(ci, FunctionPrototype, DatePrototype), BUILTIN);
+				AddProperty("Function", FunctionConstructor = new GlobalObject.ExternalInterface(ci, FunctionPrototype), BUILTIN);
+				AddProperty("Object", ObjectConstructor = new GlobalObject.Date_AbsoluteTime(ci, FunctionPrototype, ObjectPrototype), BUILTIN);
+				AddProperty("Array", ArrayConstructor = new GlobalObject.Array(ci, FunctionPrototype, ArrayPrototype), BUILTIN);
+				AddProperty("Boolean", BooleanConstructor = new GlobalObject.BooleanConstructorFunction(ci, FunctionPrototype, BooleanPrototype), BUILTIN);
+				AddProperty("Number", NumberConstructor = new GlobalObject.NumberConstructorFunction(ci, FunctionPrototype, NumberPrototype), BUILTIN);
+				AddProperty("String", StringConstructor = new GlobalObject.String(ci, FunctionPrototype, StringPrototype), BUILTIN);
+				AddProperty("Date", DateConstructor = new GlobalObject.Date(ci, FunctionPrototype, DatePrototype), BUILTIN);
 
-				AddProperty("SwfError", SwfErrorConstructor = new GlobalObject.GlobalSwfErrorFunction(ci, FunctionPrototype, SwfErrorPrototype), BUILTIN);
-				AddProperty("MovieClip", MovieClipConstructor = new GlobalObject.GlobalMovieClipFunction(ci, FunctionPrototype, MovieClipPrototype), BUILTIN);
-				AddProperty("Button", ButtonConstructor = new GlobalObject.GlobalButtonFunction(ci, FunctionPrototype, ButtonPrototype), BUILTIN);
+				AddProperty("SwfError", SwfErrorConstructor = new GlobalObject.ErrorConstructorFunction(ci, FunctionPrototype, SwfErrorPrototype), BUILTIN);
+				AddProperty("MovieClip", MovieClipConstructor = new GlobalObject.MovieClipConstructorFunction(ci, FunctionPrototype, MovieClipPrototype), BUILTIN);
+				AddProperty("Button", ButtonConstructor = new GlobalObject.ButtonConstructorFunction(ci, FunctionPrototype, ButtonPrototype), BUILTIN);
 				// The style sheet constructor gets no global name. It is only handed to the
 				// TextField constructor, so it has to be built first.
-				TextField_StyleSheetConstructor = new GlobalObject.GlobalTextField_StyleSheetFunction(ci, FunctionPrototype, TextField_StyleSheetPrototype);
-				AddProperty("TextField", TextFieldConstructor = new GlobalObject.GlobalTextFieldFunction(ci, FunctionPrototype, TextFieldPrototype, TextField_StyleSheetConstructor), BUILTIN);
-				AddProperty("Color", SwfColorConstructor = new GlobalObject.GlobalSwfColorFunction(ci, FunctionPrototype, SwfColorPrototype), BUILTIN);
-				AddProperty("TextFormat", TextFormatConstructor = new GlobalObject.GlobalTextFormatFunction(ci, FunctionPrototype, TextFormatPrototype), BUILTIN);
-				AddProperty("XMLNode", SwfXMLNodeConstructor = new GlobalObject.GlobalSwfXMLNodeFunction(ci, FunctionPrototype, SwfXMLNodePrototype), BUILTIN);
-				AddProperty("XML", SwfXMLConstructor = new GlobalObject.GlobalSwfXMLFunction(ci, FunctionPrototype, SwfXMLPrototype), BUILTIN);
+				TextField_StyleSheetConstructor = new GlobalObject.StyleSheet(ci, FunctionPrototype, TextField_StyleSheetPrototype);
+				AddProperty("TextField", TextFieldConstructor = new GlobalObject.TextFieldConstructorFunction(ci, FunctionPrototype, TextFieldPrototype, TextField_StyleSheetConstructor), BUILTIN);
+				AddProperty("Color", SwfColorConstructor = new GlobalObject.Color(ci, FunctionPrototype, SwfColorPrototype), BUILTIN);
+				AddProperty("TextFormat", TextFormatConstructor = new GlobalObject.TextFormat(ci, FunctionPrototype, TextFormatPrototype), BUILTIN);
+				AddProperty("XMLNode", SwfXMLNodeConstructor = new GlobalObject.XMLNodeConstructorFunction(ci, FunctionPrototype, SwfXMLNodePrototype), BUILTIN);
+				AddProperty("XML", SwfXMLConstructor = new GlobalObject.SharedObject(ci, FunctionPrototype, SwfXMLPrototype), BUILTIN);
 				AddProperty("Math", new SwfMath(this), BUILTIN);
 				AddProperty("Stage", StageConstructor = new Stage(this, movie), BUILTIN);
 				AddProperty("System", new SwfSystem(this, movie.Version), BUILTIN);
@@ -158,22 +158,22 @@ namespace WebAlvetor.FlashEngine
 				
 				flash_Geom = new Object(this);
 				flash_Pkg.AddProperty("geom", flash_Geom, BUILTIN);
-				flash_Geom.AddProperty("Point", Flash_Geom_PointConstructor = new GlobalObject.Flash_Geom_Point_Function(ci, FunctionPrototype, Flash_Geom_PointPrototype), BUILTIN);
-				flash_Geom.AddProperty("Rectangle", Flash_Geom_RectangleConstructor = new GlobalObject.Flash_Geom_Rectangle_Function(ci, FunctionPrototype, Flash_Geom_RectanglePrototype), BUILTIN);
-				flash_Geom.AddProperty("Matrix", Flash_Geom_MatrixConstructor = new GlobalObject.Flash_Geom_Matrix_Function(ci, FunctionPrototype, Flash_Geom_MatrixPrototype), BUILTIN);
-				flash_Geom.AddProperty("ColorTransform", Flash_Geom_ColorTransformConstructor = new GlobalObject.Flash_Geom_ColorTransform_Function(ci, FunctionPrototype, Flash_Geom_ColorTransformPrototype), BUILTIN);
+				flash_Geom.AddProperty("Point", Flash_Geom_PointConstructor = new GlobalObject.Point(ci, FunctionPrototype, Flash_Geom_PointPrototype), BUILTIN);
+				flash_Geom.AddProperty("Rectangle", Flash_Geom_RectangleConstructor = new GlobalObject.RectangleConstructorFunction(ci, FunctionPrototype, Flash_Geom_RectanglePrototype), BUILTIN);
+				flash_Geom.AddProperty("Matrix", Flash_Geom_MatrixConstructor = new GlobalObject.Matrix(ci, FunctionPrototype, Flash_Geom_MatrixPrototype), BUILTIN);
+				flash_Geom.AddProperty("ColorTransform", Flash_Geom_ColorTransformConstructor = new GlobalObject.ColorTransform(ci, FunctionPrototype, Flash_Geom_ColorTransformPrototype), BUILTIN);
 
 				flash_Filters = new Object(this);
 				flash_Pkg.AddProperty("filters", flash_Filters, BUILTIN);
-				flash_Filters.AddProperty("BitmapFilter", Flash_Filters_BitmapFilterContructor = new Flash_Filters_BitmapFilter_Function(ci, FunctionPrototype, Flash_Filters_BitmapFilterPrototype), BUILTIN);
-				flash_Filters.AddProperty("BlurFilter", Flash_Filters_BlurFilterConstructor = new Flash_Filters_BlurFilter_Function(ci, FunctionPrototype, Flash_Filters_BlurFilterPrototype), BUILTIN);
-				flash_Filters.AddProperty("DropShadowFilter", Flash_Filters_DropShadowFilterConstructor = new Flash_Filters_DropShadowFilter_Function(ci, FunctionPrototype, Flash_Filters_DropShadowFilterPrototype), BUILTIN);
-				flash_Filters.AddProperty("GlowFilter", Flash_Filters_GlowFilterConstructor = new Flash_Filters_GlowFilter_Function(ci, FunctionPrototype, Flash_Filters_GlowFilterPrototype), BUILTIN);
-				flash_Filters.AddProperty("BevelFilter", Flash_Filters_BevelFilterConstructor = new Flash_Filters_BevelFilter_Function(ci, FunctionPrototype, Flash_Filters_BevelFilterPrototype), BUILTIN);
+				flash_Filters.AddProperty("BitmapFilter", Flash_Filters_BitmapFilterContructor = new BitmapFilterConstructorFunction(ci, FunctionPrototype, Flash_Filters_BitmapFilterPrototype), BUILTIN);
+				flash_Filters.AddProperty("BlurFilter", Flash_Filters_BlurFilterConstructor = new ColorMatrixFilter(ci, FunctionPrototype, Flash_Filters_BlurFilterPrototype), BUILTIN);
+				flash_Filters.AddProperty("DropShadowFilter", Flash_Filters_DropShadowFilterConstructor = new DropShadowFilterConstructorFunction(ci, FunctionPrototype, Flash_Filters_DropShadowFilterPrototype), BUILTIN);
+				flash_Filters.AddProperty("GlowFilter", Flash_Filters_GlowFilterConstructor = new GlowFilterConstructorFunction(ci, FunctionPrototype, Flash_Filters_GlowFilterPrototype), BUILTIN);
+				flash_Filters.AddProperty("BevelFilter", Flash_Filters_BevelFilterConstructor = new BevelFilter(ci, FunctionPrototype, Flash_Filters_BevelFilterPrototype), BUILTIN);
 
 				flash_Display = new Object(this);
 				flash_Pkg.AddProperty("display", flash_Display, BUILTIN);
-				flash_Display.AddProperty("BitmapData", Flash_Display_BitmapDataConstructor = new Flash_Display_BitmapData_Function(ci, FunctionPrototype, Flash_Display_BitmapDataPrototype), BUILTIN);
+				flash_Display.AddProperty("BitmapData", Flash_Display_BitmapDataConstructor = new BitmapData(ci, FunctionPrototype, Flash_Display_BitmapDataPrototype), BUILTIN);
 
 				// _global refers back to this object, so the global scope holds a reference to
 				// itself.
@@ -188,27 +188,27 @@ namespace WebAlvetor.FlashEngine
 				AddProperty("true", Boolean.From(true), BUILTIN);
 				AddProperty("null", Null.Instance, BUILTIN);
 
-				AddProperty("$version", new String("WIN 7,0,19,0"), BUILTIN);
+				AddProperty("$version", new SwfData.String("WIN 7,0,19,0"), BUILTIN);
 				// eval is registered as a property with a getter, not as a callable function.
 				AddProperty("eval", new SwfMemberData.Property(ci, FunctionPrototype, __Eval, null), BUILTIN);
 				AddProperty("getVersion", new Function.DelegateFunction(ci, FunctionPrototype, __GetVersion, 0), BUILTIN);
 				AddProperty("addProperty", new Function.DelegateFunction(ci, FunctionPrototype, __AddProperty, 4), BUILTIN);
-				AddProperty("escape", new Function.DelegateFunction(ci, FunctionPrototype, __Escape, 0), BUILTIN);
+				AddProperty("escape", new Function.DelegateFunction(ci, FunctionPrototype, EscapeC, 0), BUILTIN);
 				AddProperty("clearInterval", new Function.DelegateFunction(ci, FunctionPrototype, __ClearInterval, 1), BUILTIN);
 				AddProperty("clearTimeout", new Function.DelegateFunction(ci, FunctionPrototype, __ClearTimeout, 1), BUILTIN);
 				AddProperty("setInterval", new Function.DelegateFunction(ci, FunctionPrototype, __SetInterval, 3), BUILTIN);
 				AddProperty("setTimeout", new Function.DelegateFunction(ci, FunctionPrototype, __SetTimeout, 3), BUILTIN);
 				AddProperty("getTimer", new Function.DelegateFunction(ci, FunctionPrototype, __GetTimer, 0), BUILTIN);
 				AddProperty("updateAfterEvent", new Function.DelegateFunction(ci, FunctionPrototype, __UpdateAfterEvent, 0), BUILTIN);
-				AddProperty("unescape", new Function.DelegateFunction(ci, FunctionPrototype, __Unescape, 1), BUILTIN);
+				AddProperty("unescape", new Function.DelegateFunction(ci, FunctionPrototype, UnescapeD, 1), BUILTIN);
 				AddProperty("trace", new Function.DelegateFunction(ci, FunctionPrototype, __Trace, 1), BUILTIN);
-				AddProperty("parseInt", new Function.DelegateFunction(ci, FunctionPrototype, __ParseInt, 2), BUILTIN);
-				AddProperty("parseFloat", new Function.DelegateFunction(ci, FunctionPrototype, __ParseFloat, 1), BUILTIN);
-				AddProperty("isNaN", new Function.DelegateFunction(ci, FunctionPrototype, __IsNaN, 1), BUILTIN);
-				AddProperty("isFinite", new Function.DelegateFunction(ci, FunctionPrototype, __IsFinite, 1), BUILTIN);
+				AddProperty("parseInt", new Function.DelegateFunction(ci, FunctionPrototype, ParseIntC, 2), BUILTIN);
+				AddProperty("parseFloat", new Function.DelegateFunction(ci, FunctionPrototype, ParseFloatC, 1), BUILTIN);
+				AddProperty("isNaN", new Function.DelegateFunction(ci, FunctionPrototype, IsNaNC, 1), BUILTIN);
+				AddProperty("isFinite", new Function.DelegateFunction(ci, FunctionPrototype, UnescapeC, 1), BUILTIN);
 			}
 
-			public override ConstructInfoT ConstructInfo
+			public ConstructInfoT ConstructInfo
 			{
 				// Returns a fresh instance each time, built from the same identifier comparer.
 				get { return new ConstructInfoT(versionDependency.IdentifierComparer); }
@@ -225,7 +225,7 @@ namespace WebAlvetor.FlashEngine
 			/// </summary>
 			public double UndefinedDouble { get { return versionDependency.UndefinedDouble; } }
 
-			public override SwfData NewSyntaxError(SwfContext context, string message)
+			public SwfData NewSyntaxError(SwfContext context, string message)
 			{
 				if (versionDependency.SupportsException)
 					return new SwfSyntaxError(this, message);
@@ -235,28 +235,28 @@ namespace WebAlvetor.FlashEngine
 				return context == null ? SilentError : context.PushUndefined() ?? SilentError;
 			}
 
-			public override SwfData NewTypeError(SwfContext context, string message)
+			public SwfData NewTypeError(SwfContext context, string message)
 			{
 				if (versionDependency.SupportsException)
 					return new SwfTypeError(this, message);
 				return context == null ? SilentError : context.PushUndefined() ?? SilentError;
 			}
 
-			public override SwfData NewRangeError(SwfContext context, string message)
+			public SwfData NewRangeError(SwfContext context, string message)
 			{
 				if (versionDependency.SupportsException)
 					return new SwfRangeError(this, message);
 				return context == null ? SilentError : context.PushUndefined() ?? SilentError;
 			}
 
-			public override SwfData NewReferenceError(SwfContext context, string message)
+			public SwfData NewReferenceError(SwfContext context, string message)
 			{
 				if (versionDependency.SupportsException)
 					return new SwfReferenceError(this, message);
 				return context == null ? SilentError : context.PushUndefined() ?? SilentError;
 			}
 
-			public override SwfData NewNotImplementedError(SwfContext context, SwfAction action)
+			public SwfData NewNotImplementedError(SwfContext context, SwfAction action)
 			{
 				// The action type's name becomes the error message.
 				return NewNotImplementedError(context, action.ActionType.ToString());
@@ -269,7 +269,7 @@ namespace WebAlvetor.FlashEngine
 				return context == null ? SilentError : context.PushUndefined() ?? SilentError;
 			}
 
-			public override SwfData NewRunTimeError(SwfContext context, string message)
+			public SwfData NewRunTimeError(SwfContext context, string message)
 			{
 				if (versionDependency.SupportsException)
 					return new SwfRunTimeError(this, message);
@@ -289,7 +289,7 @@ namespace WebAlvetor.FlashEngine
 				return context.Push(who);
 			}
 
-			private SwfData __GetVersion(SwfContext context, ref CallArgs callArgs) { return context.Push(String.Version); }
+			private SwfData __GetVersion(SwfContext context, ref CallArgs callArgs) { return context.Push(SwfData.String.Version); }
 
 			private SwfData __AddProperty(SwfContext context, ref CallArgs callArgs)
 			{
@@ -319,7 +319,7 @@ namespace WebAlvetor.FlashEngine
 				string[]				head = null;
 				if (controller != Null.Instance)
 				{
-					value = controller.ToString(context, out var head_string);
+					value = controller._ToString(context, out var head_string);
 					if (value != null)
 						return value;
 					// The names come as one comma-separated string, so "a,b" becomes ["a", "b"]. A
@@ -370,9 +370,9 @@ namespace WebAlvetor.FlashEngine
 
 			private SwfData __ClearTimeout(SwfContext context, ref CallArgs callArgs) { return __ClearTimer(true, context, ref callArgs); }
 
-			private SwfData __SetInterval(SwfContext context, ref CallArgs callArgs) { return __SetTimer(false, context, ref callArgs); }
+			private SwfData __SetInterval(SwfContext context, ref CallArgs callArgs) { return SetTimeout(false, context, ref callArgs); }
 
-			private SwfData __SetTimeout(SwfContext context, ref CallArgs callArgs) { return __SetTimer(true, context, ref callArgs); }
+			private SwfData __SetTimeout(SwfContext context, ref CallArgs callArgs) { return SetTimeout(true, context, ref callArgs); }
 
 			private SwfData __ClearTimer(bool isTimeout, SwfContext context, ref CallArgs callArgs)
 			{
@@ -382,7 +382,8 @@ namespace WebAlvetor.FlashEngine
 
 				SwfData				value, controller;
 
-				value = callArgs.Get(context, 0, out controller) ?? controller.ToInt32(context, out var id);
+				int id = 0;
+				value = callArgs.Get(context, 0, out controller) ?? controller.ToInt32(context, out id);
 				if (value != null)
 					return context.PushUndefinedIfSilent(value);
 

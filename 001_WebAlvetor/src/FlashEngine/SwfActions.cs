@@ -259,13 +259,13 @@ namespace WebAlvetor.FlashEngine
 				// value.
 				if (!(y is SwfData.String) && !(y is SwfData.Number)) return context.Push(false);
 				if (!(xr is SwfData.Object xo)) return context.Push(false);
-				if (null != (e = xo.GetDefaultValue(context, out x, SwfDataType.Number))) return context.PushUndefinedIfSilent(e);
+				if (null != (e = xo.GetDefaultValue(context, out x, SwfDataType.Double))) return context.PushUndefinedIfSilent(e);
 			}
 			else if (y == null)
 			{
 				if (!(x is SwfData.String) && !(x is SwfData.Number)) return context.Push(false);
 				if (!(yl is SwfData.Object yo)) return context.Push(false);
-				if (null != (e = yo.GetDefaultValue(context, out y, SwfDataType.Number))) return context.PushUndefinedIfSilent(e);
+				if (null != (e = yo.GetDefaultValue(context, out y, SwfDataType.Double))) return context.PushUndefinedIfSilent(e);
 			}
 
 			// Two strings compare as text. A string against a number or boolean compares as

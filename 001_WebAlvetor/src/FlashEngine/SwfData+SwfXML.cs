@@ -121,12 +121,12 @@ partial class SwfData {
 				AddProperty(am.bkj(1512678552), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_status_Get), null), PropertyAttributes.ExternGetter);
 				AddProperty(am.bkj(1512678549), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_loaded_Get), null), PropertyAttributes.ExternGetter);
 				AddProperty(am.bkj(1512678502), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_xmlDecl_Get), new Function.CallMethod(_xmlDecl_Set)), PropertyAttributes.ExternStatic);
-				AddProperty(am.bkj(1512678512), new DelegateFunction(info, funcPrototype, __close, 1), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512678468), new DelegateFunction(info, funcPrototype, __load, 1), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512680617), new DelegateFunction(info, funcPrototype, __send, 0), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512680645), new DelegateFunction(info, funcPrototype, __sendAndLoad, 0), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512776669), new DelegateFunction(info, funcPrototype, __createElement, 1), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512678441), new DelegateFunction(info, funcPrototype, __createTextNode, 1), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512678512), new Function.DelegateFunction(info, funcPrototype, __close, 1), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512678468), new Function.DelegateFunction(info, funcPrototype, __load, 1), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512680617), new Function.DelegateFunction(info, funcPrototype, __send, 0), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512680645), new Function.DelegateFunction(info, funcPrototype, __sendAndLoad, 0), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512776669), new Function.DelegateFunction(info, funcPrototype, __createElement, 1), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512678441), new Function.DelegateFunction(info, funcPrototype, __createTextNode, 1), FunctionAttributes.ExternConstructorReadOnly);
 			}
 		}
 	}

@@ -43,14 +43,14 @@ partial class SwfData {
 				AddProperty(am.bkj(1512678770), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_prefix_Get), null), PropertyAttributes.ExternGetter);
 				AddProperty(am.bkj(1512678723), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_previousSibling_Get), new Function.CallMethod(_previousSibling_Set)), PropertyAttributes.ExternStatic);
 				AddProperty(am.bkj(1512678748), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_attributes_Get), null), PropertyAttributes.ExternGetter);
-				AddProperty(am.bkj(1512682469), new DelegateFunction(info, funcPrototype, __appendChild, 0), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512678694), new DelegateFunction(info, funcPrototype, __cloneNode, 1), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512678708), new DelegateFunction(info, funcPrototype, __getElementsByTagName, 1), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512678660), new DelegateFunction(info, funcPrototype, __hasChildNodes, 1), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512692448), new DelegateFunction(info, funcPrototype, __insertBefore, 1), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512692428), new DelegateFunction(info, funcPrototype, __removeNode, 0), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512692432), new DelegateFunction(info, funcPrototype, __replaceNode, 2), FunctionAttributes.ExternConstructorReadOnly);
-				AddProperty(am.bkj(1512692391), new DelegateFunction(info, funcPrototype, __toSource, 0), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512682469), new Function.DelegateFunction(info, funcPrototype, __appendChild, 0), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512678694), new Function.DelegateFunction(info, funcPrototype, __cloneNode, 1), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512678708), new Function.DelegateFunction(info, funcPrototype, __getElementsByTagName, 1), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512678660), new Function.DelegateFunction(info, funcPrototype, __hasChildNodes, 1), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512692448), new Function.DelegateFunction(info, funcPrototype, __insertBefore, 1), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512692428), new Function.DelegateFunction(info, funcPrototype, __removeNode, 0), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512692432), new Function.DelegateFunction(info, funcPrototype, __replaceNode, 2), FunctionAttributes.ExternConstructorReadOnly);
+				AddProperty(am.bkj(1512692391), new Function.DelegateFunction(info, funcPrototype, __toSource, 0), FunctionAttributes.ExternConstructorReadOnly);
 			}
 		}
 

@@ -5,7 +5,7 @@ namespace WebAlvetor.FlashEngine
 	{
 		public sealed partial class GlobalObject : SwfData.Object
 		{
-			internal sealed partial class azs : SwfData.ConstructorFunction
+			internal sealed partial class Matrix : SwfData.ConstructorFunction
 			{
 				/// <summary>
 				/// Builds a matrix from up to six optional numeric arguments in the order a, b, c,

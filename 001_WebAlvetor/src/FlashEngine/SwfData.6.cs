@@ -22,7 +22,7 @@ internal abstract partial class SwfData : SwfFreeData
   {
 
     /// <summary>
-    /// These are bit flags stored per key in rag. A key with no entry in rag has no attributes: it
+    /// These are bit flags stored per key in memberAttributes. A key with no entry in memberAttributes has no attributes: it
     /// is enumerable, deletable and writable.
     /// </summary>
     [Flags]
@@ -50,6 +50,7 @@ internal abstract partial class SwfData : SwfFreeData
       ExternGetter = Fixed,
       ExternStatic = DontEnum | DontDelete,
       HideExternal = DontEnum | DontDelete,
+      NoMask      = 0,
     }
 
     /// <summary>
@@ -74,13 +75,13 @@ internal abstract partial class SwfData : SwfFreeData
           // With no keys, no bits to set and an empty keep-mask, every attribute of every own
           // property is wiped at once.
           if (clearAttr == 0)
-            rag.Clear();
+            memberAttributes.Clear();
           else
           {
-            // Changes are gathered first and applied afterwards, because writing to rag while
+            // Changes are gathered first and applied afterwards, because writing to memberAttributes while
             // enumerating it would invalidate the enumerator.
             List<KeyValuePair<string,PropertyAttributes>> list = new List<KeyValuePair<string,PropertyAttributes>>();
-            foreach (var pair in rag)
+            foreach (var pair in memberAttributes)
             {
               var newAttr = pair.Value & clearAttr;
               if (newAttr != pair.Value)
@@ -90,36 +91,36 @@ internal abstract partial class SwfData : SwfFreeData
             {
               var pair = list[i];
               if (pair.Value == 0)
-                rag.Remove(pair.Key);
+                memberAttributes.Remove(pair.Key);
               else
-                rag[pair.Key] = pair.Value;
+                memberAttributes[pair.Key] = pair.Value;
             }
           }
           return;
         }
-        // A null keyList means every own property. This loop enumerates raf, so writing to rag
+        // A null keyList means every own property. This loop enumerates members, so writing to memberAttributes
         // inside it is allowed.
-        foreach (var key in raf.Keys)
+        foreach (var key in members.Keys)
         {
           PropertyAttributes attr;
-          if (!rag.TryGetValue(key, out attr))
+          if (!memberAttributes.TryGetValue(key, out attr))
             attr = 0;
           var newAttr = attr & clearAttr | setAttr;
           // ReadOnly is kept only alongside DontDelete. A property that would be ReadOnly but
-          // deletable loses ReadOnly. If nothing is left after that, its entry in rag is removed
+          // deletable loses ReadOnly. If nothing is left after that, its entry in memberAttributes is removed
           // rather than stored as zero.
           if ((newAttr & Object.PropertyAttributes.ReadOnly) != 0 && (newAttr & Object.PropertyAttributes.DontDelete) == 0)
           {
             newAttr &= ~PropertyAttributes.ReadOnly;
             if (newAttr == 0)
             {
-              if (rag.TryGetValue(key, out attr))
-                rag.Remove(key);
+              if (memberAttributes.TryGetValue(key, out attr))
+                memberAttributes.Remove(key);
               continue;
             }
           }
           if (newAttr != attr)
-            rag[key] = newAttr;
+            memberAttributes[key] = newAttr;
         }
         return;
       }
@@ -129,7 +130,7 @@ internal abstract partial class SwfData : SwfFreeData
         {
           // An empty keep-mask with nothing to set strips all attributes from the listed keys.
           for (var i = 0; i < keyList.Length; i++)
-            rag.Remove(keyList[i]);
+            memberAttributes.Remove(keyList[i]);
         }
         else
         {
@@ -137,14 +138,14 @@ internal abstract partial class SwfData : SwfFreeData
           {
             var key = keyList[i];
             PropertyAttributes attr;
-            if (rag.TryGetValue(key, out attr))
+            if (memberAttributes.TryGetValue(key, out attr))
             {
               // If no kept bit remains, the entry is removed instead of being stored as zero, so
-              // rag never holds a zero value from this path.
+              // memberAttributes never holds a zero value from this path.
               if ((attr & clearAttr) == 0)
-                rag.Remove(key);
+                memberAttributes.Remove(key);
               else if (attr != (attr & clearAttr))
-                rag[key] = attr & clearAttr;
+                memberAttributes[key] = attr & clearAttr;
             }
           }
         }
@@ -154,7 +155,7 @@ internal abstract partial class SwfData : SwfFreeData
       {
         var key = keyList[i];
         PropertyAttributes attr;
-        var exists = rag.TryGetValue(key, out attr);
+        var exists = memberAttributes.TryGetValue(key, out attr);
         var newAttr = attr & clearAttr | setAttr;
         // This applies the same rule as the null-keyList branch: ReadOnly without DontDelete is
         // dropped, and an entry that ends up empty is removed.
@@ -164,32 +165,32 @@ internal abstract partial class SwfData : SwfFreeData
           if (newAttr == 0)
           {
             if (exists)
-              rag.Remove(key);
+              memberAttributes.Remove(key);
             continue;
           }
         }
         // Attributes are recorded only for keys that already carry attributes or exist as own
-        // properties. This stops listed but unknown keys from adding orphan entries to rag.
-        if (newAttr != attr && (exists || raf.ContainsKey(key)))
-          rag[key] = newAttr;
+        // properties. This stops listed but unknown keys from adding orphan entries to memberAttributes.
+        if (newAttr != attr && (exists || members.ContainsKey(key)))
+          memberAttributes[key] = newAttr;
       }
     }
 
     internal void SetProperty( string key, SwfMemberData value )
     {
-      raf[key] = value;
+      members[key] = value;
     }
     internal void DeleteProperty( string key )
     {
-      rag.Remove(key);
-      raf.Remove(key);
+      memberAttributes.Remove(key);
+      members.Remove(key);
     }
 
     internal virtual IEnumerable<KeyValuePair<string,SwfMemberSource>> AllOwnProperties
     {
       get
       {
-        foreach (var pair in raf)
+        foreach (var pair in members)
           yield return new KeyValuePair<string,SwfMemberSource>(pair.Key, new SwfMemberSource(this, pair.Value));
       }
     }
@@ -197,7 +198,7 @@ internal abstract partial class SwfData : SwfFreeData
     {
       get
       {
-        return raf.Keys;
+        return members.Keys;
       }
     }
     public override SwfDataType DataType
@@ -323,19 +324,19 @@ internal abstract partial class SwfData : SwfFreeData
 
     public virtual bool HasOwnProperty( string key )
     {
-      return raf.ContainsKey(key);
+      return members.ContainsKey(key);
     }
     public virtual bool CanEnumerateOwn( string key )
     {
-      if (!raf.ContainsKey(key))
+      if (!members.ContainsKey(key))
         return false;
       PropertyAttributes attr;
-      return !rag.TryGetValue(key, out attr) || (attr & Object.PropertyAttributes.DontEnum) == 0;
+      return !memberAttributes.TryGetValue(key, out attr) || (attr & Object.PropertyAttributes.DontEnum) == 0;
     }
     public virtual SwfData TryGet( SwfContext context, Object obj, string key, out bool outHasProperty, out SwfData outV )
     {
       SwfMemberData result;
-      if (raf.TryGetValue(key, out result))
+      if (members.TryGetValue(key, out result))
       {
         outHasProperty = true;
         var invoke = new SwfData.Invocation(Prototype, obj);
@@ -360,7 +361,7 @@ internal abstract partial class SwfData : SwfFreeData
     public virtual SwfData Get( SwfContext context, Object obj, string key, Object excludePrototype, out SwfData outV, out Object outDirectObj )
     {
       SwfMemberData result;
-      if (raf.TryGetValue(key, out result))
+      if (members.TryGetValue(key, out result))
       {
         outDirectObj = this;
         var invoke = new SwfData.Invocation(Prototype, obj);
@@ -377,7 +378,7 @@ internal abstract partial class SwfData : SwfFreeData
     internal virtual SwfMemberData GetMember( Object obj, string key, out Object outObj, out Object outDirectObj )
     {
       SwfMemberData result;
-      if (raf.TryGetValue(key, out result))
+      if (members.TryGetValue(key, out result))
       {
         outDirectObj = this;
         outObj = obj;
@@ -407,8 +408,8 @@ internal abstract partial class SwfData : SwfFreeData
       }
       else
       {
-        raf[key] = (SwfMemberData)(value ?? SwfData.Undefined.Instance);
-        rag[key] = PropertyAttributes.DontDelete;
+        members[key] = (SwfMemberData)(value ?? SwfData.Undefined.Instance);
+        memberAttributes[key] = PropertyAttributes.DontDelete;
       }
       return null;
     }
@@ -429,7 +430,7 @@ internal abstract partial class SwfData : SwfFreeData
       do
       {
         SwfMemberData result;
-        if (currObj.raf.TryGetValue(key, out result))
+        if (currObj.members.TryGetValue(key, out result))
         {
           var invoke = new SwfData.Invocation(currObj.Prototype, this);
           return result.SetData(context, ref invoke, key, value);
@@ -437,7 +438,7 @@ internal abstract partial class SwfData : SwfFreeData
         currObj = currObj.Prototype;
       }
       while (currObj != null && Prototype != excludePrototype);
-      raf[key] = value;
+      members[key] = value;
       return null;
     }
     /// <summary>
@@ -466,7 +467,7 @@ internal abstract partial class SwfData : SwfFreeData
       // property is created. If the key is found on a prototype, its SetData runs with this object
       // as receiver.
       if (result == null)
-        raf[key] = value;
+        members[key] = value;
       else
       {
         var invoke = new SwfData.Invocation(obj.Prototype, this);
@@ -480,11 +481,11 @@ internal abstract partial class SwfData : SwfFreeData
     /// </summary>
     private bool CanPut( string key, Object excludePrototype, out SwfMemberData outAttr, out Object outObj )
     {
-      if (raf.TryGetValue(key, out outAttr))
+      if (members.TryGetValue(key, out outAttr))
       {
         outObj = this;
         PropertyAttributes attr;
-        return !rag.TryGetValue(key, out attr) || (attr & Object.PropertyAttributes.ReadOnly) == 0;
+        return !memberAttributes.TryGetValue(key, out attr) || (attr & Object.PropertyAttributes.ReadOnly) == 0;
       }
       else
       {
@@ -498,7 +499,7 @@ internal abstract partial class SwfData : SwfFreeData
     }
     public virtual bool HasProperty( string key )
     {
-      return raf.ContainsKey(key) || Prototype != null && Prototype.HasProperty(key);
+      return members.ContainsKey(key) || Prototype != null && Prototype.HasProperty(key);
     }
     /// <summary>
     /// A DontDelete attribute blocks removal. A key that does not exist still reports true.
@@ -506,13 +507,13 @@ internal abstract partial class SwfData : SwfFreeData
     public virtual bool Delete( string key )
     {
       PropertyAttributes attr;
-      if (rag.TryGetValue(key, out attr))
+      if (memberAttributes.TryGetValue(key, out attr))
       {
         if ((attr & Object.PropertyAttributes.DontDelete) != 0)
           return false;
-        rag.Remove(key);
+        memberAttributes.Remove(key);
       }
-      raf.Remove(key);
+      members.Remove(key);
       return true;
     }
     /// <summary>
@@ -784,10 +785,10 @@ internal abstract partial class SwfData : SwfFreeData
       AddProperty("showMenu", new SwfMemberData.Property(info, linkProto, this.ECMA_get_width, null), Object.PropertyAttributes.Fixed);
       AddProperty("displayState", new SwfMemberData.Property(info, linkProto, this.ECMA_get_height, null), Object.PropertyAttributes.Fixed);
       AddProperty("align", new SwfMemberData.Property(info, linkProto, this.ECMA_get_align, this.ECMA_set_align), Object.PropertyAttributes.Variable);
-      AddProperty("scaleMode", new SwfMemberData.Property(info, linkProto, this.ECMA_get_scaleMode, this.ECMA_set_scaleMode), Object.PropertyAttributes.Variable);
-      AddProperty("quality", new SwfMemberData.Property(info, linkProto, this.ECMA_get_quality, this.ECMA_set_quality), Object.PropertyAttributes.Variable);
-      AddProperty("addChildAt", new SwfData.Function.DelegateFunction(info, linkProto, this.ECMA_addChildAt, 1), Object.PropertyAttributes.Fixed);
-      AddProperty("removeChild", new SwfData.Function.DelegateFunction(info, linkProto, this.ECMA_removeChild, 1), Object.PropertyAttributes.Fixed);
+      AddProperty("scaleMode", new SwfMemberData.Property(info, linkProto, this.ECMA_get_scaleMode, this.ScaleMode_set), Object.PropertyAttributes.Variable);
+      AddProperty("quality", new SwfMemberData.Property(info, linkProto, this.MaintainAspectRatio_get, this.MaintainAspectRatio_set), Object.PropertyAttributes.Variable);
+      AddProperty("addChildAt", new SwfData.Function.DelegateFunction(info, linkProto, this.AddListener, 1), Object.PropertyAttributes.Fixed);
+      AddProperty("removeChild", new SwfData.Function.DelegateFunction(info, linkProto, this.RemoveListener, 1), Object.PropertyAttributes.Fixed);
     }
 
     public override int Length
@@ -1002,5 +1003,9 @@ internal abstract partial class SwfData : SwfFreeData
     private ScaleMode scaleMode;
     private bool updatesNeeded;
     private List<Object> listeners;
+    /// <summary>
+    /// The flag that the script reads and writes through the quality property.
+    /// </summary>
+    private bool rbd;
   }
 }

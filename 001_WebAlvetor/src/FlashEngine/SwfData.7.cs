@@ -31,10 +31,10 @@ namespace WebAlvetor.FlashEngine
                 // mode unchanged.
                 switch (newValue)
                 {
-                    case "showAll": rbc = ScaleMode.ShowAll; break;
-                    case "noBorder": rbc = ScaleMode.NoBorder; break;
-                    case "exactFit": rbc = ScaleMode.ExactFit; break;
-                    case "noScale": rbc = ScaleMode.NoScale; break;
+                    case "showAll": scaleMode = ScaleMode.ShowAll; break;
+                    case "noBorder": scaleMode = ScaleMode.NoBorder; break;
+                    case "exactFit": scaleMode = ScaleMode.ExactFit; break;
+                    case "noScale": scaleMode = ScaleMode.NoScale; break;
                     default:
                         // All the lower-case names checked below are at most 8 characters long, so
                         // a longer string cannot match them and goes straight to ShowAll without
@@ -43,15 +43,15 @@ namespace WebAlvetor.FlashEngine
                         {
                             switch (newValue.ToLowerInvariant())
                             {
-                                case "noborder": rbc = ScaleMode.NoBorder; break;
-                                case "exactfit": rbc = ScaleMode.ExactFit; break;
-                                case "noscale": rbc = ScaleMode.NoScale; break;
-                                default: rbc = ScaleMode.ShowAll; break;
+                                case "noborder": scaleMode = ScaleMode.NoBorder; break;
+                                case "exactfit": scaleMode = ScaleMode.ExactFit; break;
+                                case "noscale": scaleMode = ScaleMode.NoScale; break;
+                                default: scaleMode = ScaleMode.ShowAll; break;
                             }
                         }
                         else
                         {
-                            rbc = ScaleMode.ShowAll;
+                            scaleMode = ScaleMode.ShowAll;
                         }
                         break;
                 }
@@ -96,13 +96,13 @@ namespace WebAlvetor.FlashEngine
 
                 // The listener list is created on the first add. Until then it stays null, and
                 // RemoveListener checks for that.
-                if (rbe == null)
+                if (listeners == null)
                 {
-                    rbe = new List<Object>(1);
+                    listeners = new List<Object>(1);
                 }
 
                 // Duplicates are not filtered, so adding the same object twice stores it twice.
-                rbe.Add(listener);
+                listeners.Add(listener);
                 return context.PushUndefined();
             }
 
@@ -120,14 +120,14 @@ namespace WebAlvetor.FlashEngine
                 }
 
                 Object listener = arg0 as Object;
-                if (listener == null || rbe == null || rbe.Count <= 0)
+                if (listener == null || listeners == null || listeners.Count <= 0)
                 {
                     return context.Push(false);
                 }
 
                 // List.Remove drops only the first matching entry and reports whether one was
                 // found. An object added twice needs two removals.
-                return context.Push(rbe.Remove(listener));
+                return context.Push(listeners.Remove(listener));
             }
         }
 

@@ -49,6 +49,21 @@ namespace WebAlvetor.FlashEngine
 				Object prototype = value as Object;
 				return context.Push(prototype == null ? new Object(context.GlobalObject) : Object.NewObjectWithPrototype(context.GlobalObject.ConstructInfo, prototype, this));
 			}
+
+			/// <summary>
+			/// The constructor called through super() from a script subclass: the object being
+			/// built already exists and needs nothing more from these classes, so the call gives
+			/// undefined.
+			/// </summary>
+			public SwfData qjn(SwfContext context, ref Invocation invoke)
+			{
+				return context.PushUndefined();
+			}
+
+			public SwfData qjn(SwfContext context, ref CallArgs args)
+			{
+				return context.PushUndefined();
+			}
 		}
 	}
 }

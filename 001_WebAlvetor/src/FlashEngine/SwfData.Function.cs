@@ -537,7 +537,7 @@ namespace WebAlvetor.FlashEngine {
 						return context.PushUndefined();
 					}
 					var invocation = new Invocation(this.Prototype.Prototype, this._object);
-					ayf nativeConstructor = this.Prototype.Constructor as ayf;
+					BasicConstructorFunction nativeConstructor = this.Prototype.Constructor as BasicConstructorFunction;
 					if(nativeConstructor == null) {
 						return this.Prototype.Constructor.Call(context, ref invocation);
 					}
@@ -553,7 +553,7 @@ namespace WebAlvetor.FlashEngine {
 						return context.PushUndefined();
 					}
 					var args2 = new CallArgs(new Invocation(this.Prototype.Prototype, this._object), args.Args);
-					ayf nativeConstructor = this.Prototype.Constructor as ayf;
+					BasicConstructorFunction nativeConstructor = this.Prototype.Constructor as BasicConstructorFunction;
 					if(nativeConstructor == null) {
 						return this.Prototype.Constructor.Call(context, ref args2);
 					}

@@ -20,7 +20,7 @@ namespace WebAlvetor.FlashEngine
             SwfData.Primitive v0;
             SwfData.Primitive v1;
 
-            SwfData signal = context.PopTwoPrimitive(out v0, out v1, SwfDataType.Number, "Greater");
+            SwfData signal = context.PopTwoPrimitive(out v0, out v1, SwfDataType.Double, "Greater");
             if (signal != null)
                 return context.PushUndefinedIfSilent(signal);
 

@@ -21,7 +21,7 @@ namespace WebAlvetor.FlashEngine
             SwfData.Primitive v0;
             SwfData.Primitive v1;
 
-            SwfData signal = context.PopTwoPrimitive(out v0, out v1, SwfDataType.Number, "Less2");
+            SwfData signal = context.PopTwoPrimitive(out v0, out v1, SwfDataType.Double, "Less2");
             return signal != null ? context.PushUndefinedIfSilent(signal) : Execute(context, v0, v1);
         }
 

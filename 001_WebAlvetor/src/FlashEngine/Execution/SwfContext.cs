@@ -1711,7 +1711,7 @@ namespace WebAlvetor.FlashEngine.Execution {
 		/// <param name="typeErrorName">The name of the method</param>
 		/// <returns>The SwfData that describes the result of the operation</returns>
 		public SwfData PopTwoPrimitive(out SwfData.Primitive outV0, out SwfData.Primitive outV1, String typeErrorName) {
-			return PopTwoPrimitive(out outV0, out outV1, SwfDataType.STRING, typeErrorName);
+			return PopTwoPrimitive(out outV0, out outV1, SwfDataType.String, typeErrorName);
 		}
 
 		/// <summary>
