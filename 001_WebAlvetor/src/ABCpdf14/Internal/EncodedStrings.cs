@@ -30,6 +30,21 @@ namespace WebAlvetor.ABCpdf14 {
 	}
 
 	/// <summary>
+	/// The render messages' hidden strings, looked up by number; each gives the number itself.
+	/// </summary>
+	internal static class Raw {
+
+		internal static class Messages {
+
+			public static string GetString(int key) {
+				return EncodedStrings.Get(key);
+			}
+
+		}
+
+	}
+
+	/// <summary>
 	/// The same hidden-string lookup through the shared Instance the image code uses; returns the key itself.
 	/// </summary>
 	internal sealed class Localization {

@@ -426,6 +426,26 @@ namespace WebAlvetor.ABCpdf14.Internal
             return new StrokeInfo( ctm, width, miterLimit, caps, join, dashes, dashOffset, flattenFlatness, smoothness );
         }
 
+        /// <summary>
+        /// A clip region: the even-odd flag, the point count, one type byte per point, then the x
+        /// and y of each point, then the bounds.
+        /// </summary>
+        public ClipRegion ReadRegion()
+        {
+            bool evenOdd = ReadBoolean();
+            int count = ReadInt32();
+            if( count < 0 ) throw new RenderDeserializeException( Raw.Messages.GetString( 356 ) );
+            byte[] typeBytes = ReadByteArray( count );
+            double[] coords = ReadDoubleArray( count * 2 );
+            ClipRegion.PointType[] types = new ClipRegion.PointType[count];
+            PointF[] points = new PointF[count];
+            for( int i = 0; i < count; i++ )
+            {
+                types[i] = (ClipRegion.PointType)typeBytes[i];
+                points[i] = new PointF( (float)coords[i * 2], (float)coords[i * 2 + 1] );
+            }
+            return new ClipRegion( evenOdd, types, points, ReadXRect() );
+        }
         public PathObject ReadPath()
         {
             IntPtr path = ReadIntPtr();
