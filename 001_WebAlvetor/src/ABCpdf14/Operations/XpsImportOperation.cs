@@ -319,7 +319,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 				throw PDFException.Create(AccString.Bad_ArgumentOutOfRange);
 			
 			// Files that are already XPS or OpenXPS skip the printing step entirely.
-			if (Utilities.HasFileExtension(path, Extn.XPS, Extn.OpenXPS))
+			if (Utilities.HasFileExtension(path, new string[] { Extn.XPS, Extn.OpenXPS }))
 			{
 				this.Import(doc, path);
 				return;
