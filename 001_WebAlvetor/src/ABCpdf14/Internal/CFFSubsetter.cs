@@ -440,6 +440,65 @@ namespace WebAlvetor.ABCpdf14.Internal
             /// <summary>Whether an operand was read as ArgumentValue or ArgumentNumber.</summary>
             public enum TopDictArgumentType { Integer, Real }
 
+            /// <summary>
+            /// Reads one DICT entry (CFF, Adobe TN 5176): the operands up to and including the
+            /// operator. An escaped operator 12 b1 is kept as 1200 + b1.
+            /// </summary>
+            public void Read(Stream stream)
+            {
+                Arguments = new List<Argument>();
+                while (true)
+                {
+                    int b0 = ReadByte(stream);
+                    if (b0 <= 21)
+                    {
+                        OperatorValue = b0 == 12 ? 1200 + ReadByte(stream) : b0;
+                        return;
+                    }
+                    Argument argument = new Argument { ArgumentType = TopDictArgumentType.Integer };
+                    if (b0 == 30)
+                    {
+                        argument.ArgumentType = TopDictArgumentType.Real;
+                        argument.ArgumentNumber = ReadReal(stream);
+                    }
+                    else
+                    {
+                        if (b0 == 28) argument.ArgumentValue = (short)((ReadByte(stream) << 8) | ReadByte(stream));
+                        else if (b0 == 29) argument.ArgumentValue = (ReadByte(stream) << 24) | (ReadByte(stream) << 16) | (ReadByte(stream) << 8) | ReadByte(stream);
+                        else if (b0 >= 32 && b0 <= 246) argument.ArgumentValue = b0 - 139;
+                        else if (b0 >= 247 && b0 <= 250) argument.ArgumentValue = (b0 - 247) * 256 + ReadByte(stream) + 108;
+                        else if (b0 >= 251 && b0 <= 254) argument.ArgumentValue = -(b0 - 251) * 256 - ReadByte(stream) - 108;
+                        else throw new InvalidDataException("Bad CFF DICT operand " + b0);
+                        argument.ArgumentNumber = argument.ArgumentValue;
+                    }
+                    Arguments.Add(argument);
+                }
+            }
+
+            private static int ReadByte(Stream stream)
+            {
+                int b = stream.ReadByte();
+                if (b < 0) throw new EndOfStreamException();
+                return b;
+            }
+
+            /// <summary>
+            /// A real is written as nibbles: digits, '.', 'E', 'E-', '-', ended by 0xf.
+            /// </summary>
+            private static double ReadReal(Stream stream)
+            {
+                System.Text.StringBuilder text = new System.Text.StringBuilder();
+                while (true)
+                {
+                    int b = ReadByte(stream);
+                    foreach (int nibble in new int[] { b >> 4, b & 0xf })
+                    {
+                        if (nibble == 0xf) return double.Parse(text.ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                        text.Append(nibble <= 9 ? ((char)('0' + nibble)).ToString() : nibble == 0xa ? "." : nibble == 0xb ? "E" : nibble == 0xc ? "E-" : nibble == 0xe ? "-" : "");
+                    }
+                }
+            }
+
             public sealed class Argument
             {
                 public int ArgumentValue;
@@ -483,6 +542,53 @@ namespace WebAlvetor.ABCpdf14.Internal
             public int ROSRegistry = -1;
             public int ROSOrdering = -1;
             public int ROSSupplement = -1;
+
+            /// <summary>
+            /// Takes the values of the Top DICT entries by operator; entries it does not know are
+            /// left out. A ROS entry marks the font as CID-keyed.
+            /// </summary>
+            public void Initialize(List<TopDictData> topDict)
+            {
+                foreach (TopDictData entry in topDict)
+                {
+                    List<TopDictData.Argument> a = entry.Arguments;
+                    int first = a.Count > 0 ? a[0].ArgumentValue : 0;
+                    switch (entry.OperatorValue)
+                    {
+                        case 0: VersionSID = first; break;
+                        case 1: NoticeSID = first; break;
+                        case 1200: CopyrightSID = first; break;
+                        case 2: FullNameSID = first; break;
+                        case 3: FamilyNameSID = first; break;
+                        case 4: WeightSID = first; break;
+                        case 1201: IsFixedPitch = first; break;
+                        case 1202: ItalicAngle = first; break;
+                        case 1203: UnderlinePosition = first; break;
+                        case 1204: UnderlineThickness = first; break;
+                        case 1205: PaintType = first; break;
+                        case 1206: CharStringType = first; break;
+                        case 1207: FontMatrix = a.ConvertAll(x => x.ArgumentNumber).ToArray(); break;
+                        case 13: UniqueID = first; break;
+                        case 5: FontBBox = a.ConvertAll(x => x.ArgumentNumber).ToArray(); break;
+                        case 1208: StrokeWidth = first; break;
+                        case 14: XUID = a; break;
+                        case 15: CharSetOffset = (uint)first; break;
+                        case 16: EncodingOffset = (uint)first; break;
+                        case 17: CharStringOffset = (uint)first; break;
+                        case 18: PrivateDict = new uint[] { (uint)first, a.Count > 1 ? (uint)a[1].ArgumentValue : 0 }; break;
+                        case 1220: SyntheticBase = first; break;
+                        case 1221: PostScript = first; break;
+                        case 1222: BaseFontName = first; break;
+                        case 1223: BaseFontBlend = a; break;
+                        case 1230:
+                            IsCID = true;
+                            ROSRegistry = first;
+                            ROSOrdering = a.Count > 1 ? a[1].ArgumentValue : -1;
+                            ROSSupplement = a.Count > 2 ? a[2].ArgumentValue : -1;
+                            break;
+                    }
+                }
+            }
         }
 
         /// <summary>
