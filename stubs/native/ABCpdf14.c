@@ -97,6 +97,7 @@ static void set_p(obj *o, const char *k, void *v) {
 	obj *cur = as_obj(p->p), *val = as_obj(v);
 	if (cur && val) copy_props(cur, val); else p->p = v;
 }
+static void set_pp(obj *o, const char *k, void *v) { prop *p = find(o, k, 1); if (p) p->p = v; }
 static int64_t get_i(obj *o, const char *k) { prop *p = find(o, k, 0); return p ? p->i : 0; }
 static double get_d(obj *o, const char *k) { prop *p = find(o, k, 0); return p ? p->d : 0; }
 static const char *get_s(obj *o, const char *k) { prop *p = find(o, k, 0); return p && p->s ? p->s : ""; }
@@ -110,12 +111,40 @@ static void key_add_i(char *k, int64_t v) { size_t n = strlen(k); snprintf(k + n
 static void key_add_s(char *k, const uint16_t *w) { char *s = u8(w); size_t n = strlen(k); snprintf(k + n, 512 - n, ":%s", s); free(s); }
 static obj *target(void *a0) { obj *o = as_obj(a0); return o ? o : core; }
 
+/* The codes that Utilities.GetCode makes of an operation's name: four characters packed, or each
+   character folded in for other names. */
+static int32_t code(const char *n) {
+	uint32_t h = 0;
+	if (strlen(n) == 4) return (int32_t)(((uint32_t)n[0] << 24) | ((uint32_t)n[1] << 16) | ((uint32_t)n[2] << 8) | (uint32_t)n[3]);
+	while (*n) h = h * 31 + (unsigned char)*n++;
+	return (int32_t)h;
+}
+static void prop_key(char *k, const char *method, int index) { snprintf(k, 512, "Prop:%d:%d", code(method), index); }
+static obj *atom_new(int type) { obj *a = obj_new("NAtom"); char k[512]; prop_key(k, "Method_Type", 0); set_i(a, k, type); return a; }
+/* A dictionary atom's items: set by name, enumerated by index (DictCount, Key, Value). */
+static void dict_put(obj *a, int32_t type, const uint16_t *name, void *val) {
+	char k[512], *n = u8(name);
+	if (type != code("Method_Item")) { free(n); return; }
+	prop_key(k, "Method_DictCount", 0); int count = (int)get_i(a, k), i;
+	for (i = 0; i < count; i++) { char kk[512]; prop_key(kk, "Method_Key", i); if (!strcmp(get_s(a, kk), n)) break; }
+	if (i == count) { prop_key(k, "Method_DictCount", 0); set_i(a, k, count + 1); prop_key(k, "Method_Key", i); set_s(a, k, strdup(n)); }
+	prop_key(k, "Method_Value", i); set_pp(a, k, val);
+	free(n);
+}
+/* A document's objects: each an NThing with its ID, type and dictionary atom, found by ID in the soup. */
+static obj *doc_object(obj *d, int id, int64_t type) {
+	char k[64]; snprintf(k, sizeof k, "Obj:%d", id);
+	obj *t = obj_new("NThing"); set_i(t, "ID", id); set_i(t, "Type", type); set_pp(t, "Atom", atom_new(5));
+	set_pp(d, k, t); return t;
+}
+
 /* Documents: pages are object numbers; the current page is one of them. */
 static int doc_new_id(obj *d) { return d ? d->nextId++ : 0; }
 static int doc_add_page(obj *d) {
 	if (!d) return 0;
 	if (d->pageCount == d->pageCap) { d->pageCap = d->pageCap ? d->pageCap * 2 : 8; d->pages = realloc(d->pages, d->pageCap * sizeof(int)); }
 	int id = doc_new_id(d);
+	doc_object(d, id, 0x70616765);
 	d->pages[d->pageCount++] = id; d->page = id;
 	return id;
 }
@@ -835,8 +864,7 @@ EXPORT void* NAtom_NewFromString(void* a0, const uint16_t* a1) {
 
 EXPORT void* NAtom_NewFromType(void* a0, int32_t a1) {
 	GUARD;
-	obj *o = obj_new("NAtom");
-	return o;
+	return atom_new(a1);
 }
 
 EXPORT double NAtom_get_NamedDouble(void* a0, int32_t a1, const uint16_t* a2) {
@@ -940,7 +968,7 @@ EXPORT void NAtom_set_NamedDouble(void* a0, int32_t a1, const uint16_t* a2, doub
 	key_add_i(k, a1);
 	key_add_s(k, a2);
 	obj *o = target(a0);
-	set_d(o, k, a3);
+	set_d(o, k, a3); dict_put(o, a1, a2, NULL);
 }
 
 EXPORT void NAtom_set_NamedInt32(void* a0, int32_t a1, const uint16_t* a2, int32_t a3) {
@@ -949,7 +977,7 @@ EXPORT void NAtom_set_NamedInt32(void* a0, int32_t a1, const uint16_t* a2, int32
 	key_add_i(k, a1);
 	key_add_s(k, a2);
 	obj *o = target(a0);
-	set_i(o, k, a3);
+	set_i(o, k, a3); dict_put(o, a1, a2, NULL);
 }
 
 EXPORT void NAtom_set_NamedIntPtr(void* a0, int32_t a1, const uint16_t* a2, void* a3) {
@@ -958,7 +986,7 @@ EXPORT void NAtom_set_NamedIntPtr(void* a0, int32_t a1, const uint16_t* a2, void
 	key_add_i(k, a1);
 	key_add_s(k, a2);
 	obj *o = target(a0);
-	set_p(o, k, a3);
+	set_pp(o, k, a3); dict_put(o, a1, a2, (void *)a3);
 }
 
 EXPORT void NAtom_set_NamedString(void* a0, int32_t a1, const uint16_t* a2, const uint16_t* a3) {
@@ -967,7 +995,7 @@ EXPORT void NAtom_set_NamedString(void* a0, int32_t a1, const uint16_t* a2, cons
 	key_add_i(k, a1);
 	key_add_s(k, a2);
 	obj *o = target(a0);
-	set_s(o, k, u8(a3));
+	set_s(o, k, u8(a3)); dict_put(o, a1, a2, NULL);
 }
 
 EXPORT void NAtom_set_PropData(void* a0, int32_t a1, int32_t a2, void* a3, int32_t a4) {
@@ -1012,7 +1040,7 @@ EXPORT void NAtom_set_PropIntPtr(void* a0, int32_t a1, int32_t a2, void* a3) {
 	key_add_i(k, a1);
 	key_add_i(k, a2);
 	obj *o = target(a0);
-	set_p(o, k, a3);
+	set_pp(o, k, a3);
 }
 
 EXPORT void NAtom_set_PropString(void* a0, int32_t a1, int32_t a2, const uint16_t* a3) {
@@ -1756,7 +1784,7 @@ EXPORT double NDoc_MeasureText(void* a0, void* a1, const uint16_t* a2, int32_t a
 
 EXPORT void* NDoc_New(void* a0) {
 	GUARD;
-	return obj_new("NDoc");
+	obj *d = obj_new("NDoc"); int root = doc_new_id(d); set_i(d, "Root", root); doc_object(d, root, 0x63617461); return d;
 }
 
 EXPORT void* NDoc_NewStreamConvert(void* a0, int32_t a1, int32_t a2, int32_t a3, const uint16_t* a4) {
@@ -1839,14 +1867,14 @@ EXPORT void NDoc_SetHTMLEmbedCallback(void* a0, void* a1) {
 	GUARD;
 	char k[512] = "HTMLEmbedCallback";
 	obj *o = target(a0);
-	set_p(o, k, a1);
+	set_pp(o, k, a1);
 }
 
 EXPORT void NDoc_SetHost(void* a0, void* a1) {
 	GUARD;
 	char k[512] = "Host";
 	obj *o = target(a0);
-	set_p(o, k, a1);
+	set_pp(o, k, a1);
 }
 
 EXPORT void NDoc_SetInfo(void* a0, int32_t a1, const uint16_t* a2, void* a3, int32_t a4) {
@@ -1999,9 +2027,7 @@ EXPORT int32_t NDoc_get_Root(void* a0) {
 
 EXPORT void* NDoc_get_Soup(void* a0) {
 	GUARD;
-	char k[512] = "Soup";
-	obj *o = target(a0);
-	return get_p(o, k, "NSoup");
+	obj *d = as_obj(a0); obj *s = get_p(target(a0), "Soup", "NSoup"); if (d) set_pp(s, "doc", d); return s;
 }
 
 EXPORT void* NDoc_get_TextStyle(void* a0) {
@@ -2470,7 +2496,7 @@ EXPORT int32_t NFontStore_set_PropInt32(void* a0, void* a1, int32_t a2, int32_t 
 	key_add_i(k, a2);
 	key_add_i(k, a3);
 	obj *o = target(a0);
-	set_p(o, k, a4);
+	set_pp(o, k, a4);
 	return 0;
 }
 
@@ -2980,7 +3006,7 @@ EXPORT void NRect_SetContext(void* a0, const uint16_t* a1, int32_t a2, void* a3,
 	key_add_i(k, a2);
 	key_add_i(k, a4);
 	obj *o = target(a0);
-	set_p(o, k, a5);
+	set_pp(o, k, a5);
 }
 
 EXPORT void NRect_SetSides(void* a0, double a1, double a2, double a3, double a4) {
@@ -3121,7 +3147,7 @@ EXPORT void NRenderOpts_SetCropBox(void* a0, void* a1) {
 	GUARD;
 	char k[512] = "CropBox";
 	obj *o = target(a0);
-	set_p(o, k, a1);
+	set_pp(o, k, a1);
 }
 
 EXPORT void NRenderOpts_SetDouble(void* a0, int32_t a1, double a2) {
@@ -3291,7 +3317,7 @@ EXPORT uint16_t* NSettings_get_TempDir(void* a0) {
 
 EXPORT int32_t NSettings_get_Version(void) {
 	GUARD;
-	return 14;
+	return 14000;
 }
 
 EXPORT void NSettings_put_License(void* a0, const uint16_t* a1) {
@@ -3398,17 +3424,12 @@ EXPORT int32_t NSoup_Remove(void* a0, int32_t a1) {
 
 EXPORT int32_t NSoup_get_Count(void* a0) {
 	GUARD;
-	char k[512] = "Count";
-	obj *o = target(a0);
-	return (int32_t)get_i(o, k);
+	obj *s = as_obj(a0); obj *d = s ? as_obj(get_p(s, "doc", NULL)) : NULL; return d ? d->nextId : 0;
 }
 
 EXPORT void* NSoup_get_Item(void* a0, int32_t a1, void* a2) {
 	GUARD;
-	char k[512] = "Item";
-	key_add_i(k, a1);
-	obj *o = target(a0);
-	return get_p(o, k, NULL);
+	obj *s = as_obj(a0); obj *d = s ? as_obj(get_p(s, "doc", NULL)) : NULL; char k[64]; snprintf(k, sizeof k, "Obj:%d", a1); return d ? get_p(d, k, NULL) : NULL;
 }
 
 EXPORT int32_t NSoup_get_Revisions(void* a0, int64_t* a1, int64_t* a2, int64_t* a3) {
@@ -3815,7 +3836,7 @@ EXPORT void NThing_set_Atom(void* a0, void* a1) {
 	GUARD;
 	char k[512] = "Atom";
 	obj *o = target(a0);
-	set_p(o, k, a1);
+	set_pp(o, k, a1);
 }
 
 EXPORT void NThing_set_PropData(void* a0, int32_t a1, int32_t a2, void* a3, int32_t a4) {
