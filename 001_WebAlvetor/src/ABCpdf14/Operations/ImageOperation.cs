@@ -112,11 +112,13 @@ namespace WebAlvetor.ABCpdf14.Operations {
             }
 
             /// <summary>
-            /// Scans the given layers of a page, with the page as the owner of their resources.
+            /// Scans the given layers of a page (all its content for null), with the page as the
+            /// owner of their resources.
             /// </summary>
-            public void ntd(int pageID, Layer[] layers) {
-                page = owner.pageContents.Doc.ObjectSoup[pageID] as Page;
-                operation.AddPages(page.PageNumber, layers);
+            public void ntd(int pageNumber, Layer[] layers) {
+                Doc doc = owner.pageContents.Doc;
+                operation.AddPages(pageNumber, layers);
+                page = (Page)doc.ObjectSoup[doc.Page];
                 Process(page, operation.ArrayAtoms[page]);
             }
 
