@@ -18,6 +18,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// before SetInfo returns.
 		/// </summary>
 		static public string RunJS<CallT, ValueT>(NDoc doc, string js, IJSOptions<CallT, ValueT> options, object newInvokeArg) where ValueT : class, IJSValue {
+			ChakraCore.TryLoad();
 			string jsResult = null;
 			var jsInvoke = default(JSInvoke<CallT, ValueT>);
 			// Every callback block starts with an Int32 callback kind, then an Int32 data type,
@@ -1074,6 +1075,20 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				return delgHolder.funcRef = _context.NewValue(v);
 			}
 
+			/// <summary>
+			/// The engine's entry into a managed function: callbackState is the tag handed over at
+			/// creation, whose low bits name the slot; a tag of a freed or reused slot matches no
+			/// delegate and gives no value.
+			/// </summary>
+			private nint jsEnhFunc(nint callee, nint args, ushort argCount, nint info, nint callbackState) {
+				int ix = IntPtr.Size < 8 ? (int)(callbackState & 0xFFFF) : (int)(uint)(long)callbackState;
+				if (_delgs == null || ix >= _delgs.Count || _delgs.GetValue(ix).funcv != callbackState) return IntPtr.Zero;
+				var delg = _delgs.GetKey(ix);
+				if (delg == null) return IntPtr.Zero;
+				object result = delg(_options.NewCall(this, callee, args, argCount, info));
+				return result == null ? UndefinedV : GetJSValue(result);
+			}
+
 			[StructLayout(LayoutKind.Auto)]
 			internal struct invkDelg {
 				[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -1096,6 +1111,11 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			protected abstract T NewValue(nint v);
 
 			static int SizeOfIntPtr => JSInvokeBase.IntPtrSize;
+
+			private T getValue(int index) {
+				if (_values == null) _values = new T[_count];
+				return _values[index] ?? (_values[index] = NewValue(Marshal.ReadIntPtr(_func, SizeOfIntPtr * index)));
+			}
 
 			#region IList<T>
 			public int Count => _count;

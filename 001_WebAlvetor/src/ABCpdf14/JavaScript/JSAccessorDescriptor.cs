@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf14.Internal.JSUtils;
+using static WebAlvetor.ABCpdf14.Internal.JSUtils;
 
 namespace WebAlvetor.ABCpdf14.JavaScript
 {

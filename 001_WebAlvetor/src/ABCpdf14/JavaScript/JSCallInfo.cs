@@ -33,6 +33,22 @@ namespace WebAlvetor.ABCpdf14.JavaScript
         }
 
         /// <summary>
+        /// A call from the engine: the arguments stay native until read, and this, new.target and
+        /// the construct flag come from the call info when there is one.
+        /// </summary>
+        internal JSCallInfo(JSContext context, IntPtr callee, IntPtr args, ushort argCount, IntPtr info)
+        {
+            mContext = context;
+            mNativeCallee = callee;
+            mNativeArgs = args;
+            mArgCount = argCount;
+            if (info != IntPtr.Zero)
+            {
+                context._invoke.DeconstructFuncInfo(info, out mNativeThis, out mNativeNewTarget, out mIsConstructCall);
+            }
+        }
+
+        /// <summary>
         /// Gets the JavaScript context.
         /// </summary>
         [Category("Settings")]

@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 
-using FX = WebAlvetor.ABCpdf14.Internal.FlashEngineXLib;
 
-using am;
 using JD = WebAlvetor.ABCpdf14.Internal.JSUtils;
 
 #pragma warning disable 1591

@@ -8,20 +8,9 @@ using System.IO.Compression;
 using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Operations;
 using WebAlvetor.ABCpdf14.Internal;
-using Lib = WebAlvetor.ABCpdf14.Internal.XLib;
-using PX = WebAlvetor.ABCpdf14.Internal.PlatformXLib;
-using FX = WebAlvetor.ABCpdf14.Internal.FlashEngineXLib;
-using PG = WebAlvetor.ABCpdf14.Internal.PlatformXLib.GEN;
-using WebAlvetor.ABCpdf14.Images;
-using CN = WebAlvetor.ABCpdf14.Cryptography;
-using WebAlvetor.ABCpdf14.Text;
-using WebAlvetor.ABCpdf14.Utility;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Forms;
 using System.Threading;
-using WebAlvetor.ABCpdf14.Exceptions;
 
-using am;
 using JD = WebAlvetor.ABCpdf14.Internal.JSUtils;
 
 #pragma warning disable 1591

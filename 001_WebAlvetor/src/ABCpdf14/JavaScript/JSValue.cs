@@ -5,7 +5,6 @@ using System.Diagnostics;
 using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Internal;
 
-using am;
 using JD = WebAlvetor.ABCpdf14.Internal.JSUtils;
 
 #pragma warning disable 1591
