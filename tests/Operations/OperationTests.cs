@@ -63,7 +63,7 @@ namespace WebAlvetor.Tests
 		{
 			using (Doc doc = NewDocWithPage())
 			{
-				ImageOperation op = new ImageOperation(doc);
+				ReduceSizeOperation op = new ReduceSizeOperation(doc);
 				int calls = 0;
 				op.ProcessingObject += (sender, e) => { calls++; e.Cancel = true; };
 				op.ProcessingObject += (sender, e) => { calls++; throw new InvalidOperationException(); };
