@@ -14,6 +14,15 @@ namespace WebAlvetor.ABCpdf14.Internal
 		public static int AddImageDoc(Doc dst, Doc src, int page, XRect rect, bool addAnnotations, double? alpha)
 			=> AddImageDoc(dst, src, page, rect, addAnnotations, false, alpha, false, null);
 
+		/// <summary>
+		/// Copying the family of a structure element follows its kids but not its parent link (P),
+		/// which would pull in the whole structure tree; the parents are copied on their own.
+		/// </summary>
+		internal static bool PruneStructs(IndirectObject owner, DictAtom dict, string key)
+		{
+			return dict != null && key == "P";
+		}
+
 		public static int AddImageDoc(Doc dst, Doc src, int page, XRect rect, bool addAnnotations, bool addTags, double? alpha, bool formXObjectOnly, RemapState state)
 			=> AddImageDoc(dst, src, page, rect, addAnnotations, addTags, alpha, formXObjectOnly, state, out _);
 
@@ -187,7 +196,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 							Dictionary<string, StructureElementElement> structureIDs = new Dictionary<string, StructureElementElement>();
 							Extension.ScanKids(insert, el => {
 								StructureElementElement sel = el as StructureElementElement;
-								if (sel != null && sel.EntryID != null) { structureIDs[sel.EntryID.Text] = sel; }
+								if (sel != null && sel.EntryID != null) { structureIDs[sel.EntryID] = sel; }
 								return false; }, null);
 							if (structureIDs.Count > 0)
 							{
@@ -399,7 +408,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			try
 			{
 				if (page < 1 || page > src.PageCount) throw new ArgumentOutOfRangeException(LocalizableResources.DocHasNoSuchPage);
-				src.PageNumber = page; src.TopDown = dst.TopDown = false; dst.Units = src.Units = UnitType.Point;
+				src.PageNumber = page; src.TopDown = dst.TopDown = false; dst.Units = src.Units = UnitType.Points;
 				XTransform matrix = null;
 				if (addAnnotations)
 				{
