@@ -17,17 +17,17 @@ namespace WebAlvetor.FlashEngine {
 			}
 
 			private bool ContainsPoint(double x, double y) {
-				return this.qvm > 0 && x >= this.qvk && x < this.qvk + this.qvm && this.qvn > 0 && y >= this.qvl && y < this.qvl + this.qvn;
+				return this.ww > 0 && x >= this.xx && x < this.xx + this.ww && this.hh > 0 && y >= this.yy && y < this.yy + this.hh;
 			}
 
 			private bool ContainsRectangle(double x, double y, double width, double height) {
-				if(this.qvm > 0) {
-					if(width > 0 && x >= this.qvk && x + width <= this.qvk + this.qvm && !(this.qvn > 0)) {
-						return !(height > 0) && y == this.qvl;
+				if(this.ww > 0) {
+					if(width > 0 && x >= this.xx && x + width <= this.xx + this.ww && !(this.hh > 0)) {
+						return !(height > 0) && y == this.yy;
 					}
-					return height > 0 && y >= this.qvl && y + height <= this.qvl + this.qvn;
+					return height > 0 && y >= this.yy && y + height <= this.yy + this.hh;
 				}
-				return !(width > 0) && x == this.qvk;
+				return !(width > 0) && x == this.xx;
 			}
 
 			private static bool SpansIntersect(double start1, double length1, double start2, double length2) {
