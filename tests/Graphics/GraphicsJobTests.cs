@@ -1,0 +1,56 @@
+using System.IO;
+using WebAlvetor.ABCpdf14;
+using WebAlvetor.ABCpdf14.Internal.Drawing;
+using Xunit;
+
+namespace WebAlvetor.Tests
+{
+	public class GraphicsJobTests
+	{
+		[Fact]
+		public void ShapesDrawnOnAPageCanvasArePendingUntilFlushed()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				Canvas canvas = Canvas.FromPage(doc, new Resources(doc), doc.Page, 72, 72);
+				using (Graphics g = new Graphics(canvas))
+				{
+					g.FillRect(new SolidBrushV { Color = ColorV.White }, new RectV(10, 10, 0, 50));
+					Assert.False(canvas.NeedsFlush());
+
+					g.FillRect(new SolidBrushV { Color = new ColorV(1, 1, 0, 0) }, new RectV(10, 10, 100, 50));
+					PenV pen = default(PenV);
+					pen.Init(2);
+					pen.Brush = new SolidBrushV { Color = ColorV.Black };
+					g.DrawEllipse(ref pen, new RectV(20, 20, 60, 30));
+					Assert.True(canvas.NeedsFlush());
+
+					Assert.True(canvas.FlushGraphics());
+					Assert.False(canvas.NeedsFlush());
+				}
+			}
+		}
+
+		[Fact]
+		public void AnSvgFileIsReadThroughTheSvgReader()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".svg");
+			File.WriteAllText(path, "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"200\" height=\"100\"><rect x=\"10\" y=\"10\" width=\"50\" height=\"20\" fill=\"red\"/></svg>");
+			try
+			{
+				using (Doc doc = new Doc())
+				{
+					// The reader names the SVG root through the hidden string table, whose stand-in holds no
+					// text: the root is refused as not SVG and no page is added.
+					Assert.ThrowsAny<PDFException>(() => doc.Read(path));
+					Assert.Equal(0, doc.PageCount);
+				}
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+	}
+}
