@@ -11,6 +11,10 @@ namespace WebAlvetor.ABCpdf14 {
 			return key.ToString();
 		}
 
+		internal static string bkj(uint key) {
+			return key.ToString();
+		}
+
 		internal static string bkk(int key) {
 			return key.ToString();
 		}
