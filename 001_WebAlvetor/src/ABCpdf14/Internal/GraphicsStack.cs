@@ -4,6 +4,7 @@ using System.Diagnostics;
 
 using WebAlvetor.FlashEngine;
 using WebAlvetor.ABCpdf14.Exporters;
+using static WebAlvetor.ABCpdf14.Exporters.Color;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 
