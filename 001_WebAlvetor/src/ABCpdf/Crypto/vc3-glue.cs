@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using WebAlvetor.Org.BouncyCastle.Asn1;
-using WebAlvetor.Org.BouncyCastle.X509;
-using WebAlvetor.Org.BouncyCastle.X509.Store;
-using WebAlvetor.Org.BouncyCastle.Pkix;
+using Org.BouncyCastle.Asn1;
+using Org.BouncyCastle.X509;
+using Org.BouncyCastle.X509.Store;
+using Org.BouncyCastle.Pkix;
 using WebAlvetor.ABCpdf14.Internal.CMS;
-using HashSet = WebAlvetor.Org.BouncyCastle.Utilities.Collections.HashSet;
+using HashSet = System.Collections.Generic.HashSet<Org.BouncyCastle.Pkix.TrustAnchor>;
 
 // ***************************************************************************
 // ***************************************************************************
@@ -134,12 +134,12 @@ namespace WebAlvetor.ABCpdf.Crypto
 				//is the certificate in the CRL?
 				if (crl.IsRevoked(cert))
 				{
-					WebAlvetor.Org.BouncyCastle.X509.X509CrlEntry entrry = crl.GetRevokedCertificate(cert.SerialNumber);
+					Org.BouncyCastle.X509.X509CrlEntry entrry = crl.GetRevokedCertificate(cert.SerialNumber);
 					RevocationDate = entrry.RevocationDate.ToUniversalTime();
-					Asn1OctetString rCodeEtc = entrry.GetExtensionValue(WebAlvetor.Org.BouncyCastle.Asn1.X509.X509Extensions.ReasonCode);
+					Asn1OctetString rCodeEtc = entrry.GetExtensionValue(Org.BouncyCastle.Asn1.X509.X509Extensions.ReasonCode);
 					if (rCodeEtc != null)
 					{
-						DerEnumerated rCode = (DerEnumerated)WebAlvetor.Org.BouncyCastle.X509.Extension.X509ExtensionUtilities.FromExtensionValue(rCodeEtc);
+						DerEnumerated rCode = (DerEnumerated)Org.BouncyCastle.X509.Extension.X509ExtensionUtilities.FromExtensionValue(rCodeEtc);
 						RevocationReason = getRevocationReason(rCode.Value.IntValue);
 					}
 					else
@@ -164,7 +164,7 @@ namespace WebAlvetor.ABCpdf.Crypto
 		/// The signer's key is tried first, then each reference certificate; a key that fails to
 		/// verify is skipped, and false means no key matched.
 		/// </summary>
-		private bool verifyCRLSignature(WebAlvetor.Org.BouncyCastle.X509.X509Crl crl, WebAlvetor.Org.BouncyCastle.X509.X509Certificate signer)
+		private bool verifyCRLSignature(Org.BouncyCastle.X509.X509Crl crl, Org.BouncyCastle.X509.X509Certificate signer)
 		{
 			//attempt to use reference certificate
 			if (signer != null)
@@ -246,7 +246,7 @@ namespace WebAlvetor.ABCpdf.Crypto
 					// Revocation is checked separately, so the builder only tests the path and
 					// validity dates at _validationTime.
 					baseParams.IsRevocationEnabled = false;
-					baseParams.Date = new WebAlvetor.Org.BouncyCastle.Utilities.Date.DateTimeObject(_validationTime);
+					baseParams.Date = new Org.BouncyCastle.Utilities.Date.DateTimeObject(_validationTime);
 
 					// Make a set of all the certs (incl. CA/Intermediate) that will be used to find ourselves.
 					var nonRootStoreParams = new X509CollectionStoreParameters(_interCerts);

@@ -5,8 +5,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Collections;
 using System.Diagnostics;
 
-using WebAlvetor.Org.BouncyCastle.X509;
-using X509Certificate = WebAlvetor.Org.BouncyCastle.X509.X509Certificate;
+using Org.BouncyCastle.X509;
+using X509Certificate = Org.BouncyCastle.X509.X509Certificate;
 
 namespace WebAlvetor.ABCpdf14.Internal {
 	/// <summary>

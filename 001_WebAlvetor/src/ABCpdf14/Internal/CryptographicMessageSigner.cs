@@ -6,9 +6,9 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security;
 using WebAlvetor.ABCpdf.Crypto;
 using WebAlvetor.ABCpdf14.Internal.CMS;
-using WebAlvetor.Org.BouncyCastle.Asn1;
-using WebAlvetor.Org.BouncyCastle.Asn1.Cms;
-using WebAlvetor.Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Asn1;
+using Org.BouncyCastle.Asn1.Cms;
+using Org.BouncyCastle.Asn1.X509;
 
 namespace WebAlvetor.ABCpdf14.Internal {
 	/// <summary>Encapsulates a digital signature based on a certificate and provides facilities 

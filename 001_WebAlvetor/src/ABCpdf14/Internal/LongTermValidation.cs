@@ -7,8 +7,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using WebAlvetor.ABCpdf.Crypto;
 using WebAlvetor.ABCpdf14.Internal.CMS;
-using X509Certificate = WebAlvetor.Org.BouncyCastle.X509.X509Certificate;
-using X509CertificateParser = WebAlvetor.Org.BouncyCastle.X509.X509CertificateParser;
+using X509Certificate = Org.BouncyCastle.X509.X509Certificate;
+using X509CertificateParser = Org.BouncyCastle.X509.X509CertificateParser;
 
 namespace WebAlvetor.ABCpdf14.Internal {
 
@@ -322,7 +322,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			}
 			// When the certificate names a timestamp authority, that authority's certificates are
 			// stored too.
-			Uri ocsp = X509CertificateInfo.GetTSAUri(new WebAlvetor.Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(rawData));
+			Uri ocsp = X509CertificateInfo.GetTSAUri(new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(rawData));
 			if (ocsp != null) {
 				TimeStampCryptography tsc=new TimeStampCryptography(ocsp,null);
 				foreach (var item in tsc.GetTSACertificates()) {
@@ -344,7 +344,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				if (rawCertData == null) {
 					throw new Exception(am.bkj(1512784121));
 				}
-				X509Certificate bc2 = new WebAlvetor.Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(rawCertData);
+				X509Certificate bc2 = new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(rawCertData);
 				if (bc2 == null) {
 					throw new Exception(am.bkj(1512784045));
 				}
@@ -690,7 +690,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			
 			try
 			{
-				WebAlvetor.Org.BouncyCastle.Cms.CmsSignedData cms = new WebAlvetor.Org.BouncyCastle.Cms.CmsSignedData(signatureCMS);
+				Org.BouncyCastle.Cms.CmsSignedData cms = new Org.BouncyCastle.Cms.CmsSignedData(signatureCMS);
 				var wssSis = cms.GetSignerInfos();
 				// the signer information collection
 				
@@ -700,7 +700,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				}
 
 				// The count was checked to be exactly one just above, so this loop runs once.
-				foreach (WebAlvetor.Org.BouncyCastle.Cms.SignerInformation signer in wssSis.GetSigners())
+				foreach (Org.BouncyCastle.Cms.SignerInformation signer in wssSis.GetSigners())
 				{
 					timestampToken = signer.GetSignature();
 				}

@@ -33,7 +33,7 @@ namespace WebAlvetor.TaskGarden.Core
 		/// <summary>
 		/// The lock keeps the new timeout from being lost while Start is creating the caller.
 		/// </summary>
-		public int? Timeout { get { return _timeout < 0 ? default(int?) : _timeout; } set { _timeout = value ?? -1; lock (this) { if (_caller != null) _caller.Timeout = value; } } }
+		public int? Timeout { get { return _timeout < 0 ? default(int?) : _timeout; } set { _timeout = value ?? -1; lock (this) { if (_caller != null) _caller.Timeout = _timeout; } } }
 
 		public void ValidateFactoryOnStart()
 		{
@@ -95,7 +95,7 @@ namespace WebAlvetor.TaskGarden.Core
 				}
 
 				// Set before Start so the caller's start honours the timeout as well.
-				_caller.Timeout = Timeout;
+				_caller.Timeout = _timeout;
 				_caller.Start();
 
 				_started = true;

@@ -96,10 +96,14 @@ namespace WebAlvetor.TaskGarden.Core
 				
 				si.UseShellExecute = false;
 					
-				si.UserName = UserName;
-				si.Domain = Domain;
-				si.Password = Password;
-				si.LoadUserProfile = LoadUserProfile;
+				// The logon settings are only set for another user: .NET refuses them outside Windows.
+				if (!string.IsNullOrEmpty(UserName))
+				{
+					si.UserName = UserName;
+					si.Domain = Domain;
+					si.Password = Password;
+					si.LoadUserProfile = LoadUserProfile;
+				}
 
 				si.FileName = FileName;
 				si.Arguments = Args;

@@ -203,7 +203,7 @@ namespace WebAlvetor.TaskGarden.Core {
 			Stream? inputStream = null;
 			Stream? outputStream = null;
 			try {
-				if (pipeName.Length == 0) {
+				if (pipeName == "STDIO") {
 					inputStream = Console.OpenStandardInput();
 					outputStream = Console.OpenStandardOutput();
 #pragma warning disable CA1416 // This call site is reachable on all platforms. 'Ipc.DisableConsoleOutput()' is unsupported on: 'ios', 'maccatalyst', 'tvos'

@@ -71,6 +71,30 @@ namespace WebAlvetor.TaskGarden
 		[DllImport("kernel32.dll", EntryPoint = "CreateFileW", CharSet = CharSet.Unicode, SetLastError = true)]
 		public static extern SafeFileHandle CreateFile(string fileName, FileAccessT access, FileShareT share, IntPtr securityAttributes, CreationDispositionT creationDisposition, int flags, IntPtr template);
 
+		[DllImport("kernel32.dll", EntryPoint = "CreateFileW", CharSet = CharSet.Unicode, SetLastError = true)]
+		public static extern SafeFileHandle CreateFile(string fileName, int access, int share, IntPtr securityAttributes, int creationDisposition, int flags, IntPtr template);
+
+		[DllImport("kernel32.dll", EntryPoint = "GetLongPathNameW", CharSet = CharSet.Unicode, SetLastError = true)]
+		static extern int GetLongPathNameNative(string shortPath, System.Text.StringBuilder longPath, int length);
+
+		/// <summary>The long form of a path; outside Windows paths have no short form.</summary>
+		public static string GetLongPathName(string path)
+		{
+			if (!OperatingSystem.IsWindows()) {
+				return path;
+			}
+			System.Text.StringBuilder sb = new System.Text.StringBuilder(1024);
+			int n = GetLongPathNameNative(path, sb, sb.Capacity);
+			return n > 0 && n < sb.Capacity ? sb.ToString() : path;
+		}
+
+		/// <summary>Loads a native library; zero when it cannot be loaded.</summary>
+		public static IntPtr LoadLibrary(string fileName)
+		{
+			IntPtr handle;
+			return NativeLibrary.TryLoad(fileName, out handle) ? handle : IntPtr.Zero;
+		}
+
 		[DllImport("kernel32.dll", SetLastError = true)]
 		public static extern bool SetStdHandle(StdHandle stdHandle, SafeFileHandle handle);
 

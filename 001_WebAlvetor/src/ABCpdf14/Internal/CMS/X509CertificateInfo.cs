@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
-using WebAlvetor.Org.BouncyCastle.X509;
-using WebAlvetor.Org.BouncyCastle.Asn1;
-using WebAlvetor.Org.BouncyCastle.Asn1.X509;
-using WebAlvetor.Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
+using Org.BouncyCastle.Asn1;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Security;
 using System.Security.Cryptography.X509Certificates;
-using X509Certificate = WebAlvetor.Org.BouncyCastle.X509.X509Certificate;
+using X509Certificate = Org.BouncyCastle.X509.X509Certificate;
 
 namespace WebAlvetor.ABCpdf14.Internal.CMS {
 	/// <summary>

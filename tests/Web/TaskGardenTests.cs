@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Security.Cryptography;
+using WebAlvetor.TaskGarden;
+using WebAlvetor.TaskGarden.Core;
+using WebAlvetor.TaskGarden.Product;
+using Xunit;
+
+namespace WebAlvetor.Tests
+{
+	public interface IPoolCalculator
+	{
+		int Add(int a, int b);
+	}
+
+	public sealed class PoolCalculator : IPoolCalculator
+	{
+		public int Add(int a, int b)
+		{
+			return a + b;
+		}
+	}
+
+	public class TaskGardenTests
+	{
+		// The pool is set up as the HTML engine pools set theirs up: a generated template, standard
+		// streams, the instances in a helper process unless runIn says otherwise.
+		static Pool<IPoolCalculator> NewPool(InstanceStartInfo info, RunIn runIn, int size)
+		{
+			info.RunIn = runIn;
+			info.Communication = InterProcessCommunication.StandardStreams;
+			BasicFormatterCache cache = null;
+			BasicFormatterCache.SetNewCache(ref cache);
+			return Pool<IPoolCalculator>.Create<PoolCalculator>(cache, info, new Template(), true, size);
+		}
+
+		[Fact]
+		public void HelperThatEndsOnStartIsReportedTerminated()
+		{
+			using (Pool<IPoolCalculator> pool = NewPool(new InstanceStartInfo { CrashOnStart = true }, RunIn.NewProcess, 1)) {
+				Assert.Throws<RemoteProcessTerminatedException>(() => pool.Target.Add(1, 1));
+			}
+		}
+
+		[Fact]
+		public void PoolReusesIdleInstanceAndRecyclesIt()
+		{
+			using (Pool<IPoolCalculator> pool = NewPool(new InstanceStartInfo(), RunIn.CurrentProcess, 2)) {
+				Assert.Equal(5, pool.Target.Add(2, 3));
+				Assert.Equal(7, pool.Target.Add(3, 4));
+				Assert.Equal(2, pool.Size);
+				Assert.Equal(1, pool.CountNonNull);
+				Assert.Equal(1, pool.RecycleInstances(InstanceStateCondition.Idle));
+				Assert.Equal(0, pool.CountNonNull);
+			}
+		}
+
+		[Fact]
+		public void PoolRejectsOutOfRangeSettings()
+		{
+			using (Pool<IPoolCalculator> pool = NewPool(new InstanceStartInfo(), RunIn.CurrentProcess, 1)) {
+				Assert.Throws<ArgumentException>(() => pool.Timeout = 0);
+				Assert.Throws<ArgumentOutOfRangeException>(() => pool.IdleTimeLimit = 999);
+				Assert.Throws<ArgumentOutOfRangeException>(() => pool.AutoRetryCount = -1);
+			}
+		}
+
+		[Fact]
+		public void FormatterCarriesRequestsAndResponsesAcrossOneStream()
+		{
+			BasicFormatterCache cache = null;
+			BasicFormatterCache.SetNewCache(ref cache);
+			BasicFormatter writer = RpcWorker.NewFormatter(cache);
+			BasicFormatter reader = RpcWorker.NewFormatter(cache);
+			MemoryStream stream = new MemoryStream();
+			writer.Serialize(stream, new RpcRequest { Protocol = RequestProtocol.EndCall, TicketNumber = 7, Cancelled = true, Args = new object[] { "a", 2 } });
+			writer.EndSerializedMessage();
+			writer.Serialize(stream, RpcResponse.FromObject(new RpcServer.TicketData(5)));
+			writer.EndSerializedMessage();
+			stream.Position = 0;
+
+			RpcRequest request = (RpcRequest)reader.Deserialize(stream);
+			reader.EndDeserializedMessage();
+			RpcResponse response = (RpcResponse)reader.Deserialize(stream);
+			Assert.Equal(RequestProtocol.EndCall, request.Protocol);
+			Assert.Equal(7, request.TicketNumber);
+			Assert.True(request.Cancelled);
+			Assert.Equal(new object[] { "a", 2 }, request.Args);
+			Assert.Equal(RpcStatus.Success, response.Status);
+			Assert.Equal(5, ((RpcServer.TicketData)response.ReturnValue).Ticket);
+		}
+
+		[Fact]
+		public void FormatterRefusesTypesNotMarkedSerializable()
+		{
+			BasicFormatterCache cache = null;
+			BasicFormatterCache.SetNewCache(ref cache);
+			Assert.ThrowsAny<SerializationException>(() => RpcWorker.NewFormatter(cache).Serialize(new MemoryStream(), new PoolCalculator()));
+		}
+
+		[Fact]
+		public void LicenceCheckRefusesAbsentAndMadeUpLicences()
+		{
+			Assert.Throws<InvalidLicenseException>(() => Settings.InstallLicense("not a licence"));
+			Assert.Null(Settings.License);
+
+			// A licence in the right form, signed with a key of its own making.
+			byte[] licence = LicenseManager.Encode(new License("order", "someone", LicenseType.Standard, null), null);
+			byte[] signature;
+			using (RSA rsa = RSA.Create(2048)) {
+				signature = rsa.SignData(licence, HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1);
+			}
+			string text = Base64(w => { w.Write(SR.MagicId); w.Write(licence.Length); w.Write(licence); }) + SR.Pipe + Base64(w => { w.Write(signature.Length); w.Write(signature); });
+			Assert.Null(LicenseManager.Instance.ReadLicenseString(text));
+			Assert.Throws<InvalidLicenseException>(() => Settings.InstallLicense(text));
+		}
+
+		[Fact]
+		public void LicenceValidityFollowsTypeAndExpiry()
+		{
+			Assert.True(LicenseManager.Instance.Validate(new License("o", "l", LicenseType.Standard, null)));
+			Assert.False(LicenseManager.Instance.Validate(new License("o", "l", LicenseType.Standard, DateTime.Now.AddDays(1))));
+			Assert.False(LicenseManager.Instance.Validate(new License("o", "l", LicenseType.Trial, DateTime.Now.AddDays(-1))));
+			Assert.False(LicenseManager.Instance.Validate(new License("o", "l", LicenseType.Trial, null)));
+		}
+
+		static string Base64(Action<BinaryWriter> write)
+		{
+			MemoryStream ms = new MemoryStream();
+			using (BinaryWriter w = new BinaryWriter(ms)) {
+				write(w);
+			}
+			return Convert.ToBase64String(ms.ToArray());
+		}
+	}
+}
