@@ -171,11 +171,12 @@ namespace WebAlvetor.ABCpdf14.Internal
             }
 		}
 		/// <summary>
-		/// The property is write-only. The string is marshalled as UTF-16 because of
-		/// CharSet.Unicode, and its parsing is done entirely by the engine.
+		/// The string is marshalled as UTF-16 because of CharSet.Unicode, and its parsing is done
+		/// entirely by the engine.
 		/// </summary>
 		public string String
 		{
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_String32(knw) : NativeMethods.NColor_get_String64(knw); }
 			set
 			{
 				// Each setter that changes colour content calls NativeInvoke.NI before the native
@@ -203,6 +204,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		public int Red
 		{
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Red32(knw) : NativeMethods.NColor_get_Red64(knw); }
 			set
 			{
 				NativeInvoke.NI();
@@ -219,6 +221,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		}
 		public int Green
 		{
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Green32(knw) : NativeMethods.NColor_get_Green64(knw); }
 			set
 			{
 				NativeInvoke.NI();
@@ -235,6 +238,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		}
 		public int Blue
 		{
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Blue32(knw) : NativeMethods.NColor_get_Blue64(knw); }
 			set
 			{
 				NativeInvoke.NI();
@@ -251,6 +255,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		}
 		public int Gray
 		{
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Gray32(knw) : NativeMethods.NColor_get_Gray64(knw); }
 			set
 			{
 				NativeInvoke.NI();
@@ -267,6 +272,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		}
 		public int Cyan
 		{
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Cyan32(knw) : NativeMethods.NColor_get_Cyan64(knw); }
 			set
 			{
 				NativeInvoke.NI();
@@ -283,6 +289,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		}
 		public int Magenta
 		{
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Magenta32(knw) : NativeMethods.NColor_get_Magenta64(knw); }
 			set
 			{
 				NativeInvoke.NI();
@@ -299,6 +306,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		}
 		public int Yellow
 		{
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Yellow32(knw) : NativeMethods.NColor_get_Yellow64(knw); }
 			set
 			{
 				NativeInvoke.NI();
@@ -315,6 +323,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		}
 		public int Black
 		{
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Black32(knw) : NativeMethods.NColor_get_Black64(knw); }
 			set
 			{
 				NativeInvoke.NI();
@@ -388,6 +397,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		public string Name
 		{
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Name32(knw) : NativeMethods.NColor_get_Name64(knw); }
 			set
 			{
 				NativeInvoke.NI();

@@ -52,11 +52,11 @@ namespace WebAlvetor.ABCpdf14.Internal
     public int Compare(NPoint other) { return Product.Uses32Bit ? NPInvoke.Compare32(kox, other.kox, 0) : NPInvoke.Compare64(kox, other.kox, 0); }
     public int GetValueHash() { return Product.Uses32Bit ? NPInvoke.GetValueHash32(kox) : NPInvoke.GetValueHash64(kox); }
     /// <summary>
-    /// These properties are write-only in the wrapper even though native getters are declared.
+    /// These properties read and write the native point.
     /// </summary>
-    public string String { set { NativeInvoke.NI(); if (Product.Uses32Bit) NPInvoke.PutString32(kox, value); else NPInvoke.PutString64(kox, value); } }
-    public double X { set { NativeInvoke.NI(); if (Product.Uses32Bit) NPInvoke.PutX32(kox, value); else NPInvoke.PutX64(kox, value); } }
-    public double Y { set { NativeInvoke.NI(); if (Product.Uses32Bit) NPInvoke.PutY32(kox, value); else NPInvoke.PutY64(kox, value); } }
+    public string String { get { return Product.Uses32Bit ? NPInvoke.GetString32(kox) : NPInvoke.GetString64(kox); } set { NativeInvoke.NI(); if (Product.Uses32Bit) NPInvoke.PutString32(kox, value); else NPInvoke.PutString64(kox, value); } }
+    public double X { get { return Product.Uses32Bit ? NPInvoke.GetX32(kox) : NPInvoke.GetX64(kox); } set { NativeInvoke.NI(); if (Product.Uses32Bit) NPInvoke.PutX32(kox, value); else NPInvoke.PutX64(kox, value); } }
+    public double Y { get { return Product.Uses32Bit ? NPInvoke.GetY32(kox) : NPInvoke.GetY64(kox); } set { NativeInvoke.NI(); if (Product.Uses32Bit) NPInvoke.PutY32(kox, value); else NPInvoke.PutY64(kox, value); } }
     /// <summary>
     /// The units string and context flags are passed through unchanged to the native side, with the
     /// container given as a raw pointer.

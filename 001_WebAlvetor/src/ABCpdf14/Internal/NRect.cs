@@ -282,20 +282,19 @@ internal partial struct NRect : INOwnedPtr, INPtr
 		/// </summary>
 		public void Delete() { if (Product.Uses32Bit) Delegates.Delete32(this.koy); else Delegates.Delete64(this.koy); ManagedInvoke.DecRef(this.koy); }
 		/// <summary>
-		/// On NRect, String and the six side and size properties are set-only. Values are read back
-		/// through a D made from the same rectangle.
+		/// String and the six side and size properties read and write the native rectangle.
 		/// </summary>
-		public string String { set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutString32(this.koy,value); else Delegates.PutString64(this.koy,value); } }
+		public string String { get { return Product.Uses32Bit ? Delegates.GetString32(this.koy) : Delegates.GetString64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutString32(this.koy,value); else Delegates.PutString64(this.koy,value); } }
 		/// <summary>
 		/// Each NRect mutator calls NativeInvoke.NI() first and then the native setter, always in
 		/// that order.
 		/// </summary>
-		public double Top { set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutTop32(this.koy,value); else Delegates.PutTop64(this.koy,value); } }
-		public double Left { set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutLeft32(this.koy,value); else Delegates.PutLeft64(this.koy,value); } }
-		public double Bottom { set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutBottom32(this.koy,value); else Delegates.PutBottom64(this.koy,value); } }
-		public double Right { set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutRight32(this.koy,value); else Delegates.PutRight64(this.koy,value); } }
-		public double Width { set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutWidth32(this.koy,value); else Delegates.PutWidth64(this.koy,value); } }
-		public double Height { set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutHeight32(this.koy,value); else Delegates.PutHeight64(this.koy,value); } }
+		public double Top { get { return Product.Uses32Bit ? Delegates.GetTop32(this.koy) : Delegates.GetTop64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutTop32(this.koy,value); else Delegates.PutTop64(this.koy,value); } }
+		public double Left { get { return Product.Uses32Bit ? Delegates.GetLeft32(this.koy) : Delegates.GetLeft64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutLeft32(this.koy,value); else Delegates.PutLeft64(this.koy,value); } }
+		public double Bottom { get { return Product.Uses32Bit ? Delegates.GetBottom32(this.koy) : Delegates.GetBottom64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutBottom32(this.koy,value); else Delegates.PutBottom64(this.koy,value); } }
+		public double Right { get { return Product.Uses32Bit ? Delegates.GetRight32(this.koy) : Delegates.GetRight64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutRight32(this.koy,value); else Delegates.PutRight64(this.koy,value); } }
+		public double Width { get { return Product.Uses32Bit ? Delegates.GetWidth32(this.koy) : Delegates.GetWidth64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutWidth32(this.koy,value); else Delegates.PutWidth64(this.koy,value); } }
+		public double Height { get { return Product.Uses32Bit ? Delegates.GetHeight32(this.koy) : Delegates.GetHeight64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutHeight32(this.koy,value); else Delegates.PutHeight64(this.koy,value); } }
 		/// <summary>
 		/// The four values go to the native side in the order x1, y1, x2, y2, the same order
 		/// D.GetSides returns them.

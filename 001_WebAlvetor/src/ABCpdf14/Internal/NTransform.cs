@@ -78,10 +78,11 @@ namespace WebAlvetor.ABCpdf14.Internal {
     public int GetValueHash() { if (Product.Uses32Bit) return NativeMethods.GetValueHash32(this.ptr); else return NativeMethods.GetValueHash64(this.ptr); }
 
     /// <summary>
-    /// Write-only here. NativeInvoke.NI runs before the string is passed as a UTF-16 pointer valid
-    /// only during the call.
+    /// The setter runs NativeInvoke.NI before the string is passed as a UTF-16 pointer valid only
+    /// during the call.
     /// </summary>
     public String String {
+      get { return Product.Uses32Bit ? NativeMethods.get_String32(this.ptr) : NativeMethods.get_String64(this.ptr); }
       set {
         NativeInvoke.NI();
         if (Product.Uses32Bit) NativeMethods.put_String32(this.ptr, value);

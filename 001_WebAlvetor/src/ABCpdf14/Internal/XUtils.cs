@@ -1323,8 +1323,8 @@ namespace WebAlvetor.ABCpdf14.Internal
 			// Directional text, non-normal character usage and vertical fonts go to the native
 			// measurer, because the managed loop below only sums horizontal advances.
 			if (haveStyleParams &&
-				(styleParams.Direction != XTextStyle.DirectionType.Undirected ||
-					styleParams.CharUsage != CharUsageType.Normal ||
+				(styleParams.Direction != XTextStyle.DirectionType.Default ||
+					styleParams.CharUsage != CharUsageType.Default ||
 					ObjectUtils.FontObjIsVertical(font)))
 			{
 				NDoc.MeasureTextParams	ntextStyle = new()
