@@ -6,11 +6,9 @@ using System.Runtime.InteropServices;
 using WebAlvetor.ABCpdf14.Atoms;
 using WebAlvetor.ABCpdf14.Elements;
 using WebAlvetor.ABCpdf14.Internal.Drawing;
-using WebAlvetor.ABCpdf14.Maths;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Operations;
 using WebAlvetor.ABCpdf14.Operations.Accessibility;
-using WebAlvetor.ABCpdf14.Operations.Conversion;
 using WebAlvetor.FlashEngine;
 
 namespace WebAlvetor.ABCpdf14.Internal.Docling
@@ -560,8 +558,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Docling
 											sectioning.SectLevel = listSectioning.TopSectLevelInParent;
 											return;
 										}
-									case GroupLabel.Ordered_List:
-									case GroupLabel.Unordered_List:
+									case GroupLabel.OrderedList:
 										{
 											PdfTagSectioning captionSectioning;
 											int k;
@@ -715,8 +712,8 @@ namespace WebAlvetor.ABCpdf14.Internal.Docling
 									PdfTagData.GroupItemT group = Enumerable.tagData.Groups[child.Index];
 									switch (group.Label)
 									{
-										case GroupLabel.Ordered_List:
-										case GroupLabel.Unordered_List:
+										case GroupLabel.OrderedList:
+										case GroupLabel.List:
 											{
 												if (numChildren <= 0)
 												{
@@ -811,8 +808,8 @@ namespace WebAlvetor.ABCpdf14.Internal.Docling
 									PdfTagData.GroupItemT subGroup = Enumerable.tagData.Groups[child.Index];
 									switch (subGroup.Label)
 									{
-										case GroupLabel.Ordered_List:
-										case GroupLabel.Unordered_List:
+										case GroupLabel.OrderedList:
+										case GroupLabel.List:
 											headerLevel = MinListSectLevel(sectLevel, subGroup);
 											break;
 									}

@@ -53,7 +53,7 @@ internal struct PdfTagging : IDisposable
 			optionsName = am.bkj(1512881123);
 			useDefaultOptions = true;
 		}
-		else if (PythonCore.IdentifierIsOK(convertOptions, isMemberOrType: true))
+		else if (PythonCore.IdentifierIsOK(convertOptions, identifierOnly: true))
 		{
 			optionsName = convertOptions;
 		}
@@ -307,7 +307,7 @@ internal struct PdfTagging : IDisposable
 		// The sign of top minus bottom decides the origin: a clear positive gives top-left, a
 		// clear negative gives bottom-left, and near zero falls back to the box's declared origin.
 		double extent = result.Sides.Height - result.Sides.Y;
-		result.CoordOrigin = ((extent >= 0.0001) ? CoordOrigin.TopLeft : ((extent <= -0.0001) ? CoordOrigin.BaseLeft : BaseEnumUtils.ToCoordOrigin(box.CoordOrigin)));
+		result.CoordOrigin = ((extent >= 0.0001) ? CoordOrigin.TopLeft : ((extent <= -0.0001) ? CoordOrigin.BottomLeft : BaseEnumUtils.ToCoordOrigin(box.CoordOrigin)));
 		return result;
 	}
 

@@ -52,7 +52,7 @@ internal sealed class StructEleConstruct : XTagging.FocusV.IStructureElementCons
 					RectV rect = bBox.GetValueOrDefault();
 					// The box is stored as the corner pair x1, y1, x2, y2. For example, X 10, Y
 					// 20, Width 30, Height 40 gives 10 20 40 60.
-					_attributes.SetElement(am.bkj(1512977165), required: false, (Element.Factory?)null, new RectangleElement(ArrayAtom.FromNums(new double[] { rect.X, rect.Y, rect.X + rect.Width, rect.Y + rect.Height }), _attributes.Host));
+					_attributes.SetElement(am.bkj(1512977165), indirect: false, (Element.Factory?)null, new RectangleElement(ArrayAtom.FromNums(new double[] { rect.X, rect.Y, rect.X + rect.Width, rect.Y + rect.Height }), _attributes.Host));
 				}
 				int? value = RowSpan;
 				if (value.HasValue)
