@@ -346,4 +346,13 @@ internal static class StaticMath
     // between them. A zero matrix gives 0.
     return num3 != 0.0 ? (num1 * Math.Atan2(m01, m00) + num2 * Math.Atan2(-m10, m11)) / num3 : 0.0;
   }
+
+  /// <summary>
+  /// The sine and cosine of an angle in radians.
+  /// </summary>
+  public static void SinCos(double angle, out double sin, out double cos)
+  {
+    sin = Math.Sin(angle);
+    cos = Math.Cos(angle);
+  }
 }

@@ -787,7 +787,7 @@ namespace WebAlvetor.FlashEngine
 		}
 
 		[ StructLayout( LayoutKind.Auto ) ]
-		public struct CallArgs
+		public partial struct CallArgs
 		{
 			public Invocation Invoke;
 			/// <summary>

@@ -51,6 +51,7 @@ internal abstract partial class SwfData : SwfFreeData
       ExternStatic = DontEnum | DontDelete,
       HideExternal = DontEnum | DontDelete,
       NoMask      = 0,
+      RawDataProperty = DontEnum | DontDelete,
     }
 
     /// <summary>

@@ -297,7 +297,7 @@ namespace WebAlvetor.FlashEngine {
 				}
 			}
 
-			public sealed class DelegateFunction : Function {
+			public sealed partial class DelegateFunction : Function {
 				private CallMethod _callMethod;
 				private int _length;
 

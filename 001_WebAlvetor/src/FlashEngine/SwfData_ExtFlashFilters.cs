@@ -28,23 +28,23 @@ namespace WebAlvetor.FlashEngine
 				return SwfData.Object.GetNativeObject<Flash_Filters_BlurFilter> (obj);
 			}
 			
-			public double	BlurX				{	get => qqi;									set => qqi=value;	}
-			public double	BlurY				{	get => qqj;									set => qqj=value;	}
-			public int		Quality				{	get => qqk;									set => qqk=value;	}
+			public double	BlurX				{	get => blurX;									set => blurX=value;	}
+			public double	BlurY				{	get => blurY;									set => blurY=value;	}
+			public int		Quality				{	get => quality;									set => quality=value;	}
 			
 		SwfFilterType ISwfFilter.FilterType		=>	SwfFilterType.Blur;
 
 			protected override void				Assign (Flash_Filters_BlurFilter v)
 			{
 				// Copies every blur field; a field added to the class must also be added here.
-				qqi=v.qqi;
-				qqj=v.qqj;
-				qqk=v.qqk;
+				blurX=v.blurX;
+				blurY=v.blurY;
+				quality=v.quality;
 			}
 
 #region "SwfBlurFilter"
 			/// <summary>
-			/// Prototype object for blur filters; accessors expose qqi, qqj and qqk as blurX, blurY
+			/// Prototype object for blur filters; accessors expose blurX, blurY and quality as blurX, blurY
 			/// and quality.
 			/// </summary>
 			internal class C : Flash_Filters_BlurFilter
@@ -52,25 +52,25 @@ namespace WebAlvetor.FlashEngine
 				public				C (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
 				{
 					AddProperty (2282682732/*blurX*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (qqi);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out qqi));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (blurX);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out blurX));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 
 					AddProperty (2282682744/*blurY*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (qqj);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out qqj));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (blurY);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out blurY));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 
 					// quality is stored as an int but read back as a double so scripts see an
 					// ordinary number.
 					AddProperty (2282682636/*quality*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (qqk);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToInt32 (context, out qqk));		}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (quality);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToInt32 (context, out quality));		}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 
 					AddProperty (2282683280/*toString*/, new Function.DelegateFunction (info, funcPrototype, delegate (Execution.SwfContext context)
 					{
-						return context.PushString (new string (string.Format ("[BlurFilter blurX={0} blurY={1} quality={2}]", Math.DoubleToString (qqi), Math.DoubleToString (qqj), qqk)));
+						return context.PushString (new string (string.Format ("[BlurFilter blurX={0} blurY={1} quality={2}]", SwfContext._ToString (blurX), SwfContext._ToString (blurY), quality)));
 						
 					}, 0), SwfData.Object.PropertyAttributes.DontEnum);
 	    		}
@@ -219,11 +219,11 @@ namespace WebAlvetor.FlashEngine
 					AddProperty (2282683280/*toString*/, new Function.DelegateFunction (info, funcPrototype, delegate (Execution.SwfContext context)
 					{
 						var sb=new StringBuilder ("[GlowFilter alpha=");
-						sb.Append (Math.DoubleToString (a2));
+						sb.Append (SwfContext._ToString (a2));
 						sb.Append (" blurX=");
-						sb.Append (Math.DoubleToString (ax));
+						sb.Append (SwfContext._ToString (ax));
 						sb.Append (" blurY=");
-						sb.Append (Math.DoubleToString (ay));
+						sb.Append (SwfContext._ToString (ay));
 						sb.Append (" color=0x");
 						// The colour is written as six hex digits, so 0xFF prints as 0x0000FF.
 						sb.AppendX (cc, 6);
@@ -234,7 +234,7 @@ namespace WebAlvetor.FlashEngine
 						sb.Append (" quality=");
 						sb.Append (zz.ToString ());
 						sb.Append (" strength=");
-						sb.Append (Math.DoubleToString (st));
+						sb.Append (SwfContext._ToString (st));
 						sb.Append ("]");
 
 						return context.PushString (new string (sb.ToString ()));
@@ -405,17 +405,17 @@ namespace WebAlvetor.FlashEngine
 					AddProperty (2282683280/*toString*/, new Function.DelegateFunction (info, funcPrototype, delegate (Execution.SwfContext context)
 					{
 						var sb=new StringBuilder ("[DropShadowFilter alpha=");
-						sb.Append (Math.DoubleToString (jj));
+						sb.Append (SwfContext._ToString (jj));
 						sb.Append (" angle=");
-						sb.Append (Math.DoubleToString (ff));
+						sb.Append (SwfContext._ToString (ff));
 						sb.Append (" blurX=");
-						sb.Append (Math.DoubleToString (aa));
+						sb.Append (SwfContext._ToString (aa));
 						sb.Append (" blurY=");
-						sb.Append (Math.DoubleToString (bb));
+						sb.Append (SwfContext._ToString (bb));
 						sb.Append (" color=0x");
 						sb.AppendX (ii, 6);
 						sb.Append (" distance=");
-						sb.Append (Math.DoubleToString (gg));
+						sb.Append (SwfContext._ToString (gg));
 						sb.Append (" hideObject=");
 						sb.Append ((string)(kk ? "true" : "false"));
 						sb.Append (" inner=");
@@ -425,7 +425,7 @@ namespace WebAlvetor.FlashEngine
 						sb.Append (" quality=");
 						sb.Append (dd.ToString ());
 						sb.Append (" strength=");
-						sb.Append (Math.DoubleToString (cc));
+						sb.Append (SwfContext._ToString (cc));
 						sb.Append ("]");
 
 						return context.PushString (new string (sb.ToString ()));

@@ -637,7 +637,7 @@ namespace WebAlvetor.FlashEngine
 					// color reads the red, green and blue offsets, each truncated and clamped to
 					// 0..255, packed as 0xRRGGBB. Example: offsets 300, 16, -5 give 0xFF1000.
 					AddProperty (2282680170/*color*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushUInt32 (((uint)System.Math.Min (255, System.Math.Max (0, Math.DoubleToInt32 (M40))) << 16) | ((uint)System.Math.Min (255, System.Math.Max (0, Math.DoubleToInt32 (M41))) << 8) | (uint)System.Math.Min (255, System.Math.Max (0, Math.DoubleToInt32 (M42))));		},
+						delegate (Execution.SwfContext context)			{	return context.PushUInt32 (((uint)System.Math.Min (255, System.Math.Max (0, StaticMath.ClampToInt32 (M40))) << 16) | ((uint)System.Math.Min (255, System.Math.Max (0, StaticMath.ClampToInt32 (M41))) << 8) | (uint)System.Math.Min (255, System.Math.Max (0, StaticMath.ClampToInt32 (M42))));		},
 						delegate (Execution.SwfContext context)			{
 	    																SwfData sd;
 	    																SwfData undefined=context.Args.Get (context, 0, out sd).ToUInt32 (context, out uint c);

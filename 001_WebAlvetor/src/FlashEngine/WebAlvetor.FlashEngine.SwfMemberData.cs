@@ -2,7 +2,7 @@ using WebAlvetor.FlashEngine.Execution;
 
 namespace WebAlvetor.FlashEngine
 {
-	internal abstract class SwfMemberData
+	internal abstract partial class SwfMemberData
 	{
 		protected SwfMemberData() { }
 
@@ -14,7 +14,7 @@ namespace WebAlvetor.FlashEngine
 
 		public abstract SwfData SetData(SwfContext context, ref SwfData.Invocation invoke, string key, SwfData v);
 
-		public sealed class Property : SwfMemberData
+		public sealed partial class Property : SwfMemberData
 		{
 			public Property(SwfData.Function getter, SwfData.Function setter)
 			{
