@@ -435,7 +435,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
                 if (c == null)
                     return false;
                 if (Options.VarStdOutCallback != null) {
-                    using (NewReference serObjRef = CLRObject.GetReference(new SerObj(StdOutCallback))) {
+                    using (NewReference serObjRef = CLRObject.GetReference(StdOutCallback)) {
                         BorrowedReference borrowedRef = serObjRef.Borrow();
                         PythonCore.SetPyValue(scope, Options.VarStdOutCallback, borrowedRef);
                         if (StdOutCallback == StdErrCallback && Options.VarStdOutCallback != Options.VarStdErrCallback)
@@ -443,7 +443,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
                     }
                 }
                 if (Options.VarStdErrCallback != null && StdErrCallback != StdOutCallback) {
-                    using (NewReference serObjRef = CLRObject.GetReference(new SerObj(StdErrCallback))) {
+                    using (NewReference serObjRef = CLRObject.GetReference(StdErrCallback)) {
                         PythonCore.SetPyValue(scope, Options.VarStdErrCallback, serObjRef.Borrow());
                     }
                 }

@@ -1,6 +1,6 @@
 namespace WebAlvetor.ABCpdf14.Python;
 
-using Internal.PythonCore;
+using static Internal.PythonCore;
 
 /// <summary>
 /// Wraps an internal RunOptions value.
