@@ -313,7 +313,7 @@ namespace WebAlvetor.ABCpdf.Crypto
             OcspReqGenerator ocspRequestGenerator = new OcspReqGenerator();
             ocspRequestGenerator.AddRequest(new CertificateID("1.3.14.3.2.26", issuingCert, cert.SerialNumber));
 
-            var extensions = new Hashtable
+            var extensions = new Dictionary<DerObjectIdentifier, X509Extension>
             {
                 [OcspObjectIdentifiers.PkixOcspNonce] = new X509Extension(false,
                  new DerOctetString(new DerOctetString(Guid.NewGuid().ToByteArray()).GetEncoded()))

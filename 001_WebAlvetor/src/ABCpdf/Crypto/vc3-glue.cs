@@ -246,11 +246,10 @@ namespace WebAlvetor.ABCpdf.Crypto
 					// Revocation is checked separately, so the builder only tests the path and
 					// validity dates at _validationTime.
 					baseParams.IsRevocationEnabled = false;
-					baseParams.Date = new Org.BouncyCastle.Utilities.Date.DateTimeObject(_validationTime);
+					baseParams.Date = _validationTime;
 
 					// Make a set of all the certs (incl. CA/Intermediate) that will be used to find ourselves.
-					var nonRootStoreParams = new X509CollectionStoreParameters(_interCerts);
-					baseParams.AddStore(X509StoreFactory.Create("Certificate/Collection", nonRootStoreParams));
+					baseParams.AddStoreCert(Org.BouncyCastle.Utilities.Collections.CollectionUtilities.CreateStore(_interCerts));
 
 					var builder = new PkixCertPathBuilder();
 					_builderResult = builder.Build(baseParams);

@@ -277,7 +277,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
     public byte[] GetPKCS9Digest(byte[] authHash)
     {
       var pAttrset = new MemoryStream();
-      var pAttrsetOut = new Asn1OutputStream(pAttrset);
+      var pAttrsetOut = Asn1OutputStream.Create(pAttrset);
       // These attributes must encode identically to those embedded later in BuildEncodedCMS,
       // because the signature covers this exact set.
       pAttrsetOut.WriteObject(new DerSet(GetAuthenticAttributes(authHash)));
@@ -403,7 +403,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
       Asn1EncodableVector datasv = v;
       {
         // Add Issuer and Serial number
-        datasv.Add(new IssuerAndSerialNumber(new X509Name((Asn1Sequence)GetASN1(signerCertificate.GetTbsCertificate())), new DerInteger(signerCertificate.SerialNumber)));
+        datasv.Add(new IssuerAndSerialNumber(X509Name.GetInstance(GetASN1(signerCertificate.GetTbsCertificate())), new DerInteger(signerCertificate.SerialNumber)));
 
 				// Add signing certificate digest algorithm
 				datasv.Add(new AlgorithmIdentifier(new DerObjectIdentifier(hashAlgorithmOid), DerNull.Instance));
@@ -467,7 +467,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 
 				// Write out cms signed data
 				MemoryStream encodedStream = new MemoryStream();
-				var aOut = new Asn1OutputStream(encodedStream);
+				var aOut = Asn1OutputStream.Create(encodedStream);
 				aOut.WriteObject(new DerSequence(signedData));
 				aOut.Close();
 				return encodedStream.ToArray();
@@ -544,7 +544,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				// The issuer is the fourth field when the explicit version tag is present and the
 				// third otherwise.
 				bool hasVersion = seq[0] is DerTaggedObject;// The issuer follows the optional explicit version tag
-				return seq[hasVersion ? 3 : 2];
+				return seq[hasVersion ? 3 : 2].ToAsn1Object();
 			}
 			catch {
 				throw new ArgumentException(am.bkj(1512868370));

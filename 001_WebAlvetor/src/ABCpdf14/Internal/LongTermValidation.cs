@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -40,7 +41,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// <summary>
 		/// Partial chain policy
 		/// </summary>
-		private PartialChainPolicy chains = PartialChainPolicy.Verify;
+		private PartialChainPolicy chains = PartialChainPolicy.Error;
 		/// <summary>
 		/// Option to include the timestamp token when building the VRI entry
 		/// </summary>
@@ -356,7 +357,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			// chain is stored, and any other policy carries on with the partial chain.
 			X509CertificateInfo ci = new X509CertificateInfo(certList[certList.Count - 1]);
 			if (!ci.IsSelfSigned()) {
-				if (Chains == PartialChainPolicy.Verify) {
+				if (Chains == PartialChainPolicy.Error) {
 					throw new Exception(am.bkj(1512784024)) {
 						Data = { { am.bkj(1512783939), rawData } }
 					};

@@ -423,7 +423,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				}
 			}
 			public static void Save(IAbstractDoc doc, System.IO.Stream stream) {
-				NMem mem = null;
+				NMem mem = default(NMem);
 				long len;
 				try {
 					Save(doc, false, out mem, out len);
@@ -438,9 +438,60 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				}
 			}
 			#endregion
+			/// <summary>
+			/// Saves the document with the signature's Contents reserved as a zero hex string of the
+			/// size the signer needs and a fixed-width ByteRange, then fills in the ByteRange, signs
+			/// the bytes around the Contents and writes the signature into it.
+			/// </summary>
+			static void Save(IAbstractDoc doc, bool inMemory, out NMem mem, out long len) {
+				SignatureHelper helper;
+				int id = doc.FindSignatureHelper(out helper);
+				const string range = "[0 0000000000 0000000000 0000000000]";
+				string gap = "<" + new string('0', helper.NumBytesToAllocate * 2) + ">";
+				doc.SetInfo(id, "/ByteRange", range);
+				doc.SetInfo(id, "/Contents", gap);
+				mem = doc.GetDataInternal(null, out len);
+				if (Utilities.ExceedsClrLimit(len)) {
+					throw PDFException.Create("Signature too large. This is a behavior of the CLR; Big objects cannot be created.");
+				}
+				byte[] data = new byte[len];
+				SafeUtils.Marshal_Copy(mem.P, data, 0, data.Length);
+				int start = IndexOf(data, gap);
+				int rangeAt = IndexOf(data, range);
+				if (start < 0 || rangeAt < 0) {
+					throw PDFException.Create("The signature space was not found in the saved document.");
+				}
+				int end = start + gap.Length;
+				string filled = string.Format(System.Globalization.CultureInfo.InvariantCulture, "[0 {0,10} {1,10} {2,10}]", start, end, data.Length - end);
+				System.Text.Encoding.ASCII.GetBytes(filled, 0, filled.Length, data, rangeAt);
+				byte[] content = new byte[data.Length - gap.Length];
+				Array.Copy(data, 0, content, 0, start);
+				Array.Copy(data, end, content, start, data.Length - end);
+				byte[] cms = helper.GetEncodedCms(content);
+				if (cms.Length * 2 > gap.Length - 2) {
+					throw PDFException.Create("The signature is larger than the space reserved for it.");
+				}
+				string hex = BitConverter.ToString(cms).Replace("-", string.Empty);
+				System.Text.Encoding.ASCII.GetBytes(hex, 0, hex.Length, data, start + 1);
+				SafeUtils.Marshal_Copy(data, 0, mem.P, data.Length);
+			}
+
+			static int IndexOf(byte[] data, string text) {
+				byte[] pattern = System.Text.Encoding.ASCII.GetBytes(text);
+				for (int i = 0; i + pattern.Length <= data.Length; i++) {
+					int j = 0;
+					while (j < pattern.Length && data[i + j] == pattern[j]) {
+						j++;
+					}
+					if (j == pattern.Length) {
+						return i;
+					}
+				}
+				return -1;
+			}
 			#region GetData
 			public static byte[] GetData(IAbstractDoc doc) {
-				NMem mem = null;
+				NMem mem = default(NMem);
 				long len;
 				try {
 					Save(doc, true, out mem, out len);
@@ -457,7 +508,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			#region GetStream
 			public static System.IO.Stream GetStream(IAbstractDoc doc) {
 				MemStream ms = null;
-				NMem mem = null;
+				NMem mem = default(NMem);
 				long len;
 				try {
 					Save(doc, true, out mem, out len);

@@ -33,7 +33,7 @@ namespace WebAlvetor.ABCpdf14.Internal.CMS
                 try
                 {
                     var key = X509.GetPrivateKey(cert);
-                    rsa = key is RSACng;
+                    rsa = key is RSA;
                     dsa = key is ECDsa;
                     if (key != null)
                     {
@@ -79,6 +79,23 @@ namespace WebAlvetor.ABCpdf14.Internal.CMS
             }
 
             RawDataLength = this.cert.RawData.Length;
+        }
+
+        /// <summary>
+        /// Signs the data with the certificate's private key, hashing it with the given digest;
+        /// RSA keys use PSS padding when rsaPss is set, PKCS#1 otherwise.
+        /// </summary>
+        public byte[] SignData(byte[] data, string digestOid, bool silent, bool rsaPss)
+        {
+            HashAlgorithmName hash = HashAlgorithmName.FromOid(digestOid);
+            AsymmetricAlgorithm key = X509.GetPrivateKey(cert);
+            RSA rsaKey = key as RSA;
+            if (rsaKey != null)
+                return rsaKey.SignData(data, hash, rsaPss ? RSASignaturePadding.Pss : RSASignaturePadding.Pkcs1);
+            ECDsa ecKey = key as ECDsa;
+            if (ecKey != null)
+                return ecKey.SignData(data, hash, DSASignatureFormat.Rfc3279DerSequence);
+            throw PDFException.Create("The certificate has no private key to sign with.");
         }
 
         public string DigestAlgorithmOid

@@ -202,11 +202,11 @@ namespace WebAlvetor.ABCpdf14.Internal.CMS {
 		public static string GetSignerName(X509Certificate2 dotNetCert) {
 			using (var m = new MemoryStream(dotNetCert.SubjectName.RawData)) {
 				var asnInputStream = new Asn1InputStream(m);
-				var x509Name = new X509Name((Asn1Sequence)asnInputStream.ReadObject());
-				var cnIndex = x509Name.GetOids().IndexOf(X509Name.CN);
+				var x509Name = X509Name.GetInstance(asnInputStream.ReadObject());
+				var cnIndex = x509Name.GetOidList().IndexOf(X509Name.CN);
 				// Only the first CN is returned; a missing CN or a non-string value gives an empty
 				// string.
-				return cnIndex < 0 ? string.Empty : x509Name.GetValues()[cnIndex] as string ?? string.Empty;
+				return cnIndex < 0 ? string.Empty : x509Name.GetValueList()[cnIndex] as string ?? string.Empty;
 			}
 		}
 	}
