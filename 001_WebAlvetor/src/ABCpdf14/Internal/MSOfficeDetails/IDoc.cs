@@ -1,6 +1,5 @@
 using System;
 using WebAlvetor.ABCpdf14;
-using WebAlvetor.ABCpdf14.Internal.Abstractions;
 using WebAlvetor.ABCpdf14.Operations.Accessibility;
 
 namespace WebAlvetor.ABCpdf14.Internal.MSOfficeDetails

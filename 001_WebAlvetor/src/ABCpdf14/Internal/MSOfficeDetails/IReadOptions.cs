@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using WebAlvetor.ABCpdf14;
-using WebAlvetor.GhostburstScripting;
 
 namespace WebAlvetor.ABCpdf14.Internal.MSOfficeDetails
 {
