@@ -48,11 +48,11 @@ namespace WebAlvetor.FlashEngine
 							// Stage one walks the shared slots below qjr. Each value comes through
 							// GetSharedMember, and a null result is reported as Undefined so that
 							// every yielded entry carries a value.
-							for ( ; qjz < args.qjr; qjz++ )
+							for ( ; qjz < args.sharedLength; qjz++ )
 							{
-								if ( args.qjs[ qjz ] != null )
+								if ( args.args[ qjz ] != null )
 								{
-									SwfData member = args.qjq.GetSharedMember( qjz, out SwfData.Object owner, out SwfData.Object source ) as SwfData;
+									SwfData member = args.activation.GetSharedMember( qjz, out SwfData.Object owner, out SwfData.Object source ) as SwfData;
 									qjv = new KeyValuePair<string,SwfMemberSource>( qjz.ToString( qjy ), new SwfMemberSource( source, member ?? SwfData.Undefined.Instance ) );
 									qju = 1;
 									finished = true;
@@ -61,18 +61,18 @@ namespace WebAlvetor.FlashEngine
 							}
 							// Moves the index to qjr so that stage two starts at the first slot
 							// past the shared range, even when stage one ended early.
-							qjz = args.qjr;
+							qjz = args.sharedLength;
 						}
 
 						if ( state != 3 )
 						{
 							// Stage two yields the remaining non-null slots directly from qjs,
 							// with the arguments object itself as the owner.
-							for ( ; qjz < args.qjs.Length; qjz++ )
+							for ( ; qjz < args.args.Length; qjz++ )
 							{
-								if ( args.qjs[ qjz ] != null )
+								if ( args.args[ qjz ] != null )
 								{
-									qjv = new KeyValuePair<string,SwfMemberSource>( qjz.ToString( qjy ), new SwfMemberSource( args, args.qjs[ qjz ] ) );
+									qjv = new KeyValuePair<string,SwfMemberSource>( qjz.ToString( qjy ), new SwfMemberSource( args, args.args[ qjz ] ) );
 									qju = 2;
 									finished = true;
 									return true;
@@ -80,7 +80,7 @@ namespace WebAlvetor.FlashEngine
 							}
 							// Once both slot stages are exhausted, the enumeration goes on to the
 							// entries of qjt(). State 3 re-enters straight here on the next call.
-							qka = args.qjt().GetEnumerator();
+							qka = args.BaseAllOwnProperties().GetEnumerator();
 						}
 
 						// State -3 marks that qka is in use while MoveNext runs on it. If the call
