@@ -121,7 +121,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 		object IField.GetCertificates()
 		{
 			int outCount;
-			return GetCertificates(out outCount).ToObjectArray(outCount);
+			return Utilities.ToObjectArray(GetCertificates(out outCount), outCount);
 		}
 
 		void IField.Sign(object pathOrData, string password)
@@ -132,7 +132,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 			}
 			else
 			{
-				var str = Utilities.ComToString(pathOrData);
+				var str = Utilities.ComToString(pathOrData, null);
 				if (str != null)
 				{
 					Sign(str, password);
@@ -174,7 +174,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 						}
 						else
 						{
-							var str = Utilities.ComToString(item);
+							var str = Utilities.ComToString(item, null);
 							if (str != null)
 							{
 								doc.mCertCache.Import(str);
@@ -527,7 +527,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 		{
 			var log = XSettings.Log ?? new System.Text.StringBuilder();
 			log.AppendLine(am.bkj(1513024521) + Name + am.bkj(1513024533));
-			log.AppendLine(am.bkj(1513024997) + oid.GetOidName() + am.bkj(1513024974) + reserve);
+			log.AppendLine(am.bkj(1513024997) + ABCOID.GetOidName(oid) + am.bkj(1513024974) + reserve);
 			if (TimestampServiceUrl != null)
 			{
 				log.AppendLine(am.bkj(1513024979) + TimestampServiceUrl);
@@ -581,7 +581,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 		{
 			var log = XSettings.Log ?? new System.Text.StringBuilder();
 			log.AppendLine(am.bkj(1513024783) + Name + am.bkj(1513024533));
-			log.AppendLine(am.bkj(1513024788) + oid.GetOidName());
+			log.AppendLine(am.bkj(1513024788) + ABCOID.GetOidName(oid));
 			new SignatureOperation(Doc) { Log = log }.AddLongTermValidation(this, TimestampServiceUrl, (new SD(this)).Signer, (SigningDelegateArgumentType)CustomSignerArgumentType, oid);
 			log.AppendLine(am.bkj(1513024783) + Name + am.bkj(1513024830));
 		}
