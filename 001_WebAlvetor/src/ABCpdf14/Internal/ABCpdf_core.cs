@@ -144,7 +144,7 @@ namespace WebAlvetor.ABCpdf14.Internal
         var tst = new TimeStampToken(signedData);
         // A token whose signer serial matches no embedded certificate, or that fails validation
         // with every match, yields DateTime.MinValue. Any parse error gives the same result.
-        var certificates = tst.GetCertificates("Collection").GetMatches(null);
+        var certificates = tst.GetCertificates().EnumerateMatches(null);
         bool valid = false;
         foreach (X509Certificate cert in certificates)
         {
@@ -202,8 +202,8 @@ namespace WebAlvetor.ABCpdf14.Internal
           ts = GetTimeStampToken(hashedData, TspAlgorithms.Sha256);
         }
         List<X509Certificate> tsaCerts = new List<X509Certificate>();
-        var store = ts.GetCertificates("Collection");
-        foreach (X509Certificate cert in store.GetMatches(null))
+        var store = ts.GetCertificates();
+        foreach (X509Certificate cert in store.EnumerateMatches(null))
         {
             tsaCerts.Add(cert);
         }

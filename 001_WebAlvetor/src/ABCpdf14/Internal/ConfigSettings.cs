@@ -47,7 +47,7 @@ namespace WebAlvetor.ABCpdf14.Internal
         [MethodImpl(MethodImplOptions.NoInlining)]
         static IConfigPrefs GetSectionPrefs()
         {
-            if(!(ConfigurationManager.GetSection(ConfigSection.SectionName0) is ConfigSection section))
+            if(!(ConfigurationManager.GetSection(Product.ConfigSection) is ConfigSection section))
                 return null;
             return section.Preferences.Clone();
         }

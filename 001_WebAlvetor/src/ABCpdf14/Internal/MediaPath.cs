@@ -172,7 +172,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                 // This copies the list only. The MediaFigure objects are shared with the source,
                 // and cached bounds are not carried over.
                 copy = new MediaFigure[array.Length];
-                Array.Copy(array, copy, array.Length);
+                Array.Copy(array, (Array)copy, array.Length);
             }
             else
             {

@@ -33,7 +33,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             {
                 // This copies the points array into a fresh one.
                 copy = new PointD[array.Length];
-                Array.Copy(array, copy, array.Length);
+                Array.Copy(array, (Array)copy, array.Length);
             }
             else
             {
