@@ -94,6 +94,15 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
+		public void FontsWithNoMatchFallBackToAStandardFontOfTheirStyle()
+		{
+			Assert.Equal("Helvetica-BoldOblique", FontUtils.FindBase14SubstituteFont(FontUtils.ExpandAbbreviatedNames("Arial,BdIt")));
+			Assert.Equal("Times-Roman", FontUtils.FindBase14SubstituteFont("TimesNewRoman"));
+			Assert.Equal("Courier-Bold", FontUtils.FindBase14SubstituteFont("CourierNew-Bold"));
+			Assert.Null(FontUtils.FindBase14SubstituteFont("Wingdings"));
+		}
+
+		[Fact]
 		public void RunesTellScalarValuesAndSingleChars()
 		{
 			Assert.False(WRune.IsRune(0xD800));

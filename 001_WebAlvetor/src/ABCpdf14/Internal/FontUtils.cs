@@ -7,6 +7,39 @@ namespace WebAlvetor.ABCpdf14.Internal
 {
 	internal static class FontUtils
 	{
+		/// <summary>
+		/// Spells out the style abbreviations of font names, such as "Arial,BdIt" as
+		/// "Arial,BoldItalic".
+		/// </summary>
+		public static string ExpandAbbreviatedNames(string name)
+		{
+			if (string.IsNullOrEmpty(name)) return name;
+			return System.Text.RegularExpressions.Regex.Replace(name, "(?<=[,-]|[a-z])(Bd|Blk|It|Obl)(?=It|Obl|$|[,-])", m =>
+				m.Value == "Bd" ? "Bold" : m.Value == "Blk" ? "Black" : m.Value == "It" ? "Italic" : "Oblique");
+		}
+
+		/// <summary>
+		/// The standard 14 font that stands in for a font name: the family by its name (serif
+		/// Times, sans Helvetica, fixed Courier, Symbol, ZapfDingbats) and the style by the words
+		/// Bold and Italic or Oblique. Null when the name suggests no family.
+		/// </summary>
+		public static string FindBase14SubstituteFont(string name)
+		{
+			if (string.IsNullOrEmpty(name)) return null;
+			string n = name.ToLowerInvariant();
+			if (n.Contains("dingbat")) return "ZapfDingbats";
+			if (n.Contains("symbol")) return "Symbol";
+			bool bold = n.Contains("bold") || n.Contains("black") || n.Contains("heavy");
+			bool italic = n.Contains("italic") || n.Contains("oblique");
+			if (n.Contains("courier") || n.Contains("mono"))
+				return bold ? (italic ? "Courier-BoldOblique" : "Courier-Bold") : (italic ? "Courier-Oblique" : "Courier");
+			if (n.Contains("times") || n.Contains("roman") || n.Contains("serif") && !n.Contains("sans"))
+				return bold ? (italic ? "Times-BoldItalic" : "Times-Bold") : (italic ? "Times-Italic" : "Times-Roman");
+			if (n.Contains("arial") || n.Contains("helvetica") || n.Contains("sans"))
+				return bold ? (italic ? "Helvetica-BoldOblique" : "Helvetica-Bold") : (italic ? "Helvetica-Oblique" : "Helvetica");
+			return null;
+		}
+
 		public class StoredFontBase
 		{
 			private static StoredFontBase s_disposedFont;

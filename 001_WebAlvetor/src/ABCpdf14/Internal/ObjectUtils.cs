@@ -10,6 +10,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 {
    internal static class ObjectUtils
    {
+      /// <summary>
+      /// What the engine answers for an item that is not a string: no string at all.
+      /// </summary>
+      internal static readonly string kNoString = null;
+
       private static Dictionary<string, IDictionary<char, char>> _encoding = new Dictionary<string, IDictionary<char, char>>();
       private static Dictionary<string, IDictionary<int, char>> _encodingUcs4 = new Dictionary<string, IDictionary<int, char>>();
       private static Dictionary<string, IDictionary<char, int>> _encodingToUcs4 = new Dictionary<string, IDictionary<char, int>>();

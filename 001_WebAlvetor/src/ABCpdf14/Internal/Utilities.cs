@@ -1899,6 +1899,12 @@ namespace WebAlvetor.ABCpdf14.Internal
             return itemList.ToArray();
         }
 
+        /// <summary>
+        /// The code analysis rule that the public classes without a default constructor suppress.
+        /// </summary>
+        public const string MessageCategory = "Microsoft.Design";
+        public const string NoDefaultCtorMessageId = "NoDefaultCtor";
+
         public static object[] ToObjectArray(Array array)
         {
             if (array == null)

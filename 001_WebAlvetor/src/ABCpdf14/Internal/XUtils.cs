@@ -278,6 +278,32 @@ namespace WebAlvetor.ABCpdf14.Internal
 			if (outErr != null) throw PDFException.Create(outErr);
 		}
 
+		/// <summary>
+		/// Renders into memory in the format the name's extension gives and hands the engine's
+		/// buffer back once copied.
+		/// </summary>
+		public static byte[] RenderGetData(NDoc doc, string name, bool adjustOpts = false)
+		{
+			IntPtr data, handle;
+			int length;
+			string outErr;
+			doc.RenderGetData(name, adjustOpts, null, 0, out data, out length, out handle, out outErr);
+			if (outErr != null) throw PDFException.Create(outErr);
+			byte[] result = new byte[data == IntPtr.Zero ? 0 : length];
+			if (result.Length > 0) System.Runtime.InteropServices.Marshal.Copy(data, result, 0, result.Length);
+			if (handle != IntPtr.Zero || data != IntPtr.Zero) NDoc.RenderFreeData(handle != IntPtr.Zero ? handle : data);
+			return result;
+		}
+
+		/// <summary>
+		/// Renders in the format the path's extension gives and writes the result to the stream.
+		/// </summary>
+		public static void RenderSave(NDoc doc, string path, Stream stream, bool adjustOpts)
+		{
+			byte[] data = RenderGetData(doc, path, adjustOpts);
+			stream.Write(data, 0, data.Length);
+		}
+
 		internal static void RenderUpdatePalette(System.Drawing.Bitmap bitmap)
 		{
 			if (bitmap.PixelFormat == PixelFormat.Format8bppIndexed)
