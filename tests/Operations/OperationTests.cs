@@ -59,6 +59,20 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
+		public void ConformityTakesPdfAParts1And2AndSavesTheDocument()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				PdfConformityOperation op = new PdfConformityOperation();
+				op.Conformance = PdfConformance.PdfA3b;
+				Assert.ThrowsAny<Exception>(() => op.GetData(doc));
+				op.Conformance = PdfConformance.PdfA2b;
+				byte[] data = op.GetData(doc);
+				Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(data, 0, 4));
+			}
+		}
+
+		[Fact]
 		public void ProcessingObjectHandlersRunAndTheirFaultsStayInside()
 		{
 			using (Doc doc = NewDocWithPage())
