@@ -289,6 +289,13 @@ namespace WebAlvetor.ABCpdf14.Internal {
         /// <summary>
         /// With no buffer only the size is answered; a negative size means there is no such file.
         /// </summary>
+        /// <summary>
+        /// The default profiles of the operations that convert colour. No profile file is made
+        /// here: an empty path leaves the engine on its own built-in profile for that space.
+        /// </summary>
+        static public string CreateIccGray() { return string.Empty; }
+        static public string CreateIccRgb() { return string.Empty; }
+        static public string CreateIccCmyk() { return string.Empty; }
         static public int GetEmbeddedFile(string filePath, string entryName, byte[] buffer, int len) {
             return Product.Uses32Bit ? Api.NSettings_GetEmbeddedFile(ManagedInvoke.Data, filePath, entryName, buffer, len) : Api.NSettings_GetEmbeddedFileX64(ManagedInvoke.Data, filePath, entryName, buffer, len);
         }
