@@ -30,7 +30,7 @@ namespace WebAlvetor.TaskGarden
 		void Flush();
 	}
 
-	public interface IProgressStreamEx : IProgressStream, IProgressCancel
+	public interface IProgressStreamEx : IProgressStream, IProgressCancel, IProgressReset
 	{
 		void Write(byte[] buffer, int offset, int count, ref bool owned);
 		void Write(IntPtr data, int len);
@@ -39,7 +39,10 @@ namespace WebAlvetor.TaskGarden
 	/// <summary>A progress stream that can start over before a call is retried.</summary>
 	public interface IProgressReset
 	{
-		void Reset();
+		/// <summary>A stream that cannot start over keeps what it was given.</summary>
+		void Reset()
+		{
+		}
 	}
 
 	/// <summary>

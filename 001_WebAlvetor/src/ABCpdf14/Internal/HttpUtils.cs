@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Globalization;
-using WebAlvetor.ABCpdf14.Atoms.Fonts;
 
 namespace WebAlvetor.ABCpdf14.Internal
 {

@@ -4,6 +4,7 @@ using System.Net;
 using System.Threading;
 using System.Diagnostics;
 using System.Collections;
+using WebAlvetor.ABCpdf14.Html;
 
 namespace WebAlvetor.ABCpdf14.Internal
 {

@@ -1,7 +1,6 @@
 using System.Drawing.Imaging;
 using WebAlvetor.FlashEngine;
 using WebAlvetor.ABCpdf14.Internal;
-using WebAlvetor.ABCpdf14.Internal.FireShield;
 using WebAlvetor.ABCpdf14.Internal.Chrome;
 
 namespace WebAlvetor.ABCpdf14.Internal.Chrome

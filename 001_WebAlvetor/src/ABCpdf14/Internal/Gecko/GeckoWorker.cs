@@ -1,8 +1,6 @@
-using ez;
 using System;
 using WebAlvetor.ABCpdf14.Internal.Gecko;
 using WebAlvetor.FlashEngine;
-using XPCOMDefs;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 

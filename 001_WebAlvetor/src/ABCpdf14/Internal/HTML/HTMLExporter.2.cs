@@ -5,7 +5,7 @@ namespace WebAlvetor.ABCpdf14.Internal.HTML
   using System.Collections.Generic;
   using System.Xml;
   using System.IO;
-  using WebAlvetor.ABCpdf14.ProxyObjects;
+  using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 
   /// <summary>
   /// A class to encapsulate javascript.

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using WebAlvetor.FlashEngine;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Exporters;
-using WebAlvetor.ABCpdf14.ProxyObjects;
+using static WebAlvetor.ABCpdf14.Internal.ProxyObjects;
 
 namespace WebAlvetor.ABCpdf14.Internal.HTML {
 	// HTML exporter, writes document pages as HTML with style, script and font files

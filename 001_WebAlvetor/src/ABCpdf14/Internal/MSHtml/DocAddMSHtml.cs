@@ -3,8 +3,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Config;
-using WebAlvetor.ABCpdf14.Internal.Html;
 using WebAlvetor.ABCpdf14.Internal.ManagedResource;
 using WebAlvetor.TaskGarden;
 using WebAlvetor.TaskGarden.Core;

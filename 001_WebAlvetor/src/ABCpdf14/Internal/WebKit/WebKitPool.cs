@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
-using WebAlvetor.ABCpdf14.Internal.FireShield;
 
 namespace WebAlvetor.ABCpdf14.Internal.WebKit {
 	/// <summary>

@@ -1,5 +1,4 @@
 using System;
-using WebAlvetor.ABCpdf14.Internal.FireShield;
 using WebAlvetor.ABCpdf14.Internal.Chrome;
 using System.IO;
 using System.Text;
