@@ -16,7 +16,7 @@ namespace WebAlvetor.FlashEngine
         {
             private static SwfData SetHighQuality(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 bool hasValue;
                 int intV;
@@ -30,7 +30,7 @@ namespace WebAlvetor.FlashEngine
             }
             private static SwfData GetFocusRect(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 // Properties that can be unset read as undefined rather than a default. Quality
                 // and the mouse coordinates have no such check and always return a value.
@@ -39,7 +39,7 @@ namespace WebAlvetor.FlashEngine
             }
             private static SwfData SetFocusRect(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 bool boolV;
                 var returnV = GetArgument(context, ref args, out boolV);
@@ -51,14 +51,14 @@ namespace WebAlvetor.FlashEngine
             }
             private static SwfData GetSoundBufTime(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 if (!displayObject.HasProperty_SoundBufTime) return context.PushUndefined();
                 return context.Push(displayObject.Property_SoundBufTime);
             }
             private static SwfData SetSoundBufTime(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 double doubleV;
                 var returnV = GetArgument(context, ref args, out doubleV);
@@ -68,13 +68,13 @@ namespace WebAlvetor.FlashEngine
             }
             private static SwfData GetQuality(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 return context.Push(displayObject.Property_Quality);
             }
             private static SwfData SetQuality(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 string stringV;
                 var returnV = GetArgument(context, ref args, out stringV);
@@ -84,13 +84,13 @@ namespace WebAlvetor.FlashEngine
             }
             private static SwfData GetXMouse(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 return context.Push(displayObject.Property_XMouse);
             }
             private static SwfData SetXMouse(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 double doubleV;
                 var returnV = GetArgument(context, ref args, out doubleV);
@@ -100,13 +100,13 @@ namespace WebAlvetor.FlashEngine
             }
             private static SwfData GetYMouse(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 return context.Push(displayObject.Property_YMouse);
             }
             private static SwfData SetYMouse(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 double doubleV;
                 var returnV = GetArgument(context, ref args, out doubleV);
@@ -116,14 +116,14 @@ namespace WebAlvetor.FlashEngine
             }
             private static SwfData GetBlendMode(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 if (!displayObject.HasProperty_BlendMode) return context.PushUndefined();
                 return context.Push(displayObject.Property_BlendMode);
             }
             private static SwfData SetBlendMode(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 string stringV;
                 var returnV = GetArgument(context, ref args, out stringV);
@@ -133,7 +133,7 @@ namespace WebAlvetor.FlashEngine
             }
             private static SwfData GetFilters(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 if (!displayObject.HasProperty_Filters) return context.PushUndefined();
                 // A new script array is built on every read, so changing the returned array does
@@ -158,7 +158,7 @@ namespace WebAlvetor.FlashEngine
             }
             private static SwfData SetFilters(SwfContext context, ref CallArgs args)
             {
-                var displayObject = ToDisplayObject(args.Object);
+                var displayObject = GetDisplayClip(args.Object);
                 if (displayObject == null) return context.NewTypeErrorInMember(true, "", "");
                 // Called with no value, the setter does nothing and returns undefined.
                 if (args.Length <= 0) return context.PushUndefined();

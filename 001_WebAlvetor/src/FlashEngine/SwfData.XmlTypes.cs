@@ -1,3 +1,5 @@
+using WebAlvetor.FlashEngine.Execution;
+
 namespace WebAlvetor.FlashEngine
 {
 	/// <summary>
@@ -23,6 +25,49 @@ namespace WebAlvetor.FlashEngine
 	{
 		public static partial class DisplayProperties
 		{
+			/// <summary>
+			/// The first argument as an integer; hasValue is false when there is none or it is
+			/// undefined, and the setting is then kept.
+			/// </summary>
+			private static SwfData GetArgument(SwfContext context, ref CallArgs args, out bool hasValue, out int intV)
+			{
+				hasValue = false;
+				intV = 0;
+				if (args.Length <= 0)
+					return null;
+				SwfData error = args.Get(context, 0, out SwfData value);
+				if (error != null || value == Undefined.Instance)
+					return error;
+				hasValue = true;
+				return value.ToInt32(context, out intV);
+			}
+
+			/// <summary>
+			/// The first argument as a boolean; a missing one reads as undefined does.
+			/// </summary>
+			private static SwfData GetArgument(SwfContext context, ref CallArgs args, out bool boolV)
+			{
+				SwfData value = Undefined.Instance;
+				SwfData error = args.Length > 0 ? args.Get(context, 0, out value) : null;
+				boolV = value != null && value.ToBoolean();
+				return error;
+			}
+
+			/// <summary>
+			/// The first argument as a number; a missing one reads as undefined does.
+			/// </summary>
+			private static SwfData GetArgument(SwfContext context, ref CallArgs args, out double doubleV)
+			{
+				SwfData value = Undefined.Instance;
+				SwfData error = args.Length > 0 ? args.Get(context, 0, out value) : null;
+				if (error != null)
+				{
+					doubleV = double.NaN;
+					return error;
+				}
+				return value.ToDouble(context, out doubleV);
+			}
+
 			/// <summary>
 			/// One display property of the getProperty/setProperty tables: its name, getter and
 			/// setter.
