@@ -151,7 +151,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 				long nJobUserTimeLimit = (long)(timeSpan.TotalMilliseconds * 10000);
 				if (nJobUserTimeLimit < 0)
 				{
-					throw new ArgumentException($"{nameof(HtmlOptions)}.{nameof(HtmlOptions.SubProcessJobTimeLimit)} is too large and causes this value to overflow.");
+					throw new ArgumentException("HtmlOptions.SubProcessJobTimeLimit is too large and causes this value to overflow.");
 				}
 				sb.Append($"AddFireShield:t{nJobUserTimeLimit};");
 			}
