@@ -436,7 +436,7 @@ internal abstract class DependentRefDictBase<KeyT, ValueT> : CachingDependentRef
     {
         // NullableSerObj wraps the key so conversion is driven by KeyT rather than by the runtime
         // type.
-        return Converter.ToPython(new NullableSerObj(key!), typeof(KeyT));
+        return Converter.ToPython(key, typeof(KeyT));
     }
 
     private static KeyT FromPyKey(BorrowedReference pyKey)

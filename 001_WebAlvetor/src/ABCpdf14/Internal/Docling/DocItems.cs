@@ -23,6 +23,8 @@ internal class DocItem : NodeItem {
 	// enum<DocItemLabel>
 	public string? Label => GetAttrEnumValueStr("label", _cache.DocItemLabelClass, null);
 
+	public DependentRefList<ProvenanceItem> Prov => _flags.GetAttrRefList(this, ref _prov, 1, "prov", _cache.ProvenanceItemClass);
+
 	public override void Dispose() {
 		// A nonzero HasRefFlags means at least one child wrapper may have been created; when it is
 		// zero, no child needs disposing.
@@ -69,6 +71,12 @@ internal sealed class DoclingDocument : CachingDependentRef {
 	public string? Version	=> GetAttr<string>("version", null);
 	// string
 	public string? Name		=> GetAttr<string>("name", null);
+
+	public GroupItem Body => _flags.GetAttrRef(this, ref _body, 2, "body", _cache.GroupItemClass);
+	public DependentRefList<GroupItem> Groups => _flags.GetAttrRefList(this, ref _groups, 4, "groups", _cache.GroupItemClass);
+	public DependentRefList<TextItem> Texts => _flags.GetAttrRefList(this, ref _texts, 8, "texts", _cache.TextItemClass);
+	public DependentRefList<PictureItem> Pictures => _flags.GetAttrRefList(this, ref _pictures, 16, "pictures", _cache.PictureItemClass);
+	public DependentRefList<TableItem> Tables => _flags.GetAttrRefList(this, ref _tables, 32, "tables", _cache.TableItemClass);
 
 	/// <summary>
 	/// Child wrappers are disposed before base.Dispose releases this document's reference.

@@ -30,6 +30,11 @@ internal class NodeItem : CachingDependentRef
   /// </summary>
   public string? SelfRef => GetAttr<string?>("self_ref", null);
 
+  /// <summary>
+  /// The children, as references to the items.
+  /// </summary>
+  public DependentRefList<RefItem> Children => _accessor.GetAttrRefList(this, ref _children, 2, "children", _cache.RefItemClass);
+
   [DebuggerBrowsable(DebuggerBrowsableState.Never)]
   private RefAccessor _accessor;
 

@@ -19,6 +19,8 @@ internal sealed class ProvenanceItem : CachingDependentRef
 
 	public long PageNo => GetAttr<long>(am.bkj(1512880724), -1L);
 
+	public BoundingBox BBox => _refAccessor.GetAttrRef(this, ref _bbox, 1, "bbox", _cache.BoundingBoxClass);
+
 	public ProvenanceItem(DocumentCache cache, in NewReference reference)
 		: base(cache, in reference)
 	{

@@ -31,6 +31,7 @@ internal sealed class TableCell : CachingDependentRef
     public bool ColumnHeader => GetAttr(L.ResolveClass(Klass.TableCell_ColumnHeader), false);
     public bool RowHeader => GetAttr(L.ResolveClass(Klass.TableCell_RowHeader), false);
     public bool RowSection => GetAttr(L.ResolveClass(Klass.TableCell_RowSection), false);
+    public BoundingBox BBox => m_refAccessor.GetAttrRef(this, ref m_bbox, 1, "bbox", _cache.BoundingBoxClass);
 
     public override void Dispose()
         {

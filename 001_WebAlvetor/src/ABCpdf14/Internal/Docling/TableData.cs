@@ -23,6 +23,7 @@ internal sealed class TableData : CachingDependentRef
     /// </summary>
     public long NumRows => GetAttr(L.ResolveClass(Klass.TableData_NumRows), -1L);
     public long NumCols => GetAttr(L.ResolveClass(Klass.TableData_NumCols), -1L);
+    public DependentRefList<TableCell> TableCells => m_refAccessor.GetAttrRefList(this, ref m_tableCells, 1, "table_cells", _cache.TableCellClass);
 
     public override void Dispose()
         {

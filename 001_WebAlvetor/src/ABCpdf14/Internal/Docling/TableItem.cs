@@ -18,6 +18,8 @@ internal sealed class TableItem : FloatingItem
     public TableItem(DocumentCache cache, in NewReference reference) : base(cache, in reference) { }
     public TableItem(DocumentCache cache, BorrowedReference reference) : base(cache, reference) { }
 
+    public TableData Data => m_refAccessor.GetAttrRef(this, ref m_tableData, 1, "data", _cache.TableDataClass);
+
     public override void Dispose()
         {
         // Children are disposed only when reference flags are set, and always before base
