@@ -54,6 +54,21 @@ namespace WebAlvetor.FlashEngine
 			}
 
 			/// <summary>
+			/// The first argument as text; a missing one reads as undefined does.
+			/// </summary>
+			private static SwfData GetArgument(SwfContext context, ref CallArgs args, out string stringV)
+			{
+				SwfData value = Undefined.Instance;
+				SwfData error = args.Length > 0 ? args.Get(context, 0, out value) : null;
+				if (error != null)
+				{
+					stringV = null;
+					return error;
+				}
+				return value._ToString(context, out stringV);
+			}
+
+			/// <summary>
 			/// The first argument as a number; a missing one reads as undefined does.
 			/// </summary>
 			private static SwfData GetArgument(SwfContext context, ref CallArgs args, out double doubleV)
