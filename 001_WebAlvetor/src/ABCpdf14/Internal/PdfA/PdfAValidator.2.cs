@@ -28,7 +28,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// the default branch and be rejected. C# forbids duplicate case labels, so no two
 			// listed names can share a hash here. A new name whose hash equals an existing label
 			// cannot be added as a separate case without restructuring the lookup.
-			switch( aq.ComputeStringHash( name ) )
+			switch( StringHash.ComputeStringHash( name ) )
 			{
 				// Cases are listed in ascending order of their hash value. That order has no
 				// effect on the result, but keeping it makes a label easy to find and makes an
