@@ -22,7 +22,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			int key;
 			// The switch dispatches on the hash of the name rather than on the name itself, so
 			// each lookup costs one hash computation, a jump through the case table and at most
-			// one string comparison. Every case label must equal the value aq.ComputeStringHash
+			// one string comparison. Every case label must equal the value StringHash.ComputeStringHash
 			// produces for the listed name it stands for. If the hash function or any listed name
 			// changes, every affected label has to be recomputed, or the name will fall through to
 			// the default branch and be rejected. C# forbids duplicate case labels, so no two
