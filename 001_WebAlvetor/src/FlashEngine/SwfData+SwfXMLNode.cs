@@ -7,7 +7,7 @@ partial class SwfData {
 	/// <summary>
 	/// Script XML node object that wraps a System.Xml node.
 	/// </summary>
-	public class SwfXMLNode : Object, aye {
+	public partial class SwfXMLNode : Object, aye {
 		System.Xml.XmlNode __xmlNode = null;
 
 		protected SwfXMLNode(ConstructInfoT info, Object prototype, Function constructor) : base(info, prototype, constructor) {
