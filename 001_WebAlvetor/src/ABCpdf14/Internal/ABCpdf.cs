@@ -672,9 +672,25 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			return TextUtils.MakeString(_rect.Width * scaleX) + am.bkj(1512964991) + TextUtils.MakeString(_rect.Height * scaleY);
 		}
 
+		/// <summary>
+		/// A pattern brush becomes an embedded image of its tile, made once per pixel content and
+		/// shared through the image cache.
+		/// </summary>
+		private IEmbeddedImage _FindOrCreate(Exporters.PatternBitmap pattern, in RenderImage.EncodeParam param, ImageCache.CreateMethod createPattern) {
+			string hash = MakeHash(pattern.Pixels.Buffer);
+			IEmbeddedImage image = _imageCache.Get(hash);
+			if (image == null) {
+				var factory = new ProxyFactoryT();
+				ImageInput input = factory.NewImageInput(ProxyObjects.BitmapProxy.GetImageInputParam(pattern));
+				image = createPattern(factory.DrawImage(input, new RectD(0, 0, pattern.Width, pattern.Height)), hash);
+				_imageCache.Add(hash, image);
+			}
+			return image;
+		}
+
 		public string AddPath(Exporters.PathObject path, MatrixD matrix, in RenderImage.EncodeParam param, ImageCache.CreateMethod createPattern) {
 			var tessellation = path.GenerateTessellation(new Exporters.PathObject.TessellationSettings(Exporters.PathObject.GeometryType.Lines, Exporters.PathObject.TessellationFlags.UseVertexFlags));
-			if (tessellation.Type == Exporters.PathTessellation.TessellationType.Empty) {
+			if (tessellation.Type == Exporters.PathObject.GeometryType.None) {
 				return string.Empty;
             }
 
