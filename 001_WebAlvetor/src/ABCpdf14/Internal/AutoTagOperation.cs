@@ -419,7 +419,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                 // and no element, drops the saved operator so the next tag starts fresh.
                 if (operatorPos != null && !lastInPage)
                 {
-                    if (focus.EmptyLocation == WebAlvetor.ABCpdf14.XTagging.FocusV.ContentLocation.BeforeNext || (focus.EmptyLocation == WebAlvetor.ABCpdf14.XTagging.FocusV.ContentLocation.NotSet && focus.Element == null))
+                    if (focus.EmptyLocation == WebAlvetor.ABCpdf14.XTagging.FocusV.ContentLocation.BeforeNext || (focus.EmptyLocation == WebAlvetor.ABCpdf14.XTagging.FocusV.ContentLocation.Omit && focus.Element == null))
                     {
                         operatorPos = null;
                     }
@@ -511,7 +511,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                         prevTag.EleType = null;
                         // Only focii with a set location or an existing element keep their element
                         // type; others are held as bare objects and raise tagCounter.
-                        if (focus.EmptyLocation != WebAlvetor.ABCpdf14.XTagging.FocusV.ContentLocation.NotSet || focus.Element != null)
+                        if (focus.EmptyLocation != WebAlvetor.ABCpdf14.XTagging.FocusV.ContentLocation.Omit || focus.Element != null)
                         {
                             prevTag.EleType = focus.EleType;
                             prevTag.Objects = taggedObs;
@@ -562,7 +562,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                     {
                         // Deferred focii are realized if they kept an element type; the current
                         // focus is realized on a retag or when its empty location is set.
-                        if ((first + d < n2) ? (prevTag.EleType != null) : (isRetag || current.EmptyLocation != WebAlvetor.ABCpdf14.XTagging.FocusV.ContentLocation.NotSet))
+                        if ((first + d < n2) ? (prevTag.EleType != null) : (isRetag || current.EmptyLocation != WebAlvetor.ABCpdf14.XTagging.FocusV.ContentLocation.Omit))
                         {
                             current.RealizeElement(null);
                             if (first + d == n2)
@@ -845,7 +845,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                         if (flip.Element != null)
                         {
                             bool remove = false;
-                            if (flip.EmptyLocation == WebAlvetor.ABCpdf14.XTagging.FocusV.ContentLocation.NotSet && flip.Removable && emptiedOwners != null && emptiedOwners.Count > 0)
+                            if (flip.EmptyLocation == WebAlvetor.ABCpdf14.XTagging.FocusV.ContentLocation.Omit && flip.Removable && emptiedOwners != null && emptiedOwners.Count > 0)
                             {
                                 var rm = flip.Element.Object;
                                 remove = emptiedOwners.Contains(rm.ID) && rm.GetInfoInt(am.bkj(1512976327)) <= 0;
