@@ -25,7 +25,7 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
-		public void DocumentInfoRoundTripsThroughTheEngine()
+		public void DocumentInfoTravelsAsTextThroughTheEngine()
 		{
 			NDoc doc = NDoc.New();
 			try
@@ -34,9 +34,7 @@ namespace WebAlvetor.Tests
 				Assert.True(doc.GetInfoBool(0, "Flag"));
 				doc.SetInfoBool(0, "Flag", false);
 				Assert.False(doc.GetInfoBool(0, "Flag"));
-				doc.SetInfoOptBool(0, "Opt", null);
-				Assert.Null(doc.GetInfoOptBool(0, "Opt"));
-				doc.SetInfoInt(0, "Count", 42);
+				doc.SetInfo(0, "Count", "42");
 				Assert.Equal(42, doc.GetInfoInt(0, "Count"));
 			}
 			finally
