@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Security;
 using WebAlvetor.ABCpdf14.Internal.MSOfficeDetails;
-using WebAlvetor.ABCpdf14.Marshalling;
 
 namespace WebAlvetor.ABCpdf14.Internal {
     [EditorBrowsable(EditorBrowsableState.Never)]
