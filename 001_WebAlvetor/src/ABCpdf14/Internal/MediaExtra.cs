@@ -431,6 +431,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 
     internal sealed partial class MediaBezierSegment : MediaSegment
     {
+        /// <summary>The two control points and the end point of the cubic curve.</summary>
+        public PointD Point1;
+        public PointD Point2;
+        public PointD Point3;
+
         public MediaBezierSegment()
         {
         }
@@ -481,6 +486,41 @@ namespace WebAlvetor.ABCpdf14.Internal
         {
             rect.Union(GetLocalExtremas(pt, Point1, Point2, Point3));
             return Point3;
+        }
+
+        /// <summary>
+        /// The parameters in (0, 1) where one coordinate of the cubic from p0 to p3 turns, found
+        /// as the roots of its derivative; gives how many there are (0, 1 or 2), the first in t1.
+        /// </summary>
+        private static int FindCubicExtrema(double p0, double p1, double p2, double p3, ref double t1, ref double t2)
+        {
+            double a = p3 - 3 * p2 + 3 * p1 - p0;
+            double b = 2 * (p2 - 2 * p1 + p0);
+            double c = p1 - p0;
+            int count = 0;
+            double[] roots = new double[2];
+            if (Math.Abs(a) < 1e-12)
+            {
+                if (Math.Abs(b) > 1e-12) roots[count++] = -c / b;
+            }
+            else
+            {
+                double d = b * b - 4 * a * c;
+                if (d >= 0)
+                {
+                    double s = Math.Sqrt(d);
+                    roots[count++] = (-b + s) / (2 * a);
+                    if (s > 0) roots[count++] = (-b - s) / (2 * a);
+                }
+            }
+            int found = 0;
+            for (int i = 0; i < count; i++)
+            {
+                if (roots[i] <= 0 || roots[i] >= 1) continue;
+                if (found == 0) t1 = roots[i]; else t2 = roots[i];
+                found++;
+            }
+            return found;
         }
 
         /// <summary>
