@@ -9,8 +9,8 @@ using Xunit;
 namespace WebAlvetor.Tests
 {
 	/// <summary>
-	/// The managed rules of the interop core that the jobs rest on: hidden strings, document info
-	/// marshalling, native memory streams, text segments and the download filters.
+	/// The managed rules of the interop core that the jobs rest on: hidden strings, text segments,
+	/// the download filters and code points.
 	/// </summary>
 	public class InteropTests
 	{
@@ -22,43 +22,6 @@ namespace WebAlvetor.Tests
 			Assert.Equal("1512988249", StringTable.Decode(1512988249));
 			Assert.Equal("1512792231", EncodedText.Get(1512792231));
 			Assert.Equal("string_src_358", XInput.string_src_358);
-		}
-
-		[Fact]
-		public void DocumentInfoTravelsAsTextThroughTheEngine()
-		{
-			NDoc doc = NDoc.New();
-			try
-			{
-				doc.SetInfoBool(0, "Flag", true);
-				Assert.True(doc.GetInfoBool(0, "Flag"));
-				doc.SetInfoBool(0, "Flag", false);
-				Assert.False(doc.GetInfoBool(0, "Flag"));
-				doc.SetInfo(0, "Count", "42");
-				Assert.Equal(42, doc.GetInfoInt(0, "Count"));
-			}
-			finally
-			{
-				doc.Delete();
-			}
-		}
-
-		[Fact]
-		public void MemStreamGrowsOnWriteAndReadsBack()
-		{
-			using (MemStream stream = new MemStream())
-			{
-				stream.Write(new byte[] { 1, 2, 3, 4, 5 }, 0, 5);
-				stream.WriteByte(6);
-				Assert.Equal(6, stream.Length);
-				stream.Seek(-4, SeekOrigin.End);
-				byte[] buffer = new byte[10];
-				Assert.Equal(4, stream.Read(buffer, 0, buffer.Length));
-				Assert.Equal(new byte[] { 3, 4, 5, 6 }, buffer[0..4]);
-				stream.SetLength(2);
-				stream.Position = 0;
-				Assert.Equal(2, stream.Read(buffer, 0, buffer.Length));
-			}
 		}
 
 		[Fact]
@@ -89,15 +52,6 @@ namespace WebAlvetor.Tests
 					Writer.WriteWithFilters(writer, data, filters, Encoding.ASCII);
 				Assert.Equal("<html><head><base href=\"x\"/>/head></html>=HYPERLINK(\"http:", Encoding.ASCII.GetString(output.ToArray()));
 			}
-		}
-
-		[Fact]
-		public void FontsWithNoMatchFallBackToAStandardFontOfTheirStyle()
-		{
-			Assert.Equal("Helvetica-BoldOblique", FontUtils.FindBase14SubstituteFont(FontUtils.ExpandAbbreviatedNames("Arial,BdIt")));
-			Assert.Equal("Times-Roman", FontUtils.FindBase14SubstituteFont("TimesNewRoman"));
-			Assert.Equal("Courier-Bold", FontUtils.FindBase14SubstituteFont("CourierNew-Bold"));
-			Assert.Null(FontUtils.FindBase14SubstituteFont("Wingdings"));
 		}
 
 		[Fact]

@@ -1,0 +1,59 @@
+using System.IO;
+using WebAlvetor.ABCpdf14.Internal;
+using Xunit;
+
+namespace WebAlvetor.Tests
+{
+	/// <summary>
+	/// The interop rules that go through the engine's stand-in and the font tables: document info
+	/// as text, native memory streams, the standard font fallback.
+	/// </summary>
+	public class EngineInteropTests
+	{
+		[Fact]
+		public void DocumentInfoTravelsAsTextThroughTheEngine()
+		{
+			NDoc doc = NDoc.New();
+			try
+			{
+				doc.SetInfoBool(0, "Flag", true);
+				Assert.True(doc.GetInfoBool(0, "Flag"));
+				doc.SetInfoBool(0, "Flag", false);
+				Assert.False(doc.GetInfoBool(0, "Flag"));
+				doc.SetInfo(0, "Count", "42");
+				Assert.Equal(42, doc.GetInfoInt(0, "Count"));
+			}
+			finally
+			{
+				doc.Delete();
+			}
+		}
+
+		[Fact]
+		public void MemStreamGrowsOnWriteAndReadsBack()
+		{
+			using (MemStream stream = new MemStream())
+			{
+				stream.Write(new byte[] { 1, 2, 3, 4, 5 }, 0, 5);
+				stream.WriteByte(6);
+				Assert.Equal(6, stream.Length);
+				stream.Seek(-4, SeekOrigin.End);
+				byte[] buffer = new byte[10];
+				Assert.Equal(4, stream.Read(buffer, 0, buffer.Length));
+				Assert.Equal(new byte[] { 3, 4, 5, 6 }, buffer[0..4]);
+				stream.SetLength(2);
+				stream.Position = 0;
+				Assert.Equal(2, stream.Read(buffer, 0, buffer.Length));
+			}
+		}
+
+		[Fact]
+		public void FontsWithNoMatchFallBackToAStandardFontOfTheirStyle()
+		{
+			Assert.Equal("Helvetica-BoldOblique", FontUtils.FindBase14SubstituteFont(FontUtils.ExpandAbbreviatedNames("Arial,BdIt")));
+			Assert.Equal("Times-Roman", FontUtils.FindBase14SubstituteFont("TimesNewRoman"));
+			Assert.Equal("Courier-Bold", FontUtils.FindBase14SubstituteFont("CourierNew-Bold"));
+			Assert.Null(FontUtils.FindBase14SubstituteFont("Wingdings"));
+		}
+	}
+}
