@@ -1,4 +1,5 @@
 using System;
+using SafePInvoke = WebAlvetor.TaskGarden.SafePInvoke;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;

@@ -1,6 +1,6 @@
 using System.Globalization;
 
-namespace WebAlvetor.ABCpdf12.Internal.MSOfficeDetails {
+namespace WebAlvetor.ABCpdf14.Internal.MSOfficeDetails {
 	internal sealed class Rect {
 		public float Left;
 		public float Top;

@@ -1,4 +1,5 @@
 using System;
+using SafePInvoke = WebAlvetor.TaskGarden.SafePInvoke;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -10,9 +11,6 @@ using System.Security;
 using System.Runtime.InteropServices.ComTypes;
 using WebAlvetor.ABCpdf14.Internal.MSOfficeDetails;
 using WebAlvetor.TaskGarden.Windows;
-using PInvoke.WinUser32;
-using PInvoke.WinGdi32;
-using PInvoke.Windows;
 
 namespace WebAlvetor.ABCpdf14.Internal.MSOfficeDetails {
 	class Annotations {
