@@ -6,6 +6,11 @@ namespace WebAlvetor.FlashEngine
 	abstract partial class SwfData
 	{
 		/// <summary>
+		/// The member name of an array's first element.
+		/// </summary>
+		internal const string String2_zero = "0";
+
+		/// <summary>
 		/// A built-in class constructor: its "prototype" property is the class prototype, which
 		/// points back at it through "constructor". Called as a plain function it gives undefined;
 		/// what "new" builds is left to each class.
