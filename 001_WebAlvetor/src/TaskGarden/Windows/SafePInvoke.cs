@@ -88,6 +88,28 @@ namespace WebAlvetor.TaskGarden
 			return n > 0 && n < sb.Capacity ? sb.ToString() : path;
 		}
 
+		public enum CSIDL : int
+		{
+			Windows = 0x24,
+			SystemX86 = 0x29,
+		}
+
+		[DllImport("shell32.dll", EntryPoint = "SHGetFolderPathW", CharSet = CharSet.Unicode)]
+		static extern int SHGetFolderPathNative(IntPtr owner, CSIDL folder, IntPtr token, int flags, System.Text.StringBuilder path);
+
+		/// <summary>A Windows system folder; null outside Windows or when it cannot be read.</summary>
+		public static string SHGetFolderPath(CSIDL folder, IntPtr token, ref System.Text.StringBuilder buffer)
+		{
+			if (!OperatingSystem.IsWindows()) {
+				return null;
+			}
+			if (buffer == null) {
+				buffer = new System.Text.StringBuilder(260);
+			}
+			buffer.Length = 0;
+			return SHGetFolderPathNative(IntPtr.Zero, folder, token, 0, buffer) == 0 ? buffer.ToString() : null;
+		}
+
 		/// <summary>Loads a native library; zero when it cannot be loaded.</summary>
 		public static IntPtr LoadLibrary(string fileName)
 		{

@@ -7,6 +7,7 @@ using System.Security;
 using System.Text;
 using System.Threading;
 using WebAlvetor.TaskGarden.Core;
+using SafePInvoke = WebAlvetor.TaskGarden.SafePInvoke;
 
 namespace WebAlvetor.ABCpdf14.Internal.Chrome {
 	internal sealed class ABCChromePool {
