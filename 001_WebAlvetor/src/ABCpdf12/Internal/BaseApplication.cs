@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-namespace WebAlvetor.ABCpdf12.Internal {
-	using WebAlvetor.ABCpdf12.Internal.MSOfficeDetails;
+namespace WebAlvetor.ABCpdf14.Internal {
+	using WebAlvetor.ABCpdf14.Internal.MSOfficeDetails;
 	/// <summary>
 	/// Base for helper office applications: it holds the boot settings, named string parameters and
 	/// the process ID of the running instance.

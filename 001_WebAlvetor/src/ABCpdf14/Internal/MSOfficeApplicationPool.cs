@@ -77,8 +77,8 @@ namespace WebAlvetor.ABCpdf14.Internal {
 					perProcessTmp = System.IO.Path.Combine(tmpFolder, "ABCpdf_d9f95590aa0");
 					if (!Directory.Exists(perProcessTmp))
 						Directory.CreateDirectory(perProcessTmp);
-				} else if (IntPtr.Size == 4 && Helpers.IsWow64) {
-					using (new Helpers.ScopedWow64FsRedirectionDisable()) {
+				} else if (IntPtr.Size == 4 && MSOfficeDetails.Helpers.IsWow64) {
+					using (new MSOfficeDetails.Helpers.ScopedWow64FsRedirectionDisable()) {
 						if (!Directory.Exists(perProcessTmp))
 							Directory.CreateDirectory(perProcessTmp);
 					}

@@ -14,7 +14,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		{
 			// Disabled items are purged both before start and after setup, so entries recorded
 			// during start-up are cleared as well.
-			Helpers.PurgeDisabledItems(MSOfficeAppType.PowerPoint);
+			MSOfficeDetails.Helpers.PurgeDisabledItems(MSOfficeAppType.PowerPoint);
 
 			_dtoApp = new DispatcherObject("PowerPoint.Application");
 			_dtoApp.SetProp("DisplayAlerts", MSOfficeValues.PpAlertLevel.ppAlertsNone);
@@ -30,7 +30,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			string caption = Guid.NewGuid().ToString();
 			_dtoApp.SetProp("Caption", caption);
 
-			_hWnd = Helpers.FindHWndByCaptionPart(caption);
+			_hWnd = MSOfficeDetails.Helpers.FindHWndByCaptionPart(caption);
 			if (_hWnd == IntPtr.Zero) {
 				throw PDFException.Create("BaseApplication_WindowOpenTimeout");
 			}
@@ -48,7 +48,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				SafePInvoke.ShowWindow((IntPtr)_hWnd, SafePInvoke.ShowWindowCommand.Hide);
 			}
 
-			Helpers.PurgeDisabledItems(MSOfficeAppType.PowerPoint);
+			MSOfficeDetails.Helpers.PurgeDisabledItems(MSOfficeAppType.PowerPoint);
 		}
 
 		public object SyncRoot { get { return this; } }

@@ -96,7 +96,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			return false;
 		}
 
-		private MSOfficeDetails.Helpers.SmoothRide CreateSmoothRide()
+		private Helpers.SmoothRide CreateSmoothRide()
 		{
 			return NewSmoothRide(MSOfficeAppType.Publisher, _windowHandle);
 		}
@@ -118,7 +118,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			{
 				_owner = owner;
 				bool delayDispose = false;
-				MSOfficeDetails.Helpers.SmoothRide smoothRide = _owner.CreateSmoothRide();
+				Helpers.SmoothRide smoothRide = _owner.CreateSmoothRide();
 				// For UNC paths popups owned by the window are ignored. new Uri throws on a
 				// relative path, so filename has to be absolute.
 				if (new Uri(filename).IsUnc)
@@ -152,7 +152,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			public PostProcessInfo Export(string path, ExportOptions options)
 			{
 				bool delayDispose = false;
-				MSOfficeDetails.Helpers.SmoothRide smoothRide = _owner.CreateSmoothRide();
+				Helpers.SmoothRide smoothRide = _owner.CreateSmoothRide();
 				try
 				{
 					smoothRide.Init();

@@ -26,7 +26,7 @@ internal sealed partial class WordApplication : BaseApplication, IMSOfficeApplic
     // process id is recovered; a missing window or zero pid aborts construction.
     string caption = Guid.NewGuid().ToString();
     appObject.SetProp("Caption", caption);
-    hwnd = Helpers.FindHWndByCaptionPart(caption);
+    hwnd = MSOfficeDetails.Helpers.FindHWndByCaptionPart(caption);
     if (hwnd == IntPtr.Zero)
       throw PDFException.Create("An unexpected error has occurred.");
     uint lpdwProcessId = 0;
@@ -35,7 +35,7 @@ internal sealed partial class WordApplication : BaseApplication, IMSOfficeApplic
       throw PDFException.Create("Failed to get Word process ID.");
     Pid = (int) lpdwProcessId;
     // Runs only after Pid is set, so a failure above leaves no purge behind.
-    Helpers.PurgeDisabledItems(MSOfficeAppType.Word);
+    MSOfficeDetails.Helpers.PurgeDisabledItems(MSOfficeAppType.Word);
   }
 
   public object SyncRoot => (object) this;
