@@ -15,7 +15,16 @@ namespace WebAlvetor.ABCpdf14.Internal
 		bool HasOpenDocuments();
 		void Quit();
 		bool ProcessIsAlive();
-		void ConfirmUsageReleased();
+
+		/// <summary>
+		/// After Quit: lets the automation wrappers that are no longer referenced be finalized, so that their
+		/// hold on the application is released and its process can end.
+		/// </summary>
+		void ConfirmUsageReleased()
+		{
+			System.GC.Collect();
+			System.GC.WaitForPendingFinalizers();
+		}
 	}
 
 	/// <summary>

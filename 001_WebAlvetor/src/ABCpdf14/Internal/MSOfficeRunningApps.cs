@@ -17,6 +17,17 @@ namespace WebAlvetor.ABCpdf14.Internal
 			public string ptr;
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public string outputFile;
+
+			/// <summary>
+			/// Releases the slot; false when it held no application.
+			/// </summary>
+			public bool CloseApp()
+			{
+				bool held = ptr != null;
+				ptr = null;
+				outputFile = null;
+				return held;
+			}
 		}
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]

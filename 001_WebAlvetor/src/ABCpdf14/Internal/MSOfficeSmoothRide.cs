@@ -26,6 +26,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 			public bool IgnoreOwnedPopup;
 
+			/// <summary>
+			/// The captions of the popups closed so far.
+			/// </summary>
+			public readonly System.Collections.Concurrent.ConcurrentBag<string> PopupsSeen = new System.Collections.Concurrent.ConcurrentBag<string>();
+
 			public SmoothRide(MSOfficeAppType app, IntPtr mainWindow, int pid, bool dismissPopups)
 			{
 				_app = app;
@@ -62,7 +67,12 @@ namespace WebAlvetor.ABCpdf14.Internal
 					GetWindowThreadProcessId(hWnd, out uint pid);
 					if (pid == (uint)_pid && hWnd != _mainWindow && IsWindowVisible(hWnd) && IsDialog(hWnd)
 						&& !(IgnoreOwnedPopup && GetWindow(hWnd, GW_OWNER) == _mainWindow))
+					{
+						StringBuilder caption = new StringBuilder(256);
+						GetWindowText(hWnd, caption, caption.Capacity);
+						PopupsSeen.Add(caption.ToString());
 						PostMessage(hWnd, WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
+					}
 					return true;
 				}, IntPtr.Zero);
 			}
@@ -87,6 +97,9 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 			[DllImport("user32.dll", CharSet = CharSet.Unicode)]
 			private static extern int GetClassName(IntPtr hWnd, StringBuilder className, int maxCount);
+
+			[DllImport("user32.dll", CharSet = CharSet.Unicode)]
+			private static extern int GetWindowText(IntPtr hWnd, StringBuilder text, int maxCount);
 
 			[DllImport("user32.dll")]
 			private static extern IntPtr GetWindow(IntPtr hWnd, uint command);
