@@ -192,6 +192,40 @@ namespace WebAlvetor.ABCpdf14.Internal
 			[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 			private bool flag1, flag2;
 
+			/// <summary>
+			/// Takes the step from a to b into the limits. A diagonal step, or a step straight back,
+			/// means no rectangle (false). Each turn between axis directions adds one quadrant to
+			/// quads, left +1 and right -1; x.flag1 tells that a direction was seen, and y.flag1 and
+			/// y.flag2 hold it (0 +X, 1 +Y, 2 -X, 3 -Y).
+			/// </summary>
+			public static bool Set(ref MediaFigureLimits x, ref MediaFigureLimits y, ref int quads, PointD a, PointD b)
+			{
+				bool dx = !a.X.Equals(b.X), dy = !a.Y.Equals(b.Y);
+				if (dx && dy) return false;
+				x.Min = Math.Min(x.Min, b.X); x.Max = Math.Max(x.Max, b.X);
+				y.Min = Math.Min(y.Min, b.Y); y.Max = Math.Max(y.Max, b.Y);
+				if (!dx && !dy) return true;
+				int d = dx ? (b.X > a.X ? 0 : 2) : (b.Y > a.Y ? 1 : 3);
+				if (x.flag1)
+				{
+					int turn = (d - ((y.flag1 ? 1 : 0) | (y.flag2 ? 2 : 0)) + 4) % 4;
+					if (turn == 2) return false;
+					quads += turn == 1 ? 1 : turn == 3 ? -1 : 0;
+				}
+				x.flag1 = true;
+				y.flag1 = (d & 1) != 0;
+				y.flag2 = (d & 2) != 0;
+				return true;
+			}
+
+			/// <summary>
+			/// Takes the quadrant count at the first step that moves, from which the turns of the
+			/// figure are counted.
+			/// </summary>
+			public static void Set(ref int minQuad, int quads, PointD a, PointD b)
+			{
+				if (!a.X.Equals(b.X) || !a.Y.Equals(b.Y)) minQuad = quads;
+			}
 		}
 	}
 }

@@ -45,7 +45,7 @@ internal sealed class MediaQuadraticBezierSegment : MediaSegment
 	{
 		ref RectD bounds = ref rect;
 		RectD localExtremas = GetLocalExtremas(pt, Point1, Point2);
-		bounds.Union(in localExtremas);
+		bounds.Union(localExtremas);
 		return Point2;
 	}
 
