@@ -167,7 +167,7 @@ namespace WebAlvetor.Tests
 		[Fact]
 		public void StringOrStreamAlternativesDropTheVersionFlags()
 		{
-			VariantItemDef def = VariantItemDef.NewStringOrVerStream(ItemDef.PdfSpecDef, ItemFlags.Required | ItemFlags.MatchCreated | ItemFlags.Obsolete);
+			VariantItemDef def = VariantItemDef.NewStringOrVerStream(ObjectDef.PdfSpecDef, ItemFlags.Required | ItemFlags.MatchCreated | ItemFlags.Obsolete);
 			Assert.Equal(ItemFlags.Required | ItemFlags.MatchCreated | ItemFlags.Obsolete, def.Flags);
 			Assert.Equal(2, def.Defs.Length);
 			foreach (ItemDef alternative in def.Defs)
