@@ -12,7 +12,7 @@ partial class SwfData {
 		}
 
 		public static TextField NewTextFieldPrototype(ConstructInfoT info, Function funcPrototype, Object objectPrototype) {
-			return new bau(info, funcPrototype, objectPrototype);
+			return new TextFieldPrototype(info, funcPrototype, objectPrototype);
 		}
 
 		public static TextField GetNativeObject(Object obj) {

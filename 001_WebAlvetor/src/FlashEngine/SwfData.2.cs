@@ -109,7 +109,7 @@ namespace WebAlvetor.FlashEngine
 			}
 		}
 
-		public class Array : SwfData.Object
+		public partial class Array : SwfData.Object
 		{
 			public uint Length;
 
