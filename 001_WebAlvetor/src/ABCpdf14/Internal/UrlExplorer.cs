@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading;
 using System.Diagnostics;
 using System.Collections;
+using WebAlvetor.ABCpdf14.Html;
 using System.Collections.Generic;
 
 namespace WebAlvetor.ABCpdf14.Internal

@@ -287,7 +287,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Chrome {
 						// workers with a RefCount above zero are never touched. An interval limit
 						// of -1 turns off the age test only.
 						if ((m_intervalLimit >= 0 && timeNow - worker.AccessTime > m_intervalLimit) || (!worker.IsOK || worker.IsBad)) {
-							worker.Shutdown(replyAwait: true);
+							worker.Shutdown(true);
 							if (worker.IsFinished) {
 								m_workers.RemoveAt(i);
 							}
@@ -308,7 +308,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Chrome {
 							ABCChromeWorker spareWorker = m_workers[i];
 							if (spareWorker.RefCount <= 0) {
 								if (!spareWorker.IsOK || spareWorker.IsBad) {
-									spareWorker.Shutdown(replyAwait: true);
+									spareWorker.Shutdown(true);
 									if (spareWorker.IsFinished) {
 										m_workers.RemoveAt(i);
 									}
@@ -328,7 +328,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Chrome {
 							for (int i = 0; i < m_workers.Count; i++) {
 								ABCChromeWorker spareWorker = m_workers[i];
 								if (spareWorker.RefCount <= 0) {
-									spareWorker.Shutdown(replyAwait: true);
+									spareWorker.Shutdown(true);
 									if (spareWorker.IsFinished) {
 										m_workers.RemoveAt(i);
 										break;

@@ -367,15 +367,15 @@ namespace WebAlvetor.ABCpdf14.Internal.Chrome
 				msg.Set(true, ABCChromeMessage.Field.URL, url);
 				msg.Set(true, ABCChromeMessage.Field.TIMEOUT, options.Timeout.ToString());
 				msg.Set(true, ABCChromeMessage.Field.BASE_URI, options.BaseURI);
-				msg.Set(true, ABCChromeMessage.Field.MEDIA, Convert.ToInt32(options.Media).ToString());
+				msg.Set(true, ABCChromeMessage.Field.CSS_MEDIA, Convert.ToInt32(options.Media).ToString());
 				msg.Set(true, ABCChromeMessage.Field.GENERATE_TAGGED, managedOptions.Tagged ? am.bkj(1512979699) : am.bkj(1512972553));
 				msg.Set(true, ABCChromeMessage.Field.GENERATE_OUTLINE, managedOptions.Outline ? am.bkj(1512979699) : am.bkj(1512972553));
 				msg.Set(true, ABCChromeMessage.Field.REPAINT_DELAY, Convert.ToInt32(options.RepaintDelay).ToString());
 				msg.Set(true, ABCChromeMessage.Field.REPAINT_TIMEOUT, Convert.ToInt32(options.RepaintTimeout).ToString());
 				msg.Set(true, ABCChromeMessage.Field.ADD_FORMS, Convert.ToInt32(options.AddForms).ToString());
 				msg.Set(true, ABCChromeMessage.Field.ADD_TAGS, Convert.ToInt32(options.AddTags).ToString());
-				msg.Set(true, ABCChromeMessage.Field.ADD_LINKS_AS_TO, Convert.ToInt32(options.AddLinks && options.AddIDs.GetValueOrDefault(false)).ToString());
-				msg.Set(true, ABCChromeMessage.Field.ADD_LINKS_AS_NAMEDESTS, Convert.ToInt32(options.AddLinks && options.AddNames.GetValueOrDefault(false)).ToString());
+				msg.Set(true, ABCChromeMessage.Field.ADD_IDS, Convert.ToInt32(options.AddLinks && options.AddIDs.GetValueOrDefault(false)).ToString());
+				msg.Set(true, ABCChromeMessage.Field.ADD_NAMES, Convert.ToInt32(options.AddLinks && options.AddNames.GetValueOrDefault(false)).ToString());
 				msg.Set(true, ABCChromeMessage.Field.BROWSER_WIDTH, Convert.ToInt32(browserWidth).ToString());
 				msg.Set(true, ABCChromeMessage.Field.PAGE_WIDTH, pageWidth.ToString(NumberFormatInfo.InvariantInfo));
 				msg.Set(true, ABCChromeMessage.Field.PAGE_HEIGHT, pageHeight.ToString(NumberFormatInfo.InvariantInfo));
@@ -393,14 +393,14 @@ namespace WebAlvetor.ABCpdf14.Internal.Chrome
 
 				msg.Set(false, ABCChromeMessage.Field.LANDSCAPE, Convert.ToInt32(managedOptions.Landscape).ToString());
 				msg.Set(false, ABCChromeMessage.Field.PREFER_CSS_PAGE_SIZE, Convert.ToInt32(managedOptions.PreferCssPageSize).ToString());
-				msg.Set(true, ABCChromeMessage.Field.HIDE_BACKGROUND, Convert.ToInt32(options.HideBackground).ToString());
+				msg.Set(true, ABCChromeMessage.Field.DISABLE_BACKGROUND, Convert.ToInt32(options.HideBackground).ToString());
 
 				msg.Set(true, ABCChromeMessage.Field.DISABLE_WEB_SECURITY, Convert.ToInt32(options.DisableWebSecurity).ToString());
 				msg.Set(true, ABCChromeMessage.Field.IGNORE_CERT_ERRORS, Convert.ToInt32(options.IgnoreCertErrors).ToString());
 
 				msg.Set(true, ABCChromeMessage.Field.ALLOWED_SCHEMES, SchemeUtils.Normalize(managedOptions.AllowedSchemes));
 
-				msg.Set(true, ABCChromeMessage.Field.USE_SCRIPT, Convert.ToInt32(options.UseScript).ToString());
+				msg.Set(true, ABCChromeMessage.Field.USE_JAVASCRIPT, Convert.ToInt32(options.UseScript).ToString());
 				// This throws if OnLoadScript is null; compacting removes line breaks before hex
 				// encoding.
 				msg.Set(false, ABCChromeMessage.Field.ON_LOAD_SCRIPT, ConvertToHexString(CompactMessageText(options.OnLoadScript.Trim())));

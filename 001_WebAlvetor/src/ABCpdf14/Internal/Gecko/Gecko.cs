@@ -100,7 +100,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Gecko {
 				throw NoLogOptions().Create(err);
 			if (ret == IntPtr.Zero)
 				throw new ArgumentNullException(am.bkj(1512876453));
-			func = (T)SafeUtils.Marshal_GetDelegateForFunctionPointer(ret, typeof(T));
+			func = (T)(object)SafeUtils.Marshal_GetDelegateForFunctionPointer(ret, typeof(T));
 		}
 		#region Raw
 		public string[] GetArgs() {

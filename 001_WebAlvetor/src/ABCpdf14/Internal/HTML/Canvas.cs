@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using WebAlvetor.FlashEngine;
 
 namespace WebAlvetor.ABCpdf14.Internal.HTML
 {

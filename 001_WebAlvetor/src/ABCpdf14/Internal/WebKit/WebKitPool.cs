@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
+using SafePInvoke = WebAlvetor.TaskGarden.SafePInvoke;
 
 namespace WebAlvetor.ABCpdf14.Internal.WebKit {
 	/// <summary>

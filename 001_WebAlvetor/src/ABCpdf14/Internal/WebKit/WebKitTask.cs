@@ -140,7 +140,7 @@ namespace WebAlvetor.ABCpdf14.Internal.WebKit
 
 		public bool FireShieldEnabled
 		{
-			get { return FireShieldOptions.Policy != FireShieldPolicy.Disabled; }
+			get { return FireShieldOptions.Policy != HtmlFireShieldOptions.Enforcement.None; }
 		}
 
 		public string GetFireShieldRules()
