@@ -33,6 +33,9 @@ namespace WebAlvetor.ABCpdf14.Internal.MSOfficeDetails
 		public enum PbSaveOption { pbDoNotSaveChanges = 2 }
 		public enum PbPrintStyle { pbPrintStyleDefault = 0 }
 		public enum PbFixedFormatIntent { pbIntentPrinting = 3 }
+		public enum WdExportOptimizeFor { wdExportOptimizeForPrint = 0 }
+		public enum PpSaveAsFileType { ppSaveAsPDF = 32, ppSaveAsXPS = 33 }
+		public enum PbFixedFormatType { pbFixedFormatTypeXPS = 1, pbFixedFormatTypePDF = 2 }
 
 		public static class RangeWrap
 		{
