@@ -681,7 +681,7 @@ namespace WebAlvetor.FlashEngine
 			}
 		}
 
-		public abstract class BooleanObject : SwfData.Object
+		public abstract partial class BooleanObject : SwfData.Object
 		{
 			public abstract bool Value { get; }
 
