@@ -61,7 +61,7 @@ namespace WebAlvetor.ABCpdf14.Html
 				mUrlExplorer.Title = HtmlRegex.Title.Match(responseString).Groups["title"].ToString().Trim();
 			}
 
-			if (mUrlExplorer.Action == UrlExplorer.ActionType.SaveToCompleteWebPage || mUrlExplorer.Action == UrlExplorer.ActionType.SaveToLocalWebPage)
+			if (mUrlExplorer.Action == UrlExplorer.ActionType.SaveToCompleteWebPage || mUrlExplorer.Action == UrlExplorer.ActionType.SaveToWebPage)
 			{
 				responseString = HtmlRegex.Tags.Replace(responseString, new MatchEvaluator(this.MatchEvaluator));
 			}
@@ -100,7 +100,7 @@ namespace WebAlvetor.ABCpdf14.Html
 				// Local names take a cleaned page title as a prefix, for example title "My Page"
 				// and "a.css" give "My_Page_a.css".
 				filename = HtmlRegex.Filename.Replace(mUrlExplorer.Title, "_") + "_" + filename;
-				if (mUrlExplorer.Action != UrlExplorer.ActionType.SaveToLocalWebPage)
+				if (mUrlExplorer.Action != UrlExplorer.ActionType.SaveToWebPage)
 				{
 					if (tag.Equals("style", StringComparison.OrdinalIgnoreCase))
 					{
@@ -125,7 +125,7 @@ namespace WebAlvetor.ABCpdf14.Html
 				try
 				{
 					Uri absoluteUri = new Uri(mUriBase, relativeUrl);
-					if (mUrlExplorer.Action == UrlExplorer.ActionType.SaveToLocalWebPage)
+					if (mUrlExplorer.Action == UrlExplorer.ActionType.SaveToWebPage)
 					{
 						matchStr = matchStr.Replace(relativeUrl, absoluteUri.AbsoluteUri);
 					}

@@ -1,4 +1,5 @@
 using System;
+using WebAlvetor.ABCpdf14.Html;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;

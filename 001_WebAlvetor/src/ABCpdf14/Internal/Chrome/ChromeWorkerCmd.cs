@@ -59,7 +59,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Chrome {
             AppendOption(args, Strings.Parent, Process.GetCurrentProcess().Id.ToString());
 
             // Set Chrome engine options.
-            if (Engine == HtmlEngine.Webkit) {
+            if (Engine == HtmlEngine.WebKit) {
                 AppendOption(args, Strings.NoWebkit);
             }
 
@@ -74,7 +74,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Chrome {
 
             if (!string.IsNullOrWhiteSpace(logFile))
                 AppendOption(args, Strings.LogFile, logFile);
-            if (logSeverity != HtmlErrorLevel.Off)
+            if (logSeverity != HtmlErrorLevel.Default)
                 AppendOption(args, Strings.LogLevel, logSeverity.ToString());
 
             // Add user defined options.
