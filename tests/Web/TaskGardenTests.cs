@@ -100,6 +100,19 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
+		public void FolderGuardLetsOnlyTheLastUserDeleteTheFolder()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "tg-guard-" + Guid.NewGuid().ToString("N"));
+			RpcFolderGuard first = new RpcFolderGuard();
+			RpcFolderGuard second = new RpcFolderGuard();
+			first.Start(folder);
+			second.Start(folder);
+			Assert.False(first.End());
+			Assert.True(second.End());
+			Assert.True(new RpcFolderGuard().End());
+		}
+
+		[Fact]
 		public void LicenceCheckRefusesAbsentAndMadeUpLicences()
 		{
 			Assert.Throws<InvalidLicenseException>(() => Settings.InstallLicense("not a licence"));

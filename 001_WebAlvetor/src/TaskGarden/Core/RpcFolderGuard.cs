@@ -19,6 +19,7 @@ namespace WebAlvetor.TaskGarden.Core {
 
     private Semaphore _semaphore;
     private bool _waited;
+    private string _countName;
 
     public void Start(string folderToDelete) {
       if (folderToDelete == null) return;
@@ -26,7 +27,8 @@ namespace WebAlvetor.TaskGarden.Core {
       // The hash is kept in full and the folder name is truncated, so names stay unique within the
       // 260-character limit. String.GetHashCode is randomized per process in .NET 6, so processes
       // may not derive the same name.
-      var prefix = folderToDelete.GetHashCode().ToString();
+      // string.GetHashCode differs from process to process, so the name is hashed by content.
+      var prefix = BitConverter.ToUInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(folderToDelete)), 0).ToString();
       var shortName = Path.GetFileName(folderToDelete);
       // Semaphore name length has a limit of 260, some shenanigans to ensure
       // the hash part is always passed in full
@@ -35,6 +37,14 @@ namespace WebAlvetor.TaskGarden.Core {
         shortName = shortName.Substring(0, 260 - overhead);
       }
       prefix = @"Global\TG_" + shortName + prefix;
+
+      // Outside Windows there are no named semaphores: a named mutex guards a count file instead.
+      if (!OperatingSystem.IsWindows()) {
+        _countName = prefix;
+        Count(prefix, 1);
+        _waited = true;
+        return;
+      }
 
       try {
         _semaphore = new Semaphore(initSemaphoreCount, initSemaphoreCount, prefix);
@@ -51,6 +61,12 @@ namespace WebAlvetor.TaskGarden.Core {
     }
 
     public bool End() {
+      if (_countName != null) {
+        var last = Count(_countName, -1) == 0;
+        _countName = null;
+        _waited = false;
+        return last;
+      }
       if (_semaphore == null) return true;
 
       var retVal = true;
@@ -68,6 +84,22 @@ namespace WebAlvetor.TaskGarden.Core {
       _semaphore = null;
 
       return retVal;
+    }
+
+    /// <summary>Adds delta to the number of guards on the folder and gives back the new number.</summary>
+    private static int Count(string name, int delta) {
+      using (var mutex = new Mutex(false, name)) {
+        mutex.WaitOne();
+        try {
+          var file = Path.Combine(Path.GetTempPath(), name.Substring(@"Global\".Length) + ".count");
+          var n = (File.Exists(file) ? int.Parse(File.ReadAllText(file)) : 0) + delta;
+          if (n > 0) File.WriteAllText(file, n.ToString()); else File.Delete(file);
+          return n;
+        }
+        finally {
+          mutex.ReleaseMutex();
+        }
+      }
     }
   }
 }
