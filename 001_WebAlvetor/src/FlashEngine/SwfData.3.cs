@@ -81,18 +81,18 @@ namespace WebAlvetor.FlashEngine {
                 new ays(am.bkj(1512683057), GetTarget, SetTarget),
                 new ays(am.bkj(1512683011), GetName, SetName),
                 new ays(am.bkj(1512683039), GetUrl, SetUrl),
-                new ays(am.bkj(1512683498), GetHighQuality, qoe),
-                new ays(am.bkj(1512683513), qoj, qok),
-                new ays(am.bkj(1512683464), qol, qom),
-                new ays(am.bkj(1512683482), qon, qoo),
+                new ays(am.bkj(1512683498), GetHighQuality, SetHighQuality),
+                new ays(am.bkj(1512683513), GetFocusRect, SetFocusRect),
+                new ays(am.bkj(1512683464), GetSoundBufTime, SetSoundBufTime),
+                new ays(am.bkj(1512683482), GetQuality, SetQuality),
             };
 
             // getProperty, setProperty
             private static readonly ays[] containerProperties = new ays[] {
-                new ays(am.bkj(1512683476), qof, qog),
-                new ays(am.bkj(1512683429), qoh, qoi),
-                new ays(am.bkj(1512683401), qop, qoq),
-                new ays(am.bkj(1512683417), qor, qos),
+                new ays(am.bkj(1512683476), GetXMouse, SetXMouse),
+                new ays(am.bkj(1512683429), GetYMouse, SetYMouse),
+                new ays(am.bkj(1512683401), GetBlendMode, SetBlendMode),
+                new ays(am.bkj(1512683417), GetFilters, SetFilters),
             };
 
             // getProperty, setProperty
