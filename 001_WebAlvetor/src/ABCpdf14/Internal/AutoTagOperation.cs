@@ -1359,12 +1359,39 @@ namespace WebAlvetor.ABCpdf14.Internal
             public Dictionary<int, IndirectObject> ParentsByMcid;
             public int MinMcid;
             public int MaxMcid;
+
+            /// <summary>
+            /// Makes the structure element of a tag item under its parent's (the page's own
+            /// parent element for the top items). A marked-content item is then the parent of its
+            /// mcid, which the parent tree records.
+            /// </summary>
+            public TagItem.Action AddItem(TagItem item)
+            {
+                IndirectObject parent = item.Parent != null && item.Parent.StructureElement != null ? item.Parent.StructureElement : ParentElement.Object;
+                IndirectObject element = item.CreateStructureElement(parent, Page, null);
+                if (item.MCID >= 0)
+                {
+                    ParentsByMcid[item.MCID] = element;
+                    MinMcid = Math.Min(MinMcid, item.MCID);
+                    MaxMcid = Math.Max(MaxMcid, item.MCID);
+                }
+                return TagItem.Action.Ok;
+            }
         }
 
         private sealed partial class RangeState
         {
             public Ranges MarkedRanges;
             public TagPage Page;
+
+            /// <summary>
+            /// Notes the content range of every marked item, so those ranges are not wrapped again.
+            /// </summary>
+            public TagItem.Action CollectRange(TagItem item)
+            {
+                if (item.MCID >= 0 && item.Location.Start >= 0) MarkedRanges.Add(item.Location);
+                return TagItem.Action.Ok;
+            }
         }
 
         private sealed class PageHolder
@@ -1377,6 +1404,39 @@ namespace WebAlvetor.ABCpdf14.Internal
             public Range Range;
             public TagItem Parent;
             public TagItem Item;
+
+            /// <summary>
+            /// Visited kids first, so the first item whose range holds the unmarked range is the
+            /// innermost one; it becomes the parent and the walk stops.
+            /// </summary>
+            public TagItem.Action FindParent(TagItem item)
+            {
+                if (item.Location.Start <= Range.Start && Range.End <= item.Location.End)
+                {
+                    Parent = item;
+                    return TagItem.Action.Abort;
+                }
+                return TagItem.Action.Ok;
+            }
+
+            /// <summary>
+            /// After four atoms are inserted at the new item's start, ranges from there on move by
+            /// four and ranges that span the point grow by four.
+            /// </summary>
+            public TagItem.Action ShiftItem(TagItem item)
+            {
+                int at = Item.Location.Start;
+                if (item.Location.Start >= at)
+                {
+                    item.Location.Start += 4;
+                    item.Location.End += 4;
+                }
+                else if (item.Location.End >= at)
+                {
+                    item.Location.End += 4;
+                }
+                return TagItem.Action.Ok;
+            }
         }
 
         private sealed partial class ScanState
@@ -1389,6 +1449,19 @@ namespace WebAlvetor.ABCpdf14.Internal
             public HashSet<string> DetagTypes;
             public Dictionary<IndirectObject, IList<WTuple<string, int>>> Ops;
             public bool DetagResources;
+
+            /// <summary>
+            /// Records, for each content stream the operation takes in, where its marked-content
+            /// operators (the Unnesters) stand.
+            /// </summary>
+            public void OnAdded(IndirectObject obj)
+            {
+                Objects.StreamObject stream = obj as Objects.StreamObject;
+                if (stream == null || Ops.ContainsKey(obj)) return;
+                ArrayAtom content = ArrayAtom.FromContentStream(stream.GetData());
+                Ops[obj] = ObjectUtils.FindOpAtomsW(content.mAtom, Unnesters);
+                GC.KeepAlive(content);
+            }
         }
 
         private sealed partial class PageScan
@@ -1396,6 +1469,19 @@ namespace WebAlvetor.ABCpdf14.Internal
             public bool NeedsPage;
             public int? Mcid;
             public PageHolder Holder;
+
+            /// <summary>
+            /// A marked-content reference that names its own page makes a page entry on the element
+            /// unnecessary; the scan stops there.
+            /// </summary>
+            public bool ScanKid(Element kid)
+            {
+                MarkedContentReferenceElement mcr = kid as MarkedContentReferenceElement;
+                if (mcr == null || mcr.EntryPg == null) return false;
+                NeedsPage = false;
+                Mcid = mcr.EntryMCID;
+                return true;
+            }
         }
 
         /// <summary>
