@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using WebAlvetor.ABCpdf.Crypto;
+using WebAlvetor.ABCpdf14.Internal.CMS;
+using Xunit;
+
+namespace WebAlvetor.Tests
+{
+	public class CertificateChainTests
+	{
+		internal static X509Certificate2 MakeRoot(string name)
+		{
+			using (RSA key = RSA.Create(2048)) {
+				CertificateRequest request = new CertificateRequest("CN=" + name, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+				request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+				request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.KeyCertSign | X509KeyUsageFlags.CrlSign, true));
+				return request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-2), DateTimeOffset.UtcNow.AddYears(1));
+			}
+		}
+
+		internal static X509Certificate2 MakeLeaf(X509Certificate2 root)
+		{
+			using (RSA key = RSA.Create(2048)) {
+				CertificateRequest request = new CertificateRequest("CN=Signer", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+				request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.DigitalSignature, true));
+				using (X509Certificate2 cert = request.Create(root, DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddMonths(6), new byte[] { 1, 2, 3, 4 })) {
+					return cert.CopyWithPrivateKey(key);
+				}
+			}
+		}
+
+		internal static X509Certificate2 MakeIntermediate(X509Certificate2 root)
+		{
+			using (RSA key = RSA.Create(2048)) {
+				CertificateRequest request = new CertificateRequest("CN=Test Intermediate", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+				request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+				request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.KeyCertSign | X509KeyUsageFlags.CrlSign, true));
+				using (X509Certificate2 cert = request.Create(root, DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddMonths(9), new byte[] { 5, 6, 7, 8 })) {
+					return cert.CopyWithPrivateKey(key);
+				}
+			}
+		}
+
+		static Org.BouncyCastle.X509.X509Certificate Bc(X509Certificate2 cert)
+		{
+			return new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(cert.RawData);
+		}
+
+		[Fact]
+		public void ChainBuilderFindsIssuersUpToTheRoot()
+		{
+			X509Certificate2 root = MakeRoot("Test Root");
+			X509Certificate2 intermediate = MakeIntermediate(root);
+			X509Certificate2 leaf = MakeLeaf(intermediate);
+			var store = new List<Org.BouncyCastle.X509.X509Certificate> { Bc(MakeRoot("Other Root")), Bc(root), Bc(intermediate) };
+			LTVChainBuilder builder = new LTVChainBuilder(Bc(leaf), store, DateTime.UtcNow);
+			Assert.True(builder.Build());
+			Assert.Equal(new[] { "CN=Signer", "CN=Test Intermediate", "CN=Test Root" }, builder.GetChain().ConvertAll(c => c.SubjectDN.ToString()).ToArray());
+		}
+
+		[Fact]
+		public void ChainBuilderWithoutRootKeepsThePartialChain()
+		{
+			X509Certificate2 root = MakeRoot("Test Root");
+			X509Certificate2 intermediate = MakeIntermediate(root);
+			var store = new List<Org.BouncyCastle.X509.X509Certificate> { Bc(intermediate) };
+			LTVChainBuilder builder = new LTVChainBuilder(Bc(MakeLeaf(intermediate)), store, DateTime.UtcNow);
+			Assert.True(builder.Build());
+			Assert.Equal(new[] { "CN=Signer", "CN=Test Intermediate" }, builder.GetChain().ConvertAll(c => c.SubjectDN.ToString()).ToArray());
+			Assert.False(new X509CertificateInfo(builder.GetChain()[1]).IsSelfSigned());
+		}
+
+	}
+}
