@@ -47,6 +47,26 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			}
 		}
 
+		/// <summary>
+		/// Renders the page into memory in the format the name's extension gives; the engine's
+		/// buffer is copied and handed back.
+		/// </summary>
+		public byte[] RenderGetData(NIndirectObject page, NRenderOpts renderOptions, string name) {
+			string renderOp = GetParameterString(name);
+			int length;
+			IntPtr data, handle;
+			string errorString = page.RenderData(renderOp, renderOptions, out length, out data, out handle);
+			KeepAlive();
+			if (!string.IsNullOrEmpty(errorString))
+				throw PDFException.Create(errorString);
+			byte[] result = new byte[data == IntPtr.Zero ? 0 : length];
+			if (result.Length > 0)
+				Marshal.Copy(data, result, 0, result.Length);
+			if (handle != IntPtr.Zero)
+				NIndirectObject.FreeData(handle);
+			return result;
+		}
+
 		public void RenderSave(NIndirectObject page, NRenderOpts renderOptions, string path, bool append) {
 			_RenderSave(page, renderOptions, path, append ? XUtils.RenderPreparer.PrepareAlwaysMethod : null);
 		}

@@ -427,6 +427,37 @@ namespace WebAlvetor.ABCpdf14.Internal
         }
 
         /// <summary>
+        /// A tessellated path: the geometry type byte, the even-odd flag, the vertex count with
+        /// the x and y of each vertex and one flag byte per vertex, the index count with the
+        /// indices, then the bounds.
+        /// </summary>
+        public PathTessellation ReadGeometryInfo()
+        {
+            PathObject.GeometryType type = (PathObject.GeometryType)ReadByte();
+            bool evenOdd = ReadBoolean();
+            int count = ReadInt32();
+            if( count < 0 ) throw new RenderDeserializeException( Raw.Messages.GetString( 356 ) );
+            double[] coords = ReadDoubleArray( count * 2 );
+            PointF[] vertices = new PointF[count];
+            for( int i = 0; i < count; i++ )
+                vertices[i] = new PointF( (float)coords[i * 2], (float)coords[i * 2 + 1] );
+            byte[] flags = ReadByteArray( count );
+            int indexCount = ReadInt32();
+            int[] indices = ReadInt32Array( indexCount );
+            return new PathTessellation( type, vertices, indices, ReadXRect(), evenOdd, flags );
+        }
+
+        /// <summary>
+        /// Layout: an Int64 length, then a pointer to the data; a zero length gives null.
+        /// </summary>
+        public static Stream ReadMemStream( IntPtr pUnmanaged )
+        {
+            long length = SafeUtils.Marshal_ReadInt64( pUnmanaged );
+            if( length > int.MaxValue ) throw new RenderDeserializeException( Raw.Messages.GetString( 356 ) );
+            return ReadStream( SafeUtils.Marshal_ReadIntPtr( pUnmanaged, 8 ), (int)length );
+        }
+
+        /// <summary>
         /// A clip region: the even-odd flag, the point count, one type byte per point, then the x
         /// and y of each point, then the bounds.
         /// </summary>

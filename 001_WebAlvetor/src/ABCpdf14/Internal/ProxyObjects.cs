@@ -176,6 +176,8 @@ namespace WebAlvetor.ABCpdf14.Internal
 			RGB = 1 << 1,
 			CMYK = 1 << 2,
 			Indexed = 1 << 3,
+			Separation = Indexed << 1,
+			DeviceN = Indexed << 2,
 			AGray = Gray << BitmapProxy.CSAlphaShift,
 			ARGB = RGB << BitmapProxy.CSAlphaShift,
 			ACMYK = CMYK << BitmapProxy.CSAlphaShift,
