@@ -9,6 +9,9 @@ namespace WebAlvetor.ABCpdf14.Internal.Gecko
 	/// </summary>
 	internal sealed partial class GeckoWorker
 	{
+		/// <summary>Whether the search for the Gecko host goes on in the folders around the library's own; off unless set.</summary>
+		internal static bool SearchOutsideOfFolder;
+
 		static readonly object s_sync = new object();
 		static ABCGeckoExe s_exe;
 		static ABCGeckoExe.ErrorHandler s_errorHandler;
