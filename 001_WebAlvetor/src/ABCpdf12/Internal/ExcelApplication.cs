@@ -1,10 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using WebAlvetor.ABCpdf12.Internal.Engines;
-using WebAlvetor.ABCpdf12.Internal.MSOfficeDetails;
+using SafePInvoke = WebAlvetor.TaskGarden.SafePInvoke;
+using WebAlvetor.ABCpdf14.Internal.MSOfficeDetails;
 
-namespace WebAlvetor.ABCpdf12.Internal
+namespace WebAlvetor.ABCpdf14.Internal
 {
     sealed class ExcelApplication : BaseApplication, IMSOfficeApplication
     {
@@ -53,7 +53,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                 throw PDFException.Create("Unable to find the Excel process.");
             }
             Pid = (int)pid;
-            Helpers.PurgeDisabledItems(MSOfficeAppType.Excel);
+            MSOfficeDetails.Helpers.PurgeDisabledItems(MSOfficeAppType.Excel);
         }
 
         public Object SyncRoot
@@ -110,7 +110,7 @@ namespace WebAlvetor.ABCpdf12.Internal
         sealed class MSDocument : IMSOfficeDocument
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            private WebAlvetor.ABCpdf12.Internal.MSOfficeDetails.DispatcherObject _workBook;
+            private WebAlvetor.ABCpdf14.Internal.MSOfficeDetails.DispatcherObject _workBook;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private ExcelApplication _owner;
 
@@ -120,7 +120,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 
                 MSOfficeDetails.DispatcherObject workBooks = null;
                 Boolean disposeSR = false;
-                MSOfficeDetails.Helpers.SmoothRide sr = _owner.GetSRInfo();
+                Helpers.SmoothRide sr = _owner.GetSRInfo();
                 // Throws for a relative path, because the Uri constructor needs an absolute path.
                 Uri uri = new Uri(aFilePathName); // This is to have the SmoothRide functionality delay dispose for network paths (MS bug!)
                 if (uri.IsUnc)
@@ -182,10 +182,10 @@ namespace WebAlvetor.ABCpdf12.Internal
 
             public PostProcessInfo Export(String aDestFile, ExportOptions anOptions)
             {
-                WebAlvetor.ABCpdf12.Internal.MSOfficeDetails.DispatcherObject sheet = _workBook;
-                WebAlvetor.ABCpdf12.Internal.MSOfficeDetails.DispatcherObject sheets = null;
+                WebAlvetor.ABCpdf14.Internal.MSOfficeDetails.DispatcherObject sheet = _workBook;
+                WebAlvetor.ABCpdf14.Internal.MSOfficeDetails.DispatcherObject sheets = null;
                 Boolean disposeSR = false;
-                MSOfficeDetails.Helpers.SmoothRide sr = _owner.GetSRInfo();
+                Helpers.SmoothRide sr = _owner.GetSRInfo();
                 try
                 {
                     sr.Init();
@@ -215,11 +215,11 @@ namespace WebAlvetor.ABCpdf12.Internal
                             anOptions.ExcelFormat,
                             aDestFile,
                             _owner.GetParameter<MSOfficeValues.XlFixedFormatQuality>("Quality", MSOfficeValues.XlFixedFormatQuality.xlQualityStandard),
-                            _owner.GetParameter<Boolean>("IncludeDocProps", false),
-                            _owner.GetParameter<Boolean>("IgnorePrintAreas", false),
+                            _owner.GetParameter("IncludeDocProps", false),
+                            _owner.GetParameter("IgnorePrintAreas", false),
                             MSOfficeValues.Missing,
                             MSOfficeValues.Missing,
-                            _owner.GetParameter<Boolean>("OpenAfterPublish", false),
+                            _owner.GetParameter("OpenAfterPublish", false),
                             MSOfficeValues.Missing
                         });
                     disposeSR = false;

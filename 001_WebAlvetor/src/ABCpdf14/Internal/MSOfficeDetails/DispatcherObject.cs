@@ -46,6 +46,14 @@ namespace WebAlvetor.ABCpdf14.Internal.MSOfficeDetails
 			return FromValue(GetPropValue(name, args));
 		}
 
+		/// <summary>
+		/// The item of an automation collection at a one-based index.
+		/// </summary>
+		public DispatcherObject GetItemProp(int index)
+		{
+			return GetProp("Item", index);
+		}
+
 		public object GetPropValue(string name, params object[] args)
 		{
 			return Invoke(name, BindingFlags.GetProperty, args);

@@ -15,6 +15,7 @@ namespace WebAlvetor.ABCpdf14.Internal.MSOfficeDetails
 		public bool AddForms;
 		public bool MakeIso19005_1;
 		public int Timeout;
+		public int SheetNumber;
 		public MSOfficeValues.WdExportOptimizeFor WordOptimizeFor = MSOfficeValues.WdExportOptimizeFor.wdExportOptimizeForPrint;
 		public MSOfficeValues.WdExportItem WordItem = MSOfficeValues.WdExportItem.wdExportDocumentContent;
 		public MSOfficeValues.WdExportCreateBookmarks WordCreateBookmarks = MSOfficeValues.WdExportCreateBookmarks.wdExportCreateNoBookmarks;
@@ -25,6 +26,8 @@ namespace WebAlvetor.ABCpdf14.Internal.MSOfficeDetails
 		}
 
 		public MSOfficeValues.FileFormat WordFormat { get { return Format == ExportFormat.Pdf ? MSOfficeValues.FileFormat.Pdf : MSOfficeValues.FileFormat.Xps; } }
+
+		public MSOfficeValues.XlFixedFormatType ExcelFormat { get { return Format == ExportFormat.Pdf ? MSOfficeValues.XlFixedFormatType.xlTypePDF : MSOfficeValues.XlFixedFormatType.xlTypeXPS; } }
 
 		public MSOfficeValues.PpSaveAsFileType PowerPointFormat { get { return Format == ExportFormat.Pdf ? MSOfficeValues.PpSaveAsFileType.ppSaveAsPDF : MSOfficeValues.PpSaveAsFileType.ppSaveAsXPS; } }
 

@@ -79,8 +79,7 @@ namespace WebAlvetor.ABCpdf14.Internal.MSOfficeDetails {
 		}
 
 		public static int IDFromString(string str) {
-			// Skips only 10 characters, while the prefix is 12 long.
-			return (int.Parse(str.Substring(10), CultureInfo.InvariantCulture));
+			return (int.Parse(str.Substring(12), CultureInfo.InvariantCulture));
 		}
 
 		static void Unite<T>(ref T targ, T src) where T : class {

@@ -30,6 +30,9 @@ namespace WebAlvetor.ABCpdf14.Internal.MSOfficeDetails
 		public enum WdExportItem { wdExportDocumentContent = 0 }
 		public enum WdExportCreateBookmarks { wdExportCreateNoBookmarks = 0 }
 		public enum WdStoryType { wdMainTextStory = 1 }
+		public enum WdViewType { wdPrintView = 3 }
+		public enum XlFixedFormatType { xlTypePDF = 0, xlTypeXPS = 1 }
+		public enum XlFixedFormatQuality { xlQualityStandard = 0 }
 		public enum PbSaveOption { pbDoNotSaveChanges = 2 }
 		public enum PbPrintStyle { pbPrintStyleDefault = 0 }
 		public enum PbFixedFormatIntent { pbIntentPrinting = 3 }
