@@ -149,6 +149,13 @@ namespace WebAlvetor.ABCpdf14
             var opt = new Options();
             return opt.Create(msg);
         }
+        /// <summary>
+        /// A message followed by the name of what it is about.
+        /// </summary>
+        internal static Exception Create(string msg, string arg)
+        {
+            return Create(msg + ": " + arg);
+        }
         internal static Exception Create(string msg, Exception inner)
         {
             var opt = new Options();
