@@ -18,12 +18,14 @@ namespace WebAlvetor.ABCpdf14.Internal
         #region Hash computation
 
         /// <summary>
-        /// Packs the first four chars into one int, first char in the top byte. For example, "ABCD"
-        /// gives 0x41424344. The string needs at least four chars, and a char above 0xFF spills
-        /// into the byte of the char before it.
+        /// Packs a four-char name into one int, first char in the top byte. For example, "ABCD"
+        /// gives 0x41424344; a char above 0xFF spills into the byte of the char before it. A name
+        /// of another length folds in every char, so that names sharing their first four chars
+        /// ("Page", "Pages") get distinct codes.
         /// </summary>
         public static int GetCode(string inVal)
         {
+            if (inVal.Length != 4) { int h = 0; unchecked { foreach (char c in inVal) h = h * 31 + c; } return h; }
             return (((int)inVal[0]) << 24) | (((int)inVal[1]) << 16) | (((int)inVal[2]) << 8) | (((int)inVal[3]));
         }
 
