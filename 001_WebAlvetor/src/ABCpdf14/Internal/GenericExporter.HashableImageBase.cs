@@ -186,7 +186,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		}
 	}
 
-	internal sealed class HashableImageObject<ProxyFactoryT, PathT> : HashableImageBase where ProxyFactoryT : ProxyObjects.IProxyFactory<ProxyFactoryT, PathT>, new()
+	internal sealed partial class HashableImageObject<ProxyFactoryT, PathT> : HashableImageBase where ProxyFactoryT : ProxyObjects.IProxyFactory<ProxyFactoryT, PathT>, new()
 	{
 		#region Private Instance Properties
 		
