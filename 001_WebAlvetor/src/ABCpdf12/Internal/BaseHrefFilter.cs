@@ -1,7 +1,7 @@
 using System.Text;
-using WebAlvetor.ABCpdf12.Internal.BinaryFilter;
+using WebAlvetor.ABCpdf14.Internal.BinaryFilter;
 using System.Text.RegularExpressions;
-namespace WebAlvetor.ABCpdf12.Internal {
+namespace WebAlvetor.ABCpdf14.Internal {
 	/// <summary>
 	/// Writes a base address into an HTML page so relative references resolve against mUrl. Returns
 	/// null, leaving the page unchanged, when one is already present in the first 1024 characters.

@@ -374,6 +374,96 @@ namespace WebAlvetor.ABCpdf14.Internal
 					return fig;
 				}
 
+				public static PathT CreatePath(ClipRegion region, MatrixD matrix, PointCallback getPoint)
+				{
+					return CreatePath(region.Points, i => (byte)region.PointTypes[i], region.EvenOdd, matrix, getPoint);
+				}
+
+				/// <summary>
+				/// Only line tessellations are accepted, and their flags must match the vertices in
+				/// length.
+				/// </summary>
+				public static PathT CreatePath(PathTessellation geo, MatrixD matrix, PointCallback getPoint)
+				{
+					if (geo.Type != PathObject.GeometryType.Lines)
+					{
+						throw new GraphicsException("Tessellation must be lines type.");
+					}
+					if (geo.Flags.Length != geo.Vertices.Length)
+					{
+						throw new GraphicsException("Tessellation types and point arrays should match in length.");
+					}
+					return CreatePath(geo.Vertices, i => geo.Flags[i], geo.EvenOdd, matrix, getPoint);
+				}
+
+				/// <summary>
+				/// Point kinds are those of a GDI+ path (and of ClipRegion.PointType): 0 starts a
+				/// figure, 1 is a line, 3 is a Bezier taking three points, and the 0x80 bit closes
+				/// the figure. A line or Bezier with no open figure, or after a closed one, starts a
+				/// new figure at the last point reached (or the transformed origin).
+				/// </summary>
+				static PathT CreatePath(PointF[] points, Func<int, byte> kindAt, bool evenOdd, MatrixD matrix, PointCallback getPoint)
+				{
+					FactoryT fact = new FactoryT();
+					PathT path = fact.NewPath();
+					if (!evenOdd)
+					{
+						fact.SetFillRule(path, MediaFillRule.Nonzero);
+					}
+					bool started = false;
+					FigureT fig = default(FigureT);
+					FigureListT figs = default(FigureListT);
+					SegmentListT segs = default(SegmentListT);
+					PointD pt = default(PointD);
+					for (int i = 0; i < points.Length; i++)
+					{
+						byte kind = kindAt(i);
+						if ((kind & 0x7f) == 0)
+						{
+							pt = getPoint(ToPontD(points[i]), matrix);
+							fig = FigureAdd(fact, path, ref figs, fig, pt);
+							started = true;
+							segs = default(SegmentListT);
+						}
+						else if ((kind & 0x7f) == 1 || (kind & 0x7f) == 3)
+						{
+							PointD p1 = getPoint(ToPontD(points[i]), matrix);
+							PointD p2 = p1, p3 = p1;
+							if ((kind & 0x7f) == 3)
+							{
+								p2 = getPoint(ToPontD(points[++i]), matrix);
+								p3 = getPoint(ToPontD(points[++i]), matrix);
+							}
+							if (!started || fact.GetIsClosed(fig))
+							{
+								fig = FigureAdd(fact, path, ref figs, fig, started ? pt : getPoint(default(PointD), matrix));
+								started = true;
+								segs = default(SegmentListT);
+							}
+							if (!fact.HasValue(segs))
+							{
+								segs = fact.MakeSegments(figs, fig);
+							}
+							segs.Add((kind & 0x7f) == 1 ? fact.ToSegment(fact.NewLineSegment(p1, true)) : fact.ToSegment(fact.NewBezierSegment(p1, p2, p3, true)));
+							pt = p3;
+						}
+						if ((kind & 0x80) != 0 && started)
+						{
+							fact.SetIsClosed(fig, true);
+						}
+					}
+					// The last figure is added only if it received segments.
+					if (fact.HasValue(segs))
+					{
+						if (!fact.HasValue(figs))
+						{
+							figs = fact.MakeFigures(path);
+						}
+						figs.Add(fig);
+					}
+					return path;
+				}
+
 				public static PathT TransformedGeometry(PathT path, MatrixD matrix)
 				{
 					FactoryT fact = new FactoryT();

@@ -2,6 +2,17 @@ using WebAlvetor.FlashEngine;
 namespace WebAlvetor.ABCpdf14.Internal {
 	internal static class TextUtils {
 		/// <summary>
+		/// The charset a fetched page is read with when neither its headers nor a meta tag name one
+		/// (ISO-8859-1, the HTTP/1.1 default for text).
+		/// </summary>
+		public static readonly System.Text.Encoding DefaultEncoding = System.Text.Encoding.Latin1;
+		/// <summary>
+		/// Appends s from start to its end.
+		/// </summary>
+		public static void AppendSubstring(System.Text.StringBuilder sb, string s, int start) {
+			sb.Append(s, start, s.Length - start);
+		}
+		/// <summary>
 		/// Always parses with a '.' decimal point, whatever the thread culture, so text written by
 		/// MakeString reads back the same.
 		/// </summary>
