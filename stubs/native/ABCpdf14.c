@@ -939,10 +939,9 @@ EXPORT int64_t NAtom_get_PropInt64(void* a0, int32_t a1, int32_t a2) {
 
 EXPORT void* NAtom_get_PropIntPtr(void* a0, int32_t a1, int32_t a2) {
 	GUARD;
-	char k[512] = "Prop";
-	key_add_i(k, a1);
-	key_add_i(k, a2);
-	obj *o = target(a0);
+	char k[512]; obj *o = target(a0);
+	if (a1 == code("Method_Copy")) { obj *c = obj_new("NAtom"); copy_props(c, as_obj(a0)); return c; }
+	snprintf(k, sizeof k, "Prop:%d:%d", a1, a2);
 	return get_p(o, k, NULL);
 }
 
