@@ -212,7 +212,7 @@ namespace WebAlvetor.TaskGarden.Core {
 
               amount = arr.Length - _progressByteIndex;
               if (amount >= len) {
-                SafeUtils.Marshal_Copy(data, arr, _progressByteIndex, len);
+                System.Runtime.InteropServices.Marshal.Copy(data, arr, _progressByteIndex, len);
 
                 ProgressLen += len;
 
@@ -227,7 +227,7 @@ namespace WebAlvetor.TaskGarden.Core {
                 return Status;
               }
 
-              SafeUtils.Marshal_Copy(data, arr, _progressByteIndex, amount);
+              System.Runtime.InteropServices.Marshal.Copy(data, arr, _progressByteIndex, amount);
               data = IntPtr.Add(data, amount);
               len -= amount;
               ProgressLen += amount;

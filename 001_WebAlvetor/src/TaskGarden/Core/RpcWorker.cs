@@ -85,22 +85,22 @@ namespace WebAlvetor.TaskGarden.Core {
 			var handle = new System.Runtime.InteropServices.GCHandle();
 			SafePipeHandle hpipe;
 			try {
-				handle = SafeUtils.GCHandle_Alloc(securityDescriptor, System.Runtime.InteropServices.GCHandleType.Pinned);
+				handle = System.Runtime.InteropServices.GCHandle.Alloc(securityDescriptor, System.Runtime.InteropServices.GCHandleType.Pinned);
 #pragma warning disable CA1416 // This call site is reachable on all platforms. '_SECURITY_ATTRIBUTES.Length' is unsupported on: 'ios', 'maccatalyst', 'tvos'
 				securityAttributes.Length = System.Runtime.InteropServices.Marshal.SizeOf(typeof(SafePInvoke.SECURITY_ATTRIBUTES));
-				securityAttributes.SecurityDescriptor = SafeUtils.GCHandle_AddrOfPinnedObject(ref handle);
+				securityAttributes.SecurityDescriptor = handle.AddrOfPinnedObject();
 				securityAttributes.InheritHandle = (int)SafePInvoke.BOOL.FALSE;
 #pragma warning restore CA1416
 				hpipe = SafePInvoke.CreateNamedPipe(pipeName, pipeAccess, pipeMode, (uint)maxNumberOfServerInstances, (uint)outBufferSize, (uint)inBufferSize, 0, ref securityAttributes);
 			} finally {
 				if (handle.IsAllocated) {
-					SafeUtils.GCHandle_Free(ref handle);
+					handle.Free();
 				}
 			}
 
 			if (hpipe == null || hpipe.IsInvalid) {
 #pragma warning disable CA1416 // This call site is reachable on all platforms. 'Marshal.GetExceptionForHR(int)' is unsupported on: 'ios', 'maccatalyst', 'tvos'
-				throw SafeUtils.Marshal_GetExceptionForHR(SafeUtils.Marshal_GetHRForLastWin32Error()) ?? new InvalidOperationException();
+				throw System.Runtime.InteropServices.Marshal.GetExceptionForHR(System.Runtime.InteropServices.Marshal.GetHRForLastWin32Error()) ?? new InvalidOperationException();
 #pragma warning restore CA1416
 			}
 

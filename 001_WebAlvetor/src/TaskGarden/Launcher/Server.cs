@@ -112,9 +112,9 @@ namespace WebAlvetor.TaskGarden.Launcher
 			{
 				// The descriptor is pinned so its address stays valid during CreateEvent; it is
 				// freed even if the call throws.
-				gCHandle = SafeUtils.GCHandle_Alloc( securityDescriptor, GCHandleType.Pinned );
+				gCHandle = System.Runtime.InteropServices.GCHandle.Alloc( securityDescriptor, GCHandleType.Pinned );
 				securityAttributes.Length = Marshal.SizeOf( typeof( SafePInvoke.SECURITY_ATTRIBUTES ) );
-				securityAttributes.SecurityDescriptor = SafeUtils.GCHandle_AddrOfPinnedObject(ref gCHandle);
+				securityAttributes.SecurityDescriptor = gCHandle.AddrOfPinnedObject();
 				securityAttributes.InheritHandle = 0;
 				result = SafePInvoke.CreateEvent( ref securityAttributes, mode == EventResetMode.ManualReset, initialState, name );
 				
@@ -123,18 +123,18 @@ namespace WebAlvetor.TaskGarden.Launcher
 			{
 				if( gCHandle.IsAllocated )
 				{
-					SafeUtils.GCHandle_Free(ref gCHandle);
+					gCHandle.Free();
 				}
 			}
 
 			if( result == null || result.IsInvalid )
 			{
-				Exception exceptionForHR = SafeUtils.Marshal_GetExceptionForHR( SafeUtils.Marshal_GetHRForLastWin32Error() );
+				Exception exceptionForHR = System.Runtime.InteropServices.Marshal.GetExceptionForHR( System.Runtime.InteropServices.Marshal.GetHRForLastWin32Error() );
 				throw( exceptionForHR ?? new InvalidOperationException( "Could not create named event." ) );
 			}
 
 			// Win32 error 183 is ERROR_ALREADY_EXISTS, so it means an existing event was opened.
-			createdNew = (SafeUtils.Marshal_GetLastWin32Error() != 183);
+			createdNew = (System.Runtime.InteropServices.Marshal.GetLastWin32Error() != 183);
 			e.SafeWaitHandle = result;
 			return e;
 		}
