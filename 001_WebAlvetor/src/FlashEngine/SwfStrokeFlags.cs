@@ -1,6 +1,6 @@
 using System;
 using System.Diagnostics;
-using Internal = WebAlvetor.ABCpdf14.Internal;
+using MediaTypes = WebAlvetor.ABCpdf14.Internal;
 
 namespace WebAlvetor.FlashEngine;
 
@@ -63,7 +63,7 @@ internal struct SwfStrokeFlags
         get { return (bits & Bits.HasFill) != 0; }
         set { SetBit(Bits.HasFill, value); }
     }
-    public Internal.MediaLineJoin Join
+    public MediaTypes.MediaLineJoin Join
     {
         get
         {
@@ -71,9 +71,9 @@ internal struct SwfStrokeFlags
             // Round, while JoinEquals(Round) is false for it.
             switch ((Bits)(bits & Bits.JoinMask))
             {
-                case Bits.BevelJoin: { return Internal.MediaLineJoin.Bevel; }
-                case Bits.MiterJoin: { return Internal.MediaLineJoin.Miter; }
-                default: { return Internal.MediaLineJoin.Round; }
+                case Bits.BevelJoin: { return MediaTypes.MediaLineJoin.Bevel; }
+                case Bits.MiterJoin: { return MediaTypes.MediaLineJoin.Miter; }
+                default: { return MediaTypes.MediaLineJoin.Round; }
             }
         }
         set
@@ -81,16 +81,16 @@ internal struct SwfStrokeFlags
             Bits join;
             switch (value)
             {
-                case Internal.MediaLineJoin.Round: { join = Bits.RoundJoin; break; }
-                case Internal.MediaLineJoin.Bevel: { join = Bits.BevelJoin; break; }
-                case Internal.MediaLineJoin.Miter: { join = Bits.MiterJoin; break; }
+                case MediaTypes.MediaLineJoin.Round: { join = Bits.RoundJoin; break; }
+                case MediaTypes.MediaLineJoin.Bevel: { join = Bits.BevelJoin; break; }
+                case MediaTypes.MediaLineJoin.Miter: { join = Bits.MiterJoin; break; }
                 // An unknown join value leaves the bits unchanged instead of throwing.
                 default: { return; }
             }
             bits = (bits & ~Bits.JoinMask) | join;
         }
     }
-    public Internal.MediaLineCap StartCap
+    public MediaTypes.MediaLineCap StartCap
     {
         get
         {
@@ -98,9 +98,9 @@ internal struct SwfStrokeFlags
             // for it.
             switch ((Bits)(bits & Bits.StartCapMask))
             {
-                case Bits.NoStartCap: { return Internal.MediaLineCap.Flat; }
-                case Bits.SquareStartCap: { return Internal.MediaLineCap.Square; }
-                default: { return Internal.MediaLineCap.Round; }
+                case Bits.NoStartCap: { return MediaTypes.MediaLineCap.Flat; }
+                case Bits.SquareStartCap: { return MediaTypes.MediaLineCap.Square; }
+                default: { return MediaTypes.MediaLineCap.Round; }
             }
         }
         set
@@ -110,15 +110,15 @@ internal struct SwfStrokeFlags
             {
                 // RoundJoin is 0, the same value as RoundStartCap, so this clears the start cap
                 // field.
-                case Internal.MediaLineCap.Round: { cap = Bits.RoundJoin; break; }
-                case Internal.MediaLineCap.Flat: { cap = Bits.NoStartCap; break; }
-                case Internal.MediaLineCap.Square: { cap = Bits.SquareStartCap; break; }
+                case MediaTypes.MediaLineCap.Round: { cap = Bits.RoundJoin; break; }
+                case MediaTypes.MediaLineCap.Flat: { cap = Bits.NoStartCap; break; }
+                case MediaTypes.MediaLineCap.Square: { cap = Bits.SquareStartCap; break; }
                 default: { return; }
             }
             bits = (bits & ~Bits.StartCapMask) | cap;
         }
     }
-    public Internal.MediaLineCap EndCap
+    public MediaTypes.MediaLineCap EndCap
     {
         get
         {
@@ -126,9 +126,9 @@ internal struct SwfStrokeFlags
             // it.
             switch ((Bits)(bits & Bits.EndCapMask))
             {
-                case Bits.NoEndCap: { return Internal.MediaLineCap.Flat; }
-                case Bits.SquareEndCap: { return Internal.MediaLineCap.Square; }
-                default: { return Internal.MediaLineCap.Round; }
+                case Bits.NoEndCap: { return MediaTypes.MediaLineCap.Flat; }
+                case Bits.SquareEndCap: { return MediaTypes.MediaLineCap.Square; }
+                default: { return MediaTypes.MediaLineCap.Round; }
             }
         }
         set
@@ -137,9 +137,9 @@ internal struct SwfStrokeFlags
             switch (value)
             {
                 // RoundJoin is 0, the same value as RoundEndCap, so this clears the end cap field.
-                case Internal.MediaLineCap.Round: { cap = Bits.RoundJoin; break; }
-                case Internal.MediaLineCap.Flat: { cap = Bits.NoEndCap; break; }
-                case Internal.MediaLineCap.Square: { cap = Bits.SquareEndCap; break; }
+                case MediaTypes.MediaLineCap.Round: { cap = Bits.RoundJoin; break; }
+                case MediaTypes.MediaLineCap.Flat: { cap = Bits.NoEndCap; break; }
+                case MediaTypes.MediaLineCap.Square: { cap = Bits.SquareEndCap; break; }
                 default: { return; }
             }
             bits = (bits & ~Bits.EndCapMask) | cap;
@@ -154,33 +154,33 @@ internal struct SwfStrokeFlags
     /// This compares the exact bit pattern, so it can differ from Join == v when the field holds
     /// the unused value.
     /// </summary>
-    public bool JoinEquals(Internal.MediaLineJoin v)
+    public bool JoinEquals(MediaTypes.MediaLineJoin v)
     {
         switch (v)
         {
-            case Internal.MediaLineJoin.Round: { return (bits & Bits.JoinMask) == Bits.RoundJoin; }
-            case Internal.MediaLineJoin.Bevel: { return (bits & Bits.JoinMask) == Bits.BevelJoin; }
-            case Internal.MediaLineJoin.Miter: { return (bits & Bits.JoinMask) == Bits.MiterJoin; }
+            case MediaTypes.MediaLineJoin.Round: { return (bits & Bits.JoinMask) == Bits.RoundJoin; }
+            case MediaTypes.MediaLineJoin.Bevel: { return (bits & Bits.JoinMask) == Bits.BevelJoin; }
+            case MediaTypes.MediaLineJoin.Miter: { return (bits & Bits.JoinMask) == Bits.MiterJoin; }
             default: { return false; }
         }
     }
-    public bool StartCapEquals(Internal.MediaLineCap v)
+    public bool StartCapEquals(MediaTypes.MediaLineCap v)
     {
         switch (v)
         {
-            case Internal.MediaLineCap.Round: { return (bits & Bits.StartCapMask) == Bits.RoundStartCap; }
-            case Internal.MediaLineCap.Flat: { return (bits & Bits.StartCapMask) == Bits.NoStartCap; }
-            case Internal.MediaLineCap.Square: { return (bits & Bits.StartCapMask) == Bits.SquareStartCap; }
+            case MediaTypes.MediaLineCap.Round: { return (bits & Bits.StartCapMask) == Bits.RoundStartCap; }
+            case MediaTypes.MediaLineCap.Flat: { return (bits & Bits.StartCapMask) == Bits.NoStartCap; }
+            case MediaTypes.MediaLineCap.Square: { return (bits & Bits.StartCapMask) == Bits.SquareStartCap; }
             default: { return false; }
         }
     }
-    public bool EndCapEquals(Internal.MediaLineCap v)
+    public bool EndCapEquals(MediaTypes.MediaLineCap v)
     {
         switch (v)
         {
-            case Internal.MediaLineCap.Round: { return (bits & Bits.EndCapMask) == Bits.RoundEndCap; }
-            case Internal.MediaLineCap.Flat: { return (bits & Bits.EndCapMask) == Bits.NoEndCap; }
-            case Internal.MediaLineCap.Square: { return (bits & Bits.EndCapMask) == Bits.SquareEndCap; }
+            case MediaTypes.MediaLineCap.Round: { return (bits & Bits.EndCapMask) == Bits.RoundEndCap; }
+            case MediaTypes.MediaLineCap.Flat: { return (bits & Bits.EndCapMask) == Bits.NoEndCap; }
+            case MediaTypes.MediaLineCap.Square: { return (bits & Bits.EndCapMask) == Bits.SquareEndCap; }
             default: { return false; }
         }
     }
