@@ -26,7 +26,7 @@ internal abstract partial class SwfData : SwfFreeData
 	/// <summary>
 	/// A script-visible style sheet object. The prototype below adds one read-only method to it.
 	/// </summary>
-	public class TextField_StyleSheet : Object
+	public partial class TextField_StyleSheet : Object
 	{
 		protected TextField_StyleSheet(ConstructInfoT info, Object prototype, Function constructor) : base(info, prototype, constructor) { }
 
@@ -36,7 +36,7 @@ internal abstract partial class SwfData : SwfFreeData
 			return new StyleSheetPrototype(info, funcPrototype, objectPrototype);
 		}
 
-		internal sealed class StyleSheetPrototype : TextField_StyleSheet
+		internal sealed partial class StyleSheetPrototype : TextField_StyleSheet
 		{
 			public StyleSheetPrototype(ConstructInfoT info, Function funcPrototype, Object objectPrototype) : base(info,objectPrototype,null)
 			{
@@ -58,7 +58,7 @@ internal abstract partial class SwfData : SwfFreeData
 		/// The shared prototype for text fields. It carries the display properties plus a
 		/// getter/setter pair for each text-field property.
 		/// </summary>
-		internal sealed class TextFieldPrototype : TextField
+		internal sealed partial class TextFieldPrototype : TextField
 		{
 			public TextFieldPrototype(ConstructInfoT info, Function funcPrototype, Object objectPrototype) : base(info,objectPrototype,null)
 			{
@@ -106,7 +106,7 @@ internal abstract partial class SwfData : SwfFreeData
 	/// A text format object. Every field is nullable, and null means "not specified", which is what
 	/// makes the layering in Assign possible.
 	/// </summary>
-	public class TextFormat : Object
+	public partial class TextFormat : Object
 	{
 		protected TextFormat(ConstructInfoT info, Object prototype, Function constructor) : base(info, prototype, constructor) { }
 		public TextFormat(GlobalObject global) : base(global.ConstructInfo, global.TextFormatPrototype, global.TextFormatConstructor) { }
