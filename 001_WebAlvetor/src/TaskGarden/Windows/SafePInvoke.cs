@@ -137,5 +137,16 @@ namespace WebAlvetor.TaskGarden
 			}
 			Environment.Exit((int)exitCode);
 		}
+
+		public enum ShowWindowCommand : int { Hide = 0 }
+
+		[DllImport("user32.dll", SetLastError = true)]
+		public static extern uint GetWindowThreadProcessId(IntPtr hWnd, out uint processId);
+
+		[DllImport("user32.dll")]
+		public static extern bool ShowWindow(IntPtr hWnd, ShowWindowCommand cmd);
+
+		[DllImport("ole32.dll")]
+		public static extern int CreateBindCtx(uint reserved, out System.Runtime.InteropServices.ComTypes.IBindCtx ctx);
 	}
 }
