@@ -1,3 +1,4 @@
+using WebAlvetor.ABCpdf14.Exporters;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.FlashEngine;
 using Xunit;
@@ -5,7 +6,8 @@ using Xunit;
 namespace WebAlvetor.Tests
 {
 	/// <summary>
-	/// The path rules the exporters rest on: a figure of axis-aligned lines is taken as a rectangle.
+	/// The path rules the exporters rest on: a figure of axis-aligned lines is taken as a rectangle;
+	/// a clip region's point kinds make the figures of the exported path.
 	/// </summary>
 	public class MediaPathTests
 	{
@@ -25,6 +27,24 @@ namespace WebAlvetor.Tests
 			Assert.Equal(new RectD(0, 0, 10, 5), rect);
 			Assert.False(Figure(0, 0, 10, 0, 5, 5).TryGetRect(ref rect));
 			Assert.False(Figure(0, 0, 10, 0, 0, 0).TryGetRect(ref rect));
+		}
+
+		[Fact]
+		public void ClipRegionPointKindsStartCloseAndReopenFigures()
+		{
+			var start = ClipRegion.PointType.Start; var line = ClipRegion.PointType.Line; var bezier = ClipRegion.PointType.Bezier;
+			var types = new[] { start, line, line | ClipRegion.PointType.Closed, line, start, bezier, bezier, bezier, start };
+			var points = new[] { new PointF(0, 0), new PointF(10, 0), new PointF(10, 10), new PointF(20, 20), new PointF(30, 30), new PointF(31, 31), new PointF(32, 32), new PointF(33, 30), new PointF(40, 40) };
+			MediaPath path = new ProxyObjects.GeometryProxy<MediaProxyFactory, MediaPath>(new ClipRegion(false, types, points, null)).Geometry;
+
+			Assert.Equal(MediaFillRule.Nonzero, path.FillRule);
+			// The line after the closed figure opens a new one at the last point; the last start has no segments.
+			Assert.Equal(3, path.Figures.Count);
+			Assert.True(path.Figures[0].IsClosed);
+			Assert.Equal(2, path.Figures[0].Segments.Count);
+			Assert.Equal(new PointD(10, 10), path.Figures[1].StartPoint);
+			Assert.False(path.Figures[1].IsClosed);
+			Assert.IsType<MediaBezierSegment>(Assert.Single(path.Figures[2].Segments));
 		}
 	}
 }
