@@ -376,7 +376,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Gecko
             }
         }
 
-        public sealed class AddUrlProgress : IProgressStreamEx
+        public sealed partial class AddUrlProgress : IProgressStreamEx
         {
             public GeckoRpc Rpc;
             public string Url;

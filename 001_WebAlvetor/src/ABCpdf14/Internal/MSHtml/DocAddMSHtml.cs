@@ -170,6 +170,14 @@ namespace WebAlvetor.ABCpdf14.Internal.MSHtml {
 			return (XUtils.GetTaskExceptionMessage(message, "dc15743782c8b48", exception, out ___interopException));
 		}
 
+		/// <summary>
+		/// The engine's request to download a resource for the page. The MSHtml engine is a host
+		/// program that is not here, so nothing is downloaded for it and the request is declined.
+		/// </summary>
+		Boolean MainAdd(GStr2Func func, IntPtr parameters, String url, String userAgent) {
+			return false;
+		}
+
 		unsafe void MainAdd(GFunc callback, IntPtr param) {
 			Param p = new Param();
 			p.Handle = param;
@@ -271,7 +279,7 @@ namespace WebAlvetor.ABCpdf14.Internal.MSHtml {
 			public Byte[] hack;
 			public String Path;
 			public void RunMainAdd() {
-				SafeUtils.Marshal_WriteIntPtr(Handle, Callback(Path, hack));
+				SafeUtils.Marshal_WriteIntPtr(Handle, NDoc.GenericStrCallback(new GStrFunc(Callback.P), IntPtr.Zero, Path));
 			}
 		}
 	}
