@@ -26,7 +26,8 @@ enum HtmlEngine
 	WebKit,
 	Chrome117,
 	Chrome123,
-	Chrome146
+	Chrome146,
+	AcroBrowser
 };
 
 /// <summary>
