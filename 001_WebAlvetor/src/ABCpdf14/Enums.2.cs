@@ -242,6 +242,12 @@ namespace WebAlvetor.ABCpdf14
 		[Category("Settings")]
 		[Description("All threads or processes.")]
 		All,
+
+		/// <summary>
+		/// Only whether the pool can close is checked; no thread or process is ended.
+		/// </summary>
+		Done,
+
 	};
 
 	/// <summary>

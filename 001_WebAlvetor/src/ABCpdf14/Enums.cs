@@ -367,7 +367,11 @@ namespace WebAlvetor.ABCpdf14
 		/// 
 		/// Rendering engine used in Google Chrome version 146.
 		/// </summary>
-		Chrome146 = 7
+		Chrome146 = 7,
+		/// <summary>
+		/// No engine chosen.
+		/// </summary>
+		None = -1
 	}
 	/// <summary>
 	/// 

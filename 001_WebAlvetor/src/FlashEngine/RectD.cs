@@ -27,6 +27,7 @@ namespace WebAlvetor.FlashEngine {
 		public double Bottom { get { return Y + Height; } }
 
 		public bool IsEmpty { get { return Width == 0.0 || Height == 0.0; } }
+		public bool HasArea { get { return Width > 0.0 && Height > 0.0; } }
 
 		public bool IsFinite { get { return double.IsFinite(X) && double.IsFinite(Y) && double.IsFinite(Width) && double.IsFinite(Height); } }
 
