@@ -585,7 +585,7 @@ abstract partial class SwfData
             }
         }
 
-        internal sealed class Date_AbsoluteTime : Function
+        internal sealed partial class Date_AbsoluteTime : Function
         {
             public Date_AbsoluteTime(ConstructInfoT i, Function p, SwfData.Object s) : base(i, p, null, 1)
             {

@@ -15,7 +15,7 @@ namespace WebAlvetor.FlashEngine {
             /// than to instances, and the second argument to each DelegateFunction is its declared
             /// argument count.
             /// </summary>
-            internal sealed class ayr : Date {
+            internal sealed partial class ayr : Date {
                 public ayr(ConstructInfoT Info, Function FunctionPrototype, Object ObjectPrototype) : base(Info, ObjectPrototype, null) {
                     // The first two entries are only DontEnum, so scripts may overwrite or delete
                     // them; every later entry is also ReadOnly and DontDelete.

@@ -570,7 +570,7 @@ namespace WebAlvetor.FlashEngine
 			}
 		}
 		
-		public class MovieClip : SwfData.Object
+		public partial class MovieClip : SwfData.Object
 		{
 			SwfLineStyle lineStyle;
 			SwfFillStyle fillStyle;
@@ -743,7 +743,7 @@ namespace WebAlvetor.FlashEngine
 			}
 		}
 		
-		public class NumberObject : SwfData.Object
+		public partial class NumberObject : SwfData.Object
 		{
 			public double Value;
 			protected NumberObject(SwfData.ConstructInfoT info, SwfData.Object prototype, SwfData.Function constructor) : base(info, prototype, constructor) {
