@@ -68,7 +68,7 @@ static uint16_t *u16(const char *s, size_t extra, size_t *outLen) {
 	}
 	p[k] = 0; if (outLen) *outLen = k; return w;
 }
-/* A returned LPWSTR: the marshaller frees it with free(). */
+/* A returned LPWSTR: the marshaller frees it with free(); a returned BSTR is made by bstr(). */
 static uint16_t *ret_str(const char *s) { return u16(s ? s : "", 0, NULL); }
 /* An out BSTR: length at offset 4 of an 8-byte prefix, as the runtime's BSTR free expects here. */
 static void *bstr(const char *s) {
@@ -583,6 +583,7 @@ EXPORT uint16_t* NSettings_put_LogErrors(void* a0, int32_t a1);
 EXPORT int32_t NSkia_AppendConicAsQuadsToMediaPath(void* a0, void* a1, void* a2);
 EXPORT int32_t NSkia_AppendSkPathToMediaPath(void* a0, void* a1, void* a2, void* a3);
 EXPORT void NSkia_DeleteSkPath(void* a0, void* a1);
+EXPORT void* NSkia_PathOperate(void* a0, void* a1, void* a2, int32_t a3);
 EXPORT void* NSkia_SkPathFromMediaPath(void* a0, void* a1, void* a2);
 EXPORT void NSoup_Delete(void* a0);
 EXPORT void* NSoup_GetOfType(void* a0, int32_t a1, int32_t a2, void* a3, int32_t a4);
@@ -785,7 +786,7 @@ EXPORT uint16_t* NAtom_GetIndexedItemString(void* a0, void* a1, int32_t a2, int3
 	key_add_i(k, a2);
 	key_add_i(k, a3);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT int32_t NAtom_GetInt32(void* a0, void* a1, int32_t a2, int32_t* a3) {
@@ -825,7 +826,7 @@ EXPORT uint16_t* NAtom_GetMappedItemString(void* a0, void* a1, int32_t a2, const
 	key_add_i(k, a2);
 	key_add_s(k, a3);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT uint16_t* NAtom_GetString(void* a0, void* a1, int32_t a2) {
@@ -833,7 +834,7 @@ EXPORT uint16_t* NAtom_GetString(void* a0, void* a1, int32_t a2) {
 	char k[512] = "GetString";
 	key_add_i(k, a2);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void NAtom_InsertRange(void* a0, int32_t a1, void* a2, int32_t a3, int32_t a4) {
@@ -900,7 +901,7 @@ EXPORT uint16_t* NAtom_get_NamedString(void* a0, int32_t a1, const uint16_t* a2)
 	key_add_i(k, a1);
 	key_add_s(k, a2);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void NAtom_get_PropData(void* a0, int32_t a1, int32_t a2, void** a3, int32_t* a4) {
@@ -951,7 +952,7 @@ EXPORT uint16_t* NAtom_get_PropString(void* a0, int32_t a1, int32_t a2) {
 	key_add_i(k, a1);
 	key_add_i(k, a2);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void* NAtom_get_UnwrappedAtom(void* a0) {
@@ -1191,7 +1192,7 @@ EXPORT uint16_t* NColor_get_Name(void* a0) {
 	GUARD;
 	char k[512] = "Name";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT int32_t NColor_get_Red(void* a0) {
@@ -1205,7 +1206,7 @@ EXPORT uint16_t* NColor_get_String(void* a0) {
 	GUARD;
 	char k[512] = "get_String";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT int32_t NColor_get_Yellow(void* a0) {
@@ -1384,7 +1385,7 @@ EXPORT double NDRect_get_Right(void* a0) {
 
 EXPORT uint16_t* NDRect_get_String(void* a0) {
 	GUARD;
-	obj *o = target(a0); char b[160]; snprintf(b, sizeof b, "%.15g %.15g %.15g %.15g", get_d(o, "Left"), get_d(o, "Bottom"), get_d(o, "Right"), get_d(o, "Top")); return ret_str(b);
+	obj *o = target(a0); char b[160]; snprintf(b, sizeof b, "%.15g %.15g %.15g %.15g", get_d(o, "Left"), get_d(o, "Bottom"), get_d(o, "Right"), get_d(o, "Top")); return (uint16_t *)bstr(b);
 }
 
 EXPORT double NDRect_get_Top(void* a0) {
@@ -1718,7 +1719,7 @@ EXPORT uint16_t* NDoc_GetInfo(void* a0, int32_t a1, const uint16_t* a2, void* a3
 	key_add_i(k, a1);
 	key_add_s(k, a2);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT int32_t NDoc_GetPageByNumber(void* a0, int32_t a1) {
@@ -1756,13 +1757,13 @@ EXPORT int32_t NDoc_GetUnicodeBidiClass(void* a0, uint32_t a1) {
 EXPORT uint16_t* NDoc_InvokeMethod(void* a0, int32_t a1, int32_t a2, int32_t a3, const uint16_t* a4, void** a5) {
 	GUARD;
 	if (a5) *a5 = 0;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT uint16_t* NDoc_InvokeStaticMethod(void* a0, int32_t a1, int32_t a2, int32_t a3, const uint16_t* a4, void** a5) {
 	GUARD;
 	if (a5) *a5 = 0;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT void NDoc_MakeConformant(void* a0, void* a1, void** a2) {
@@ -1957,7 +1958,7 @@ EXPORT int32_t NDoc_get_LayerCount(void* a0) {
 
 EXPORT uint16_t* NDoc_get_License(void* a0) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT void* NDoc_get_MediaBox(void* a0) {
@@ -1971,7 +1972,7 @@ EXPORT uint16_t* NDoc_get_Options(void* a0) {
 	GUARD;
 	char k[512] = "Options";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT int32_t NDoc_get_Outline(void* a0) {
@@ -2054,7 +2055,7 @@ EXPORT uint16_t* NDoc_get_Units(void* a0) {
 	GUARD;
 	char k[512] = "Units";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT double NDoc_get_Width(void* a0) {
@@ -2168,12 +2169,12 @@ EXPORT void NDoc_put_Width(void* a0, double a1) {
 
 EXPORT uint16_t* NEffect_Apply(void* a0, void* a1) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT uint16_t* NEffect_ApplyParameter(void* a0, const uint16_t* a1, const uint16_t* a2) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT void NEffect_Delete(void* a0) {
@@ -2185,7 +2186,7 @@ EXPORT uint16_t* NEffect_GetNames(void* a0) {
 	GUARD;
 	char k[512] = "Names";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void* NEffect_NewFromString(void* a0, const uint16_t* a1) {
@@ -2198,14 +2199,14 @@ EXPORT uint16_t* NEffect_get_Description(void* a0) {
 	GUARD;
 	char k[512] = "Description";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT uint16_t* NEffect_get_Parameters(void* a0) {
 	GUARD;
 	char k[512] = "Parameters";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void NEncryption_Delete(void* a0) {
@@ -2301,14 +2302,14 @@ EXPORT uint16_t* NEncryption_get_OwnerPassword(void* a0) {
 	GUARD;
 	char k[512] = "OwnerPassword";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT uint16_t* NEncryption_get_Password(void* a0) {
 	GUARD;
 	char k[512] = "Password";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT int32_t NEncryption_get_Type(void* a0) {
@@ -2544,7 +2545,7 @@ EXPORT uint16_t* NFont_GetOptionString(void* a0, void* a1, int32_t a2, int32_t a
 	key_add_i(k, a2);
 	key_add_i(k, a3);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void* NFont_GetStandardFont(void* a0, int32_t a1) {
@@ -2650,7 +2651,7 @@ EXPORT uint16_t* NImage_GetInfo(void* a0, const uint16_t* a1) {
 	char k[512] = "Info";
 	key_add_s(k, a1);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void* NImage_New(void* a0) {
@@ -2781,7 +2782,7 @@ EXPORT uint16_t* NImage_get_Type(void* a0) {
 	GUARD;
 	char k[512] = "Type";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT double NImage_get_VRes(void* a0) {
@@ -2846,7 +2847,7 @@ EXPORT uint16_t* NPDFRect_get_String(void* a0, void* a1) {
 	GUARD;
 	char k[512] = "get_String";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void NPDFRect_put_String(void* a0, void* a1, const uint16_t* a2) {
@@ -2897,7 +2898,7 @@ EXPORT uint16_t* NPoint_get_String(void* a0) {
 	GUARD;
 	char k[512] = "get_String";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT double NPoint_get_X(void* a0) {
@@ -3048,7 +3049,7 @@ EXPORT double NRect_get_Right(void* a0) {
 
 EXPORT uint16_t* NRect_get_String(void* a0) {
 	GUARD;
-	obj *o = target(a0); char b[160]; snprintf(b, sizeof b, "%.15g %.15g %.15g %.15g", get_d(o, "Left"), get_d(o, "Bottom"), get_d(o, "Right"), get_d(o, "Top")); return ret_str(b);
+	obj *o = target(a0); char b[160]; snprintf(b, sizeof b, "%.15g %.15g %.15g %.15g", get_d(o, "Left"), get_d(o, "Bottom"), get_d(o, "Right"), get_d(o, "Top")); return (uint16_t *)bstr(b);
 }
 
 EXPORT double NRect_get_Top(void* a0) {
@@ -3139,7 +3140,7 @@ EXPORT uint16_t* NRenderOpts_GetString(void* a0, int32_t a1) {
 	char k[512] = "GetString";
 	key_add_i(k, a1);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void NRenderOpts_SetCropBox(void* a0, void* a1) {
@@ -3198,7 +3199,7 @@ EXPORT int32_t NSettings_ConfigureMSHtml(void* a0, int32_t a1, void** a2) {
 
 EXPORT uint16_t* NSettings_ExpandEnvironmentString(void* a0, const uint16_t* a1) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT int32_t NSettings_FileSignatureOK(void* a0, const uint16_t* a1, void** a2) {
@@ -3243,7 +3244,7 @@ EXPORT uint16_t* NSettings_GetPrefString(void* a0, const uint16_t* a1, void* a2)
 	char k[512] = "Pref";
 	key_add_s(k, a1);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void* NSettings_InitializeCoreEngine(int32_t a0, void* a1, void* a2, void** a3) {
@@ -3277,12 +3278,12 @@ EXPORT int32_t NSettings_SetPrecision(void* a0, int32_t a1) {
 
 EXPORT uint16_t* NSettings_get_Key(void* a0) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT uint16_t* NSettings_get_License(void* a0) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT int32_t NSettings_get_LicenseType(void* a0) {
@@ -3297,7 +3298,7 @@ EXPORT int32_t NSettings_get_LicenseValid(void* a0) {
 
 EXPORT uint16_t* NSettings_get_Licensee(void* a0) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT int32_t NSettings_get_LogErrors(void* a0) {
@@ -3311,7 +3312,7 @@ EXPORT uint16_t* NSettings_get_TempDir(void* a0) {
 	GUARD;
 	char k[512] = "TempDir";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT int32_t NSettings_get_Version(void) {
@@ -3329,7 +3330,7 @@ EXPORT uint16_t* NSettings_put_LogErrors(void* a0, int32_t a1) {
 	char k[512] = "LogErrors";
 	obj *o = target(a0);
 	set_i(o, k, a1);
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT int32_t NSkia_AppendConicAsQuadsToMediaPath(void* a0, void* a1, void* a2) {
@@ -3345,6 +3346,11 @@ EXPORT int32_t NSkia_AppendSkPathToMediaPath(void* a0, void* a1, void* a2, void*
 EXPORT void NSkia_DeleteSkPath(void* a0, void* a1) {
 	GUARD;
 	
+}
+
+EXPORT void* NSkia_PathOperate(void* a0, void* a1, void* a2, int32_t a3) {
+	GUARD;
+	return NULL;
 }
 
 EXPORT void* NSkia_SkPathFromMediaPath(void* a0, void* a1, void* a2) {
@@ -3482,7 +3488,7 @@ EXPORT uint16_t* NTextStyle_get_PropString(void* a0, int32_t a1, int32_t a2) {
 	key_add_i(k, a1);
 	key_add_i(k, a2);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT void NTextStyle_set_PropDouble(void* a0, int32_t a1, int32_t a2, double a3) {
@@ -3556,7 +3562,7 @@ EXPORT void NThing_DeleteRenderRef(void* a0, void* a1) {
 
 EXPORT uint16_t* NThing_EnumeratePageContent(void* a0, void* a1, void* a2, void* a3, int32_t a4) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT void NThing_FreeData(void* a0, void* a1) {
@@ -3577,7 +3583,7 @@ EXPORT uint16_t* NThing_GetInfo(void* a0, const uint16_t* a1, void* a2) {
 	char k[512] = "Info";
 	key_add_s(k, a1);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT uint16_t* NThing_GetRenderBitmapInfo(void* a0, void* a1, int32_t* a2, int32_t* a3, int32_t* a4) {
@@ -3587,7 +3593,7 @@ EXPORT uint16_t* NThing_GetRenderBitmapInfo(void* a0, void* a1, int32_t* a2, int
 	if (a4) *a4 = 0;
 	char k[512] = "RenderBitmapInfo";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT uint16_t* NThing_GetRenderBitmapInfoDL(void* a0, void* a1, void* a2, int32_t* a3, int32_t* a4, int32_t* a5) {
@@ -3597,7 +3603,7 @@ EXPORT uint16_t* NThing_GetRenderBitmapInfoDL(void* a0, void* a1, void* a2, int3
 	if (a5) *a5 = 0;
 	char k[512] = "RenderBitmapInfoDL";
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT uint32_t NThing_GetStreamRawData(void* a0, void* a1, void* a2) {
@@ -3609,7 +3615,7 @@ EXPORT uint32_t NThing_GetStreamRawData(void* a0, void* a1, void* a2) {
 
 EXPORT uint16_t* NThing_InvokeMethod(void* a0, int32_t a1, int32_t a2, int32_t a3, const uint16_t* a4) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT void* NThing_NewFromString(void* a0, const uint16_t* a1) {
@@ -3626,18 +3632,18 @@ EXPORT void* NThing_NewFromTypeCode(void* a0, int32_t a1) {
 
 EXPORT uint16_t* NThing_RenderBitmap(void* a0, const uint16_t* a1, void* a2, int32_t a3, int32_t a4, int32_t a5, int32_t a6, void* a7) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT uint16_t* NThing_RenderBitmapFromDL(void* a0, const uint16_t* a1, void* a2, void* a3, int32_t a4, int32_t a5, int32_t a6, int32_t a7, void* a8) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT uint16_t* NThing_RenderCaptureDL(void* a0, void* a1, void** a2) {
 	GUARD;
 	if (a2) *a2 = 0;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT uint16_t* NThing_RenderData(void* a0, const uint16_t* a1, void* a2, int32_t* a3, void** a4, void** a5) {
@@ -3645,12 +3651,12 @@ EXPORT uint16_t* NThing_RenderData(void* a0, const uint16_t* a1, void* a2, int32
 	if (a3) *a3 = 0;
 	if (a4) *a4 = 0;
 	if (a5) *a5 = 0;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT uint16_t* NThing_RenderDisposeDL(void* a0) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT void* NThing_RenderInit(void* a0) {
@@ -3661,7 +3667,7 @@ EXPORT void* NThing_RenderInit(void* a0) {
 
 EXPORT uint16_t* NThing_RenderSave(void* a0, const uint16_t* a1, void* a2) {
 	GUARD;
-	return ret_str("");
+	return (uint16_t *)bstr("");
 }
 
 EXPORT void NThing_SetInfo(void* a0, const uint16_t* a1, const uint16_t* a2) {
@@ -3778,7 +3784,7 @@ EXPORT uint16_t* NThing_get_PropString(void* a0, int32_t a1, int32_t a2, int32_t
 	key_add_i(k, a2);
 	key_add_i(k, a3);
 	obj *o = target(a0);
-	return ret_str(get_s(o, k));
+	return (uint16_t *)bstr(get_s(o, k));
 }
 
 EXPORT int32_t NThing_get_TrimBox(void* a0, void* a1) {
@@ -3953,7 +3959,7 @@ EXPORT void NTransform_Translate(void* a0, double a1, double a2) {
 
 EXPORT uint16_t* NTransform_get_String(void* a0) {
 	GUARD;
-	obj *o = target(a0); int s = (int)get_i(o, "set"); char b[200]; snprintf(b, sizeof b, "%.15g %.15g %.15g %.15g %.15g %.15g", s ? get_d(o, "m11") : 1, get_d(o, "m12"), get_d(o, "m21"), s ? get_d(o, "m22") : 1, get_d(o, "dx"), get_d(o, "dy")); return ret_str(b);
+	obj *o = target(a0); int s = (int)get_i(o, "set"); char b[200]; snprintf(b, sizeof b, "%.15g %.15g %.15g %.15g %.15g %.15g", s ? get_d(o, "m11") : 1, get_d(o, "m12"), get_d(o, "m21"), s ? get_d(o, "m22") : 1, get_d(o, "dx"), get_d(o, "dy")); return (uint16_t *)bstr(b);
 }
 
 EXPORT void NTransform_put_String(void* a0, const uint16_t* a1) {
