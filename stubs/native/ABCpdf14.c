@@ -922,11 +922,13 @@ EXPORT double NAtom_get_PropDouble(void* a0, int32_t a1, int32_t a2) {
 
 EXPORT int32_t NAtom_get_PropInt32(void* a0, int32_t a1, int32_t a2) {
 	GUARD;
-	char k[512] = "Prop";
-	key_add_i(k, a1);
-	key_add_i(k, a2);
-	obj *o = target(a0);
-	return (int32_t)get_i(o, k);
+	obj *o = target(a0); char k[512], kc[512]; prop_key(kc, "Method_ArrayCount", 0); int n = (int)get_i(o, kc);
+	if (a1 == code("Method_RemoveAt")) {
+		if (a2 < 0 || a2 >= n) return 0;
+		for (int i = a2; i < n - 1; i++) { char kn[512]; prop_key(kn, "Method_Item", i + 1); prop_key(k, "Method_Item", i); set_pp(o, k, get_p(o, kn, NULL)); }
+		set_i(o, kc, n - 1); return 1;
+	}
+	snprintf(k, sizeof k, "Prop:%d:%d", a1, a2); return (int32_t)get_i(o, k);
 }
 
 EXPORT int64_t NAtom_get_PropInt64(void* a0, int32_t a1, int32_t a2) {
@@ -1036,11 +1038,13 @@ EXPORT void NAtom_set_PropInt64(void* a0, int32_t a1, int32_t a2, int64_t a3) {
 
 EXPORT void NAtom_set_PropIntPtr(void* a0, int32_t a1, int32_t a2, void* a3) {
 	GUARD;
-	char k[512] = "Prop";
-	key_add_i(k, a1);
-	key_add_i(k, a2);
-	obj *o = target(a0);
-	set_pp(o, k, a3);
+	obj *o = target(a0); char k[512], kc[512]; prop_key(kc, "Method_ArrayCount", 0); int n = (int)get_i(o, kc);
+	if (a1 == code("Method_Append") || a1 == code("Method_Insert")) {
+		int at = a1 == code("Method_Append") || a2 > n ? n : (a2 < 0 ? 0 : a2);
+		for (int i = n; i > at; i--) { char kp[512]; prop_key(kp, "Method_Item", i - 1); prop_key(k, "Method_Item", i); set_pp(o, k, get_p(o, kp, NULL)); }
+		prop_key(k, "Method_Item", at); set_pp(o, k, a3); set_i(o, kc, n + 1); return;
+	}
+	snprintf(k, sizeof k, "Prop:%d:%d", a1, a2); set_pp(o, k, a3);
 }
 
 EXPORT void NAtom_set_PropString(void* a0, int32_t a1, int32_t a2, const uint16_t* a3) {

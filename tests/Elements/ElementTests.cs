@@ -64,7 +64,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact(Skip = "does not pass yet: ArgumentOutOfRangeException reading the fields array back through the stand-in")]
+		[Fact(Skip = "does not pass yet: the field read back through the stand-in is not an indirect object (FieldElement indirectness mismatch)")]
 		public void AFormFieldIsReachedThroughTheCatalogsForm()
 		{
 			using (Doc doc = new Doc())
@@ -84,7 +84,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact(Skip = "does not pass yet: ArgumentOutOfRangeException reading the annotation array back through the stand-in")]
+		[Fact(Skip = "does not pass yet: the link's action is not read back as a URI action through the stand-in")]
 		public void ALinksActionKeepsItsUri()
 		{
 			using (Doc doc = new Doc())
