@@ -79,9 +79,9 @@ private static void ReleaseUnusedStreams(System.Collections.Generic.List<PdfAVal
 private void AddStream(ValidationObject vobj)
 {
     StreamData data = new StreamData(vobj);
-    if (leu.FindIndex(new System.Predicate<StreamData>(new StreamData.ValidationComparer(ref data).StreamEqualTo)) < 0)
+    if (streamInfos_.FindIndex(new System.Predicate<StreamData>(new StreamData.ValidationComparer(ref data).StreamEqualTo)) < 0)
     {
-        leu.Add(data);
+        streamInfos_.Add(data);
     }
 }
 
@@ -103,10 +103,10 @@ internal void AddDoFormXObject(ValidationObject vobj, int fallbackResourcesId, s
 
     // The page ID passed here is 0, because a form XObject is not tied to a page.
     ContentStreamData data = new ContentStreamData((WebAlvetor.ABCpdf14.Internal.PdfValidation.DictDef)PdfAObjectDefinitions.GetDef(PdfObjectType.FormXObject), vobj, 0, fallbackResourcesId, fallbackResourcesPath, fallbackResources, useColor);
-    int index = ler.FindIndex(new System.Predicate<ContentStreamData>(new ContentStreamData.ValidationComparer(ref data).StreamEqualTo));
+    int index = contentStreamData.FindIndex(new System.Predicate<ContentStreamData>(new ContentStreamData.ValidationComparer(ref data).StreamEqualTo));
     if (index < 0)
     {
-        ler.Add(data);
+        contentStreamData.Add(data);
         return;
     }
 
@@ -114,13 +114,13 @@ internal void AddDoFormXObject(ValidationObject vobj, int fallbackResourcesId, s
     // being ordered by strength.
     if ((int)useColor != 0)
     {
-        // ContentStreamData is copied out, changed and stored back. The ler[index] assignment is
+        // ContentStreamData is copied out, changed and stored back. The contentStreamData[index] assignment is
         // what makes the change stick.
-        data = ler[index];
+        data = contentStreamData[index];
         if ((int)data.UseColor < (int)useColor)
         {
             data.UseColor = useColor;
-            ler[index] = data;
+            contentStreamData[index] = data;
         }
     }
 }
@@ -142,28 +142,28 @@ private void AddContentStream(WebAlvetor.ABCpdf14.Internal.PdfValidation.DictDef
 
     // A null resources object is stored as ID 0.
     ContentStreamData data = new ContentStreamData(def, vobj, pageId, resourcesObj == null ? 0 : resourcesObj.ID, resourcesPath, resources, useColor);
-    // ler is created lazily here, so it can be null on the first call.
-    int index = ler == null ? -1 : ler.FindIndex(new System.Predicate<ContentStreamData>(new ContentStreamData.ValidationComparer(ref data).EqualTo));
+    // contentStreamData is created lazily here, so it can be null on the first call.
+    int index = contentStreamData == null ? -1 : contentStreamData.FindIndex(new System.Predicate<ContentStreamData>(new ContentStreamData.ValidationComparer(ref data).EqualTo));
     if (index < 0)
     {
-        if (ler == null)
+        if (contentStreamData == null)
         {
-            ler = new System.Collections.Generic.List<ContentStreamData>();
+            contentStreamData = new System.Collections.Generic.List<ContentStreamData>();
         }
 
-        ler.Add(data);
+        contentStreamData.Add(data);
         return;
     }
 
     if (pageId != 0 || (int)useColor != 0)
     {
-        data = ler[index];
+        data = contentStreamData[index];
         // The non-short-circuit | makes both updates run. The entry is written back if either one
         // changed it. The assignment inside the condition always compares equal, so it counts as a
         // change.
         if ((pageId != 0 && data.AddPageId(pageId)) | ((int)useColor != 0 && (int)data.UseColor < (int)useColor && (data.UseColor = useColor) == useColor))
         {
-            ler[index] = data;
+            contentStreamData[index] = data;
         }
     }
 }
@@ -189,19 +189,19 @@ private void AddMetadata(WebAlvetor.ABCpdf14.Atoms.DictAtom dict, bool isDocLeve
     }
 
     MetadataData data = new MetadataData(vobj, isDocLevel);
-    int index = lev.FindIndex(new System.Predicate<MetadataData>(new MetadataData.ValidationComparer(ref data).StreamEqualTo));
+    int index = metadataInfos_.FindIndex(new System.Predicate<MetadataData>(new MetadataData.ValidationComparer(ref data).StreamEqualTo));
     if (index < 0)
     {
-        lev.Add(data);
+        metadataInfos_.Add(data);
         return;
     }
 
-    MetadataData existing = lev[index];
+    MetadataData existing = metadataInfos_[index];
     // The document-level flag is sticky. A later non-document reference never clears it.
     if (isDocLevel && !existing.IsDocLevel)
     {
         existing.IsDocLevel = true;
-        lev[index] = existing;
+        metadataInfos_[index] = existing;
     }
 }
 
@@ -213,43 +213,43 @@ private void MergeVersion(WebAlvetor.ABCpdf14.Objects.IndirectObject obj)
 {
     int version = obj.Version;
     bool changed = false;
-    if (ldu.MergedVersion < version)
+    if (version_.MergedVersion < version)
     {
-        ldu.MergedVersion = version;
+        version_.MergedVersion = version;
         changed = true;
     }
 
     int[] extLevel = obj.AdbeExtLevel;
     // An extension level only counts when its base version is at least the merged version. A
     // higher base version resets the extension level, and an equal one only raises it.
-    if (extLevel != null && ldu.MergedVersion <= extLevel[0])
+    if (extLevel != null && version_.MergedVersion <= extLevel[0])
     {
-        if (ldu.MergedVersion < extLevel[0])
+        if (version_.MergedVersion < extLevel[0])
         {
-            ldu.MergedVersion = extLevel[0];
+            version_.MergedVersion = extLevel[0];
             // Clamped so that the stored extension level is never below -1.
-            ldu.AdbeExtLevel = System.Math.Max(-1, extLevel[1]);
+            version_.AdbeExtLevel = System.Math.Max(-1, extLevel[1]);
             changed = true;
         }
-        else if (ldu.AdbeExtLevel < extLevel[1])
+        else if (version_.AdbeExtLevel < extLevel[1])
         {
-            ldu.AdbeExtLevel = extLevel[1];
+            version_.AdbeExtLevel = extLevel[1];
             changed = true;
         }
     }
 
     if (changed)
     {
-        if ((int)ldn == 0)
+        if ((int)pdfALevel_ == 0)
         {
-            ldo = (int)this.lez((PdfValidationFlags)ldp);
+            availableFlags_ = (int)this.AddVersionFlags((PdfValidationFlags)requiredFlags_);
         }
     }
 
     // Any value above 2 in either counter turns off the first/last ID comparison further down.
-    if (ldv > 2 || ldw > 2)
+    if (xEntryNo > 2 || pdfLocationIdentifier > 2)
     {
-        ldx = false;
+        bTrailerIsSet = false;
     }
 
     WebAlvetor.ABCpdf14.Atoms.Atom lastId;
@@ -257,42 +257,42 @@ private void MergeVersion(WebAlvetor.ABCpdf14.Objects.IndirectObject obj)
     WebAlvetor.ABCpdf14.Atoms.Atom firstId;
     // PDF 1.0 to 1.4 use only the primary ID sources, and flag two specific conditions as
     // messages. Later versions prefer the alternate sources, falling back to the primary ones.
-    if (ldu.MajorVersion == 1 && ldu.MinorVersion >= 0 && ldu.MinorVersion <= 4)
+    if (version_.MajorVersion == 1 && version_.MinorVersion >= 0 && version_.MinorVersion <= 4)
     {
-        firstId = ldy;
-        if (!ldx)
+        firstId = trailerDict;
+        if (!bTrailerIsSet)
         {
             lastId = firstId;
-            idFlagged = ldz;
+            idFlagged = bEncryptSet;
         }
         else
         {
-            lastId = leb;
-            idFlagged = lec;
+            lastId = encryptDict;
+            idFlagged = bSigFlagsSet;
         }
 
-        if (led)
+        if (bSigFlagsExist)
         {
-            lfd(am.bkj(1512573875));
+            AddPlainWarning(am.bkj(1512573875));
         }
-        if (lej)
+        if (bNewWindowErrSet)
         {
-            lfd(am.bkj(1512573808));
+            AddPlainWarning(am.bkj(1512573808));
         }
     }
     else
     {
-        firstId = lee ?? ldy;
-        if (!ldx)
+        firstId = sigFlagsDict ?? trailerDict;
+        if (!bTrailerIsSet)
         {
             lastId = firstId;
             // For later versions, either source being flagged is enough.
-            idFlagged = lef || ldz;
+            idFlagged = bAllPagesRelatedErrSet || bEncryptSet;
         }
         else
         {
-            lastId = leh ?? leb;
-            idFlagged = lei || lec;
+            lastId = allPagesRelatedDict ?? encryptDict;
+            idFlagged = bAllPagesRelatedActionsErrSet || bSigFlagsSet;
         }
     }
 
@@ -303,26 +303,26 @@ private void MergeVersion(WebAlvetor.ABCpdf14.Objects.IndirectObject obj)
         lastId = PdfValidator.SanitizeNullResolved(Resolve(lastId, null));
         if (lastId == null)
         {
-            this.lfa(IsPdfAPart2Or3 ? PdfAClause.Part2_1_3 : PdfAClause.Part1_1_3, am.bkj(1512573752));
+            this.AddClauseError(IsPdfAPart2Or3 ? PdfAClause.Part2_1_3 : PdfAClause.Part1_1_3, am.bkj(1512573752));
         }
         if (idFlagged)
         {
-            this.lfa(IsPdfAPart2Or3 ? PdfAClause.Part2_1_3 : PdfAClause.Part1_1_3, am.bkj(1512573155));
+            this.AddClauseError(IsPdfAPart2Or3 ? PdfAClause.Part2_1_3 : PdfAClause.Part1_1_3, am.bkj(1512573155));
         }
         // The first and last IDs are compared only when the comparison is enabled and a last ID
         // exists. A missing first ID reports an error and ends the method.
-        if (ldx && lastId != null)
+        if (bTrailerIsSet && lastId != null)
         {
             firstId = PdfValidator.SanitizeNullResolved(Resolve(firstId, null));
             if (firstId == null)
             {
-                this.lfa(IsPdfAPart2Or3 ? PdfAClause.Part2_1_3 : PdfAClause.Part1_1_3, am.bkj(1512573143));
+                this.AddClauseError(IsPdfAPart2Or3 ? PdfAClause.Part2_1_3 : PdfAClause.Part1_1_3, am.bkj(1512573143));
                 return;
             }
             // The comparison tries native identity first, then value equality.
             if (!WebAlvetor.ABCpdf14.Atoms.Atom.NativeSame(lastId, firstId) && !lastId.Equals(firstId))
             {
-                this.lfa(IsPdfAPart2Or3 ? PdfAClause.Part2_1_3 : PdfAClause.Part1_1_3, am.bkj(1512573049));
+                this.AddClauseError(IsPdfAPart2Or3 ? PdfAClause.Part2_1_3 : PdfAClause.Part1_1_3, am.bkj(1512573049));
             }
         }
     }
@@ -335,7 +335,7 @@ private void MergeVersion(WebAlvetor.ABCpdf14.Objects.IndirectObject obj)
 /// </summary>
 private bool IsReportable(WebAlvetor.ABCpdf14.Internal.PdfValidation.PdfSpec spec, out bool aboveLevel)
 {
-    return (aboveLevel = spec.Above(ldn, ldu)) || IsPdfAPart2Or3 || IsPdfAPart1 || spec.Above(PdfALevel.Pdf, PdfAObjectDefinitions.PdfVerMax);
+    return (aboveLevel = spec.Above(pdfALevel_, version_)) || IsPdfAPart2Or3 || IsPdfAPart1 || spec.Above(PdfALevel.Pdf, PdfAObjectDefinitions.PdfVerMax);
 }
 
 /// <summary>
@@ -350,7 +350,7 @@ internal void AddWarningForUsing(WebAlvetor.ABCpdf14.Internal.PdfValidation.PdfS
         return;
     }
 
-    AddWarningFormat(format, arg0, arg1, lez(aboveLevel ? am.bkj(1512573380) : am.bkj(1512573424), being ? am.bkj(1512573327) : am.bkj(1512573360), arg10, pdfSpec.ToString(ldn, !aboveLevel)));
+    AddWarningFormat(format, arg0, arg1, FormatString(aboveLevel ? am.bkj(1512573380) : am.bkj(1512573424), being ? am.bkj(1512573327) : am.bkj(1512573360), arg10, pdfSpec.ToString(pdfALevel_, !aboveLevel)));
 }
 
 internal void AddWarningForContaining(WebAlvetor.ABCpdf14.Internal.PdfValidation.PdfSpec pdfSpec, string format, int arg0, string arg1, string arg10)
@@ -361,17 +361,17 @@ internal void AddWarningForContaining(WebAlvetor.ABCpdf14.Internal.PdfValidation
         return;
     }
 
-    AddWarningFormat(format, arg0, arg1, lez(aboveLevel ? am.bkj(1512573259) : am.bkj(1512573288), arg10, pdfSpec.ToString(ldn, !aboveLevel)));
+    AddWarningFormat(format, arg0, arg1, FormatString(aboveLevel ? am.bkj(1512573259) : am.bkj(1512573288), arg10, pdfSpec.ToString(pdfALevel_, !aboveLevel)));
 }
 
 internal void AddTypeError(WebAlvetor.ABCpdf14.Internal.PdfValidation.ObjectDef def, string format, string formatArg, PdfAClause clause, WebAlvetor.ABCpdf14.Objects.IndirectObject obj)
 {
-    AddErrorFormat(clause, format ?? am.bkj(1512573316), obj.ID, formatArg, lez(am.bkj(1512827543), def.TypeName));
+    AddErrorFormat(clause, format ?? am.bkj(1512573316), obj.ID, formatArg, FormatString(am.bkj(1512827543), def.TypeName));
 }
 
 internal static string GetFormat(string typeName)
 {
-    return lez(am.bkj(1512573240), typeName);
+    return FormatString(am.bkj(1512573240), typeName);
 }
 
 /// <summary>
@@ -380,7 +380,7 @@ internal static string GetFormat(string typeName)
 internal static string GetEntryFormat(out string outFormat, string typeName)
 {
     outFormat = GetFormat(typeName);
-    return lez(am.bkj(1512576351), typeName);
+    return FormatString(am.bkj(1512576351), typeName);
 }
 
 /// <summary>
@@ -390,11 +390,11 @@ internal static string GetEntryFormat(string format, string formatArg)
 {
     if (formatArg != null)
     {
-        return lez(format, am.bkj(1513025720), formatArg + am.bkj(1512573197), am.bkj(1512573214));
+        return FormatString(format, am.bkj(1513025720), formatArg + am.bkj(1512573197), am.bkj(1512573214));
     }
     else
     {
-        return lez(format, am.bkj(1512573204), string.Empty, am.bkj(1512573214));
+        return FormatString(format, am.bkj(1512573204), string.Empty, am.bkj(1512573214));
     }
 }
 
@@ -434,7 +434,7 @@ protected struct Cache
     public Cache(PdfAValidator validator)
     {
         this.Invoke = new WebAlvetor.ABCpdf14.Internal.ManagedResource.ManagedResourceManager.InvokeDelegate(validator.Invoke);
-        this.ResolveObj = new ResolverBase.ResolveObjDelegate(validator.lez);
+        this.ResolveObj = new ResolverBase.ResolveObjDelegate(validator.ResolveObj);
         this.DefList = new System.Collections.Generic.List<WebAlvetor.ABCpdf14.Internal.PdfValidation.ItemDef>();
         this.emptyResources = null;
     }

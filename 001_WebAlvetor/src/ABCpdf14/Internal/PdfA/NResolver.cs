@@ -163,7 +163,7 @@ public override WebAlvetor.ABCpdf14.Atoms.DictAtom Resources
         }
     }
 
-public ResourceResolver(ResolverBase.ResolveObjDelegate resolveObj, WebAlvetor.ABCpdf14.Atoms.DictAtom resources, int id, string path, ResourceResolver fallback) : base(resolveObj)
+public ResourceResolver(ResolverBase.ResolveObjDelegate resolveObj, WebAlvetor.ABCpdf14.Atoms.DictAtom resources, int id, string path, ResourceResolver fallback = null) : base(resolveObj)
     {
         this.resources.Dict = resources;
         this.resources.Id = id;

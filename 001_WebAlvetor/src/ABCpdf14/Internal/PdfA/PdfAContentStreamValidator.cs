@@ -631,7 +631,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             }
             else
             {
-                resolver = Resources;
+                resolver = (ResolverBase)Resources;
                 GetVal().AddDoFormXObject(vObj, resolver.Id, resolver.Path, resolver.Resources, _useColor);
             }
 
@@ -667,7 +667,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 return null;
             }
 
-            if (op == ContentOperator.D1)
+            if (op == ContentOperator.SetGlyphWidthBounds)
             {
                 _hasGlyphMetrics = 2;
             }

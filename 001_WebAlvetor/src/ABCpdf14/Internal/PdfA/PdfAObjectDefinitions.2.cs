@@ -15,58 +15,58 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 		private static PdfSpec Pdf17Spec() { return new PdfSpec(1, 7); }
 		private static PdfSpec Pdf17Ext3Spec() { return new PdfSpec(1, 7, 3); }
 		private static PdfSpec Pdf17Ext5Spec() { return new PdfSpec(1, 7, 5); }
-		private static PdfSpec Pdf20Spec() { return new PdfSpec(2); }
+		private static PdfSpec Pdf20Spec() { return new PdfSpec(2, 0); }
 
 
-		public static PdfVer PdfVerMax { get { return new PdfVer(2); } }
+		public static PdfVer PdfVerMax { get { return new PdfVer(2, 0); } }
 
 		/// <summary>
-		/// Bundles a caller-supplied definition list with the shared lists lcg and lch; a null or
+		/// Bundles a caller-supplied definition list with the shared lists firstItemDefs and secondItemDefs; a null or
 		/// empty list is dropped, so the result then has two entries instead of three.
 		/// </summary>
 		private static System.Collections.Generic.KeyValuePair<string, ItemDef>[][] DefsSet1(System.Collections.Generic.KeyValuePair<string, ItemDef>[] a) {
 			if (a != null && a.Length != 0)
-				return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { a, lcg, lch };
-			return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { lcg, lch };
+				return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { a, firstItemDefs, secondItemDefs };
+			return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { firstItemDefs, secondItemDefs };
 		}
 
 		/// <summary>
-		/// Same shape as DefsSet1 but pairs lcg with lci; the caller's list, when present, is
+		/// Same shape as DefsSet1 but pairs firstItemDefs with thirdItemDefs; the caller's list, when present, is
 		/// always placed first.
 		/// </summary>
 		private static System.Collections.Generic.KeyValuePair<string, ItemDef>[][] DefsSet2(System.Collections.Generic.KeyValuePair<string, ItemDef>[] a) {
 			if (a != null && a.Length != 0)
-				return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { a, lcg, lci };
-			return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { lcg, lci };
+				return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { a, firstItemDefs, thirdItemDefs };
+			return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { firstItemDefs, thirdItemDefs };
 		}
 
 		/// <summary>
-		/// Uses lcl and lcn in place of the lcg pair; a null or empty argument yields only those
+		/// Uses fourthItemDefs and sixthItemDefs in place of the firstItemDefs pair; a null or empty argument yields only those
 		/// two lists.
 		/// </summary>
 		private static System.Collections.Generic.KeyValuePair<string, ItemDef>[][] DefsSet3(System.Collections.Generic.KeyValuePair<string, ItemDef>[] a) {
 			if (a != null && a.Length != 0)
-				return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { a, lcl, lcn };
-			return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { lcl, lcn };
+				return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { a, fourthItemDefs, sixthItemDefs };
+			return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { fourthItemDefs, sixthItemDefs };
 		}
 
 		/// <summary>
-		/// Adds lco ahead of lcl and lcn, giving four lists with a non-empty argument and three
+		/// Adds seventhItemDefs ahead of fourthItemDefs and sixthItemDefs, giving four lists with a non-empty argument and three
 		/// without.
 		/// </summary>
 		private static System.Collections.Generic.KeyValuePair<string, ItemDef>[][] DefsSet4(System.Collections.Generic.KeyValuePair<string, ItemDef>[] a) {
 			if (a != null && a.Length != 0)
-				return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { a, lco, lcl, lcn };
-			return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { lco, lcl, lcn };
+				return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { a, seventhItemDefs, fourthItemDefs, sixthItemDefs };
+			return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { seventhItemDefs, fourthItemDefs, sixthItemDefs };
 		}
 		
 		/// <summary>
-		/// Like DefsSet4 but with lcm in place of lcl, keeping lco first and lcn last.
+		/// Like DefsSet4 but with fifthItemDefs in place of fourthItemDefs, keeping seventhItemDefs first and sixthItemDefs last.
 		/// </summary>
 		private static System.Collections.Generic.KeyValuePair<string, ItemDef>[][] DefsSet5(System.Collections.Generic.KeyValuePair<string, ItemDef>[] a) {
 			if (a != null && a.Length != 0)
-				return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { a, lco, lcm, lcn };
-			return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { lco, lcm, lcn };
+				return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { a, seventhItemDefs, fifthItemDefs, sixthItemDefs };
+			return new System.Collections.Generic.KeyValuePair<string, ItemDef>[][] { seventhItemDefs, fifthItemDefs, sixthItemDefs };
 		}
 
 		/// <summary>

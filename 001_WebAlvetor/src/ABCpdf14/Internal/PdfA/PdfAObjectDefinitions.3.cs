@@ -152,46 +152,46 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		/// </summary>
 		private static ItemDef ArrayItem(ItemDef element)
 		{
-			return ArrayDef.NewItemDef(PdfSpecDef, ItemFlags.None, new ArrayDef.Subdef(-1, new ItemDef[] { element }));
+			return PdfValidation.ArrayDef.NewItemDef(PdfSpecDef, ItemFlags.None, new ArrayDef.Subdef(-1, new ItemDef[] { element }));
 		}
 
 		private static ItemDef ArrayItem(PdfSpec spec, ItemDef element)
 		{
-			return ArrayDef.NewItemDef(spec, ItemFlags.None, new ArrayDef.Subdef(-1, new ItemDef[] { element }));
+			return PdfValidation.ArrayDef.NewItemDef(spec, ItemFlags.None, new ArrayDef.Subdef(-1, new ItemDef[] { element }));
 		}
 
 		private static ItemDef RequiredArrayItem(ItemDef element)
 		{
-			return ArrayDef.NewItemDef(PdfSpecDef, ItemFlags.Required, new ArrayDef.Subdef(-1, new ItemDef[] { element }));
+			return PdfValidation.ArrayDef.NewItemDef(PdfSpecDef, ItemFlags.Required, new ArrayDef.Subdef(-1, new ItemDef[] { element }));
 		}
 
 		private static ItemDef RequiredArrayItem(PdfSpec spec, ItemDef element)
 		{
-			return ArrayDef.NewItemDef(spec, ItemFlags.Required, new ArrayDef.Subdef(-1, new ItemDef[] { element }));
+			return PdfValidation.ArrayDef.NewItemDef(spec, ItemFlags.Required, new ArrayDef.Subdef(-1, new ItemDef[] { element }));
 		}
 
-		private static ItemDef ArrayItem(ItemFlags flags, int count, ItemDef[] items)
+		private static ItemDef ArrayItem(ItemFlags flags, int count, params ItemDef[] items)
 		{
-			return ArrayDef.NewItemDef(PdfSpecDef, flags, new ArrayDef.Subdef(count, items));
+			return PdfValidation.ArrayDef.NewItemDef(PdfSpecDef, flags, new ArrayDef.Subdef(count, items));
 		}
 
 		private static ItemDef ArrayItem(PdfSpec spec, ItemFlags flags, int count, ItemDef[] items)
 		{
-			return ArrayDef.NewItemDef(spec, flags, new ArrayDef.Subdef(count, items));
+			return PdfValidation.ArrayDef.NewItemDef(spec, flags, new ArrayDef.Subdef(count, items));
 		}
 
 		/// <summary>
 		/// Here the first item is given apart from the rest, for arrays whose leading element is
 		/// defined differently from the elements that follow it.
 		/// </summary>
-		private static ItemDef ArrayItem(ItemFlags flags, ItemDef first, ItemDef[] items)
+		private static ItemDef ArrayItem(ItemFlags flags, ItemDef first, params ItemDef[] items)
 		{
-			return ArrayDef.NewItemDef(PdfSpecDef, flags, new ArrayDef.Subdef(first, items));
+			return PdfValidation.ArrayDef.NewItemDef(PdfSpecDef, flags, new ArrayDef.Subdef(first, items));
 		}
 
 		private static ItemDef ArrayItem(PdfSpec spec, ItemFlags flags, ItemDef first, ItemDef[] items)
 		{
-			return ArrayDef.NewItemDef(spec, flags, new ArrayDef.Subdef(first, items));
+			return PdfValidation.ArrayDef.NewItemDef(spec, flags, new ArrayDef.Subdef(first, items));
 		}
 
 		private static DictDef DictType(PdfObjectType type, string name, KeyValuePair<string, ItemDef>[] entries)
@@ -199,7 +199,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			return new DictDef(PdfSpecDef, type, name, DictFlags.None, (DefSignal[])null, (ItemDef)null, (ItemDef)null, entries);
 		}
 
-		private static DictDef DictType(PdfSpec spec, PdfObjectType type, string name, KeyValuePair<string, ItemDef>[] entries)
+		private static DictDef DictType(PdfSpec spec, PdfObjectType type, string name, params KeyValuePair<string, ItemDef>[] entries)
 		{
 			return new DictDef(spec, type, name, DictFlags.None, (DefSignal[])null, (ItemDef)null, (ItemDef)null, entries);
 		}

@@ -80,17 +80,17 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
     /// </summary>
     private static DictDef StringKeyedTreeDef(PdfSpec spec, PdfObjectType type, string capTypeName, ItemDef valueDef)
     {
-      return DictDef(spec, type, capTypeName,
+      return DictType(spec, type, capTypeName,
         EntryDef("BM",
-            ArrayDef(ItemFlags.Required, 2, StringDef.RequiredString)
+            ArrayItem(ItemFlags.Required, 2, StringDef.RequiredString)
               .AddSignalConstraint(-1, ConstraintFlags.DisallowedIfSignaled)
             ),
         EntryDef("SMask",
-            ArrayDef(OptionalObjectDef(type, ItemFlags.Required | ItemFlags.IsRef | ItemFlags.IsTreeChild))
+            ArrayItem(Ref(type, ItemFlags.Required | ItemFlags.IsRef | ItemFlags.IsTreeChild))
               .AddExistenceSignal(0)
             ),
         EntryDef("ca",
-            ArrayDef(ItemFlags.Required, NumberDef.RequiredNonNegativeEvenInteger, StringDef.RequiredString, valueDef)
+            ArrayItem(ItemFlags.Required, NumberDef.RequiredNonNegativeEvenInteger, StringDef.RequiredString, valueDef)
               .AddSignalConstraint(0, ConstraintFlags.DisallowedIfSignaled)
             ));
     }
@@ -101,17 +101,17 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
     /// </summary>
     private static DictDef IntegerKeyedTreeDef(PdfObjectType type, string capTypeName, ItemDef valueDef)
     {
-      return DictDef(PdfSpecDef, type, capTypeName,
+      return DictType(PdfSpecDef, type, capTypeName,
         EntryDef("BM",
-            ArrayDef(ItemFlags.Required, 2, NumberDef.RequiredInteger)
+            ArrayItem(ItemFlags.Required, 2, NumberDef.RequiredInteger)
               .AddSignalConstraint(-1, ConstraintFlags.DisallowedIfSignaled)
             ),
         EntryDef("SMask",
-            ArrayDef(OptionalObjectDef(type, ItemFlags.Required | ItemFlags.IsRef | ItemFlags.IsTreeChild))
+            ArrayItem(Ref(type, ItemFlags.Required | ItemFlags.IsRef | ItemFlags.IsTreeChild))
               .AddExistenceSignal(0)
             ),
         EntryDef("",
-            ArrayDef(ItemFlags.Required, NumberDef.RequiredNonNegativeEvenInteger, NumberDef.RequiredInteger, valueDef)
+            ArrayItem(ItemFlags.Required, NumberDef.RequiredNonNegativeEvenInteger, NumberDef.RequiredInteger, valueDef)
               .AddSignalConstraint(0, ConstraintFlags.DisallowedIfSignaled)
             ));
     }
@@ -163,32 +163,32 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
     private static KeyValuePair<string, ItemDef> EntryDef(string entryKey, PdfObjectType subtype, ItemFlags flags)
     {
-      return new KeyValuePair<string, ItemDef>(entryKey, OptionalObjectDef(subtype, flags));
+      return new KeyValuePair<string, ItemDef>(entryKey, Ref(subtype, flags));
     }
 
     private static KeyValuePair<string, ItemDef> EntryDef(string entryKey, PdfSpec spec, PdfObjectType subtype, ItemFlags flags)
     {
-      return new KeyValuePair<string, ItemDef>(entryKey, OptionalObjectDef(spec, subtype, flags));
+      return new KeyValuePair<string, ItemDef>(entryKey, Ref(spec, subtype, flags));
     }
 
     private static KeyValuePair<string, ItemDef> EntryDef(string entryKey, PdfObjectType subtype)
     {
-      return new KeyValuePair<string, ItemDef>(entryKey, OptionalObjectDef(subtype));
+      return new KeyValuePair<string, ItemDef>(entryKey, Ref(subtype));
     }
 
     private static KeyValuePair<string, ItemDef> EntryDef(string entryKey, PdfSpec spec, PdfObjectType subtype)
     {
-      return new KeyValuePair<string, ItemDef>(entryKey, OptionalObjectDef(spec, subtype));
+      return new KeyValuePair<string, ItemDef>(entryKey, Ref(spec, subtype));
     }
 
     private static KeyValuePair<string, ItemDef> RequiredEntryDef(string entryKey, PdfObjectType subtype)
     {
-      return new KeyValuePair<string, ItemDef>(entryKey, RequiredObjectDef(subtype));
+      return new KeyValuePair<string, ItemDef>(entryKey, RequiredRef(subtype));
     }
 
     private static KeyValuePair<string, ItemDef> RequiredEntryDef(string entryKey, PdfSpec spec, PdfObjectType subtype)
     {
-      return new KeyValuePair<string, ItemDef>(entryKey, RequiredObjectDef(spec, subtype));
+      return new KeyValuePair<string, ItemDef>(entryKey, RequiredRef(spec, subtype));
     }
 
     private static ItemDef RequiredNameSetDef(params KeyValuePair<string, NameDef.EnumDef>[] values)
@@ -205,7 +205,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
               NameDef.NewItemDef(PdfSpecDef,
                 ItemFlags.Required | ItemFlags.AbortIfInvalid,
                 null,
-                NameEnumDef(maxPermitted)));
+                EnumValue(maxPermitted)));
     }
 
     private static KeyValuePair<string, ItemDef> EntryDef(string entryKey, string maxPermitted)
@@ -214,7 +214,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
               NameDef.NewItemDef(PdfSpecDef,
                 ItemFlags.AbortIfInvalid,
                 null,
-                NameEnumDef(maxPermitted)));
+                EnumValue(maxPermitted)));
     }
 
     /// <summary>
@@ -242,7 +242,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
       return NameDef.NewItemDef(PdfSpecDef,
           ItemFlags.Required | ItemFlags.AbortIfInvalid,
                 null,
-                NameEnumDef(maxPermitted));
+                EnumValue(maxPermitted));
     }
 
     private static ItemDef RequiredNameDef(params KeyValuePair<string, NameDef.EnumDef>[] values)
@@ -351,52 +351,52 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
     #region Definition API
     public static void Init()
     {
-      // A non-null lcr means the sorted type table has already been built, so repeated calls do
+      // A non-null objectTypes means the sorted type table has already been built, so repeated calls do
       // nothing.
-      if (lcr != null)
+      if (objectTypes != null)
         return;
 
-      // GetDef binary-searches this copy of the types, so the entries of lcp must already be in
-      // ascending type order for the result to line up with lcp.
-      var sorted = new PdfObjectType[lcp.Length];
+      // GetDef binary-searches this copy of the types, so the entries of objectDefs must already be in
+      // ascending type order for the result to line up with objectDefs.
+      var sorted = new PdfObjectType[objectDefs.Length];
 
-      for (var i = 0; i < lcp.Length; i++)
-        sorted[i] = lcp[i].Type;
+      for (var i = 0; i < objectDefs.Length; i++)
+        sorted[i] = objectDefs[i].Type;
 
       // The barrier keeps the filling of the sorted array from being reordered after its
-      // publication, so a thread that sees lcr non-null also sees every element set.
+      // publication, so a thread that sees objectTypes non-null also sees every element set.
       Thread.MemoryBarrier();
 
-      lcr = sorted;
+      objectTypes = sorted;
 
-      // This runs after lcr is assigned because GetDef searches lcr. Every type in lcq must have
-      // an entry in lcp.
-      for (var i = 0; i < lcq.Length; i++)
-        lcq[i].Definition = GetDef(lcq[i].Type);
+      // This runs after objectTypes is assigned because GetDef searches objectTypes. Every type in entries must have
+      // an entry in objectDefs.
+      for (var i = 0; i < entries.Length; i++)
+        entries[i].Definition = GetDef(entries[i].Type);
     }
 
     /// <summary>
     /// Returns the definition for a type. Init must have run first, and the type must be present,
-    /// because a miss gives a negative BinarySearch result, which then fails as an index into lcp.
+    /// because a miss gives a negative BinarySearch result, which then fails as an index into objectDefs.
     /// </summary>
     public static ObjectDef GetDef(PdfObjectType type)
     {
-      var index = Array.BinarySearch(lcr, type);
+      var index = Array.BinarySearch(objectTypes, type);
 
-      return lcp[index];
+      return objectDefs[index];
     }
 
     /// <summary>
-    /// Finds the first lcq entry whose CapTypeName starts the message and is followed by a space
+    /// Finds the first entries entry whose CapTypeName starts the message and is followed by a space
     /// and a digit. For example, with the name "Font", "Font 3 ..." matches but "Fonts 3" does not.
     /// The match records the name span as 0 to the name length. Messages that match nothing get
     /// group 0.
     /// </summary>
     public static MessageInfo GetMessage(string message)
     {
-      for (var i = 0; i < lcq.Length; i++)
+      for (var i = 0; i < entries.Length; i++)
       {
-        var typeName = lcq[i].Definition.CapTypeName;
+        var typeName = entries[i].Definition.CapTypeName;
 
         // The name needs at least two more characters after it, for the space and the digit, so
         // the indexing below stays in range.
@@ -407,7 +407,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
               (message[typeName.Length + 1] >= '0' && message[typeName.Length + 1] <= '9')
             )
           {
-            return new MessageInfo(message, lcq[i].GroupId, lcq[i].Order, 0, typeName.Length);
+            return new MessageInfo(message, entries[i].GroupId, entries[i].Order, 0, typeName.Length);
           }
         }
       }
@@ -585,19 +585,19 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
     {
       return new KeyValuePair<string, ItemDef>("Type",
               NameDef.NewItemDef(PdfSpecDef, ItemFlags.AbortIfInvalid, null,
-                NameEnumDef(maxPermitted)));
+                EnumValue(maxPermitted)));
     }
 
     private static KeyValuePair<string, ItemDef> RequiredTypeDef(string maxPermitted)
     {
       return new KeyValuePair<string, ItemDef>("Type",
               NameDef.NewItemDef(PdfSpecDef, ItemFlags.Required | ItemFlags.AbortIfInvalid, null,
-                NameEnumDef(maxPermitted)));
+                EnumValue(maxPermitted)));
     }
 
     private static ItemDef RequiredNameDef(ItemFlags flags, string maxPermitted)
     {
-      return NameDef.NewItemDef(PdfSpecDef, ItemFlags.Required | ItemFlags.AbortIfInvalid | flags, null, NameEnumDef(maxPermitted));
+      return NameDef.NewItemDef(PdfSpecDef, ItemFlags.Required | ItemFlags.AbortIfInvalid | flags, null, EnumValue(maxPermitted));
     }
 
     #endregion
