@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
 using WebAlvetor.ABCpdf.Crypto;
+using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Internal;
 using Xunit;
 
@@ -20,13 +21,14 @@ namespace WebAlvetor.Tests
 
 			SignedCms read = new SignedCms(new ContentInfo(checkedContent), true);
 			read.Decode(cms.Encode());
-			SignatureProperties properties = new SignatureProperties("adbe.pkcs7.detached", DateTime.Now);
+			// The sub-filter is named by the key the code reads a detached PKCS#7 signature under.
+			SignatureProperties properties = new SignatureProperties(am.bkj(1512969802), DateTime.Now);
 			properties.CertificatesFromUser = new CertificateCache(trusted);
 			new SignedCMSValidator(properties).Analyse(read);
 			return properties;
 		}
 
-		[Fact(Skip = "does not run here: the signature sub-filter names are hidden strings, so SignatureProperties refuses every sub-filter")]
+		[Fact]
 		public void SignatureFromTrustedChainValidates()
 		{
 			X509Certificate2 root = CertificateChainTests.MakeRoot("Test Root");
@@ -39,7 +41,7 @@ namespace WebAlvetor.Tests
 			Assert.Equal("Signer", properties.Name);
 		}
 
-		[Fact(Skip = "does not run here: the signature sub-filter names are hidden strings, so SignatureProperties refuses every sub-filter")]
+		[Fact]
 		public void ChangedContentIsReportedModified()
 		{
 			X509Certificate2 root = CertificateChainTests.MakeRoot("Test Root");
@@ -47,7 +49,7 @@ namespace WebAlvetor.Tests
 			Assert.True(properties.IsModified);
 		}
 
-		[Fact(Skip = "does not run here: the signature sub-filter names are hidden strings, so SignatureProperties refuses every sub-filter")]
+		[Fact]
 		public void ChainToUnknownRootIsNotTrusted()
 		{
 			X509Certificate2 root = CertificateChainTests.MakeRoot("Test Root");
