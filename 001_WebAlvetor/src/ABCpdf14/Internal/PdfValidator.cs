@@ -15,7 +15,7 @@ namespace WebAlvetor.ABCpdf14.Internal
     /// disposing any atom or object passed in, so overrides that keep such an argument take over
     /// its disposal.
     /// </summary>
-    abstract class PdfValidator : IDisposable
+    abstract partial class PdfValidator : IDisposable
     {
         protected Doc _doc;
 

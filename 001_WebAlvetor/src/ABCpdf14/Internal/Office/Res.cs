@@ -4,5 +4,11 @@ namespace WebAlvetor.ABCpdf14.Localize {
 	/// </summary>
 	internal static class Res {
 		public const string InvalidPage = "InvalidPage";
+		public const string PdfResourceLimit = "PdfResourceLimit";
+		public const string PdfLocalTransparencyStructureTooMany = "PdfLocalTransparencyStructureTooMany";
+		public const string VerifyParentInlined = "VerifyParentInlined";
+		public const string PdfAUnknownColorSpaceResource = "PdfAUnknownColorSpaceResource";
+		public const string PdfExtGStateNotFoundInResources = "PdfExtGStateNotFoundInResources";
+		public const string TooFarInFile = "TooFarInFile";
 	}
 }

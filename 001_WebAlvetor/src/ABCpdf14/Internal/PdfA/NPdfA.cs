@@ -501,7 +501,7 @@ private struct StreamEntry
 /// <summary>
 /// Bundles the context needed to check one format item.
 /// </summary>
-private sealed class FormatItemCheck
+private sealed partial class FormatItemCheck
 {
     private PdfAValidator validator;
 
@@ -536,7 +536,7 @@ private interface IValue
     bool IsSupported(string name, PdfALevel level, WebAlvetor.ABCpdf14.Internal.PdfValidation.PdfSpec spec);
 }
 
-private sealed class FormatItemState
+private sealed partial class FormatItemState
 {
     private PdfAValidator validator;
 

@@ -5,6 +5,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
     using WebAlvetor.ABCpdf14.Internal.Render;
     using WebAlvetor.ABCpdf14.Objects;
     using GraphicsState = WebAlvetor.ABCpdf14.Internal.Render.GraphicsState;
+    using Res = WebAlvetor.ABCpdf14.Localize.Res;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;

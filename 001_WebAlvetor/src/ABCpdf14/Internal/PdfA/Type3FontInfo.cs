@@ -8,7 +8,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 	/// Glyph widths of one Type 3 font keyed by glyph name; WidthsInconsistent is a flag for
 	/// callers to set.
 	/// </summary>
-	internal sealed class Type3FontInfo
+	internal sealed partial class Type3FontInfo
 	{
 		public FormatObjectDef<DictDef> Def;
 

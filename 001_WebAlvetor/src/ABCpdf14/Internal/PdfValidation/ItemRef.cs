@@ -14,9 +14,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfValidation
 
         public ItemRef(PdfSpec pdfSpec,
                        PdfObjectType type,
-                       ItemFlags flags,
-                       Signal[] signals,
-                       Constraint[] constraints) : base(flags, signals, constraints)
+                       ItemFlags flags = ItemFlags.None,
+                       Signal[] signals = null,
+                       Constraint[] constraints = null) : base(flags, signals, constraints)
         {
             this.pdfSpec = pdfSpec;
             this.type = type;

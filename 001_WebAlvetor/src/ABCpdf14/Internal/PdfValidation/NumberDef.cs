@@ -238,7 +238,7 @@ internal sealed class NumberDef : ObjectDef
 		return new ObjectItemDef(new NumberDef(pdfSpec, typeName, numFlags, offset, factor, lowerLimit, upperLimit, 0, -1, 0, enumValues), flags);
 	}
 
-	public static ItemDef NewItemDef(PdfSpec pdfSpec, ItemFlags flags, NumberFlags numFlags, double offset, double factor, double lowerLimit, double upperLimit, int setBits, int clearBits, int exclusiveBits, params KeyValuePair<double, EnumDef>[] enumValues)
+	public static ItemDef NewItemDef(PdfSpec pdfSpec, ItemFlags flags, NumberFlags numFlags, double offset, double factor, double lowerLimit = double.NaN, double upperLimit = double.NaN, int setBits = 0, int clearBits = -1, int exclusiveBits = 0, params KeyValuePair<double, EnumDef>[] enumValues)
 	{
 		return new ObjectItemDef(new NumberDef(pdfSpec, "Number", numFlags, offset, factor, lowerLimit, upperLimit, setBits, clearBits, exclusiveBits, enumValues), flags);
 	}
