@@ -19,37 +19,37 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		/// Runs one full validation pass over the loaded document; pendingItems holds stream items
 		/// kept between calls, and on exit unreferenced ones are released.
 		/// </summary>
-		private void lez(List<apx> pendingItems)
+		private void lez(List<StreamEntry> pendingItems)
 		{
 			apr scope=new apr();
 			scope.lgb=pendingItems;
 			// Contexts left from an earlier run must be dropped before anything is queued, or
 			// objects would be validated against stale definitions.
 			ClearValidation();
-			foreach(ValidationObject cleared in lek.Values)
+			foreach(ValidationObject cleared in ValidationObjects.Values)
 				cleared.ClearContext();
 			ValidationObject resolved;
 			ObjectDef objectDef=null;
 			bool resolveFlag=false;
 			int rootId=_doc.Root;
 			ValidationObject catalog=ResolveObj(rootId,null,ref resolveFlag);
-			lez(catalog.Object);
+			MergeVersion(catalog.Object);
 			// A document with no pages is reported and validation stops here, since the content
 			// stream validator needs a first page to start from.
 			if(_doc.PageCount<=0)
 			{
-				lfa(PdfAClause.None,am.bkj(1512576948));
+				AddClauseError(PdfAClause.None,am.bkj(1512576948));
 				return;
 			}
 			Page firstPage=_doc.ObjectSoup[_doc.Page] as Page;
 			if(firstPage==null)
 			{
-				lfa(PdfAClause.None,am.bkj(1512576926));
+				AddClauseError(PdfAClause.None,am.bkj(1512576926));
 				return;
 			}
 			// The content stream validator is built from the first page and reused for every
 			// contents and content stream below; it is disposed near the end.
-			ley=new PdfAContentStreamValidator(firstPage);
+			contentStreamValidator=new PdfAContentStreamValidator(firstPage);
 			bool hasOutputIntent=false;
 			if((IsPdfAPart2Or3||IsPdfAPart1))
 			{
@@ -90,7 +90,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// Without the tested condition or below version 1.5 the catalog is queued directly;
 			// otherwise validation starts from the trailer or xref stream so its entries are
 			// checked too.
-			if(!led||ldu.MajorVersion<1||ldu.MajorVersion==1&&ldu.MinorVersion<5)
+			if(!bSigFlagsExist||version_.MajorVersion<1||version_.MajorVersion==1&&version_.MinorVersion<5)
 			{
 				catalog.AddContext(new ValidationContext(PdfAObjectDefinitions.GetDef(PdfObjectType.Catalog),new ObjectAndAtom(catalog.Object,catalog.Atom)));
 				EnqueueValidation(catalog,resolveFlag);
@@ -99,7 +99,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			{
 				StreamObject trailer=_doc.ObjectSoup.GetTrailer(_cache.Invoke);
 				if(trailer==null)
-					lfa(PdfAClause.None,am.bkj(1512576786));
+					AddClauseError(PdfAClause.None,am.bkj(1512576786));
 				else
 				{
 					xrefObject=new ValidationObject(trailer);
@@ -115,10 +115,10 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				if(rootRefId==0||rootRefId!=rootId)
 				{
 					if(catalog==null)
-						lfa(PdfAClause.None,am.bkj(1512575910));
+						AddClauseError(PdfAClause.None,am.bkj(1512575910));
 					else
 					{
-						lfa(PdfAClause.None,am.bkj(1512576203));
+						AddClauseError(PdfAClause.None,am.bkj(1512576203));
 						catalog.AddContext(new ValidationContext(PdfAObjectDefinitions.GetDef(PdfObjectType.Catalog),new ObjectAndAtom(catalog.Object,catalog.Atom)));
 						EnqueueValidation(catalog,resolveFlag);
 					}
@@ -143,45 +143,45 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				}
 				DequeueValidation();
 			}
-			lez(catalog.Atom as DictAtom,true);
+			AddMetadata(catalog.Atom as DictAtom,true);
 			
 			// Builds a per-object counter table from every font, metadata stream, page contents,
 			// content stream and embedded file, so stream data still needed is known before
 			// cleanup.
-			scope.lgd=new KeyValueList<int,int>(leu.Count);
+			scope.lgd=new KeyValueList<int,int>(streamInfos_.Count);
 			scope.lge=0;
-			for(int fontIndex=0;fontIndex<leu.Count;fontIndex++)
-				lez(scope.lgd,leu[fontIndex].VObj.Object.ID,false);
-			for(int metadataIndex=0;metadataIndex<lev.Count;metadataIndex++)
-				lez(scope.lgd,lev[metadataIndex].VObj.Object.ID,true);
-			for(int contentsIndex=0,contentsCount=leq==null?0:leq.Count;contentsIndex<contentsCount;contentsIndex++)
+			for(int fontIndex=0;fontIndex<streamInfos_.Count;fontIndex++)
+				AddCount(scope.lgd,streamInfos_[fontIndex].VObj.Object.ID,false);
+			for(int metadataIndex=0;metadataIndex<metadataInfos_.Count;metadataIndex++)
+				AddCount(scope.lgd,metadataInfos_[metadataIndex].VObj.Object.ID,true);
+			for(int contentsIndex=0,contentsCount=contentsInfos==null?0:contentsInfos.Count;contentsIndex<contentsCount;contentsIndex++)
 			{
-				ContentsData pageContents=leq[contentsIndex];
+				ContentsData pageContents=contentsInfos[contentsIndex];
 				for(int objectIndex=0;objectIndex<pageContents.Objects.Length;objectIndex++)
-					lez(scope.lgd,pageContents.Objects[objectIndex].ID,true);
+					AddCount(scope.lgd,pageContents.Objects[objectIndex].ID,true);
 			}
-			for(int streamIndex=0,streamCount=ler==null?0:ler.Count;streamIndex<streamCount;streamIndex++)
-				lez(scope.lgd,ler[streamIndex].VObj.Object.ID,true);
-			for(int fileIndex=0,fileCount=les==null?0:les.Count;fileIndex<fileCount;fileIndex++)
-				lez(scope.lgd,les[fileIndex].VObj.Object.ID,true);
+			for(int streamIndex=0,streamCount=contentStreamData==null?0:contentStreamData.Count;streamIndex<streamCount;streamIndex++)
+				AddCount(scope.lgd,contentStreamData[streamIndex].VObj.Object.ID,true);
+			for(int fileIndex=0,fileCount=embeddedPdfAData==null?0:embeddedPdfAData.Count;fileIndex<fileCount;fileIndex++)
+				AddCount(scope.lgd,embeddedPdfAData[fileIndex].VObj.Object.ID,true);
 			
-			scope.lga=new apx.apy();
+			scope.lga=new apy();
 			// The predicate and stream getter share the scope state, so cached decompressed
 			// streams are tracked across the metadata, content and embedded-file stages.
-			scope.lgc=new Predicate<apx>(scope.lga.lhh);
+			scope.lgc=new Predicate<StreamEntry>(scope.lga.lhh);
 			Func<bool?,IndirectObject,DecompressedStream,DecompressedStream> getStream=new Func<bool?,IndirectObject,DecompressedStream,DecompressedStream>(scope.lgf);
 			if(IsPdfAPart2Or3||IsPdfAPart1)
 			{
-				if(lev.Count>0)
+				if(metadataInfos_.Count>0)
 				{
 					DictAtom trailerDict=null;
 					DictAtom infoDict=null;
-					for(int metadataIndex=0;metadataIndex<lev.Count;metadataIndex++)
+					for(int metadataIndex=0;metadataIndex<metadataInfos_.Count;metadataIndex++)
 					{
 						// Called before each item so pending stream items can be trimmed as work
 						// goes on.
-						lez(scope.lgb,scope.lgd,ref scope.lge);
-						MetadataData metadata=lev[metadataIndex];
+						ReleaseUnusedStreams(scope.lgb,scope.lgd,ref scope.lge);
+						MetadataData metadata=metadataInfos_[metadataIndex];
 						// For part 1 the document-level metadata is compared with the Info
 						// dictionary; the trailer and Info are looked up only once, on the first
 						// document-level entry.
@@ -189,7 +189,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						{
 							if(xrefObject!=null)
 								trailerDict=xrefObject.Atom as DictAtom;
-							else if(!led)
+							else if(!bSigFlagsExist)
 							{
 								StreamObject trailer=_doc.ObjectSoup.GetTrailer(_cache.Invoke);
 								if(trailer!=null)
@@ -203,7 +203,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						if(metadata.IsDocLevel)
 						{
 							flags|=1;
-							if(ldn!=DocConformanceTag.None)
+							if(pdfALevel_!=DocConformanceTag.None)
 								flags|=2;
 						}
 						string result=IsPdfAPart3?am.bkj(1512576135):IsPdfAPart2?am.bkj(1512576137):am.bkj(1512576179);
@@ -214,14 +214,14 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							result=metadata.VObj.Object.mIndirectObject.InvokeMethod(ObjectMethod.ValidateXMP,0,flags,result+am.bkj(1512576157));
 						else
 						{
-							string entry1=lez(infoDict,am.bkj(1513011573));
-							string entry2=lez(infoDict,am.bkj(1513011521));
-							string entry3=lez(infoDict,am.bkj(1512992675));
-							string entry4=lez(infoDict,am.bkj(1513011518));
-							string entry5=lez(infoDict,am.bkj(1513011538));
-							string entry6=lez(infoDict,am.bkj(1513011465));
-							string entry7=lez(infoDict,am.bkj(1512991744));
-							string entry8=lez(infoDict,am.bkj(1512991798));
+							string entry1=ResolveString(infoDict,am.bkj(1513011573));
+							string entry2=ResolveString(infoDict,am.bkj(1513011521));
+							string entry3=ResolveString(infoDict,am.bkj(1512992675));
+							string entry4=ResolveString(infoDict,am.bkj(1513011518));
+							string entry5=ResolveString(infoDict,am.bkj(1513011538));
+							string entry6=ResolveString(infoDict,am.bkj(1513011465));
+							string entry7=ResolveString(infoDict,am.bkj(1512991744));
+							string entry8=ResolveString(infoDict,am.bkj(1512991798));
 							// Each Info entry may be pinned by its helper; every handle starts
 							// unallocated and is freed in the finally block even if the native
 							// call throws.
@@ -235,7 +235,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							GCHandle handle8=default(GCHandle);
 							try
 							{
-								result=metadata.VObj.Object.mIndirectObject.InvokeMethod(ObjectMethod.ValidateXMP,0,flags,result+lez(entry1,ref handle1)+am.bkj(1512986946)+lez(entry2,ref handle2)+am.bkj(1512986946)+lez(entry3,ref handle3)+am.bkj(1512986946)+lez(entry4,ref handle4)+am.bkj(1512986946)+lez(entry5,ref handle5)+am.bkj(1512986946)+lez(entry6,ref handle6)+am.bkj(1512986946)+lez(entry7,ref handle7)+am.bkj(1512986946)+lez(entry8,ref handle8));
+								result=metadata.VObj.Object.mIndirectObject.InvokeMethod(ObjectMethod.ValidateXMP,0,flags,result+PinString(entry1,ref handle1)+am.bkj(1512986946)+PinString(entry2,ref handle2)+am.bkj(1512986946)+PinString(entry3,ref handle3)+am.bkj(1512986946)+PinString(entry4,ref handle4)+am.bkj(1512986946)+PinString(entry5,ref handle5)+am.bkj(1512986946)+PinString(entry6,ref handle6)+am.bkj(1512986946)+PinString(entry7,ref handle7)+am.bkj(1512986946)+PinString(entry8,ref handle8));
 							}
 							finally
 							{
@@ -261,7 +261,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						// fetched so its data is available when the result is reported.
 						if(result!=am.bkj(1512576103))
 							getStream.Invoke(null,metadata.VObj.Object,null);
-						lez(result,metadata.IsDocLevel,metadata.VObj);
+						ReportOutputCondition(result,metadata.IsDocLevel,metadata.VObj);
 					}
 				}
 			}
@@ -269,11 +269,11 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			if(IsPdfAPart2Or3||IsPdfAPart1)
 			{
 				fontMap=new Dictionary<string,PdfAContentStreamValidator.FontData>();
-				ley.FontMap=fontMap;
-				ley.DeviceGraySignal=ExistenceSignal.NewGlobal(0);
-				ley.DeviceRGBSignal=ExistenceSignal.NewGlobal(1);
-				ley.DeviceCMYKSignal=ExistenceSignal.NewGlobal(2);
-				ley.UseColor=PdfColorProcessing.Color;
+				contentStreamValidator.FontMap=fontMap;
+				contentStreamValidator.DeviceGraySignal=ExistenceSignal.NewGlobal(0);
+				contentStreamValidator.DeviceRGBSignal=ExistenceSignal.NewGlobal(1);
+				contentStreamValidator.DeviceCMYKSignal=ExistenceSignal.NewGlobal(2);
+				contentStreamValidator.UseColor=PdfColorProcessing.Color;
 			}
 			// Page transparency is only tracked for parts 2 and 3 when no output intent was found.
 			// Values used: 0 checked with no transparency found, 2 transparent, 4 skipped because
@@ -281,15 +281,15 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			SortedDictionary<int,int> pageTransparency=IsPdfAPart2Or3&&!hasOutputIntent?new SortedDictionary<int,int>():null;
 			SortedDictionary<int,int[]> formXObjectPages=null;
 			aqa linker=default(aqa);
-			lew=1;
+			contentStreamBalance=1;
 			objectDef=null;
-			if(leq!=null)
-				for(int contentsIndex=0;contentsIndex<leq.Count;contentsIndex++)
+			if(contentsInfos!=null)
+				for(int contentsIndex=0;contentsIndex<contentsInfos.Count;contentsIndex++)
 				{
-					lez(scope.lgb,scope.lgd,ref scope.lge);
-					lex=contentsIndex;
-					ContentsData contents=leq[contentsIndex];
-					// Each page contents stream is validated once; lex and lew record which list
+					ReleaseUnusedStreams(scope.lgb,scope.lgd,ref scope.lge);
+					imageBalance=contentsIndex;
+					ContentsData contents=contentsInfos[contentsIndex];
+					// Each page contents stream is validated once; imageBalance and contentStreamBalance record which list
 					// and index are in progress.
 					ContentStream stream=contents.NewContentStream(this,getStream);
 					if(stream!=null)
@@ -308,17 +308,17 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 								if(pageDict!=null&&!IsNullResolved(Resolve(pageDict[am.bkj(1512966154)],null)))
 									checkTransparency=false;
 							}
-							ley.CheckTransparency=checkTransparency;
-							ley.GetFormXObjectIds=checkTransparency;
-							ley.GetImageXObjects=checkTransparency;
+							contentStreamValidator.CheckTransparency=checkTransparency;
+							contentStreamValidator.GetFormXObjectIds=checkTransparency;
+							contentStreamValidator.GetImageXObjects=checkTransparency;
 						}
-						ley.Resources=contents.NewResourceResolver(_cache.ResolveObj);
+						contentStreamValidator.Resources=contents.NewResourceResolver(_cache.ResolveObj);
 						if(objectDef==null)
 							objectDef=PdfAObjectDefinitions.GetDef(PdfObjectType.Contents);
-						ley.Validate(objectDef,stream);
+						contentStreamValidator.Validate(objectDef,stream);
 						if(pageTransparency!=null)
 						{
-							if(!ley.CheckTransparency)
+							if(!contentStreamValidator.CheckTransparency)
 							{
 								if(contents.PageId!=0)
 								{
@@ -329,7 +329,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 											pageTransparency.Add(contents.PageIdList[pageIndex],4);
 								}
 							}
-							else if(ley.HasTransparency)
+							else if(contentStreamValidator.HasTransparency)
 							{
 								if(contents.PageIdList==null)
 									pageTransparency.Add(contents.PageId,2);
@@ -342,7 +342,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 								// Pages with no direct transparency record the form XObjects they
 								// use, so a form later found transparent can mark these pages
 								// through the linker.
-								List<int> formIds=ley.FormXObjectIdList;
+								List<int> formIds=contentStreamValidator.FormXObjectIdList;
 								if(contents.PageIdList==null)
 								{
 									pageTransparency.Add(contents.PageId,0);
@@ -362,15 +362,15 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						}
 					}
 				}
-			lew=2;
+			contentStreamBalance=2;
 			// Only Type 3 fonts with consistent widths take part; the glyph description ids are
 			// sorted so each content stream can find its glyphs by binary search.
 			int glyphCount=0;
 			if(IsPdfAPart2Or3||IsPdfAPart1)
-				if(lep!=null)
-					for(int fontIndex=0;fontIndex<lep.Count;fontIndex++)
+				if(type3Fonts!=null)
+					for(int fontIndex=0;fontIndex<type3Fonts.Count;fontIndex++)
 					{
-						Type3FontInfo fontInfo=lep[fontIndex];
+						Type3FontInfo fontInfo=type3Fonts[fontIndex];
 						if(!fontInfo.WidthsInconsistent)
 							glyphCount+=fontInfo.Glyphs.Count;
 					}
@@ -381,9 +381,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				glyphIds=new int[glyphCount];
 				glyphItems=new Type3GlyphItem[glyphCount];
 				int position=0;
-				for(int fontIndex=0;fontIndex<lep.Count;fontIndex++)
+				for(int fontIndex=0;fontIndex<type3Fonts.Count;fontIndex++)
 				{
-					Type3FontInfo type3Info=lep[fontIndex];
+					Type3FontInfo type3Info=type3Fonts[fontIndex];
 					if(!type3Info.WidthsInconsistent)
 						foreach(KeyValuePair<string,Type3FontInfo.Glyph> glyph in type3Info.Glyphs)
 						{
@@ -399,14 +399,14 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// Pass 0 handles page-level streams, pass 1 forms not yet settled, pass 2 the
 			// remainder. Without transparency tracking it starts at 2, and with no streams it
 			// skips the loop entirely.
-			int pass=ler==null?int.MaxValue:pageTransparency==null?2:0;
+			int pass=contentStreamData==null?int.MaxValue:pageTransparency==null?2:0;
 			while(pass<3)
 			{
 				bool repeatPass=false;
-				for(int streamIndex=0;streamIndex<ler.Count;streamIndex++)
+				for(int streamIndex=0;streamIndex<contentStreamData.Count;streamIndex++)
 				{
-					lez(scope.lgb,scope.lgd,ref scope.lge);
-					ContentStreamData streamData=ler[streamIndex];
+					ReleaseUnusedStreams(scope.lgb,scope.lgd,ref scope.lge);
+					ContentStreamData streamData=contentStreamData[streamIndex];
 					int[] formEntry=null;
 					bool transparent=false;
 					if(pass==0)
@@ -420,9 +420,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							check=false;
 						if(formXObjectPages!=null)
 							formXObjectPages.TryGetValue(streamData.VObj.Object.ID,out formEntry);
-						ley.CheckTransparency=check;
-						ley.GetFormXObjectIds=check;
-						ley.GetImageXObjects=check;
+						contentStreamValidator.CheckTransparency=check;
+						contentStreamValidator.GetFormXObjectIds=check;
+						contentStreamValidator.GetImageXObjects=check;
 					}
 					else if(pass==1)
 					{
@@ -445,9 +445,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							if(groupType!=null&&groupType.Text==am.bkj(1513009223))
 								transparent=true;
 						}
-						ley.CheckTransparency=!transparent;
-						ley.GetFormXObjectIds=!transparent;
-						ley.GetImageXObjects=!transparent;
+						contentStreamValidator.CheckTransparency=!transparent;
+						contentStreamValidator.GetFormXObjectIds=!transparent;
+						contentStreamValidator.GetImageXObjects=!transparent;
 					}
 					else if(pageTransparency!=null)
 					{
@@ -458,18 +458,18 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						// Pass 2 skips forms already marked by bit 1 as checked.
 						if(formEntry!=null&&(formEntry[0]&1)==0)
 							continue;
-						ley.CheckTransparency=false;
-						ley.GetFormXObjectIds=false;
-						ley.GetImageXObjects=false;
+						contentStreamValidator.CheckTransparency=false;
+						contentStreamValidator.GetFormXObjectIds=false;
+						contentStreamValidator.GetImageXObjects=false;
 					}
-					lex=streamIndex;
+					imageBalance=streamIndex;
 					ContentStream stream=streamData.NewContentStream(this,getStream);
 					if(stream!=null)
 					{
-						ley.Resources=streamData.NewResourceResolver(_cache.ResolveObj);
-						ley.UseColor=streamData.UseColor;
-						ley.Validate(streamData.Def,stream);
-						if(glyphIds!=null&&ley.HasGlyphMetrics)
+						contentStreamValidator.Resources=streamData.NewResourceResolver(_cache.ResolveObj);
+						contentStreamValidator.UseColor=streamData.UseColor;
+						contentStreamValidator.Validate(streamData.Def,stream);
+						if(glyphIds!=null&&contentStreamValidator.HasGlyphMetrics)
 						{
 							int streamId=streamData.VObj.Object.ID;
 							// Several glyphs may share one description stream, so the matches on
@@ -480,7 +480,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							if(found>=0)
 							{
 								int next=found;
-								double width=ley.GlyphWidth;
+								double width=contentStreamValidator.GlyphWidth;
 								bool mismatch=false;
 								do
 								{
@@ -506,12 +506,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							}
 						}
 					}
-					if(ley.CheckTransparency&&!transparent)
+					if(contentStreamValidator.CheckTransparency&&!transparent)
 					{
-						transparent=ley.HasTransparency;
+						transparent=contentStreamValidator.HasTransparency;
 						// Images are only checked when nothing transparent has been found yet; an
 						// image with a soft mask stream makes the stream transparent.
-						List<PixMap> images=transparent||!ley.GetImageXObjects?null:ley.ImageXObjectList;
+						List<PixMap> images=transparent||!contentStreamValidator.GetImageXObjects?null:contentStreamValidator.ImageXObjectList;
 						if(images!=null)
 							for(int imageIndex=0;imageIndex<images.Count;imageIndex++)
 							{
@@ -528,9 +528,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 									}
 								}
 							}
-						if(!transparent&&formXObjectPages!=null&&ley.GetFormXObjectIds)
+						if(!transparent&&formXObjectPages!=null&&contentStreamValidator.GetFormXObjectIds)
 						{
-							List<int> usedForms=ley.FormXObjectIdList;
+							List<int> usedForms=contentStreamValidator.FormXObjectIdList;
 							if(usedForms!=null)
 								for(int formIndex=0;formIndex<usedForms.Count;formIndex++)
 								{
@@ -598,11 +598,11 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 					{
 						if(formEntry!=null)
 							formEntry[0]|=1;
-						List<int> usedForms=!ley.GetFormXObjectIds?null:ley.FormXObjectIdList;
+						List<int> usedForms=!contentStreamValidator.GetFormXObjectIds?null:contentStreamValidator.FormXObjectIdList;
 						if(streamData.PageIdList==null)
 						{
 							if(streamData.PageId!=0)
-								pageTransparency.Add(streamData.PageId,!ley.CheckTransparency?4:0);
+								pageTransparency.Add(streamData.PageId,!contentStreamValidator.CheckTransparency?4:0);
 							if(usedForms!=null&&usedForms.Count>0)
 								linker.lhj(ref formXObjectPages,usedForms,streamData.PageId==0?streamData.VObj.Object.ID:streamData.PageId,streamData.PageIdList);
 						}
@@ -610,7 +610,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						{
 							for(int pageIndex=0;pageIndex<streamData.PageIdList.Count;pageIndex++)
 							{
-								pageTransparency.Add(streamData.PageIdList[pageIndex],!ley.CheckTransparency?4:0);
+								pageTransparency.Add(streamData.PageIdList[pageIndex],!contentStreamValidator.CheckTransparency?4:0);
 								if(usedForms!=null&&usedForms.Count>0)
 									linker.lhj(ref formXObjectPages,usedForms,streamData.PageId,streamData.PageIdList);
 							}
@@ -635,17 +635,17 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						AddErrorFormat(PdfAClause.Part2_2_10,pageType,pair.Key,null,am.bkj(1512576077));
 					}
 			}
-			lew=0;
+			contentStreamBalance=0;
 			if(glyphIds!=null)
-				for(int fontIndex=0;fontIndex<lep.Count;fontIndex++)
+				for(int fontIndex=0;fontIndex<type3Fonts.Count;fontIndex++)
 				{
-					Type3FontInfo type3Font=lep[fontIndex];
+					Type3FontInfo type3Font=type3Fonts[fontIndex];
 					// Any glyph still present was never matched to a content stream with an equal
 					// width.
 					if(type3Font.WidthsInconsistent||type3Font.Glyphs.Count>0)
 						type3Font.Def.AddErrorFormat(this,IsPdfAPart2Or3?PdfAClause.Part2_2_11_5:PdfAClause.Part1_3_6,am.bkj(1512826973));
 				}
-			if((!IsPdfAPart1)&&les!=null&&les.Count>0)
+			if((!IsPdfAPart1)&&embeddedPdfAData!=null&&embeddedPdfAData.Count>0)
 			{
 				Doc embeddedDoc=null;
 				PdfAValidator embeddedValidator=null;
@@ -658,10 +658,10 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				try
 				{
 					embeddedDoc=new Doc();
-					for(int fileIndex=0;fileIndex<les.Count;fileIndex++)
+					for(int fileIndex=0;fileIndex<embeddedPdfAData.Count;fileIndex++)
 					{
-						lez(scope.lgb,scope.lgd,ref scope.lge);
-						EmbeddedPdfAData embedded=les[fileIndex];
+						ReleaseUnusedStreams(scope.lgb,scope.lgd,ref scope.lge);
+						EmbeddedPdfAData embedded=embeddedPdfAData[fileIndex];
 						DecompressedStream data=getStream.Invoke(false,embedded.VObj.Object,null);
 						if(data==null)
 							ReportStreamRawDataFailure(embedded.VObj.Object);
@@ -753,24 +753,24 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 										}
 									}
 									embeddedValidator=new PdfAValidator(embeddedDoc,level,true);
-									embeddedValidator.ldq=ldq;
+									embeddedValidator.isHighLevel_=isHighLevel_;
 									// The nested validator's error prefix names this embedded
 									// file; any outer prefix is put in front so nested errors show
 									// the full chain.
-									embeddedValidator.ldr=lez(IsPdfAPart2?PdfAClause.Part2_8:PdfAClause.None,lez(fileType,embedded.VObj.Object.ID,null,string.Empty));
-									if(ldr!=null)
-										embeddedValidator.ldr=ldr+am.bkj(1512984653)+embeddedValidator.ldr;
-									embeddedValidator.lds=lds;embeddedValidator.ldt=ldt;
+									embeddedValidator.ddsManfStream_=FormatClauseMessage(IsPdfAPart2?PdfAClause.Part2_8:PdfAClause.None,FormatString(fileType,embedded.VObj.Object.ID,null,string.Empty));
+									if(ddsManfStream_!=null)
+										embeddedValidator.ddsManfStream_=ddsManfStream_+am.bkj(1512984653)+embeddedValidator.ddsManfStream_;
+									embeddedValidator.Messages=Messages;embeddedValidator.AugMessages=AugMessages;
 									embeddedDoc.mDoc.ReadData(data.Data,data.Size,null,0,startRevs,embeddedValidator._cache.Invoke,out error);
 									GC.KeepAlive(embeddedDoc);
 									if(error!=null)
 										AddErrorFormat(IsPdfAPart2?PdfAClause.Part2_8:PdfAClause.None,fileType,embedded.VObj.Object.ID.ToString(NumberFormat)+am.bkj(1512984653),null,error);
 									else
-										embeddedValidator.lez();
+										embeddedValidator.ValidatePending();
 									// The last validator and document are kept for the finally
 									// block to dispose; earlier ones are freed here before the
 									// next file.
-									if(fileIndex+1<les.Count)
+									if(fileIndex+1<embeddedPdfAData.Count)
 									{
 										embeddedValidator.Dispose();
 										embeddedValidator=null;
@@ -789,7 +789,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						embeddedDoc.Dispose();
 				}
 			}
-			lez(scope.lgb,scope.lgd,ref scope.lge);
+			ReleaseUnusedStreams(scope.lgb,scope.lgd,ref scope.lge);
 			if(fontMap!=null)
 			{
 				AtomOrObject font;
@@ -802,7 +802,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						if(font.Object!=null)
 							AddErrorFormat(IsPdfAPart2Or3?PdfAClause.Part2_2_11_4_1:PdfAClause.Part1_3_4,GetFormat(am.bkj(1512967825)),font.Object.ID,null,am.bkj(1512576356));
 						else
-							AddErrorFormat(IsPdfAPart2Or3?PdfAClause.Part2_2_11_4_1:PdfAClause.Part1_3_4,lez(am.bkj(1512576351),am.bkj(1512576312)),font.AtomObjectId,font.AtomObjectPath,am.bkj(1512576356));
+							AddErrorFormat(IsPdfAPart2Or3?PdfAClause.Part2_2_11_4_1:PdfAClause.Part1_3_4,GetEntryFormat(am.bkj(1512576351),am.bkj(1512576312)),font.AtomObjectId,font.AtomObjectPath,am.bkj(1512576356));
 					}
 					else
 					{
@@ -817,7 +817,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							for(int intervalIndex=0;intervalIndex<intervalCount;intervalIndex++)
 								intervals[2*intervalIndex]=fontData.FontCharSet.GetInterval(intervalIndex,out intervals[2*intervalIndex+1]);
 							font=fontData.Font;
-							intervalCount=ley.Page.GetEmbeddedGlyphWidths(ley.FontDecoder,font.FullNameBytes,font.Object,font.Atom,1,intervals,intervalCount,apn.lfw??(apn.lfw=new ManagedDelegate(apn.lfv.lfx)));
+							intervalCount=contentStreamValidator.Page.GetEmbeddedGlyphWidths(contentStreamValidator.FontDecoder,font.FullNameBytes,font.Object,font.Atom,1,intervals,intervalCount,apn.lfw??(apn.lfw=new ManagedDelegate(apn.lfv.lfx)));
 							// A returned count below the number of characters used means some used
 							// glyphs are missing from the embedded font program.
 							if(intervalCount<fontData.FontCharSet.Count)
@@ -825,16 +825,16 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 								if(font.Object!=null)
 									AddErrorFormat(IsPdfAPart2Or3?PdfAClause.Part2_2_11_4_2:PdfAClause.Part1_3_5,GetFormat(am.bkj(1512967825)),font.Object.ID,null,am.bkj(1512576309));
 								else
-									AddErrorFormat(IsPdfAPart2Or3?PdfAClause.Part2_2_11_4_2:PdfAClause.Part1_3_5,lez(am.bkj(1512576351),am.bkj(1512576312)),font.AtomObjectId,font.AtomObjectPath,am.bkj(1512576309));
+									AddErrorFormat(IsPdfAPart2Or3?PdfAClause.Part2_2_11_4_2:PdfAClause.Part1_3_5,GetEntryFormat(am.bkj(1512576351),am.bkj(1512576312)),font.AtomObjectId,font.AtomObjectPath,am.bkj(1512576309));
 							}
 						}
 					}
 				}
 			}
-			if(ley!=null)
+			if(contentStreamValidator!=null)
 			{
-				ley.Dispose();
-				ley=null;
+				contentStreamValidator.Dispose();
+				contentStreamValidator=null;
 			}
 			// Releases pending items whose objects have no entry left in the counter table,
 			// scanning from the end so RemoveAt keeps the lower indices valid, and stops once the
@@ -844,11 +844,11 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				int itemIndex=scope.lgb.Count;
 				while(itemIndex>0)
 				{
-					apx item=scope.lgb[itemIndex-=1];
-					if(item.lhf!=null&&scope.lgd.BinarySearchForKey(item.lhe.ID)<0)
+					StreamEntry item=scope.lgb[itemIndex-=1];
+					if(item.Data!=null&&scope.lgd.BinarySearchForKey(item.Obj.ID)<0)
 					{
-						item.lhf.Release=true;
-						item.lhf.Dispose();
+						item.Data.Release=true;
+						item.Data.Dispose();
 						scope.lgb.RemoveAt(itemIndex);
 						if(--scope.lge<=0)
 							break;
@@ -874,16 +874,16 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			}
 			if(IsPdfAPart1)
 			{
-				int outputIntentId=lem==null?0:lem[0];
+				int outputIntentId=fontsDssExistence==null?0:fontsDssExistence[0];
 				// Part 1: if device colour was signalled, the resources are searched to see
 				// whether device colours were used directly rather than through a default colour
 				// space.
-				bool usesRgb=lez(1),usesCmyk=lez(2),usesGray=lez(0);
+				bool usesRgb=IsGlobalSignaled(1),usesCmyk=IsGlobalSignaled(2),usesGray=IsGlobalSignaled(0);
 				if(usesRgb|usesCmyk|usesGray)
 				{
 					usesRgb=false;usesCmyk=false;usesGray=false;
 					bool bothFound=false;
-					foreach(ValidationObject candidate in lek.Values)
+					foreach(ValidationObject candidate in ValidationObjects.Values)
 					{
 						if(candidate.ResourcesList!=null&&candidate.Object.ID!=outputIntentId)
 						{
@@ -966,12 +966,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 					// Using both device RGB and CMYK cannot match a single output intent, so it is
 					// always reported.
 					if(usesRgb&usesCmyk)
-						lfa(PdfAClause.Part1_2_3_3,am.bkj(1512573617));
+						AddClauseError(PdfAClause.Part1_2_3_3,am.bkj(1512573617));
 					if(usesRgb|usesCmyk|usesGray)
 					{
 						resolved=outputIntentId==0?null:ResolveObj(outputIntentId,null);
 						if(resolved==null)
-							lfa(PdfAClause.Part1_2_3_3,am.bkj(1512573564));
+							AddClauseError(PdfAClause.Part1_2_3_3,am.bkj(1512573564));
 						else
 						{
 							// With only one of RGB or CMYK used, the output intent profile must

@@ -26,7 +26,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 format = format.Substring(index);
             }
 
-            return this.lez(format, new object[] {formatDef.Object.ID, formatDef.FormatArg, String.Empty});
+            return FormatString(format, new object[] {formatDef.Object.ID, formatDef.FormatArg, String.Empty});
         }
 
         private string lfa<DefT>(ref FormatObjectDef<DefT> formatDef, string str) where DefT : ObjectDef
@@ -43,7 +43,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 format = format.Substring(index);
             }
 
-            return this.lez(format, new object[] { formatDef.Object.ID, str, String.Empty });
+            return FormatString(format, new object[] { formatDef.Object.ID, str, String.Empty });
         }
 
         #endregion
@@ -53,7 +53,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         internal bool ValidateObject(ObjectDef def, string format, string formatArg,
             IndirectObject obj, Atom atom, ValidationObject vobj, ValidationObject vobjContainer)
         {
-            def = GetDef(def, new apo(this, null), vobj == null ? null : vobj.Object, atom, null);
+            def = GetDef(def, new ScopeResolver(this, null), vobj == null ? null : vobj.Object, atom, null);
             var context = new ValidationContext(def, ObjectAndAtom.FromValidationObject(atom, vobj));
             var result = ValidateObject(new FormatObjectDef(def, obj, context, format, formatArg),
                 PdfAClause.None, atom, vobj, vobjContainer);
@@ -73,7 +73,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             else if (formatDef.Def.Constraints != null)
             {
                 string constraintVal = null;
-                this.lfb<NullDef, apz>(formatDef, clause, new apz(atom), ref constraintVal, formatDef.Def.Constraints, true);
+                this.ReportDisallowedSignal<NullDef, AtomValue>(formatDef, clause, new AtomValue(atom), ref constraintVal, formatDef.Def.Constraints, true);
 
                 return true;
             }
@@ -92,7 +92,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             if (formatDef.Def.Constraints != null)
             {
                 string constraintVal = null;
-                if (this.lfb<BoolDef, apz>(formatDef, clause, new apz(atom), ref constraintVal, formatDef.Def.Constraints, true))
+                if (this.ReportDisallowedSignal<BoolDef, AtomValue>(formatDef, clause, new AtomValue(atom), ref constraintVal, formatDef.Def.Constraints, true))
                 {
                     return true;
                 }
@@ -100,7 +100,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             if (formatDef.Def.Truth != null && atom.Truth != formatDef.Def.Truth.Value)
             {
                 formatDef.AddErrorFormat(this, clause,
-                    this.lez(am.bkj(1512827543), new object[] { formatDef.Def.Truth.Value ? am.bkj(1512976754) : am.bkj(1512976713) }));
+                    FormatString(am.bkj(1512827543), new object[] { formatDef.Def.Truth.Value ? am.bkj(1512976754) : am.bkj(1512976713) }));
 
                 return false;
             }
@@ -123,7 +123,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             string constraintVal = null;
             if (def.Constraints != null)
             {
-                if (this.lfb<NumberDef, apk>(formatDef, clause, new apk(atom, def.EnumValues), ref constraintVal, def.Constraints, true))
+                if (this.ReportDisallowedSignal<NumberDef, NumberValue>(formatDef, clause, new NumberValue(atom, def.EnumValues), ref constraintVal, def.Constraints, true))
                 {
                     return true;
                 }
@@ -143,7 +143,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
                 if (!(value <= int.MaxValue))
                 {
-                    string message = this.lez(am.bkj(1512827465), new object[] { value, am.bkj(1512827479) });
+                    string message = FormatString(am.bkj(1512827465), new object[] { value, am.bkj(1512827479) });
                     if (IsPdfAPart2Or3)
                     {
                         formatDef.AddErrorFormat(this, PdfAClause.Part2_1_13, message);
@@ -159,7 +159,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 }
                 else if (!(value >= int.MinValue))
                 {
-                    string message = this.lez(am.bkj(1512827465), new object[] { value, am.bkj(1512827431) });
+                    string message = FormatString(am.bkj(1512827465), new object[] { value, am.bkj(1512827431) });
                     if (IsPdfAPart2Or3)
                     {
                         formatDef.AddErrorFormat(this, PdfAClause.Part2_1_13, message);
@@ -178,13 +178,13 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     var intVal = (int)value;
                     if ((intVal & def.SetBits) != def.SetBits || (intVal | def.ClearBits) != def.ClearBits)
                     {
-                        formatDef.AddErrorFormat(this, clause, this.lez(am.bkj(1512827444), new object[] {value}));
+                        formatDef.AddErrorFormat(this, clause, FormatString(am.bkj(1512827444), new object[] {value}));
                     }
 
                     var exclusiveBits = (intVal & def.ExclusiveBits);
                     if (exclusiveBits != 0 && (exclusiveBits & (exclusiveBits - 1)) != 0)
                     {
-                        formatDef.AddErrorFormat(this, clause, this.lez(am.bkj(1512827421), new object[] { value }));
+                        formatDef.AddErrorFormat(this, clause, FormatString(am.bkj(1512827421), new object[] { value }));
                     }
                 }
             }
@@ -203,14 +203,14 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
                     if (def.Offset == 0)
                     {
-                        message = (def.Factor == 1) ? am.bkj(1512827814) : (def.Factor == 2) ? am.bkj(1512827859) : this.lez(am.bkj(1512827849), new object[] {def.Factor});
+                        message = (def.Factor == 1) ? am.bkj(1512827814) : (def.Factor == 2) ? am.bkj(1512827859) : FormatString(am.bkj(1512827849), new object[] {def.Factor});
                     }
                     else
                     {
-                        message = (def.Offset == 1 && def.Factor == 2) ? am.bkj(1512827795) : this.lez(am.bkj(1512827824), new object[] {def.Factor, def.Offset});
+                        message = (def.Offset == 1 && def.Factor == 2) ? am.bkj(1512827795) : FormatString(am.bkj(1512827824), new object[] {def.Factor, def.Offset});
                     }
 
-                    message = this.lez(am.bkj(1512827543), new object[] { message });
+                    message = FormatString(am.bkj(1512827543), new object[] { message });
 
                     if (def.Offset == 0 && def.Factor == 1)
                     {
@@ -245,10 +245,10 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     hadAlreadyCheckedLimitsAndReported = true;
                     string message = !double.IsNaN(def.UpperLimit)
                         ? ((def.LowerLimit == def.UpperLimit && !strict && (numberFlags & NumberFlags.StrictUpperLimit) == 0)
-                            ? this.lez(def.UpperLimit)
-                            : this.lez(am.bkj(1512827706), new object[] {strict ? am.bkj(1513016547) : am.bkj(1512969525), def.LowerLimit, def.UpperLimit, (numberFlags & NumberFlags.StrictUpperLimit) != 0 ? am.bkj(1512984179) : am.bkj(1512969485)})) :
-                        ((def.LowerLimit != 0) ? this.lez(strict ? am.bkj(1512827690) : am.bkj(1512827719), new object[] {def.LowerLimit}) : (strict ? am.bkj(1512827764) : am.bkj(1512827745)));
-                    formatDef.AddErrorFormat(this, clause, this.lez(am.bkj(1512827543), new object[] {message}));
+                            ? FormatNumber(def.UpperLimit)
+                            : FormatString(am.bkj(1512827706), new object[] {strict ? am.bkj(1513016547) : am.bkj(1512969525), def.LowerLimit, def.UpperLimit, (numberFlags & NumberFlags.StrictUpperLimit) != 0 ? am.bkj(1512984179) : am.bkj(1512969485)})) :
+                        ((def.LowerLimit != 0) ? FormatString(strict ? am.bkj(1512827690) : am.bkj(1512827719), new object[] {def.LowerLimit}) : (strict ? am.bkj(1512827764) : am.bkj(1512827745)));
+                    formatDef.AddErrorFormat(this, clause, FormatString(am.bkj(1512827543), new object[] {message}));
                     checked_def = false;
                 }
             }
@@ -267,9 +267,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 if (fails)
                 {
                     string message = !double.IsNaN(def.LowerLimit)
-                        ? this.lez(am.bkj(1512827706), new object[] {(numberFlags & NumberFlags.StrictLowerLimit) != 0 ? am.bkj(1513016547) : am.bkj(1512969525), def.LowerLimit, def.UpperLimit, strict ? am.bkj(1512984179) : am.bkj(1512969485)}) :
-                        ((def.UpperLimit != 0) ? this.lez(strict ? am.bkj(1512827084) : am.bkj(1512827129), new object[] {def.UpperLimit}) : (strict ? am.bkj(1512827118) : am.bkj(1512827675)));
-                    formatDef.AddErrorFormat(this, clause, this.lez(am.bkj(1512827543), new object[] { message }));
+                        ? FormatString(am.bkj(1512827706), new object[] {(numberFlags & NumberFlags.StrictLowerLimit) != 0 ? am.bkj(1513016547) : am.bkj(1512969525), def.LowerLimit, def.UpperLimit, strict ? am.bkj(1512984179) : am.bkj(1512969485)}) :
+                        ((def.UpperLimit != 0) ? FormatString(strict ? am.bkj(1512827084) : am.bkj(1512827129), new object[] {def.UpperLimit}) : (strict ? am.bkj(1512827118) : am.bkj(1512827675)));
+                    formatDef.AddErrorFormat(this, clause, FormatString(am.bkj(1512827543), new object[] { message }));
                     checked_def = false;
                 }
             }
@@ -296,20 +296,20 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                         strb.Append(keys[i].ToString(PdfValidator.NumberFormat));
                     }
 
-                    formatDef.AddErrorFormat(this, clause, this.lez(am.bkj(1512827543), new object[] {strb.ToString()}));
+                    formatDef.AddErrorFormat(this, clause, FormatString(am.bkj(1512827543), new object[] {strb.ToString()}));
 					checked_def = false;
 				}
                 else
                 {
                     var pdfSpec = enumDef.PdfSpec;
-                    if (ObjectDef.NonDefPdfSpecIsAboveAny(in pdfSpec, ldn, ldu))
+                    if (ObjectDef.NonDefPdfSpecIsAboveAny(in pdfSpec, pdfALevel_, version_))
                     {
                         formatDef.AddWarningForUsing(this, enumDef.PdfSpec, value.ToString( PdfValidator.NumberFormat ));
                     }
 
                     if (enumDef.Constraints != null)
                     {
-                        this.lfb<NumberDef, apz>(formatDef, clause, new apz(atom), ref constraintVal, enumDef.Constraints, false);
+                        this.ReportDisallowedSignal<NumberDef, AtomValue>(formatDef, clause, new AtomValue(atom), ref constraintVal, enumDef.Constraints, false);
                     }
                 }
             }
@@ -329,7 +329,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             }
 
             string constraintVal = null;
-            if (formatDef.Def.Constraints != null && this.lfb<StringDef, apw>( formatDef, clause, new apw(atom), ref constraintVal, formatDef.Def.Constraints, true) )
+            if (formatDef.Def.Constraints != null && this.ReportDisallowedSignal<StringDef, StringValue>( formatDef, clause, new StringValue(atom), ref constraintVal, formatDef.Def.Constraints, true) )
             {
                 return true;
             }
@@ -342,7 +342,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 }
                 if (Regex.IsMatch(constraintVal, formatDef.Def.Pattern, RegexOptions.CultureInvariant) == false)
                 {
-                    formatDef.AddErrorFormat(this, clause, this.lez(am.bkj(1512827444), new object[] {constraintVal}));
+                    formatDef.AddErrorFormat(this, clause, FormatString(am.bkj(1512827444), new object[] {constraintVal}));
                     return false;
                 }
             }
@@ -373,14 +373,14 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     var textSignal = def.TextSignals[i];
                     if ( textSignal.Operate(text == textSignal.Text) )
                     {
-                        this.lez(formatDef.Context, vobj ?? vobjContainer, textSignal);
+                        this.RaiseSignal(formatDef.Context, vobj ?? vobjContainer, textSignal);
                     }
                 }
             }
 
             if (def.Constraints != null)
             {
-                if (this.lfb<NameDef, aps>( formatDef, clause, new aps(atom, def.EnumValues), ref text, def.Constraints, true) )
+                if (this.ReportDisallowedSignal<NameDef, NameValue>( formatDef, clause, new NameValue(atom, def.EnumValues), ref text, def.Constraints, true) )
                 {
                     return true;
                 }
@@ -396,7 +396,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 }
                 if (Regex.IsMatch(text, def.Pattern, RegexOptions.CultureInvariant) == false)
                 {
-                    formatDef.AddErrorFormat(this, clause, this.lez(am.bkj(1512827444), new object[] {text}));
+                    formatDef.AddErrorFormat(this, clause, FormatString(am.bkj(1512827444), new object[] {text}));
                     checked_def = false;
                 }
             }
@@ -421,20 +421,20 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                         }
                         strb.Append(keys[i] );
                     }
-                    formatDef.AddErrorFormat(this, clause, this.lez(am.bkj(1512827543), new object[] {strb.ToString()}));
+                    formatDef.AddErrorFormat(this, clause, FormatString(am.bkj(1512827543), new object[] {strb.ToString()}));
                     checked_def = false;
                 }
                 else
                 {
                     var pdfSpec = enumDef.PdfSpec;
-                    if (ObjectDef.NonDefPdfSpecIsAboveAny(in pdfSpec, ldn, ldu))
+                    if (ObjectDef.NonDefPdfSpecIsAboveAny(in pdfSpec, pdfALevel_, version_))
                     {
                         formatDef.AddWarningForUsing(this, enumDef.PdfSpec, text);
                     }
 
                     if (enumDef.Constraints != null)
                     {
-                        this.lfb<NameDef, aps>( formatDef, clause, new aps(atom, null), ref text, enumDef.Constraints, false);
+                        this.ReportDisallowedSignal<NameDef, NameValue>( formatDef, clause, new NameValue(atom, null), ref text, enumDef.Constraints, false);
                     }
                 }
             }
@@ -456,7 +456,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             if (def.Constraints != null)
             {
                 string constraintVal = null;
-                if (this.lfb<ArrayDef, apz>( formatDef, clause, new apz(null), ref constraintVal, def.Constraints, true))
+                if (this.ReportDisallowedSignal<ArrayDef, AtomValue>( formatDef, clause, new AtomValue(null), ref constraintVal, def.Constraints, true))
                 {
                     return true;
                 }
@@ -531,7 +531,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                         }
                     }
                     ValidationObject item = null;
-                    if ( !this.lez(false, new FormatItemDef(ref itemFormatDef, this.lez(am.bkj(1512827019), new object[] {i})), itemDefs[index],
+                    if ( !this.ValidateItem(false, new FormatItemDef(ref itemFormatDef, FormatString(am.bkj(1512827019), new object[] {i})), itemDefs[index],
                         array[i], vobj, vobjContainer, ref item, itemFormatDef.Context, new DirectParent(array, i), out ItemFlags itemFlags) )
                     {
                         if ((itemFlags & ItemFlags.AbortIfInvalid) != 0)
@@ -549,21 +549,21 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 {
                     var contentsData = new ContentsData(formatDef.Object, contents.ToArray(), itemFormatDef.Context.PageId,
                         itemFormatDef.Context.PageResourcesObject, formatDef.Context.PageResourcesPath, itemFormatDef.Context.PageResources as DictAtom);
-                    var contentsIndex = (this.leq == null) ? -1 : this.leq.FindIndex(new ContentsData.ValidationComparer(ref contentsData).EqualTo);
+                    var contentsIndex = (this.contentsInfos == null) ? -1 : this.contentsInfos.FindIndex(new ContentsData.ValidationComparer(ref contentsData).EqualTo);
                     if (contentsIndex < 0)
                     {
-                        if (leq == null)
+                        if (contentsInfos == null)
                         {
-                            this.leq = new List<ContentsData>();
+                            this.contentsInfos = new List<ContentsData>();
                         }
-                        this.leq.Add(contentsData);
+                        this.contentsInfos.Add(contentsData);
                     }
                     else if (itemFormatDef.Context.PageId != 0)
                     {
-                        contentsData = this.leq[contentsIndex];
+                        contentsData = this.contentsInfos[contentsIndex];
                         if (contentsData.AddPageId(itemFormatDef.Context.PageId))
                         {
-                            this.leq[contentsIndex] = contentsData;
+                            this.contentsInfos[contentsIndex] = contentsData;
                         }
                     }
                 }

@@ -25,7 +25,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 string constraintError = null;
                 // A matching constraint ends validation of this dictionary with success, so its
                 // items and custom checks are never run.
-                if (CheckConstraints<DictDef, ConstraintCheck>(dictFormat, clause, new ConstraintCheck(null), ref constraintError, def.Constraints, true))
+                if (ReportDisallowedSignal<DictDef, AtomValue>(dictFormat, clause, new AtomValue(null), ref constraintError, def.Constraints, true))
                     return true;
             }
 
@@ -39,7 +39,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     dictFormat.AddErrorFormat(this, clause, FormatMessage(EncodedStrings.Get(1512827543), new object[] { def.TypeName }));
                     return false;
                 }
-                ValidateStream(obj);
+                AddStream(obj);
             }
             else if ((def.DictFlags & DictFlags.StreamMask) != 0)
             {
@@ -62,7 +62,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     switch (def.Type)
                     {
                         case PdfObjectType.ContentStream:
-                            ValidateContentStream(def, obj, dictFormat.Context.PageId, dictFormat.Context.PageResourcesObject,
+                            AddContentStream(def, obj, dictFormat.Context.PageId, dictFormat.Context.PageResourcesObject,
                                 dictFormat.Context.PageResourcesPath, dictFormat.Context.PageResources as DictAtom, PdfColorProcessing.Color);
                             break;
 
@@ -76,7 +76,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                 obj.MakeResourcesLists(true);
                                 obj.ResourcesList.Add(resources);
                             }
-                            ValidateContentStream(def, obj, dictFormat.Context.PageId, dictFormat.Context.PageResourcesObject,
+                            AddContentStream(def, obj, dictFormat.Context.PageId, dictFormat.Context.PageResourcesObject,
                                 dictFormat.Context.PageResourcesPath, dictFormat.Context.PageResources as DictAtom, PdfColorProcessing.Color);
                             break;
 
@@ -90,7 +90,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                             }
                             // Transparency groups are not tied to one page, hence page id 0. Alpha
                             // groups do not process colour.
-                            ValidateContentStream(def, obj, 0, dictFormat.Context.PageResourcesObject,
+                            AddContentStream(def, obj, 0, dictFormat.Context.PageResourcesObject,
                                 dictFormat.Context.PageResourcesPath, dictFormat.Context.PageResources as DictAtom,
                                 def.Type == PdfObjectType.AlphaTransparencyGroupXObject ? PdfColorProcessing.None : PdfColorProcessing.Color);
                             break;
@@ -100,13 +100,13 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                             // page resources instead.
                             if (IsNullResolved(dictFormat.Context.Type3FontResources))
                             {
-                                ValidateContentStream(def, obj, 0, dictFormat.Context.PageResourcesObject,
+                                AddContentStream(def, obj, 0, dictFormat.Context.PageResourcesObject,
                                     dictFormat.Context.PageResourcesPath, dictFormat.Context.PageResources as DictAtom, PdfColorProcessing.None);
                                 break;
                             }
                             obj.MakeResourcesLists(false);
                             obj.ResourcesList.Add(dictFormat.Context.Type3FontResources);
-                            ValidateContentStream(def, obj, 0, dictFormat.Context.Type3FontResourcesObject,
+                            AddContentStream(def, obj, 0, dictFormat.Context.Type3FontResourcesObject,
                                 dictFormat.Context.Type3FontResourcesPath, dictFormat.Context.Type3FontResources as DictAtom, PdfColorProcessing.None);
                             break;
 
@@ -117,7 +117,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                             obj.MakeResourcesLists(true);
                             resources = Resolve(dict["Resources"], obj);
                             obj.ResourcesList.Add(!IsNullResolved(resources) ? resources : _cache.EmptyResources);
-                            ValidateContentStream(def, obj, 0, null, null, null, PdfColorProcessing.Color);
+                            AddContentStream(def, obj, 0, null, null, null, PdfColorProcessing.Color);
                             break;
                     }
                 }
@@ -151,9 +151,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     for (int i = 0; i < def.Signals.Length; i++)
                     {
                         DefSignal signal = def.Signals[i];
-                        bool signalled = TestSignal(dictFormat.Context, dictFormat.Object, dict, obj, parent, signal);
+                        bool signalled = EvaluateDefSignal(dictFormat.Context, dictFormat.Object, dict, obj, parent, signal);
                         if (signalled)
-                            OnSignal(dictFormat.Context, obj ?? parent, signal);
+                            RaiseSignal(dictFormat.Context, obj ?? parent, signal);
 
                         // A signal can stand for a referenced definition. In that case the
                         // dictionary is also validated as that type.
@@ -248,7 +248,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                         else
                                         {
                                             io = fd.Object;
-                                            path = DictObj(ref fd, key);
+                                            path = lfa(ref fd, key);
                                         }
                                         // A value found directly on this node is recorded in the
                                         // cloned scope so that descendants inherit it. A missing
@@ -283,7 +283,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                         io = fd.Object;
                                         if (resolved != null)
                                         {
-                                            path = DictObj(ref fd, key);
+                                            path = lfa(ref fd, key);
                                             found = true;
                                         }
                                     }
@@ -335,7 +335,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                 // is raised.
                                 if (s != null && s.Operate(!inDoc))
                                 {
-                                    OnSignal(dictFormat.Context, obj ?? parent, s);
+                                    RaiseSignal(dictFormat.Context, obj ?? parent, s);
                                     break;
                                 }
                             }
@@ -378,7 +378,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                     if (!found)
                                     {
                                         found = true;
-                                        path = DictObj(ref fd, key);
+                                        path = lfa(ref fd, key);
                                     }
                                     fd.Context.SetPageResources(io, path, resolved);
 
@@ -429,7 +429,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                     if (!found)
                                     {
                                         found = true;
-                                        path = DictObj(ref fd, key);
+                                        path = lfa(ref fd, key);
                                     }
                                     // Glyph description streams of this Type 3 font are validated
                                     // with these resources, as the Type3GlyphDescription case
@@ -438,7 +438,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                 }
                                 break;
                         }
-                        if (!Process(true, new FormatItemDef(ref fd, key), id, atom, obj, parent, ref rdo,
+                        if (!ValidateItem(true, new FormatItemDef(ref fd, key), id, atom, obj, parent, ref rdo,
                                 dictFormat.Context, new DirectParent(dict, key, false), out ItemFlags itemFlags))
                         {
                             if ((itemFlags & ItemFlags.AbortIfInvalid) != 0)
@@ -485,7 +485,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                             {
                                 ObjectAndAtom keyAtom = new ObjectAndAtom(null, e.Value);
                                 ValidationContext keyContext = dictFormat.Context.GetChild(kd, def.KeyDef.Flags, in keyAtom, false);
-                                if (!ValidateName(new FormatObjectDef<NameDef>(kd,
+                                if (!lez(new FormatObjectDef<NameDef>(kd,
                                     dictFormat.Object,
                                     keyContext,
                                     dictFormat.EntryFormat, "Key '" + e.Key),
@@ -497,7 +497,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                             if (def.MappedDef != null)
                             {
                                 ValidationObject rdo = null;
-                                if (!Process(true, new FormatItemDef(ref format, e.Key), def.MappedDef, e.Value, obj, parent, ref rdo,
+                                if (!ValidateItem(true, new FormatItemDef(ref format, e.Key), def.MappedDef, e.Value, obj, parent, ref rdo,
                                         dictFormat.Context, new DirectParent(dict, e.Key), out ItemFlags mappedFlags))
                                 {
                                     if ((mappedFlags & ItemFlags.AbortIfInvalid) != 0)
@@ -523,19 +523,19 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                         result = false;
                     break;
                 case PdfObjectType.TrueTypeFont:
-                    if (!ValidateTrueTypeFont(ref dictFormat, dict, obj))
+                    if (!ValidateFontCMap(ref dictFormat, dict, obj))
                         result = false;
                     break;
                 case PdfObjectType.Type3Font:
-                    if (!ValidateType3Font(ref dictFormat, dict, obj))
+                    if (!ValidateFontDifferences(ref dictFormat, dict, obj))
                         result = false;
                     break;
                 case PdfObjectType.CMap:
-                    if (!ValidateCMap(ref dictFormat, dict, obj))
+                    if (!ValidateCMapSubType(ref dictFormat, dict, obj))
                         result = false;
                     break;
                 case PdfObjectType.Type0Font:
-                    if (!ValidateType0Font(ref dictFormat, dict))
+                    if (!ValidateFontSet(ref dictFormat, dict))
                         result = false;
                     break;
                 case PdfObjectType.EmbeddedFile:
@@ -635,7 +635,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             if (widthsCount < lastChar - state.FirstChar + 1)
                 return false;
             AtomOrObject fff = c == null ?
-                new AtomOrObject(dict, format.Object.ID, ObjectPath(ref format)) :
+                new AtomOrObject(dict, format.Object.ID, lez(ref format)) :
                 new AtomOrObject(c.Object);
             state.IntSize = Marshal.SizeOf(typeof(int));
             int matchCount = lastChar - state.FirstChar + 1;
@@ -648,7 +648,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             state.GoodCids = string.IsNullOrEmpty(state.FontWidths) || ((state.FontWidths[state.FontWidths.Length - 1] & 1) == 0) ?
                     null :
                     new HashSet<char>(state.FontWidths.Take(state.FontWidths.Length - 1));
-            int realCount = ley.Page.GetEmbeddedGlyphWidths(ley.FontDecoder, fff.FullNameBytes, fff.Object, fff.Atom, 1,
+            int realCount = contentStreamValidator.Page.GetEmbeddedGlyphWidths(contentStreamValidator.FontDecoder, fff.FullNameBytes, fff.Object, fff.Atom, 1,
                 new uint[] { (uint)state.FirstChar, (uint)lastChar }, 1, new ManagedDelegate(state.OnGlyphWidth));
             // The check passes only if the font program reported a width for every code in the
             // range, for example at least 95 for 32..126.
@@ -701,7 +701,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     fontProgram = ResolveObj(fontFile["Style"], null, out _, ref resolveResult);
                 }
                 if (fontProgram != null && fontProgram.Object is StreamObject)
-                    LocalizeEncodingNotPresentInSubset(fontProgram.Atom as DictAtom, false);
+                    ValidateCMapStream(fontProgram.Atom as DictAtom, false);
             }
 
             if (!IsPdfAPart2uOr3u && !IsPdfAPart1a)
@@ -774,14 +774,14 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 if (numAtom != null)
                 {
                     AtomOrObject ngx = c == null ?
-                        new AtomOrObject(dict, format.Object.ID, ObjectPath(ref format)) :
+                        new AtomOrObject(dict, format.Object.ID, lez(ref format)) :
                         new AtomOrObject(c.Object);
                     state.IntSize = Marshal.SizeOf(typeof(int));
                     state.PointerSize = Marshal.SizeOf(typeof(IntPtr));
                     int matchCount = lastChar - firstChar + 1;
                     // Every code from FirstChar to LastChar must have a glyph name. For 0..255
                     // that is 256 names.
-                    if (ley.Page.GetGlyphNames(ley.FontDecoder, ngx.FullNameBytes, ngx.Object,
+                    if (contentStreamValidator.Page.GetGlyphNames(contentStreamValidator.FontDecoder, ngx.FullNameBytes, ngx.Object,
                         ngx.Atom, (uint)firstChar, (uint)lastChar, new ManagedDelegate(state.OnGlyphName)) < matchCount)
                         result = false;
                 }

@@ -28,7 +28,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             var encoding = Resolve(dict[Key.FontDescriptor]) as DictAtom;
             if (encoding != null)
             {
-                if (!ValidateCMapStream(ref fd, dict, check, encoding))
+                if (!CheckEmbeddedWidths(ref fd, dict, check, encoding))
                 {
                     fd.AddErrorFormat(this, IsPdfAPart2Or3 ? PdfAClause.Part2_2_11_5 : PdfAClause.Part1_3_6, Resources.ErrorPdfA213_5);
                     ok = false;
@@ -79,9 +79,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                             }
                             if (enc != null)
                             {
-                                var atomOrObject = check == null ? new AtomOrObject(dict, fd.Object.ID, ValidateDef(ref fd)) : new AtomOrObject(check.Object);
+                                var atomOrObject = check == null ? new AtomOrObject(dict, fd.Object.ID, lez(ref fd)) : new AtomOrObject(check.Object);
                                 int intVal;
-                                if (ley.Page.GetFontPropInt32(ley.FontDecoder, atomOrObject.FullNameBytes, atomOrObject.Object, atomOrObject.Atom, XMethod.EmbeddedCMapCount, 0, 0, out intVal))
+                                if (contentStreamValidator.Page.GetFontPropInt32(contentStreamValidator.FontDecoder, atomOrObject.FullNameBytes, atomOrObject.Object, atomOrObject.Atom, XMethod.EmbeddedCMapCount, 0, 0, out intVal))
                                 {
                                     if (intVal != 1)
                                     {
@@ -103,7 +103,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
             if (IsNullResolved(Resolve(dict[Key.ToUnicode])))
             {
-                if (!ValidateMissingToUnicode(ref fd, dict))
+                if (!HasStandardEncoding(ref fd, dict))
                 {
                     fd.AddErrorFormat(this, IsPdfAPart2Or3 ? PdfAClause.Part2u_2_11_7_2 : PdfAClause.Part1a_3_8, Format(Resources.ErrorPdfA1a_3_8a, Key.ToUnicode));
                     ok = false;
@@ -166,7 +166,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             {
                 if (IsNullResolved(Resolve(dict[Key.ToUnicode])))
                 {
-                    if (!ValidateMissingToUnicode(ref fd, dict))
+                    if (!HasStandardEncoding(ref fd, dict))
                         hasCharMap = false;
                 }
             }
@@ -191,22 +191,21 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
             if (differencesCount > 0)
             {
-                var atomOrObject = check == null ? new AtomOrObject(dict, fd.Object.ID, ValidateDef(ref fd)) : new AtomOrObject(check.Object);
+                var atomOrObject = check == null ? new AtomOrObject(dict, fd.Object.ID, lez(ref fd)) : new AtomOrObject(check.Object);
                 var ptrSize = Marshal.SizeOf(typeof(int));
                 var iptrSize = Marshal.SizeOf(typeof(IntPtr));
                 int loopCount = lastNum - firstNum + 1;
                 var type3FontData = new Type3FontInfo(ref fd);
-                if (lep == null)
-                    lep = new List<Type3FontInfo>();
-                lep.Add(type3FontData);
-                numGlyphs = ley.Page.GetGlyphNames(ley.FontDecoder, atomOrObject.FullNameBytes, atomOrObject.Object, atomOrObject.Atom, (UInt32)firstNum, (UInt32)lastNum,
-                    new WebAlvetor.ABCpdf14.ManagedDelegate(delegate(XMethod XMethod, ref XArgs XArgs)
+                if (type3Fonts == null)
+                    type3Fonts = new List<Type3FontInfo>();
+                type3Fonts.Add(type3FontData);
+                numGlyphs = contentStreamValidator.Page.GetGlyphNames(contentStreamValidator.FontDecoder, atomOrObject.FullNameBytes, atomOrObject.Object, atomOrObject.Atom, (UInt32)firstNum, (UInt32)lastNum,
+                    new ManagedDelegate(delegate(IntPtr data, IntPtr parameters)
                     {
+                        var XArgs = Marshal.PtrToStructure<XArgs>(parameters);
                         var name = Marshal.PtrToStringAnsi(XArgs.P1);
                         var charCode = Marshal.ReadInt32(Marshal.ReadIntPtr(XArgs.P2), 0);
                         type3FontData.Add(name, charCode);
-
-                        return 0;
                     }));
                 if (numGlyphs < loopCount)
                     ok = false;
@@ -219,7 +218,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 for (int i = 0; i < nonCheck; i++)
                 {
                     var key = fontDescriptor.KeyAt(i);
-                    if (string.IsNullOrEmpty(key) || !PdfFontDescriptor(key))
+                    if (string.IsNullOrEmpty(key) || !IsValidGlyphName(key))
                     {
                         hasCharMap = false;
                         break;
@@ -649,20 +648,20 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             }
 
             // Add the stream to the list of embedded files in the document
-            var index = les == null ? -1 : les.FindIndex(new EmbeddedPdfAData.ValidationComparer(ref pdfa).StreamEqualTo);
+            var index = embeddedPdfAData == null ? -1 : embeddedPdfAData.FindIndex(new EmbeddedPdfAData.ValidationComparer(ref pdfa).StreamEqualTo);
             if (index < 0)
             {
-                if (les == null)
-                    les = new List<EmbeddedPdfAData>();
-                les.Add(pdfa);
+                if (embeddedPdfAData == null)
+                    embeddedPdfAData = new List<EmbeddedPdfAData>();
+                embeddedPdfAData.Add(pdfa);
             }
             else if (pdfa.IsPdf)
             {
-                var pdfa2 = les[index];
+                var pdfa2 = embeddedPdfAData[index];
                 if (!pdfa2.IsPdf)
                 {
                     pdfa2.IsPdf = true;
-                    les[index] = pdfa2;
+                    embeddedPdfAData[index] = pdfa2;
                 }
             }
 

@@ -39,7 +39,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// Required entry off or skip the entry entirely.
 			if (PdfValidator.IsNullResolved(resolved, ignoreFlags ? ItemFlags.None : flags))
 			{
-				PdfAValidator.apq nullResult = lez(ref format, def, null, ref flags, ref constraints);
+				PdfAValidator.apq nullResult = ValidateConstraints(ref format, def, null, ref flags, ref constraints);
 				switch (nullResult & PdfAValidator.apq.StateMask)
 				{
 					case PdfAValidator.apq.Skip:
@@ -53,7 +53,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				// check is postponed until the scope completes instead of being decided now.
 				if ((nullResult & PdfAValidator.apq.StateMask) == PdfAValidator.apq.Deferred || (nullResult & PdfAValidator.apq.StateMask) == PdfAValidator.apq.DeferredFailed)
 				{
-					scope.Completed += new DefScope.CompleteMethod(new apm(this, ref format, def, flags, constraints).lfu);
+					scope.Completed += new DefScope.CompleteMethod(new FormatItemCheck(this, ref format, def, flags, constraints).lfu);
 				}
 				else if (!CheckRequired(ref format, def, flags, constraints))
 				{
@@ -86,14 +86,14 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						index--;
 						// The reported spec becomes the highest spec among the definitions in the
 						// chain, so the version warning refers to the strictest one.
-						if (defs[index].PdfSpec.AboveOrdering(ldn, spec))
+						if (defs[index].PdfSpec.AboveOrdering(pdfALevel_, spec))
 						{
 							spec = defs[index].PdfSpec;
 						}
 						flags |= defs[index].Flags;
 						ProcessSignals(ref format, defs[index], resolved, vobj, owner ?? fallbackOwner);
 					}
-					if (actual.PdfSpec.AboveOrdering(ldn, spec))
+					if (actual.PdfSpec.AboveOrdering(pdfALevel_, spec))
 					{
 						spec = actual.PdfSpec;
 					}
@@ -103,7 +103,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				// The constraints of every definition in the chain are evaluated and their outcome
 				// bits are ORed into results. A Skip from any of them ends validation of this
 				// entry as passing.
-				PdfAValidator.apq result = lez(ref format, def, resolved, ref flags, ref constraints);
+				PdfAValidator.apq result = ValidateConstraints(ref format, def, resolved, ref flags, ref constraints);
 				switch (result & PdfAValidator.apq.StateMask)
 				{
 					case PdfAValidator.apq.Skip:
@@ -119,7 +119,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				for (int i = defs.Count; i > 0; results |= result)
 				{
 					i--;
-					result = lez(ref format, defs[i], resolved, ref flags, ref constraints);
+					result = ValidateConstraints(ref format, defs[i], resolved, ref flags, ref constraints);
 					switch (result & PdfAValidator.apq.StateMask)
 					{
 						case PdfAValidator.apq.Skip:
@@ -134,7 +134,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				// declared one, so the same constraints are not applied twice.
 				if (!object.ReferenceEquals(actual, def))
 				{
-					result = lez(ref format, actual, resolved, ref flags, ref constraints);
+					result = ValidateConstraints(ref format, actual, resolved, ref flags, ref constraints);
 					switch (result & PdfAValidator.apq.StateMask)
 					{
 						case PdfAValidator.apq.Skip:
@@ -147,7 +147,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 					results |= result;
 				}
 			}
-			if (ObjectDef.NonDefPdfSpecIsAboveAny(in spec, ldn, ldu))
+			if (ObjectDef.NonDefPdfSpecIsAboveAny(in spec, pdfALevel_, version_))
 			{
 				format.AddWarningForUsing(this, spec);
 			}
@@ -156,7 +156,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// CheckDisallowed reports that the value must be an indirect object.
 			if (actual != null && vobj == null)
 			{
-				objectDef = lez(cached, actual, resolver, null, resolved, scopeAtom);
+				objectDef = ValidateDefFirt(cached, actual, resolver, null, resolved, scopeAtom);
 				DictDef dictDef = objectDef as DictDef;
 				if (dictDef != null && (dictDef.DictFlags & DictFlags.Indirect) != DictFlags.None)
 				{
@@ -167,7 +167,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// to complete while the result is still deferred.
 			if ((results & PdfAValidator.apq.StateMask) == PdfAValidator.apq.Deferred || (results & PdfAValidator.apq.StateMask) == PdfAValidator.apq.DeferredFailed)
 			{
-				scope.Completed += new DefScope.CompleteMethod(new apu(this, ref format, def, atom, resolved, vobj, flags, results, constraints).lgv);
+				scope.Completed += new DefScope.CompleteMethod(new FormatItemState(this, ref format, def, atom, resolved, vobj, flags, results, constraints).lgv);
 			}
 			else if (!CheckDisallowed(ref format, flags, results, constraints, atom, resolved, vobj))
 			{
@@ -179,7 +179,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			{
 				ItemRef itemRef = def as ItemRef;
 				objectDef = ((itemRef != null) ? PdfAObjectDefinitions.GetDef(itemRef.Type) : def.ObjectDef);
-				format.AddErrorEntryFormat(this, PdfAClause.None, (objectDef == null || objectDef.TypeNameIsDefaultAbstract) ? "the Type of the object is missing" : lez("the object type is {0}", new object[] {
+				format.AddErrorEntryFormat(this, PdfAClause.None, (objectDef == null || objectDef.TypeNameIsDefaultAbstract) ? "the Type of the object is missing" : FormatString("the object type is {0}", new object[] {
 					objectDef.TypeName
 				}));
 				return false;
@@ -191,7 +191,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				TreeScope treeScope = context.TreeScope;
 				if (treeScope != null && !Atom.NativeSame(treeScope.Parent, resolved))
 				{
-					format.AddErrorEntryFormat(this, PdfAClause.None, lez("the second element of a 'limits' array does not match the value of a 'kids' entry of the parent {0}or the value of a 'nums' entry of the parent {1}", new object[] {
+					format.AddErrorEntryFormat(this, PdfAClause.None, FormatString("the second element of a 'limits' array does not match the value of a 'kids' entry of the parent {0}or the value of a 'nums' entry of the parent {1}", new object[] {
 						(vobj == null) ? string.Empty : ("object " + vobj.Object.ID.ToString(PdfValidator.NumberFormat) + " "),
 						(treeScope.ParentObj == null) ? string.Empty : ("object " + treeScope.ParentObj.ID.ToString(PdfValidator.NumberFormat))
 					}));
@@ -218,7 +218,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				{
 					if (objectDef == null)
 					{
-						objectDef = lez(cached, actual, resolver, vobj?.Object, resolved, scopeAtom);
+						objectDef = ValidateDefFirt(cached, actual, resolver, vobj?.Object, resolved, scopeAtom);
 						if (objectDef == null)
 						{
 							return ok;
@@ -301,9 +301,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				}
 				ObjectDef objectDef = ((def.ObjectDef ?? ((def.Type != 0) ? PdfAObjectDefinitions.GetDef(def.Type) : null)));
 				string constantValue = (objectDef != null) ? objectDef.ConstantValue : null;
-				string message = (constantValue == null) ? lez("required entry '{0}' is missing", new object[] {
+				string message = (constantValue == null) ? FormatString("required entry '{0}' is missing", new object[] {
 					format.Entry
-				}) : lez("required entry '{0}' must be '{1}'", new object[] {
+				}) : FormatString("required entry '{0}' must be '{1}'", new object[] {
 					format.Entry,
 					constantValue
 				});
@@ -360,9 +360,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 									}
 								}
 							}
-							string str = (text == null) ? lez("entry '{0}' is prohibited", new object[] {
+							string str = (text == null) ? FormatString("entry '{0}' is prohibited", new object[] {
 								format.Entry
-							}) : lez("entry '{0}' with value {1} is prohibited", new object[] {
+							}) : FormatString("entry '{0}' with value {1} is prohibited", new object[] {
 								format.Entry,
 								text
 							});
@@ -381,16 +381,16 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							// The first object seen for a unique slot is remembered by its ID; any
 							// later object with a different ID is an error. An ID of zero marks
 							// the slot as unused.
-							if (lem == null)
+							if (fontsDssExistence == null)
 							{
-								lem = new int[1];
-								lem[num] = vobj.Object.ID;
+								fontsDssExistence = new int[1];
+								fontsDssExistence[num] = vobj.Object.ID;
 							}
-							else if (lem[num] == 0)
+							else if (fontsDssExistence[num] == 0)
 							{
-								lem[num] = vobj.Object.ID;
+								fontsDssExistence[num] = vobj.Object.ID;
 							}
-							else if (lem[num] != vobj.Object.ID)
+							else if (fontsDssExistence[num] != vobj.Object.ID)
 							{
 								string str2 = "the value must be unique (indirect object)";
 								Signal signal2 = GetSignal(format.Context, constraint.Index);
@@ -408,7 +408,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				// prohibition error.
 				if ((flags & ItemFlags.Disallowed) != ItemFlags.None && !reported)
 				{
-					format.AddErrorFormat(this, PdfAClause.None, lez("entry '{0}' is prohibited", new object[]
+					format.AddErrorFormat(this, PdfAClause.None, FormatString("entry '{0}' is prohibited", new object[]
 					{
 						format.Entry
 					}));
@@ -544,7 +544,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						SignalConstraint signalConstraint;
 						// Any constraint that resolves to Skip means the definition does not
 						// apply, so the signal is not raised.
-						if ((lez(context, signalConstraintBase, atom, type, ref text, ref itemFlags, out signalConstraint) & PdfAValidator.apq.StateMask) == PdfAValidator.apq.Skip)
+						if ((EvaluateSignal(context, signalConstraintBase, atom, type, ref text, ref itemFlags, out signalConstraint) & PdfAValidator.apq.StateMask) == PdfAValidator.apq.Skip)
 						{
 							return false;
 						}
@@ -584,10 +584,10 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			}
 			else
 			{
-				// ldq is set while the object is validated only to test the signal and is restored
+				// isHighLevel_ is set while the object is validated only to test the signal and is restored
 				// afterwards, even though the result is used only as a yes or no answer.
-				bool savedLdq = this.ldq;
-				this.ldq = true;
+				bool savedLdq = this.isHighLevel_;
+				this.isHighLevel_ = true;
 
 				ObjectDef objectDef = signal.Def.ObjectDef;
 				var objectAndAtom = ObjectAndAtom.FromValidationObject(atom, vobj);
@@ -596,17 +596,17 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
 				bool flag2 = ValidateObject(new FormatObjectDef(signal.Def.ObjectDef, (vobj == null) ? obj : vobj.Object, validationContext), PdfAClause.None, atom, vobj, owner);
 				validationContext.Complete();
-				this.ldq = savedLdq;
+				this.isHighLevel_ = savedLdq;
 				return signal.Operate(flag2);
 			}
 		}
 		internal void SignalGlobal(ValidationObject vobj, Signal signal)
 		{
-			if (leo == null)
+			if (fontsSignals == null)
 			{
-				leo = new Signal[5];
+				fontsSignals = new Signal[5];
 			}
-			leo[signal.Index] = signal;
+			fontsSignals[signal.Index] = signal;
 			if (vobj != null && ValidationObject.IsResourceSignal(signal))
 			{
 				vobj.SignalResources(signal);
@@ -649,12 +649,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
 		bool IsGlobalSignaled(int index)
 		{
-			if (leo == null)
+			if (fontsSignals == null)
 			{
 				return false;
 			}
 
-			return leo[index] != null;
+			return fontsSignals[index] != null;
 		}
 
 		bool IsSignaled(ValidationContext context, Signal signal)
@@ -676,12 +676,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			if (constraint.Global)
 			{
 				// Index int.MaxValue - 1 marks a version constraint, which holds when its spec is
-				// not above the current ldn and ldu.
+				// not above the current pdfALevel_ and version_.
 				if (constraint.Index != int.MaxValue - 1)
 				{
 					return IsGlobalSignaled(constraint.Index);
 				}
-				return !((VersionConstraint)constraint).Spec.Above(ldn, ldu);
+				return !((VersionConstraint)constraint).Spec.Above(pdfALevel_, version_);
 			}
 			return IsSignaled(context, constraint.Index);
 		}

@@ -253,7 +253,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 if (constraint.Type == ConstraintType.Signal) {
                     SignalConstraint signal;
                     string text = null;
-                    apq status = EvaluateSignalConstraint<apz>(itemFormat.Context, (SignalConstraint)(constraint), new apz(null), ref text, ref flags, out signal);
+                    apq status = EvaluateSignalConstraint<AtomValue>(itemFormat.Context, (SignalConstraint)(constraint), new AtomValue(null), ref text, ref flags, out signal);
                     if ((status & apq.Valid) == (apq.CantValidateStream)) {
                         return apq.CantValidateStream;
                     }
@@ -272,7 +272,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// Returns true only when stopIfIgnored is set and a constraint ignores the item. Otherwise
         /// reports at most one disallowed error and returns false.
         /// </summary>
-        private bool ReportDisallowedSignal<DefT, AtomAccessorT>(FormatObjectDef<DefT> objectFormat, PdfAClause clause, AtomAccessorT accessor, ref string text, SignalConstraint[] constraints, bool stopIfIgnored) where DefT : ObjectDef where AtomAccessorT : apj {
+        private bool ReportDisallowedSignal<DefT, AtomAccessorT>(FormatObjectDef<DefT> objectFormat, PdfAClause clause, AtomAccessorT accessor, ref string text, SignalConstraint[] constraints, bool stopIfIgnored) where DefT : ObjectDef where AtomAccessorT : IValue {
             ItemFlags flags = ItemFlags.None;
             for(int index = 0; index < constraints.Length; index++) {
                 apq status;
@@ -286,9 +286,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 if((flags & ItemFlags.Disallowed) != 0) {
                     PdfAConstraint pdfAConstraint = signal as PdfAConstraint;
                     if(text == null) {
-                        text = (accessor.__n042572ebc90c977f5d1625fe());
+                        text = (accessor.Describe());
                     }
-                    string name = (accessor.__n042572ebc90c977f5d1625fe(text));
+                    string name = (accessor.Describe(text));
                     // Uses the clause of the PDF/A constraint when there is one, otherwise the
                     // given clause. It falls back to the generic message when no name is
                     // available.
@@ -307,12 +307,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// </summary>
         private apq EvaluateSignal(ValidationContext context, SignalConstraintBase constraint, Atom atom, AtomType atomType, ref string text, ref ItemFlags flags, out SignalConstraint signal) {
             switch(atomType) {
-                case AtomType.String: return (this.EvaluateSignalBase(context, (constraint), new apw((StringAtom)atom), ref text, ref flags, out signal));
-                case AtomType.Name: return (this.EvaluateSignalBase(context, (constraint), new aps(((NameAtom)atom), null), ref text, ref flags, out signal));
+                case AtomType.String: return (this.EvaluateSignalBase(context, (constraint), new StringValue((StringAtom)atom), ref text, ref flags, out signal));
+                case AtomType.Name: return (this.EvaluateSignalBase(context, (constraint), new NameValue(((NameAtom)atom), null), ref text, ref flags, out signal));
                 case AtomType.Array:
                 case AtomType.Dict:
-                case AtomType.Stream: return (this.EvaluateSignalBase(context, (constraint), new apz(null), ref text, ref flags, out signal));
-                default: return (this.EvaluateSignalBase(context, (constraint), new apz(atom), ref text, ref flags, out signal));
+                case AtomType.Stream: return (this.EvaluateSignalBase(context, (constraint), new AtomValue(null), ref text, ref flags, out signal));
+                default: return (this.EvaluateSignalBase(context, (constraint), new AtomValue(atom), ref text, ref flags, out signal));
             }
         }
 
@@ -321,7 +321,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// child by child and only its combined result is returned. Any other constraint type
         /// yields CantValidate with no signal.
         /// </summary>
-        private apq EvaluateSignalBase<AtomAccessorT>(ValidationContext context, SignalConstraintBase constraint, AtomAccessorT accessor, ref string text, ref ItemFlags flags, out SignalConstraint signal) where AtomAccessorT : apj {
+        private apq EvaluateSignalBase<AtomAccessorT>(ValidationContext context, SignalConstraintBase constraint, AtomAccessorT accessor, ref string text, ref ItemFlags flags, out SignalConstraint signal) where AtomAccessorT : IValue {
             switch(constraint.Type) {
                 case ConstraintType.Signal: return (this.EvaluateSignalConstraint<AtomAccessorT>(context, (SignalConstraint)(constraint), accessor, ref text, ref flags, out signal));
                 case ConstraintType.AllSignal:
@@ -399,9 +399,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// signal is set only when the constraint made the item required, disallowed,
         /// unique-indirect, or is an ignore-if-not-signaled PDF/A constraint.
         /// </summary>
-        private apq EvaluateSignalConstraint<AtomAccessorT>(ValidationContext context, SignalConstraint constraint, AtomAccessorT accessor, ref string text, ref ItemFlags flags, out SignalConstraint signal) where AtomAccessorT : apj {
+        private apq EvaluateSignalConstraint<AtomAccessorT>(ValidationContext context, SignalConstraint constraint, AtomAccessorT accessor, ref string text, ref ItemFlags flags, out SignalConstraint signal) where AtomAccessorT : IValue {
             signal = null;
-            bool signaled = this.lez(context, constraint);
+            bool signaled = this.IsConstraintSignaled(context, constraint);
             // Only a signaled PDF/A constraint gets the extra Text or Defined check below. Any
             // other constraint keeps the result of lez.
             PdfAConstraint pdfAConstraint = signaled ? constraint as PdfAConstraint : null;
@@ -410,13 +410,13 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     // A Text constraint needs an accessor that can produce text. Any other
                     // accessor is treated as a usage error and throws rather than being silently
                     // passed.
-                    if(!accessor.__n4af69269eefa9dfda8383830()) {
+                    if(!accessor.IsDeprecated()) {
                         throw new NotSupportedException((am.bkj(1512828297)));
                     }
                     // The text is fetched lazily and cached through the ref parameter, so later
                     // constraints on the same item reuse it.
                     if(text == null) {
-                        text = (accessor.__n042572ebc90c977f5d1625fe());
+                        text = (accessor.Describe());
                     }
                     if(text != null) {
                         string[] texts = ((PdfATextConstraint)pdfAConstraint).Texts;
@@ -432,11 +432,11 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     break;
                 }
                 case PdfAConstraintType.Defined: {
-                    if(accessor.__n464a0ab9e30bc77b26daa68f()) {
+                    if(accessor.IsDefined()) {
                         if(text == null) {
-                            text = (accessor.__n042572ebc90c977f5d1625fe());
+                            text = (accessor.Describe());
                         }
-                        if(accessor.__n042572ebc90c977f5d1625fe(text, ldn, ((PdfADefinedConstraint)pdfAConstraint).PdfSpec)) {
+                        if(accessor.IsSupported(text, pdfALevel_, ((PdfADefinedConstraint)pdfAConstraint).PdfSpec)) {
                             signaled = false;
                         }
                     }
@@ -524,9 +524,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         #region PdfValidator overrides
 
         public override void Dispose() {
-            if (ley != null) {
-                ley.Dispose();
-                ley = null;
+            if (contentStreamValidator != null) {
+                contentStreamValidator.Dispose();
+                contentStreamValidator = null;
             }
             base.Dispose();
         }
@@ -618,7 +618,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
         public override long UnmanagedFlags {
             get {
-                return ldo;
+                return availableFlags_;
             }
         }
         
@@ -628,14 +628,14 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// </summary>
         public override bool GetTargetContainer(out int outId, out int outGen, out PdfValidator.AtomContainer outContainer) {
             IndirectObject targetContainer;
-            switch(lew) {
+            switch(contentStreamBalance) {
                 case VWhere.ContentStreamArray: {
-                    targetContainer = leq[lex].Container;
+                    targetContainer = contentsInfos[imageBalance].Container;
                     outContainer = PdfValidator.AtomContainer.ContentStreamArray;
                     break;
                 }
                 case VWhere.ContentStreamDict: {
-                    targetContainer = ler[lex].VObj.Object;
+                    targetContainer = contentStreamData[imageBalance].VObj.Object;
                     outContainer = AtomContainer.ContentStreamDict;
                     break;
                 }
@@ -665,83 +665,83 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
         public bool IsPdfA {
             get {
-                return PdfAClause.LevelIsPdfA(ldn);
+                return PdfAClause.LevelIsPdfA(pdfALevel_);
             }
         }
 
         public bool IsPdfAPart1 {
             get {
-                return PdfAClause.LevelIsPart1(ldn);
+                return PdfAClause.LevelIsPart1(pdfALevel_);
             }
         }
 
         public bool IsPdfAPart1a {
             get {
-                return PdfAClause.LevelIsPart1a(ldn);
+                return PdfAClause.LevelIsPart1a(pdfALevel_);
             }
         }
 
         public bool IsPdfAPart2 {
             get {
-                return PdfAClause.LevelIsPart2(ldn);
+                return PdfAClause.LevelIsPart2(pdfALevel_);
             }
         }
 
         public bool IsPdfAPart3 {
             get {
-                return PdfAClause.LevelIsPart3(ldn);
+                return PdfAClause.LevelIsPart3(pdfALevel_);
             }
         }
 
         public bool IsPdfAPart2Or3 {
             get {
-                return PdfAClause.LevelIsPart2(ldn) || PdfAClause.LevelIsPart3(ldn);
+                return PdfAClause.LevelIsPart2(pdfALevel_) || PdfAClause.LevelIsPart3(pdfALevel_);
             }
         }
 
         public bool IsPdfAPart2uOr3u {
             get {
-                return PdfAClause.LevelIsPart2u(ldn)
-                    || PdfAClause.LevelIsPart3u(ldn);
+                return PdfAClause.LevelIsPart2u(pdfALevel_)
+                    || PdfAClause.LevelIsPart3u(pdfALevel_);
             }
         }
 
         public bool IsPdfAPart2aOr3a {
             get {
-                return PdfAClause.LevelIsPart2a(ldn)
-                    || PdfAClause.LevelIsPart3a(ldn);
+                return PdfAClause.LevelIsPart2a(pdfALevel_)
+                    || PdfAClause.LevelIsPart3a(pdfALevel_);
             }
         }
 
         protected bool SuppressMessage {
             get {
-                return ldq;
+                return isHighLevel_;
             }
             set {
-                ldq = value;
+                isHighLevel_ = value;
             }
         }
 
         protected bool Linearized {
             set {
-                ldx = value;
+                bTrailerIsSet = value;
             }
             get {
-                return ldx;
+                return bTrailerIsSet;
             }
         }
 
         private PdfValidationFlags AddVersionFlags(PdfValidationFlags flags) {
             // Version limits are added only for plain PDF with a known major version. Other levels
             // already carry their limits in Flags.
-            if (ldn != PdfALevel.Pdf ||
-                ldu.MajorVersion < 1) {
+            if (pdfALevel_ != PdfALevel.Pdf ||
+                version_.MajorVersion < 1) {
                 return flags;
             }
             // Versions 1.6 and later, and any major version above 1, get the 1.5 real range and
             // the 1.6 string limit. Earlier 1.x versions get the 1.4 limits, except for the 1.5
             // real range from 1.5 on.
-            if (ldu.MajorVersion > 1 || ldu.MinorVersion >= 6) {
+            if (version_.MajorVersion > 1 || version_.MinorVersion >= 6) {
                 if ((flags & PdfValidationFlags.Number) != 0) {
                     flags |= PdfValidationFlags.RealRange1_5;
                 }
@@ -751,7 +751,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             }
             else {
                 if ((flags & PdfValidationFlags.Number) != 0) {
-                    flags |= ldu.MinorVersion >= 5
+                    flags |= version_.MinorVersion >= 5
                         ? PdfValidationFlags.RealRange1_5
                         : PdfValidationFlags.RealRange1_4;
                 }
@@ -770,25 +770,25 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
         protected int ValidationCount {
             get {
-                return lel.Count;
+                return ValidationObjectsQueue.Count;
             }
         }
 
         protected void ClearValidation() {
-            lel.Clear();
+            ValidationObjectsQueue.Clear();
         }
 
         protected ValidationObject PeekValidation() {
-            return lel.Peek();
+            return ValidationObjectsQueue.Peek();
         }
 
         protected ValidationObject DequeueValidation() {
-            return lel.Dequeue();
+            return ValidationObjectsQueue.Dequeue();
         }
 
         protected void EnqueueValidation(ValidationObject vobj) {
-            if (!lel.Contains(vobj)) {
-                lel.Enqueue(vobj);
+            if (!ValidationObjectsQueue.Contains(vobj)) {
+                ValidationObjectsQueue.Enqueue(vobj);
             }
         }
 
@@ -796,32 +796,32 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// isNew skips the linear Contains scan when the caller knows the object is not queued yet.
         /// </summary>
         protected void EnqueueValidation(ValidationObject vobj, bool isNew) {
-            if (isNew || !lel.Contains(vobj)) {
-                lel.Enqueue(vobj);
+            if (isNew || !ValidationObjectsQueue.Contains(vobj)) {
+                ValidationObjectsQueue.Enqueue(vobj);
             }
         }
 
         public void AddErrorsTo(List<string> list) {
             // Grows the capacity once so the copy loop needs no repeated reallocation.
-            if (list.Capacity < list.Count + lds.Count) {
-                list.Capacity = list.Count + lds.Count;
+            if (list.Capacity < list.Count + Messages.Count) {
+                list.Capacity = list.Count + Messages.Count;
             }
-            for (var i = 0; i < lds.Count; ++i) {
-                list.Add(lds[i].Message);
+            for (var i = 0; i < Messages.Count; ++i) {
+                list.Add(Messages[i].Message);
             }
         }
 
         public void AddWarningsTo(List<string> list) {
-            if (list.Capacity < list.Count + ldt.Count) {
-                list.Capacity = list.Count + ldt.Count;
+            if (list.Capacity < list.Count + AugMessages.Count) {
+                list.Capacity = list.Count + AugMessages.Count;
             }
-            for (var i = 0; i < ldt.Count; ++i) {
-                list.Add(ldt[i].Message);
+            for (var i = 0; i < AugMessages.Count; ++i) {
+                list.Add(AugMessages[i].Message);
             }
         }
 
         protected IResolver NewResolver(ValidationContext context) {
-            return new apo(this, context.TreeScope);
+            return new ScopeResolver(this, context.TreeScope);
         }
 
         private static string FormatString(string format, params object[] args) {
@@ -880,27 +880,27 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         private void AddClauseError(PdfAClause clause, string message)
         {
             // While messages are suppressed, nothing is recorded.
-            if (ldq)
+            if (isHighLevel_)
             {
                 return;
             }
             PdfAObjectDefinitions.MessageInfo messageInfo = PdfAObjectDefinitions.GetMessage(message);
             message = this.GetClausePrefix(clause);
-            if (ldr != null) {
-                // The ldr prefix goes before the clause prefix. When there is no clause prefix,
-                // ldr alone is used.
-                message = message == null ? ldr : ldr + @": " + message;
+            if (ddsManfStream_ != null) {
+                // The ddsManfStream_ prefix goes before the clause prefix. When there is no clause prefix,
+                // ddsManfStream_ alone is used.
+                message = message == null ? ddsManfStream_ : ddsManfStream_ + @": " + message;
             }
             if (message != null)
             {
                 PdfAObjectDefinitions.AddMessagePrefix(ref messageInfo, message, clause.ClauseNumber, @": ");
             }
-            lds.Add(messageInfo);
+            Messages.Add(messageInfo);
         }
 
         internal void AddErrorFormat(PdfAClause clause, string format, params object[] args)
         {
-            if (ldq)
+            if (isHighLevel_)
             {
                 return;
             }
@@ -909,21 +909,21 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
         private void AddPlainWarning(string message)
         {
-            if (ldq)
+            if (isHighLevel_)
             {
                 return;
             }
             PdfAObjectDefinitions.MessageInfo messageInfo = PdfAObjectDefinitions.GetMessage(message);
-            if (ldr != null)
+            if (ddsManfStream_ != null)
             {
-                PdfAObjectDefinitions.AddMessagePrefix(ref messageInfo, ldr, null, @": ");
+                PdfAObjectDefinitions.AddMessagePrefix(ref messageInfo, ddsManfStream_, null, @": ");
             }
-            ldt.Add(messageInfo);
+            AugMessages.Add(messageInfo);
         }
 
         internal void AddWarningFormat(string format, params object[] args)
         {
-            if (ldq)
+            if (isHighLevel_)
             {
                 return;
             }

@@ -26,10 +26,10 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			else if (minorVer > 7 && IsPdfAPart2Or3) Nonconforming(PdfAClause.Part2_1_2, string.Format(NumberFormat, Localize(1512825792, @"PDF/A-2 files should have a minor version number of 0 to 7 (found {0}.{1}) (8.1.2)"), majorVer, minorVer));
 			else if (!immediateEol && IsPdfAPart2Or3) Nonconforming(PdfAClause.Part2_1_2, Localize(1512825729, @"PDF/A-2 and 3 files should start the second line with a %% followed by a 'compliance' code of at least four bytes with values of 128 or more (8.1.2)"));
 
-			_FileHeader = new PdfVer(majorVer, minorVer, -1);
+			version_ = new PdfVer(majorVer, minorVer, -1);
 			// Header flag errors are captured only while _HeaderState is still 0, so a later
 			// header report doesn't replace the first set.
-			if (_HeaderState == 0) _HeaderErrors = (int)Flags(HeaderFlags);
+			if (_HeaderState == 0) _HeaderErrors = (int)(Flags & HeaderFlags);
 		}
 
 		public override void ReportFileHeaderSecondLine(IntPtr p, ulong len) {
@@ -63,7 +63,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 		public override void ReportFileTrailerDict(ulong offset, DictAtom dict, bool terminal) {
 			// The counters stop rising once they exceed 2, so they only tell none, one, two, or
 			// more apart. A terminal report with no dictionary is not counted.
-			if (_TrailerCount <= 2 && (dict != null || !terminal)) _TrailerCount++;
+			if (xEntryNo <= 2 && (dict != null || !terminal)) xEntryNo++;
 
 			if (dict == null) return;
 
@@ -72,27 +72,27 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			var hasEnc = !IsNull(dict[Names.Encrypt]);
 
 			if (terminal) {
-				_TerminalTrailerID = id;
-				_TerminalTrailerHasEnc = hasEnc;
+				encryptDict = id;
+				bSigFlagsSet = hasEnc;
 			}
 
 			// Keeps the trailer with the lowest offset as the first one, whatever order the
 			// reports arrive in. An offset of 0 or less counts as not yet set.
-			if (_FirstTrailerOffset <= 0 || offset < _FirstTrailerOffset) {
-				_FirstTrailerOffset = offset;
-				_FirstTrailerID = id;
-				_FirstTrailerHasEnc = hasEnc;
+			if (encryptKey <= 0 || offset < encryptKey) {
+				encryptKey = offset;
+				trailerDict = id;
+				bEncryptSet = hasEnc;
 			}
 
 			base.ReportFileTrailerDict(offset, dict, terminal);
 		}
 
 		public override void ReportXRefStream(ulong offset, StreamObject stream, bool terminal) {
-			if (_XRefStreamCount <= 2 && (stream != null || !terminal)) _XRefStreamCount++;
+			if (pdfLocationIdentifier <= 2 && (stream != null || !terminal)) pdfLocationIdentifier++;
 
 			if (stream == null) return;
 
-			_CrossRefStreamFound = true;
+			bSigFlagsExist = true;
 
 			// Assumes an xref stream's atom is always a dictionary. A non-dictionary atom would
 			// leave xrefdict null and fail at the lookup.
@@ -101,12 +101,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			var hasEnc = !IsNull(xrefdict[Names.Encrypt]);
 
 			if (terminal) {
-				_TerminalXRefStreamID = id;
-				_TerminalXRefStreamHasEnc = hasEnc;
-			} else if (_FirstXRefStreamOffset <= 0 || offset < _FirstXRefStreamOffset) {
-				_FirstXRefStreamOffset = offset;
-				_FirstXRefStreamID = id;
-				_FirstXRefStreamHasEnc = hasEnc;
+				allPagesRelatedDict = id;
+				bAllPagesRelatedActionsErrSet = hasEnc;
+			} else if (allPagesRelatedKey <= 0 || offset < allPagesRelatedKey) {
+				allPagesRelatedKey = offset;
+				sigFlagsDict = id;
+				bAllPagesRelatedErrSet = hasEnc;
 			}
 
 			base.ReportXRefStream(offset, stream, terminal);
@@ -131,7 +131,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 		public override void ReportObjectBoundary(int objId, int objGen, IntPtr p, ulong len) {
 			// if no object start, assume this is the beginning of the XREFSTREAM and skip this overhead
 			if (p == IntPtr.Zero) {
-				_XRefStreamFound = true;
+				bNewWindowErrSet = true;
 				return;
 			}
 
@@ -302,7 +302,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			// A /Version from 1 to below 2 in the first object marks the thumbnail case, and that
 			// whole object must then end within the first 1024 bytes.
 			if (ver >= 1 && ver < 2) {
-				_BinaryThumbnails = true;
+				bTrailerIsSet = true;
 				if (offset + len > 1024) Nonconforming(PdfAClause.None, Localize(1512575505, @"Binary PDF/A document with an optional thumbnail must execute the single object that it contains within the first 1024 bytes of the file (6.1.2)"));
 			}
 			base.ReportFirstObject(obj, offset, len);
@@ -333,7 +333,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 								var objDef = new FormatObjectDef<ObjectDef>(dd, obj, new ValidationContext(dd, in objAndAtom));
 								ValidationObject stream = null;
 								ItemFlags itemFlags;
-								DoValidationProperties(true, new FormatItemDef(ref objDef, key), items[n].Value, atom, null, null, ref stream, objDef.Context, new DirectParent(d, key), out itemFlags);
+								ValidateItem(true, new FormatItemDef(ref objDef, key), items[n].Value, atom, null, null, ref stream, objDef.Context, new DirectParent(d, key), out itemFlags);
 								objDef.Context.Complete();
 							}
 						}

@@ -19,7 +19,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			// and generation.
 			if (IsNull(item)) {
 				ObjectDef def = PdfAObjectDefinitions.GetDef(type);
-				if (IsMandatoryDictKey(def as DictDef, key)) {
+				if (HasItemDef(def as DictDef, key)) {
 					AddErrorFormat(PdfAClause.None, GetFormat(def.CapTypeName), obj.ID, null,
 						StringUtils.Concat("Mandatory reference key ", key, " invalid -> ", valueId, " ", valueGen, " R"));
 				}
@@ -54,12 +54,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			IndirectObject stmObj = stream.GetCurrentObject(out ofs, out stmOfs);
 			switch (err) {
 				case AtomError.RealOverflow:
-					ReportErrorReal(IsPdfAPart2Or3 ? PdfAClause.Part2_1_13 : PdfAClause.Part1_1_12, opStr == null ? "Stream value overflow" : "Value too big for operand of {1}", stmObj.ID, ofs, opStr);
+					AddErrorFormat(IsPdfAPart2Or3 ? PdfAClause.Part2_1_13 : PdfAClause.Part1_1_12, opStr == null ? "Stream value overflow" : "Value too big for operand of {1}", stmObj.ID, ofs, opStr);
 					break;
 				// err is only ever set to RealOverflow above, so this branch is not reached from
 				// this method.
 				case AtomError.RealUnderflow:
-					ReportErrorReal(IsPdfAPart2Or3 ? PdfAClause.Part2_1_13 : PdfAClause.Part1_1_12, opStr == null ? "Stream value underflow" : "Value to small for operator {1}", stmObj.ID, ofs, opStr);
+					AddErrorFormat(IsPdfAPart2Or3 ? PdfAClause.Part2_1_13 : PdfAClause.Part1_1_12, opStr == null ? "Stream value underflow" : "Value to small for operator {1}", stmObj.ID, ofs, opStr);
 					break;
 			}
 			return false;
@@ -128,11 +128,11 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 				// returns null after 11 hops, so a cyclic or very long chain cannot loop forever.
 				if (++recurseDepth > 11) return null;
 
-				if (!lek.TryGetValue(id, out vobjt)) {
+				if (!ValidationObjects.TryGetValue(id, out vobjt)) {
 					IndirectObject obj = _doc.ObjectSoup.GetObject(id, false, _cache.Invoke);
 					if (obj == null) return null;
 					vobjt = new ValidationObject(obj);
-					lek.Add(id, vobjt);
+					ValidationObjects.Add(id, vobjt);
 					// Records only the first id in this chain that was not already cached. isNew
 					// is then set only when that id is also the object the chain ends on.
 					if (recurseId == 0) {
@@ -163,8 +163,8 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 		public void Complete() {
 			ValidatePending();
 			ValidateFonts();
-			PdfAObjectDefinitions.RemoveDuplicates(lds);
-			PdfAObjectDefinitions.RemoveDuplicates(ldt);
+			PdfAObjectDefinitions.RemoveDuplicates(Messages);
+			PdfAObjectDefinitions.RemoveDuplicates(AugMessages);
 		}
 		private bool IsConditionWarning(char ch, out PdfAClause clause) {
 			// The low bits of ch, with bit 0x20 cleared, choose the clause for codes 2 to 8. Any
@@ -237,7 +237,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			// The bare "PDFA_CONDITION" value, with no suffix, gets full validation of the
 			// output-condition object.
 			if (outputIntent == "PDFA_CONDITION") {
-				ValidateOutputCondition(vobj.Object, outputIntent);
+				ReportObjectError(vobj.Object, outputIntent);
 				return;
 			}
 			AddErrorFormat(PdfAClause.None, "Invalid OutputIntent indirect object {0} {1} R, parsed <{2}> into parts <{3}>", vobj.Object.ID, vobj.Object.Gen, outputIntent.Length > 0 ? " Parsed :" : string.Empty, outputIntent);
@@ -261,13 +261,13 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 				ValidateFonts(fontc);
 			}
 			finally {
-				// ley is disposed before the pins are released. Fonts that were pinned are
+				// contentStreamValidator is disposed before the pins are released. Fonts that were pinned are
 				// disposed and removed from the list; only the unpinned ones remaining have their
 				// raw stream data cleared.
 				if (fontc.Count > 0) {
-					if (ley != null) {
-						ley.Dispose();
-						ley = null;
+					if (contentStreamValidator != null) {
+						contentStreamValidator.Dispose();
+						contentStreamValidator = null;
 					}
 					for (int i = fontc.Count; i > 0;) {
 						PinnedFonts pf = fontc[--i];
