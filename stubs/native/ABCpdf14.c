@@ -3125,7 +3125,7 @@ EXPORT void NRenderOpts_Delete(void* a0) {
 
 EXPORT double NRenderOpts_GetDouble(void* a0, int32_t a1) {
 	GUARD;
-	char k[512] = "GetDouble";
+	char k[512] = "Double";
 	key_add_i(k, a1);
 	obj *o = target(a0);
 	return get_d(o, k);
@@ -3133,7 +3133,7 @@ EXPORT double NRenderOpts_GetDouble(void* a0, int32_t a1) {
 
 EXPORT int32_t NRenderOpts_GetInt(void* a0, int32_t a1) {
 	GUARD;
-	char k[512] = "GetInt";
+	char k[512] = "Int";
 	key_add_i(k, a1);
 	obj *o = target(a0);
 	return (int32_t)get_i(o, k);
@@ -3141,7 +3141,7 @@ EXPORT int32_t NRenderOpts_GetInt(void* a0, int32_t a1) {
 
 EXPORT uint16_t* NRenderOpts_GetString(void* a0, int32_t a1) {
 	GUARD;
-	char k[512] = "GetString";
+	char k[512] = "String";
 	key_add_i(k, a1);
 	obj *o = target(a0);
 	return (uint16_t *)bstr(get_s(o, k));
@@ -3156,7 +3156,7 @@ EXPORT void NRenderOpts_SetCropBox(void* a0, void* a1) {
 
 EXPORT void NRenderOpts_SetDouble(void* a0, int32_t a1, double a2) {
 	GUARD;
-	char k[512] = "SetDouble";
+	char k[512] = "Double";
 	key_add_i(k, a1);
 	obj *o = target(a0);
 	set_d(o, k, a2);
@@ -3164,7 +3164,7 @@ EXPORT void NRenderOpts_SetDouble(void* a0, int32_t a1, double a2) {
 
 EXPORT void NRenderOpts_SetInt(void* a0, int32_t a1, int32_t a2) {
 	GUARD;
-	char k[512] = "SetInt";
+	char k[512] = "Int";
 	key_add_i(k, a1);
 	obj *o = target(a0);
 	set_i(o, k, a2);
@@ -3172,7 +3172,7 @@ EXPORT void NRenderOpts_SetInt(void* a0, int32_t a1, int32_t a2) {
 
 EXPORT void NRenderOpts_SetString(void* a0, int32_t a1, const uint16_t* a2) {
 	GUARD;
-	char k[512] = "SetString";
+	char k[512] = "String";
 	key_add_i(k, a1);
 	obj *o = target(a0);
 	set_s(o, k, u8(a2));

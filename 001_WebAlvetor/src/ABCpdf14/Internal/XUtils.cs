@@ -311,9 +311,8 @@ namespace WebAlvetor.ABCpdf14.Internal
 				ColorPalette	palette = bitmap.Palette;
 				int				rangeMax = palette.Entries.Length;
 				// The palette runs inverted: entry 0 is the lightest and the last entry the
-				// darkest. max exceeds rangeMax-1 by half, so the values go above 255 at the light
-				// end. For 256 entries, max = 382, so entry 0 gives 382 and entry 255 gives 127.
-				int				max = (rangeMax - 1) + ((rangeMax - 1) / 2);
+				// darkest. For 256 entries, entry 0 gives 255 and entry 255 gives 0.
+				int				max = rangeMax - 1;
 				for (int i = 0; i < rangeMax; ++i)
 				{
 					int val = ((max - i) * 255) / (rangeMax - 1);
