@@ -1,7 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Security.Cryptography;
+using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.TaskGarden;
 using WebAlvetor.TaskGarden.Core;
 using WebAlvetor.TaskGarden.Product;
@@ -12,6 +14,7 @@ namespace WebAlvetor.Tests
 	public interface IPoolCalculator
 	{
 		int Add(int a, int b);
+		int ProcessId();
 	}
 
 	public sealed class PoolCalculator : IPoolCalculator
@@ -19,6 +22,11 @@ namespace WebAlvetor.Tests
 		public int Add(int a, int b)
 		{
 			return a + b;
+		}
+
+		public int ProcessId()
+		{
+			return Environment.ProcessId;
 		}
 	}
 
@@ -33,6 +41,30 @@ namespace WebAlvetor.Tests
 			BasicFormatterCache cache = null;
 			BasicFormatterCache.SetNewCache(ref cache);
 			return Pool<IPoolCalculator>.Create<PoolCalculator>(cache, info, new Template(), true, size);
+		}
+
+		// Started as the MSHtml engine starts its pool (DocAddMSHtml): a named template in a folder
+		// to delete on exit, loaded by bytes, over the transport that NSettings.TaskGardenIPC picks.
+		[Fact]
+		public void HelperProcessRunsTheCallAndAKilledHelperIsReportedTerminated()
+		{
+			Assert.Equal(InterProcessCommunication.StandardStreams, NSettings.TaskGardenIPC);
+			string folder = Path.Combine(Path.GetTempPath(), "tg-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			InstanceStartInfo info = new InstanceStartInfo { RunIn = RunIn.NewProcess, Communication = NSettings.TaskGardenIPC, FolderToDeleteOnExit = folder, MethodForDeleteOnExit = TerminationDeleteMethod.CommandLineDelay };
+			BasicFormatterCache cache = null;
+			BasicFormatterCache.SetNewCache(ref cache);
+			Template template = new Template(Path.Combine(folder, "helper.dll"), Platform.Current, Framework.Current, LoadingStrategy.LoadBytes);
+			using (Pool<IPoolCalculator> pool = Pool<IPoolCalculator>.Create<PoolCalculator>(cache, info, template, true, 1)) {
+				Assert.Equal(5, pool.Target.Add(2, 3));
+				using (Process helper = Process.GetProcessById(pool.Target.ProcessId())) {
+					Assert.NotEqual(Environment.ProcessId, helper.Id);
+					helper.Kill();
+					helper.WaitForExit();
+				}
+				Assert.Throws<RemoteProcessTerminatedException>(() => pool.Target.Add(1, 1));
+			}
+			Directory.Delete(folder, true);
 		}
 
 		[Fact]

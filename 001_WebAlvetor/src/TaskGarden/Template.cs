@@ -94,6 +94,13 @@ namespace WebAlvetor.TaskGarden
 				ProcessGenerator.GenerateLocalInvoker(new Action<int, Func<Dictionary<string, Assembly>>, string[]>(RpcWorker.EnterServer).Method, tempGenerated, platform, framework, _loadingStrategy);
 				if (null != destination) {
 					Utils.FileToStream(tempGenerated, destination);
+					if (!OperatingSystem.IsWindows()) {
+						// The launcher script runs the files beside it, so they go along, and it stays runnable.
+						foreach (string ending in ProcessGenerator.HostFiles) {
+							File.Copy(tempGenerated + ending, _fileName + ending, true);
+						}
+						File.SetUnixFileMode(_fileName, File.GetUnixFileMode(tempGenerated));
+					}
 				}
 				// The read handle allows ReadWrite sharing so workers can still run the file while
 				// it is held open.
@@ -114,6 +121,11 @@ namespace WebAlvetor.TaskGarden
 				}
 				if (deleteTempGenerated) {
 					EnvironmentInfo.DeleteFileSilently(tempGenerated);
+				}
+				if (null != tempGenerated && tempGenerated != _fileName) {
+					foreach (string ending in ProcessGenerator.HostFiles) {
+						EnvironmentInfo.DeleteFileSilently(tempGenerated + ending);
+					}
 				}
 			}
 		}
@@ -170,6 +182,11 @@ namespace WebAlvetor.TaskGarden
 				} catch {}
 				if (!string.IsNullOrEmpty(full) && File.Exists(full)) {
 					EnvironmentInfo.DeleteFileSilently(full);
+				}
+				if (!string.IsNullOrEmpty(full) && !OperatingSystem.IsWindows()) {
+					foreach (string ending in ProcessGenerator.HostFiles) {
+						EnvironmentInfo.DeleteFileSilently(full + ending);
+					}
 				}
 			}
 		}

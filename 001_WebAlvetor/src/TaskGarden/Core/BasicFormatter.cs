@@ -1247,7 +1247,9 @@ namespace WebAlvetor.TaskGarden.Core
 					for (int i = 0; i < dels.Length; i++)
 					{
 						Delegate del = dels[i];
-						if (WriteMethod(del.Method, true))
+						// Each method goes as any method does, with its parameter types, so the
+						// reader needs nothing from the delegate type's own signature.
+						if (WriteMethod(del.Method, false))
 							WriteObject(del.Target, false);
 					}
 				}
@@ -2744,10 +2746,6 @@ namespace WebAlvetor.TaskGarden.Core
 			{
 				dTypeData = this.ReadType(this._reader.ReadInt32());
 				type = dTypeData.Type;
-				ParameterInfo[] parms = type.GetMethod(am.bkj(1512543717)).GetParameters();
-				Type[] pTypes = new Type[parms.Length];
-				for (int i = 0; i < parms.Length; i++)
-					pTypes[i] = parms[i].ParameterType;
 				Delegate[] dels = null;
 				int cnt = typeCode == _delgTypeNum ? 1 : this.ReadSmallInt();
 				if (cnt <= 0)
@@ -2757,7 +2755,8 @@ namespace WebAlvetor.TaskGarden.Core
 				int index = 0;
 				for (; ; )
 				{
-					MethodInfo mInfo = (MethodInfo)this.ReadMethod(pTypes, -1);
+					// Written by WriteMethod with its type code (generic or not) and parameter types.
+					MethodInfo mInfo = (MethodInfo)this.ReadMethod(null, this._reader.ReadInt32() == -2147483640 ? 1 : 0);
 					object target = mInfo.IsStatic ? null : this.ReadObject(null);
 					Delegate v = Delegate.CreateDelegate(type, target, mInfo, true);
 					if (index + 1 >= cnt)

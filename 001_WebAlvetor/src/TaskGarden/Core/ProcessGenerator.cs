@@ -32,6 +32,8 @@ namespace WebAlvetor.TaskGarden.Core
 		private const string ProcessCode = @"using System;using System.Collections.Generic;using System.IO;using System.Reflection;internal sealed class AssemblyResolver {{private string _baseDir;public readonly ResolveEventHandler ResolveDelegate;public readonly Dictionary<string, Assembly> Cache;public AssemblyResolver() {{_baseDir = @""{1}"";ResolveDelegate = Resolve;Cache = new Dictionary<string, Assembly>(StringComparer.OrdinalIgnoreCase);}}public Dictionary<string, Assembly> RemoveHandler() {{AppDomain.CurrentDomain.AssemblyResolve -= ResolveDelegate;AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve -= ResolveDelegate;return Cache;}}private bool Load(string fullName, string path, ref Assembly asm) {{if(!File.Exists(path)) return false;try {{AssemblyName name = AssemblyName.GetAssemblyName(path);if(name != null && Cache.Comparer.Equals(fullName, name.FullName)) {{asm = {0};Cache.Add(fullName, asm);return true;}}}} catch {{ }}return false;}}public Assembly Resolve(object sender, ResolveEventArgs args) {{Assembly asm;lock(this) {{if(Cache.TryGetValue(args.Name, out asm)) return asm;string name = new AssemblyName(args.Name).Name;if(string.IsNullOrEmpty(name)) return null;string path;if(!string.IsNullOrEmpty(_baseDir)) {{path = Path.Combine(_baseDir, name);if(Load(args.Name, path + "".dll"", ref asm)) return asm;if(Load(args.Name, path + "".exe"", ref asm)) return asm;}}string folder = Environment.CurrentDirectory;if(!string.IsNullOrEmpty(folder) && folder != _baseDir) {{path = Path.Combine(folder, name);if(Load(args.Name, path + "".dll"", ref asm)) return asm;if(Load(args.Name, path + "".exe"", ref asm)) return asm;}}}}return null;}}}}static class Program {{static void Main(string[] args) {{AssemblyResolver asmResolver = new AssemblyResolver();AppDomain.CurrentDomain.AssemblyResolve += asmResolver.ResolveDelegate;AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += asmResolver.ResolveDelegate;Type type = Type.GetType(@""{3}"");MethodInfo method = type.GetMethod(@""{4}"", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.InvokeMethod | BindingFlags.Static);method.Invoke(null, new object[] {{ {2},new Func<Dictionary<string, Assembly>>(asmResolver.RemoveHandler),args }});}}}}";
 		private const string LoadFromCode =  "Assembly.LoadFrom(path)";
 		private const string LoadBytesCode = "Assembly.LoadFile(path)";
+		/// <summary>Outside Windows: the endings of the files that the launcher script runs beside it.</summary>
+		public static readonly string[] HostFiles = { ".dll", ".runtimeconfig.json" };
 
 		public static void GenerateLocalInvoker(MethodInfo method, string fileName, Platform platform, Framework framework, LoadingStrategy loadingStrategy)
 		{
@@ -110,12 +112,13 @@ namespace WebAlvetor.TaskGarden.Core
 					pe.WriteContentTo(file);
 				return;
 			}
-			// Elsewhere the program runs on the dotnet host, so fileName becomes a launcher script.
-			using (FileStream file = File.Create(fileName + ".dll"))
+			// Elsewhere the program runs on the dotnet host, so fileName becomes a launcher script that
+			// runs the program and its runtime settings beside it (HostFiles).
+			using (FileStream file = File.Create(fileName + HostFiles[0]))
 				pe.WriteContentTo(file);
-			File.WriteAllText(fileName + ".runtimeconfig.json", "{\"runtimeOptions\":{\"framework\":{\"name\":\"Microsoft.NETCore.App\",\"version\":\"" + Environment.Version.Major + "." + Environment.Version.Minor + ".0\"}}}");
+			File.WriteAllText(fileName + HostFiles[1], "{\"runtimeOptions\":{\"framework\":{\"name\":\"Microsoft.NETCore.App\",\"version\":\"" + Environment.Version.Major + "." + Environment.Version.Minor + ".0\"}}}");
 			string host = Path.GetFullPath(Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "..", "..", "..", "dotnet"));
-			File.WriteAllText(fileName, "#!/bin/sh\nexec \"" + host + "\" exec --runtimeconfig \"" + fileName + ".runtimeconfig.json\" \"" + fileName + ".dll\" \"$@\"\n");
+			File.WriteAllText(fileName, "#!/bin/sh\nexec \"" + host + "\" exec --runtimeconfig \"$0" + HostFiles[1] + "\" \"$0" + HostFiles[0] + "\" \"$@\"\n");
 			File.SetUnixFileMode(fileName, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
 		}
 	}
