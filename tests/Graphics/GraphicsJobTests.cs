@@ -43,7 +43,8 @@ namespace WebAlvetor.Tests
 				{
 					// The reader names the SVG root through the hidden string table, whose stand-in holds no
 					// text: the root is refused as not SVG and no page is added.
-					Assert.ThrowsAny<PDFException>(() => doc.Read(path));
+					PDFException refused = Assert.ThrowsAny<PDFException>(() => doc.Read(path));
+					Assert.StartsWith(am.bkj(1512580685), refused.Message);
 					Assert.Equal(0, doc.PageCount);
 				}
 			}
