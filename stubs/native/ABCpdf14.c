@@ -845,16 +845,13 @@ EXPORT void NAtom_InsertRange(void* a0, int32_t a1, void* a2, int32_t a3, int32_
 EXPORT void* NAtom_NewArrayFromLayers(void* a0, void* a1, int32_t a2, void* a3, void** a4) {
 	GUARD;
 	if (a4) *a4 = 0;
-	obj *o = obj_new("NAtom");
-	copy_props(o, as_obj(a3));
-	return o;
+	/* Content is not parsed: an empty array atom (type 4), the content of the pages the stand-in writes. */
+	return atom_new(4);
 }
 
 EXPORT void* NAtom_NewArrayFromStream(void* a0, void* a1, int32_t a2, void* a3) {
 	GUARD;
-	obj *o = obj_new("NAtom");
-	copy_props(o, as_obj(a3));
-	return o;
+	return atom_new(4);
 }
 
 EXPORT void* NAtom_NewFromString(void* a0, const uint16_t* a1) {

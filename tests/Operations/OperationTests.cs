@@ -32,7 +32,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact(Skip = "does not pass yet: a page resource is looked up under an empty placeholder name (KeyNotFoundException)")]
+		[Fact]
 		public void ImageOperationFindsNoImagesOnAnEmptyPage()
 		{
 			using (Doc doc = NewDocWithPage())
@@ -58,7 +58,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact(Skip = "does not pass yet: the conformer stops with a hidden-string error through the stand-in")]
+		[Fact(Skip = "cannot pass here: PdfAConformer reads the engine's conformity-flag table (NValidation.GetConformityFlags), which the native stand-in does not hold (it fills no flags), so the conformer refuses")]
 		public void ConformityTakesPdfAParts1And2AndSavesTheDocument()
 		{
 			using (Doc doc = NewDocWithPage())
