@@ -58,5 +58,33 @@ namespace WebAlvetor.Tests
 			Assert.False(properties.IsModified);
 			Assert.False(properties.IsTrusted);
 		}
+
+		[Fact]
+		public void PAdESLevelRisesWithTrustedTimeAndLongTermDataAndASigningTimeAttributeDropsIt()
+		{
+			// The sub-filter is named by the key the code reads a CAdES detached signature under; the
+			// flags are those the validator sets from the signed attributes.
+			SignatureProperties properties = new SignatureProperties(am.bkj(1512969731), DateTime.Now);
+			properties.CMSCertificates = new X509Certificate2Collection(CertificateChainTests.MakeRoot("Test Root"));
+			properties.ContentIsPKCS7Data = true;
+			properties.HasSignedMessageDigest = true;
+			properties.DigestAlgorithmOid = new Oid("2.16.840.1.101.3.4.2.1");
+			properties.HasESSSigningCertv2 = true;
+			properties.HasValidLTVData = true;
+			properties.DeterminePAdESSignatureLevel();
+			Assert.Equal(SignatureCompliance.PAdES_B_B, properties.Compliance);
+
+			properties.IsTimestamped = true;
+			properties.DeterminePAdESSignatureLevel();
+			Assert.Equal(SignatureCompliance.PAdES_B_LT, properties.Compliance);
+
+			properties.HasLaterRevisionDocumentTimestamp = true;
+			properties.DeterminePAdESSignatureLevel();
+			Assert.Equal(SignatureCompliance.PAdES_B_LTA, properties.Compliance);
+
+			properties.HasPkcs9SigningTime = true;
+			properties.DeterminePAdESSignatureLevel();
+			Assert.Equal(SignatureCompliance.None, properties.Compliance);
+		}
 	}
 }
