@@ -299,8 +299,11 @@ namespace WebAlvetor.TaskGarden.Core {
 			if (needsService || _startInfo.Communication == InterProcessCommunication.NamedPipe) {
 				_pipeName = "TG_" + Guid.NewGuid().ToString();
 #pragma warning disable CA1416 // This call site is reachable on all platforms. 'PipeSecurity' is unsupported on: 'ios', 'maccatalyst', 'tvos'
-				var security = new PipeSecurity();
-				SetUpPipeSecurity(security);
+				// Access lists on pipes are Windows only; elsewhere the pipe keeps its owner's rights.
+				var security = OperatingSystem.IsWindows() ? new PipeSecurity() : null;
+				if (security != null) {
+					SetUpPipeSecurity(security);
+				}
 #pragma warning restore CA1416
 #pragma warning disable CA1416 // This call site is reachable on all platforms. 'NamedPipeServerStream.NamedPipeServerStream(string, PipeDirection, int, PipeTransmissionMode, PipeOptions, int, int, PipeSecurity?)' is unsupported on: 'ios', 'maccatalyst', 'tvos'
 				_pipeServer = NewNamedPipeServerStream(_pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0, security);
