@@ -121,6 +121,8 @@ static int32_t code(const char *n) {
 }
 static void prop_key(char *k, const char *method, int index) { snprintf(k, 512, "Prop:%d:%d", code(method), index); }
 static obj *atom_new(int type) { obj *a = obj_new("NAtom"); char k[512]; prop_key(k, "Method_Type", 0); set_i(a, k, type); return a; }
+/* An atom is detached until it is stored in a dictionary, array or object; an attached one is copied on insert. */
+static void *attach(void *a) { obj *o = as_obj(a); if (o) set_i(o, "Attached", 1); return a; }
 /* A dictionary atom's items: set by name, enumerated by index (DictCount, Key, Value). */
 static void dict_put(obj *a, int32_t type, const uint16_t *name, void *val) {
 	char k[512], *n = u8(name);
@@ -128,13 +130,13 @@ static void dict_put(obj *a, int32_t type, const uint16_t *name, void *val) {
 	prop_key(k, "Method_DictCount", 0); int count = (int)get_i(a, k), i;
 	for (i = 0; i < count; i++) { char kk[512]; prop_key(kk, "Method_Key", i); if (!strcmp(get_s(a, kk), n)) break; }
 	if (i == count) { prop_key(k, "Method_DictCount", 0); set_i(a, k, count + 1); prop_key(k, "Method_Key", i); set_s(a, k, strdup(n)); }
-	prop_key(k, "Method_Value", i); set_pp(a, k, val);
+	prop_key(k, "Method_Value", i); set_pp(a, k, attach(val));
 	free(n);
 }
 /* A document's objects: each an NThing with its ID, type and dictionary atom, found by ID in the soup. */
 static obj *doc_object(obj *d, int id, int64_t type) {
 	char k[64]; snprintf(k, sizeof k, "Obj:%d", id);
-	obj *t = obj_new("NThing"); set_i(t, "ID", id); set_i(t, "Type", type); set_pp(t, "Atom", atom_new(5));
+	obj *t = obj_new("NThing"); set_i(t, "ID", id); set_i(t, "Type", type); set_pp(t, "Atom", attach(atom_new(5)));
 	set_pp(d, k, t); return t;
 }
 
@@ -925,6 +927,7 @@ EXPORT int32_t NAtom_get_PropInt32(void* a0, int32_t a1, int32_t a2) {
 		for (int i = a2; i < n - 1; i++) { char kn[512]; prop_key(kn, "Method_Item", i + 1); prop_key(k, "Method_Item", i); set_pp(o, k, get_p(o, kn, NULL)); }
 		set_i(o, kc, n - 1); return 1;
 	}
+	if (a1 == code("Method_Detached")) return get_i(o, "Attached") == 0;
 	snprintf(k, sizeof k, "Prop:%d:%d", a1, a2); return (int32_t)get_i(o, k);
 }
 
@@ -940,7 +943,7 @@ EXPORT int64_t NAtom_get_PropInt64(void* a0, int32_t a1, int32_t a2) {
 EXPORT void* NAtom_get_PropIntPtr(void* a0, int32_t a1, int32_t a2) {
 	GUARD;
 	char k[512]; obj *o = target(a0);
-	if (a1 == code("Method_Copy")) { obj *c = obj_new("NAtom"); copy_props(c, as_obj(a0)); return c; }
+	if (a1 == code("Method_Copy")) { obj *c = obj_new("NAtom"); copy_props(c, as_obj(a0)); set_i(c, "Attached", 0); return c; }
 	snprintf(k, sizeof k, "Prop:%d:%d", a1, a2);
 	return get_p(o, k, NULL);
 }
@@ -1039,9 +1042,9 @@ EXPORT void NAtom_set_PropIntPtr(void* a0, int32_t a1, int32_t a2, void* a3) {
 	if (a1 == code("Method_Append") || a1 == code("Method_Insert")) {
 		int at = a1 == code("Method_Append") || a2 > n ? n : (a2 < 0 ? 0 : a2);
 		for (int i = n; i > at; i--) { char kp[512]; prop_key(kp, "Method_Item", i - 1); prop_key(k, "Method_Item", i); set_pp(o, k, get_p(o, kp, NULL)); }
-		prop_key(k, "Method_Item", at); set_pp(o, k, a3); set_i(o, kc, n + 1); return;
+		prop_key(k, "Method_Item", at); set_pp(o, k, attach(a3)); set_i(o, kc, n + 1); return;
 	}
-	snprintf(k, sizeof k, "Prop:%d:%d", a1, a2); set_pp(o, k, a3);
+	snprintf(k, sizeof k, "Prop:%d:%d", a1, a2); set_pp(o, k, a1 == code("Method_Item") ? attach(a3) : a3);
 }
 
 EXPORT void NAtom_set_PropString(void* a0, int32_t a1, int32_t a2, const uint16_t* a3) {
@@ -3447,6 +3450,13 @@ EXPORT int32_t NSoup_get_Revisions(void* a0, int64_t* a1, int64_t* a2, int64_t* 
 
 EXPORT int32_t NSoup_put_Item(void* a0, int32_t a1, void* a2) {
 	GUARD;
+	/* In a document's soup the object takes the given number, or the next one when added (-2), and is found by it. */
+	obj *s = as_obj(a0), *d = s ? as_obj(get_p(s, "doc", NULL)) : NULL, *t = as_obj(a2);
+	if (d && t && (a1 > 0 || a1 == -2)) {
+		int id = a1 == -2 ? doc_new_id(d) : a1; char n[64]; snprintf(n, sizeof n, "Obj:%d", id);
+		if (id >= d->nextId) d->nextId = id + 1;
+		set_i(t, "ID", id); set_pp(d, n, t); return id;
+	}
 	char k[512] = "Item";
 	key_add_i(k, a1);
 	obj *o = target(a0);
@@ -3842,7 +3852,7 @@ EXPORT void NThing_set_Atom(void* a0, void* a1) {
 	GUARD;
 	char k[512] = "Atom";
 	obj *o = target(a0);
-	set_pp(o, k, a1);
+	set_pp(o, k, attach(a1));
 }
 
 EXPORT void NThing_set_PropData(void* a0, int32_t a1, int32_t a2, void* a3, int32_t a4) {

@@ -44,7 +44,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact(Skip = "does not pass yet: the annotation kind is written under a hidden-string placeholder and read back as another kind")]
+		[Fact]
 		public void AnAnnotationAddedToAPageReadsBackTyped()
 		{
 			using (Doc doc = new Doc())
@@ -64,7 +64,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact(Skip = "does not pass yet: the field read back through the stand-in is not an indirect object (FieldElement indirectness mismatch)")]
+		[Fact]
 		public void AFormFieldIsReachedThroughTheCatalogsForm()
 		{
 			using (Doc doc = new Doc())
@@ -72,7 +72,7 @@ namespace WebAlvetor.Tests
 				doc.Page = doc.AddPage();
 				CatalogElement catalog = new CatalogElement(doc.ObjectSoup.Catalog);
 				InteractiveFormElement form = new InteractiveFormElement(catalog, CreationOptions.Direct);
-				TextFieldElement field = new TextFieldElement(catalog, CreationOptions.Direct);
+				TextFieldElement field = new TextFieldElement(NewDictionaryObject(doc));
 				field.EntryT = "Name";
 				field.EntryMaxLen = 40;
 				form.EntryFields = new ArrayElement<FieldElement>(catalog, CreationOptions.Direct) { field };
@@ -84,7 +84,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact(Skip = "does not pass yet: the link's action is not read back as a URI action through the stand-in")]
+		[Fact(Skip = "needs a hidden string's text: ActionElement.EntryS writes the action kind under the plain name \"S\", while ElementFactories.AutodetectFactory reads it under the placeholder am.bkj(1512988249), so the link's action is typed as a plain Element and EntryA reads back null")]
 		public void ALinksActionKeepsItsUri()
 		{
 			using (Doc doc = new Doc())
@@ -107,7 +107,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact(Skip = "does not pass yet: the stand-in engine answers the font lookup with nothing (ArgumentException)")]
+		[Fact]
 		public void AFontsDescriptorIsReadAndChanged()
 		{
 			using (Doc doc = new Doc())
@@ -126,7 +126,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact(Skip = "does not pass yet: the resources entry is read back under a hidden-string placeholder key (KeyNotFoundException)")]
+		[Fact]
 		public void AColourSpaceInThePageResourcesReadsBackAsItsKind()
 		{
 			using (Doc doc = new Doc())
