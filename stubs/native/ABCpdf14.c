@@ -1788,7 +1788,10 @@ EXPORT double NDoc_MeasureText(void* a0, void* a1, const uint16_t* a2, int32_t a
 
 EXPORT void* NDoc_New(void* a0) {
 	GUARD;
-	obj *d = obj_new("NDoc"); int root = doc_new_id(d); set_i(d, "Root", root); doc_object(d, root, 0x63617461); return d;
+	obj *d = obj_new("NDoc"); int root = doc_new_id(d); set_i(d, "Root", root); obj *c = doc_object(d, root, 0x63617461);
+	/* The catalog's page tree (object 2, as saved): a Pages node whose kids are the document's pages. */
+	int tree = doc_new_id(d); set_pp(doc_object(d, tree, 0x70616773), "doc", d);
+	char k[64]; snprintf(k, sizeof k, "Prop:%d:0", code("Pages")); set_i(c, k, tree); return d;
 }
 
 EXPORT void* NDoc_NewStreamConvert(void* a0, int32_t a1, int32_t a2, int32_t a3, const uint16_t* a4) {
@@ -3790,6 +3793,12 @@ EXPORT int32_t NThing_get_PropInt32(void* a0, int32_t a1, int32_t a2) {
 
 EXPORT uint16_t* NThing_get_PropString(void* a0, int32_t a1, int32_t a2, int32_t a3, void* a4, void* a5) {
 	GUARD;
+	obj *d = as_obj(get_p(target(a0), "doc", NULL));
+	if (d && a1 == code("Pages")) {
+		char *ids = malloc(12 * (size_t)d->pageCount + 1); size_t n = 0; ids[0] = 0;
+		for (int i = 0; i < d->pageCount; i++) n += sprintf(ids + n, i ? ",%d" : "%d", d->pages[i]);
+		void *r = bstr(ids); free(ids); return (uint16_t *)r;
+	}
 	char k[512] = "Prop";
 	key_add_i(k, a1);
 	key_add_i(k, a2);
