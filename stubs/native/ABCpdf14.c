@@ -1053,6 +1053,20 @@ EXPORT void NAtom_set_PropString(void* a0, int32_t a1, int32_t a2, const uint16_
 	key_add_i(k, a1);
 	key_add_i(k, a2);
 	obj *o = target(a0);
+	if (a1 == code("Method_Delete")) {
+		/* A dictionary entry is removed by name; the later entries move down one. */
+		char *n = u8(a3), kc[512], kk[512]; strcpy(k, "Named"); key_add_i(k, code("Method_Item")); key_add_s(k, a3); set_pp(o, k, NULL);
+		prop_key(kc, "Method_DictCount", 0); int count = (int)get_i(o, kc), i = 0;
+		while (i < count && (prop_key(kk, "Method_Key", i), strcmp(get_s(o, kk), n))) i++;
+		if (i < count) {
+			for (; i < count - 1; i++) {
+				prop_key(k, "Method_Key", i + 1); prop_key(kk, "Method_Key", i); set_s(o, kk, strdup(get_s(o, k)));
+				prop_key(k, "Method_Value", i + 1); prop_key(kk, "Method_Value", i); set_pp(o, kk, get_p(o, k, NULL));
+			}
+			set_i(o, kc, count - 1);
+		}
+		free(n); return;
+	}
 	set_s(o, k, u8(a3));
 }
 

@@ -145,6 +145,21 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
+		public void AnEntrySetToNullIsRemovedFromItsDictionary()
+		{
+			using (Doc doc = new Doc())
+			{
+				CatalogElement catalog = new CatalogElement(doc.ObjectSoup.Catalog);
+				int count = catalog.DictAtom.Count;
+				catalog.EntryLang = "en-GB";
+				catalog.EntryLang = null;
+
+				Assert.Null(new CatalogElement(doc.ObjectSoup.Catalog).EntryLang);
+				Assert.Equal(count, catalog.DictAtom.Count);
+			}
+		}
+
+		[Fact]
 		public void AnElementOnlyWrapsTheAtomKindItStandsFor()
 		{
 			using (Doc doc = new Doc())
