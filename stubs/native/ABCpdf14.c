@@ -3294,7 +3294,7 @@ EXPORT int32_t NSettings_SetPrecision(void* a0, int32_t a1) {
 	char k[512] = "Precision";
 	obj *o = target(a0);
 	set_i(o, k, a1);
-	return 0;
+	return 1;
 }
 
 EXPORT uint16_t* NSettings_get_Key(void* a0) {
