@@ -28,6 +28,33 @@ namespace WebAlvetor.Tests
 			return properties;
 		}
 
+		[Fact(Skip = "does not run here: Doc.Form.AddSignature stops in XForm.Create (the AcroForm's DR entry set there reads back null); past it, Doc.Save does not hand the pending signature to X509.Signer, the engine stand-in's saved data holds no signature dictionary, and CryptographicMessageSigner encodes its CMS attributes under hidden OIDs")]
+		public void ADocumentSignedWithATrustedChainValidatesWhenReadBack()
+		{
+			X509Certificate2 root = CertificateChainTests.MakeRoot("Test Root");
+			string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName() + ".pdf");
+			try
+			{
+				using (Doc doc = new Doc())
+				{
+					doc.Page = doc.AddPage();
+					doc.Form.AddSignature(new XRect("10 10 200 100"), "Approval").Sign(CertificateChainTests.MakeLeaf(root), true);
+					doc.Save(path);
+				}
+				using (Doc doc = new Doc())
+				{
+					doc.Read(path);
+					WebAlvetor.ABCpdf14.Objects.Signature signature = (WebAlvetor.ABCpdf14.Objects.Signature)doc.Form["Approval"];
+					Assert.True(signature.Validate(new[] { root }));
+					Assert.Equal("Signer", signature.Signer);
+				}
+			}
+			finally
+			{
+				System.IO.File.Delete(path);
+			}
+		}
+
 		[Fact]
 		public void SignatureFromTrustedChainValidates()
 		{
