@@ -72,5 +72,23 @@ namespace WebAlvetor.Tests
 			Assert.False(new X509CertificateInfo(builder.GetChain()[1]).IsSelfSigned());
 		}
 
+		[Fact]
+		public void TheTrustedCertificateCacheKeepsEachCertificateOnceAndRefusesOtherItems()
+		{
+			X509Certificate2 root = MakeRoot("Test Root");
+			X509Certificate2 other = MakeRoot("Other Root");
+			var cache = new WebAlvetor.ABCpdf14.Internal.CertificateCache(false);
+			Assert.Equal(1, cache.AddOrImportRange(new object[] { root, new X509Certificate2(root.RawData), 5, other }, out Exception refused));
+			Assert.IsType<WebAlvetor.ABCpdf14.PDFException>(refused);
+			Assert.True(cache.Contains(new X509Certificate2(root.RawData)));
+			Assert.False(cache.Contains(other));
+
+			// Certificates one after another in a stream are all read; one already held is not added again.
+			byte[] both = new byte[root.RawData.Length + other.RawData.Length];
+			root.RawData.CopyTo(both, 0);
+			other.RawData.CopyTo(both, root.RawData.Length);
+			Assert.Equal(1, cache.Import(both));
+			Assert.Equal(2, cache.CertificateCount);
+		}
 	}
 }
