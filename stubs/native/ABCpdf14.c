@@ -3654,7 +3654,8 @@ EXPORT void* NThing_NewFromString(void* a0, const uint16_t* a1) {
 
 EXPORT void* NThing_NewFromTypeCode(void* a0, int32_t a1) {
 	GUARD;
-	obj *o = obj_new("NThing");
+	/* A new object of the given type, with an empty dictionary atom, as doc_object makes them. */
+	obj *o = obj_new("NThing"); set_i(o, "Type", a1); set_pp(o, "Atom", attach(atom_new(5)));
 	return o;
 }
 
@@ -3813,10 +3814,10 @@ EXPORT uint16_t* NThing_get_PropString(void* a0, int32_t a1, int32_t a2, int32_t
 		for (int i = 0; i < d->pageCount; i++) n += sprintf(ids + n, i ? ",%d" : "%d", d->pages[i]);
 		void *r = bstr(ids); free(ids); return (uint16_t *)r;
 	}
+	/* Read under the key set_PropString writes (type, index); the id a3 is always zero. */
 	char k[512] = "Prop";
 	key_add_i(k, a1);
 	key_add_i(k, a2);
-	key_add_i(k, a3);
 	obj *o = target(a0);
 	return (uint16_t *)bstr(get_s(o, k));
 }

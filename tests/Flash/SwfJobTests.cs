@@ -44,10 +44,11 @@ namespace WebAlvetor.Tests
 				.ToArray();
 		}
 
-		[Fact(Skip = "does not pass yet: the rendered page content is not found through the stand-in engine")]
+		[Fact]
 		public void ImportRendersShapesAndTextAfterTheFrameActions()
 		{
 			var doc = new Doc();
+			doc.Rect.String = "0 0 612 792"; // the stand-in engine gives a new document no size
 			var operation = new SwfImportOperation { Doc = doc };
 			IndirectObject frame = null;
 			operation.ProcessedObject += (sender, e) => { if (e.Object != null) frame = e.Object; };
@@ -61,11 +62,12 @@ namespace WebAlvetor.Tests
 			Assert.Matches(new Regex(@"\bf\*?\b"), content);
 		}
 
-		[Fact(Skip = "does not pass yet: PDFLimits fails to initialise (its limits come from hidden strings)")]
+		[Fact]
 		public void ExportedPageReadsBackAsAMovie()
 		{
 			var doc = new Doc();
 			doc.Page = doc.AddPage();
+			doc.Rect.String = "0 0 612 792"; // the stand-in engine gives a new document no size
 			var stream = new MemoryStream();
 
 			SwfUtils.SaveAsSwf(doc, stream, null, null, out string error);
