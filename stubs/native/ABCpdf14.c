@@ -3838,9 +3838,8 @@ EXPORT int64_t NThing_get_Type(void* a0) {
 
 EXPORT void* NThing_get_UnwrappedObject(void* a0) {
 	GUARD;
-	char k[512] = "UnwrappedObject";
-	obj *o = target(a0);
-	return get_p(o, k, NULL);
+	/* The stand-in wraps nothing: a document's object is its own unwrapped object, so two handles are the same object only when they are one. */
+	return as_obj(a0);
 }
 
 EXPORT double NThing_get_UserUnit(void* a0) {

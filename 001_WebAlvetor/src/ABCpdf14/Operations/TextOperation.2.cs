@@ -786,7 +786,7 @@ public sealed class TextOperation {
                 previous.Clear();
             AddToPrevious(previous, tf);
         }
-        if (bidi != null) {
+        if (bidi != null && matches.Count > 0) {
             bidi.Flush();
             // Bidi start positions are assumed to follow the order of the matches, and the list is
             // then re-sorted geometrically.

@@ -1,0 +1,173 @@
+using System;
+using WebAlvetor.ABCpdf14;
+using WebAlvetor.ABCpdf14.Objects;
+using WebAlvetor.ABCpdf14.Operations;
+using Xunit;
+
+namespace WebAlvetor.Tests
+{
+	/// <summary>
+	/// Each operation started from a Doc as a caller starts it, run through the native stand-in,
+	/// which keeps the document's pages and page tree but lays out, renders and parses nothing.
+	/// </summary>
+	public class OperationJobTests
+	{
+		private static Doc NewDoc(int pages)
+		{
+			Doc doc = new Doc();
+			for (int i = 0; i < pages; i++)
+				doc.Page = doc.AddPage();
+			return doc;
+		}
+
+		[Fact]
+		public void TextOfBlankPagesIsEmptyInEitherReadingDirection()
+		{
+			using (Doc doc = NewDoc(2))
+			{
+				TextOperation op = new TextOperation(doc);
+				op.PageContents.AddPages();
+				Assert.Equal("", op.GetText());
+				Assert.Empty(op.Select(0, 1));
+				TextOperation rightToLeft = new TextOperation(doc) { Direction = XTextStyle.DirectionType.RightToLeft };
+				rightToLeft.PageContents.AddPages();
+				Assert.Equal("", rightToLeft.GetText());
+			}
+		}
+
+		[Fact]
+		public void ReduceSizeOfTheWholeDocumentTakesInEveryPage()
+		{
+			using (Doc doc = NewDoc(2))
+			{
+				ReduceSizeOperation op = new ReduceSizeOperation(doc);
+				op.Compact(true);
+				Assert.Equal(new[] { 1, 2 }, op.PageContents.PageXml.Keys);
+			}
+		}
+
+		[Fact]
+		public void RecolorNeedsADestinationSpaceAndAddsItToTheDocument()
+		{
+			using (Doc doc = NewDoc(2))
+			{
+				RecolorOperation op = new RecolorOperation();
+				Assert.ThrowsAny<Exception>(() => op.Recolor(doc));
+				ColorSpace gray = new ColorSpace(null, ColorSpaceType.DeviceGray);
+				op.DestinationColorSpace = gray;
+				op.Recolor(doc);
+				Assert.NotEqual(0, gray.ID);
+				Assert.Equal(gray, doc.ObjectSoup[gray.ID]);
+			}
+		}
+
+		[Fact]
+		public void FlattenTransparencyMeasuresEveryPageOfTheTree()
+		{
+			using (Doc doc = NewDoc(3))
+			{
+				FlattenTransparencyOperation op = new FlattenTransparencyOperation();
+				op.Flatten(doc);
+				Assert.Equal(3, op.Similarity.Count);
+			}
+		}
+
+		[Fact]
+		public void VectorizeTextWalksThePageTree()
+		{
+			using (Doc doc = NewDoc(2))
+			{
+				new VectorizeTextOperation().Vectorize(doc);
+				Assert.Equal(2, doc.ObjectSoup.Catalog.Pages.GetPageArrayAll().Length);
+			}
+		}
+
+		[Fact]
+		public void RenderOperationRendersTheCurrentPageAgainAndAgain()
+		{
+			using (Doc doc = NewDoc(1))
+			using (RenderOperation op = new RenderOperation(doc))
+			{
+				Assert.NotNull(op.GetData("page.png"));
+				Assert.NotNull(op.GetData("page.png"));
+			}
+		}
+
+		[Fact]
+		public void DrawPagesDrawsTheSourcePageWithoutTagsUnlessAsked()
+		{
+			using (Doc source = NewDoc(1))
+			using (Doc destination = NewDoc(1))
+			using (DrawPagesOperation op = new DrawPagesOperation(source, destination))
+			{
+				Assert.NotEqual(0, op.DrawPage());
+				Assert.Null(op.RootTag);
+			}
+		}
+
+		[Fact]
+		public void MakeAccessibleWritesTheStructureTreeAndMarksTheDocument()
+		{
+			using (Doc doc = NewDoc(1))
+			{
+				AccessibilityOperation op = new AccessibilityOperation(doc);
+				op.PageContents.AddPages();
+				op.MakeAccessible();
+				int tree = int.Parse(doc.GetInfo(doc.Root, "StructTreeRoot"));
+				Assert.NotEqual(0, tree);
+				Assert.Equal("0", doc.GetInfo(tree, "ParentTreeNextKey"));
+				Assert.Equal("en-US", doc.GetInfo(doc.Root, "Lang"));
+			}
+		}
+
+		[Fact]
+		public void SemanticAnalysisNeedsUniqueStreamsWithoutAnnotations()
+		{
+			using (Doc doc = NewDoc(1))
+			{
+				SemanticAnalysisOperation op = new SemanticAnalysisOperation(doc);
+				op.PageContents.AddPages();
+				op.AnalyseContent();
+				Assert.Empty(op.Paragraphs);
+				SemanticAnalysisOperation annotated = new SemanticAnalysisOperation(doc);
+				annotated.PageContents.IncludeAnnotations = true;
+				Assert.ThrowsAny<Exception>(() => annotated.AnalyseContent());
+			}
+		}
+
+		[Fact]
+		public void EffectsAreOnlyThoseTheEngineNames()
+		{
+			Assert.DoesNotContain("Blur", EffectOperation.Names);
+			Assert.ThrowsAny<Exception>(() => new EffectOperation("Blur"));
+		}
+
+		[Fact]
+		public void OcrSendsEachPageOnceAndReportsTheServiceRefusal()
+		{
+			using (Doc doc = NewDoc(2))
+			{
+				int calls = 0;
+				CloudVisionOperation op = new CloudVisionOperation(doc) { RetryCount = 1 };
+				op.CloudVisionTask = image => { calls++; return WebAlvetor.Stubs.Cloud.CloudVisionStandIn.Annotate(image); };
+				op.AddPages();
+				op.AddPage(2);
+				op.StartOcr();
+				Assert.Equal(2, op.ProgressMax);
+				// The stand-in engine renders no pixels, so the service refuses each page image.
+				Assert.ThrowsAny<Exception>(() => op.WaitAll());
+				Assert.True(calls >= 2);
+			}
+		}
+
+		[Fact(Skip = "cannot run here: the virtual page is added from a hidden object text (am.bkj), which the native stand-in does not parse, so no Page object stands behind its number")]
+		public void VirtualPageBecomesAFormXObject()
+		{
+			using (Doc doc = NewDoc(1))
+			{
+				VirtualPageOperation op = new VirtualPageOperation(doc, 200, 100);
+				Assert.NotNull(op.GetFormXObject());
+			}
+		}
+	}
+}
