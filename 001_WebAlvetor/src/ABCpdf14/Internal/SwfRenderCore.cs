@@ -10,6 +10,43 @@ using WebAlvetor.FlashEngine;
 namespace WebAlvetor.ABCpdf14.Internal
 {
     /// <summary>
+    /// Optionally (re)parsed core rendering data used by
+    /// <see cref="SwfRenderCore{ProcessingInfoT,OperationT}.Render(Doc, SwfPdfRenderer, RefRectD, RefRectD, int, ObjectType, StreamObject, IndirectObject, XRect, XTransform, SwfImportOptions, ref SwfPreRenderData)"/>.
+    /// </summary>
+    internal struct SwfPreRenderData
+    {
+        /// <summary>
+        /// A default instance has HasTransform false and all four values zero; only CreateTransform
+        /// sets the flag, so callers must check HasTransform before reading the scale or
+        /// translation.
+        /// </summary>
+        public bool HasTransform => _hasTransform;
+        public double ScaleX => _scaleX;
+        public double ScaleY => _scaleY;
+        public double TranslateX => _translateX;
+        public double TranslateY => _translateY;
+
+        /// <summary>
+        /// The scale and translation are used only by Render, and only in NoScale mode, where they
+        /// are applied after the stage has been aligned; they also change how an operation-supplied
+        /// background region is mapped.
+        /// </summary>
+        public static SwfPreRenderData CreateTransform(double scaleX, double scaleY, double translateX, double translateY)
+        {
+            var data = new SwfPreRenderData();
+            data._hasTransform = true;
+            data._scaleX = scaleX;
+            data._scaleY = scaleY;
+            data._translateX = translateX;
+            data._translateY = translateY;
+            return data;
+        }
+
+        private bool _hasTransform;
+        private double _scaleX, _scaleY, _translateX, _translateY;
+    }
+
+    /// <summary>
     /// Core code for rendering a Flash movie into a PDF stream object.
     /// </summary>
     [StructLayout(LayoutKind.Auto)]

@@ -372,13 +372,9 @@ public sealed partial class SwfImportOperation : Operation {
 							// and the reverse matrix divides by 0.5 to return it to 200 units.
 							rect.SetRect(0.0, 0.0, fScaleX * directRect.Width, fScaleY * directRect.Height);
 							// special pre-render data
-							preRenderData.HasTransform = true;
-							preRenderData.ScaleX = fScaleX;
-							preRenderData.ScaleY = fScaleY;
 							// The negated offsets move the target's lower-left corner to the
 							// origin, which matches the zero-based rect above.
-							preRenderData.TranslateX = -directRect.Left;
-							preRenderData.TranslateY = -directRect.Bottom;
+							preRenderData = SwfPreRenderData.CreateTransform(fScaleX, fScaleY, -directRect.Left, -directRect.Bottom);
 						}
 					}
 				}
