@@ -165,6 +165,21 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
+		public void ColumnsAdoptOnlyBlocksAlignedWithThemAndKeepTheirAlignmentsOnRefusal()
+		{
+			TextBlock column = new TextBlock(true);
+			Assert.True(column.Adopt(TextBlock.FromPara(new TextParagraph(Line(1, 700, 72, 500, "one"))), null));
+			Assert.True(column.Adopt(TextBlock.FromPara(new TextParagraph(Line(2, 680, 72, 300, "two"))), null));
+			// Neither edge nor the middle lines up with the column.
+			Assert.False(column.Adopt(TextBlock.FromPara(new TextParagraph(Line(3, 660, 200, 400, "three"))), null));
+			Assert.Equal(2, column.Kids.Count);
+			Assert.True(column.HorizontalAlignmentLeft);
+			Assert.False(column.HorizontalAlignmentRight || column.HorizontalAlignmentCenter);
+			Assert.Equal(72, column.Rect.Left);
+			Assert.Equal(500, column.Rect.Right);
+		}
+
+		[Fact]
 		public void StringOrStreamAlternativesDropTheVersionFlags()
 		{
 			VariantItemDef def = VariantItemDef.NewStringOrVerStream(ObjectDef.PdfSpecDef, ItemFlags.Required | ItemFlags.MatchCreated | ItemFlags.Obsolete);
