@@ -1,8 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using WebAlvetor.ABCpdf14;
+using WebAlvetor.ABCpdf14.Exporters;
+using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Objects;
 using WebAlvetor.ABCpdf14.Operations;
 using Xunit;
+using ColorSpace = WebAlvetor.ABCpdf14.Objects.ColorSpace;
+using TextObject = WebAlvetor.ABCpdf14.Exporters.TextObject;
 
 namespace WebAlvetor.Tests
 {
@@ -157,6 +163,47 @@ namespace WebAlvetor.Tests
 				// The stand-in engine renders no pixels, so the service refuses each page image.
 				Assert.ThrowsAny<Exception>(() => op.WaitAll());
 				Assert.True(calls >= 2);
+			}
+		}
+
+		private sealed class RecordingExporter : IExporter
+		{
+			public readonly List<string> Calls = new List<string>();
+			public bool FailOnStart;
+			public ExporterFlags RenderingFlags => ExporterFlags.RequiresPageLayout;
+			public void StartDoc(Doc doc, Stream stream) { Calls.Add("StartDoc"); if (FailOnStart) throw new IOException("full"); }
+			public void StartPage(PageInfo page) { Calls.Add("StartPage"); }
+			public void EndPage(PageLayout layout) { Calls.Add("EndPage"); }
+			public void EndDoc() { Calls.Add("EndDoc"); }
+			public bool AddText(TextObject text) { return true; }
+			public void AddPath(PathObject path) { }
+			public void AddImage(ImageBitmap bitmap) { }
+			public void AddClip(ClipRegion region) { }
+			public void SaveGraphicsState() { }
+			public void RestoreGraphicsState() { }
+			public bool SetCurrentFont(Font font) { return true; }
+			public void PaintShade(PatternBitmap pattern) { }
+			public void SetCurrentColor(Color color) { }
+			public void PushTransparencyGroup(TransparencyGroup group) { }
+			public void PopTransparencyGroup(BlendInfo blendInfo) { }
+			public void Dispose() { Calls.Add("Dispose"); }
+		}
+
+		[Fact]
+		public void ExportingOpensAndClosesTheExporterAndReportsItsFailure()
+		{
+			using (Doc doc = NewDoc(2))
+			{
+				string error;
+				RecordingExporter exporter = new RecordingExporter();
+				XUtils.SaveWithExporter(doc, doc.mDoc, doc.SaveOptions.mOptions, new MemoryStream(), "out", out error, exporter);
+				Assert.Null(error);
+				Assert.Equal(new[] { "StartDoc", "EndDoc", "Dispose" }, exporter.Calls);
+
+				RecordingExporter failing = new RecordingExporter { FailOnStart = true };
+				XUtils.SaveWithExporter(doc, doc.mDoc, doc.SaveOptions.mOptions, new MemoryStream(), "out", out error, failing);
+				Assert.Equal("full", error);
+				Assert.Equal(new[] { "StartDoc", "Dispose" }, failing.Calls);
 			}
 		}
 
