@@ -451,20 +451,20 @@ namespace WebAlvetor.ABCpdf14.Operations {
 
       if (IncludeFormXObjects) {
         var xobjects = new HashSet<string>();
-        // Names come from gs operands, but are resolved as ExtGState resources. Only form XObjects
+        // Names come from Do operands and are resolved as XObject resources. Only form XObjects
         // among the results are followed.
-        var gsCmds = OpAtom.Find(jpa, "gs");
+        var gsCmds = OpAtom.Find(jpa, "Do");
         for (int mi = 0; mi < gsCmds.Count; mi++) {
           var gsparams = OpAtom.GetParameters(jpa, gsCmds[mi].Item2);
           if (gsparams == null) {
-            _log(string.Format("Warning: gs arguments {1} missing from stream {0}.", owner.ID, gsCmds[mi].Item2));
+            _log(string.Format("Warning: Do arguments {1} missing from stream {0}.", owner.ID, gsCmds[mi].Item2));
             continue;
           }
           xobjects.Add(((NameAtom)gsparams[0]).Text);
         }
         if (xobjects.Count > 0) {
           var xs = new Dictionary<string, Atom>();
-          owner.GetResourcesByType(owner.ID, "ExtGState", false, false, false, true, new HashSet<int>(), null, xs);
+          owner.GetResourcesByType(owner.ID, "XObject", false, false, false, true, new HashSet<int>(), null, xs);
           foreach (string name in xobjects) {
             Atom xs_x = null;
             xs.TryGetValue(name, out xs_x);
@@ -486,9 +486,9 @@ namespace WebAlvetor.ABCpdf14.Operations {
       {
         if (IncludePatterns) {
           var pattern = new HashSet<string>();
-          var pCmds = OpAtom.Find(jpa, "scn", "sc");
+          var pCmds = OpAtom.Find(jpa, "scn", "SCN");
           for (int mi = 0; mi < pCmds.Count; mi++) {
-            // The operand just before sc/scn. A number means a plain colour, not a pattern, so it
+            // The operand just before scn/SCN. A number means a plain colour, not a pattern, so it
             // is ignored. Anything other than a name is logged.
             Atom pparam = pCmds[mi].Item2 > 0 ? jpa[pCmds[mi].Item2 - 1] : null;
             if (pparam is NumAtom) {
