@@ -433,9 +433,9 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 			// If no signature was recognised, go off on file extension
 			string s = Utilities.FindFileExtension(path);
-			if (String.Compare(s, ".pdf", StringComparison.OrdinalIgnoreCase) == 0 ||
-					String.Compare(s, ".ai", StringComparison.OrdinalIgnoreCase) == 0 ||
-					String.Compare(s, ".ps", StringComparison.OrdinalIgnoreCase) == 0)
+			if (String.Compare(s, "pdf", StringComparison.OrdinalIgnoreCase) == 0 ||
+					String.Compare(s, "ai", StringComparison.OrdinalIgnoreCase) == 0 ||
+					String.Compare(s, "ps", StringComparison.OrdinalIgnoreCase) == 0)
 				return true;
 			else
 				return false;
