@@ -775,7 +775,11 @@ namespace WebAlvetor.ABCpdf14
 		internal string SaveAsPdf(string path, Stream stream, ManagedResourceManager.InvokeDelegate conformer)
 		{
 			string problem = null;
-			if (path != null)
+			IAbstractDoc signing = AbstractDoc.Create(this, mCertCache, conformer);
+			if (X509.Signer.NeedsSigning(signing)) {
+				if (path != null) X509.Signer.Save(signing, path); else X509.Signer.Save(signing, stream);
+			}
+			else if (path != null)
 				mDoc.Save(path, conformer, out problem);
 			else
 				XUtils.SaveToStream(mDoc, conformer, stream);
@@ -783,10 +787,16 @@ namespace WebAlvetor.ABCpdf14
 			return problem;
 		}
 
-		internal byte[] GetData(ManagedResourceManager.InvokeDelegate conformer) { return XUtils.KeepAlive(this, XUtils.GetData(mDoc, conformer)); }
+		internal byte[] GetData(ManagedResourceManager.InvokeDelegate conformer)
+		{
+			IAbstractDoc signing = AbstractDoc.Create(this, mCertCache, conformer);
+			return X509.Signer.NeedsSigning(signing) ? X509.Signer.GetData(signing) : XUtils.KeepAlive(this, XUtils.GetData(mDoc, conformer));
+		}
 
 		internal Stream GetStream(ManagedResourceManager.InvokeDelegate conformer)
 		{
+			IAbstractDoc signing = AbstractDoc.Create(this, mCertCache, conformer);
+			if (X509.Signer.NeedsSigning(signing)) return X509.Signer.GetStream(signing);
 			long length;
 			NMem data = XUtils.GetData(mDoc, conformer, null, out length);
 			GC.KeepAlive(this);
