@@ -90,5 +90,32 @@ namespace WebAlvetor.Tests
 			Assert.Equal(1, cache.Import(both));
 			Assert.Equal(2, cache.CertificateCount);
 		}
+
+		[Fact]
+		public void ACrlFromTheIssuerRevokesOnlySignaturesMadeAfterTheRevocation()
+		{
+			X509Certificate2 root = MakeRoot("Test Root");
+			X509Certificate2 leaf = MakeLeaf(root);
+			DateTime now = DateTime.UtcNow.AddTicks(-(DateTime.UtcNow.Ticks % TimeSpan.TicksPerSecond));
+			var generator = new Org.BouncyCastle.X509.X509V2CrlGenerator();
+			generator.SetIssuerDN(Bc(root).SubjectDN);
+			generator.SetThisUpdate(now.AddHours(-1));
+			generator.SetNextUpdate(now.AddDays(1));
+			generator.AddCrlEntry(Bc(leaf).SerialNumber, now.AddMinutes(-30), Org.BouncyCastle.Asn1.X509.CrlReason.KeyCompromise);
+			var key = Org.BouncyCastle.Security.DotNetUtilities.GetRsaKeyPair(root.GetRSAPrivateKey()).Private;
+			byte[] crl = generator.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WITHRSA", key)).GetEncoded();
+
+			var verifier = new CRLVerifier(null, null);
+			Assert.True(verifier.Verify(Bc(leaf), Bc(root), crl, now, false));
+			Assert.True(verifier.IsRevoked);
+			Assert.Equal("KeyCompromise", verifier.RevocationReason);
+
+			Assert.True(verifier.Verify(Bc(leaf), Bc(root), crl, now.AddMinutes(-40), false));
+			Assert.False(verifier.IsRevoked);
+
+			// Before the CRL was issued it says nothing, and a CRL the signer's issuer did not sign is not used.
+			Assert.False(verifier.Verify(Bc(leaf), Bc(root), crl, now.AddHours(-2), false));
+			Assert.False(verifier.Verify(Bc(leaf), Bc(MakeRoot("Other Root")), crl, now, false));
+		}
 	}
 }

@@ -215,10 +215,8 @@ namespace WebAlvetor.ABCpdf14.Internal {
 
     /// <summary>Gets the size of the hashing algorithm </summary>
     public static int GetHashSize(string oid) {
-      // The first value is in bytes while the others are in bits, so callers dividing by 8 get a
-      // different result for this algorithm.
       if (oid == am.bkj(1512871837))
-        return 16;
+        return 128;
       if (oid == am.bkj(1512968200))
         return 160;
       if (oid == am.bkj(1512858834))
