@@ -28,7 +28,7 @@ namespace WebAlvetor.Tests
 			return properties;
 		}
 
-		[Fact(Skip = "does not run here: Doc.Form.AddSignature stops in XForm.Create (an indirect element such as the AcroForm is made from hidden object text, IndirectObject.FromString(am.bkj(1513012827)), so it holds no dictionary and its DR entry reads back null); past it, Doc.Save does not hand the pending signature to X509.Signer, the engine stand-in's saved data holds no signature dictionary, and CryptographicMessageSigner encodes its CMS attributes under hidden OIDs")]
+		[Fact(Skip = "does not run here: Doc.Form.AddSignature stops in XForm.Create (an indirect element such as the AcroForm is made from hidden object text, IndirectObject.FromString(am.bkj(1513012827)), so it holds no dictionary and its DR entry reads back null); past it, the signed save (X509.Signer) stops with \"The signature space was not found\" because the engine stand-in's saved data holds no signature dictionary, and CryptographicMessageSigner encodes its CMS attributes under hidden OIDs")]
 		public void ADocumentSignedWithATrustedChainValidatesWhenReadBack()
 		{
 			X509Certificate2 root = CertificateChainTests.MakeRoot("Test Root");
