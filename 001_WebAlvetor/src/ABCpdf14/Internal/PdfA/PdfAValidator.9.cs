@@ -237,7 +237,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			// The bare "PDFA_CONDITION" value, with no suffix, gets full validation of the
 			// output-condition object.
 			if (outputIntent == "PDFA_CONDITION") {
-				ReportObjectError(vobj.Object, outputIntent);
+				ValidateOutputCondition(vobj.Object, outputIntent);
 				return;
 			}
 			AddErrorFormat(PdfAClause.None, "Invalid OutputIntent indirect object {0} {1} R, parsed <{2}> into parts <{3}>", vobj.Object.ID, vobj.Object.Gen, outputIntent.Length > 0 ? " Parsed :" : string.Empty, outputIntent);

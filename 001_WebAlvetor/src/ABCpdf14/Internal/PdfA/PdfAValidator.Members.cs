@@ -422,5 +422,13 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				}
 			}
 		}
+
+		/// <summary>
+		/// The bare output condition gets full validation of the output-intent object against its
+		/// definition.
+		/// </summary>
+		private void ValidateOutputCondition(IndirectObject obj, string outputIntent) {
+			ValidateObject(PdfAObjectDefinitions.GetDef(PdfObjectType.OutputIntent), null, outputIntent, obj, obj.Atom, null, null);
+		}
 	}
 }
