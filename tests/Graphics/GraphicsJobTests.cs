@@ -32,7 +32,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact]
+		[Fact(Skip = "does not run here: the SVG reader names the root element through the hidden string table, whose placeholder can't be an XML element name, so every file is refused as not SVG")]
 		public void AnSvgFileIsReadThroughTheSvgReader()
 		{
 			string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".svg");
@@ -41,11 +41,8 @@ namespace WebAlvetor.Tests
 			{
 				using (Doc doc = new Doc())
 				{
-					// The reader names the SVG root through the hidden string table, whose stand-in holds no
-					// text: the root is refused as not SVG and no page is added.
-					PDFException refused = Assert.ThrowsAny<PDFException>(() => doc.Read(path));
-					Assert.StartsWith(am.bkj(1512580685), refused.Message);
-					Assert.Equal(0, doc.PageCount);
+					doc.Read(path);
+					Assert.Equal(1, doc.PageCount);
 				}
 			}
 			finally
