@@ -32,7 +32,8 @@ namespace messenger_6
         public Theme SelectedTheme { get; set; } = Theme.Light;
         public string SelectedSharedAddressBookpath { get; set; }
 
-        // The login screen's view model of this session; it keeps what the user signed in with.
+        // The login screen's view model, one for the program (its auto-login runs at start only); it
+        // keeps what the user signed in with.
         private LoginViewModel loginViewModel;
 
         // The dialogs that their view models close again.
@@ -170,7 +171,7 @@ namespace messenger_6
             services.AddSingleton<MessageService>();
             services.AddSingleton<IStoreContactsSelectionState, StoreContactsSelectionState>();
 
-            services.AddTransient<LoginViewModel>();
+            services.AddSingleton<LoginViewModel>();
             services.AddSingleton<HomeViewModel>();
             services.AddSingleton<ComposeFaxViewModel>();
             services.AddTransient<FolderViewModel>();
