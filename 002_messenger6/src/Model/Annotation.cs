@@ -28,7 +28,8 @@ namespace messenger_6.Model
         public StampType Type { get; set; }
         public int StampId { get; set; }
         public StampGeneratedType GeneratedType { get; set; }
-        public string DisplayText { get; set; }
+        // The stamp's text under the name the stamp picker sets it by; it is the shown and exported Text.
+        public string DisplayText { get => Text; set => Text = value; }
         public string DisplayName { get; set; }
         public string FilePath { get; set; }
 
