@@ -46,6 +46,7 @@ namespace messenger_6.View.Annotation
             this.Loaded += DrawingCanvas_Loaded;
             this.Unloaded += DrawingCanvas_Unloaded;
             this.KeyDown += DrawingCanvas_KeyDown;
+            this.PreviewKeyDown += DrawingCanvas_PreviewKeyDown;
         }
 
         public event EventHandler<EventArgs> Annotation_Loaded;
@@ -96,6 +97,17 @@ namespace messenger_6.View.Annotation
                     this.Children.Remove(item);
                     (this.DataContext as Fax)?.DeleteCommand.Execute(item.Annotation);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Enter applies the crop frame; the frame's apply button raises it as a PreviewKeyDown.
+        /// </summary>
+        private void DrawingCanvas_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter)
+            {
+                ApplyCropping();
             }
         }
 
