@@ -36,6 +36,7 @@ namespace messenger_6.ViewModel
         private FolderViewModel folderToRename;
         private FaxDocumentViewModel selectedFax;
         private FolderViewModel moveTargetFolder;
+        private messenger_6.Model.Service selectedFaxLine;
 
         public HomeViewModel(IFaxService faxService, IContactService contactService, IServiceProvider services)
         {
@@ -123,6 +124,23 @@ namespace messenger_6.ViewModel
         public string UserName => User.Name;
 
         /// <summary>
+        /// The user's fax lines; choosing one sends ChangeServiceMessage, which opens its folders.
+        /// </summary>
+        public List<messenger_6.Model.Service> FaxLines => User.InboundServiceKeys;
+
+        public messenger_6.Model.Service SelectedFaxLine
+        {
+            get { return selectedFaxLine; }
+            set
+            {
+                if (SetProperty(ref selectedFaxLine, value) && value != null)
+                {
+                    WeakReferenceMessenger.Default.Send(new ChangeServiceMessage(value.Key));
+                }
+            }
+        }
+
+        /// <summary>
         /// Called by the home view when it is shown after a sign-in: subscribes the home screen
         /// to the navigation messages the screens send (once) and opens the fax folders of the
         /// signed-in user's line.
@@ -130,7 +148,10 @@ namespace messenger_6.ViewModel
         public void RegisterAllServices()
         {
             serviceKey = User.InboundServiceKeys?.FirstOrDefault()?.Key ?? User.OutboundServiceKey?.Key;
+            selectedFaxLine = User.InboundServiceKeys?.FirstOrDefault();
             OnPropertyChanged(nameof(UserName));
+            OnPropertyChanged(nameof(FaxLines));
+            OnPropertyChanged(nameof(SelectedFaxLine));
             if (!registered)
             {
                 registered = true;
