@@ -335,12 +335,12 @@ namespace messenger_6.ViewModel
         }
 
         /// <summary>
-        /// Keeps the cost recovery values of a sent fax in the history, unless new entries are
-        /// turned off.
+        /// Keeps the cost recovery values of a sent fax in the history when new entries are
+        /// allowed (the settings screen keeps "allow" in UserSettings_CostRecoveryNoNewEntries).
         /// </summary>
         private void SaveCostRecovery()
         {
-            if (string.IsNullOrWhiteSpace(Client) || _userSetting.UserSettings_CostRecoveryNoNewEntries)
+            if (string.IsNullOrWhiteSpace(Client) || !_userSetting.UserSettings_CostRecoveryNoNewEntries)
             {
                 return;
             }

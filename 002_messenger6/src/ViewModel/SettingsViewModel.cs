@@ -205,8 +205,13 @@ namespace messenger_6.ViewModel
                 return true;
             }
 
-            // The flags for the shared address book and the cost-recovery options are not compared
-            // here. Changing only those leaves Save disabled.
+            if (loadedSettings.IsSharedAddressBookEnable != SharedAddressBookEnable)
+            {
+                return true;
+            }
+
+            // The cost-recovery options are not compared here. Changing only those leaves Save
+            // disabled.
             return false;
         }
 
@@ -1119,6 +1124,7 @@ namespace messenger_6.ViewModel
                 loadedSettings.AutoUpdateEnable = IsAutoUpdateEnable;
 
                 // Shared Address book.
+                loadedSettings.IsSharedAddressBookEnable = SharedAddressBookEnable;
                 if (loadedSettings.SharedAddressBookPath != sharedAddressBookLocaltionValue)
                 {
                     loadedSettings.SharedAddressBookPath = sharedAddressBookLocaltionValue;
@@ -1156,6 +1162,7 @@ namespace messenger_6.ViewModel
                 // This second write is what stays in the file. It holds every loaded field, plus
                 // the edits made above.
                 Helper.WriteObjectToFileAsJson(loadedSettings, settingsFilePath);
+                ((JsonSettingsHelper)App.Current.Locator.ServiceProvider.GetService(typeof(JsonSettingsHelper))).WriteCostRecoverySettingsFile();
 
                 // loadedSettings now matches the screen, so VerifyAllSettings returns false and
                 // Save becomes disabled.
