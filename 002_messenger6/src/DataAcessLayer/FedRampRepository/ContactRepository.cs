@@ -55,7 +55,7 @@ namespace messenger_6.DataAcessLayer.FedRampRepository
 
                 // .Result blocks the calling thread until the response arrives. Calling from the
                 // UI thread freezes the window for the length of the request.
-                var response = client.PostAsJsonAsync("addressbook/contacts/", request).Result;
+                var response = client.PostAsJsonAsync("addressbook/contacts/", request as CreateContactRequestModel).Result;
                 if (response.IsSuccessStatusCode)
                 {
                     CreateContactRsponseModel result = response.Content

@@ -57,7 +57,7 @@ namespace messenger_6.DataAcessLayer.FedRampRepository
                     client.DefaultRequestHeaders.Clear();
                     client.DefaultRequestHeaders.Add("Authorization", "Bearer " + Common.Credentials.GetToken());
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                    var response = client.PostAsJsonAsync("faxes", request).Result;
+                    var response = client.PostAsJsonAsync("faxes", request as SendFaxRequestModel).Result;
                     if (response.IsSuccessStatusCode)
                     {
                         try
