@@ -134,15 +134,16 @@ namespace messenger_6
 
     /// <summary>
     /// Builds the service provider: the GraphQL client of the fax service (address from the
-    /// application setting FaxServiceUrl), the repositories of the brand (the FedRAMP web API for
-    /// ecfax, the fax service otherwise), the services and the view models.
+    /// application setting FaxServiceUrl; none while it is empty), the repositories of the brand
+    /// (the FedRAMP web API for ecfax, the fax service otherwise), the services and the view models.
     /// </summary>
     public class ViewModelLocator
     {
         public ViewModelLocator()
         {
             ServiceCollection services = new ServiceCollection();
-            services.AddSingleton<IGraphQLClient>(provider => new GraphQLHttpClient(ConfigurationManager.AppSettings["FaxServiceUrl"]));
+            string faxServiceUrl = ConfigurationManager.AppSettings["FaxServiceUrl"];
+            services.AddSingleton<IGraphQLClient>(provider => string.IsNullOrEmpty(faxServiceUrl) ? new GraphQLHttpClient(new GraphQLHttpClientOptions(), new HttpClient()) : new GraphQLHttpClient(faxServiceUrl));
             services.AddSingleton<ILoginRepository, LoginRepository>();
             services.AddSingleton<ITagRepository, DataAcessLayer.FaxClientRepository.TagRepository>();
             if (AppSettingsService.Brand == Brand.ecfax)
