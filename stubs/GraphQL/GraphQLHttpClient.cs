@@ -35,6 +35,12 @@ namespace GraphQL.Client.Http
             Converters = { new StringEnumConverter() }
         };
 
+        // strings stay as sent: ISO dates are not turned into dates before the response is read
+        private static readonly JsonSerializerSettings responseSettings = new JsonSerializerSettings
+        {
+            DateParseHandling = DateParseHandling.None
+        };
+
         public GraphQLHttpClient(string endPoint)
             : this(new GraphQLHttpClientOptions { EndPoint = new Uri(endPoint) }, new HttpClient())
         {
@@ -76,7 +82,7 @@ namespace GraphQL.Client.Http
             using HttpResponseMessage answer = await HttpClient.SendAsync(message, cancellationToken).ConfigureAwait(false);
             // a failed HTTP request is an exception, as with the real client
             answer.EnsureSuccessStatusCode();
-            JObject json = JObject.Parse(await answer.Content.ReadAsStringAsync(cancellationToken).ConfigureAwait(false));
+            JObject json = JsonConvert.DeserializeObject<JObject>(await answer.Content.ReadAsStringAsync(cancellationToken).ConfigureAwait(false), responseSettings);
 
             GraphQLResponse<TResponse> response = new GraphQLResponse<TResponse>();
             if (json["data"] is JToken data && data.Type != JTokenType.Null)
