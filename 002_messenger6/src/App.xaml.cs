@@ -143,7 +143,7 @@ namespace messenger_6
         {
             ServiceCollection services = new ServiceCollection();
             string faxServiceUrl = ConfigurationManager.AppSettings["FaxServiceUrl"];
-            services.AddSingleton<IGraphQLClient>(provider => string.IsNullOrEmpty(faxServiceUrl) ? new GraphQLHttpClient(new GraphQLHttpClientOptions(), new HttpClient()) : new GraphQLHttpClient(faxServiceUrl));
+            services.AddSingleton<IGraphQLClient>(provider => string.IsNullOrEmpty(faxServiceUrl) ? new GraphQLHttpClient(new GraphQLHttpClientOptions(), new System.Net.Http.HttpClient()) : new GraphQLHttpClient(faxServiceUrl));
             services.AddSingleton<ILoginRepository, LoginRepository>();
             services.AddSingleton<ITagRepository, DataAcessLayer.FaxClientRepository.TagRepository>();
             if (AppSettingsService.Brand == Brand.ecfax)
