@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System;
 using System.Diagnostics;
 using WebAlvetor.FlashEngine;
-namespace WebAlvetor.ABCpdf12.Internal
+namespace WebAlvetor.ABCpdf14.Internal
 {
 	/// <summary>
 	/// Wraps an existing generic dictionary with read only semantics.
