@@ -3,10 +3,7 @@ using System.Diagnostics;
 using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Internal;
 
-using WebAlvetor.ABCpdf11.Objects;
-using WebAlvetor.ABCpdf11.Atoms;
-using WebAlvetor.ABCpdf11.Encode;
-using WebAlvetor.ABCpdf11.Encrypt;
+using WebAlvetor.ABCpdf14.Objects;
 
 namespace WebAlvetor.ABCpdf11.Operations {
 	/// <summary>

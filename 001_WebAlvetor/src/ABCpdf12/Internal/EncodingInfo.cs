@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using WebAlvetor.ABCpdf14;
 
 namespace WebAlvetor.ABCpdf12.Internal
 {
