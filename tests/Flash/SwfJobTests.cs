@@ -63,6 +63,20 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
+		public void AddImageOfAMovieReturnsThePlaceholderOfItsFrame()
+		{
+			var doc = new Doc();
+			doc.Page = doc.AddPage();
+			doc.Rect.String = "0 0 612 792"; // the stand-in engine gives a new document no size
+
+			int id = doc.AddImage(XImage.FromData(ShapeTextActionMovie(), new XReadOptions { FileExtension = "swf" }));
+
+			Assert.NotEqual(0, id);
+			Assert.Equal("11000", doc.GetInfo(id, "Width")); // the stage size, in twips
+			Assert.Equal("8000", doc.GetInfo(id, "Height"));
+		}
+
+		[Fact]
 		public void ExportedPageReadsBackAsAMovie()
 		{
 			var doc = new Doc();

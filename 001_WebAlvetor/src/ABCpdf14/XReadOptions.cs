@@ -1436,7 +1436,7 @@ namespace WebAlvetor.ABCpdf14 {
 
         case ReadModuleType.SwfVector: {
           int[] preAllocatedId = new int[1];
-          oper = _PrepareSwfOperation(preAllocatedId, false, out bool needDispose);
+          oper = _PrepareSwfOperation(preAllocatedId, true, out bool needDispose);
 
           Doc origDoc = oper.Doc;
           try {
@@ -1773,14 +1773,14 @@ namespace WebAlvetor.ABCpdf14 {
           int tid = -1;
 
           bool locDispose;
-          // This is a recursive call with setDoc false. It returns either the caller's Operation
-          // or a new operation without preprocessing. The object is added to that operation's Doc.
-          // During a Read, this is the Doc that was swapped in, so the placeholder lands in the
-          // target document.
+          // This is a recursive call with setDoc false. It returns a new operation without
+          // preprocessing, whose Doc is not set. The object is added to this operation's Doc:
+          // during a Read or an AddImage, this is the Doc that was swapped in, so the placeholder
+          // lands in the target document.
           SwfImportOperation loc = _PrepareSwfOperation(preAllocatedId, false, out locDispose);
 
           try {
-            Doc doc = loc.Doc;
+            Doc doc = oper.Doc;
             int id = doc.Add();
             tid = id;
 
