@@ -15,7 +15,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 		/// Initializes a new WidgetAnnotation.
 		/// </summary>
 		public WidgetAnnotation(Doc doc)
-			: base(doc, "/Widget")
+			: base(doc, "Widget")
 		{
 			// Both constructors attach the element, so WidgetElement is never null after
 			// construction.
