@@ -64,6 +64,18 @@ namespace WebAlvetor.Tests
 			}
 		}
 
+		[Fact(Skip = "needs the native stand-in to parse the object text an annotation is made from (issue 14, point 1): NThing_NewFromString gives an object with no atom, so the annotation's element throws ArgumentException")]
+		public void AWidgetAnnotationNamesItsSubtypeOnce()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				WidgetAnnotation widget = new WidgetAnnotation(doc);
+
+				Assert.Equal("Widget", Assert.IsType<NameAtom>(((DictAtom)widget.Atom)["Subtype"]).Text);
+			}
+		}
+
 		[Fact]
 		public void AFormFieldIsReachedThroughTheCatalogsForm()
 		{
