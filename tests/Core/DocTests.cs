@@ -112,6 +112,19 @@ namespace WebAlvetor.Tests
 			}
 		}
 
+		[Theory]
+		[InlineData(EngineType.Gecko)]
+		[InlineData(EngineType.MSHtml, Skip = "needs the native stand-in to answer NDoc_AddImageUrl as an engine that cannot render, with no id and an error (issue 14, point 6); it answers a new id")]
+		public void HtmlThroughAnEngineThatIsNotHereIsRefused(EngineType engine)
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				doc.HtmlOptions.Engine = engine;
+				Assert.Throws<PDFException>(() => doc.AddImageHtml("<p>Hello</p>"));
+			}
+		}
+
 		[Fact]
 		public void LicenceCheckRefusesAnyKey()
 		{

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Internal.Chrome;
+using WebAlvetor.ABCpdf14.Internal.Gecko;
 using WebAlvetor.ABCpdf14.Internal.ManagedResource;
 using WebAlvetor.ABCpdf14.Internal.SVG;
 using WebAlvetor.ABCpdf14.Objects;
@@ -581,7 +582,7 @@ namespace WebAlvetor.ABCpdf14
 
 		/// <summary>
 		/// The Chrome and WebKit engines import through WebPageImports; MSHtml and Gecko through
-		/// the engine's own call.
+		/// their own adders.
 		/// </summary>
 		private bool UsesWebPageImports()
 		{
@@ -594,7 +595,15 @@ namespace WebAlvetor.ABCpdf14
 		private int AddImageUrlHtml(string urlOrHtml, bool isHtml)
 		{
 			Exception problem;
-			int id = mDoc.AddImageUrlHtml(urlOrHtml, isHtml, true, 0, false, out problem);
+			int id;
+			if (HtmlOptions.Engine == EngineType.Gecko)
+			{
+				DocAddGecko adder = new DocAddGecko(mDoc, HtmlOptions.Managed, HtmlOptions.BrowserWidth);
+				id = isHtml ? adder.AddHtml(urlOrHtml) : adder.AddUrl(urlOrHtml);
+				problem = adder.Exception;
+			}
+			else
+				id = mDoc.AddImageUrlHtml(urlOrHtml, isHtml, true, 0, false, out problem);
 			GC.KeepAlive(this);
 			if (problem != null) throw PDFException.Transcode(problem, true);
 			return id;
