@@ -171,11 +171,28 @@ namespace WebAlvetor.ABCpdf14.Internal.MSHtml {
 		}
 
 		/// <summary>
-		/// The engine's request to download a resource for the page. The MSHtml engine is a host
-		/// program that is not here, so nothing is downloaded for it and the request is declined.
+		/// The engine's request to download a resource for the page. It is fetched as the Gecko
+		/// adder fetches a page (ABCWebClient with the document's HTML options and additional
+		/// headers, here under the engine's user agent), and its text is handed back through the
+		/// callback with the address it came from. A failed download declines the request.
 		/// </summary>
 		Boolean MainAdd(GStr2Func func, IntPtr parameters, String url, String userAgent) {
-			return false;
+			try {
+				using (var file = new TempFile(am.bkj(1512876431))) {
+					string address = url;
+					using (var httpclient = new ABCWebClient(___opts, userAgent, ___opts.HttpAdditionalHeaders)) {
+						using (var s = new FileStream(file.Path, FileMode.OpenOrCreate))
+							httpclient.DownloadHtmlToFile(url, s, null);
+						if (httpclient.Response != null)
+							address = httpclient.ResponseUri.AbsoluteUri;
+					}
+					NDoc.GenericStrCallback(func, parameters, File.ReadAllText(file.Path), address);
+				}
+				return true;
+			} catch (Exception e) {
+				___interopException = e;
+				return false;
+			}
 		}
 
 		unsafe void MainAdd(GFunc callback, IntPtr param) {
