@@ -13,18 +13,5 @@ namespace WebAlvetor.ABCpdf14.Internal.MSHtml
 				return file.Exists && file.Length > 0;
 			}
 		}
-
-		sealed partial class NetToAspInterop
-		{
-			/// <summary>
-			/// Stand-in for the MSHtml (Internet Explorer) renderer that the helper process hosts: that
-			/// engine is outside code that is not part of this code base, so no page is rendered and
-			/// no output file is written; the caller reports the failure.
-			/// </summary>
-			public void __n8b7da2e7f57eba6a8decde06(string url, string html, bool paged, int width, bool disableCache, byte[] options, int stride, string outputPDFFile)
-			{
-				throw new NotSupportedException("The MSHtml engine is not available.");
-			}
-		}
 	}
 }
