@@ -2,8 +2,9 @@
  * Stand-in for the native PDF engine (ABCpdf14-64.dll / libABCpdf14-64.so), which is the maker's binary
  * and can't be had. It exports every entry point that the built code calls through DllImport and keeps
  * only the state its callers set and read back: handles, the values put on them (kept per handle and
- * name), page and object numbers, and the pages of a document. It computes nothing the engine would: no
- * PDF parsing, layout, text measuring or rendering. Save writes a bare PDF with empty pages and a line
+ * name), page and object numbers, a document's catalog, page tree and pages, and the objects the code
+ * writes as object text, read into atoms. It computes nothing the engine would: no layout, text measuring
+ * or rendering, and it reads no PDF file but its own. Save writes a bare PDF with empty pages and a line
  * naming the page count; Read takes back only that line. Licence answers always refuse: no licence is
  * valid, the licence type is None, installing one fails.
  */
@@ -133,22 +134,177 @@ static void dict_put(obj *a, int32_t type, const uint16_t *name, void *val) {
 	prop_key(k, "Method_Value", i); set_pp(a, k, attach(val));
 	free(n);
 }
+static void dict_set(obj *a, const char *name, obj *v) {
+	char k[512]; snprintf(k, sizeof k, "Named:%d:%s", code("Method_Item"), name); set_pp(a, k, v);
+	uint16_t *w = u16(name, 0, NULL); dict_put(a, code("Method_Item"), w, v); free(w);
+}
+static obj *dict_get(obj *a, const char *name) { char k[512]; snprintf(k, sizeof k, "Named:%d:%s", code("Method_Item"), name); return as_obj(get_p(a, k, NULL)); }
+static int64_t atom_i(obj *a, const char *method) { char k[512]; prop_key(k, method, 0); return get_i(a, k); }
+/* Data handed over with a length (a string's bytes, a stream's data): kept as given, handed back as a copy. */
+static void data_set(obj *o, const char *k, const void *b, size_t n) { prop *p = find(o, k, 1); void *c = malloc(n + 1); if (n) memcpy(c, b, n); p->p = c; p->i = (int64_t)n; }
+static int data_get(obj *o, const char *k, void **out, int32_t *len) {
+	prop *p = find(o, k, 0); if (!p || !p->p) return 0;
+	if (out) { *out = malloc((size_t)p->i + 1); memcpy(*out, p->p, (size_t)p->i); } if (len) *len = (int32_t)p->i; return 1;
+}
+/* Bytes as text: UTF-16BE after its byte order mark, else one character a byte. */
+static char *bytes_text(const unsigned char *b, size_t n) {
+	int wide = n >= 2 && b[0] == 0xFE && b[1] == 0xFF; size_t m = wide ? (n - 2) / 2 : n;
+	uint16_t *w = malloc((m + 1) * 2);
+	for (size_t i = 0; i < m; i++) w[i] = wide ? (uint16_t)(b[2 + 2 * i] << 8 | b[3 + 2 * i]) : b[i];
+	w[m] = 0; char *s = u8(w); free(w); return s;
+}
+static void atom_set_text(obj *a, const unsigned char *b, size_t n) {
+	char k[512]; prop_key(k, "Method_Text", 0); set_s(a, k, bytes_text(b, n));
+	snprintf(k, sizeof k, "PropData:%d:0", code("Method_Text")); data_set(a, k, b, n);
+}
+
+/* The code's own object text, in PDF object syntax (dictionary, array, name, number, literal and hex
+   string, boolean, null, reference n g R, a stream's data), read into the atoms above, so that an object
+   made from text reads back its entries. Text that is not such syntax gives nothing. */
+static int pdf_ws(int c) { return c == ' ' || c == '\t' || c == '\r' || c == '\n' || c == '\f'; }
+static int pdf_end(int c) { return !c || pdf_ws(c) || strchr("()<>[]{}/%", c); }
+static int hexv(int c) { return c >= '0' && c <= '9' ? c - '0' : c >= 'a' && c <= 'f' ? c - 'a' + 10 : c >= 'A' && c <= 'F' ? c - 'A' + 10 : -1; }
+static void pdf_skip(const char **s) { for (;;) { while (pdf_ws(**s)) (*s)++; if (**s != '%') return; while (**s && **s != '\r' && **s != '\n') (*s)++; } }
+static const char *pdf_word(const char *s, const char *w) { size_t n = strlen(w); return !strncmp(s, w, n) && pdf_end(s[n]) ? s + n : NULL; }
+static const char *pdf_num(const char *s, double *v, int *isint) {
+	const char *p = s + (*s == '-' || *s == '+'); double x = 0, f = 1; int digits = 0;
+	for (*isint = 1; *p >= '0' && *p <= '9'; p++, digits++) x = x * 10 + (*p - '0');
+	if (*p == '.') for (*isint = 0, p++; *p >= '0' && *p <= '9'; p++, digits++) x += (*p - '0') * (f /= 10);
+	if (!digits || !pdf_end(*p)) return NULL;
+	*v = *s == '-' ? -x : x; return p;
+}
+static obj *pdf_obj(const char **s, int depth) {
+	pdf_skip(s); const char *p = *s, *q; char k[512]; obj *a; double v, g; int isint, gint;
+	if (depth > 100) return NULL;
+	if (p[0] == '<' && p[1] == '<') {
+		for (a = atom_new(5), *s = p + 2;;) {
+			pdf_skip(s);
+			if ((*s)[0] == '>' && (*s)[1] == '>') { *s += 2; return a; }
+			obj *key = **s == '/' ? pdf_obj(s, depth + 1) : NULL, *val = key ? pdf_obj(s, depth + 1) : NULL;
+			if (!val) return NULL;
+			prop_key(k, "Method_Name", 0); dict_set(a, get_s(key, k), val);
+		}
+	}
+	if (*p == '[') {
+		int n = 0;
+		for (a = atom_new(4), *s = p + 1;; n++) {
+			pdf_skip(s); if (**s == ']') { (*s)++; break; }
+			obj *val = pdf_obj(s, depth + 1); if (!val) return NULL;
+			prop_key(k, "Method_Item", n); set_pp(a, k, attach(val));
+		}
+		prop_key(k, "Method_ArrayCount", 0); set_i(a, k, n); return a;
+	}
+	if (*p == '/' || *p == '(' || *p == '<') {
+		unsigned char *b = malloc(strlen(p) + 1); size_t n = 0; int open = 1, hi = -1;
+		if (*p == '/') for (p++; !pdf_end(*p); p++) {
+			if (*p == '#' && hexv(p[1]) >= 0 && hexv(p[2]) >= 0) { b[n++] = (unsigned char)(hexv(p[1]) << 4 | hexv(p[2])); p += 2; } else b[n++] = (unsigned char)*p;
+		}
+		else if (*p == '<') for (p++;; p++) {
+			if (*p == '>') { if (hi >= 0) b[n++] = (unsigned char)(hi << 4); p++; break; }
+			if (pdf_ws(*p)) continue;
+			if (hexv(*p) < 0) { free(b); return NULL; }
+			if (hi < 0) hi = hexv(*p); else { b[n++] = (unsigned char)(hi << 4 | hexv(*p)); hi = -1; }
+		}
+		else for (p++;; p++) {
+			if (!*p) { free(b); return NULL; }
+			if (*p == ')' && !--open) { p++; break; }
+			if (*p == '(') open++;
+			if (*p != '\\') { b[n++] = (unsigned char)*p; continue; }
+			const char *e = *++p ? strchr("nrtbf", *p) : NULL;
+			if (e) b[n++] = "\n\r\t\b\f"[e - "nrtbf"];
+			else if (*p >= '0' && *p <= '7') { int c = 0; for (int i = 0; i < 3 && *p >= '0' && *p <= '7'; i++, p++) c = c * 8 + (*p - '0'); b[n++] = (unsigned char)c; p--; }
+			else if (*p == '\r') p += p[1] == '\n';
+			else if (*p == '\n') continue;
+			else if (*p) b[n++] = (unsigned char)*p;
+			else p--;
+		}
+		if (**s == '/') { a = atom_new(3); prop_key(k, "Method_Name", 0); set_s(a, k, bytes_text(b, n)); }
+		else { a = atom_new(2); atom_set_text(a, b, n); }
+		free(b); *s = p; return a;
+	}
+	if ((q = pdf_word(p, "true")) || (q = pdf_word(p, "false"))) { a = atom_new(0); prop_key(k, "Method_BoolValue", 0); set_i(a, k, *p == 't'); *s = q; return a; }
+	if ((q = pdf_word(p, "null"))) { *s = q; return atom_new(7); }
+	if (!(q = pdf_num(p, &v, &isint))) return NULL;
+	const char *r = q; while (pdf_ws(*r)) r++;
+	if (isint && v >= 0 && (r = pdf_num(r, &g, &gint)) && gint && g >= 0) {
+		while (pdf_ws(*r)) r++;
+		if ((r = pdf_word(r, "R"))) {
+			a = atom_new(8); prop_key(k, "Method_RefID", 0); set_i(a, k, (int64_t)v); prop_key(k, "Method_RefGen", 0); set_i(a, k, (int64_t)g); *s = r; return a;
+		}
+	}
+	a = atom_new(1); *s = q;
+	prop_key(k, "Method_DblValue", 0); set_d(a, k, v); prop_key(k, "Method_IntValue", 0); set_i(a, k, (int64_t)v);
+	prop_key(k, "Method_IsInt", 0); set_i(a, k, isint); prop_key(k, "Method_IsInt64", 0); set_i(a, k, isint);
+	prop_key(k, "Method_IsInt32", 0); set_i(a, k, isint && v >= INT32_MIN && v <= INT32_MAX);
+	return a;
+}
+/* The whole text as one object; a dictionary may be followed by its stream's data (into *data). */
+static obj *pdf_parse(const char *text, unsigned char **data, size_t *len) {
+	const char *s = text, *e; obj *a = pdf_obj(&s, 0);
+	if (data && a && atom_i(a, "Method_Type") == 5 && (pdf_skip(&s), (e = pdf_word(s, "stream")))) {
+		e += *e == '\r'; e += *e == '\n';
+		const char *end = NULL; for (const char *f = e; (f = strstr(f, "endstream")); f++) end = f;
+		if (!end) return NULL;
+		s = end + 9; end -= end > e && end[-1] == '\n'; end -= end > e && end[-1] == '\r';
+		*len = (size_t)(end - e); *data = malloc(*len + 1); memcpy(*data, e, *len);
+	}
+	pdf_skip(&s); return a && !*s ? a : NULL;
+}
+/* Object text comes as UTF-16; PDF syntax is bytes, so each character is one byte (one above 255 is not PDF). */
+static char *latin1(const uint16_t *w) {
+	size_t n = 0; while (w && w[n]) n++;
+	char *s = malloc(n + 1); for (size_t i = 0; i < n; i++) s[i] = w[i] < 256 ? (char)w[i] : '?';
+	s[n] = 0; return s;
+}
+/* An object's kind, as the engine names it, from its dictionary's /Type: the kinds the code's wrappers
+   are made for; the stream kinds (made from "<</Type/StreamObject>>" and the like) carry the stream bit. */
+static int64_t type_of(obj *a) {
+	static const char *kinds[] = { "Catalog", "cata", "Pages", "pags", "Page", "page", "Annot", "anno", "Outlines", "outl",
+		"Font", "font", "FontDescriptor", "fnds", "ExtGState", "grst", "Filespec", "flsp",
+		"StreamObject", "strm", "EmbeddedFile", "emfl", "Metadata", "meta", "3D", "3dst", NULL };
+	char k[512]; prop_key(k, "Method_Name", 0); obj *t = dict_get(a, "Type");
+	if (!t || atom_i(t, "Method_Type") != 3) return 0;
+	for (int i = 0; kinds[i]; i += 2) if (!strcmp(get_s(t, k), kinds[i])) return (int64_t)(uint32_t)code(kinds[i + 1]) | (i >= 18 ? (int64_t)1 << 32 : 0);
+	return 0;
+}
+/* An object made from text: its atom, kind and a stream's data; NULL when the text does not parse, or
+   is a lone number, which is what a hidden-string placeholder (its key) looks like and never an object
+   the code writes. */
+static obj *thing_from_text(const char *text) {
+	unsigned char *data = NULL; size_t len = 0; obj *a = pdf_parse(text, &data, &len), *t;
+	if (!a || atom_i(a, "Method_Type") == 1) return NULL;
+	t = obj_new("NThing"); set_pp(t, "Atom", attach(a)); set_i(t, "Type", type_of(a));
+	if (data) { char k[512]; snprintf(k, sizeof k, "PropData:%d:0", code("Data")); data_set(t, k, data, len); set_i(t, "Type", get_i(t, "Type") | (int64_t)1 << 32); free(data); }
+	return t;
+}
 /* A document's objects: each an NThing with its ID, type and dictionary atom, found by ID in the soup. */
-static obj *doc_object(obj *d, int id, int64_t type) {
+static obj *doc_object(obj *d, int id, int64_t type, const char *text) {
 	char k[64]; snprintf(k, sizeof k, "Obj:%d", id);
-	obj *t = obj_new("NThing"); set_i(t, "ID", id); set_i(t, "Type", type); set_pp(t, "Atom", attach(atom_new(5)));
+	obj *t = obj_new("NThing"); set_i(t, "ID", id); set_i(t, "Type", type); set_pp(t, "Atom", attach(text ? pdf_parse(text, NULL, NULL) : atom_new(5)));
 	set_pp(d, k, t); return t;
 }
 
 /* Documents: pages are object numbers; the current page is one of them. */
 static int doc_new_id(obj *d) { return d ? d->nextId++ : 0; }
+/* An id handed out for something added stands for a new object of the kind its caller expects. */
+static int doc_add(obj *d, const char *kind) { int id = doc_new_id(d); if (d) doc_object(d, id, (uint32_t)code(kind), NULL); return id; }
 static int doc_add_page(obj *d) {
 	if (!d) return 0;
 	if (d->pageCount == d->pageCap) { d->pageCap = d->pageCap ? d->pageCap * 2 : 8; d->pages = realloc(d->pages, d->pageCap * sizeof(int)); }
-	int id = doc_new_id(d);
-	doc_object(d, id, 0x70616765);
+	int id = doc_new_id(d); char text[64]; snprintf(text, sizeof text, "<</Type/Page/Parent %d 0 R>>", (int)get_i(d, "Tree"));
+	doc_object(d, id, 0x70616765, text);
 	d->pages[d->pageCount++] = id; d->page = id;
 	return id;
+}
+/* A new, cleared or read document: no objects but its catalog (1) and the catalog's page tree (2, a
+   Pages node whose kids are the document's pages), as saved. */
+static void doc_init(obj *d) {
+	for (prop *p = d->props; p; p = p->next) if (!strncmp(p->key, "Obj:", 4)) p->p = NULL;
+	d->pageCount = 0; d->page = 0; d->nextId = 1;
+	int root = doc_new_id(d), tree = doc_new_id(d); char text[64];
+	set_i(d, "Root", root); set_i(d, "Tree", tree);
+	snprintf(text, sizeof text, "<</Type/Catalog/Pages %d 0 R>>", tree); doc_object(d, root, 0x63617461, text);
+	set_pp(doc_object(d, tree, 0x70616773, "<</Type/Pages>>"), "doc", d);
 }
 static int doc_page_number(obj *d, int id) { if (d) for (int i = 0; i < d->pageCount; i++) if (d->pages[i] == id) return i + 1; return 0; }
 static char *doc_bytes(obj *d, size_t *len) {
@@ -167,7 +323,7 @@ static const char *doc_take(obj *d, const char *data, size_t len) {
 	for (size_t i = 0; i + tl < len && i < 64; i++)
 		if (!memcmp(data + i, tag, tl)) {
 			int n = atoi(data + i + tl);
-			d->pageCount = 0;
+			doc_init(d);
 			for (int j = 0; j < n; j++) doc_add_page(d);
 			if (n) d->page = d->pages[0];
 			return NULL;
@@ -858,8 +1014,9 @@ EXPORT void* NAtom_NewArrayFromStream(void* a0, void* a1, int32_t a2, void* a3) 
 
 EXPORT void* NAtom_NewFromString(void* a0, const uint16_t* a1) {
 	GUARD;
-	obj *o = obj_new("NAtom");
-	return o;
+	/* Text that is not object syntax gives an empty atom, as before. */
+	char *text = latin1(a1); obj *o = pdf_parse(text, NULL, NULL); free(text);
+	return o ? o : obj_new("NAtom");
 }
 
 EXPORT void* NAtom_NewFromType(void* a0, int32_t a1) {
@@ -907,7 +1064,15 @@ EXPORT void NAtom_get_PropData(void* a0, int32_t a1, int32_t a2, void** a3, int3
 	GUARD;
 	if (a3) *a3 = 0;
 	if (a4) *a4 = 0;
-
+	/* Read under the key set_PropData writes; a string's text set as text reads as its bytes (one a
+	   character, or UTF-16BE after a byte order mark when one is above 255). */
+	obj *o = as_obj(a0); char k[512]; snprintf(k, sizeof k, "PropData:%d:%d", a1, a1 == code("Method_Text") ? 0 : a2);
+	if (!o || data_get(o, k, a3, a4) || a1 != code("Method_Text")) return;
+	prop_key(k, "Method_Text", 0); size_t n, wide = 0; uint16_t *w = u16(get_s(o, k), 0, &n);
+	for (size_t i = 0; i < n; i++) wide |= w[i] > 255;
+	unsigned char *b = malloc(2 * n + 2), *q = b; if (wide) { *q++ = 0xFE; *q++ = 0xFF; }
+	for (size_t i = 0; i < n; i++) { if (wide) *q++ = (unsigned char)(w[i] >> 8); *q++ = (unsigned char)w[i]; }
+	free(w); if (a3) *a3 = b; else free(b); if (a4) *a4 = (int32_t)(q - b);
 }
 
 EXPORT double NAtom_get_PropDouble(void* a0, int32_t a1, int32_t a2) {
@@ -1002,11 +1167,12 @@ EXPORT void NAtom_set_NamedString(void* a0, int32_t a1, const uint16_t* a2, cons
 
 EXPORT void NAtom_set_PropData(void* a0, int32_t a1, int32_t a2, void* a3, int32_t a4) {
 	GUARD;
+	/* A string's bytes are its text as well (the index only says whether styles are kept). */
 	char k[512] = "PropData";
 	key_add_i(k, a1);
 	key_add_i(k, a2);
 	obj *o = target(a0);
-	set_i(o, k, a4);
+	if (a1 == code("Method_Text")) atom_set_text(o, a3, a4 > 0 ? (size_t)a4 : 0); else data_set(o, k, a3, a4 > 0 ? (size_t)a4 : 0);
 }
 
 EXPORT void NAtom_set_PropDouble(void* a0, int32_t a1, int32_t a2, double a3) {
@@ -1463,54 +1629,54 @@ EXPORT void NDRect_put_Width(void* a0, double a1) {
 
 EXPORT int32_t NDoc_AddArc(void* a0, double a1, double a2, double a3, double a4, double a5, double a6, int32_t a7) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "line");
 }
 
 EXPORT int32_t NDoc_AddBookmark(void* a0, const uint16_t* a1, int32_t a2) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "book");
 }
 
 EXPORT int32_t NDoc_AddColorSpaceFile(void* a0, const uint16_t* a1, void** a2) {
 	GUARD;
 	if (a2) *a2 = 0;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "cols");
 }
 
 EXPORT int32_t NDoc_AddColorSpaceSpot(void* a0, const uint16_t* a1, const uint16_t* a2) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "cols");
 }
 
 EXPORT int32_t NDoc_AddFont(void* a0, void* a1, const uint16_t* a2, const uint16_t* a3, int32_t a4) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "font");
 }
 
 EXPORT int32_t NDoc_AddGrid(void* a0) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "grid");
 }
 
 EXPORT int32_t NDoc_AddHtml(void* a0, const uint16_t* a1, int32_t a2, int32_t a3) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "text");
 }
 
 EXPORT int32_t NDoc_AddImageCopy(void* a0, int32_t a1) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "imag");
 }
 
 EXPORT int32_t NDoc_AddImageData(void* a0, void* a1, int32_t a2, int32_t a3, int32_t a4, void** a5) {
 	GUARD;
 	if (a5) *a5 = 0;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "imag");
 }
 
 EXPORT int32_t NDoc_AddImageDoc(void* a0, void* a1, int32_t a2, void* a3, int32_t a4, void* a5) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "imag");
 }
 
 EXPORT void* NDoc_AddImageDocStateCreate(void* a0) {
@@ -1526,35 +1692,36 @@ EXPORT void NDoc_AddImageDocStateDestroy(void* a0, void* a1) {
 
 EXPORT int32_t NDoc_AddImageDocStateGetMap(void* a0, void* a1, void** a2) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	/* The stand-in maps no objects between documents. */
+	return 0;
 }
 
 EXPORT int32_t NDoc_AddImageFile(void* a0, const uint16_t* a1, int32_t a2, int32_t a3, void** a4) {
 	GUARD;
 	if (a4) *a4 = 0;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "imag");
 }
 
 EXPORT int32_t NDoc_AddImageID(void* a0, int32_t a1) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "imag");
 }
 
 EXPORT int32_t NDoc_AddImageObj(void* a0, void* a1, int32_t a2, int32_t a3, int32_t a4, void** a5) {
 	GUARD;
 	if (a5) *a5 = 0;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "imag");
 }
 
 EXPORT int32_t NDoc_AddImagePath(void* a0, const uint16_t* a1, int32_t a2, int32_t a3, void** a4) {
 	GUARD;
 	if (a4) *a4 = 0;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "imag");
 }
 
 EXPORT int32_t NDoc_AddImageToChain(void* a0, int32_t a1) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "imag");
 }
 
 EXPORT int32_t NDoc_AddImageUrl(void* a0, const uint16_t* a1, const uint16_t* a2, int32_t a3, int32_t a4, int32_t a5, void* a6, void* a7, void* a8, void** a9) {
@@ -1571,17 +1738,20 @@ EXPORT int32_t NDoc_AddImageUrlGecko(void* a0, double a1, double a2, void* a3, i
 
 EXPORT int32_t NDoc_AddLine(void* a0, double a1, double a2, double a3, double a4) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "line");
 }
 
 EXPORT int32_t NDoc_AddObject(void* a0, const uint16_t* a1) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	/* An object made from the text, added under the next number; text that does not parse adds nothing. */
+	obj *d = as_obj(a0); char *text = latin1(a1); obj *t = d ? thing_from_text(text) : NULL; free(text);
+	if (!t) return 0;
+	int id = doc_new_id(d); char k[64]; snprintf(k, sizeof k, "Obj:%d", id); set_i(t, "ID", id); set_pp(d, k, t); return id;
 }
 
 EXPORT int32_t NDoc_AddOval(void* a0, int32_t a1) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "line");
 }
 
 EXPORT int32_t NDoc_AddPage(void* a0, int32_t a1) {
@@ -1592,22 +1762,22 @@ EXPORT int32_t NDoc_AddPage(void* a0, int32_t a1) {
 EXPORT int32_t NDoc_AddPattern(void* a0, void* a1, void** a2) {
 	GUARD;
 	if (a2) *a2 = 0;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "tipa");
 }
 
 EXPORT int32_t NDoc_AddPie(void* a0, double a1, double a2, int32_t a3) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "line");
 }
 
 EXPORT int32_t NDoc_AddPolyDoubleArray(void* a0, void* a1, int32_t a2, int32_t a3, int32_t a4) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "line");
 }
 
 EXPORT int32_t NDoc_AddText(void* a0, const uint16_t* a1, int32_t a2) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "text");
 }
 
 EXPORT void NDoc_Append(void* a0, void* a1) {
@@ -1622,7 +1792,7 @@ EXPORT void* NDoc_BitmapCallback(void* a0, int32_t a1, int32_t a2, int32_t a3, i
 
 EXPORT void NDoc_Clear(void* a0) {
 	GUARD;
-	obj *d = as_obj(a0); if (d) { d->pageCount = 0; d->page = 0; d->nextId = 1; }
+	obj *d = as_obj(a0); if (d) doc_init(d);
 }
 
 EXPORT void NDoc_ConvertATextToData(void* a0, int32_t a1, int32_t a2, void* a3, int32_t a4, int32_t a5, int32_t a6, int32_t a7, void** a8, int32_t* a9, void** a10) {
@@ -1678,22 +1848,22 @@ EXPORT void NDoc_DeleteStreamConvert(void* a0) {
 
 EXPORT int32_t NDoc_EmbedFont(void* a0, void* a1, const uint16_t* a2, const uint16_t* a3, int32_t a4, int32_t a5, int32_t a6) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "font");
 }
 
 EXPORT int32_t NDoc_FillRect(void* a0, double a1, double a2) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "line");
 }
 
 EXPORT int32_t NDoc_FitHtml(void* a0, const uint16_t* a1, int32_t a2) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "text");
 }
 
 EXPORT int32_t NDoc_FitText(void* a0, const uint16_t* a1, int32_t a2) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "text");
 }
 
 EXPORT int32_t NDoc_Flatten(void* a0, int32_t a1) {
@@ -1708,7 +1878,7 @@ EXPORT int32_t NDoc_FormatString(void* a0, const uint16_t* a1, int32_t a2, void*
 
 EXPORT int32_t NDoc_FrameRect(void* a0, double a1, double a2, int32_t a3) {
 	GUARD;
-	return doc_new_id(as_obj(a0));
+	return doc_add(as_obj(a0), "line");
 }
 
 EXPORT void* NDoc_GenericCallback(void* a0, void* a1) {
@@ -1733,6 +1903,9 @@ EXPORT void NDoc_GetData(void* a0, void* a1, void* a2, int32_t a3, void** a4, in
 
 EXPORT uint16_t* NDoc_GetInfo(void* a0, int32_t a1, const uint16_t* a2, void* a3) {
 	GUARD;
+	/* The page tree answers "PAGEn" with its n-th page. */
+	obj *d = as_obj(a0); char *name = u8(a2), b[32]; int n = strncmp(name, "PAGE", 4) ? 0 : atoi(name + 4); free(name);
+	if (d && a1 == get_i(d, "Tree") && n >= 1 && n <= d->pageCount) { snprintf(b, sizeof b, "%d", d->pages[n - 1]); return (uint16_t *)bstr(b); }
 	char k[512] = "Info";
 	key_add_i(k, a1);
 	key_add_s(k, a2);
@@ -1802,10 +1975,7 @@ EXPORT double NDoc_MeasureText(void* a0, void* a1, const uint16_t* a2, int32_t a
 
 EXPORT void* NDoc_New(void* a0) {
 	GUARD;
-	obj *d = obj_new("NDoc"); int root = doc_new_id(d); set_i(d, "Root", root); obj *c = doc_object(d, root, 0x63617461);
-	/* The catalog's page tree (object 2, as saved): a Pages node whose kids are the document's pages. */
-	int tree = doc_new_id(d); set_pp(doc_object(d, tree, 0x70616773), "doc", d);
-	char k[64]; snprintf(k, sizeof k, "Prop:%d:0", code("Pages")); set_i(c, k, tree); return d;
+	obj *d = obj_new("NDoc"); doc_init(d); return d;
 }
 
 EXPORT void* NDoc_NewStreamConvert(void* a0, int32_t a1, int32_t a2, int32_t a3, const uint16_t* a4) {
@@ -3608,10 +3778,20 @@ EXPORT void NThing_GetFontInfo(void* a0, void* a1, void* a2, int32_t a3, int32_t
 
 EXPORT uint16_t* NThing_GetInfo(void* a0, const uint16_t* a1, void* a2) {
 	GUARD;
-	char k[512] = "Info";
+	/* What was set, else the entry of the object's dictionary at the path ("/A/B"): a name or string
+	   as its text, a number or boolean as written. */
+	char k[512] = "Info", *path = u8(a1), *q = path; const char *text = "";
 	key_add_s(k, a1);
-	obj *o = target(a0);
-	return (uint16_t *)bstr(get_s(o, k));
+	obj *o = target(a0), *a = as_obj(get_p(o, "Atom", NULL));
+	if (find(o, k, 0)) text = get_s(o, k);
+	else {
+		while (a && *q == '/') { char *e = strchr(q + 1, '/'); if (e) *e = 0; a = dict_get(a, q + 1); q = e ? (*e = '/', e) : q + strlen(q); }
+		int64_t type = a && !*q ? atom_i(a, "Method_Type") : -1;
+		if (type == 3 || type == 2) { prop_key(k, type == 3 ? "Method_Name" : "Method_Text", 0); text = get_s(a, k); }
+		if (type == 1) { prop_key(k, "Method_DblValue", 0); if (!find(a, k, 0)) prop_key(k, "Method_IntValue", 0); text = get_s(a, k); }
+		if (type == 0) text = atom_i(a, "Method_BoolValue") ? "true" : "false";
+	}
+	uint16_t *r = bstr(text); free(path); return r;
 }
 
 EXPORT uint16_t* NThing_GetRenderBitmapInfo(void* a0, void* a1, int32_t* a2, int32_t* a3, int32_t* a4) {
@@ -3648,8 +3828,9 @@ EXPORT uint16_t* NThing_InvokeMethod(void* a0, int32_t a1, int32_t a2, int32_t a
 
 EXPORT void* NThing_NewFromString(void* a0, const uint16_t* a1) {
 	GUARD;
-	obj *o = obj_new("NThing");
-	return o;
+	/* Text that makes no object gives an object with no atom, as before. */
+	char *text = latin1(a1); obj *o = thing_from_text(text);
+	free(text); return o ? o : obj_new("NThing");
 }
 
 EXPORT void* NThing_NewFromTypeCode(void* a0, int32_t a1) {
@@ -3799,6 +3980,12 @@ EXPORT void NThing_get_PropData(void* a0, int32_t a1, int32_t a2, int32_t a3, vo
 
 EXPORT int32_t NThing_get_PropInt32(void* a0, int32_t a1, int32_t a2) {
 	GUARD;
+	/* The page tree's count is its document's pages; the catalog's page tree and outline, a page's
+	   parent and an annotation's page are the objects its dictionary refers to. */
+	obj *t = as_obj(a0), *d = as_obj(get_p(t, "doc", NULL)), *r;
+	if (t && a1 == code("Count") && d) return d->pageCount;
+	const char *entry = a1 == code("Pages") ? "Pages" : a1 == code("Outline") ? "Outlines" : a1 == code("Parent") ? "Parent" : a1 == code("Page") ? "P" : NULL;
+	if (t && entry) return (r = dict_get(as_obj(get_p(t, "Atom", NULL)), entry)) && atom_i(r, "Method_Type") == 8 ? (int32_t)atom_i(r, "Method_RefID") : 0;
 	char k[512] = "Prop";
 	key_add_i(k, a1);
 	key_add_i(k, a2);
@@ -3831,9 +4018,9 @@ EXPORT int32_t NThing_get_TrimBox(void* a0, void* a1) {
 
 EXPORT int64_t NThing_get_Type(void* a0) {
 	GUARD;
-	char k[512] = "Type";
-	obj *o = target(a0);
-	return get_i(o, k);
+	/* An object given no kind takes the one its dictionary names. */
+	obj *o = target(a0); int64_t type = get_i(o, "Type");
+	return type ? type : type_of(as_obj(get_p(o, "Atom", NULL)));
 }
 
 EXPORT void* NThing_get_UnwrappedObject(void* a0) {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using WebAlvetor.ABCpdf14;
 using WebAlvetor.ABCpdf14.Atoms;
@@ -82,6 +84,69 @@ namespace WebAlvetor.Tests
 				Assert.Equal("Name", read.EntryT);
 				Assert.Equal(40, read.EntryMaxLen);
 			}
+		}
+
+		[Fact]
+		public void AnAnnotationMadeFromADocIsOnItsPageWithItsEntries()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				XRect rect = new XRect();
+				rect.String = "100 100 200 150";
+				TextAnnotation note = new TextAnnotation(doc, rect, null, "Checked");
+
+				TextAnnotation read = Assert.IsType<TextAnnotation>(doc.ObjectSoup[note.ID]);
+				Assert.Equal(doc.Page, read.Page.ID);
+				TextAnnotationElement element = new TextAnnotationElement(read);
+				Assert.Equal("Checked", element.EntryContents);
+				Assert.Equal(new[] { 100.0, 100, 200, 150 }, new[] { 0, 1, 2, 3 }.Select(i => ((NumAtom)element.EntryRect.ArrayAtom[i]).Real));
+				Assert.Equal(note.ID, Atom.GetID(Atom.GetItem(Atom.GetItem(doc.ObjectSoup[doc.Page].Atom, "Annots"), 0)));
+			}
+		}
+
+		[Fact(Skip = "needs issue 14 point 7's mend (another branch): WidgetAnnotation passes \"/Widget\" to a base that adds the slash itself, so the widget's object text reads /Subtype//Widget, which is not object syntax, and the widget has no dictionary")]
+		public void AFormFieldMadeFromADocKeepsItsValueAndFlags()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				XRect rect = new XRect();
+				rect.String = "100 100 300 120";
+				// A named field also registers with the form, whose AcroForm is made from hidden
+				// object text (README); an unnamed one is made on the page alone.
+				Field field = doc.Form.AddTextField(rect, null, "Fred");
+
+				FieldElement read = new FieldElement(doc.ObjectSoup[field.ID]);
+				Assert.Equal(new[] { "Fred" }, (IList<string>)read.EntryV);
+				Assert.Equal(4096, read.EntryFf);
+				Assert.Equal(field.ID, Atom.GetID(Atom.GetItem(Atom.GetItem(doc.ObjectSoup[doc.Page].Atom, "Annots"), 0)));
+			}
+		}
+
+		[Fact]
+		public void ObjectTextIsReadIntoTheAtomsItWrites()
+		{
+			IndirectObject obj = IndirectObject.FromString("<</Type/Annot/Subtype/Square /Kids [1 -2.5 (a\\(b\\)\\n\\101\\\\) <4869 7>] /P 12 0 R % note\n /D <</On true /Off false /No null>> /N /A#20B>>");
+
+			Assert.IsType<SquareAnnotation>(obj);
+			DictAtom dict = Assert.IsType<DictAtom>(obj.Atom);
+			Assert.Equal(6, dict.Count);
+			ArrayAtom kids = (ArrayAtom)dict["Kids"];
+			Assert.Equal(4, kids.Count);
+			Assert.Equal(1, ((NumAtom)kids[0]).Num);
+			Assert.Equal(-2.5, ((NumAtom)kids[1]).Real);
+			Assert.Equal("a(b)\nA\\", ((StringAtom)kids[2]).Text);
+			Assert.Equal(new byte[] { 0x48, 0x69, 0x70 }, ((StringAtom)kids[3]).Data);
+			Assert.Equal(12, ((RefAtom)dict["P"]).ID);
+			DictAtom flags = (DictAtom)dict["D"];
+			Assert.True(((BoolAtom)flags["On"]).Truth);
+			Assert.False(((BoolAtom)flags["Off"]).Truth);
+			Assert.IsType<NullAtom>(flags["No"]);
+			Assert.Equal("A B", ((NameAtom)dict["N"]).Text);
+			// Text that is not object syntax, as a hidden string's placeholder, makes no dictionary.
+			Assert.Null(IndirectObject.FromString("<</Open [1 2>>").Atom as DictAtom);
+			Assert.Null(IndirectObject.FromString(am.bkj(1513012827)).Atom as DictAtom);
 		}
 
 		[Fact(Skip = "needs a hidden string's text: ActionElement.EntryS writes the action kind under the plain name \"S\", while ElementFactories.AutodetectFactory reads it under the placeholder am.bkj(1512988249), so the link's action is typed as a plain Element and EntryA reads back null")]

@@ -68,6 +68,32 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
+		public void AnOperationRunsOnADocumentReadFromAFile()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "read-op-" + Guid.NewGuid().ToString("N") + ".pdf");
+			try
+			{
+				using (Doc saved = NewDoc(2))
+					saved.Save(path);
+				using (Doc doc = new Doc())
+				{
+					doc.Read(path);
+					Pages tree = doc.ObjectSoup.Catalog.Pages;
+					Assert.Equal(2, tree.Count);
+					Assert.Equal(tree.ID, tree.GetPage(2).Parent.ID);
+
+					FlattenTransparencyOperation op = new FlattenTransparencyOperation();
+					op.Flatten(doc);
+					Assert.Equal(2, op.Similarity.Count);
+				}
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
 		public void FlattenTransparencyMeasuresEveryPageOfTheTree()
 		{
 			using (Doc doc = NewDoc(3))
@@ -207,7 +233,7 @@ namespace WebAlvetor.Tests
 			}
 		}
 
-		[Fact(Skip = "cannot run here: the virtual page is added from a hidden object text (am.bkj), which the native stand-in does not parse, so no Page object stands behind its number")]
+		[Fact(Skip = "cannot run here: the virtual page is added from hidden object text (am.bkj placeholders around the rect), which is not object syntax, so AddObject adds no Page behind its number")]
 		public void VirtualPageBecomesAFormXObject()
 		{
 			using (Doc doc = NewDoc(1))
