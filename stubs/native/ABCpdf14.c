@@ -1234,6 +1234,8 @@ EXPORT void NAtom_set_PropString(void* a0, int32_t a1, int32_t a2, const uint16_
 		free(n); return;
 	}
 	set_s(o, k, u8(a3));
+	/* A string's text set anew replaces the bytes it had. */
+	if (a1 == code("Method_Text")) { snprintf(k, sizeof k, "PropData:%d:0", a1); prop *p = find(o, k, 0); if (p) p->p = NULL; }
 }
 
 EXPORT void NBrotli_Initialize(void* a0, void* a1, void* a2, void* a3, void* a4, void* a5) {
@@ -1388,7 +1390,7 @@ EXPORT int32_t NColor_get_Red(void* a0) {
 
 EXPORT uint16_t* NColor_get_String(void* a0) {
 	GUARD;
-	char k[512] = "get_String";
+	char k[512] = "String";
 	obj *o = target(a0);
 	return (uint16_t *)bstr(get_s(o, k));
 }
@@ -1494,7 +1496,7 @@ EXPORT void NColor_put_Red(void* a0, int32_t a1) {
 
 EXPORT void NColor_put_String(void* a0, const uint16_t* a1) {
 	GUARD;
-	char k[512] = "put_String";
+	char k[512] = "String";
 	obj *o = target(a0);
 	set_s(o, k, u8(a1));
 }
@@ -2318,9 +2320,10 @@ EXPORT int32_t NDoc_put_PageNumber(void* a0, int32_t a1) {
 
 EXPORT void NDoc_put_Pos(void* a0, void* a1, void* a2) {
 	GUARD;
+	/* The position is the point (a1), read back by get_Pos; a2 is the rect it is given with. */
 	char k[512] = "Pos";
 	obj *o = target(a0);
-	set_p(o, k, a2);
+	set_p(o, k, a1);
 }
 
 EXPORT void NDoc_put_Rect(void* a0, void* a1) {
@@ -2421,9 +2424,9 @@ EXPORT void* NEncryption_New(void* a0) {
 
 EXPORT void NEncryption_SetCryptMethods(void* a0, void* a1, int32_t a2) {
 	GUARD;
-	char k[512] = "CryptMethods";
+	/* Each method is read back by its index (GetCryptMethod). */
 	obj *o = target(a0);
-	set_i(o, k, a2);
+	for (int32_t i = 0; a1 && i < a2; i++) { char k[512] = "CryptMethod"; key_add_i(k, i); set_i(o, k, ((int32_t *)a1)[i]); }
 }
 
 EXPORT int32_t NEncryption_get_CanAssemble(void* a0) {
@@ -3036,16 +3039,16 @@ EXPORT void* NMem_U32sLen(void* a0) {
 
 EXPORT uint16_t* NPDFRect_get_String(void* a0, void* a1) {
 	GUARD;
-	char k[512] = "get_String";
-	obj *o = target(a0);
-	return (uint16_t *)bstr(get_s(o, k));
+	/* The rectangle is the caller's own (four doubles), read and written in place. */
+	double *r = a1, z[4] = {0, 0, 0, 0}; char b[160]; if (!r) r = z;
+	snprintf(b, sizeof b, "%.15g %.15g %.15g %.15g", r[0], r[1], r[2], r[3]); return (uint16_t *)bstr(b);
 }
 
 EXPORT void NPDFRect_put_String(void* a0, void* a1, const uint16_t* a2) {
 	GUARD;
-	char k[512] = "put_String";
-	obj *o = target(a0);
-	set_s(o, k, u8(a2));
+	double *r = a1, v[4]; char *s = u8(a2);
+	if (r && sscanf(s, "%lf %lf %lf %lf", v, v + 1, v + 2, v + 3) == 4) memcpy(r, v, sizeof v);
+	free(s);
 }
 
 EXPORT int32_t NPoint_Compare(void* a0, void* a1, int32_t a2) {
@@ -3087,9 +3090,7 @@ EXPORT void NPoint_SetContext(void* a0, const uint16_t* a1, int32_t a2, void* a3
 
 EXPORT uint16_t* NPoint_get_String(void* a0) {
 	GUARD;
-	char k[512] = "get_String";
-	obj *o = target(a0);
-	return (uint16_t *)bstr(get_s(o, k));
+	obj *o = target(a0); char b[80]; snprintf(b, sizeof b, "%.15g %.15g", get_d(o, "X"), get_d(o, "Y")); return (uint16_t *)bstr(b);
 }
 
 EXPORT double NPoint_get_X(void* a0) {
@@ -3108,9 +3109,7 @@ EXPORT double NPoint_get_Y(void* a0) {
 
 EXPORT void NPoint_put_String(void* a0, const uint16_t* a1) {
 	GUARD;
-	char k[512] = "put_String";
-	obj *o = target(a0);
-	set_s(o, k, u8(a1));
+	obj *o = target(a0); char *s = u8(a1); double v[2]; if (sscanf(s, "%lf %lf", v, v + 1) == 2) { set_d(o, "X", v[0]); set_d(o, "Y", v[1]); } free(s);
 }
 
 EXPORT void NPoint_put_X(void* a0, double a1) {
@@ -3139,7 +3138,10 @@ EXPORT void NRect_Delete(void* a0) {
 
 EXPORT void NRect_GetContext(void* a0, void* a1) {
 	GUARD;
-	
+	/* XRectContext: ScaleX, ScaleY, ContainerRight, ContainerTop, Orientation. The container's sides are
+	   those of the rectangle SetContext was given; unit scale and orientation are the engine's and stay zero. */
+	obj *o = target(a0), *c = as_obj(get_p(o, "Container", NULL)); double *x = a1;
+	if (x) { x[0] = x[1] = 0; x[2] = get_d(c, "Right"); x[3] = get_d(c, "Top"); *(int32_t *)(x + 4) = 0; }
 }
 
 EXPORT int32_t NRect_GetValueHash(void* a0) {
@@ -3192,12 +3194,7 @@ EXPORT void NRect_ResizeAndPosition(void* a0, double a1, double a2, double a3, d
 
 EXPORT void NRect_SetContext(void* a0, const uint16_t* a1, int32_t a2, void* a3, int32_t a4, void* a5) {
 	GUARD;
-	char k[512] = "Context";
-	key_add_s(k, a1);
-	key_add_i(k, a2);
-	key_add_i(k, a4);
-	obj *o = target(a0);
-	set_pp(o, k, a5);
+	set_pp(target(a0), "Container", a3);
 }
 
 EXPORT void NRect_SetSides(void* a0, double a1, double a2, double a3, double a4) {
@@ -3618,14 +3615,17 @@ EXPORT int32_t NSoup_Remove(void* a0, int32_t a1) {
 	return 0;
 }
 
+/* A document's soup numbers its objects in the document; a soup of no document numbers its own. */
+static obj *soup_owner(void *soup) { obj *s = as_obj(soup), *d = s ? as_obj(get_p(s, "doc", NULL)) : NULL; return d ? d : s; }
+
 EXPORT int32_t NSoup_get_Count(void* a0) {
 	GUARD;
-	obj *s = as_obj(a0); obj *d = s ? as_obj(get_p(s, "doc", NULL)) : NULL; return d ? d->nextId : 0;
+	obj *d = soup_owner(a0); return d ? d->nextId : 0;
 }
 
 EXPORT void* NSoup_get_Item(void* a0, int32_t a1, void* a2) {
 	GUARD;
-	obj *s = as_obj(a0); obj *d = s ? as_obj(get_p(s, "doc", NULL)) : NULL; char k[64]; snprintf(k, sizeof k, "Obj:%d", a1); return d ? get_p(d, k, NULL) : NULL;
+	obj *d = soup_owner(a0); char k[64]; snprintf(k, sizeof k, "Obj:%d", a1); return d ? get_p(d, k, NULL) : NULL;
 }
 
 EXPORT int32_t NSoup_get_Revisions(void* a0, int64_t* a1, int64_t* a2, int64_t* a3) {
@@ -3637,17 +3637,13 @@ EXPORT int32_t NSoup_get_Revisions(void* a0, int64_t* a1, int64_t* a2, int64_t* 
 
 EXPORT int32_t NSoup_put_Item(void* a0, int32_t a1, void* a2) {
 	GUARD;
-	/* In a document's soup the object takes the given number, or the next one when added (-2), and is found by it. */
-	obj *s = as_obj(a0), *d = s ? as_obj(get_p(s, "doc", NULL)) : NULL, *t = as_obj(a2);
+	/* The object takes the given number, or the next one when added (-2), and is found by it. */
+	obj *d = soup_owner(a0), *t = as_obj(a2);
 	if (d && t && (a1 > 0 || a1 == -2)) {
 		int id = a1 == -2 ? doc_new_id(d) : a1; char n[64]; snprintf(n, sizeof n, "Obj:%d", id);
 		if (id >= d->nextId) d->nextId = id + 1;
 		set_i(t, "ID", id); set_pp(d, n, t); return id;
 	}
-	char k[512] = "Item";
-	key_add_i(k, a1);
-	obj *o = target(a0);
-	set_p(o, k, a2);
 	return 0;
 }
 
@@ -3896,9 +3892,10 @@ EXPORT void* NThing_Transcode(void* a0) {
 
 EXPORT int32_t NThing_get_AdbeExtLevel(void* a0, int32_t* a1, int32_t* a2) {
 	GUARD;
-	char k[512] = "AdbeExtLevel";
-	obj *o = target(a0);
-	return (int32_t)get_i(o, k);
+	obj *o = target(a0); prop *p = find(o, "AdbeExtLevel", 0);
+	if (a1) *a1 = (int32_t)get_i(o, "AdbeBaseVersion");
+	if (a2) *a2 = (int32_t)get_i(o, "AdbeExtLevel");
+	return p != NULL;
 }
 
 EXPORT int32_t NThing_get_Alive(void* a0) {
@@ -3975,7 +3972,7 @@ EXPORT void NThing_get_PropData(void* a0, int32_t a1, int32_t a2, int32_t a3, vo
 	GUARD;
 	if (a4) *a4 = 0;
 	if (a5) *a5 = 0;
-
+	char k[512]; snprintf(k, sizeof k, "PropData:%d:%d", a1, a2); if (as_obj(a0)) data_get(as_obj(a0), k, a4, a5);
 }
 
 EXPORT int32_t NThing_get_PropInt32(void* a0, int32_t a1, int32_t a2) {
@@ -4052,10 +4049,8 @@ EXPORT int32_t NThing_get_Vertical(void* a0) {
 
 EXPORT void NThing_set_AdbeExtLevel(void* a0, int32_t a1, int32_t a2) {
 	GUARD;
-	char k[512] = "AdbeExtLevel";
-	key_add_i(k, a1);
 	obj *o = target(a0);
-	set_i(o, k, a2);
+	set_i(o, "AdbeBaseVersion", a1); set_i(o, "AdbeExtLevel", a2);
 }
 
 EXPORT void NThing_set_Atom(void* a0, void* a1) {
@@ -4067,11 +4062,16 @@ EXPORT void NThing_set_Atom(void* a0, void* a1) {
 
 EXPORT void NThing_set_PropData(void* a0, int32_t a1, int32_t a2, void* a3, int32_t a4) {
 	GUARD;
+	/* Kept as given and read back under the same key; appended data goes on the end of the data. */
 	char k[512] = "PropData";
+	obj *o = target(a0); size_t n = a4 > 0 ? (size_t)a4 : 0;
+	if (a1 == code("AppendData")) {
+		void *old = NULL; int32_t len = 0; snprintf(k, sizeof k, "PropData:%d:0", code("Data")); data_get(o, k, &old, &len);
+		old = realloc(old, (size_t)len + n + 1); if (n) memcpy((char *)old + len, a3, n); data_set(o, k, old, (size_t)len + n); free(old); return;
+	}
 	key_add_i(k, a1);
 	key_add_i(k, a2);
-	obj *o = target(a0);
-	set_i(o, k, a4);
+	data_set(o, k, a3, n);
 }
 
 EXPORT void NThing_set_PropInt32(void* a0, int32_t a1, int32_t a2, int32_t a3) {
