@@ -1727,15 +1727,24 @@ EXPORT int32_t NDoc_AddImageToChain(void* a0, int32_t a1) {
 }
 
 EXPORT int32_t NDoc_AddImageUrl(void* a0, const uint16_t* a1, const uint16_t* a2, int32_t a3, int32_t a4, int32_t a5, void* a6, void* a7, void* a8, void** a9) {
+	/* The engine hands the page to the code's own renderer step (the operation callback, given no
+	   render function of its own and the place for a message) and then, rendering nothing, adds no
+	   image: no id, and the step's message or its own. The lock is not held while the step runs, as
+	   the step calls back in from other threads. */
+	uint16_t *message = NULL;
+	if (a9) *a9 = NULL;
+	if (a8) ((void (*)(void *, void *))a8)(NULL, &message);
 	GUARD;
-	if (a9) *a9 = 0;
-	return doc_new_id(as_obj(a0));
+	char *m = message ? u8(message) : NULL;
+	if (a9) *a9 = bstr(m && *m ? m : "The HTML engine cannot render here: it is a host program that is not present.");
+	free(m); return 0;
 }
 
 EXPORT int32_t NDoc_AddImageUrlGecko(void* a0, double a1, double a2, void* a3, int32_t a4, int32_t a5, void* a6, void* a7, void** a8) {
 	GUARD;
-	if (a8) *a8 = 0;
-	return doc_new_id(as_obj(a0));
+	/* An engine that cannot render: no id, an error. */
+	if (a8) *a8 = bstr("The Gecko engine cannot render here: it is a host program that is not present.");
+	return 0;
 }
 
 EXPORT int32_t NDoc_AddLine(void* a0, double a1, double a2, double a3, double a4) {
@@ -3421,17 +3430,22 @@ EXPORT int32_t NSettings_GetFileVersion(void* a0, const uint16_t* a1, int32_t* a
 
 EXPORT int32_t NSettings_GetPrefInt(void* a0, const uint16_t* a1, void* a2) {
 	GUARD;
+	/* A preference answers what was set (SetPrefString); unset, a pool's process limit answers a
+	   positive default, so a pool can start a process, and any other preference zero. */
 	char k[512] = "Pref";
 	key_add_s(k, a1);
 	obj *o = target(a0);
-	return (int32_t)get_i(o, k);
+	if (find(o, k, 0)) return (int32_t)get_i(o, k);
+	return strstr(k, "MaxProcesses") || !strcmp(k, "Pref:MaximumProcesses") ? 4 : 0;
 }
 
 EXPORT uint16_t* NSettings_GetPrefString(void* a0, const uint16_t* a1, void* a2) {
 	GUARD;
+	/* A value given sets the preference (and answers no error); none reads it. */
 	char k[512] = "Pref";
 	key_add_s(k, a1);
 	obj *o = target(a0);
+	if (a2) { set_s(o, k, u8(a2)); return (uint16_t *)bstr(""); }
 	return (uint16_t *)bstr(get_s(o, k));
 }
 
