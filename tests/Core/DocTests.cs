@@ -114,7 +114,7 @@ namespace WebAlvetor.Tests
 
 		[Theory]
 		[InlineData(EngineType.Gecko)]
-		[InlineData(EngineType.MSHtml, Skip = "needs the native stand-in to answer NDoc_AddImageUrl as an engine that cannot render, with no id and an error (issue 14, point 6); it answers a new id")]
+		[InlineData(EngineType.MSHtml)]
 		public void HtmlThroughAnEngineThatIsNotHereIsRefused(EngineType engine)
 		{
 			using (Doc doc = new Doc())
