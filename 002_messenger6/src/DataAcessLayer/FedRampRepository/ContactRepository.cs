@@ -126,16 +126,26 @@ namespace messenger_6.DataAcessLayer.FedRampRepository
 
         /// <summary>
         /// One page of the address book in the fax service's list form. The service pages by
-        /// 100 contacts: the page holding offset is read and the requested part of it returned.
+        /// 100 contacts: pages are read from the one holding offset until the requested part is
+        /// gathered or a page comes back short, so a screen page may span two service pages.
         /// </summary>
         public Task<ContactListResponseModel> GetContactList(int recPerPage, int offset, contactSortBy sortBy, SortDirection sortingDirection)
         {
-            ContactResponseModel page = GetFedrampContacts(offset / contactListPageLength + 1);
-            if (page == null || page.error_flag || page.contacts == null)
+            List<ContactRequestModel> read = new List<ContactRequestModel>();
+            for (int pageIndex = offset / contactListPageLength + 1; read.Count < offset % contactListPageLength + recPerPage; pageIndex++)
             {
-                return Task.FromResult(new ContactListResponseModel { ContactList = new ContactList { Code = "500", Message = page?.error_message ?? "FAILED_TO_FETCH_CONTACTS" } });
+                ContactResponseModel page = GetFedrampContacts(pageIndex);
+                if (page == null || page.error_flag || page.contacts == null)
+                {
+                    return Task.FromResult(new ContactListResponseModel { ContactList = new ContactList { Code = "500", Message = page?.error_message ?? "FAILED_TO_FETCH_CONTACTS" } });
+                }
+                read.AddRange(page.contacts);
+                if (page.contacts.Count < contactListPageLength)
+                {
+                    break;
+                }
             }
-            var contacts = page.contacts.Skip(offset % contactListPageLength).Take(recPerPage).Select(contact => new messenger_6.Model.API.ContactResponseModel
+            var contacts = read.Skip(offset % contactListPageLength).Take(recPerPage).Select(contact => new messenger_6.Model.API.ContactResponseModel
             {
                 contactId = contact.contact_id,
                 firstName = contact.first_name,
