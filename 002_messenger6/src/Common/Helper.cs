@@ -146,7 +146,7 @@ namespace messenger_6.Common
             {
                 return new Setting();
             }
-            return JsonConvert.DeserializeObject<Setting>(File.ReadAllText(Constants.SettingsFilePath));
+            return JsonConvert.DeserializeObject<Setting>(File.ReadAllText(Constants.SettingsFilePath)) ?? new Setting();
         }
 
         public static void SaveSettings(Setting settings)

@@ -154,7 +154,7 @@ namespace messenger_6.ViewModel
                     string settings = Helper.StringContentFromFile(filePath);
 
                     // Deserialize it to the setting
-                    this.LoadedSettings = JsonConvert.DeserializeObject<Setting>(settings);
+                    this.LoadedSettings = JsonConvert.DeserializeObject<Setting>(settings) ?? new Setting();
 
                     // Assign to the corresponding properties
                     if (this.LoadedSettings != null)

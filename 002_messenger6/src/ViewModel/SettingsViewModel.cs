@@ -157,8 +157,8 @@ namespace messenger_6.ViewModel
         /// <returns>returns true or false. </returns>
         private bool VerifyAllSettings()
         {
-            // Before GetSettings has run, or when the settings file deserialized to null, there is
-            // nothing to compare against, so Save stays disabled.
+            // Before GetSettings has run there is nothing to compare against, so Save stays
+            // disabled.
             if (loadedSettings == null)
             {
                 return false;
@@ -576,8 +576,7 @@ namespace messenger_6.ViewModel
         {
             get
             {
-                // Needs loadedSettings to be set. Before GetSettings has run, or after a null
-                // deserialize, this getter throws.
+                // Needs loadedSettings to be set. Before GetSettings has run, this getter throws.
                 return loadedSettings.CustomCoverPageEnabled;
             }
         }
@@ -1197,8 +1196,7 @@ namespace messenger_6.ViewModel
             try
             {
                 string settingsFilePath = Constants.SettingsFilePath;
-                // loadedSettings is never left null when the file is missing. It becomes null only
-                // if the file deserializes to null.
+                // loadedSettings is never left null: an empty file reads as new settings.
                 loadedSettings = new Setting(); // Creating new empty settings.
                 if (!File.Exists(settingsFilePath))
                 {
@@ -1223,9 +1221,8 @@ namespace messenger_6.ViewModel
                     // Load settings from settings.json
                     string json = Helper.StringContentFromFile(settingsFilePath);
 
-                    // If the JSON is null or empty this returns null. None of the fields below are
-                    // applied, and Save stays disabled.
-                    loadedSettings = Newtonsoft.Json.JsonConvert.DeserializeObject<Setting>(json);
+                    // Null or empty JSON (the file Send settings creates) reads as new settings.
+                    loadedSettings = Newtonsoft.Json.JsonConvert.DeserializeObject<Setting>(json) ?? new Setting();
 
                     if (loadedSettings != null)
                     {
