@@ -63,10 +63,15 @@ namespace messenger_6.Common
         }
 
         /// <summary>
-        /// The enum value whose display name (or name) is the given text.
+        /// The enum value whose display name (or name) is the given text; the default value when
+        /// no text is given (as in a settings file that lacks it).
         /// </summary>
         public static T GetValueFromName<T>(string name) where T : struct, Enum
         {
+            if (name == null)
+            {
+                return default;
+            }
             foreach (T value in Enum.GetValues<T>())
             {
                 if ((string)GetDisplayName(value) == name || value.ToString() == name)
