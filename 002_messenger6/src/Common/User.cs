@@ -12,7 +12,7 @@ namespace messenger_6.Common
         public static string Name { get; set; }
         public static string Brand { get; set; }
         public static string Email { get; set; }
-        public static List<string> Emails { get; set; }
+        public static List<string> Emails { get; set; } = new();
         public static string FaxQuality { get; set; }
         public static string ReferenceId { get; set; }
         public static string RecoveryFaxNumber { get; set; }
