@@ -90,7 +90,7 @@ namespace messenger_6.ViewModel
             timer.Interval = new TimeSpan(0, 0, 20);
 
             // The cost-recovery properties read and write this UserSetting instance directly, so
-            // changes to them take effect at once and do not wait for Save.
+            // changes to them take effect (and are written to their file) at once, not on Save.
             userSettings = (UserSetting)App.Current.Locator.ServiceProvider.GetService(typeof(UserSetting));
 
             IsNotificationMessageDisplay = false;
@@ -210,8 +210,7 @@ namespace messenger_6.ViewModel
                 return true;
             }
 
-            // The cost-recovery options are not compared here. Changing only those leaves Save
-            // disabled.
+            // The cost-recovery options are not compared here: their setters write them at once.
             return false;
         }
 
@@ -552,6 +551,7 @@ namespace messenger_6.ViewModel
             {
                 userSettings.UserSettings_IsCostRecoveryPanelEnable = value;
                 _isCostRecoveryEnable = userSettings.UserSettings_IsCostRecoveryPanelEnable;
+                ((JsonSettingsHelper)App.Current.Locator.ServiceProvider.GetService(typeof(JsonSettingsHelper))).WriteCostRecoverySettingsFile();
             }
         }
 
@@ -566,6 +566,7 @@ namespace messenger_6.ViewModel
             {
                 userSettings.UserSettings_RequireCostRecoveryToSend = value;
                 _isRequiredCostRecoveryToSendFax = userSettings.UserSettings_RequireCostRecoveryToSend;
+                ((JsonSettingsHelper)App.Current.Locator.ServiceProvider.GetService(typeof(JsonSettingsHelper))).WriteCostRecoverySettingsFile();
             }
         }
 
@@ -592,6 +593,7 @@ namespace messenger_6.ViewModel
             {
                 userSettings.UserSettings_CostRecoveryNoNewEntries = value;
                 _isAllowCostRecoveryNewEntries = userSettings.UserSettings_CostRecoveryNoNewEntries;
+                ((JsonSettingsHelper)App.Current.Locator.ServiceProvider.GetService(typeof(JsonSettingsHelper))).WriteCostRecoverySettingsFile();
             }
         }
 
@@ -1161,7 +1163,6 @@ namespace messenger_6.ViewModel
                 // This second write is what stays in the file. It holds every loaded field, plus
                 // the edits made above.
                 Helper.WriteObjectToFileAsJson(loadedSettings, settingsFilePath);
-                ((JsonSettingsHelper)App.Current.Locator.ServiceProvider.GetService(typeof(JsonSettingsHelper))).WriteCostRecoverySettingsFile();
 
                 // loadedSettings now matches the screen, so VerifyAllSettings returns false and
                 // Save becomes disabled.
