@@ -90,7 +90,7 @@ namespace messenger_6.ViewModel
             timer.Interval = new TimeSpan(0, 0, 20);
 
             // The cost-recovery properties read and write this UserSetting instance directly, so
-            // changes to them take effect at once and do not wait for Save.
+            // changes to them take effect (and are written to their file) at once, not on Save.
             userSettings = (UserSetting)App.Current.Locator.ServiceProvider.GetService(typeof(UserSetting));
 
             IsNotificationMessageDisplay = false;
@@ -157,8 +157,8 @@ namespace messenger_6.ViewModel
         /// <returns>returns true or false. </returns>
         private bool VerifyAllSettings()
         {
-            // Before GetSettings has run, or when the settings file deserialized to null, there is
-            // nothing to compare against, so Save stays disabled.
+            // Before GetSettings has run there is nothing to compare against, so Save stays
+            // disabled.
             if (loadedSettings == null)
             {
                 return false;
@@ -210,8 +210,7 @@ namespace messenger_6.ViewModel
                 return true;
             }
 
-            // The cost-recovery options are not compared here. Changing only those leaves Save
-            // disabled.
+            // The cost-recovery options are not compared here: their setters write them at once.
             return false;
         }
 
@@ -552,6 +551,7 @@ namespace messenger_6.ViewModel
             {
                 userSettings.UserSettings_IsCostRecoveryPanelEnable = value;
                 _isCostRecoveryEnable = userSettings.UserSettings_IsCostRecoveryPanelEnable;
+                ((JsonSettingsHelper)App.Current.Locator.ServiceProvider.GetService(typeof(JsonSettingsHelper))).WriteCostRecoverySettingsFile();
             }
         }
 
@@ -566,6 +566,7 @@ namespace messenger_6.ViewModel
             {
                 userSettings.UserSettings_RequireCostRecoveryToSend = value;
                 _isRequiredCostRecoveryToSendFax = userSettings.UserSettings_RequireCostRecoveryToSend;
+                ((JsonSettingsHelper)App.Current.Locator.ServiceProvider.GetService(typeof(JsonSettingsHelper))).WriteCostRecoverySettingsFile();
             }
         }
 
@@ -576,8 +577,7 @@ namespace messenger_6.ViewModel
         {
             get
             {
-                // Needs loadedSettings to be set. Before GetSettings has run, or after a null
-                // deserialize, this getter throws.
+                // Needs loadedSettings to be set. Before GetSettings has run, this getter throws.
                 return loadedSettings.CustomCoverPageEnabled;
             }
         }
@@ -593,6 +593,7 @@ namespace messenger_6.ViewModel
             {
                 userSettings.UserSettings_CostRecoveryNoNewEntries = value;
                 _isAllowCostRecoveryNewEntries = userSettings.UserSettings_CostRecoveryNoNewEntries;
+                ((JsonSettingsHelper)App.Current.Locator.ServiceProvider.GetService(typeof(JsonSettingsHelper))).WriteCostRecoverySettingsFile();
             }
         }
 
@@ -1162,7 +1163,6 @@ namespace messenger_6.ViewModel
                 // This second write is what stays in the file. It holds every loaded field, plus
                 // the edits made above.
                 Helper.WriteObjectToFileAsJson(loadedSettings, settingsFilePath);
-                ((JsonSettingsHelper)App.Current.Locator.ServiceProvider.GetService(typeof(JsonSettingsHelper))).WriteCostRecoverySettingsFile();
 
                 // loadedSettings now matches the screen, so VerifyAllSettings returns false and
                 // Save becomes disabled.
@@ -1197,8 +1197,7 @@ namespace messenger_6.ViewModel
             try
             {
                 string settingsFilePath = Constants.SettingsFilePath;
-                // loadedSettings is never left null when the file is missing. It becomes null only
-                // if the file deserializes to null.
+                // loadedSettings is never left null: an empty file reads as new settings.
                 loadedSettings = new Setting(); // Creating new empty settings.
                 if (!File.Exists(settingsFilePath))
                 {
@@ -1223,9 +1222,8 @@ namespace messenger_6.ViewModel
                     // Load settings from settings.json
                     string json = Helper.StringContentFromFile(settingsFilePath);
 
-                    // If the JSON is null or empty this returns null. None of the fields below are
-                    // applied, and Save stays disabled.
-                    loadedSettings = Newtonsoft.Json.JsonConvert.DeserializeObject<Setting>(json);
+                    // Null or empty JSON (the file Send settings creates) reads as new settings.
+                    loadedSettings = Newtonsoft.Json.JsonConvert.DeserializeObject<Setting>(json) ?? new Setting();
 
                     if (loadedSettings != null)
                     {
