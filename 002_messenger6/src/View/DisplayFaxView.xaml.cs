@@ -34,12 +34,16 @@ namespace messenger_6.View
             App.Current.SignatureView.ShowDialog();
         }
 
+        private bool isCropMode;
+
         /// <summary>
         /// Puts the page canvases into crop mode: a frame drawn with the mouse crops the page.
+        /// Pressed again, it returns them to drawing mode (the empty mode).
         /// </summary>
         private void Crop_Click(object sender, RoutedEventArgs e)
         {
-            WeakReferenceMessenger.Default.Send(new UpdatedDrawingModeMessage(null) { DrawingMode = DrawingMode.Crop.ToString() });
+            isCropMode = !isCropMode;
+            WeakReferenceMessenger.Default.Send(new UpdatedDrawingModeMessage(null) { DrawingMode = isCropMode ? DrawingMode.Crop.ToString() : string.Empty });
         }
     }
 }
