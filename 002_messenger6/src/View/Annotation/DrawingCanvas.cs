@@ -42,6 +42,7 @@ namespace messenger_6.View.Annotation
             this.LogHelper = (App.Current as App).LogHelper;
 
             this.ImageUtilities = new ImageUtilities();
+            this.Focusable = true;
 
             this.Loaded += DrawingCanvas_Loaded;
             this.Unloaded += DrawingCanvas_Unloaded;
@@ -322,6 +323,10 @@ namespace messenger_6.View.Annotation
         {
             try
             {
+                // The canvas takes keyboard focus for Delete and Enter; the press is handled so the
+                // enclosing ScrollViewer does not take the focus back.
+                this.Focus();
+                e.Handled = true;
                 var currentPosition = e.GetPosition(this);
                 if (this.DrawingMode == messenger_6.Common.DrawingMode.Crop)
                 {
