@@ -36,6 +36,7 @@ namespace messenger_6.View.Annotation
         protected DrawingMode DrawingMode;
 
         private Point moveStartPoint = new Point(0, 0);
+        private bool isCropped;
 
         public DrawingCanvas()
         {
@@ -649,7 +650,7 @@ namespace messenger_6.View.Annotation
         }
 
         /// <summary>
-        /// Writes this canvas's annotations into its page's image file (for export and print),
+        /// Writes this canvas's annotations and crop into its page's image file (for export and print),
         /// at the image's own resolution.
         /// </summary>
         private void RenderAnnotationsIntoPage(Fax page)
@@ -661,16 +662,18 @@ namespace messenger_6.View.Annotation
                     return;
                 }
                 var drawables = this.Children.OfType<Drawable>().Where(d => !(d is CropDrawable)).ToList();
-                if (drawables.Count == 0)
+                if (drawables.Count == 0 && !this.isCropped)
                 {
                     return;
                 }
-                double scale = page.Image.PixelWidth / page.Width;
+                // Each axis has its own factor: fax images have different horizontal and vertical resolutions.
+                double scaleX = page.Image.PixelWidth / page.Width;
+                double scaleY = page.Image.PixelHeight / page.Height;
                 var visual = new DrawingVisual();
                 using (DrawingContext drawingContext = visual.RenderOpen())
                 {
                     drawingContext.DrawImage(page.Image, new Rect(0, 0, page.Image.PixelWidth, page.Image.PixelHeight));
-                    drawingContext.PushTransform(new ScaleTransform(scale, scale));
+                    drawingContext.PushTransform(new ScaleTransform(scaleX, scaleY));
                     foreach (var drawable in drawables)
                     {
                         drawable.RenderToDrawingContext(drawingContext);
@@ -779,6 +782,8 @@ namespace messenger_6.View.Annotation
                     // The crop is re-encoded as PNG so the model holds a standalone image instead
                     // of a view onto the old one.
                     faxModel.Image = this.ImageUtilities.GetBitmapImageFromBitmapSource(newImage, new PngBitmapEncoder());
+                    // A cropped page is written on export even when it has no annotations.
+                    this.isCropped = true;
                 }
 
                 return true;
