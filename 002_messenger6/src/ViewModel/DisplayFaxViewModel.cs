@@ -159,7 +159,7 @@ namespace messenger_6.ViewModel
                     };
                     // The fax is read from the download folder by id with a .tif extension, the
                     // same path GetFax builds; printing needs that file to exist.
-                    System.Drawing.Image image = System.Drawing.Image.FromFile(System.IO.Path.Join(messenger_6.Common.Constants.DownloadFaxFolderName, _faxId + ".tif"));
+                    using System.Drawing.Image image = System.Drawing.Image.FromFile(System.IO.Path.Join(messenger_6.Common.Constants.DownloadFaxFolderName, _faxId + ".tif"));
                     int pagesCount = image.GetFrameCount(FrameDimension.Page);
                     int currentCount = 0;
 
@@ -191,7 +191,7 @@ namespace messenger_6.ViewModel
 
                         ee.PageSettings.Landscape = false;
 
-                        Bitmap img = new(Path.Join(messenger_6.Common.Constants.DownloadFaxFolderName, _faxId + ".tif"));
+                        using Bitmap img = new(Path.Join(messenger_6.Common.Constants.DownloadFaxFolderName, _faxId + ".tif"));
 
                         ee.Graphics.ScaleTransform(1, 1);
 
@@ -296,7 +296,7 @@ namespace messenger_6.ViewModel
 
                     if (File.Exists(_imagePath))
                     {
-                        System.Drawing.Image image = System.Drawing.Image.FromFile(_imagePath);
+                        using System.Drawing.Image image = System.Drawing.Image.FromFile(_imagePath);
                         int pagesCount = image.GetFrameCount(FrameDimension.Page);
                         // The collection is rebuilt on the UI dispatcher because it is bound to
                         // the view, and Pages is replaced instead of refilled.
