@@ -173,7 +173,7 @@ namespace messenger_6.ViewModel
             messenger.Register<NavigateToComposeFaxFromContacts>(this, (r, m) => Navigate(Menu.Compose));
             messenger.Register<NavigateToComposeFaxMessage>(this, (r, m) => Navigate(Menu.Compose));
             messenger.Register<CostRecoveryDataNavigateToComposeFax>(this, (r, m) => Navigate(Menu.Compose));
-            messenger.Register<NavigateToFaxListMessage>(this, (r, m) => Navigate(Menu.Faxes));
+            messenger.Register<NavigateToFaxListMessage>(this, (r, m) => { IsProgressVisible = false; Navigate(Menu.Faxes); });
             messenger.Register<NavigateToDisplayFaxMessage>(this, (r, m) => OpenFax(m.Value as FaxDocumentViewModel));
             messenger.Register<NavigateToAddressBook>(this, async (r, m) => CurrentContent = await AddressBookViewModel.InitializeAsync(m.Value));
             messenger.Register<NavigateToAddContact>(this, (r, m) => CurrentContent = _services.GetRequiredService<AddContactViewModel>());
@@ -186,7 +186,7 @@ namespace messenger_6.ViewModel
             messenger.Register<NavigateToExportContact>(this, (r, m) => CurrentContent = _services.GetRequiredService<ExportContactViewModel>());
             messenger.Register<NavigateToImportContact>(this, (r, m) => ImportContacts());
             messenger.Register<NavigateToDeleteContact>(this, (r, m) => DeleteContacts(m.Value));
-            messenger.Register<DeleteFolderMessage>(this, async (r, m) => await LoadFolders());
+            messenger.Register<DeleteFolderMessage>(this, async (r, m) => { IsProgressVisible = false; await LoadFolders(); });
             messenger.Register<ChangeVisibilityOfProgressbar>(this, (r, m) =>
             {
                 IsProgressVisible = m.Value.IsVisible;
@@ -233,7 +233,7 @@ namespace messenger_6.ViewModel
             }
         }
 
-        private async Task LoadFolders()
+        private async Task LoadFolders(string folderName = null)
         {
             if (string.IsNullOrEmpty(serviceKey))
             {
@@ -251,7 +251,7 @@ namespace messenger_6.ViewModel
                 folderViewModel.FaxCountUnread = folder.faxCountUnread;
                 Folders.Add(folderViewModel);
             }
-            SelectedFolder = Folders.FirstOrDefault(folder => folder.Name == "INBOX") ?? Folders.FirstOrDefault();
+            SelectedFolder = Folders.FirstOrDefault(folder => folder.Name == (folderName ?? "INBOX")) ?? Folders.FirstOrDefault();
         }
 
         private async Task LoadFaxes(FolderViewModel folder)
@@ -357,7 +357,7 @@ namespace messenger_6.ViewModel
                 MessageBoxService.Show(response?.Message ?? "MoveFaxFailedMessage");
                 return;
             }
-            await LoadFolders();
+            await LoadFolders(SelectedFolder?.Name);
         }
 
         private void OpenFax(FaxDocumentViewModel fax)
