@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using WebAlvetor.ABCpdf14;
 using Xunit;
 
@@ -123,6 +124,27 @@ namespace WebAlvetor.Tests
 				doc.HtmlOptions.Engine = engine;
 				Assert.Throws<PDFException>(() => doc.AddImageHtml("<p>Hello</p>"));
 			}
+		}
+
+		[Fact]
+		public async Task AFailedWebKitCallFreesItsPoolSlot()
+		{
+			Task calls = Task.Run(() =>
+			{
+				for (int i = 0; i < 2; i++)
+				{
+					using (Doc doc = new Doc())
+					{
+						doc.Rect.String = "0 0 612 792"; // the stand-in engine gives a new document no size
+						doc.HtmlOptions.Engine = EngineType.WebKit;
+						doc.HtmlOptions.ProcessOptions.MaxProcesses = 1;
+						PDFException x = Assert.Throws<PDFException>(() => doc.AddImageUrl("http://localhost/"));
+						Assert.Contains("wkhtmltopdf", x.Message);
+					}
+				}
+			});
+			Assert.True(await Task.WhenAny(calls, Task.Delay(TimeSpan.FromSeconds(30))) == calls, "a WebKit call still waits for a pool slot");
+			await calls;
 		}
 
 		[Fact]

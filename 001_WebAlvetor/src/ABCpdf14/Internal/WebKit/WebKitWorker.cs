@@ -124,11 +124,11 @@ namespace WebAlvetor.ABCpdf14.Internal.WebKit
 		
 		public WebPageResponse AddImageURL(string url, double width, double height)
 		{
-			var wkpath = WebKitPool.GetWkHtmlToPdfPath();
-			var fspath = WebKitPool.GetFireShieldDllPath();
-
 			try
 			{
+				var wkpath = WebKitPool.GetWkHtmlToPdfPath();
+				var fspath = WebKitPool.GetFireShieldDllPath();
+
 				SanityCheckWkAndFsPath(wkpath, fspath);
 
 				task.SetAspectRatio(width, height);
