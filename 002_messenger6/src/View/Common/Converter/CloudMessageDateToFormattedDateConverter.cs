@@ -42,8 +42,7 @@ namespace messenger_6.View.Common.Converter
             int month = System.Convert.ToInt32(parsedMessageDate.ToString("MM"));
             string day = parsedMessageDate.ToString("dd");
 
-            // The displayed year is always the current year, whatever year was parsed.
-            string NewDisplayString = month + "/" + day + "/" + DateTime.Now.Year.ToString() + " ";
+            string NewDisplayString = month + "/" + day + "/" + parsedMessageDate.Year.ToString() + " ";
             // Words after the date, such as time and AM/PM, are appended unchanged with single
             // spaces.
             for (int i = 1; i < messageDateString.Length; i++)
