@@ -380,7 +380,7 @@ namespace messenger_6.DataAcessLayer
                                 // nothing from an earlier session remains.
                                 User.IsOutboundFaxingServiceHasEntries = false;
                                 User.OutboundServiceKey = null;
-                                User.Emails = null;
+                                User.Emails = new();
                                 User.Email = null;
                                 User.IsSendFaxEnabled = false;
                             }
