@@ -540,23 +540,15 @@ namespace messenger_6.ViewModel.Common
         {
             ErrorMessage = string.Empty;
             var collectedData = new ObservableCollection<ContactResponseModel>();
+            // One page is read until the first page tells how many records there are.
             var totalLoop = 1;
-            if (TotalRecords > QuantityOfContactsPerPage)
-            {
-                // The page count is a ceiling division. With 250 records and 100 per page, q is 2
-                // and r is 1, so 3 pages are fetched at offsets 0, 100 and 200. When TotalRecords
-                // is at most one page, the loop runs once.
-                var q = TotalRecords / QuantityOfContactsPerPage; // calculate quotient
-                var r = (TotalRecords % QuantityOfContactsPerPage) != 0 ? 1 : 0;  // calculate remainder
-                totalLoop = q + r;
-            }
 
             var offset = 0;
             for (int i = 0; i < totalLoop; i++)
             {
                 var contacts = await contactService.GetContacts(QuantityOfContactsPerPage, offset, contactSortBy.first_name, SortDirection.ASC);
                 // A null page adds nothing, but the offset below still advances, so later pages
-                // are still requested.
+                // are still requested. A null first page leaves the page count at one.
                 if (contacts != null)
                 {
 
@@ -564,6 +556,16 @@ namespace messenger_6.ViewModel.Common
                     if (contacts.ContactList.Code == null && contacts.ContactList.Message == null)
                     {
                         contacts.ContactList.contacts.ForEach(x => { collectedData.Add(x); });
+                        if (i == 0)
+                        {
+                            // The page count is a ceiling division of the first page's totalRecords.
+                            // With 250 records and 100 per page, q is 2 and r is 1, so 3 pages are
+                            // fetched at offsets 0, 100 and 200.
+                            var totalRecords = Convert.ToInt32(contacts.ContactList.totalRecords);
+                            var q = totalRecords / QuantityOfContactsPerPage; // calculate quotient
+                            var r = (totalRecords % QuantityOfContactsPerPage) != 0 ? 1 : 0;  // calculate remainder
+                            totalLoop = q + r;
+                        }
                     }
 
                     // CATCH IF THERE IS AN ERROR IN THE RESULT
