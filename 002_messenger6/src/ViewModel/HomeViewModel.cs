@@ -289,17 +289,24 @@ namespace messenger_6.ViewModel
 
         private async void Search()
         {
-            if (string.IsNullOrWhiteSpace(SearchText) || string.IsNullOrEmpty(serviceKey))
+            try
             {
-                return;
+                if (string.IsNullOrWhiteSpace(SearchText) || string.IsNullOrEmpty(serviceKey))
+                {
+                    return;
+                }
+                FaxListResponse response = await _faxService.GetFaxesBySearchText(serviceKey, FaxesPerPage, 0, new FaxSortInput { sortBy = FaxSortBy.DATE, sortDirection = SortDirection.DESC }, SearchText);
+                FolderViewModel results = _services.GetRequiredService<FolderViewModel>();
+                results.Id = "SearchRes";
+                results.Name = "Search Result";
+                results.ServiceKey = serviceKey;
+                ShowFaxes(results, response?.faxList?.faxes);
+                CurrentContent = results;
             }
-            FaxListResponse response = await _faxService.GetFaxesBySearchText(serviceKey, FaxesPerPage, 0, new FaxSortInput { sortBy = FaxSortBy.DATE, sortDirection = SortDirection.DESC }, SearchText);
-            FolderViewModel results = _services.GetRequiredService<FolderViewModel>();
-            results.Id = "SearchRes";
-            results.Name = "Search Result";
-            results.ServiceKey = serviceKey;
-            ShowFaxes(results, response?.faxList?.faxes);
-            CurrentContent = results;
+            catch (Exception ex)
+            {
+                App.Current.LogHelper.WriteException(ex);
+            }
         }
 
         /// <summary>
@@ -314,31 +321,38 @@ namespace messenger_6.ViewModel
 
         private async void CreateFolder()
         {
-            if (string.IsNullOrWhiteSpace(NewFolderName) || string.IsNullOrEmpty(serviceKey))
+            try
             {
-                return;
-            }
-            if (folderToRename != null)
-            {
-                FolderUpdateResponseModel updated = await _faxService.UpdateFolder(folderToRename.ServiceKey, folderToRename.Id, NewFolderName.Trim());
-                if (updated?.folderUpdate?.folder?.id == null)
+                if (string.IsNullOrWhiteSpace(NewFolderName) || string.IsNullOrEmpty(serviceKey))
                 {
-                    MessageBoxService.Show(updated?.Message ?? "RenameFolderFailedMessage");
                     return;
                 }
-            }
-            else
-            {
-                FolderCreateResponseModel response = await _faxService.CreateFolder(serviceKey, NewFolderName.Trim());
-                if (response?.folderCreate?.folder?.id == null)
+                if (folderToRename != null)
                 {
-                    MessageBoxService.Show(response?.Message ?? "CreateFolderFailedMessage");
-                    return;
+                    FolderUpdateResponseModel updated = await _faxService.UpdateFolder(folderToRename.ServiceKey, folderToRename.Id, NewFolderName.Trim());
+                    if (updated?.folderUpdate?.folder?.id == null)
+                    {
+                        MessageBoxService.Show(updated?.Message ?? "RenameFolderFailedMessage");
+                        return;
+                    }
                 }
+                else
+                {
+                    FolderCreateResponseModel response = await _faxService.CreateFolder(serviceKey, NewFolderName.Trim());
+                    if (response?.folderCreate?.folder?.id == null)
+                    {
+                        MessageBoxService.Show(response?.Message ?? "CreateFolderFailedMessage");
+                        return;
+                    }
+                }
+                folderToRename = null;
+                NewFolderName = string.Empty;
+                await LoadFolders();
             }
-            folderToRename = null;
-            NewFolderName = string.Empty;
-            await LoadFolders();
+            catch (Exception ex)
+            {
+                App.Current.LogHelper.WriteException(ex);
+            }
         }
 
         /// <summary>
@@ -347,17 +361,24 @@ namespace messenger_6.ViewModel
         /// </summary>
         private async void MoveFax()
         {
-            if (SelectedFax == null || MoveTargetFolder == null || !MoveTargetFolder.Droppable)
+            try
             {
-                return;
+                if (SelectedFax == null || MoveTargetFolder == null || !MoveTargetFolder.Droppable)
+                {
+                    return;
+                }
+                BaseResponseModel response = await _faxService.MoveFaxToFolder(new List<string> { SelectedFax.FaxId }, MoveTargetFolder.Id, SelectedFax.ServiceKey);
+                if (response == null || !response.IsSuccess)
+                {
+                    MessageBoxService.Show(response?.Message ?? "MoveFaxFailedMessage");
+                    return;
+                }
+                await LoadFolders(SelectedFolder?.Name);
             }
-            BaseResponseModel response = await _faxService.MoveFaxToFolder(new List<string> { SelectedFax.FaxId }, MoveTargetFolder.Id, SelectedFax.ServiceKey);
-            if (response == null || !response.IsSuccess)
+            catch (Exception ex)
             {
-                MessageBoxService.Show(response?.Message ?? "MoveFaxFailedMessage");
-                return;
+                App.Current.LogHelper.WriteException(ex);
             }
-            await LoadFolders(SelectedFolder?.Name);
         }
 
         private void OpenFax(FaxDocumentViewModel fax)
@@ -382,59 +403,66 @@ namespace messenger_6.ViewModel
         /// </summary>
         private async void ImportContacts()
         {
-            Microsoft.Win32.OpenFileDialog dialog = new Microsoft.Win32.OpenFileDialog { Filter = "CSV files (*.csv)|*.csv" };
-            if (dialog.ShowDialog() != true)
+            try
             {
-                return;
-            }
-            List<ContactViewModel> contacts = Helper.ReadAndParseCSVFile(dialog.FileName);
-            if (contacts == null || contacts.Count == 0)
-            {
-                MessageBoxService.Show("ImportContactsFailedMessage");
-                return;
-            }
-            WeakReferenceMessenger.Default.Send(new ChangeVisibilityOfProgressbar(new ProgressBarInfo { IsVisible = true, Message = Helper.GetLocalizeString("Loading") }));
-            int failed = 0;
-            await Task.Run(() =>
-            {
-                if (AppSettingsService.Brand == Brand.ecfax)
+                Microsoft.Win32.OpenFileDialog dialog = new Microsoft.Win32.OpenFileDialog { Filter = "CSV files (*.csv)|*.csv" };
+                if (dialog.ShowDialog() != true)
                 {
-                    IAddContactResponseModel response = _contactService.CreateContact(new CreateContactRequestModel
-                    {
-                        @override = false,
-                        contacts = contacts.Select(contact => new Model.ContactRequestModel
-                        {
-                            first_name = contact.FirstName,
-                            last_name = contact.LastName,
-                            company = contact.Company,
-                            email_address = contact.EmailAddress,
-                            fax_number = contact.FaxNumber,
-                            phone_number = contact.PhoneNumber,
-                            location = contact.Location,
-                            title = contact.Title
-                        }).ToList()
-                    });
-                    failed = response == null ? contacts.Count : 0;
                     return;
                 }
-                foreach (ContactViewModel contact in contacts)
+                List<ContactViewModel> contacts = Helper.ReadAndParseCSVFile(dialog.FileName);
+                if (contacts == null || contacts.Count == 0)
                 {
-                    IAddContactResponseModel response = _contactService.CreateContact(new sollarel.Model.API.ContactRequestModel
-                    {
-                        firstName = contact.FirstName,
-                        lastName = contact.LastName,
-                        company = contact.Company,
-                        email = contact.EmailAddress,
-                        fax = contact.FaxNumber
-                    });
-                    if (response is not ContactAddResponseModel added || added.contactAdd?.Code != null)
-                    {
-                        failed++;
-                    }
+                    MessageBoxService.Show("ImportContactsFailedMessage");
+                    return;
                 }
-            });
-            WeakReferenceMessenger.Default.Send(new ChangeVisibilityOfProgressbar(new ProgressBarInfo { IsVisible = false, Message = string.Empty }));
-            WeakReferenceMessenger.Default.Send(new NavigateToAddressBook(failed == 0 ? Helper.GetLocalizeString("ImportContactsSuccessMessage") : Helper.GetLocalizeStringWithParameter("ImportContactsPartlyFailedMessage", failed.ToString())));
+                WeakReferenceMessenger.Default.Send(new ChangeVisibilityOfProgressbar(new ProgressBarInfo { IsVisible = true, Message = Helper.GetLocalizeString("Loading") }));
+                int failed = 0;
+                await Task.Run(() =>
+                {
+                    if (AppSettingsService.Brand == Brand.ecfax)
+                    {
+                        IAddContactResponseModel response = _contactService.CreateContact(new CreateContactRequestModel
+                        {
+                            @override = false,
+                            contacts = contacts.Select(contact => new Model.ContactRequestModel
+                            {
+                                first_name = contact.FirstName,
+                                last_name = contact.LastName,
+                                company = contact.Company,
+                                email_address = contact.EmailAddress,
+                                fax_number = contact.FaxNumber,
+                                phone_number = contact.PhoneNumber,
+                                location = contact.Location,
+                                title = contact.Title
+                            }).ToList()
+                        });
+                        failed = response == null ? contacts.Count : 0;
+                        return;
+                    }
+                    foreach (ContactViewModel contact in contacts)
+                    {
+                        IAddContactResponseModel response = _contactService.CreateContact(new sollarel.Model.API.ContactRequestModel
+                        {
+                            firstName = contact.FirstName,
+                            lastName = contact.LastName,
+                            company = contact.Company,
+                            email = contact.EmailAddress,
+                            fax = contact.FaxNumber
+                        });
+                        if (response is not ContactAddResponseModel added || added.contactAdd?.Code != null)
+                        {
+                            failed++;
+                        }
+                    }
+                });
+                WeakReferenceMessenger.Default.Send(new ChangeVisibilityOfProgressbar(new ProgressBarInfo { IsVisible = false, Message = string.Empty }));
+                WeakReferenceMessenger.Default.Send(new NavigateToAddressBook(failed == 0 ? Helper.GetLocalizeString("ImportContactsSuccessMessage") : Helper.GetLocalizeStringWithParameter("ImportContactsPartlyFailedMessage", failed.ToString())));
+            }
+            catch (Exception ex)
+            {
+                App.Current.LogHelper.WriteException(ex);
+            }
         }
 
         /// <summary>
