@@ -117,5 +117,23 @@ namespace WebAlvetor.Tests
 			Assert.False(verifier.Verify(Bc(leaf), Bc(root), crl, now.AddHours(-2), false));
 			Assert.False(verifier.Verify(Bc(leaf), Bc(MakeRoot("Other Root")), crl, now, false));
 		}
+
+		[Fact]
+		public void AnOcspResponseOfUnknownStatusDoesNotVerify()
+		{
+			X509Certificate2 root = MakeRoot("Test Root");
+			X509Certificate2 leaf = MakeLeaf(root);
+			DateTime now = DateTime.UtcNow.AddTicks(-(DateTime.UtcNow.Ticks % TimeSpan.TicksPerSecond));
+			var generator = new Org.BouncyCastle.Ocsp.BasicOcspRespGenerator(new Org.BouncyCastle.Ocsp.RespID(Bc(root).SubjectDN));
+			generator.AddResponse(new Org.BouncyCastle.Ocsp.CertificateID(Org.BouncyCastle.Ocsp.CertificateID.DigestSha1, Bc(root), Bc(leaf).SerialNumber), new Org.BouncyCastle.Ocsp.UnknownStatus(), now.AddHours(-1), now.AddDays(1), null);
+			var key = Org.BouncyCastle.Security.DotNetUtilities.GetRsaKeyPair(root.GetRSAPrivateKey()).Private;
+			var basic = generator.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WITHRSA", key), new[] { Bc(root) }, now);
+			byte[] ocsp = new Org.BouncyCastle.Ocsp.OCSPRespGenerator().Generate(Org.BouncyCastle.Ocsp.OCSPRespGenerator.Successful, basic).GetEncoded();
+
+			var verifier = new OCSPVerifier(null, null);
+			Assert.Equal(Bc(leaf).SerialNumber, verifier.LoadOcsp(ocsp));
+			Assert.False(verifier.VerifyOcsp(Bc(leaf), now, false));
+			Assert.False(verifier.IsRevoked);
+		}
 	}
 }

@@ -192,7 +192,7 @@ namespace WebAlvetor.ABCpdf.Crypto
                 }
 
                 // Now check for revocation
-                RevokedStatus revokedStatus = (RevokedStatus)(singleResp.GetCertStatus());
+                RevokedStatus revokedStatus = singleResp.GetCertStatus() as RevokedStatus;
                 if (revokedStatus != null)
                 {
                     Log.AppendLine($"Status was REVOKED");
@@ -200,6 +200,11 @@ namespace WebAlvetor.ABCpdf.Crypto
                     RevocationReason = revokedStatus.HasRevocationReason ? getRevocationReason(revokedStatus.RevocationReason) : "Error retrieving reason";
                     IsRevoked = true;
                     return true;
+                }
+                if (singleResp.GetCertStatus() is UnknownStatus)
+                {
+                    Log.AppendLine($"Status was UNKNOWN");
+                    return false;
                 }
             }
             Log.AppendLine($"Status was GOOD");
