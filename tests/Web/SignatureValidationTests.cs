@@ -113,5 +113,15 @@ namespace WebAlvetor.Tests
 			properties.DeterminePAdESSignatureLevel();
 			Assert.Equal(SignatureCompliance.None, properties.Compliance);
 		}
+
+		[Fact]
+		public void AnUntrustedSignerIsNotTrustedForATrustedCertificateInTheSignature()
+		{
+			X509Certificate2 root = CertificateChainTests.MakeRoot("Test Root");
+			byte[] content = new byte[] { 1, 2, 3 };
+			SignatureProperties properties = Validate(content, content, CertificateChainTests.MakeLeaf(CertificateChainTests.MakeRoot("Other Root")), root, root);
+			Assert.False(properties.IsModified);
+			Assert.False(properties.IsTrusted);
+		}
 	}
 }

@@ -94,8 +94,10 @@ namespace WebAlvetor.ABCpdf.Crypto
                 throw new NoTrustAnchorsException();
             }
 
+            X509Certificate2Collection store = new X509Certificate2Collection(mProperties.CertificatesFromUser.mCertificates);
+            store.AddRange(mProperties.CMSCertificates);
             foreach (X509Certificate2 cert in mProperties.CMSCertificates) {
-                if (ValidateCertificateChain(cert, mProperties.CertificatesFromUser.mCertificates, false)) {
+                if (cert.Equals(mProperties.SigningCertificate) && ValidateCertificateChain(cert, store, false)) {
                     return true;
                 }
             }
@@ -239,6 +241,9 @@ namespace WebAlvetor.ABCpdf.Crypto
                         mProperties.IsTimeValid = false;
                     }
                     if ((chainStatus.Status & X509ChainStatusFlags.UntrustedRoot) == X509ChainStatusFlags.UntrustedRoot) {
+                        hasValidTrust = false;
+                    }
+                    if ((chainStatus.Status & ~X509ChainStatusFlags.NotTimeValid) != X509ChainStatusFlags.NoError) {
                         hasValidTrust = false;
                     }
                 }
