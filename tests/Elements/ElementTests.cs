@@ -298,5 +298,17 @@ namespace WebAlvetor.Tests
 			Assert.True(cache.TryGetValue("k0", out _));
 			Assert.True(cache.TryGetValue("k5", out _));
 		}
+
+		[Fact]
+		public void SetItemWithANegativeIndexAppendsAndReturnsTheNewEntry()
+		{
+			ArrayAtom array = new ArrayAtom();
+			array.Add(new NumAtom(1));
+
+			Atom added = Atom.SetItem(array, -1, new NumAtom(7));
+
+			Assert.Equal(2, array.Count);
+			Assert.Equal(7, Assert.IsType<NumAtom>(added).Num);
+		}
 	}
 }

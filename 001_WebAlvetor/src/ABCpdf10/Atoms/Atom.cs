@@ -112,7 +112,7 @@ namespace WebAlvetor.ABCpdf10.Atoms
 		public static Atom SetItem(Atom atom, int index, Atom val)
 		{
 			Atom ret = null;
-			if (atom is ArrayAtom) { if (index < 0) ((ArrayAtom)atom).Add(val); else ((ArrayAtom)atom)[index] = val; ret = ((ArrayAtom)atom)[index]; }
+			if (atom is ArrayAtom) { if (index < 0) { ((ArrayAtom)atom).Add(val); index = ((ArrayAtom)atom).Count - 1; } else ((ArrayAtom)atom)[index] = val; ret = ((ArrayAtom)atom)[index]; }
 			return ret;
 		}
 		#endregion

@@ -148,9 +148,8 @@ namespace WebAlvetor.ABCpdf12.Atoms
             Atom ret = null;
             if (atom is ArrayAtom)
             {
-                // A negative index appends, but the read below still uses that negative index, so
-                // the returned value depends on how the array indexer treats it.
-                if (index < 0) ((ArrayAtom)atom).Add(val);
+                // A negative index appends, and the read below uses the index of the appended entry.
+                if (index < 0) index = ((ArrayAtom)atom).Add(val);
                 else ((ArrayAtom)atom)[index] = val;
                 ret = ((ArrayAtom)atom)[index];
             }

@@ -227,7 +227,7 @@ namespace WebAlvetor.ABCpdf13.Atoms {
 				ArrayAtom a = (ArrayAtom)atom;
 				
 				if (index < 0) 
-					a.Add (val);
+					index = a.Add (val);
 				else
 					a[index] = val;
 

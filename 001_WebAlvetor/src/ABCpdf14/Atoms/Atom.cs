@@ -203,10 +203,8 @@ namespace WebAlvetor.ABCpdf14.Atoms {
 			Atom ret = null;
 			if ( atom is ArrayAtom ) {
 				// A negative index appends to the end; any other index overwrites in place.
-				if ( index < 0 ) ( (ArrayAtom) atom ).Add( val );
+				if ( index < 0 ) index = ( (ArrayAtom) atom ).Add( val );
 				else( ( (ArrayAtom) atom )[index] ) = val;
-				// After an append this reads back at the negative index, not at the new last
-				// position.
 				ret = ((ArrayAtom) atom )[index];
 			}
 			return ret;

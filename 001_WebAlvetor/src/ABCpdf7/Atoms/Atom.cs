@@ -131,14 +131,14 @@ public abstract class Atom:
             // A negative index appends instead of replacing.
             if (index < 0)
             {   
-                ((ArrayAtom)atom).Add(val);
+                index = ((ArrayAtom)atom).Add(val);
             }
             else
             {   
                 ((ArrayAtom)atom)[index] = val;
             }
-            // The result is read back at the given index, so after an append with a negative index
-            // this reads a negative position rather than the new last entry.
+            // The result is read back at the given index, which after an append is the new last
+            // entry.
             ret = ((ArrayAtom)atom)[index];
         }
         return ret;

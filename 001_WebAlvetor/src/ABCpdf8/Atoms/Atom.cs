@@ -191,9 +191,8 @@ namespace WebAlvetor.ABCpdf8.Atoms {
 		public static Atom SetItem(Atom atom, int index, Atom val) {
 			Atom added = null;
 			if (atom is ArrayAtom) {
-				// A negative index appends, but the following read still uses that negative index
-				// rather than the new last position.
-				if (index < 0) ((ArrayAtom)atom).Add(val);
+				// A negative index appends, and the following read uses the new last position.
+				if (index < 0) index = ((ArrayAtom)atom).Add(val);
 				else ((ArrayAtom)atom)[index] = val;
 				added = ((ArrayAtom)atom)[index];
 			}

@@ -183,7 +183,7 @@ namespace WebAlvetor.ABCpdf9.Atoms {
 			if (atom is ArrayAtom) {
 				// A negative index means append rather than replace.
 				if (index < 0) {
-					((ArrayAtom)atom).Add(val);
+					index = ((ArrayAtom)atom).Add(val);
 				}
 				else {
 					((ArrayAtom)atom)[index] = val;
