@@ -296,7 +296,7 @@ namespace WebAlvetor.ABCpdf10 {
         /// <param name="value">The HtmlParameter value of the element to add.</param>
         [Category("Settings"), Description("Adds the specified key and value to the dictionary.")]
         public void Add(string key, HtmlParameter value) {
-            if (this.Count <= 0) {
+            if (this.dictionary.Count <= 0) {
                 this.dictionary.Add(key, new hPDO(value));
                 return;
             }

@@ -353,7 +353,7 @@ namespace WebAlvetor.ABCpdf13
 		[Description("Adds the specified key and value to the dictionary.")]
 		public void Add(string key, HtmlParameter value)
 		{
-			if(Count <= 0) {
+			if(_dictionary.Count <= 0) {
 				_dictionary.Add(key, new Capsule(value));
 				return;
 			}

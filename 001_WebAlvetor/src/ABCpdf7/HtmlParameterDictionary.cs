@@ -238,7 +238,7 @@ namespace WebAlvetor.ABCpdf7 {
       [Category("Settings")]
       [Description("Adds the specified key and value to the dictionary.")]
       public void Add(String key, HtmlParameter value) {
-         if (Count <= 0) {
+         if (entries.Count <= 0) {
             entries.Add(key, new Entry(value));
             return;
          }

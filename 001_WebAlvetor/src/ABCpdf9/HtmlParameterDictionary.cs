@@ -403,7 +403,7 @@ namespace WebAlvetor.ABCpdf9
         [Description("Adds the specified key and value to the dictionary.")]
         public void Add(string key, HtmlParameter value)
         {
-            if (Count <= 0)
+            if (entries.Count <= 0)
                 entries.Add(key, new Entry(value));
             else
             {
