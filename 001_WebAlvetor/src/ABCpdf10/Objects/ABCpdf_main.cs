@@ -544,9 +544,9 @@ namespace WebAlvetor.ABCpdf10.Objects
         {
             get
             {
-                // The name of the DescendantFonts entry is compared with the two CID font
+                // The font's Subtype entry is compared with the two CID font
                 // subtypes; any other value, or a missing entry, gives false.
-                string subType = Atoms.Atom.GetName(this.Resolve(Atoms.Atom.GetItem(this.Atom, PDFKeys._DescendantFonts)));
+                string subType = Atoms.Atom.GetName(this.Resolve(Atoms.Atom.GetItem(this.Atom, PDFKeys._Subtype)));
                 return (subType == "CIDFontType2" || subType == "CIDFontType0");
             }
         }

@@ -426,7 +426,7 @@ namespace WebAlvetor.ABCpdf13.Objects
 		{
 			get 
 			{
-				string s = Atom.GetName(Resolve(Atom.GetItem(Atom, "DescendantFonts")));
+				string s = Atom.GetName(Resolve(Atom.GetItem(Atom, "Subtype")));
 				// Only the two CID font subtypes count as descendants; any other name, or none,
 				// gives false.
 				return s == "CIDFontType0" || s =="CIDFontType2";
