@@ -310,5 +310,17 @@ namespace WebAlvetor.Tests
 			Assert.Equal(2, array.Count);
 			Assert.Equal(7, Assert.IsType<NumAtom>(added).Num);
 		}
+
+		[Fact]
+		public void TheRectOfAnAnnotationWithoutADocIsStored()
+		{
+			Annotation square = Assert.IsAssignableFrom<Annotation>(IndirectObject.FromString("<</Type/Annot/Subtype/Square>>"));
+			XRect rect = new XRect();
+			rect.String = "10 20 110 70";
+
+			square.Rect = rect;
+
+			Assert.Equal("10 20 110 70", square.Rect.String);
+		}
 	}
 }

@@ -192,7 +192,7 @@ namespace WebAlvetor.ABCpdf10.Objects {
             // A different colour instance replaces the cached one, so the old instance's handler
             // is cleared first. Later edits to a colour the caller still holds then no longer
             // write to this annotation. If the same instance is assigned again, it stays cached.
-            if(value != null && field != null && !object.ReferenceEquals(value, field)) {
+            if(field != null && !object.ReferenceEquals(value, field)) {
                 field.SetOnChangeHandler(null, null);
                 field = null;
             }
@@ -337,6 +337,11 @@ namespace WebAlvetor.ABCpdf10.Objects {
                 }
                 // Reading Rect guarantees the synchroniser in mRect exists before it is written,
                 // but only when a Doc is present. With no Doc, mRect stays null at this point.
+                if(this.Doc == null) {
+                    mIndirectObject.set_PropString(ObjectMethod.Rect, 0, value.String);
+                    GC.KeepAlive(this);
+                    return;
+                }
                 XRect vRect = this.Rect;
                 mRect.UpdateDocFromXRect(value);
             }

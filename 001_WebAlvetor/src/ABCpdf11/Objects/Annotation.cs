@@ -326,6 +326,12 @@ namespace WebAlvetor.ABCpdf11.Objects {
 					// entry.
 					throw new NullReferenceException();
 				}
+				else if ( Doc == null ) {
+					// Without a document the rectangle string is stored directly, as the getter
+					// reads it.
+					mIndirectObject.set_PropString(ObjectMethod.Rect, 0, value.String);
+					GC.KeepAlive(this);
+				}
 				else {
 					// Get it first in case it hasn't been allocated yet
 					XRect tempRect = Rect;

@@ -279,7 +279,7 @@ namespace WebAlvetor.ABCpdf12.Objects{
 		{
 			// When a different XColor replaces the cached one, the old one's change handler is
 			// detached first, so later edits to it no longer write into this entry.
-			if (setToThis != null && cachedXColor != null && !object.ReferenceEquals(setToThis, cachedXColor))
+			if (cachedXColor != null && !object.ReferenceEquals(setToThis, cachedXColor))
 			{ 
 				// clear it out in replacement situation
 				cachedXColor.SetOnChangeHandler(null, null);
@@ -438,8 +438,14 @@ namespace WebAlvetor.ABCpdf12.Objects{
 					throw new NullReferenceException();
 				}
 
-				// Reading Rect first makes sure mRect exists before it is used. Without a Doc,
-				// mRect stays null here.
+				// Without a Doc the rectangle string is stored directly, as the getter reads it.
+				if (Doc == null)
+				{
+					mIndirectObject.set_PropString(ObjectMethod.Rect, 0, value.String);
+					GC.KeepAlive(this);
+					return;
+				}
+				// Reading Rect first makes sure mRect exists before it is used.
 				XRect me = Rect;
 				mRect.UpdateDocFromXRect(value);
 				return;

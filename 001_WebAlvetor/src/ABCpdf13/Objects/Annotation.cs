@@ -449,7 +449,7 @@ namespace WebAlvetor.ABCpdf13.Objects
 			// When a different XColor is supplied, the cached one has its change handler removed
 			// before the cache is dropped. Otherwise edits to the old object would still write
 			// back to this field.
-			if(value != null && color != null && value != color)
+			if(color != null && value != color)
 			{
 				color.SetOnChangeHandler(null, null);
 				color = null;
@@ -551,6 +551,8 @@ namespace WebAlvetor.ABCpdf13.Objects
 			set 
 			{ 
 				if(value == null) throw new NullReferenceException();
+				// Without a Doc the rectangle string is stored directly, as the getter reads it.
+				if(Doc == null) { mIndirectObject.set_PropString(ObjectMethod.Rect, 0, value.String); GC.KeepAlive(this); return; }
 
 				XRect r = this.Rect;
 				mRect.UpdateDocFromXRect(value);

@@ -339,7 +339,7 @@ namespace WebAlvetor.ABCpdf14.Objects {
 			// A different colour object replaces the cached one, so the old cache's change handler
 			// is detached first. Otherwise edits to the stale object would still write back into
 			// this annotation.
-			if ((color != null) && (cached != null)) if (!ReferenceEquals(color, cached)) { cached.SetOnChangeHandler(null, null); cached = null; }
+			if (cached != null) if (!ReferenceEquals(color, cached)) { cached.SetOnChangeHandler(null, null); cached = null; }
 			// Only gray, RGB and CMYK colours can be stored; any other colour space throws.
 			switch (color?.ColorSpace ?? ColorOperatorType.None)
 			{
@@ -455,6 +455,8 @@ namespace WebAlvetor.ABCpdf14.Objects {
 			}
 			set {
 				if (value == null) throw new NullReferenceException();
+				// Without a document the rectangle string is stored directly, as the getter reads it.
+				if (Doc == null) { mIndirectObject.set_PropString(ObjectMethod.Rect, 0, value.String); GC.KeepAlive(this); return; }
 				// Reading Rect first makes sure the synchroniser in mRect exists when a document
 				// is present, before the new value is pushed into it.
 				XRect rect = Rect;
