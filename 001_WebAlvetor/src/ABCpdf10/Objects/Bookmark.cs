@@ -251,9 +251,13 @@ namespace WebAlvetor.ABCpdf10.Objects {
                 if(index < 0 || index >= mKids.Length) {
                     throw new ArgumentOutOfRangeException("Index should be in range.");
                 }
-                // The setter inserts at index and does not replace. The old child shifts to
-                // index+1 and Count grows by one.
+                // The setter replaces the child at index. The new child is inserted first and the
+                // old one, now at index+1, is then removed.
+                if(mKids[index] != null && mKids[index].Equals(value)) {
+                    return;
+                }
                 Insert(index, value);
+                RemoveAt(index + 1);
             }
         }
         /// <summary>
@@ -465,7 +469,7 @@ namespace WebAlvetor.ABCpdf10.Objects {
         object IList.this[int index] {
             get { return this[index]; }
             // A non-Bookmark value throws InvalidCastException. As with the typed indexer, this
-            // inserts rather than replaces.
+            // replaces the child at index.
             set { this[index] = (Bookmark)value; }
         }
         int IList.Add(object value) {

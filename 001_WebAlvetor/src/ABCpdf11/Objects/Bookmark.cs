@@ -280,9 +280,11 @@ namespace WebAlvetor.ABCpdf11.Objects {
 				if ( index < 0 || index >= mKids.Length ) {
 					throw new ArgumentOutOfRangeException("Index out of range");
 				}
-				// The setter inserts rather than replaces, so the list grows by one and the old
-				// entry moves to index + 1.
+				// The setter replaces: the new entry is inserted and the old one, now at index + 1,
+				// is removed. The same entry set again stays where it is.
+				if ( mKids[index] != null && mKids[index].Equals(value) ) return;
 				Insert(index,value);
+				RemoveAt(index + 1);
 			}
 		}
 

@@ -169,9 +169,9 @@ namespace WebAlvetor.ABCpdf12.Objects
         public Bookmark this[int index]
         {
             get { if (mKids == null) Refresh(); if (index < 0 || index >= mKids.Length) throw new ArgumentOutOfRangeException("ol/p6aubbhC8hwb+KQSpEJ+hESc2qhg81bRBgQ9NfIAFt7KqJBVdzJC8"); return mKids[index]; }
-            // The setter inserts at index rather than replacing, so the list grows by one and the
-            // old item moves to index + 1.
-            set { if (mKids == null) Refresh(); if (index < 0 || index >= mKids.Length) throw new ArgumentOutOfRangeException("MiL6gq+fg085wrC1ZA4BPzjq9OxCj8gC1Tk8iUw5wyEtffSSmh5QV5rBf+/Cpz+lCHo="); Insert(index, value); }
+            // The setter replaces: the new item is inserted and the old one, now at index + 1, is
+            // removed. The same item set again stays where it is.
+            set { if (mKids == null) Refresh(); if (index < 0 || index >= mKids.Length) throw new ArgumentOutOfRangeException("MiL6gq+fg085wrC1ZA4BPzjq9OxCj8gC1Tk8iUw5wyEtffSSmh5QV5rBf+/Cpz+lCHo="); if (mKids[index] != null && mKids[index].Equals(value)) return; Insert(index, value); RemoveAt(index + 1); }
         }
         [Category("Settings")]
         [Description("Add a Bookmark to the end of the list.")]

@@ -185,10 +185,12 @@ namespace WebAlvetor.ABCpdf13.Objects {
                                                 if(mKids == null) Refresh();
                                                 if((index < 0) || (index >= mKids.Length)) 
                                                     throw new ArgumentOutOfRangeException(am.bkj(1513034990));
-                                                // The setter inserts at the index rather than
-                                                // replacing, so the existing kid there shifts up one
-                                                // place and Count grows by one.
+                                                // The setter replaces: the new kid is inserted and
+                                                // the old one, now one place up, is removed. The
+                                                // same kid set again stays where it is.
+                                                if(mKids[index] != null && mKids[index].Equals(value)) return;
                                                 Insert(index, value);
+                                                RemoveAt(index + 1);
                                             }
                                         }
         #endregion

@@ -246,9 +246,11 @@ namespace WebAlvetor.ABCpdf14.Objects
 			set {
 				if (mKids == null) Refresh(); //!!lazy
 				if (index < 0 || index >= mKids.Length) throw new ArgumentOutOfRangeException(am.bkj(1512677259));
-				// The setter inserts at index rather than replacing, so the item already there
-				// moves up one place and Count grows by one.
+				// The setter replaces the item at index: the new one is inserted and the old one,
+				// now one place up, is removed. The same item set again stays where it is.
+				if (mKids[index] != null && mKids[index].Equals(value)) return;
 				Insert(index, value);
+				RemoveAt(index + 1);
 			}
 		}
 

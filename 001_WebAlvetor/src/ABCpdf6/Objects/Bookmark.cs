@@ -217,9 +217,11 @@ namespace WebAlvetor.ABCpdf6.Objects
 				if (mKids == null) Refresh();
 				if (index < 0 || index >= mKids.Length)
 					throw new ArgumentOutOfRangeException(Atom.k_invalidIndex);
-				// The setter inserts at the index rather than replacing, so the count grows by one
-				// and the old item moves up.
+				// The setter replaces: the new item is inserted and the old one, now one place up,
+				// is removed. The same item set again stays where it is.
+				if (mKids[index] != null && mKids[index].Equals(value)) return;
 				Insert(index, value);
+				RemoveAt(index + 1);
 			}
 		}
 

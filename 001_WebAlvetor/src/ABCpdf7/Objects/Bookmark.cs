@@ -307,9 +307,11 @@ namespace WebAlvetor.ABCpdf7.Objects
             {
                 if (mKids == null) Refresh();
                 if (index < 0 || index >= mKids.Length) throw new ArgumentOutOfRangeException(Bootstrap.Request(38));
-                // The setter inserts at index instead of replacing, so the old item moves to
-                // index+1 and Count grows by one.
+                // The setter replaces: the new item is inserted and the old one, now at index+1,
+                // is removed. The same item set again stays where it is.
+                if (mKids[index] != null && mKids[index].Equals(value)) return;
                 Insert(index, value);
+                RemoveAt(index + 1);
             }
         }
 

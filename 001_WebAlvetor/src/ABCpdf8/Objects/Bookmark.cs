@@ -199,8 +199,11 @@ namespace WebAlvetor.ABCpdf8.Objects
 			{
 				if (mKids==null) Refresh();
 				if (index<0 || index>=mKids.Length) throw new ArgumentOutOfRangeException(am.bkj(1512669641));
-				// The setter inserts at the index rather than replacing, so Count grows by one.
+				// The setter replaces: the new item is inserted and the old one, now one place up,
+				// is removed. The same item set again stays where it is.
+				if (mKids[index] != null && mKids[index].Equals(value)) return;
 				Insert(index, value);
+				RemoveAt(index + 1);
 			}
 		}
 
