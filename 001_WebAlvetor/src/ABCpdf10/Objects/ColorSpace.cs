@@ -193,6 +193,11 @@ namespace WebAlvetor.ABCpdf10.Objects
                 }
                 else
                 {
+                    if (mWhitePoint != null)
+                    {
+                        mWhitePoint.SetOnChangeHandler(null, null);
+                        mWhitePoint = null;
+                    }
                     SetInfo(am.bkj(1512965719), am.bkj(1512965689));
                 }
             }
@@ -250,6 +255,11 @@ namespace WebAlvetor.ABCpdf10.Objects
                 }
                 else
                 {
+                    if (mBlackPoint != null)
+                    {
+                        mBlackPoint.SetOnChangeHandler(null, null);
+                        mBlackPoint = null;
+                    }
                     SetInfo(am.bkj(1512966067), string.Empty);
                 }
             }

@@ -167,6 +167,10 @@ public class ColorSpace : IndirectObject, IEquatable<ColorSpace> {
 					this.mWhitePoint = null;
 				}
 			}
+			else if ( this.mWhitePoint != null ) {
+				this.mWhitePoint.SetOnChangeHandler( null, null );
+				this.mWhitePoint = null;
+			}
 			// Anything other than three components, including null, writes an empty array.
 			if ( value != null && value.Components.Count == 3 )
 				this.SetInfo( "WhitePoint", value.ToArrayAtom().ToString() );
@@ -202,6 +206,10 @@ public class ColorSpace : IndirectObject, IEquatable<ColorSpace> {
 					this.mBlackPoint.SetOnChangeHandler( null, null );
 					this.mBlackPoint = null;
 				}
+			}
+			else if ( this.mBlackPoint != null ) {
+				this.mBlackPoint.SetOnChangeHandler( null, null );
+				this.mBlackPoint = null;
 			}
 			if ( value != null && value.Components.Count == 3 )
 				this.SetInfo( "BlackPoint", value.ToArrayAtom().ToString() );

@@ -219,6 +219,11 @@ namespace WebAlvetor.ABCpdf13.Objects
 						mWhitePoint = null;
 					}
 				}
+				else if (mWhitePoint != null)
+				{
+					mWhitePoint.SetOnChangeHandler(null, null);
+					mWhitePoint = null;
+				}
 				// Only a three-component XYZ value is stored; null or any other length writes the
 				// reset value instead.
 				if (value != null && value.Components.Count == 3)
@@ -268,6 +273,11 @@ namespace WebAlvetor.ABCpdf13.Objects
 						mBlackPoint.SetOnChangeHandler(null, null);
 						mBlackPoint = null;
 					}
+				}
+				else if (mBlackPoint != null)
+				{
+					mBlackPoint.SetOnChangeHandler(null, null);
+					mBlackPoint = null;
 				}
 				// As with the white point, only a three-component value is stored; otherwise the
 				// entry is cleared with an empty string.

@@ -243,6 +243,11 @@ namespace WebAlvetor.ABCpdf14.Objects
 						mWhitePoint = null;
 					}
 				}
+				else if (mWhitePoint != null)
+				{
+					mWhitePoint.SetOnChangeHandler(null, null);
+					mWhitePoint = null;
+				}
 				// Only a three-component value is stored; null or any other component count clears
 				// the stored point.
 				if (value != null && value.Components.Count == 3)
@@ -296,6 +301,11 @@ namespace WebAlvetor.ABCpdf14.Objects
 						mBlackPoint.SetOnChangeHandler(null, null);
 						mBlackPoint = null;
 					}
+				}
+				else if (mBlackPoint != null)
+				{
+					mBlackPoint.SetOnChangeHandler(null, null);
+					mBlackPoint = null;
 				}
 				// Only a three-component value is stored; null or any other component count clears
 				// the stored point.
