@@ -224,7 +224,7 @@ namespace WebAlvetor.ABCpdf10.Objects {
 			get {
 				string alignment = Field.GetInheritedValue(this.Doc, this.ID, "Q");
 				// A missing Q means left alignment.
-				return (alignment.Length > 0 ? (AlignmentType)int.Parse(alignment) : AlignmentType.Left); 
+				return (!string.IsNullOrEmpty(alignment) ? (AlignmentType)int.Parse(alignment) : AlignmentType.Left); 
 			} 
 			set { 
 				this.Doc.SetInfo(this.ID, "Q", ((int)value).ToString()); 

@@ -407,7 +407,7 @@ namespace WebAlvetor.ABCpdf13.Objects
 				String attrValue = Field.GetInheritedValue(Doc, ID, s.Q);
 				// Q comes from this field, an ancestor, or the AcroForm. Empty means Left, and
 				// non-numeric text throws from int.Parse.
-				return (attrValue.Length > 0) ? (AlignmentType)int.Parse(attrValue) : AlignmentType.Left;
+				return !string.IsNullOrEmpty(attrValue) ? (AlignmentType)int.Parse(attrValue) : AlignmentType.Left;
 			}
 			set
 			{

@@ -553,7 +553,7 @@ namespace WebAlvetor.ABCpdf14.Objects
                 string s = GetInheritedValue(Doc, ID, am.bkj(1512978894));
                 // A missing value means Left. A value that is not an integer makes int.Parse
                 // throw.
-                return s.Length > 0 ? (AlignmentType)int.Parse(s) : AlignmentType.Left;
+                return !string.IsNullOrEmpty(s) ? (AlignmentType)int.Parse(s) : AlignmentType.Left;
             }
             set => Doc.SetInfo(ID, am.bkj(1512978904), ((int)value).ToString());
         }
