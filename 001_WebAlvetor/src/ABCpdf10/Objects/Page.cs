@@ -860,7 +860,8 @@ namespace WebAlvetor.ABCpdf10.Objects
                 }
 
                 // compress the CS stream in case we have expanded in situ
-                contents_stream.CompressFlate();
+                if (contents_stream != null)
+                    contents_stream.CompressFlate();
 
                 // update matching local metadata so remaining selections aren't invalidated
                 foreach (var cache_name in flattened)
