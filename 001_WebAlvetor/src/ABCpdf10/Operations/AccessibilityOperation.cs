@@ -310,10 +310,14 @@ namespace WebAlvetor.ABCpdf10.Operations
                 {
                     objid = doc.AddObject("<< /Type /StructElem >>");
                     doc.SetInfo(objid, "/BBox", sblock.Paragraph.Rect.String);
-                    doc.SetInfo(objid, "/ActualText", sblock.Paragraph.Text);
+                    Atom.SetItem(doc.ObjectSoup[objid].Atom, "/ActualText", new StringAtom(sblock.Paragraph.Text));
                     if (sblock.HeaderLevel > 0)
                     {
-                        doc.SetInfo(objid, "/K", "<< /MCID << /HeaderLevel " + sblock.HeaderLevel.ToString());
+                        doc.SetInfo(objid, "/S", "/H" + sblock.HeaderLevel.ToString());
+                    }
+                    else
+                    {
+                        doc.SetInfo(objid, "/S", "/P");
                     }
                     string css = sblock.Paragraph.GetLineCSS() + sblock.Paragraph.GetParaCSS();
                     int tagattr_objid = 0;
@@ -339,7 +343,7 @@ namespace WebAlvetor.ABCpdf10.Operations
                             {
                                 sb.AppendLine("<< /MCID ");
                                 sb.AppendLine(item.Mcid.ToString());
-                                sb.Append("/Type /XObject /Subtype /Form ");
+                                sb.Append("/Type /MCR /Stm ");
                                 sb.Append(xobject_id.ToString());
                                 sb.AppendLine(" 0 R >>");
                             }
@@ -381,7 +385,7 @@ namespace WebAlvetor.ABCpdf10.Operations
                         objid = doc.AddObject("<< /Type /StructElem /S /Annot >>");
                     }
                     doc.SetInfo(objid, "/BBox", annotation_op.Rect.String);
-                    sb.AppendLine("<< /Type /OBJR");
+                    sb.AppendLine("<< /Type /OBJR /Obj ");
                     sb.AppendLine(annotation_op.Annotation.ID.ToString());
                     sb.Append("0 R /Pg ");
                     sb.Append(annotation_op.PageID.ToString());
@@ -406,7 +410,7 @@ namespace WebAlvetor.ABCpdf10.Operations
                         streamid = image_op.StreamID;
                         sb.Append("<< /MCID ");
                         sb.Append(image_op.Mcid.ToString());
-                        sb.Append(" /Type /XObject /Subtype /Form ");
+                        sb.Append(" /Type /MCR /Stm ");
                         sb.Append(image_op.StreamID.ToString());
                         sb.Append(" 0 R >>");
                     }
@@ -451,9 +455,10 @@ namespace WebAlvetor.ABCpdf10.Operations
                     }
                 }
             }
-            int kid_id = doc.AddObject("<< /P " + doc_id.ToString() + " 0 R >>");
-            doc.SetInfo(root_id, "/K", kid_id);
+            int kid_id = doc.AddObject("<< >>");
+            doc.SetInfo(root_id, "/ParentTree", kid_id);
             doc.SetInfo(root_id, ":StructParents", struct_items.Count);
+            StringBuilder nums = new StringBuilder("[");
             for (int a = 0; a < struct_items.Count; a++)
             {
                 StructItem struct_item = struct_items[a];
@@ -466,15 +471,15 @@ namespace WebAlvetor.ABCpdf10.Operations
                     }
                     sb.Append(']');
                     int objid = doc.AddObject(sb.ToString());
-                    doc.SetInfo(kid_id, "/Pg", a);
-                    doc.SetInfo(kid_id, "/K", objid);
+                    nums.Append(string.Format(" {0} {1} 0 R", a, objid));
                 }
                 else
                 {
-                    doc.SetInfo(kid_id, "/Pg", a);
-                    doc.SetInfo(kid_id, "/K", struct_item.Elements[0]);
+                    nums.Append(string.Format(" {0} {1} 0 R", a, struct_item.Elements[0]));
                 }
             }
+            nums.Append(']');
+            doc.SetInfo(kid_id, "/Nums", nums.ToString());
             // Fonts are gathered into a set first, so a font shared by several pages is processed
             // once.
             if (FixFonts)
@@ -565,7 +570,19 @@ namespace WebAlvetor.ABCpdf10.Operations
             }
             else
             {
-                doc.SetInfo(parent, "/K", child);
+                IndirectObject parent_obj = doc.ObjectSoup[parent];
+                ArrayAtom kids = Atom.GetItem(parent_obj.Atom, "/K") as ArrayAtom;
+                if (kids == null)
+                {
+                    Atom existing = Atom.GetItem(parent_obj.Atom, "/K");
+                    kids = new ArrayAtom();
+                    if (existing != null)
+                    {
+                        kids.Add(existing);
+                    }
+                    Atom.SetItem(parent_obj.Atom, "/K", kids);
+                }
+                kids.Add(new RefAtom(doc.ObjectSoup[child]));
             }
             doc.SetInfo(child, "/P", parent);
             if (pageobjid > 0)
@@ -601,7 +618,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 
         /// <summary>
         /// Moves each cm operator that sits inside an open BDC scope up to just before that scope's
-        /// BDC. Only the latest BDC is tracked and EMC clears it, so a cm outside marked content
+        /// BDC and its operands. Only the latest BDC is tracked and EMC clears it, so a cm outside marked content
         /// stays where it is. Returns true only if something moved.
         /// </summary>
         static bool ProcessArray(Doc doc, ArrayAtom array)
@@ -615,7 +632,7 @@ namespace WebAlvetor.ABCpdf10.Operations
                 {
                     case "BDC":
                         {
-                            bmc_scope = tuple.Item2;
+                            bmc_scope = tuple.Item2 - 2;
                             break;
                         }
                     case "EMC":

@@ -368,9 +368,9 @@ namespace WebAlvetor.ABCpdf14.Operations
 						int entryXObject = op.XObjectID;
 						if (entryXObject > 0)
 						{
-							entryMCR.AppendLine("<</Type/MCR");
+							entryMCR.AppendLine("<</Type/MCR/MCID");
 							entryMCR.AppendLine(op.Mcid.ToString());
-							entryMCR.Append("/Pg ");
+							entryMCR.Append("/Stm ");
 							entryMCR.Append(entryXObject.ToString());
 							entryMCR.AppendLine(" 0 R>>");
 						}
@@ -408,9 +408,9 @@ namespace WebAlvetor.ABCpdf14.Operations
 					else
 						entryStructure = doc.AddObject("<</Type/StructElem/S/Annot>>");
 					doc.SetInfo(entryStructure, "Pg", singleAnnot.Rect.String);
-					entryMCR.AppendLine("<</Type/OBJR");
+					entryMCR.AppendLine("<</Type/OBJR/Obj");
 					entryMCR.AppendLine(singleAnnot.Annotation.ID.ToString());
-					entryMCR.Append("/Pg ");
+					entryMCR.Append("0 R/Pg ");
 					entryMCR.Append(singleAnnot.PageID.ToString());
 					entryMCR.AppendLine(" 0 R>>");
 					// An annotation gets its own parent tree entry that holds a single element,
@@ -431,9 +431,9 @@ namespace WebAlvetor.ABCpdf14.Operations
 					if (TagUtils.IsFormXObject(doc, single.StreamID))
 					{
 						pageOrXObject = single.StreamID;
-						entryMCR.Append("<</Type/MCR");
+						entryMCR.Append("<</Type/MCR/MCID ");
 						entryMCR.Append(single.Mcid.ToString());
-						entryMCR.Append("/Pg ");
+						entryMCR.Append("/Stm ");
 						entryMCR.Append(single.StreamID.ToString());
 						entryMCR.Append(" 0 R>>");
 					}
@@ -631,14 +631,14 @@ namespace WebAlvetor.ABCpdf14.Operations
 					}
 					arraySB.Append(']');
 					int arrayID = doc.AddObject(arraySB.ToString());
-					doc.SetInfo(structureParentTree, "Nums/" + i, i);
-					doc.SetInfo(structureParentTree, "Nums/" + (i + 1), arrayID);
+					doc.SetInfo(structureParentTree, "Nums/" + (2 * i), i);
+					doc.SetInfo(structureParentTree, "Nums/" + (2 * i + 1), arrayID);
 				}
 				else
 				{
 					// one item in group
-					doc.SetInfo(structureParentTree, "Nums/" + i, i);
-					doc.SetInfo(structureParentTree, "Nums/" + (i + 1), unit.Ids[0]);
+					doc.SetInfo(structureParentTree, "Nums/" + (2 * i), i);
+					doc.SetInfo(structureParentTree, "Nums/" + (2 * i + 1), unit.Ids[0]);
 				}
 			}
 
