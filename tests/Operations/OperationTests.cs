@@ -188,5 +188,83 @@ namespace WebAlvetor.Tests
 			foreach (ItemDef alternative in def.Defs)
 				Assert.Equal(ItemFlags.Required, alternative.Flags);
 		}
+
+		[Fact]
+		public void LineCssWritesAFractionalFontSizeWithADotUnderACommaCulture()
+		{
+			TextLine line = Line(1, 700, 72, 500, "one");
+			line.FontSize = 10.5;
+			TextParagraph para = new TextParagraph(line);
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+			try
+			{
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+				Assert.StartsWith("font-size: 10.5;", para.GetLineCSS());
+			}
+			finally
+			{
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
+		public void TaggingClosesTheTextContextAPageOpenedBeforeAFormXObject()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				PageContents contents = new PageContents(doc);
+				contents.AddPages(1);
+				contents.PageXml[1] = new PageContents.PageXmlData(doc.Page, new CompressibleString(
+					"<ContentData><a op=\"BT\" id=\"5\" offset=\"0\" length=\"2\"/><a op=\"BT\" id=\"6\" offset=\"0\" length=\"2\"/>" +
+					"<a op=\"(b) Tj\" id=\"6\" offset=\"3\" length=\"6\"/><a op=\"(a) Tj\" id=\"5\" offset=\"3\" length=\"6\"/></ContentData>"));
+				TaggingContentRewriter rewriter = new TaggingContentRewriter(contents, new HashSet<string>());
+				rewriter.Partials = new Dictionary<StreamRef, List<TaggedTextItem>>();
+				rewriter.StreamIDToPageOrXObjectID = new Dictionary<int, int>();
+				rewriter.Rewrite();
+				string page = rewriter.StringBuilders[5].ToString();
+				// The page's BT opened one text context, and its Tj, after the form XObject, closes it.
+				Assert.Single(page.Split("%===<text context>===")[1..]);
+				Assert.Single(page.Split("EMC")[1..]);
+			}
+		}
+
+		[Fact]
+		public void AColumnSortedTopToBottomPutsTheHigherBlockFirst()
+		{
+			TextBlock column = new TextBlock(true);
+			Assert.True(column.Adopt(TextBlock.FromPara(new TextParagraph(Line(1, 700, 72, 500, "one"))), null));
+			Assert.True(column.Adopt(TextBlock.FromPara(new TextParagraph(Line(2, 680, 72, 500, "two"))), null));
+			column.Sort(true, true);
+			Assert.Equal(712, column.Kids[0].Rect.Top);
+			Assert.Equal(692, column.Kids[1].Rect.Top);
+		}
+
+		[Fact]
+		public void AFragmentDrawnQuarterTurnedHasARotationOf90()
+		{
+			TextFragment fragment = new TextFragment();
+			fragment.DrawTextOperator.Trm = "0 1 -1 0 0 0";
+			Assert.Equal(90, fragment.Rotation);
+		}
+
+		[Fact]
+		public void ContentRewriterGoesOnToAnOperatorWithoutAStream()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				PageContents contents = new PageContents(doc);
+				contents.AddPages(1);
+				contents.PageXml[1] = new PageContents.PageXmlData(doc.Page, new CompressibleString(
+					"<ContentData><a op=\"q\" id=\"5\" offset=\"0\" length=\"1\"/><a op=\"Q\"/></ContentData>"));
+				RecordingRewriter rewriter = new RecordingRewriter(contents, null);
+				rewriter.Rewrite();
+				Assert.Equal(new[] { "0>5", "q@0:5/0/1", "5>0", "Q@0://", "0>0" }, rewriter.Calls);
+			}
+		public void AClipWhosePathIsNotBuiltYetHidesNothing()
+		{
+			// No SVG-to-PDF transform is set yet, so the clip has no drawing path.
+			ClipState clip = new ClipState(null) { ClipPath = new ClipPath() { Path = "M0 0L10 0L10 10Z" } };
+			Assert.True(clip.IsVisible(new WebAlvetor.ABCpdf14.Internal.Drawing.PointV(5, 5)));
+		}
 	}
 }

@@ -44,7 +44,10 @@ namespace WebAlvetor.ABCpdf10.Operations
                     // Cloned, so intersecting does not change the parent's cached region.
                     mRegion = Parent.GetRegion().Clone();
                 }
-                mRegion.Intersect(ClipPath.GraphicsPath);
+                if (ClipPath.GraphicsPath != null)
+                {
+                    mRegion.Intersect(ClipPath.GraphicsPath);
+                }
             }
             return mRegion;
         }

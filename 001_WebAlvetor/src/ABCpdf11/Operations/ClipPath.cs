@@ -269,7 +269,8 @@ namespace WebAlvetor.ABCpdf11.Operations
 					mClipRegion = new Region();
 				else
 					mClipRegion = Parent.GetClipRegion().Clone();
-				mClipRegion.Intersect(ClipPath.GraphicsPath);
+				if (ClipPath.GraphicsPath != null)
+					mClipRegion.Intersect(ClipPath.GraphicsPath);
 			}
 			return mClipRegion;
 		}

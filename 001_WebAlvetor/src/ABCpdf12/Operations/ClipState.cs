@@ -46,7 +46,8 @@ namespace WebAlvetor.ABCpdf12.Operations {
 				else {
 					_region = Parent.GetRegion().Clone();
 				}
-				_region.Intersect(ClipPath.GraphicsPath);
+				if (ClipPath.GraphicsPath != null)
+					_region.Intersect(ClipPath.GraphicsPath);
 			}
 			return _region;
 		}

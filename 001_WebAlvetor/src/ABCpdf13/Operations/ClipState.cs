@@ -58,7 +58,10 @@ namespace WebAlvetor.ABCpdf13.Operations
                     // every clip in the chain.
                     _gr = new Region(this.Parent == null ?
                         null : this.Parent.GraphicsRegion);
-                    _gr.Intersect(this.ClipPath.GraphicsPath);
+                    if (this.ClipPath.GraphicsPath != null)
+                    {
+                        _gr.Intersect(this.ClipPath.GraphicsPath);
+                    }
                 }
                 return _gr;
             }

@@ -24,7 +24,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
 					// A null parent region means no limit, so the root region begins as the whole
 					// plane before intersecting.
 					_region = new Region(Parent == null ? null : Parent.Region);
-					_region.Intersect(ClipPath.GraphicsPath);
+					if (ClipPath.GraphicsPath != null) _region.Intersect(ClipPath.GraphicsPath);
 				}
 				return _region;
 			}

@@ -507,9 +507,12 @@ namespace WebAlvetor.ABCpdf9.Operations
 					{
 						region		=	Parent.Region.Clone();
 					}
-					// A null GraphicsPath from an unparsable page height leaves ClipPath unusable
-					// here, so callers must supply a valid height.
-					region.Intersect(this.ClipPath.GraphicsPath);
+					// A null GraphicsPath, from an empty path or an unparsable page height, adds
+					// no clip.
+					if (this.ClipPath.GraphicsPath != null)
+					{
+						region.Intersect(this.ClipPath.GraphicsPath);
+					}
 				}
 				return region;
 			}
