@@ -132,9 +132,9 @@ namespace WebAlvetor.ABCpdf10.Operations {
 
 					// TryGetValue writes 0 to the out field on a miss, so the explicit fallback
 					// matches it.
-					if (!groupLevels.TryGetValue(lastGroup, out IndentLevel))
+					if (lastGroup == null || !groupLevels.TryGetValue(lastGroup, out IndentLevel))
 						IndentLevel = 0;
-					if (!groupLastItems.TryGetValue(lastGroup, out lastItem))
+					if (lastGroup == null || !groupLastItems.TryGetValue(lastGroup, out lastItem))
 						this.lastItem = -1;
 				}
 

@@ -120,8 +120,8 @@ namespace WebAlvetor.ABCpdf12.Operations {
 					}
 					StreamChanging(_streamID, thisStreamID);
 					_streamID = thisStreamID;
-					if (!_streamIndents.TryGetValue(_streamID, out IndentLevel)) IndentLevel = 0;
-					if (!_streamOffset.TryGetValue(_streamID, out _lastStreamOffset)) _lastStreamOffset = -1;
+					if (_streamID == null || !_streamIndents.TryGetValue(_streamID, out IndentLevel)) IndentLevel = 0;
+					if (_streamID == null || !_streamOffset.TryGetValue(_streamID, out _lastStreamOffset)) _lastStreamOffset = -1;
 				}
 
 				// Operators at or below the stream's last handled index are skipped, so none is

@@ -124,8 +124,8 @@ namespace WebAlvetor.ABCpdf13.Operations {
                         this.streamChanging = streamNameCheck;
                         // A failed TryGetValue sets IndentLevel to 0 before the explicit reset, so
                         // the reset only makes that value plain to read.
-                        if(!indentLevel.TryGetValue(this.streamChanging, out IndentLevel)) IndentLevel = 0;
-                        if(!lastRewrittenForStream.TryGetValue(this.streamChanging, out lastRewritten)) lastRewritten = -1;
+                        if(this.streamChanging == null || !indentLevel.TryGetValue(this.streamChanging, out IndentLevel)) IndentLevel = 0;
+                        if(this.streamChanging == null || !lastRewrittenForStream.TryGetValue(this.streamChanging, out lastRewritten)) lastRewritten = -1;
                     }
                     // Each index is rewritten at most once per stream. An index at or below the
                     // restored position for that stream is skipped.

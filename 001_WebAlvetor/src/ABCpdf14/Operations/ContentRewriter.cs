@@ -130,10 +130,10 @@ namespace WebAlvetor.ABCpdf14.Operations {
           }
           _streamChanging(_lastid, id);
           _lastid = id;
-          if (!_indentlevels.TryGetValue(_lastid, out IndentLevel)) {
+          if (_lastid == null || !_indentlevels.TryGetValue(_lastid, out IndentLevel)) {
             IndentLevel = 0;
           }
-          if (!_lastids.TryGetValue(_lastid, out _lastoperatorid)) {
+          if (_lastid == null || !_lastids.TryGetValue(_lastid, out _lastoperatorid)) {
             _lastoperatorid = -1;
           }
         }
