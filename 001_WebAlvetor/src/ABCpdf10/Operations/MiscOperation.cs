@@ -207,12 +207,12 @@ namespace WebAlvetor.ABCpdf10.Operations {
         internal EffectParameter(string[] vals) {
             mName = vals[0];
             mDescription = vals[1];
-            double.TryParse(vals[2], out mMinimum);
-            double.TryParse(vals[3], out mMaximum);
+            double.TryParse(vals[2], NumberStyles.Float, CultureInfo.InvariantCulture, out mMinimum);
+            double.TryParse(vals[3], NumberStyles.Float, CultureInfo.InvariantCulture, out mMaximum);
             var valsStr = vals[4].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             mValue = new double[valsStr.Length];
             for (int i = 0; i < valsStr.Length; i++)
-                double.TryParse(valsStr[i], out mValue[i]);
+                double.TryParse(valsStr[i], NumberStyles.Float, CultureInfo.InvariantCulture, out mValue[i]);
         }
 
         internal static Dictionary<string, EffectParameter> CreateArray(string str) {
