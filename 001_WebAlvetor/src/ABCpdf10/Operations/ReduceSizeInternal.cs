@@ -1033,7 +1033,7 @@ namespace WebAlvetor.ABCpdf10.Operations {
 					return false;
 				}
 				// The first Start clones every member before anything changes, so a rollback can
-				// restore the atoms of all of them.
+				// restore the atoms and data of all of them.
 				if (Backups == null) {
 					Backups = new List<PixMap>();
 					Started = new HashSet<int>();
@@ -1098,6 +1098,7 @@ namespace WebAlvetor.ABCpdf10.Operations {
 						PixMap backup = Backups[i];
 						if (task.PixMap != null && backup != null) {
 							task.PixMap.Atom = backup.Atom;
+							task.PixMap.SetData(backup);
 						}
 					}
 				}

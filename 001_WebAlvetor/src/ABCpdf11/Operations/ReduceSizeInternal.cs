@@ -1001,6 +1001,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 						if (task.PixMap != null && snapshot != null)
 						{
 							task.PixMap.Atom = snapshot.Atom;
+							task.PixMap.SetData(snapshot);
 						}
 					}
 				}

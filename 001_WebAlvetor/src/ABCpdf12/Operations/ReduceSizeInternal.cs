@@ -1189,7 +1189,7 @@ namespace WebAlvetor.ABCpdf12.Operations
 			{
 				if (finished)
 					return;
-				// Restoring the dictionary atom reverts the image description, with each task
+				// Restoring the dictionary atom and the data reverts the image, with each task
 				// matched to its clone by list position.
 				if (rollback != null && rollback.Count == Dependencies.Count)
 				{
@@ -1198,7 +1198,10 @@ namespace WebAlvetor.ABCpdf12.Operations
 						ImageCompressionTask t = Dependencies[i];
 						PixMap pm = rollback[i];
 						if (t.PixMap != null && pm != null)
+						{
 							t.PixMap.Atom = pm.Atom;
+							t.PixMap.SetData(pm);
+						}
 					}
 				}
 

@@ -950,7 +950,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 			}
 
 			/// <summary>
-			/// Restores each member's atom from its snapshot, pairing them by position. After this
+			/// Restores each member's atom and data from its snapshot, pairing them by position. After this
 			/// the group counts as finished, and Start returns false.
 			/// </summary>
 			public void Rollback() {
@@ -963,6 +963,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 						var pixMap = this.mDependencyPixMaps[i++];
 						if (dependency.PixMap != null && pixMap != null) {
 							dependency.PixMap.Atom = pixMap.Atom;
+							dependency.PixMap.SetData(pixMap);
 						}
 					}
 				}

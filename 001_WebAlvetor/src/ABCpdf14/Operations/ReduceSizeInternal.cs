@@ -332,8 +332,8 @@ namespace WebAlvetor.ABCpdf14.Operations
 
 		/// <summary>
 		/// Ties together an SMask that has Matte values and its parent image, which must end at the
-		/// same size. If one member fails, the whole group's atoms are restored from the backups
-		/// taken at the first Start.
+		/// same size. If one member fails, the whole group's atoms and data are restored from the
+		/// backups taken at the first Start.
 		/// </summary>
 		internal sealed class ImageCompressionTaskGroup
 		{
@@ -441,7 +441,10 @@ namespace WebAlvetor.ABCpdf14.Operations
 						ImageCompressionTask task = Dependencies[i];
 						PixMap backup = mBackups[i];
 						if (task.PixMap != null && backup != null)
+						{
 							task.PixMap.Atom = backup.Atom;
+							task.PixMap.SetData(backup);
+						}
 					}
 				}
 
