@@ -308,7 +308,7 @@ namespace WebAlvetor.ABCpdf10.Operations
         }
 
         // Update global index
-        globalIndex += 2;
+        while (globalIndex < text.Length && (text[globalIndex] == '\r' || text[globalIndex] == '\n')) { globalIndex++; }
       }
     }
 
@@ -659,7 +659,7 @@ namespace WebAlvetor.ABCpdf10.Operations
             // Turn off the paragraph behaviour.
             keepParagraphs = false;
           }
-          if (haltNesting && !keepParagraphs)
+          else if (haltNesting && !keepParagraphs)
           {
             // Nesting has stalled, so stop iterating.
             break;

@@ -241,7 +241,8 @@ namespace WebAlvetor.ABCpdf11.Operations
             TextOperation textOp = TextOperation;
             textOp.Hyphenation = false;
             textOp.TabChar = '\t';
-            string[] lines = textOp.GetText().Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            string text = textOp.GetText();
+            string[] lines = text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
             mTextLines = new List<TextLine>();
             mTextLinesByFragmentParent = new Dictionary<int, List<TextLine>>();
@@ -314,11 +315,10 @@ namespace WebAlvetor.ABCpdf11.Operations
                         if (frags != null) frags.Add(line);
                     }
                 }
-                // Skips the CR/LF pair removed by the split so lineStart stays an offset into the
-                // full text from GetText; every line is assumed to end in exactly two separator
-                // characters, so a text using a single newline would drift these offsets by one
-                // per line.
-                lineStart += 2;
+                // Skips the CR and LF characters removed by the split, blank lines included, so
+                // lineStart stays an offset into the full text from GetText.
+                while (lineStart < text.Length && (text[lineStart] == '\r' || text[lineStart] == '\n'))
+                    lineStart++;
             }
         }
 

@@ -214,7 +214,8 @@ namespace WebAlvetor.ABCpdf12.Operations
 			TextOperation textOperation = TextOperation;
 			textOperation.Hyphenation = false;
 			textOperation.TabChar = '\t';
-			string[] lines = textOperation.GetText().Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			string text = textOperation.GetText();
+			string[] lines = text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 			mLines = new List<TextLine>();
 			mSplitLines = new Dictionary<int, List<TextLine>>();
 			
@@ -296,10 +297,10 @@ namespace WebAlvetor.ABCpdf12.Operations
 							causeSplits.Add(line);
 					}
 				}
-				// Each source line was split on CR or LF, so two characters are added to step
-				// charPos past the line break. This offset assumes CRLF line endings in the text
-				// from GetText.
-				charPos += 2;
+				// Each source line was split on CR or LF, so charPos steps past every CR and LF
+				// that follows it, blank lines included.
+				while (charPos < text.Length && (text[charPos] == '\r' || text[charPos] == '\n'))
+					charPos++;
 			}
 		}
 		void ArrangeTextIntoParagraphs()
@@ -661,7 +662,7 @@ namespace WebAlvetor.ABCpdf12.Operations
 					}
 					if (nAdopteds && useLetterSize)
 						useLetterSize = false;
-					if (nAdopteds && !useLetterSize)
+					else if (nAdopteds && !useLetterSize)
 						break;
 				}
 				topTenCurr = !topTenCurr;

@@ -258,7 +258,8 @@ namespace WebAlvetor.ABCpdf13.Operations
             textOperation.TabChar = '\t';
             // Tabs in the extracted text mark column gaps, so each row is split into cells. Empty
             // rows are dropped, which means a row index counts only non-empty rows.
-            String[] rows = textOperation.GetText().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            String allText = textOperation.GetText();
+            String[] rows = allText.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             String[] cells;
             List<TextLine> rowLines;
             // Fragments and flags gathered per cell of the current row; reset for every row before
@@ -354,9 +355,9 @@ namespace WebAlvetor.ABCpdf13.Operations
                     }
                 }
 
-                // Two characters are added per row for the line break. This assumes every row
-                // ended with a CR LF pair in the text returned by GetText.
-                offset += 2;
+                // The line break and any blank rows after the row are stepped over.
+                while (offset < allText.Length && (allText[offset] == '\r' || allText[offset] == '\n'))
+                    offset++;
             }
         }
 
@@ -828,8 +829,7 @@ namespace WebAlvetor.ABCpdf13.Operations
                     {
                         useContext = false;
                     }
-
-                    if (stalled && !useContext)
+                    else if (stalled && !useContext)
                     {
                         break;
                     }

@@ -269,7 +269,8 @@ namespace WebAlvetor.ABCpdf14.Operations
             TextOperation textOperation = TextOperation;
             textOperation.Hyphenation = false;
             textOperation.TabChar = '\t';
-            string[] lines = textOperation.GetText().Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            string text = textOperation.GetText();
+            string[] lines = text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             Dictionary<string, XFont[]> uninstFonts = new Dictionary<string, XFont[]>();
 
             mAllLines = new List<TextLine>();
@@ -335,7 +336,8 @@ namespace WebAlvetor.ABCpdf14.Operations
                     }
                 }
 
-                charID += 2;
+                while (charID < text.Length && (text[charID] == '\r' || text[charID] == '\n'))
+                    charID++;
             }
         }
 
@@ -624,8 +626,7 @@ namespace WebAlvetor.ABCpdf14.Operations
                     }
                     if (reducing && initialsOnly)
                         initialsOnly = false;
-
-                    if (reducing && !initialsOnly)
+                    else if (reducing && !initialsOnly)
                         break;
                 }
 

@@ -106,7 +106,8 @@ namespace WebAlvetor.ABCpdf9.Operations {
 			to.TabChar = '\t';
 			// Empty entries are removed, so blank lines produce no TextLine and line indices count
 			// only non-empty lines.
-			string [] lines = to.GetText().Split(new char [] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
+			string allText = to.GetText();
+			string [] lines = allText.Split(new char [] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
 			int beginLinePos = 0;
 			int tabs, tabBegin, tabEnd, tabCount, ptr;
 			string tab;
@@ -165,9 +166,9 @@ namespace WebAlvetor.ABCpdf9.Operations {
 						mySortedLines.Add(line);
 					}
 				}
-				// Adds two for an assumed line break between lines; this holds only when each
-				// break is a single "\r\n" pair.
-				beginLinePos += 2;
+				// Steps over the line breaks and blank lines the split removed.
+				while (beginLinePos < allText.Length && (allText[beginLinePos] == '\r' || allText[beginLinePos] == '\n'))
+					beginLinePos++;
 			}
 			#endregion
 
