@@ -309,8 +309,8 @@ namespace WebAlvetor.ABCpdf10.Operations
 		public static void CssMakeFontSizeStyle(StringBuilder sb, double fontSizePoints)
 		{
 			sb.Append("font-size:");
-			// Uses the current culture, so a comma decimal separator can appear in the CSS.
-			sb.Append(fontSizePoints.ToString());
+			// Uses the invariant culture, so the CSS always gets a dot decimal separator.
+			sb.Append(fontSizePoints.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			sb.Append("pt;");
 		}
 
@@ -319,13 +319,13 @@ namespace WebAlvetor.ABCpdf10.Operations
 			XColor color = new XColor();
 			color.String = pdfColor;
 			color.ColorSpace = ColorOperatorType.DeviceRGB;
-			// Black is the default and is omitted unless forced. Spaces become commas, so "1 0 0"
-			// is written as color:1,0,0.
+			// Black is the default and is omitted unless forced. Spaces become commas inside rgb(),
+			// so "255 0 0" is written as color:rgb(255,0,0).
 			if (color.String != "0 0 0" || force)
 			{
-				sb.Append("color:");
+				sb.Append("color:rgb(");
 				sb.Append(color.String.Replace(' ', ','));
-				sb.Append(";");
+				sb.Append(");");
 			}
 		}
 

@@ -307,13 +307,12 @@ namespace WebAlvetor.ABCpdf12.Operations
         }
 
         /// <summary>
-        /// The default ToString uses the current culture, so a comma decimal separator can appear
-        /// in the CSS.
+        /// The invariant culture keeps a dot as the decimal separator in the CSS.
         /// </summary>
         public static void CssMakeFontSizeStyle(StringBuilder sb, double fontSizePoints)
         {
             sb.Append("font-size:");
-            sb.Append(fontSizePoints.ToString());
+            sb.Append(fontSizePoints.ToString(System.Globalization.CultureInfo.InvariantCulture));
             sb.Append("pt;");
         }
         /// <summary>

@@ -342,9 +342,9 @@ namespace WebAlvetor.ABCpdf13.Operations
             // colour.
             if (color.String != "0 0 0" | force)
             {
-                sb.Append("color:");
+                sb.Append("color:rgb(");
                 sb.Append(color.String.Replace(' ', ','));
-                sb.Append(";");
+                sb.Append(");");
             }
         }
 

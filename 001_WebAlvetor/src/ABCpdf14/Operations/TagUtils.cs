@@ -320,9 +320,8 @@ namespace WebAlvetor.ABCpdf14.Operations
 		public static void CssMakeFontSizeStyle(StringBuilder sb, double fontSizePoints)
 		{
 			sb.Append("font-size: ");
-			// Default ToString() uses the current culture, so the decimal separator can come out
-			// as a comma.
-			sb.Append(fontSizePoints.ToString());
+			// The invariant culture keeps a dot as the decimal separator, as CSS requires.
+			sb.Append(fontSizePoints.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			sb.Append("; ");
 		}
 		public static void CssMakeColorStyle(StringBuilder sb, string pdfColor, bool force)

@@ -210,7 +210,7 @@ namespace WebAlvetor.ABCpdf9.Operations {
 
 		public static void CssMakeFontSizeStyle(StringBuilder sb, double fontSizePoints) {
 			sb.Append(Local.GetString(1512985728));
-			sb.Append(fontSizePoints.ToString());
+			sb.Append(fontSizePoints.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			sb.Append(Local.GetString(1512985750));
 		}
 
