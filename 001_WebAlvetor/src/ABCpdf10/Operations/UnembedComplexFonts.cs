@@ -253,11 +253,11 @@ namespace WebAlvetor.ABCpdf10.Operations {
 					bool vt=c.Font.IsVertical;
 					// Vertical fonts cannot use the Latin single-byte substitute, so they go
 					// straight to the double-byte languages.
-					if(lt == LanguageType.Latin && vt)continue;
-					IDictionary<int,char> map=ObjectUtils.GetUcs4Encoding(lt.ToString(),vt);
-					bool covered=true;
+					bool skipLatin=lt == LanguageType.Latin && vt;
+					IDictionary<int,char> map=skipLatin ? null : ObjectUtils.GetUcs4Encoding(lt.ToString(),vt);
+					bool covered=map!=null;
 					foreach(int k in kvp.Value) {
-						if(!map.ContainsKey(k)) {
+						if(!covered || !map.ContainsKey(k)) {
 							covered=false;
 							break;
 						}
@@ -565,6 +565,7 @@ namespace WebAlvetor.ABCpdf10.Operations {
 				result.Append(widths[i].ToString());
 				result.Append(i<lastChar ? " " : "]");
 			}
+			if(firstChar > lastChar)result.Append(']');
 			return result.ToString();
 		}
 

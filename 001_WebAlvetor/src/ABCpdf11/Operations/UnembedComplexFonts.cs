@@ -306,12 +306,11 @@ namespace WebAlvetor.ABCpdf11.Operations {
 					bool isVertical = candidate.Font.IsVertical;
 					// Latin has no vertical form, so vertical fonts can only become one of the
 					// East Asian scripts.
-					if (db == LanguageType.Latin && isVertical)
-						continue;
-					var toUcs4 = ObjectUtils.GetUcs4Encoding(db.ToString(), isVertical);
-					bool allEncoded = true;
+					bool skipLatin = db == LanguageType.Latin && isVertical;
+					var toUcs4 = skipLatin ? null : ObjectUtils.GetUcs4Encoding(db.ToString(), isVertical);
+					bool allEncoded = toUcs4 != null;
 					foreach (int val in kvp.Value) {
-						if (!toUcs4.ContainsKey(val)) {
+						if (!allEncoded || !toUcs4.ContainsKey(val)) {
 							allEncoded = false;
 							break;
 						}

@@ -249,16 +249,12 @@ namespace WebAlvetor.ABCpdf12.Operations {
 					// Vertical fonts never get a Latin substitute, so they go straight to the
 					// double-byte languages.
 					bool alwaysLatin = ( language == LanguageType.Latin ) && substituteFont.Font.IsVertical;
-					if ( alwaysLatin ) {
-						// not all latin fonts have appropriate glyphs for vertical latin text... but could have
-						continue;
-					}
-					IDictionary<int, char> substituteChars = ObjectUtils.GetUcs4Encoding( language.ToString(), substituteFont.Font.IsVertical );
-					bool fontHasAllGlyphs = true;
+					IDictionary<int, char> substituteChars = alwaysLatin ? null : ObjectUtils.GetUcs4Encoding( language.ToString(), substituteFont.Font.IsVertical );
+					bool fontHasAllGlyphs = substituteChars != null;
 					// A language is accepted only if every code point used with this font is in
 					// its map. One unmapped character rejects the whole language.
 					foreach ( int i in entry.Value ) {
-						if ( !substituteChars.ContainsKey( i ) ) {
+						if ( !fontHasAllGlyphs || !substituteChars.ContainsKey( i ) ) {
 							fontHasAllGlyphs = false;
 							break;
 						}

@@ -249,11 +249,11 @@ namespace WebAlvetor.ABCpdf13.Operations {
 					LanguageType language=languages[i];
 					bool fldVertical=candidate.Font.IsVertical;
 					// Latin is never chosen for a vertical font.
-					if (language==LanguageType.Latin && fldVertical) continue;
-					IDictionary<int,char> enc=ObjectUtils.GetUcs4Encoding(language.ToString(),fldVertical);
-					bool everythingMatches=true;
+					bool skipLatin=language==LanguageType.Latin && fldVertical;
+					IDictionary<int,char> enc=skipLatin ? null : ObjectUtils.GetUcs4Encoding(language.ToString(),fldVertical);
+					bool everythingMatches=enc!=null;
 					foreach (int c in kvp1.Value) {
-						if (enc.ContainsKey(c)) continue;
+						if (everythingMatches && enc.ContainsKey(c)) continue;
 						everythingMatches=false;
 						break;
 					}

@@ -376,17 +376,14 @@ namespace WebAlvetor.ABCpdf14.Operations
                     bool writingMode = fontInfo.Font.IsVertical;
                     // Latin is only used for horizontal text, so vertical fonts go straight to the
                     // double-byte languages.
-                    if (language == LanguageType.Latin && writingMode)
-                    {
-                        continue;
-                    }
-                    IDictionary<int, char> encoding = ObjectUtils.GetUcs4Encoding(language.ToString(), writingMode);
-                    bool has = true;
+                    bool skipLatin = language == LanguageType.Latin && writingMode;
+                    IDictionary<int, char> encoding = skipLatin ? null : ObjectUtils.GetUcs4Encoding(language.ToString(), writingMode);
+                    bool has = encoding != null;
                     // A language is accepted only when every code used with the font is present in
                     // its encoding. A single missing code rejects it.
                     foreach (int code in textItem.Value)
                     {
-                        if (!encoding.ContainsKey(code))
+                        if (!has || !encoding.ContainsKey(code))
                         {
                             has = false;
                             break;

@@ -279,13 +279,11 @@ namespace WebAlvetor.ABCpdf9.Operations {
                     bool isVert = candidate.Font.IsVertical;
                     // Vertical text has no Latin form, so Latin is never chosen for a vertical
                     // font.
-                    if (type == LanguageType.Latin && isVert) {
-                        continue;
-                    } // if
-                    IDictionary<int, char> ucs4Encoding = ABCpdf14.Internal.ObjectUtils.GetUcs4Encoding(type.ToString(), isVert);
-                    bool match = true;
+                    bool skipLatin = type == LanguageType.Latin && isVert;
+                    IDictionary<int, char> ucs4Encoding = skipLatin ? null : ABCpdf14.Internal.ObjectUtils.GetUcs4Encoding(type.ToString(), isVert);
+                    bool match = ucs4Encoding != null;
                     foreach (int charCode in pr.Value) {
-                        if (!ucs4Encoding.ContainsKey(charCode)) {
+                        if (!match || !ucs4Encoding.ContainsKey(charCode)) {
                             // char from font not found in style
                             match = false;
                             break;
@@ -616,6 +614,9 @@ namespace WebAlvetor.ABCpdf9.Operations {
                 sb.Append(newWidths[i].ToString());
                 sb.Append((i < lastChar) ? " " : "]");
             } // for
+            if (firstChar > lastChar) {
+                sb.Append("]");
+            } // if
 
             return sb.ToString();
         } // GetFontWidths
