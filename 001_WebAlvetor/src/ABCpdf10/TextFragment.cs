@@ -166,8 +166,8 @@ namespace WebAlvetor.ABCpdf10 {
 		public int Rotation {
 			get {
 				if (fRotation < 0) {
-					// With no "Tf" in the text matrix string, rotation is treated as 0.
-					if (!fDrawText.Trm.Contains("Tf")) {
+					// With no text matrix string, rotation is treated as 0.
+					if (string.IsNullOrEmpty(fDrawText.Trm)) {
 						fRotation = 0;
 					} else {
 						double aangle;

@@ -218,9 +218,9 @@ namespace WebAlvetor.ABCpdf11.Operations
         // -1 marks the rotation as not yet computed; valid values are 0..359.
         if (_rotation < 0)
         {
-          // Without a Tm in the matrix string the rotation is taken as zero and the mapping is
+          // Without a matrix string the rotation is taken as zero and the mapping is
           // skipped.
-          if (!_drawTextOp.Trm.Contains("Tm"))
+          if (string.IsNullOrEmpty(_drawTextOp.Trm))
             _rotation = 0;
           else
           {

@@ -178,8 +178,8 @@ namespace WebAlvetor.ABCpdf12.Operations {
             // 0..359.
             get {
                 if (rotation < 0) {
-                    // A Trm with no "cm" is treated as unrotated, which skips the matrix work.
-                    if (!op.Trm.Contains("cm")) // faster than regex
+                    // A missing Trm is treated as unrotated, which skips the matrix work.
+                    if (string.IsNullOrEmpty(op.Trm))
                         rotation = 0;
                     else {
                         double rotationDegrees;

@@ -225,8 +225,8 @@ namespace WebAlvetor.ABCpdf13.Operations
                 // always 0 to 359.
                 if (m_Rotation < 0) {
                     var trm = m_DrawTextOperator.Trm;
-                    // Without a Tm operator the text matrix is treated as unrotated.
-                    if (!trm.Contains("Tm")) {
+                    // Without a text matrix the text is treated as unrotated.
+                    if (string.IsNullOrEmpty(trm)) {
                         m_Rotation = 0;
                     }
                     else {

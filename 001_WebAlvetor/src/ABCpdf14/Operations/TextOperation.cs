@@ -184,9 +184,9 @@ namespace WebAlvetor.ABCpdf14.Operations
 			{
 				if (m_rotation < 0)
 				{
-					// When Trm holds no "cm", rotation is taken as 0 without
+					// When there is no Trm, rotation is taken as 0 without
 					// building a transform.
-					if (!m_drawTextOp.Trm.Contains("cm")) //if no Trm
+					if (string.IsNullOrEmpty(m_drawTextOp.Trm)) //if no Trm
 						m_rotation = 0;
 					else
 					{
