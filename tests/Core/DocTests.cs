@@ -155,5 +155,23 @@ namespace WebAlvetor.Tests
 			Assert.False(XSettings.LicenseValid);
 			Assert.Equal(LicenseType.None, XSettings.LicenseType);
 		}
+
+		[Fact]
+		public void AComponentInsertedIntoAColorKeepsItsPlaceAndValue()
+		{
+			XColor color = XColor.FromOperator(new WebAlvetor.ABCpdf14.Atoms.Atom[] { new WebAlvetor.ABCpdf14.Atoms.NumAtom(0.1), new WebAlvetor.ABCpdf14.Atoms.NumAtom(0.2), new WebAlvetor.ABCpdf14.Atoms.NumAtom(0.3) }, "scn");
+			color.Components.Insert(1, 0.9);
+			Assert.Equal(new[] { 0.1, 0.9, 0.2, 0.3 }, color.Components);
+		}
+
+		[Fact]
+		public void ANamedColorWritesItsNameAfterItsComponents()
+		{
+			XColor color = XColor.FromOperator(new WebAlvetor.ABCpdf14.Atoms.Atom[] { new WebAlvetor.ABCpdf14.Atoms.NumAtom(0.2), new WebAlvetor.ABCpdf14.Atoms.NumAtom(0.5), new WebAlvetor.ABCpdf14.Atoms.NameAtom("P1") }, "scn");
+			WebAlvetor.ABCpdf14.Atoms.ArrayAtom array = new WebAlvetor.ABCpdf14.Atoms.ArrayAtom();
+			color.InsertSetColorOperator(array, 0, false);
+			Assert.Equal("P1", Assert.IsType<WebAlvetor.ABCpdf14.Atoms.NameAtom>(array[2]).Text);
+			Assert.Equal(0.5, Assert.IsType<WebAlvetor.ABCpdf14.Atoms.NumAtom>(array[1]).Real);
+		}
 	}
 }

@@ -303,8 +303,6 @@ namespace WebAlvetor.ABCpdf10
 				case ColorOperatorType.ColorSpace:
 					{
 						op = stroke ? "SCN" : "scn";
-						// In a ColorSpace color, the name is written only when one is set.
-						if (Name != null) { array.Insert(index++, new NameAtom(Name)); }
 						break;
 					}
 				default: { throw new ArgumentException("UnknownColorSpace"); }
@@ -313,6 +311,8 @@ namespace WebAlvetor.ABCpdf10
 			{
 				array.Insert(index++, new NumAtom(Components[i]));
 			}
+			// In a ColorSpace color, the name is written after the components only when one is set.
+			if (ColorSpace == ColorOperatorType.ColorSpace && Name != null) { array.Insert(index++, new NameAtom(Name)); }
 			array.Insert(index, new OpAtom(op));
 		}
 
@@ -486,7 +486,7 @@ namespace WebAlvetor.ABCpdf10
 		{
 			mColor.ComponentCount = (value);
 			GC.KeepAlive(this);
-			OnChanged(true);
+			OnChanged(false);
 		}
 		/// <summary>
 		/// Reading or writing past the native count throws, so callers must set the count first.

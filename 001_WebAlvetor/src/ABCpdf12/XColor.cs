@@ -379,19 +379,18 @@ namespace WebAlvetor.ABCpdf12
 					break;
 				case ColorOperatorType.ColorSpace:
 					op = (stroke ? am.bkj(1512967913) : am.bkj(1512967911));
-					// For a custom color space the name operand is placed before the components.
-					// It is omitted when Name is null.
-					if (Name != null)
-						array.Insert(index++, new NameAtom(Name));
 					break;
 				default:
 					throw new ArgumentException(am.bkj(1512981732));
 			}			
-			// Components always go after any name and before the operator, matching PDF postfix
-			// operand order.
+			// Components go before any name and the operator, matching PDF postfix operand order.
+			// For a custom color space the name operand follows the components; it is omitted when
+			// Name is null.
 			int count = Components.Count;
 			for (int pos = 0; pos < count; ++pos)
 				array.Insert(index++, new NumAtom(Components[pos]));
+			if (ColorSpace == ColorOperatorType.ColorSpace && Name != null)
+				array.Insert(index++, new NameAtom(Name));
 			array.Insert(index, new OpAtom(op));
 		}
 
@@ -577,7 +576,7 @@ namespace WebAlvetor.ABCpdf12
 		internal void SetComponentCount(int value)
 		{	mColor.ComponentCount = value;
 			GC.KeepAlive(this);
-			OnChanged(true);
+			OnChanged(false);
 		}
 
 		internal double GetComponent(int index)

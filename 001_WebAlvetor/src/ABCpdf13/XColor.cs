@@ -554,8 +554,6 @@ namespace WebAlvetor.ABCpdf13
 					break;	
 				case ColorOperatorType.ColorSpace:
 					opText = stroke ? "SCN" : "scn";
-					if (Name != null)
-						array.Insert (index ++, new NameAtom (Name));
 					break;
 				default:
 					throw new ArgumentException ("Bad color space");
@@ -563,6 +561,8 @@ namespace WebAlvetor.ABCpdf13
 
 			for (int i = 0; i < Components.Count; i ++)	
 				array.Insert (index ++, new NumAtom (Components [i]));
+			if (cs == ColorOperatorType.ColorSpace && Name != null)
+				array.Insert (index ++, new NameAtom (Name));
 
 			array.Insert (index, new OpAtom (opText));
 		}
@@ -762,7 +762,7 @@ namespace WebAlvetor.ABCpdf13
 			mColor.ComponentCount = value;
 			GC.KeepAlive (this);
 
-			OnChanged (true);
+			OnChanged (false);
 		}
 
 		internal double GetComponent (int index)

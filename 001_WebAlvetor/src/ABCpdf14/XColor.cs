@@ -388,8 +388,8 @@ namespace WebAlvetor.ABCpdf14 {
 
         /// <summary>
         /// Inserts the operands, then the operator, starting at index. The device spaces require
-        /// the exact component count. For the general space, Name goes first when set, as in "/P1
-        /// 0.2 0.5 scn".
+        /// the exact component count. For the general space, Name goes last when set, as in "0.2
+        /// 0.5 /P1 scn".
         /// </summary>
         internal void InsertSetColorOperator(ArrayAtom array, int index, bool stroke) {
             String oper;
@@ -411,7 +411,6 @@ namespace WebAlvetor.ABCpdf14 {
 
                 case ColorOperatorType.ColorSpace:
                     oper = stroke ? "SCN" : "scn";
-                    if (Name != null) array.Insert(index++, new NameAtom(Name));
                     break;
 
                 default:
@@ -421,6 +420,7 @@ namespace WebAlvetor.ABCpdf14 {
             // index is advanced after each insert, so the operands keep their order and the
             // operator ends up last.
             for (int n = 0; n < Components.Count; n++) array.Insert(index++, new NumAtom(Components[n]));
+            if (ColorSpace == ColorOperatorType.ColorSpace && Name != null) array.Insert(index++, new NameAtom(Name));
             array.Insert(index, new OpAtom(oper));
         }
 
@@ -661,7 +661,7 @@ namespace WebAlvetor.ABCpdf14 {
             mColor.ComponentCount = value;
 
             GC.KeepAlive(this);
-            OnChanged(true);
+            OnChanged(false);
         }
 
         internal double GetComponent(int index) {
