@@ -1476,7 +1476,7 @@ namespace WebAlvetor.ABCpdf10
 			{
 				// id is read when the event fires, so a value stored into the array after this
 				// setup is seen.
-				if ( transparent ) e.Doc.SetInfo( id[ 0 ], "MakeTransparent=1" );
+				if ( transparent && id != null ) e.Doc.SetInfo( id[ 0 ], "MakeTransparent=1" );
 			};
 			disposeOperation					= true;
 			return opRet;
@@ -2283,6 +2283,8 @@ namespace WebAlvetor.ABCpdf10
 			ret.mReadModule				= mReadModule;
 			ret.mSkipRevisions			= mSkipRevisions;
 			ret.mTimeout				= mTimeout;
+			ret.mOpenPortfolios			= mOpenPortfolios;
+			ret.mDotsPerInch			= mDotsPerInch;
 
 			return ret;
 		}
