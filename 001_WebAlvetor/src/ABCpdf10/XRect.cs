@@ -845,13 +845,13 @@ namespace WebAlvetor.ABCpdf10
         internal XRect UpdateDocFromXRect(XRect rect) 
 		{ 
 			// The coordinates of rect are copied into this rectangle before the document is
-			// updated. The synchroniser receives rect itself rather than this rectangle.
+			// updated. The synchroniser receives this rectangle.
 			if (rect != null)
 			{
 				DirectRect.SetRect(rect.DirectRect); 
 			}
 			if (mDocSync == null) { return null; }
-			return mDocSync.UpdateDocFromXRect(rect); 
+			return mDocSync.UpdateDocFromXRect(this); 
 		}
 
 		/// <summary>

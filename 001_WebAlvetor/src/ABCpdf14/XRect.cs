@@ -862,7 +862,7 @@ namespace WebAlvetor.ABCpdf14 {
 
 
 			/// <summary>
-			/// Copies rect into this rect and then forwards rect, not this, to the synchronizer.
+			/// Copies rect into this rect and then forwards this rect to the synchronizer.
 			/// </summary>
 			internal XRect UpdateDocFromXRect(XRect rect) {
 				if (rect != null) {
@@ -871,7 +871,7 @@ namespace WebAlvetor.ABCpdf14 {
 				if (mSync == null) {
 					return null;
 				} // if
-				return mSync.UpdateDocFromXRect(rect);
+				return mSync.UpdateDocFromXRect(this);
 			} // UpdateDocFromXRect
 
 
