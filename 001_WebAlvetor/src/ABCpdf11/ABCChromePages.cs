@@ -482,12 +482,20 @@ namespace WebAlvetor.ABCpdf11
                         string atext = TaggedRectAnnotText(annot);
                         if (atext != null)
                         {
+                            int rectIndex = 0;
+                            for (int j = annotCount; j < i; j++)
+                            {
+                                if (TaggedRectAnnotText(dest.ResolveObj(annots[j]) as Annotation) != null)
+                                {
+                                    rectIndex++;
+                                }
+                            }
                             if (atext.StartsWith("taggedimageurl="))
                             {
                                 ImageAltTag imgAltTag = new ImageAltTag();
-                                imgAltTag.AltTag = HttpUtils.UrlDecode(atext.Substring(9));
+                                imgAltTag.AltTag = HttpUtils.UrlDecode(atext.Substring("taggedimageurl=".Length));
                                 imgAltTag.Rect = annot.Rect;
-                                imgAltTag.UntransformedRect = unxformedrects[i - annotCount];
+                                imgAltTag.UntransformedRect = unxformedrects[rectIndex];
                                 imgAltTag.Transform = destTransform;
                                 imgAltTag.PageID = dest.ID;
                                 altTags.Add(imgAltTag);
@@ -496,9 +504,9 @@ namespace WebAlvetor.ABCpdf11
                             else if (atext.StartsWith("taggedrect="))
                             {
                                 TaggedRect tagRect = new TaggedRect();
-                                tagRect.ID = atext.Substring(9);
+                                tagRect.ID = atext.Substring("taggedrect=".Length);
                                 tagRect.Rect = annot.Rect;
-                                tagRect.UntransformedRect = unxformedrects[i - annotCount];
+                                tagRect.UntransformedRect = unxformedrects[rectIndex];
                                 tagRect.Transform = destTransform;
                                 tagRect.PageID = dest.ID;
                                 taggedRects.Add(tagRect);
@@ -956,7 +964,7 @@ namespace WebAlvetor.ABCpdf11
         public List<ImageAltTag> GetAltTags()
         {
             List<ImageAltTag> iats = new List<ImageAltTag>();
-            foreach (ABCChromePage page in _idtopage.Values)
+            foreach (ABCChromePage page in _pages)
             {
                 foreach (List<ImageAltTag> lia in page.ImgAltTags.Values)
                 {
