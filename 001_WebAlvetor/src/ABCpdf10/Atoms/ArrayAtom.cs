@@ -457,6 +457,7 @@ namespace WebAlvetor.ABCpdf10.Atoms
 			// The copy goes into a new detached array, so editing the result leaves this one
 			// unchanged.
 			aa.mAtom.InsertRange(0, mAtom, index, count);
+			GC.KeepAlive(this);
 			return aa;
 		}
 		///<exclude/>

@@ -530,9 +530,10 @@ namespace WebAlvetor.ABCpdf11.Atoms
             // this check.
             if (index + count > Count) throw new ArgumentException();
             ArrayAtom array = new ArrayAtom();
-            // The new array is not kept alive explicitly here; this and the new array stay
-            // referenced by locals until return.
+            // Both arrays are kept alive until the native copy has finished.
             array.mAtom.InsertRange(0, mAtom, index, count);
+            GC.KeepAlive(this);
+            GC.KeepAlive(array);
             return array;
         }
         

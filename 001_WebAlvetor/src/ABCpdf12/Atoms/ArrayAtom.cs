@@ -677,6 +677,7 @@ namespace WebAlvetor.ABCpdf12.Atoms
 
 			ArrayAtom range = new ArrayAtom();
 			range.mAtom.InsertRange(0, mAtom, index, count);
+			GC.KeepAlive(this);
 			return range;
 		}
 

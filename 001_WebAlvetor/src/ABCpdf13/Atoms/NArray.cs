@@ -699,6 +699,7 @@ public sealed class ArrayAtom : Atom, IList<Atom>, IList, IEquatable<ArrayAtom>,
     var list = new ArrayAtom();
     // The result is a new ArrayAtom filled by native code from this array's items.
     list.mAtom.InsertRange(0, this.mAtom, index, count);
+    GC.KeepAlive(this);
     return list;
   }
 

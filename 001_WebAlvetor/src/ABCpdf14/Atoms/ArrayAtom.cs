@@ -665,6 +665,7 @@ namespace WebAlvetor.ABCpdf14.Atoms
 			if ( index+count>Count ) throw new ArgumentException();
 			ArrayAtom result = new ArrayAtom();
 			result.mAtom.InsertRange( 0, mAtom, index, count );
+			GC.KeepAlive( this );
 			return result;
 		}
 
