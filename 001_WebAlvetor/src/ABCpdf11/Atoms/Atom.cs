@@ -179,9 +179,9 @@ namespace WebAlvetor.ABCpdf11.Atoms
             Atom temp = null;
             if (atom is ArrayAtom)
             {
-                // A negative index appends, but the read-back below still uses the negative index
-                // and will throw.
-                if (index < 0) ((ArrayAtom)atom).Add(val);
+                // A negative index appends, and the read-back below uses the index of the appended
+                // entry.
+                if (index < 0) { ((ArrayAtom)atom).Add(val); index = ((ArrayAtom)atom).Count - 1; }
                 else ((ArrayAtom)atom)[index] = val;
                 temp = ((ArrayAtom)atom)[index];
             }
