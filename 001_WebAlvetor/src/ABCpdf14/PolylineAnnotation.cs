@@ -17,10 +17,10 @@ public class PolylineAnnotation: Annotation {
 	/// <param name="doc">The document in which this annotation will be created in</param>
 	/// <param name="vertices">An ordered array of tuplets, `CoordPair` for each vertice in the line.</param>
 	/// <param name="borderColor">The color to be used for the lines border.</param>
-	public PolylineAnnotation(Doc doc, Double[] vertices, XColor borderColor) : base(doc,"Polyline") {
+	public PolylineAnnotation(Doc doc, Double[] vertices, XColor borderColor) : base(doc,"PolyLine") {
 		PolylineElement = new PolylineAnnotationElement(AnnotationElement.Object);
 		// The subtype is set here as well as being passed to the base constructor.
-		PolylineElement.EntrySubtype = "Polyline";
+		PolylineElement.EntrySubtype = "PolyLine";
 		PolylineElement.EntryVertices = vertices;
 		// The bounds come from the vertices with a 0.5 margin, the same way as the polygon, so the
 		// stroke stays inside the rect.

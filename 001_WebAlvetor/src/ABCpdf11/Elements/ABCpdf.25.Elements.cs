@@ -168,7 +168,7 @@ namespace WebAlvetor.ABCpdf11.Elements
                 }
                 // A missing Subtype is reported once as missing, not also as a wrong value; any
                 // other non-null name is reported as wrong.
-                if (en != "Polyline" && en != null) validation.ReportIncorrectEntryValue(en);
+                if (en != "PolyLine" && en != null) validation.ReportIncorrectEntryValue(en);
 
                 validation.Start("Vertices");
                 IList<double> rv; rv = EntryVertices;

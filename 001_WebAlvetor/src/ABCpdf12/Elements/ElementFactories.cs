@@ -187,7 +187,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					case "Square": return new SquareAnnotationElement(atom, host);
 					case "Circle": return new CircleAnnotationElement(atom, host);
 					case "Polygon": return new PolygonAnnotationElement(atom, host);
-					case "Polyline": return new PolylineAnnotationElement(atom, host);
+					case "PolyLine": return new PolylineAnnotationElement(atom, host);
 					case "Highlight": case "Underline": case "Squiggly": case "StrikeOut": return new TextMarkupAnnotationElement(atom, host);
 					case "Stamp": return new RubberStampAnnotationElement(atom, host);
 					case "Caret": return new CaretAnnotationElement(atom, host);

@@ -86,7 +86,7 @@ namespace WebAlvetor.ABCpdf12.Objects{
 				switch (type[0])
 				{
 				case 'P':
-					if (type == "Polyline") return new PolylineAnnotation(inIndirectObject, objects);
+					if (type == "PolyLine") return new PolylineAnnotation(inIndirectObject, objects);
 					break;
 				case 'S':
 					if (type == "Squiggly") return new TextMarkupAnnotation(inIndirectObject, objects);
