@@ -690,7 +690,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 				}
 				switch (entrySubtype)
 				{
-					case "PolyLine":
+					case "Polygon":
 					{
 						break;
 					}
