@@ -166,14 +166,14 @@ namespace WebAlvetor.ABCpdf11.Elements
 				if( mEntryN == null )
 				{
 					// The entry is resolved first so that an indirect reference can be inspected
-					// for its Type key before choosing a wrapper.
+					// for its Type or Subtype key before choosing a wrapper.
 					Atom atom = DictAtom[ "N" ];
 					Atom resolved = Host.Resolve( atom );
 
 					// An entry that is missing or is not a dictionary yields null and is not
 					// cached, so it is resolved again on the next read.
 					if( resolved == null || !( resolved is DictAtom ) ) mEntryN = null;
-					else if( ( (DictAtom)resolved ).Contains( "Type" ) ) mEntryN = GetElement<FormXObjectElement>( "N", true, ElementFactories.AutodetectFactory );
+					else if( ( (DictAtom)resolved ).Contains( "Type" ) || ( (DictAtom)resolved ).Contains( "Subtype" ) ) mEntryN = GetElement<FormXObjectElement>( "N", true, ElementFactories.AutodetectFactory );
 					else mEntryN = GetDictElement<FormXObjectElement>( "N", true, ElementFactories.AutodetectFactory );
 				}
 				return mEntryN;
@@ -198,12 +198,12 @@ namespace WebAlvetor.ABCpdf11.Elements
 				if( mEntryR == null )
 				{
 					Atom atom = DictAtom[ "R" ];
-					// As with N, a dictionary that has a Type key is read as a form stream and one
-					// without it as a dictionary of streams.
+					// As with N, a dictionary that has a Type or Subtype key is read as a form stream
+					// and one without either as a dictionary of streams.
 					Atom resolved = Host.Resolve( atom );
 
 					if( resolved == null || !( resolved is DictAtom ) ) mEntryR = null;
-					else if( ( (DictAtom)resolved ).Contains( "Type" ) ) mEntryR = GetElement<FormXObjectElement>( "R", true, ElementFactories.AutodetectFactory );
+					else if( ( (DictAtom)resolved ).Contains( "Type" ) || ( (DictAtom)resolved ).Contains( "Subtype" ) ) mEntryR = GetElement<FormXObjectElement>( "R", true, ElementFactories.AutodetectFactory );
 					else mEntryR = GetDictElement<FormXObjectElement>( "R", true, ElementFactories.AutodetectFactory );
 				}
 				return mEntryR;
@@ -226,12 +226,12 @@ namespace WebAlvetor.ABCpdf11.Elements
 				if( mEntryD == null )
 				{
 					Atom atom = DictAtom[ "D" ];
-					// The down appearance uses the same Type-based choice between a single stream
-					// and a dictionary of streams.
+					// The down appearance uses the same Type or Subtype choice between a single
+					// stream and a dictionary of streams.
 					Atom resolved = Host.Resolve( atom );
 
 					if( resolved == null || !( resolved is DictAtom ) ) mEntryD = null;
-					else if( ( (DictAtom)resolved ).Contains( "Type" ) ) mEntryD = GetElement<FormXObjectElement>( "D", true, ElementFactories.AutodetectFactory );
+					else if( ( (DictAtom)resolved ).Contains( "Type" ) || ( (DictAtom)resolved ).Contains( "Subtype" ) ) mEntryD = GetElement<FormXObjectElement>( "D", true, ElementFactories.AutodetectFactory );
 					else mEntryD = GetDictElement<FormXObjectElement>( "D", true, ElementFactories.AutodetectFactory );
 				}
 				return mEntryD;
