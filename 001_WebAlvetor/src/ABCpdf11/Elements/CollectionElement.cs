@@ -94,8 +94,8 @@ namespace WebAlvetor.ABCpdf11.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			// Navigator and Folders are the only entries this type adds as required.
-			entries.AddRange(new string[]{"Navigator","Folders"});
+			// This type adds no required entries of its own; Navigator and Folders are optional.
+			entries.AddRange(new string[]{});
 		}
 		/// <summary>
 		/// Get entry version information

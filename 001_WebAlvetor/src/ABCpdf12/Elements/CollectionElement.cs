@@ -68,12 +68,11 @@ namespace WebAlvetor.ABCpdf12.Elements
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] protected CollectionSplitElement mEntrySplit;
 
         /// <summary>
-        /// Adds this dictionary's two mandatory entries to those required by the base class.
+        /// Adds no entries to those required by the base class; Navigator and Folders are optional.
         /// </summary>
         internal override void GetRequiredEntries(List<string> entries)
         {
             base.GetRequiredEntries(entries);
-            entries.AddRange(new string[] { am.bkj(1512991908), am.bkj(1512991924) });
         }
         /// <summary>
         /// Base class versions win; entries not listed here remain Unknown.

@@ -68,12 +68,11 @@ namespace WebAlvetor.ABCpdf13.Elements
 		}
 
 		/// <summary>
-		/// Navigator and Folders are added to the base list of required entries.
+		/// Navigator and Folders are optional, so nothing is added to the base list of required entries.
 		/// </summary>
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new string[] {"Navigator", "Folders"});
 		}
 
 		/// <summary>

@@ -86,9 +86,8 @@ namespace WebAlvetor.ABCpdf14.Elements
         internal override void GetRequiredEntries(List<string> entries)
         {
             base.GetRequiredEntries(entries);
-            // Navigator and Folders are added to the required entries on top of whatever the base
-            // class requires.
-            entries.AddRange(new string[] { am.bkj(1512991908), am.bkj(1512991924) });
+            // Navigator and Folders are optional, so nothing is added to what the base class
+            // requires.
         }
 
         public override PDFVersion GetEntryVersion(string entry)
