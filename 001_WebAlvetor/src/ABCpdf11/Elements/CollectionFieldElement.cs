@@ -131,11 +131,11 @@ namespace WebAlvetor.ABCpdf11.Elements
 					EntrySubtypeVal != "N" &&
 					EntrySubtypeVal != "D" &&
 					EntrySubtypeVal != "F" &&
-					EntrySubtypeVal != "Date" &&
+					EntrySubtypeVal != "Desc" &&
 					EntrySubtypeVal != "Size" &&
-					EntrySubtypeVal != "Creator" &&
-					EntrySubtypeVal != "Description" &&
-					EntrySubtypeVal != "ModifiedBy" &&
+					EntrySubtypeVal != "ModDate" &&
+					EntrySubtypeVal != "CreationDate" &&
+					EntrySubtypeVal != "CompressedSize" &&
 					EntrySubtypeVal != null)
 					validation.ReportIncorrectEntryValue(EntrySubtypeVal);
 				validation.Start("N");

@@ -114,7 +114,8 @@ case "Desc":break;
 case "ModDate": break;
 case "CreationDate": break;
 case "Size": break;
-// Any Subtype outside the eight listed names is reported as an incorrect value.
+case "CompressedSize": break;
+// Any Subtype outside the nine listed names is reported as an incorrect value.
 default: if (entrySubtype!=null)validation.ReportIncorrectEntryValue(entrySubtype); break;
 }
 				validation.Start("N");
