@@ -211,9 +211,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 					// required entry
 					if (val == null) validation.ReportMissingRequiredEntry();
 					// Subtype is both required and fixed. A missing value is reported as missing,
-					// and any value other than DA is reported as incorrect.
+					// and any value other than AD3 is reported as incorrect.
 					switch (val) {
-						case /* Required */ "DA": break;
+						case /* Required */ "AD3": break;
 						default: if (val != null) validation.ReportIncorrectEntryValue(val); break;
 					}
 				}
