@@ -322,5 +322,51 @@ namespace WebAlvetor.Tests
 
 			Assert.Equal("10 20 110 70", square.Rect.String);
 		}
+
+		[Fact]
+		public void TheUnicodePathOfAFileSpecificationKeepsItsCharacters()
+		{
+			using (Doc doc = new Doc())
+			{
+				FileSpecification spec = new FileSpecification(doc.ObjectSoup);
+				// The platform of the Unicode entry, which the Uri setter also writes.
+				Assert.Equal("Caf\u00e9.pdf", spec.SetPath(am.bkj(1512980394), "Caf\u00e9.pdf"));
+			}
+		}
+
+		[Fact]
+		public void ANullableBooleanIsReadBackAsItWasSet()
+		{
+			using (Doc doc = new Doc())
+			{
+				FileSpecification spec = new FileSpecification(doc.ObjectSoup);
+				spec.Volatile = true;
+				Assert.True(spec.Volatile);
+			}
+		public void A3DMarkupExternalDataKeepsItsStandardSubtype()
+		{
+			using (Doc doc = new Doc())
+			{
+				D3DAnnotationExternalDataElement data = new D3DAnnotationExternalDataElement(NewDictionaryObject(doc));
+				data.EntrySubtype = "Markup3D";
+				RecordingValidation validation = new RecordingValidation();
+				data.Validate(validation);
+
+				Assert.DoesNotContain("incorrect Markup3D", validation.Reports);
+			}
+		}
+
+		private sealed class RecordingValidation : ValidationBase
+		{
+			public readonly List<string> Reports = new List<string>();
+			public override void ReportEntryVersion(string entry, PDFVersion version) { }
+			public override void ReportUnknownEntryName(string entry) { }
+			public override void ReportIncorrectEntryValue(string value) { Reports.Add("incorrect " + value); }
+			public override void ReportMissingRequiredEntry() { Reports.Add("missing"); }
+			public override void ReportNotIndirectObject() { }
+			public override void ReportIncorrectNumberOfEntries(int expected, int found) { }
+			public override void ReportException(Element element, Exception ex) { Reports.Add("exception " + ex.Message); }
+			public override void ReportRecursiveStructure() { }
+		}
 	}
 }

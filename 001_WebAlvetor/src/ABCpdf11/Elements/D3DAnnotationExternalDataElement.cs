@@ -84,7 +84,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 					if (value == null) validation.ReportMissingRequiredEntry();
 					// A missing Subtype is reported as missing only; the value check skips null to
 					// avoid a second report.
-					if (value != "PRC" && value != null) validation.ReportIncorrectEntryValue(value);
+					if (value != "Markup3D" && value != null) validation.ReportIncorrectEntryValue(value);
 				}
 
 				validation.Start("3DA");

@@ -75,9 +75,9 @@ namespace WebAlvetor.ABCpdf14.Elements
                 validation.Start("Subtype");
                 string subtype = EntrySubtype;
                 if (subtype == null) validation.ReportMissingRequiredEntry();
-                // Subtype must be the name 3D when present. A null value is reported only as
+                // Subtype must be the name Markup3D when present. A null value is reported only as
                 // missing.
-                if (subtype != "3D" && subtype != null) validation.ReportIncorrectEntryValue(subtype);
+                if (subtype != "Markup3D" && subtype != null) validation.ReportIncorrectEntryValue(subtype);
                 validation.Start("3DA");
                 Element eE3DA = Entry3DA;
                 if (eE3DA != null && eE3DA.Atom is WebAlvetor.ABCpdf14.Atoms.StringAtom)
