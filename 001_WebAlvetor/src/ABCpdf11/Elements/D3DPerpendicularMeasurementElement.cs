@@ -161,7 +161,7 @@ namespace WebAlvetor.ABCpdf11.Elements
                 string strType=EntryType;
                 // A missing Type is allowed. Only a value that is present but different is
                 // reported.
-                if(strType!="TYPE" && strType!=null) {
+                if(strType!="3DMeasure" && strType!=null) {
                     validation.ReportIncorrectEntryValue(strType); }
                 validation.Start("Subtype");
                 string strSubtype=EntrySubtype;
@@ -171,7 +171,7 @@ namespace WebAlvetor.ABCpdf11.Elements
                     validation.ReportMissingRequiredEntry(); }
                 switch(strSubtype)
                 {
-                    case "Perpendicular":
+                    case "PD3":
                         break;
                     default:
                         if(strSubtype!=null) {
