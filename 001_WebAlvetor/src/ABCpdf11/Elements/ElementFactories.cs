@@ -679,7 +679,7 @@ namespace WebAlvetor.ABCpdf11.Elements
                 Atom kidsVal = host.Resolve(pdict["Kids"]);
 
                 // A field is a leaf when it has no Kids, or when every kid is a Widget with no
-                // Parent entry. A Kids value that is neither null nor an array is treated as not a
+                // T entry. A Kids value that is neither null nor an array is treated as not a
                 // leaf.
                 bool isLeaf = kidsVal == null || kidsVal is ArrayAtom;
                 if (kidsVal is ArrayAtom)
@@ -692,10 +692,9 @@ namespace WebAlvetor.ABCpdf11.Elements
                         if (kval == null) throw new ArgumentException();
 
                         NameAtom kvalType = host.Resolve(kval["Subtype"]) as NameAtom;
-                        Objects.IndirectObject kvalParent = host.ResolveObj(kval["Parent"]);
 
                         if (!(kvalType != null && kvalType.Text == "Widget") ||
-                            kvalParent != null) { isLeaf = false; break; }
+                            kval["T"] != null) { isLeaf = false; break; }
                     }
                 }
 

@@ -399,7 +399,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 
 		/// <summary>
 		/// Returns a typed field only for a terminal field. A field with kids is terminal only if
-		/// every kid is a widget annotation without the entry that the walk below follows upward.
+		/// every kid is a widget annotation without a partial name of its own.
 		/// </summary>
 		internal static FieldElement LeafFieldFromAtom(Atom atom, IndirectObject host, object reference) {
 			Atom atomIn = host.Resolve(atom);
@@ -414,8 +414,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 						// instead of returning null.
 						if ((dictNow = host.Resolve(element) as DictAtom) == null) throw new ArgumentException(am.bkj(1513010853));
 						subTypeX = host.Resolve(dictNow[am.bkj(1512964490)]) as NameAtom;
-						IndirectObject apObj = host.ResolveObj(dictNow[am.bkj(1512976456)]);
-						if (((subTypeX == null) || (subTypeX.Text != am.bkj(1512976342))) || (apObj != null)) {
+						if (((subTypeX == null) || (subTypeX.Text != am.bkj(1512976342))) || (dictNow[am.bkj(1512991442)] != null)) {
 							bOK = false;
 							break;
 						}

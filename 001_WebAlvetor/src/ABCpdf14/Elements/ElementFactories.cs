@@ -487,7 +487,8 @@ namespace WebAlvetor.ABCpdf14.Elements
                 DictAtom d = host.Resolve(atom) as DictAtom;
                 Atom kids = host.Resolve(d[am.bkj(1512965796)]);
                 // A node without kids is a leaf. A node with a kids array is a leaf only if each
-                // kid is a widget annotation with no parent entry, which the loop below checks.
+                // kid is a widget annotation with no partial name of its own, which the loop below
+                // checks.
                 // Kids of any other atom type leave isLeaf false.
                 bool isLeaf = kids == null || kids is ArrayAtom;
                 if (kids is ArrayAtom)
@@ -499,11 +500,10 @@ namespace WebAlvetor.ABCpdf14.Elements
                             // input and throws, rather than being skipped.
                             if (widget == null) throw new ArgumentException(am.bkj(1513010853));
                             NameAtom subtype = host.Resolve(widget[am.bkj(1512964490)]) as NameAtom;
-                            IndirectObject parent = host.ResolveObj(widget[am.bkj(1512976456)]);
                             bool isWidget = subtype != null && subtype.Text == am.bkj(1512976342);
-                            // A kid that is not a widget, or that has its own parent entry, is
+                            // A kid that is not a widget, or that has its own partial name, is
                             // treated as a child field. That makes this node non-terminal.
-                            if (!isWidget || parent != null) { isLeaf = false; break; }
+                            if (!isWidget || widget[am.bkj(1512991442)] != null) { isLeaf = false; break; }
                         }
                     }
                 if (!isLeaf) return null;
