@@ -331,6 +331,16 @@ namespace WebAlvetor.Tests
 				FileSpecification spec = new FileSpecification(doc.ObjectSoup);
 				// The platform of the Unicode entry, which the Uri setter also writes.
 				Assert.Equal("Caf\u00e9.pdf", spec.SetPath(am.bkj(1512980394), "Caf\u00e9.pdf"));
+		public void AnFdfFieldWithoutOptIsNotMissingAnEntry()
+		{
+			using (Doc doc = new Doc())
+			{
+				FDFFieldElement field = new FDFFieldElement(NewDictionaryObject(doc));
+				field.EntryT = "Name";
+				RecordingValidation validation = new RecordingValidation();
+				field.Validate(validation);
+
+				Assert.Empty(validation.Reports);
 			}
 		}
 

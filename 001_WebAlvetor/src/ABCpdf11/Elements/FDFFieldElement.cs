@@ -79,13 +79,12 @@ namespace WebAlvetor.ABCpdf11.Elements
         }
         public override object Clone() { return Element.Clone<FDFFieldElement>(this, this.Indirect); }
         /// <summary>
-        /// T and Opt are added as required entries, and Validate reports either one as missing when
-        /// it is absent.
+        /// T is added as a required entry, and Validate reports it as missing when it is absent.
         /// </summary>
         internal override void GetRequiredEntries(List<string> entries)
         {
             base.GetRequiredEntries(entries);
-            entries.AddRange(new string[] { "T", "Opt" });
+            entries.AddRange(new string[] { "T" });
         }
         /// <summary>
         /// A nonzero version from the base class wins. Otherwise the entry is matched by length and
@@ -299,9 +298,8 @@ namespace WebAlvetor.ABCpdf11.Elements
                 validation.Start("Opt");
                 {
                     ArrayElement<Element> ij = EntryOpt;
-                    // A missing Opt is reported but validation carries on with the remaining
-                    // entries.
-                    if (ij == null) validation.ReportMissingRequiredEntry();
+                    // Opt is optional, so a missing Opt is not reported and validation carries
+                    // on with the remaining entries.
                     if (ij != null)
                     {
                         int cm = ij.Count;

@@ -97,12 +97,11 @@ public class FDFFieldElement : Element
 	internal override void GetRequiredEntries(List<string> entries)
 	{
 		base.GetRequiredEntries(entries);
-		// The two keys added here are the ones Validate reports when they are absent, and they are
-		// also the keys it checks with ReportMissingRequiredEntry.
-		entries.AddRange(new string[2]
+		// The key added here is the one Validate reports when it is absent, and it is also the
+		// key it checks with ReportMissingRequiredEntry.
+		entries.AddRange(new string[1]
 		{
-			am.bkj(1512991442),
-			am.bkj(1512980459)
+			am.bkj(1512991442)
 		});
 	}
 
@@ -312,12 +311,7 @@ public class FDFFieldElement : Element
 			EntryIF?.Validate(validation);
 			validation.Start(am.bkj(1512980459));
 			ArrayElement<Element> entryOpt = EntryOpt;
-			// This entry is checked as required, so a dictionary without it gets a report, but the
-			// remaining checks still run.
-			if (entryOpt == null)
-			{
-				validation.ReportMissingRequiredEntry();
-			}
+			// This entry is optional, so a dictionary without it gets no report.
 			if (entryOpt != null)
 			{
 				int num = entryOpt.Count;
