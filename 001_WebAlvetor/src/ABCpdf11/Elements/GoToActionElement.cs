@@ -119,7 +119,10 @@ namespace WebAlvetor.ABCpdf11.Elements {
 				validation.Start(am.bkj(1512994389)); // D
 				Element e_D = EntryD;
 				// D may be a name, a string or a destination. A present D is validated whatever
-				// its form. A missing D is not reported here.
+				// its form. A missing D is reported as a missing required entry.
+				if (e_D == null) {
+					validation.ReportMissingRequiredEntry();
+				}
 				if (e_D != null && e_D.Atom is NameAtom) {
 					string e_D_Text = ((NameAtom)e_D.Atom).Text;
 				}

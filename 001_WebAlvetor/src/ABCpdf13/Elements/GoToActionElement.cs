@@ -109,8 +109,9 @@
             // is not reported here.
             if (entryD != null && entryD.Atom is NameAtom) { var s_ = ((NameAtom)entryD.Atom).Text; }
             if (entryD != null && entryD.Atom is StringAtom) { var s_ = ((StringAtom)entryD.Atom).Text; }
-            // The destination is not reported when missing here, although it is listed as
-            // required. When present, it is validated in whatever form it takes.
+            // The destination is required, so a missing one is reported. When present, it is
+            // validated in whatever form it takes.
+            if (entryD == null) validation.ReportMissingRequiredEntry();
             if (entryD != null) if (entryD != null) entryD.Validate(validation);
 
             validation.Start(am.bkj(1513007513));

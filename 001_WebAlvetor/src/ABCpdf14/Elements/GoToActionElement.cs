@@ -107,6 +107,10 @@ namespace WebAlvetor.ABCpdf14.Elements
             }
             validation.Start(am.bkj(1512994389));
             Element b = this.EntryD;
+            if(b==null)
+            {
+               validation.ReportMissingRequiredEntry();
+            }
             // Named and string destinations are read but their text is not checked against any
             // name tree.
             if(b is Element && b.Atom is NameAtom)
