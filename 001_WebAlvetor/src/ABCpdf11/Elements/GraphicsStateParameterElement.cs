@@ -410,6 +410,10 @@ namespace WebAlvetor.ABCpdf11.Elements
 						}
 					}
 				}
+				else if (EntryTR is FunctionElement)
+				{
+					EntryTR.Validate(validation);
+				}
 
 				validation.Start("TR2");
 				var EntryTR2 = this.EntryTR2;
@@ -443,6 +447,10 @@ namespace WebAlvetor.ABCpdf11.Elements
 							}
 						}
 					}
+				}
+				else if (EntryTR2 is FunctionElement)
+				{
+					EntryTR2.Validate(validation);
 				}
 
 				validation.Start("HT");
@@ -826,8 +834,8 @@ namespace WebAlvetor.ABCpdf11.Elements
 					var obj = Host.Resolve(atom);
 					if (obj != null)
 					{
-						// Only a name or an array is recognised here. Any other object type leaves
-						// the result null.
+						// A name or an array is recognised here. Any other object type is read as
+						// a single function.
 						if (obj is NameAtom)
 						{
 							mEntryTR = new Element(atom, Host);
@@ -838,6 +846,11 @@ namespace WebAlvetor.ABCpdf11.Elements
 							// The array form is read as an ArrayElement of FunctionElement, which
 							// the Validate branch depends on.
 							mEntryTR = GetArrayElement<FunctionElement>("TR", false, true, false, ElementFactories.AutodetectFactory);
+						}
+
+						else
+						{
+							mEntryTR = GetElement<FunctionElement>("TR", false, ElementFactories.AutodetectFactory);
 						}
 					}
 				}
@@ -888,6 +901,11 @@ namespace WebAlvetor.ABCpdf11.Elements
 						else if (obj is ArrayAtom)
 						{
 							mEntryTR2 = GetArrayElement<FunctionElement>("TR2", false, true, false, ElementFactories.AutodetectFactory);
+						}
+
+						else
+						{
+							mEntryTR2 = GetElement<FunctionElement>("TR2", false, ElementFactories.AutodetectFactory);
 						}
 					}
 				}

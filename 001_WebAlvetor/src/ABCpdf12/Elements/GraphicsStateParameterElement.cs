@@ -475,8 +475,8 @@ if (n_3 != am.bkj(1512983572) && n_3 != null)
 validation.ReportIncorrectEntryValue(n_3);
 }
 }
-// The transfer entry may be a name or an array of functions; only the generic ArrayElement form is
-// walked item by item, and a single function element is not validated here.
+// The transfer entry may be a name, an array of functions or a single function; the generic
+// ArrayElement form is walked item by item, and a single function element is validated itself.
 if (val != null && val.GetType().IsGenericType && val.GetType().GetGenericTypeDefinition() == typeof(ArrayElement<>))
 {
 IList<FunctionElement> val_3 = (IList<FunctionElement>)val;
@@ -494,6 +494,10 @@ val_5_0.Validate(validation);
 }
 }
 }
+}
+else if (val is FunctionElement)
+{
+val.Validate(validation);
 }
 }
 validation.Start(am.bkj(1513008866));
@@ -525,6 +529,10 @@ val_8_0.Validate(validation);
 }
 }
 }
+}
+else if (val is FunctionElement)
+{
+val.Validate(validation);
 }
 }
 validation.Start(am.bkj(1513007397));
@@ -1076,6 +1084,10 @@ else if (a_6 is ArrayAtom)
 {
 mEntryTR = GetArrayElement<FunctionElement>(am.bkj(1513007404), false, true, false, ElementFactories.AutodetectFactory);
 }
+else
+{
+mEntryTR = GetElement<FunctionElement>(am.bkj(1513007404), false, ElementFactories.AutodetectFactory);
+}
 }
 }
 return mEntryTR;
@@ -1121,6 +1133,10 @@ mEntryTR2 = new Element(a_7, Host);
 else if (a_8 is ArrayAtom)
 {
 mEntryTR2 = GetArrayElement<FunctionElement>(am.bkj(1513008866), false, true, false, ElementFactories.AutodetectFactory);
+}
+else
+{
+mEntryTR2 = GetElement<FunctionElement>(am.bkj(1513008866), false, ElementFactories.AutodetectFactory);
 }
 }
 }

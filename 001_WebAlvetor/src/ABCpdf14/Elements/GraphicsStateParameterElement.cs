@@ -291,8 +291,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
 					Element value = EntryTR;
 					if (value != null && value.Atom is WebAlvetor.ABCpdf14.Atoms.NameAtom) {
 						string names = ((WebAlvetor.ABCpdf14.Atoms.NameAtom)(value.Atom)).Text;
-						// For the transfer key, the name form has one allowed name, and only the
-						// array form has its functions validated one by one.
+						// For the transfer key, the name form has one allowed name, and the array
+						// form has its functions validated one by one.
 						if (names != af._06a && names != null) validation.ReportIncorrectEntryValue(names);
 					}
 					// ArrayElement is generic, so the array form is detected by comparing the open
@@ -312,6 +312,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 							}
 						}
 					}
+					else if (value is FunctionElement) value.Validate(validation);
 				}
 
 				validation.Start(af._078);
@@ -334,6 +335,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 							}
 						}
 					}
+					else if (value is FunctionElement) value.Validate(validation);
 				}
 
 				validation.Start(af._06c);
@@ -705,10 +707,10 @@ namespace WebAlvetor.ABCpdf14.Elements {
 					Atom raw = Host.Resolve(atom);
 					if (raw != null) { 
 						// For the transfer key, a resolved value that is neither a name nor an
-						// array is left uncached, so this getter returns null for a single
-						// function object.
+						// array is read as a single function object.
 						if (raw is WebAlvetor.ABCpdf14.Atoms.NameAtom) mEntryTR = new Element(atom, Host);
 						else if (raw is WebAlvetor.ABCpdf14.Atoms.ArrayAtom) mEntryTR = GetArrayElement<FunctionElement>(af._077, false, true, false, ElementFactories.AutodetectFactory);
+						else mEntryTR = GetElement<FunctionElement>(af._077, false, ElementFactories.AutodetectFactory);
 					}
 				}
 				return mEntryTR;
@@ -736,6 +738,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 					if (raw != null) { 
 						if (raw is WebAlvetor.ABCpdf14.Atoms.NameAtom) mEntryTR2 = new Element(atom, Host);
 						else if (raw is WebAlvetor.ABCpdf14.Atoms.ArrayAtom) mEntryTR2 = GetArrayElement<FunctionElement>(af._078, false, true, false, ElementFactories.AutodetectFactory);
+						else mEntryTR2 = GetElement<FunctionElement>(af._078, false, ElementFactories.AutodetectFactory);
 					}
 				}
 				return mEntryTR2;
