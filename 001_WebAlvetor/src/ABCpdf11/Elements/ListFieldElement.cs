@@ -73,7 +73,6 @@ namespace WebAlvetor.ABCpdf11.Elements {
 			base.GetRequiredEntries(entries);
 			entries.AddRange(
 				new string[] {
-					"I"
 				});
 		}
 

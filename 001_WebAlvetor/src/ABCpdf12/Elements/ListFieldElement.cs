@@ -25,8 +25,6 @@ namespace WebAlvetor.ABCpdf12.Elements {
     public override Object Clone() { return Clone(this, Indirect); }
     internal override void GetRequiredEntries(List<string> entries) {
       base.GetRequiredEntries(entries);
-      // This entry is added to the required entries that the base field type already lists.
-      entries.AddRange(new string[] { am.bkj(1512993850), });
     }
     #region GetEntryVersion
     public override PDFVersion GetEntryVersion(string entry) {

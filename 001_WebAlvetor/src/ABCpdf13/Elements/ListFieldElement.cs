@@ -59,7 +59,6 @@ namespace WebAlvetor.ABCpdf13.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new string[]{am.bkj(1512993850)});
 		}
 
 		/// <exclude/>

@@ -74,12 +74,6 @@ namespace WebAlvetor.ABCpdf14.Elements
         internal override void GetRequiredEntries(List<string> entries)
         {
             base.GetRequiredEntries(entries);
-
-            // This entry is listed as required even though it only applies when TI is missing, so
-            // a required-entry check can flag it wrongly when TI is present.
-            entries.AddRange(new[] {
-                am.bkj(1512993850) // required if /TI missing
-            });
         }
 
         /// <summary>Get the minimum version of PDF required by an entry in this element.</summary>
