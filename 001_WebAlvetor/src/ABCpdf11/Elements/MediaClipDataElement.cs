@@ -162,6 +162,7 @@ namespace WebAlvetor.ABCpdf11.Elements
                 if (entry_S != null && entry_S != am.bkj(1513009194)) validation.ReportIncorrectEntryValue(entry_S);
                 validation.Start(am.bkj(1512994389));
                 var entry_D = this.EntryD;
+                if (entry_D == null) validation.ReportMissingRequiredEntry();
                 if (entry_D != null) entry_D.Validate(validation);
                 validation.Start(am.bkj(1513005728));
                 var entry_CT = this.EntryCT;

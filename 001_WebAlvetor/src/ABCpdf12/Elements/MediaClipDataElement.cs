@@ -105,6 +105,8 @@ namespace WebAlvetor.ABCpdf12.Elements
 					// Entry D.
 					validation.Start(am.bkj(1512994389));
 					Element eD = EntryD;
+					if(eD == null)
+						validation.ReportMissingRequiredEntry();
 					if(eD != null)
 						eD.Validate(validation);
 					// Entry CT.

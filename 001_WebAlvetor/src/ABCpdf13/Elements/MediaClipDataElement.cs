@@ -85,6 +85,7 @@ namespace WebAlvetor.ABCpdf13.Elements
                 if (tempStr != am.bkj(1513009194) && tempStr != null) validation.ReportIncorrectEntryValue(tempStr);
                 validation.Start(am.bkj(1512994389));
                 Element tempD = EntryD;
+                if (tempD == null) validation.ReportMissingRequiredEntry();
                 if (tempD != null) tempD.Validate(validation);
                 validation.Start(am.bkj(1513005728));
                 tempStr = EntryCT;

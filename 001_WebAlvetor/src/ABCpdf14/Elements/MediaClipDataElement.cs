@@ -119,6 +119,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				validation.Start(am.bkj(1512994389));
 				{
 					var value = EntryD;
+					if (value == null) validation.ReportMissingRequiredEntry();
 					if (value != null) value.Validate(validation);
 				}
 
