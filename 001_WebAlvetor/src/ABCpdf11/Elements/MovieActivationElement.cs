@@ -98,9 +98,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 			if (entry == am.bkj(1513005981)) return PDFVersion.PDF10 | PDFVersion.PDF17Obsolescent; 
 			if (entry == am.bkj(1513005935)) return PDFVersion.PDF10 | PDFVersion.PDF17Obsolescent; 
 			
-			// Unknown keys still carry the obsolescent flag, so even an undefined result marks
-			// this dictionary as obsolescent.
-			return PDFVersion.Undefined | PDFVersion.PDF17Obsolescent;
+			// Unknown keys are reported as undefined, so callers and subclasses can tell them
+			// apart from known entries.
+			return PDFVersion.Undefined;
 		} 
 
 		/// <summary>
