@@ -378,5 +378,23 @@ namespace WebAlvetor.Tests
 			public override void ReportException(Element element, Exception ex) { Reports.Add("exception " + ex.Message); }
 			public override void ReportRecursiveStructure() { }
 		}
+		private class RootedNumberTree : NameOrNumberTree<int, TextAnnotationElement>
+		{
+			public RootedNumberTree(TreeNodeElement root) : base(root) { }
+		}
+
+		[Fact]
+		public void ATreeMadeFromItsRootNodeTakesAValue()
+		{
+			using (Doc doc = new Doc())
+			{
+				NumberTreeNodeElement<TextAnnotationElement> root = new NumberTreeNodeElement<TextAnnotationElement>(NewDictionaryObject(doc));
+				root.EntryNums = new ArrayElement<Element>(root, CreationOptions.Direct);
+				RootedNumberTree tree = new RootedNumberTree(root);
+				tree[1] = new TextAnnotationElement(NewDictionaryObject(doc));
+
+				Assert.True(tree.ContainsKey(1));
+			}
+		}
 	}
 }

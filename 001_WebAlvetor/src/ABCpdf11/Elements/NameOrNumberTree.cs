@@ -47,6 +47,8 @@ namespace WebAlvetor.ABCpdf11.Elements
             if (typeof(TKey) == typeof(int) && (!root.GetType().IsGenericType || root.GetType().GetGenericTypeDefinition() != typeof(NumberTreeNodeElement<>)))
                 throw new InvalidOperationException(am.bkj(1513005535));
             Root = root;
+            SplitAt = 200;
+            SplitInto = 4;
         }
         /// <summary>
         /// The root node of the tree.
@@ -96,9 +98,9 @@ namespace WebAlvetor.ABCpdf11.Elements
         protected TreeNodeElement MakeTreeNodeElement()
         {
             if (typeof(TKey) == typeof(string))
-                return new NameTreeNodeElement<Element>(Root, CreationOptions.Default);
+                return new NameTreeNodeElement<TVal>(Root, CreationOptions.Default);
             if (typeof(TKey) == typeof(int))
-                return new NumberTreeNodeElement<Element>(Root, CreationOptions.Default);
+                return new NumberTreeNodeElement<TVal>(Root, CreationOptions.Default);
             throw new ArgumentException();
         }
         /// <summary>
@@ -1098,12 +1100,11 @@ namespace WebAlvetor.ABCpdf11.Elements
         /// </summary>
         public void Clear()
         {
-            // Only the root's kid and key arrays are emptied. GetKidCount and GetKeyCount expect
-            // those arrays to exist.
-            var outerCount = GetKidCount(Root);
+            // Only the root's kid and key arrays are emptied; a missing array counts as empty.
+            var outerCount = HasKids(Root) ? GetKidCount(Root) : 0;
             for (var i = 0; i < outerCount; i++)
                 RemoveKid(Root, 0);
-            var innerCount = GetKeyCount(Root);
+            var innerCount = HasKeys(Root) ? GetKeyCount(Root) : 0;
             for (var i = 0; i < innerCount; i++)
                 RemoveKey(Root, 0);
         }
@@ -1156,8 +1157,8 @@ namespace WebAlvetor.ABCpdf11.Elements
             {
                 if (key == null)
                     throw new ArgumentNullException(am.bkj(1513006732));
-                // A non-string key is reported as absent rather than raising an error.
-                if (!(key is string))
+                // A key of the wrong type is reported as absent rather than raising an error.
+                if (!(key is TKey))
                     return null;
                 TVal value = null;
                 TryGetValue((TKey)key, out value);
@@ -1167,8 +1168,8 @@ namespace WebAlvetor.ABCpdf11.Elements
             {
                 if (key == null)
                     throw new ArgumentNullException(am.bkj(1513006747));
-                if (!(key is string))
-                    throw new ArgumentException(String.Format(am.bkj(1512964777), key, typeof(string), typeof(NameOrNumberTree<TKey, TVal>)), am.bkj(1513006742));
+                if (!(key is TKey))
+                    throw new ArgumentException(String.Format(am.bkj(1512964777), key, typeof(TKey), typeof(NameOrNumberTree<TKey, TVal>)), am.bkj(1513006742));
                 if (!(value is TVal))
                     throw new ArgumentException(String.Format(am.bkj(1512964777), value, typeof(TVal), typeof(NameOrNumberTree<TKey, TVal>)), am.bkj(1513006701));
                 this[(TKey)key] = (TVal)value;
@@ -1185,7 +1186,7 @@ namespace WebAlvetor.ABCpdf11.Elements
         {
             if (key == null)
                 throw new ArgumentNullException(am.bkj(1513006712));
-            if (!(key is string))
+            if (!(key is TKey))
                 return false;
             return ContainsKey((TKey)key);
         }
@@ -1195,8 +1196,8 @@ namespace WebAlvetor.ABCpdf11.Elements
         {
             if (key == null)
                 throw new ArgumentNullException(am.bkj(1513006711));
-            if (!(key is string))
-                throw new ArgumentException(String.Format(am.bkj(1512964777), key, typeof(string), typeof(NameOrNumberTree<TKey, TVal>)), am.bkj(1513006658));
+            if (!(key is TKey))
+                throw new ArgumentException(String.Format(am.bkj(1512964777), key, typeof(TKey), typeof(NameOrNumberTree<TKey, TVal>)), am.bkj(1513006658));
             if (!(value is TVal))
                 throw new ArgumentException(String.Format(am.bkj(1512964777), value, typeof(TVal), typeof(NameOrNumberTree<TKey, TVal>)), am.bkj(1513006681));
             Add((TKey)key, (TVal)value);

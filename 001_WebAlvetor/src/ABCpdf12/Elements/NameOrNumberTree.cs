@@ -1306,7 +1306,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				{
 					throw new ArgumentNullException("key");
 				}
-				if (!(key is string))
+				if (!(key is TKey))
 				{
 					return null;
 				}
@@ -1324,9 +1324,9 @@ namespace WebAlvetor.ABCpdf12.Elements
 				{
 					throw new ArgumentNullException("key");
 				}
-				if (!(key is string))
+				if (!(key is TKey))
 				{
-					throw new ArgumentException(string.Format("The value \"{0}\" is not of type \"{1}\" and cannot be used in this generic collection {2}.", key, typeof(string), typeof(NameOrNumberTree<TKey, TVal>)), "key");
+					throw new ArgumentException(string.Format("The value \"{0}\" is not of type \"{1}\" and cannot be used in this generic collection {2}.", key, typeof(TKey), typeof(NameOrNumberTree<TKey, TVal>)), "key");
 				}
 				if (!(value is TVal))
 				{
@@ -1341,7 +1341,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 			{
 				throw new ArgumentNullException("key");
 			}
-			if (!(key is string))
+			if (!(key is TKey))
 			{
 				return false;
 			}
@@ -1356,9 +1356,9 @@ namespace WebAlvetor.ABCpdf12.Elements
 			{
 				throw new ArgumentNullException("key");
 			}
-			if (!(key is string))
+			if (!(key is TKey))
 			{
-				throw new ArgumentException(string.Format("The value \"{0}\" is not of type \"{1}\" and cannot be used in this generic collection {2}.", key, typeof(string), typeof(NameOrNumberTree<TKey, TVal>)), "key");
+				throw new ArgumentException(string.Format("The value \"{0}\" is not of type \"{1}\" and cannot be used in this generic collection {2}.", key, typeof(TKey), typeof(NameOrNumberTree<TKey, TVal>)), "key");
 			}
 			if (!(value is TVal))
 			{

@@ -23,8 +23,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			if (typeof(TKey) != typeof(string) && typeof(TKey) != typeof(int))
 				throw new InvalidOperationException("Unsupported key type " + typeof(TKey).ToString() + ". Only string and int are supported.");
 
-			// These defaults are set only by the protected constructor. A tree built from a root
-			// node leaves both at zero, so splitting there would divide by zero.
+			// These defaults are set by both constructors.
 			SplitAt = 200;
 			SplitInto = 4;
 		}
@@ -44,6 +43,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
 				throw new InvalidOperationException("Root node is not a NumberTreeNode.");
 
 			Root = root;
+			SplitAt = 200;
+			SplitInto = 4;
 		}
 
 		public TreeNodeElement Root { get; protected set; }
@@ -100,9 +101,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
 
 		protected TreeNodeElement MakeTreeNodeElement() {
 			if (typeof(TKey) == typeof(string))
-				return new NameTreeNodeElement<Element>(Root, CreationOptions.Default);
+				return new NameTreeNodeElement<TVal>(Root, CreationOptions.Default);
 			if (typeof(TKey) == typeof(int))
-				return new NumberTreeNodeElement<Element>(Root, CreationOptions.Default);
+				return new NumberTreeNodeElement<TVal>(Root, CreationOptions.Default);
 			throw new ArgumentException();
 		}
 
