@@ -39,9 +39,9 @@ namespace WebAlvetor.ABCpdf11.Elements {
 		}
 		internal override void GetRequiredEntries(List<string> entries) {
 			base.GetRequiredEntries(entries);
-			// Subtype, N and FOV are listed as required here even though the N and FOV checks in
-			// Validate treat them as optional.
-			entries.AddRange(new string[]{am.bkj(1512964490),am.bkj(1512993842),am.bkj(1513019856)});
+			// Only Subtype is listed as required here; N and FOV are optional, as the checks in
+			// Validate treat them.
+			entries.AddRange(new string[]{am.bkj(1512964490)});
 		}
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion version = base.GetEntryVersion(entry);
@@ -113,9 +113,9 @@ namespace WebAlvetor.ABCpdf11.Elements {
 if(text == am.bkj(1512983319) /* 3D */ || text == am.bkj(1512991810) /* 2D */ || text == am.bkj(1513019806) /* Plus */ || text == am.bkj(1513019796) /* Circle */ || text == null){}else validation.ReportIncorrectEntryValue(text);}}
 				//OS	optional	number	(Default value: 0.0; see Section 10.2.8, “Projection Occlusion Size Macro (PDF 1.7),” on page 734)
 				validation.Start(am.bkj(1513019822)); { double? value = this.EntryOS;
-					// Zero is reported as incorrect here, so a stored OS of 0.0 fails even though
-					// it matches the default given in the comment above.
-					if(value != null && value <= 0)validation.ReportIncorrectEntryValue(value.ToString());}
+					// Only negative values are reported here, so a stored OS of 0.0, the default
+					// given in the comment above, passes.
+					if(value != null && value < 0)validation.ReportIncorrectEntryValue(value.ToString());}
 				//OB	optional	name	(Default value: DepthBuffer; see Section 10.2.9, “Projection Occlusion Test Macro (PDF 1.7),” on page 734)
 				validation.Start(am.bkj(1513019815)); {	/* OB */
 					string value = this.EntryOB;

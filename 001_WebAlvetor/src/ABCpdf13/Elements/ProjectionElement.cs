@@ -61,7 +61,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new string[] { "Subtype", "N", "FOV" });
+			entries.AddRange(new string[] { "Subtype" });
 		}
 		/// <summary>
 		/// The base class answers first; only entries it reports as NoVersion fall through to the
@@ -153,7 +153,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 				#region 'OS'
 				validation.Start("OS");
 				System.Nullable<Double> osval = EntryOS;
-				if (osval != null && osval <= 0)
+				if (osval != null && osval < 0)
 					validation.ReportIncorrectEntryValue(osval.ToString());
 				#endregion
 				#region 'OB'

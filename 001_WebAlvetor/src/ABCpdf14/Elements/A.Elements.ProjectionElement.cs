@@ -43,7 +43,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 
 		internal override void GetRequiredEntries(System.Collections.Generic.List<string> entries) {
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new string[] { am.bkj(1512964490), am.bkj(1512993842), am.bkj(1513019856) });
+			entries.AddRange(new string[] { am.bkj(1512964490) });
 		}
 
 		public override PDFVersion GetEntryVersion(string entry) {
@@ -105,7 +105,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 				}
 				validation.Start(am.bkj(1513019822));
 				double? oS = EntryOS;
-				if (oS <= 0) validation.ReportIncorrectEntryValue(oS.ToString()); 
+				if (oS < 0) validation.ReportIncorrectEntryValue(oS.ToString()); 
 				validation.Start(am.bkj(1513019815));
 				string oB = EntryOB;
 				if (oB != am.bkj(1512983319) && oB != am.bkj(1512991810) && oB != am.bkj(1513019806) && oB != am.bkj(1513019796) && oB != am.bkj(1513019746) && oB != null) validation.ReportIncorrectEntryValue(oB);
