@@ -396,5 +396,17 @@ namespace WebAlvetor.Tests
 				Assert.True(tree.ContainsKey(1));
 			}
 		}
+
+		[Fact]
+		public void ANewRectangleTakesTheRectItIsSet()
+		{
+			using (Doc doc = new Doc())
+			{
+				RectangleElement rect = new RectangleElement(new CatalogElement(doc.ObjectSoup.Catalog), CreationOptions.Direct);
+				rect.SetRect(XRect.FromSides(10, 20, 110, 220));
+
+				Assert.Equal(new double[] { 10, 20, 110, 220 }, rect.Elements);
+			}
+		}
 	}
 }

@@ -81,9 +81,8 @@ namespace WebAlvetor.ABCpdf11.Elements {
 
 		public XRect SetRect(XRect rect) {
 			IList<double> array = Elements;
-			// Writes in place by index, so the array must already have four items; the same rect
-			// is returned for chaining.
-			array[0] = rect.Left; array[1] = rect.Bottom; array[2] = rect.Right; array[3] = rect.Top;
+			// Replaces the array with the four numbers; the same rect is returned for chaining.
+			array.Clear(); array.Add(rect.Left); array.Add(rect.Bottom); array.Add(rect.Right); array.Add(rect.Top);
 			return rect;
 		}
 		#endregion

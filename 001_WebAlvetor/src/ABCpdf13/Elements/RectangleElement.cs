@@ -134,10 +134,11 @@ namespace WebAlvetor.ABCpdf13.Elements
 		public XRect SetRect(XRect rect)
 		{
 			IList<double> elems = Elements;
-			elems[0] = rect.Left;
-			elems[1] = rect.Bottom;
-			elems[2] = rect.Right;
-			elems[3] = rect.Top;
+			elems.Clear();
+			elems.Add(rect.Left);
+			elems.Add(rect.Bottom);
+			elems.Add(rect.Right);
+			elems.Add(rect.Top);
 			return rect;
 		}
 		#endregion

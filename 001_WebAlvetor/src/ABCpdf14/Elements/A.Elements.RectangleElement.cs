@@ -103,10 +103,11 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// </summary>
 		public XRect SetRect(XRect rect) {
 			IList<double> allElements = Elements;
-			allElements[0] = rect.Left;
-			allElements[1] = rect.Bottom;
-			allElements[2] = rect.Right;
-			allElements[3] = rect.Top;
+			allElements.Clear();
+			allElements.Add(rect.Left);
+			allElements.Add(rect.Bottom);
+			allElements.Add(rect.Right);
+			allElements.Add(rect.Top);
 			return rect;
 		}
 		#endregion
