@@ -61,12 +61,10 @@ namespace WebAlvetor.ABCpdf11.Elements {
 
     internal override void GetRequiredEntries(List<string> entries) {
       base.GetRequiredEntries(entries);
-      // Encrypt and DigSig are in this list although EntryEncrypt is documented as optional.
+      // Encrypt and DigSig are optional and are not in this list.
       entries.AddRange(
       new string[] {
-        kS,
-        kEncrypt,
-        kDigSig
+        kS
       }
       );
     }

@@ -50,8 +50,6 @@ internal override void GetRequiredEntries(List<string> entries){
 	base.GetRequiredEntries(entries);
 	entries.AddRange(new string[] 
 		{"S"
-		,"Encrypt"
-		,"DigSig"
 		});
 	}
 

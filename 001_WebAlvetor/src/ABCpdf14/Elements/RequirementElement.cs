@@ -145,9 +145,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
         }
         internal override void GetRequiredEntries(List<String> entries) {
             base.GetRequiredEntries(entries);
-            // Encrypt and DigSig are listed as required, but Validate below reports only a missing
-            // S.
-            entries.AddRange(new String[] { "S", "Encrypt", "DigSig", });
+            // Only S is required; Encrypt and DigSig are optional.
+            entries.AddRange(new String[] { "S", });
         }
         /// <summary>
         /// Gets the PDF version one or more entries was introduced.
