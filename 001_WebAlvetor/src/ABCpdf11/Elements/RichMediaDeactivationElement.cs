@@ -149,13 +149,13 @@ namespace WebAlvetor.ABCpdf11.Elements
 
 					var entry_value = EntryCondition;
 
- 					const string entry_value_XA = "XA";
- 					const string entry_value_PO = "PO";
+ 					const string entry_value_XD = "XD";
+ 					const string entry_value_PC = "PC";
  					const string entry_value_PI = "PI";
-					// Condition must be one of XA, PO or PI, compared case-sensitively. An absent
+					// Condition must be one of XD, PC or PI, compared case-sensitively. An absent
 					// Condition is allowed.
-					if (entry_value != entry_value_XA
-					&&  entry_value != entry_value_PO
+					if (entry_value != entry_value_XD
+					&&  entry_value != entry_value_PC
 					&&  entry_value != entry_value_PI
 					&&  entry_value != null) validation.ReportIncorrectEntryValue(entry_value);
                 }
