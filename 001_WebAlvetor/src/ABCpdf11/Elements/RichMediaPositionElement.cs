@@ -125,14 +125,14 @@ namespace WebAlvetor.ABCpdf11.Elements
 				validation.Start(StringTable.Get(1513020431));
 				entryHOffset = EntryHOffset;
 				// A lifted comparison with a null operand is false, so an absent offset passes,
-				// while zero or a negative value is reported.
-				if (entryHOffset <= 0.0)
+				// while a negative value is reported.
+				if (entryHOffset < 0.0)
 				{
 					validation.ReportIncorrectEntryValue(entryHOffset.ToString());
 				}
 				validation.Start(StringTable.Get(1513020441));
 				entryVOffset = EntryVOffset;
-				if (entryVOffset <= 0.0)
+				if (entryVOffset < 0.0)
 				{
 					validation.ReportIncorrectEntryValue(entryVOffset.ToString());
 				}

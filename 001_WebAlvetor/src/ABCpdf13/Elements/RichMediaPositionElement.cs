@@ -165,15 +165,15 @@ namespace WebAlvetor.ABCpdf13.Elements
 					// HOffset
 					validation.Start(Text.HOffset);
 					double? num4 = EntryHOffset;
-					// Offsets must be positive when present: 0 and -2.5 are reported, 0.5 passes,
+					// Offsets must not be negative when present: -2.5 is reported, 0 and 0.5 pass,
 					// and absence is allowed.
-					if (num4 != null && num4 <= 0)
+					if (num4 != null && num4 < 0)
 						validation.ReportIncorrectEntryValue(num4.ToString());
 
 					// VOffset
 					validation.Start(Text.VOffset);
 					double? num5 = EntryVOffset;
-					if (num5 != null && num5 <= 0)
+					if (num5 != null && num5 < 0)
 						validation.ReportIncorrectEntryValue(num5.ToString());
 				}
 			}

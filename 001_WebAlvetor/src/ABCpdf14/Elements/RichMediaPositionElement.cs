@@ -128,16 +128,16 @@ namespace WebAlvetor.ABCpdf14.Elements
 				validation.Start(AuxCode.Local.LiteralEntryHOffset91204B86CCDC43968EF17B018F3DB21D);
 				double? entryHOffset = EntryHOffset;
 				// A lifted comparison on a null double? is false, so a missing offset is never
-				// reported; zero and negative values are.
-				if (entryHOffset <= 0) validation.ReportIncorrectEntryValue(entryHOffset.ToString());
+				// reported; negative values are.
+				if (entryHOffset < 0) validation.ReportIncorrectEntryValue(entryHOffset.ToString());
 
 				//
 				// VOffset
 				//
 				validation.Start(AuxCode.Local.LiteralEntryVOffset5EC117CBC534490297CADFB14A519BEC);
 				double? entryVOffset = EntryVOffset;
-				// Same rule as HOffset: only a present value of zero or less is reported.
-				if (entryVOffset <= 0) validation.ReportIncorrectEntryValue(entryVOffset.ToString());
+				// Same rule as HOffset: only a present negative value is reported.
+				if (entryVOffset < 0) validation.ReportIncorrectEntryValue(entryVOffset.ToString());
 
 			}
 			catch (Exception ex)
