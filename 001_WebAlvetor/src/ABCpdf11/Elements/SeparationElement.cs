@@ -165,6 +165,8 @@ namespace WebAlvetor.ABCpdf11.Elements
 					}
 					validation.Start(PageTokens.SeparationDeviceColorant);
 					var elem = EntryDeviceColorant;
+					if (elem == null)
+						validation.ReportMissingRequiredEntry();
 					// DeviceColorant can be a name or a string; each type is read only to check
 					// that it is accessible, so a failure is caught and reported as an exception.
 					if (elem != null && elem.Atom is NameAtom)

@@ -96,6 +96,7 @@ namespace WebAlvetor.ABCpdf12.Elements {
                 //Colorant
                 validation.Start(@"Colorant");
                 entryDeviceColorant = EntryDeviceColorant;
+                if (entryDeviceColorant == null) validation.ReportMissingRequiredEntry();
                 if (entryDeviceColorant != null) {
                     // Reading Text exercises the name or string so a decoding failure is caught
                     // and reported for Colorant.

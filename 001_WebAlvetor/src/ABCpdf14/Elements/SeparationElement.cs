@@ -129,6 +129,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
 					}
 				}
 				validation.Start(StringTable.Get(1513020768));
+				if (EntryDeviceColorant is null) {
+					validation.ReportMissingRequiredEntry();
+				}
 				// DeviceColorant may be a name or a string; reading Text lets a malformed value
 				// throw and be reported, with no further content check.
 				if (EntryDeviceColorant is Element e_DeviceColorant) {
