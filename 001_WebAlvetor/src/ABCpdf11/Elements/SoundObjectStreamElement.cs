@@ -58,8 +58,8 @@ namespace WebAlvetor.ABCpdf11.Elements
 				int? EntryBV = EntryB;
 				validation.Start("E");
 				string E = EntryE;
-				// Only the encodings Signed, muLaw and ALaw are accepted; an absent E passes.
-				if (E != "Signed" && E != "muLaw" && E != "ALaw" && E != null) validation.ReportIncorrectEntryValue(E);
+				// Only the encodings Raw, Signed, muLaw and ALaw are accepted; an absent E passes.
+				if (E != "Raw" && E != "Signed" && E != "muLaw" && E != "ALaw" && E != null) validation.ReportIncorrectEntryValue(E);
 				validation.Start("CO");
 				string EntryCOV = EntryCO;
 				validation.Start("CP");
