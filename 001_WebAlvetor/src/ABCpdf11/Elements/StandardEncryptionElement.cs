@@ -96,7 +96,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 				// EntryR is null when the entry is absent, so absence is reported separately from
 				// an out-of-range value.
 				if (r == null) validation.ReportMissingRequiredEntry();
-				else if (r.Value < 2 || r.Value > 5) validation.ReportIncorrectEntryValue(Convert.ToString(r));
+				else if (r.Value < 2 || r.Value > 6) validation.ReportIncorrectEntryValue(Convert.ToString(r));
 				validation.Start(kEntryO);
 				// O and U are only checked for presence; their length is not checked here.
 				if (EntryO == null) validation.ReportMissingRequiredEntry();
@@ -129,7 +129,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 		}
 		#region Entries
 		/// <summary>
-		/// (Required) A number specifying which revision of the standard security handler shall be used to interpret this dictionary (see 7.6.3.3, "Standard security handler"). The value of this entry shall be one of 2,3,4 or 5.
+		/// (Required) A number specifying which revision of the standard security handler shall be used to interpret this dictionary (see 7.6.3.3, "Standard security handler"). The value of this entry shall be one of 2,3,4,5 or 6.
 		/// </summary>
 		public int? EntryR
 		{

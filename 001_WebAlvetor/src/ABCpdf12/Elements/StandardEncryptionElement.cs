@@ -141,7 +141,7 @@ namespace WebAlvetor.ABCpdf12.Elements
                 if (EntryR_Cached == null) validation.ReportMissingRequiredEntry();
                 else
                 {
-                    // Only revisions 2 through 5 pass; for example, 1 or 6 is reported as an
+                    // Only revisions 2 through 6 pass; for example, 1 or 7 is reported as an
                     // incorrect value, using its decimal text.
                     switch (EntryR_Cached)
                     {
@@ -149,6 +149,7 @@ namespace WebAlvetor.ABCpdf12.Elements
                         case 3:
                         case 4:
                         case 5:
+                        case 6:
                             break;
                         default:
                             validation.ReportIncorrectEntryValue(EntryR_Cached.ToString());

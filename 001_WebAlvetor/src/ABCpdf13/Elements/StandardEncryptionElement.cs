@@ -164,10 +164,10 @@ namespace WebAlvetor.ABCpdf13.Elements
         if (entryR != null)
         {
           num = entryR.GetValueOrDefault();
-          // Unsigned subtraction folds the range check into one compare: values 2 to 5 give 0 to 3
-          // and pass, while 1 wraps to a huge number and 6 gives 4, so anything outside 2..5 is
+          // Unsigned subtraction folds the range check into one compare: values 2 to 6 give 0 to 4
+          // and pass, while 1 wraps to a huge number and 7 gives 5, so anything outside 2..6 is
           // reported.
-          if ((uint)(num - 2) > 3U)
+          if ((uint)(num - 2) > 4U)
           {
             validation.ReportIncorrectEntryValue(entryR.ToString());
           }

@@ -103,9 +103,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
 				if (R == null) {
 					validation.ReportMissingRequiredEntry();
 				}
-				// The revision must lie between 2 and 5 inclusive; a value outside that range is
+				// The revision must lie between 2 and 6 inclusive; a value outside that range is
 				// reported as incorrect, while a missing value is reported only as missing.
-				if (R != null && (R < 2 || 5 < R)) {
+				if (R != null && (R < 2 || 6 < R)) {
 					validation.ReportIncorrectEntryValue(R.ToString());
 				}
 				validation.Start(am.bkj(1512994265));
