@@ -68,13 +68,14 @@ namespace WebAlvetor.ABCpdf11.Elements
 		/// <returns>The version; or PDFVersion.None in the case of failure.</returns>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
-			// Every entry is capped from below at PDF 1.5: anything the base reports as earlier
+			// Every known entry is capped from below at PDF 1.5: anything the base reports as earlier
 			// becomes PDF15.
 			var version = base.GetEntryVersion(entry);
+			if (version == PDFVersion.None) return PDFVersion.None;
 			if (version < PDFVersion.PDF15) return PDFVersion.PDF15;
-			// An entry the base reports at PDF 1.5 or later yields None here, not the base
+			// An entry the base reports at PDF 1.5 or later keeps the base
 			// version.
-			return PDFVersion.None;
+			return version;
 		}
 	}
 }
