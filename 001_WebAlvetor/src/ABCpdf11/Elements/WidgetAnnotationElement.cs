@@ -96,9 +96,7 @@ namespace WebAlvetor.ABCpdf11.Elements
             base.GetRequiredEntries(entries);
             entries.AddRange(new string[]
             {
-                Language.Strings._1512964490,
-                Language.Strings._1512976456,
-                Language.Strings._1513013795
+                Language.Strings._1512964490
             });
         }
 

@@ -72,7 +72,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new string[] { am.bkj(1512964490), am.bkj(1512976456), am.bkj(1513013795) });
+			entries.AddRange(new string[] { am.bkj(1512964490) });
 		}
 		public override PDFVersion GetEntryVersion(string entry)
 		{

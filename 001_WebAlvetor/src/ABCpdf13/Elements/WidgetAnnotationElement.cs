@@ -70,7 +70,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 			base.GetRequiredEntries(entries);
 			// These keys are added on top of the base annotation's required entries, so a subclass
 			// must call the base first or lose the inherited ones.
-			entries.AddRange(new string[] { ABC.Strings.Find(AnnotationElement.Strings_Root,         AnnotationElement.Strings_Length,         14), ABC.Strings.Find(AnnotationElement.Strings_Root, AnnotationElement.Strings_Length, 18), ABC.Strings.Find(AnnotationElement.Strings_Root, AnnotationElement.Strings_Length, 45) });
+			entries.AddRange(new string[] { ABC.Strings.Find(AnnotationElement.Strings_Root,         AnnotationElement.Strings_Length,         14) });
 		}
 
 		/// <summary>

@@ -104,9 +104,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// </para></remarks>
 		internal override void GetRequiredEntries(List<string> entries) {
 			base.GetRequiredEntries(entries);
-			// Parent and PMD are listed as required here, but GetEntryVersion gives PMD a later
-			// version, so by the rule above PMD may be omitted for files below that version.
-			entries.AddRange(new string[]{"Subtype","Parent", "PMD" });
+			// Parent and PMD are optional and are not listed here.
+			entries.AddRange(new string[]{"Subtype" });
 		}
 		public override PDFVersion GetEntryVersion(string entry) {
 			// Version lookup order: the base class first, then the associated field, then this
