@@ -367,7 +367,7 @@ namespace WebAlvetor.ABCpdf11
         [global::System.ComponentModel.Description("Adds the specified key and value to the dictionary.")]
         public void Add(string key, HtmlParameter value)
         {
-            if (this.Count <= 0)
+            if (this.entries.Count <= 0)
             {
                 this.entries.Add(key, new Entry(value));
                 return;
