@@ -177,7 +177,7 @@ namespace WebAlvetor.ABCpdf11.Objects {
 		/// stored value.
 		/// </summary>
 		private void SetXColor(string inTag, ref XColor xColor, XColor value) {
-			if ( value != null && xColor != null && !object.ReferenceEquals(value, xColor) ) {
+			if ( xColor != null && !object.ReferenceEquals(value, xColor) ) {
 				xColor.SetOnChangeHandler(null, null);
 				xColor = null;
 			}
