@@ -177,6 +177,11 @@ namespace WebAlvetor.ABCpdf11.Objects
 						mWhitePoint = null;
 					}
 				}
+				else if (mWhitePoint != null)
+				{
+					mWhitePoint.SetOnChangeHandler(null, null);
+					mWhitePoint = null;
+				}
 				// Only a three-component colour is written; null or any other count resets the
 				// white point to [1 1 1] instead of removing it.
 				if ((value != null) && value.Components.Count == 3)
@@ -215,6 +220,11 @@ namespace WebAlvetor.ABCpdf11.Objects
 						mBlackPoint.SetOnChangeHandler(null, null);
 						mBlackPoint = null;
 					}
+				}
+				else if (mBlackPoint != null)
+				{
+					mBlackPoint.SetOnChangeHandler(null, null);
+					mBlackPoint = null;
 				}
 				// Unlike the white point, null or a colour without three components clears
 				// /BlackPoint by writing an empty value.
