@@ -105,7 +105,7 @@ namespace WebAlvetor.ABCpdf11.Objects
       // Each entry may be a string or an array whose first item is the export value. Entries that
       // are neither give an empty string. The result always has one item per entry, and it is
       // empty when the array is absent.
-      ArrayAtom options = Resolve(Atom.GetItem(Atom, "EXPORT_VALUES_KEY")) as ArrayAtom;
+      ArrayAtom options = Resolve(Atom.GetItem(Atom, "Opt")) as ArrayAtom;
       int count = options == null ? 0 : options.Count;
       string[] values = new string[count];
       for (int i = 0; i < count; i++)
@@ -434,7 +434,7 @@ namespace WebAlvetor.ABCpdf11.Objects
       get 
       {
         string value = GetInheritedValue(Doc, ID, "Q");
-        return value.Length > 0 ? (AlignmentType)int.Parse(value) : AlignmentType.Left;
+        return !string.IsNullOrEmpty(value) ? (AlignmentType)int.Parse(value) : AlignmentType.Left;
       }
       set { Doc.SetInfo(ID, "Q", ((int)value).ToString()); }
     }
