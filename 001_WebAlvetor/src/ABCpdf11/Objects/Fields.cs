@@ -185,8 +185,17 @@ namespace WebAlvetor.ABCpdf11.Objects
 				// Replacing removes the old entry and then inserts the new one at the same
 				// position, so the rules of Insert apply, including the check that the field is
 				// not already in a collection.
+				Atom old = field[index];
 				RemoveAt(index);
-				Insert(index, value);
+				try
+				{
+					Insert(index, value);
+				}
+				catch
+				{
+					field.Insert(index, old);
+					throw;
+				}
 			}
 		}
 
@@ -231,7 +240,8 @@ namespace WebAlvetor.ABCpdf11.Objects
 			int count = atom.Count;
 			for (int n = 0; n < count; n++)
 			{
-				mNames[this[n].PartialName] = n;
+				Field child = indexToAnnot(n, atom);
+				if (child != null) mNames[child.PartialName] = n;
 			}
 			if (mNames.TryGetValue(name, out index))
 			{

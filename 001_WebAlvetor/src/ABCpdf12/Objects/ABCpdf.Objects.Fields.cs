@@ -184,9 +184,19 @@ namespace WebAlvetor.ABCpdf12.Objects
 					throw new ArgumentOutOfRangeException( "index" );
 
 				// Assigning by index means removing and then inserting. Insert's duplicate check
-				// would throw if the same Field were assigned back to its own slot.
+				// would throw if the same Field were assigned back to its own slot. If the insert
+				// is refused, the old field is put back in its slot.
+				Atom old = list[ index ];
 				RemoveAt( index );
-				Insert( index, value );
+				try
+				{
+					Insert( index, value );
+				}
+				catch
+				{
+					list.Insert( index, old );
+					throw;
+				}
 			}
 		}
 
@@ -225,7 +235,11 @@ namespace WebAlvetor.ABCpdf12.Objects
 			// Where several fields share a partial name, the last one wins, so a lookup returns
 			// the highest index with that name.
 			for ( var i = 0 ; i < count ; i++ )
-				mNames[this[i].PartialName] = i;
+			{
+				Field field = GetAtIndex( i, list );
+				if ( field != null )
+					mNames[field.PartialName] = i;
+			}
 
 			if ( mNames.TryGetValue( name, out index ) )
 				return GetAtIndex( index, list );

@@ -151,9 +151,17 @@ namespace WebAlvetor.ABCpdf13.Objects {
 					throw new ArgumentOutOfRangeException(AmFixes.bkj(1513034911));
 				}
 				// Replacing is a remove followed by an insert, so the new field goes through the
-				// same duplicate and parent-link checks as Insert.
+				// same duplicate and parent-link checks as Insert. If the insert is refused, the old
+				// field is put back in its slot.
+				Atom old = kids[index];
 				this.RemoveAt(index);
-				Insert(index, value);
+				try {
+					Insert(index, value);
+				}
+				catch {
+					kids.Insert(index, old);
+					throw;
+				}
 			}
 		}
 		#endregion
@@ -192,7 +200,8 @@ namespace WebAlvetor.ABCpdf13.Objects {
 				for (int i = 0; i < n; i++) {
 					// With duplicate partial names the last one wins, so a name lookup returns the
 					// highest index bearing it.
-					mNames[this[i].PartialName] = i;
+					Field kid = GetKid(i, kids);
+					if (kid != null) mNames[kid.PartialName] = i;
 				}
 			}
 			if (mNames.TryGetValue(name, out index)) {

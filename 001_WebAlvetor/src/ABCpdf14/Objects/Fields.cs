@@ -255,9 +255,19 @@ namespace WebAlvetor.ABCpdf14.Objects
 				if (atoms == null || index < 0 || index >= atoms.Count)
 					throw new ArgumentOutOfRangeException(am.bkj(1512676410));
 				// Setting by index is a remove followed by an insert at the same slot. The old
-				// field's parent link is left as it was.
+				// field's parent link is left as it was. If the insert is refused, the old field is
+				// put back in its slot.
+				Atom old = atoms[index];
 				RemoveAt(index);
-				Insert(index,value);
+				try
+				{
+					Insert(index,value);
+				}
+				catch
+				{
+					atoms.Insert(index,old);
+					throw;
+				}
 			}
 		}
 		private Field GetField(int i,ArrayAtom array)
@@ -290,7 +300,11 @@ namespace WebAlvetor.ABCpdf14.Objects
 			// With duplicate partial names the later slot wins. For names "a","b","a" the index
 			// ends as a→2, b→1.
 			for (int i = array.Count,ii = 0; ii < i; ii++)
-				mNames[this[ii].PartialName] = ii;
+			{
+				Field field = GetField(ii,array);
+				if (field != null)
+					mNames[field.PartialName] = ii;
+			}
 			if (mNames.TryGetValue(name,out index))
 				return GetField(index,array);
 			return null;
