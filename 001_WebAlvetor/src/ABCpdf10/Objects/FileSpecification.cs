@@ -321,9 +321,8 @@ namespace WebAlvetor.ABCpdf10.Objects
             {
                 if (platform == WebAlvetor.ABCpdf14.Internal.NBundleName.Characters(1512980394))
                 {
-                    // A round trip through ASCII replaces every non-ASCII character with '?' for
-                    // this platform only.
-                    path = System.Text.Encoding.ASCII.GetString(System.Text.Encoding.ASCII.GetBytes(path));
+                    // A round trip through UTF-8 keeps every non-ASCII character for this platform.
+                    path = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.UTF8.GetBytes(path));
                 }
                 SetInfo(WebAlvetor.ABCpdf14.Internal.NBundleName.Characters(1512968648) + platform + WebAlvetor.ABCpdf14.Internal.NBundleName.Characters(1512980303), path);
             }

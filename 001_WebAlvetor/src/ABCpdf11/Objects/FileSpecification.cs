@@ -289,9 +289,9 @@ namespace WebAlvetor.ABCpdf11.Objects
 			{
 				if (platform == "UF")
 				{
-					// A round trip through ASCII replaces non-ASCII characters with '?' before the
+					// A round trip through UTF-8 keeps non-ASCII characters before the
 					// "UF" path is stored.
-					path = Encoding.ASCII.GetString(Encoding.ASCII.GetBytes(path));
+					path = Encoding.UTF8.GetString(Encoding.UTF8.GetBytes(path));
 				}
 				SetInfo("Type /" + platform + ":Text", path);
 			}

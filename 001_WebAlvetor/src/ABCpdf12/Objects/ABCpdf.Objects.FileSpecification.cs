@@ -267,7 +267,7 @@ namespace WebAlvetor.ABCpdf12.Objects
 			if ( path != null )
 			{
 				if ( platform == MASK_DOS )
-					path = Encoding.ASCII.GetString( Encoding.ASCII.GetBytes( path ) );
+					path = Encoding.UTF8.GetString( Encoding.UTF8.GetBytes( path ) );
 
 				SetInfo( MASK_FS + platform + MASK_TextSuffix, path );
 			}

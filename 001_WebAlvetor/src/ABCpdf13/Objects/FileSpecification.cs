@@ -238,9 +238,8 @@ namespace WebAlvetor.ABCpdf13.Objects {
 		public string SetPath(string platform, string path) {
 			if (path != null) {
 				if (platform == AmFixes.bkj(1512980394)) {
-					// Round-tripping through ASCII replaces characters outside ASCII with question
-					// marks for this platform.
-					path = Encoding.ASCII.GetString(Encoding.ASCII.GetBytes(path));
+					// Round-tripping through UTF-8 keeps characters outside ASCII for this platform.
+					path = Encoding.UTF8.GetString(Encoding.UTF8.GetBytes(path));
 				}
 				SetInfo(AmFixes.bkj(1512968648) + platform + AmFixes.bkj(1512980303), path);
 			} else {

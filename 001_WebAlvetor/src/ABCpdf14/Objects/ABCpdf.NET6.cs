@@ -155,9 +155,9 @@ namespace WebAlvetor.ABCpdf14.Objects {
         [Description("Set the path to the file for the specified platform. Setting to null will remove the path.")]
         public string SetPath(string platform, string path) {
             if (path != null) {
-                // For this platform the path is round-tripped through ASCII, so any non-ASCII
-                // character is replaced rather than stored.
-                if (platform == am.bkj(1512980394)) path = Encoding.ASCII.GetString(Encoding.ASCII.GetBytes(path));
+                // For this platform the path is round-tripped through UTF-8, so non-ASCII
+                // characters are kept.
+                if (platform == am.bkj(1512980394)) path = Encoding.UTF8.GetString(Encoding.UTF8.GetBytes(path));
                 // The info key is built from the platform name; null removes the entry instead of
                 // storing an empty path.
                 this.SetInfo(am.bkj(1512968648) + platform + am.bkj(1512980303), path);
