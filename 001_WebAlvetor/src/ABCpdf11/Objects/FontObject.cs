@@ -370,7 +370,7 @@ namespace WebAlvetor.ABCpdf11.Objects
 		/// Whether the font is a descendent of a complex composite font.
 		/// </summary>
 		[Category("Settings"), Description("Whether the font is a descendent of a complex composite font.")]
-		public bool IsDescendent { get { string v = Atom.GetName(Resolve(Atom.GetItem(Atom, XStrings.Subtype))); return v == XStrings.Type0 || v == XStrings.CIDFontType2; } }
+		public bool IsDescendent { get { string v = Atom.GetName(Resolve(Atom.GetItem(Atom, XStrings.Subtype))); return v == "CIDFontType0" || v == XStrings.CIDFontType2; } }
 
 		/// <summary>
 		/// Reads the ID of the descendant font. Setting it clears Lang before the DescendantFonts
