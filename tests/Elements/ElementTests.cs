@@ -408,5 +408,16 @@ namespace WebAlvetor.Tests
 				Assert.Equal(new double[] { 10, 20, 110, 220 }, rect.Elements);
 			}
 		}
+
+		[Fact]
+		public void ANullableBooleanIsReadBackAsItWasSet()
+		{
+			using (Doc doc = new Doc())
+			{
+				FileSpecification spec = new FileSpecification(doc.ObjectSoup);
+				spec.Volatile = true;
+				Assert.True(spec.Volatile);
+			}
+		}
 	}
 }

@@ -653,7 +653,7 @@ namespace WebAlvetor.ABCpdf10.Objects
 				SetInfo(path + am.bkj(1512967593), string.Empty);
 				return;
 			}
-			SetInfo(path, value.Value ? am.bkj(1512976754) : am.bkj(1512976713));
+			SetInfo(path + am.bkj(1512976762), value.Value ? am.bkj(1512976754) : am.bkj(1512976713));
 		}
 		internal string GetInfo(string type)
 		{

@@ -874,7 +874,7 @@ namespace WebAlvetor.ABCpdf11.Objects
 			if (!value.HasValue) {
 				SetInfo(path + am.bkj(1512967593), String.Empty);
 			} else {
-				SetInfo(path, value.Value ? am.bkj(1512976754) : am.bkj(1512976713));
+				SetInfo(path + am.bkj(1512976762), value.Value ? am.bkj(1512976754) : am.bkj(1512976713));
 			}
 		}
 

@@ -695,9 +695,7 @@ namespace WebAlvetor.ABCpdf12.Objects
         internal void SetNullableBool(String path, Boolean? value)
         {
             if (value == null) { SetInfo(path + ".$", String.Empty); return; }
-            // The boolean is written to the bare path with no ".Bool" suffix, unlike the other
-            // setters.
-            SetInfo(path, value.Value ? "true" : "false");
+            SetInfo(path + ".Bool", value.Value ? "true" : "false");
         }
 
         internal String GetInfo(String type)

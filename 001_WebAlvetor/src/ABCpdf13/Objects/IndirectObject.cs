@@ -599,7 +599,7 @@ namespace WebAlvetor.ABCpdf13.Objects {
         }
         internal void SetNullableBool(string path, bool? value) {
             if (value == null) { this.SetInfo(path + am.bkj(1512967593), string.Empty); return; }
-            this.SetInfo(path, (value.Value ? am.bkj(1512976754) : am.bkj(1512976713)));
+            this.SetInfo(path + am.bkj(1512976762), (value.Value ? am.bkj(1512976754) : am.bkj(1512976713)));
         }
         internal string GetInfo(string type) {
             return XUtils.KeepAlive(this, this.mIndirectObject.GetInfo(type, null));

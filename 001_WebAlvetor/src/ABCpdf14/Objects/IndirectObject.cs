@@ -888,7 +888,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 				SetInfo(path + ".Type", string.Empty);
 				return;
 			}
-			SetInfo(path, value.Value ? "true" : "false");
+			SetInfo(path + ".Bool", value.Value ? "true" : "false");
 		}
 
 		internal string GetInfo(string type)

@@ -706,8 +706,7 @@ namespace WebAlvetor.ABCpdf9.Objects
 				SetInfo( path + ".Position", string.Empty );
 				return;
 			}
-			// The value is written to the path itself, not to the KeyB suffix the getter reads.
-			SetInfo( path, value.Value ?  "B1" : "B0" );
+			SetInfo( path + ".KeyB", value.Value ?  "B1" : "B0" );
 		}
 		
 		internal string GetInfo( string type )
