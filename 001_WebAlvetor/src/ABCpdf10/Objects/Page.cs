@@ -757,7 +757,12 @@ namespace WebAlvetor.ABCpdf10.Objects
                                 IList<Tuple<string, int>> locs = null;
                                 int offset = -1;
                                 if (rtype == am.bkj(1512977562))
+                                {
                                     locs = OpAtom.Find(xobj_atom, new string[] { am.bkj(1512966154), am.bkj(1512966147) });
+                                    // For this resource type the name sits two places before the
+                                    // operator rather than one.
+                                    offset = -2;
+                                }
                                 else if (rtype == am.bkj(1512967730))
                                     locs = OpAtom.Find(xobj_atom, new string[] { am.bkj(1512966638) });
                                 else if (rtype == am.bkj(1512977546))
@@ -765,12 +770,7 @@ namespace WebAlvetor.ABCpdf10.Objects
                                 else if (rtype == am.bkj(1512977515))
                                     locs = OpAtom.Find(xobj_atom, new string[] { am.bkj(1512966594) });
                                 else if (rtype == am.bkj(1512967825))
-                                {
                                     locs = OpAtom.Find(xobj_atom, new string[] { am.bkj(1512966547) });
-                                    // For this resource type the name sits two places before the
-                                    // operator rather than one.
-                                    offset = -2;
-                                }
                                 else if (rtype == am.bkj(1512979390))
                                     locs = OpAtom.Find(xobj_atom, new string[] { am.bkj(1512967913), am.bkj(1512967911) });
                                 foreach (Tuple<string, int> hit in locs)

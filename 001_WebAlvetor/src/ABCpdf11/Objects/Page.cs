@@ -762,7 +762,7 @@ namespace WebAlvetor.ABCpdf11.Objects {
 							int offset = -1;
 							if (name == am.bkj(1512977562) /*FONT*/) {
 								found = OpAtom.Find(flattenedResource, am.bkj(1512966154), am.bkj(1512966147));
-								offset = -1;
+								offset = -2;
 							}
 							else if( name == am.bkj(1512967730) /*XOBJECT*/) {
 								found = OpAtom.Find(flattenedResource, am.bkj(1512966638));
@@ -779,8 +779,8 @@ namespace WebAlvetor.ABCpdf11.Objects {
 							else if (name == am.bkj(1512967825) /*SHADING*/) {
 								found = OpAtom.Find(flattenedResource, am.bkj(1512966547));
 								// The operand index is counted back from the operator's position:
-								// one step for most operators, two for the shading kind.
-								offset = -2;
+								// one step for most operators, two for the font kind.
+								offset = -1;
 							}
 							else if( name == am.bkj(1512979390) /*PATTERN*/ ) {
 								found = OpAtom.Find(flattenedResource, am.bkj(1512967913), am.bkj(1512967911));
@@ -848,7 +848,7 @@ namespace WebAlvetor.ABCpdf11.Objects {
 				}
 				// This line is reached even when pageLayer was left null by a page with no layers,
 				// which happens whenever some form was selected for stamping.
-				pageLayer.CompressFlate();
+				if (pageLayer != null) pageLayer.CompressFlate();
 
 				foreach (string resName in resNames) {
 					// Each stamped form's resource entry is cleared by setting it to an empty

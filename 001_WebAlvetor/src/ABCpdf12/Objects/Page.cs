@@ -723,9 +723,7 @@ namespace WebAlvetor.ABCpdf12.Objects {
 					// they are the array delimiters and not content.
 					base_.SetData(buffer, 1, buffer.Length - 2);
 				}
-				// base_ is dereferenced without a check, so a page whose content is empty after
-				// flattening would fail here.
-				base_.CompressFlate();
+				if(base_ != null) base_.CompressFlate();
 				// The page's resource entries for the inlined forms are cleared so the forms are
 				// no longer referenced from the page.
 				foreach(var s in list) doc.SetInfo(page.ID, am.bkj(1512977829) + s + am.bkj(1512967593), string.Empty);

@@ -771,6 +771,9 @@ namespace WebAlvetor.ABCpdf13.Objects {
 									oprIndexes = OpAtom.Find(replacement, "CS", "cs");
 								} else if (res == ObjectProperty.Font) {
 									oprIndexes = OpAtom.Find(replacement, "Tf");
+									// For Tf the font name sits two atoms before the operator,
+									// with the size between.
+									offset = -2;
 								} else if (res == ObjectProperty.ExtGState) {
 									oprIndexes = OpAtom.Find(replacement, "gs");
 								} else if (res == ObjectProperty.Shading) {
