@@ -489,9 +489,9 @@ namespace WebAlvetor.ABCpdf11.Objects
             {
                 case 0: break;
                 case 90: this.GetPixMap().Rotate90(this.Doc.mDoc); break;
-                // A half turn is done as a flip on both axes. Flip also handles the masks, and the
-                // mask lines below then rotate them again.
-                case 180: Flip(true, true); break;
+                // A half turn is done as a flip on both axes of this image only. The mask lines
+                // below rotate the masks.
+                case 180: this.GetPixMap().FlipX(this.Doc.mDoc); this.GetPixMap().FlipY(this.Doc.mDoc); break;
                 case 270: this.GetPixMap().Rotate270(this.Doc.mDoc); break;
                 default: throw new ArgumentOutOfRangeException("InRotation must be divideable by 90.");
             }

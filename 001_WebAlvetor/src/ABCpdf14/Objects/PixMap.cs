@@ -474,7 +474,8 @@ public class PixMap: StreamObject, IEquatable<PixMap> {
 			CreateNObject().Rotate90(Doc.mDoc);
 			break;
 		case 180:
-			Flip(true,true);
+			CreateNObject().FlipX(Doc.mDoc);
+			CreateNObject().FlipY(Doc.mDoc);
 			break;
 		case 270:
 			CreateNObject().Rotate270(Doc.mDoc);
@@ -482,9 +483,7 @@ public class PixMap: StreamObject, IEquatable<PixMap> {
 		default:
 			throw new ArgumentOutOfRangeException(am.bkj(1512674206));
 		}
-		// Masks are rotated by the same angle so they stay aligned with the image. A 180 degree
-		// turn is already handled by Flip, so its masks end up rotated twice, once by Flip and
-		// once here.
+		// Masks are rotated by the same angle so they stay aligned with the image.
 		if (SMask!=null) SMask.Rotate(degrees);
 		if (Mask!=null) Mask.Rotate(degrees);
 		GC.KeepAlive(this);
