@@ -79,15 +79,26 @@ namespace WebAlvetor.ABCpdf11.Objects
 						}
 						else
 						{
-							// This is the list form. Only the first triple is read and applied to
-							// the single code, so Last stays equal to First.
+							// This is the list form. Each triple applies to one code, starting at
+							// First and rising by one per triple.
 							ArrayAtom arrayAtom3 = atom2 as ArrayAtom;
 							if (arrayAtom3 != null)
 							{
 								count = arrayAtom3.Count;
-								num2 = ((0 >= count) ? 0 : Atom.GetInt(fontObject.Resolve(arrayAtom3[0])));
-								num5 = ((1 >= count) ? 0 : Atom.GetInt(fontObject.Resolve(arrayAtom3[1])));
-								num6 = ((2 >= count) ? 0 : Atom.GetInt(fontObject.Resolve(arrayAtom3[2])));
+								int num7 = 0;
+								for (; num7 + 3 < count; num7 += 3)
+								{
+									FontObject.VerticalMetric listMetric = default(FontObject.VerticalMetric);
+									listMetric.Displacement.Y = (double)Atom.GetInt(fontObject.Resolve(arrayAtom3[num7]));
+									listMetric.Position.X = (double)Atom.GetInt(fontObject.Resolve(arrayAtom3[num7 + 1]));
+									listMetric.Position.Y = (double)Atom.GetInt(fontObject.Resolve(arrayAtom3[num7 + 2]));
+									this.mMetrics.Add(new MetricRange(num, num, listMetric));
+									num++;
+								}
+								last = num;
+								num2 = ((num7 >= count) ? 0 : Atom.GetInt(fontObject.Resolve(arrayAtom3[num7])));
+								num5 = ((num7 + 1 >= count) ? 0 : Atom.GetInt(fontObject.Resolve(arrayAtom3[num7 + 1])));
+								num6 = ((num7 + 2 >= count) ? 0 : Atom.GetInt(fontObject.Resolve(arrayAtom3[num7 + 2])));
 							}
 						}
 						FontObject.VerticalMetric metric = default(FontObject.VerticalMetric);

@@ -82,8 +82,7 @@ namespace WebAlvetor.ABCpdf12.Objects
                         Atom b = i >= n ? null : font.Resolve(widths[i++]);
                         j = k = l = 0;
                         // Two forms: "first last w1y vx vy" covers a run of CIDs, while "cid [w1y
-                        // vx vy ...]" keeps only the first triple and applies it to that single
-                        // CID.
+                        // vx vy ...]" gives each CID from cid upwards one triple.
                         if (b is NumAtom)
                         {
                             hi = (b as NumAtom).Num;
@@ -94,9 +93,20 @@ namespace WebAlvetor.ABCpdf12.Objects
                         else if ((b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom) != null)
                         {
                             wlen = (b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom).Count;
-                            j = 0 >= wlen ? 0 : Atom.GetInt(font.Resolve((b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom)[0]));
-                            k = 1 >= wlen ? 0 : Atom.GetInt(font.Resolve((b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom)[1]));
-                            l = 2 >= wlen ? 0 : Atom.GetInt(font.Resolve((b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom)[2]));
+                            // Each triple applies to the next code; the last one is added below.
+                            int t = 0;
+                            for (; t + 3 < wlen; t += 3, lo++)
+                            {
+                                FontObject.VerticalMetric sm = default;
+                                sm.Displacement.Y = Atom.GetInt(font.Resolve((b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom)[t]));
+                                sm.Position.X = Atom.GetInt(font.Resolve((b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom)[t + 1]));
+                                sm.Position.Y = Atom.GetInt(font.Resolve((b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom)[t + 2]));
+                                mRanges.Add(new CidRange(lo, lo, sm));
+                            }
+                            hi = lo;
+                            j = t >= wlen ? 0 : Atom.GetInt(font.Resolve((b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom)[t]));
+                            k = t + 1 >= wlen ? 0 : Atom.GetInt(font.Resolve((b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom)[t + 1]));
+                            l = t + 2 >= wlen ? 0 : Atom.GetInt(font.Resolve((b as WebAlvetor.ABCpdf12.Atoms.ArrayAtom)[t + 2]));
                         }
                         dm.Displacement.X = 0;
                         dm.Displacement.Y = j;

@@ -115,9 +115,20 @@ namespace WebAlvetor.ABCpdf13.Objects
               if (dItemArray != null)
               {
                 len2 = dItemArray.Count;
-                vmH = 0 >= len2 ? 0 : Atom.GetInt(font.Resolve(dItemArray[0]));
-                vmX = 1 >= len2 ? 0 : Atom.GetInt(font.Resolve(dItemArray[1]));
-                vmY = 2 >= len2 ? 0 : Atom.GetInt(font.Resolve(dItemArray[2]));
+                // Each triple applies to the next code; the last one is added below.
+                int t = 0;
+                for (; t + 3 < len2; t += 3, loBound++)
+                {
+                  var single = new FontObject.VerticalMetric();
+                  single.Displacement.Y = Atom.GetInt(font.Resolve(dItemArray[t]));
+                  single.Position.X = Atom.GetInt(font.Resolve(dItemArray[t + 1]));
+                  single.Position.Y = Atom.GetInt(font.Resolve(dItemArray[t + 2]));
+                  mMetrics.Add(new Metric(loBound, loBound, single));
+                }
+                hiBound = loBound;
+                vmH = t >= len2 ? 0 : Atom.GetInt(font.Resolve(dItemArray[t]));
+                vmX = t + 1 >= len2 ? 0 : Atom.GetInt(font.Resolve(dItemArray[t + 1]));
+                vmY = t + 2 >= len2 ? 0 : Atom.GetInt(font.Resolve(dItemArray[t + 2]));
               }
             }
             var vm = new FontObject.VerticalMetric();

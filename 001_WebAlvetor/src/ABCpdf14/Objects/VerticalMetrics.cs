@@ -76,7 +76,7 @@ namespace WebAlvetor.ABCpdf14.Objects
                 int y = 0;
                 int rx = 0;
                 // Two forms are handled: "start end x y rx" applies one metric to a whole code
-                // range, and "start [x y rx ...]" is a single-code entry, so End equals Start.
+                // range, and "start [x y rx ...]" gives one code a triple, from start upwards.
                 if (next as NumAtom != null)
                 {
                     end = ((NumAtom)next).Num;
@@ -89,11 +89,21 @@ namespace WebAlvetor.ABCpdf14.Objects
                 {
                     ArrayAtom entries = (ArrayAtom)next;
                     int j = entries.Count;
-                    // In the array form only the first triple is read and applied to the start
-                    // code alone.
-                    x = 0 >= j ? 0 : Atom.GetInt(font.Resolve(entries[0]));
-                    y = 1 >= j ? 0 : Atom.GetInt(font.Resolve(entries[1]));
-                    rx = 2 >= j ? 0 : Atom.GetInt(font.Resolve(entries[2]));
+                    // In the array form each triple applies to the next code; the last one is
+                    // added below.
+                    int k = 0;
+                    for (; k + 3 < j; k += 3, start++)
+                    {
+                        FontObject.VerticalMetric single = new FontObject.VerticalMetric();
+                        single.Displacement.Y = Atom.GetInt(font.Resolve(entries[k]));
+                        single.Position.X = Atom.GetInt(font.Resolve(entries[k + 1]));
+                        single.Position.Y = Atom.GetInt(font.Resolve(entries[k + 2]));
+                        mMetrics.Add(new MetricItem(start, start, single));
+                    }
+                    end = start;
+                    x = k >= j ? 0 : Atom.GetInt(font.Resolve(entries[k]));
+                    y = k + 1 >= j ? 0 : Atom.GetInt(font.Resolve(entries[k + 1]));
+                    rx = k + 2 >= j ? 0 : Atom.GetInt(font.Resolve(entries[k + 2]));
                 }
 
                 FontObject.VerticalMetric metric = new FontObject.VerticalMetric();
