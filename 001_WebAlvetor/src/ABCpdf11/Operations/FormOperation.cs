@@ -76,9 +76,8 @@ namespace WebAlvetor.ABCpdf11.Operations {
 
             Signature signatureField = _doc.Form.AddDocTimestamp();
             signatureField.TimestampServiceUrl = uri;
-            // This overload passes 0 instead of reserveSize, so the requested size is not
-            // forwarded.
-            signatureField.Timestamp(digestAlgorithmOid, 0);
+            // This overload passes reserveSize, so the requested size is forwarded.
+            signatureField.Timestamp(digestAlgorithmOid, reserveSize);
             return signatureField;
         }
         /// <summary>
