@@ -45,7 +45,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
 			}
 		}
 		/// <summary>
-		/// Reports the coarser of the two axes' demands, which is the larger of the two dpi values.
+		/// Reports the larger of the two dpi values.
 		/// </summary>
 		public double Dpi { get { return Math.Max(_dpiX , _dpiY); } }
 		public double DpiX { get { return _dpiX; } }
