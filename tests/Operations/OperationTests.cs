@@ -266,5 +266,12 @@ namespace WebAlvetor.Tests
 			ClipState clip = new ClipState(null) { ClipPath = new ClipPath() { Path = "M0 0L10 0L10 10Z" } };
 			Assert.True(clip.IsVisible(new WebAlvetor.ABCpdf14.Internal.Drawing.PointV(5, 5)));
 		}
+
+		[Fact]
+		public void ContentWithAnOrdinaryInlineImageNeedsDeInline()
+		{
+			byte[] content = System.Text.Encoding.ASCII.GetBytes("q 10 0 0 10 0 0 cm BI /W 1 /H 1 /BPC 8 /CS /G ID x EI Q");
+			Assert.True(PageContentUtilities.DataNeedsDeInline(content));
+		}
 	}
 }

@@ -105,9 +105,9 @@ namespace WebAlvetor.ABCpdf11.Operations {
 				else snippet = snippet.Substring(2);
 				if (Char.IsWhiteSpace(snippet[0])) {
 					snippet = snippet.Trim();
-					// A "BI" followed by whitespace and then a digit, or by nothing but
+					// A "BI" followed by whitespace and then a name, or by nothing but
 					// whitespace, counts as an inline image.
-					if (snippet.Length == 0 || Char.IsNumber(snippet[0])) return true;
+					if (snippet.Length == 0 || snippet[0] == '/') return true;
 				}
 			}
 			return false;

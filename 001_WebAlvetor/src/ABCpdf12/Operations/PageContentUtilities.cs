@@ -106,7 +106,7 @@ namespace WebAlvetor.ABCpdf12.Operations {
 				n = win.Utilities.IndexOf(data, am.bkj(1512987383), n, data.Length - n);
 				// if we find a BI
 				if (n >= 0 && (data.Length - n) >= 16) {
-					// check if BI is followed by whitespace or number (size)
+					// check if BI is followed by whitespace or name (key)
 					string a = System.Text.Encoding.ASCII.GetString(data, n, 16);
 					// When the longer marker is found, its text is skipped before the following
 					// characters are checked.
@@ -118,9 +118,9 @@ namespace WebAlvetor.ABCpdf12.Operations {
 					if (Char.IsWhiteSpace(a[0])) {
 						a = a.Trim();
 						// A match counts as an inline image only when whitespace follows it and
-						// then either a digit or the end of the window; this avoids false hits
+						// then either a name or the end of the window; this avoids false hits
 						// where the bytes are part of a longer name.
-						if (a.Length == 0 || Char.IsNumber(a[0])) return true; // this is an inline image
+						if (a.Length == 0 || a[0] == '/') return true; // this is an inline image
 					}
 				} else {
 					break;

@@ -155,10 +155,10 @@ namespace WebAlvetor.ABCpdf13.Operations {
 				} else {
 					s = s.Substring(2);
 				}
-				// Only whitespace followed by nothing or a digit counts as a hit.
+				// Only whitespace followed by nothing or a name counts as a hit.
 				if (char.IsWhiteSpace(s[0])) {
 					s = s.Trim();
-					if (s.Length == 0 || char.IsNumber(s[0])) {
+					if (s.Length == 0 || s[0] == '/') {
 						return true;
 					}
 				}

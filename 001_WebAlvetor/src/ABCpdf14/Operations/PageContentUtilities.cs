@@ -96,7 +96,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
 				if (i < 0 || data.Length - i < 16)
 					break;
 				String s = Encoding.ASCII.GetString(data, i, 16);
-				// Text after the marker must start with whitespace followed by a digit or nothing,
+				// Text after the marker must start with whitespace followed by a name or nothing,
 				// as after an inline-image begin, or the match is ignored.
 				if (s.StartsWith("/Length"))
 					s = s.Substring(6);
@@ -104,7 +104,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
 					s = s.Substring(2);
 				if (Char.IsWhiteSpace(s[0])) {
 					s = s.Trim();
-					if (s.Length == 0 || Char.IsNumber(s[0]))
+					if (s.Length == 0 || s[0] == '/')
 						return true;
 				}
 			}
