@@ -564,7 +564,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 			case "Arial-BoldItalicMT":
 				return "Helvetica-BoldOblique";
 			case "Arial,ItalicMT":
-				return "Helvetica-BoldOblique";
+				return "Helvetica-Oblique";
 			case "TimesNewRomanMT":
 				return "Times-Roman";
 			case "ArialUnicodeMS":
@@ -576,7 +576,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 			case "ComicSansMS":
 				return "ComicSansMS";
 			case "Arial-ItalicMT":
-				return "Helvetica-BoldOblique";
+				return "Helvetica-Oblique";
 			case "Times-Bold":
 				return "Times-Bold";
 			case "Helvetica":
