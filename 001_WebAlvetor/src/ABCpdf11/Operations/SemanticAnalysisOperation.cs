@@ -734,7 +734,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 
                     // if we've gone through a second pass with the same number of items, become less picky
                     if (allSame && firstContainsPrevious)firstContainsPrevious = false;
-                    if (allSame && !firstContainsPrevious) break;
+                    else if (allSame && !firstContainsPrevious) break;
                 }
 
                 isColumn = !isColumn;
@@ -1471,7 +1471,7 @@ namespace WebAlvetor.ABCpdf11.Operations
                 {
                     sb.Append(".");
                     sb.Append(cssPair.Value);
-                    sb.Append(":{");
+                    sb.Append("{");
                     sb.Append(cssPair.Key);
                     sb.AppendLine("}");
                 }
