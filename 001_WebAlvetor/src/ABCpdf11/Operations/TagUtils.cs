@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 using WebAlvetor.ABCpdf14;
 
 namespace WebAlvetor.ABCpdf11.Operations {
@@ -238,11 +239,11 @@ namespace WebAlvetor.ABCpdf11.Operations {
 				string suffix = suffixIndex > 0 ? fontName.Substring(suffixIndex) : string.Empty;
 				string family = suffixIndex > 0 ? fontName.Substring(0, suffixIndex) : fontName;
 				fontFamily = family;
-				// nameof yields the lowercase words "italic" and "oblique", and Contains is
-				// case-sensitive, so a suffix such as "-Italic" does not match them.
-				if (suffix.Contains(nameof(italic)))
+				// nameof yields the lowercase words "italic" and "oblique", and the match ignores
+				// case, so a suffix such as "-Italic" matches them.
+				if (suffix.IndexOf(nameof(italic), StringComparison.OrdinalIgnoreCase) >= 0)
 					italic = true;
-				if (suffix.Contains(nameof(oblique)))
+				if (suffix.IndexOf(nameof(oblique), StringComparison.OrdinalIgnoreCase) >= 0)
 					oblique = true;
 				if (suffix.Contains("Bold"))
 					weight = 700;
@@ -258,9 +259,9 @@ namespace WebAlvetor.ABCpdf11.Operations {
 
 		public static void CssMakeFontSizeStyle(StringBuilder sb, double fontSizePoints) {
 			sb.Append(" font-size:");
-			// The value is formatted with the current culture, so a comma decimal separator can
-			// appear in the CSS.
-			sb.Append(fontSizePoints.ToString());
+			// The value is formatted with the invariant culture, so the CSS always uses a period
+			// as the decimal separator.
+			sb.Append(fontSizePoints.ToString(CultureInfo.InvariantCulture));
 			sb.Append("pt;");
 		}
 
@@ -268,25 +269,25 @@ namespace WebAlvetor.ABCpdf11.Operations {
             XColor c = new XColor();
 			c.String = pdfColor;
 			// Setting the colour space converts any input colour to RGB components, so the output
-			// is always three values such as "0.5,0,0".
+			// is always three values such as "255,0,0" inside rgb().
 			c.ColorSpace = ColorOperatorType.DeviceRGB;
 			if (c.String != "0 0 0" || force) {
 				//don't print black text because it is the default and makes the html less readable
-				sb.Append(" color:");
+				sb.Append(" color:rgb(");
 				sb.Append(c.String.Replace(' ', ','));
-				sb.Append(";");
+				sb.Append(");");
 			}
 		}
 
 		public static void CssMakeFontStyleStyle(StringBuilder sb, bool italic, bool oblique, bool force) {
 			if (italic)
-				sb.Append(" font-style:italic");
+				sb.Append(" font-style:italic;");
 			else if (oblique)
-				sb.Append(" font-style:oblique");
+				sb.Append(" font-style:oblique;");
 			else if (force)
-				sb.Append(" font-style:normal");
+				sb.Append(" font-style:normal;");
 
-			// A trailing space is added because the font-style text has no closing semicolon.
+			// A trailing space is added after the font-style declaration.
 			if (italic || oblique || force)
 				sb.Append(' ');
 		}
@@ -328,7 +329,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
 				default: break;
 			}
 			//Make absolutety positioned div to contain the text
-			string values = string.Format(" position: absolute; left: {0}pt; top: {1}px; transform-origin: top left; transform:{2}; font-size: 0px;",
+			string values = string.Format(" position: absolute; left: {0}pt; top: {1}pt; transform-origin: top left; transform:{2}; font-size: 0px;",
 				(int)rect.Left,
 				(int)(pageHeight - rect.Top),
 				rotate
