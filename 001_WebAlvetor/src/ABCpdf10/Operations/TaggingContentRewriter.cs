@@ -37,6 +37,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 
 		bool inTextObject;
 		bool forceTag;
+		Dictionary<int, bool[]> streamStates = new Dictionary<int, bool[]>();
 
 		public TaggingContentRewriter(PageContents contents, System.Collections.Generic.HashSet<string> operatorsToSkip) : base(contents, operatorsToSkip)
 		{
@@ -53,6 +54,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 			{
 				IndentLevel -= 1;
 				int pageOrXObjectID = StreamIDToPageOrXObjectID[oldID];
+				streamStates[oldID] = new bool[] { inTextObject, forceTag };
 			}
 			if (newID != 0)
 			{
@@ -63,8 +65,8 @@ namespace WebAlvetor.ABCpdf10.Operations
 					StreamIDToPageOrXObjectID[newID] = pageOrXObjectID;
 				}
 
-				// A stream revisited keeps appending to its existing builder. The text-object and
-				// forced-tag state resets only when a builder is first created.
+				// A stream revisited keeps appending to its existing builder and gets back the
+				// text-object and forced-tag state it had when it was left.
 				StringBuilders.TryGetValue(newID, out stringBuilder);
 				if (stringBuilder == null)
 				{
@@ -72,6 +74,15 @@ namespace WebAlvetor.ABCpdf10.Operations
 					StringBuilders[newID] = stringBuilder;
 					inTextObject = false;
 					forceTag = false;
+				}
+				else
+				{
+					bool[] state;
+					if (streamStates.TryGetValue(newID, out state))
+					{
+						inTextObject = state[0];
+						forceTag = state[1];
+					}
 				}
 
 				IndentLevel += 1;

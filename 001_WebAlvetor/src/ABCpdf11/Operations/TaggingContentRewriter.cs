@@ -12,6 +12,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
         private StringBuilder theXObjectStreamContents;
         private bool theInsideTextObject;
         private bool theIndenting;
+        private Dictionary<int, bool[]> theStreamStates = new Dictionary<int, bool[]>();
 
         public Dictionary<StreamRef, List<TaggedTextItem>> Partials;
         public IDictionary<int, StringBuilder> StringBuilders = new SortedDictionary<int, StringBuilder>();
@@ -33,6 +34,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
 			if (oldID != 0) {
 				this.IndentLevel--;
 				int xobjID = this.StreamIDToPageOrXObjectID[oldID];
+				this.theStreamStates[oldID] = new bool[] { this.theInsideTextObject, this.theIndenting };
 			}
 			if (newID != 0) {
 				int xobjID = 0;
@@ -49,6 +51,12 @@ namespace WebAlvetor.ABCpdf11.Operations {
 					this.StringBuilders[newID] = this.theXObjectStreamContents;
 					this.theInsideTextObject = false;
 					this.theIndenting = false;
+				} else {
+					bool[] state;
+					if (this.theStreamStates.TryGetValue(newID, out state)) {
+						this.theInsideTextObject = state[0];
+						this.theIndenting = state[1];
+					}
 				}
 				this.IndentLevel++;
 			}
@@ -82,7 +90,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
 				} else {
 					if (op == "BT") {
 						this.theInsideTextObject = true;
-					} else if (op == "EMC") {
+					} else if (op == "ET") {
 						this.theInsideTextObject = false;
 
 					} else if (op == "cm") {

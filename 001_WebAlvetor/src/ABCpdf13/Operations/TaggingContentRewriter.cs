@@ -21,6 +21,7 @@ namespace WebAlvetor.ABCpdf13.Operations
         private StringBuilder sb;
         private bool textMatrix = false;
         private bool tagOpen = false;
+        private Dictionary<int, bool[]> streamStates = new Dictionary<int, bool[]>();
 
         public TaggingContentRewriter(PageContents contents, HashSet<string> operatorsToSkip)
             : base(contents, operatorsToSkip)
@@ -39,6 +40,7 @@ namespace WebAlvetor.ABCpdf13.Operations
             {
                 IndentLevel--;
                 int pageOrXObjectID = StreamIDToPageOrXObjectID[oldID];
+                streamStates[oldID] = new bool[] { textMatrix, tagOpen };
             }
 
             if (newID != 0)
@@ -52,8 +54,8 @@ namespace WebAlvetor.ABCpdf13.Operations
                     pageOrXObjectID = newID;
                     StreamIDToPageOrXObjectID[newID] = pageOrXObjectID;
                 }
-                // Coming back to a stream reuses its builder; the text and tag state reset only
-                // when a builder is first made.
+                // Coming back to a stream reuses its builder and restores the text and tag state
+                // it had when it was left.
                 StringBuilders.TryGetValue(newID, out sb);
                 if (sb == null)
                 {
@@ -61,6 +63,15 @@ namespace WebAlvetor.ABCpdf13.Operations
                     StringBuilders[newID] = sb;
                     textMatrix = false;
                     tagOpen = false;
+                }
+                else
+                {
+                    bool[] state;
+                    if (streamStates.TryGetValue(newID, out state))
+                    {
+                        textMatrix = state[0];
+                        tagOpen = state[1];
+                    }
                 }
                 IndentLevel++;
             }

@@ -54,6 +54,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 		StringBuilder currentContent;
 		bool insideCm;
 		bool isMarked;
+		Dictionary<int, bool[]> streamFlags = new Dictionary<int, bool[]>();
 
 
 		//New stream ID
@@ -64,6 +65,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 			{
 				IndentLevel--;
 				int xsoid = StreamIDToPageOrXObjectID[oldID];
+				streamFlags[oldID] = new bool[] { insideCm, isMarked };
 			}
 			// Start new  ...
 			if (newID != 0)
@@ -81,10 +83,19 @@ namespace WebAlvetor.ABCpdf14.Operations
 				{
 					currentContent = new StringBuilder();
 					StringBuilders[newID] = currentContent;
-					// The marking state is reset only when a new builder is created; returning to
-					// a stream already seen keeps the flags from the last stream processed.
+					// The marking state is reset when a new builder is created; returning to a
+					// stream already seen restores the flags it had when it was left.
 					insideCm = false;
 					isMarked = false;
+				}
+				else
+				{
+					bool[] flags;
+					if (streamFlags.TryGetValue(newID, out flags))
+					{
+						insideCm = flags[0];
+						isMarked = flags[1];
+					}
 				}
 				IndentLevel++;
 			}
