@@ -545,9 +545,9 @@ namespace WebAlvetor.ABCpdf11.Operations
 
             if (IsColumn)
             {
-                // A column is ordered by ascending Top. Passing topToBottom as false reverses that
+                // A column is ordered by descending Top. Passing topToBottom as false reverses that
                 // order.
-                Kids.Sort((a, b) => { return a.Rect.Top.CompareTo(b.Rect.Top); });
+                Kids.Sort((a, b) => { return b.Rect.Top.CompareTo(a.Rect.Top); });
                 if (!topToBottom)
                 {
                     Kids.Reverse();

@@ -375,7 +375,7 @@ namespace WebAlvetor.ABCpdf12.Operations
             {
                 // Columns order kids by bottom edge and rows by left edge. Reversing gives the
                 // opposite reading direction.
-                Kids.Sort((a, b) => a.Rect.Bottom.CompareTo(b.Rect.Bottom));
+                Kids.Sort((a, b) => b.Rect.Bottom.CompareTo(a.Rect.Bottom));
                 if (!topToBottom)
                     Kids.Reverse();
             }

@@ -365,7 +365,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
 			}
 			if (IsColumn) {
 				// Sorting columns
-				Kids.Sort((TextBlock t, TextBlock u) => t.Rect.Top.CompareTo(u.Rect.Top));
+				Kids.Sort((TextBlock t, TextBlock u) => u.Rect.Top.CompareTo(t.Rect.Top));
 				if (!topToBottom) Kids.Reverse();
 			}
 			else {
