@@ -315,7 +315,7 @@ namespace WebAlvetor.ABCpdf11.Operations
           {
             // The colour space name comes from the parameters of the last scn in the non-stroking
             // state.
-            NameAtom csAtom = (NameAtom)OpAtom.GetParameter(currnsTokens, cs[cs.Count - 1].Item2);
+            NameAtom csAtom = OpAtom.GetParameter(currnsTokens, cs[cs.Count - 1].Item2) as NameAtom;
             if (csAtom != null)
             {
               Tuple<IndirectObject, Atom> xlatedCS = _drawTextOp.PageContents.GetResourceFromPage(PageID, StreamID, "ColorSpace", csAtom.Text);
