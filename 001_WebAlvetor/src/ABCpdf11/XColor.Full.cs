@@ -368,7 +368,7 @@ namespace WebAlvetor.ABCpdf11
 
 		/// <summary>
 		/// Writes the operands and then the operator into the array, starting at index. A name
-		/// operand, if present, goes first, before the numeric operands. Each device space checks
+		/// operand, if present, goes last, after the numeric operands. Each device space checks
 		/// its component count. The stroke flag chooses the stroking or non-stroking form of the
 		/// operator.
 		/// </summary>
@@ -391,7 +391,6 @@ namespace WebAlvetor.ABCpdf11
 					break;
 				case ColorOperatorType.ColorSpace:
 					op = stroke ? am.bkj(1512967913) : am.bkj(1512967911);
-					if (this.Name != null) array.Insert(index++, new NameAtom(this.Name));
 					break;
 				default:
 					throw new ArgumentException(am.bkj(1512981732));
@@ -402,6 +401,8 @@ namespace WebAlvetor.ABCpdf11
 			{
 				array.Insert(index++, new NumAtom(Components[i]));
 			}
+
+			if (ColorSpace == ColorOperatorType.ColorSpace && this.Name != null) array.Insert(index++, new NameAtom(this.Name));
 
 			// The operator goes after its operands, matching content stream order, where operators
 			// are postfix.
@@ -706,8 +707,12 @@ namespace WebAlvetor.ABCpdf11
 		public virtual void SetColor(XColor color)
 		{
 			// The other color is copied rather than shared, so later edits to either color do not
-			// affect the other. The old native color is replaced without calling Delete.
+			// affect the other. The old native color is deleted if this color owned it, and this
+			// color then owns the copy.
+			NColor old = this.mColor;
 			this.mColor = color.mColor.Clone();
+			if (this.mOwner == null && !old.IsNull) old.Delete();
+			this.mOwner = null;
 			GC.KeepAlive(this);
 			GC.KeepAlive(color);
 
@@ -1069,10 +1074,10 @@ namespace WebAlvetor.ABCpdf11
 			if (this.mColor != null)
 			{
 				// The count is grown before any values are written, because SetComponent rejects
-				// an index at or past the current count. SetComponentCount raises OnChanged(true),
-				// which rebuilds this list from native data. The loop below then rewrites the
+				// an index at or past the current count. The native count is set directly, so no
+				// refresh rebuilds this list. The loop below then rewrites the
 				// shifted tail, from index onward, with the values the list held at entry.
-				this.mColor.SetComponentCount(this.Count);
+				this.mColor.mColor.ComponentCount = this.Count;
 
 				for (int i = index; i < this.Count; ++i)
 				{
@@ -1103,7 +1108,7 @@ namespace WebAlvetor.ABCpdf11
 				// The count is shrunk first, and then every element after the removed slot is
 				// written again. Example: removing index 1 from [a,b,c] leaves [a,c]. The count
 				// becomes 2 and slot 1 receives c.
-				this.mColor.SetComponentCount(this.Count);
+				this.mColor.mColor.ComponentCount = this.Count;
 
 				for (int i = index; i < this.Count; ++i)
 				{
