@@ -261,10 +261,13 @@ namespace WebAlvetor.ABCpdf11 {
                 ++pos;
 				CryptMethodType eOne = (CryptMethodType) Enum.Parse(typeof(CryptMethodType), strs[pos++]);
 				CryptMethodType eTwo = (CryptMethodType) Enum.Parse(typeof(CryptMethodType), strs[pos++]);
-				// The crypt methods are set last and go through the same validation, so a string
-				// holding Default or two different non-Identity methods throws after the earlier
-				// fields are already applied.
-				SetCryptMethods(eOne, eTwo);
+				// The crypt methods are set last and go through the same validation. Both Default
+				// means they were never set explicitly, so they are left as they are. A single
+				// Default or two different non-Identity methods throws after the earlier fields
+				// are already applied.
+				if (eOne != CryptMethodType.Default || eTwo != CryptMethodType.Default) {
+					SetCryptMethods(eOne, eTwo);
+				}
 			}
 		}
 	}

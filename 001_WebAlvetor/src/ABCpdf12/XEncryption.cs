@@ -391,8 +391,10 @@ namespace WebAlvetor.ABCpdf12 {
 				CryptMethodType stringMethod = (CryptMethodType)Enum.Parse(typeof(CryptMethodType), fields[ii++]);
 				CryptMethodType streamMethod = (CryptMethodType)Enum.Parse(typeof(CryptMethodType), fields[ii++]);
 				// The two methods are applied together so the mixed-method rule in SetCryptMethods
-				// is checked once against the final pair.
-				SetCryptMethods(stringMethod, streamMethod);
+				// is checked once against the final pair. Both None means they were never set, so
+				// they are left as they are.
+				if (stringMethod != default(CryptMethodType) || streamMethod != default(CryptMethodType))
+					SetCryptMethods(stringMethod, streamMethod);
 			}
 		}
 

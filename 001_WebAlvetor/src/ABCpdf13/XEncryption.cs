@@ -231,10 +231,10 @@ namespace WebAlvetor.ABCpdf13{
                 // getter or a numeric string.
                 CryptMethodType stringMethod=(CryptMethodType)Enum.Parse(typeof(CryptMethodType),parts[index++]);
                 CryptMethodType streamMethod=(CryptMethodType)Enum.Parse(typeof(CryptMethodType),parts[index++]);
-                // This runs last and rejects None. A state whose crypt method reads as None, from
-                // a negative native value, is written as "None" and then throws here, after every
-                // other field has been applied.
-                this.SetCryptMethods(stringMethod,streamMethod);
+                // This runs last and rejects None. Both None means the crypt methods were never
+                // set, so they are left as they are; a single None throws here, after every other
+                // field has been applied.
+                if(stringMethod!=CryptMethodType.None||streamMethod!=CryptMethodType.None){this.SetCryptMethods(stringMethod,streamMethod);}
             }
         }
     }

@@ -347,9 +347,12 @@ public class XEncryption : IXEncryption, IDisposable {
 			CanPrintHi = Boolean.Parse(sa[i++]);
 			CryptMethodType stringValue = (CryptMethodType) Enum.Parse(typeof(CryptMethodType), sa[i++]);
 			CryptMethodType streamValue = (CryptMethodType) Enum.Parse(typeof(CryptMethodType), sa[i++]);
-			// Crypt methods go through the validating setter, so a default or mismatched pair
-			// throws after the earlier fields are already applied.
-			SetCryptMethods(stringValue, streamValue);
+			// Crypt methods go through the validating setter. Both None means they were never set,
+			// so they are left as they are; a single None or a mismatched pair throws after the
+			// earlier fields are already applied.
+			if (stringValue != default(CryptMethodType) || streamValue != default(CryptMethodType)) {
+				SetCryptMethods(stringValue, streamValue);
+			}
 		}
 	}
 }
