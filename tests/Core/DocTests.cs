@@ -173,5 +173,15 @@ namespace WebAlvetor.Tests
 			Assert.Equal("P1", Assert.IsType<WebAlvetor.ABCpdf14.Atoms.NameAtom>(array[2]).Text);
 			Assert.Equal(0.5, Assert.IsType<WebAlvetor.ABCpdf14.Atoms.NumAtom>(array[1]).Real);
 		}
+
+		[Fact]
+		public void ClonedReadOptionsKeepTheirSettings()
+		{
+			XReadOptions options = new XReadOptions { ShrinkToFit = false, OpenPortfolios = false, DotsPerInch = 300 };
+			XReadOptions clone = options.Clone();
+			Assert.False(clone.ShrinkToFit);
+			Assert.False(clone.OpenPortfolios);
+			Assert.Equal(300, clone.DotsPerInch);
+		}
 	}
 }

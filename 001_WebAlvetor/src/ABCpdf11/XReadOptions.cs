@@ -667,8 +667,13 @@ namespace WebAlvetor.ABCpdf11 {
 						throw WebAlvetor.ABCpdf14.PDFException.Create("ABCPDF_INT_REG_301");
 					if (this.fileExtension == null)
 						throw WebAlvetor.ABCpdf14.PDFException.Create("Can't infer the file type for XPS conversion.");
-					using (var temp = WebAlvetor.ABCpdf14.Internal.TempFile.FromData(this.fileExtension, data))
+					using (var temp = WebAlvetor.ABCpdf14.Internal.TempFile.FromData(this.fileExtension, data)) {
 						image = this.NewXpsAnyImage(temp.Path);
+						if (image.mReadPath == temp.Path) {
+							image.mReadPath = temp.Detach();
+							image.mOwnPath = true;
+						}
+					}
 				}
 				break;
 			case ReadModuleType.MSOffice:
@@ -1773,6 +1778,9 @@ namespace WebAlvetor.ABCpdf11 {
 			object2.readModule = this.readModule;
 			object2.skipRevisions = this.skipRevisions;
 			object2.timeout = this.timeout;
+			object2.shrinkToFit = this.shrinkToFit;
+			object2.openPortfolios = this.openPortfolios;
+			object2.dotsPerInch = this.dotsPerInch;
 			return object2;
 		}
 		private sealed partial class XpsPageFilter {

@@ -898,6 +898,11 @@ namespace WebAlvetor.ABCpdf14 {
 
           using (TempFile tf = TempFile.FromData(fileExtension, data)) {
             ret = _ReadConvertedImage(tf.Path);
+            // An XPS extension reads the temporary file itself, which the image then owns.
+            if (ret.mReadPath == tf.Path) {
+              ret.mReadPath = tf.Detach();
+              ret.mOwnPath = true;
+            }
           }
 
           break;
@@ -2608,6 +2613,9 @@ namespace WebAlvetor.ABCpdf14 {
       ret.readModule = this.readModule;
       ret.skipRevisions = this.skipRevisions;
       ret.timeout = this.timeout;
+      ret.shrinkToFit = this.shrinkToFit;
+      ret.openPortfolios = this.openPortfolios;
+      ret.dotsPerInch = this.dotsPerInch;
 
       return ret;
     }
