@@ -419,5 +419,15 @@ namespace WebAlvetor.Tests
 				Assert.True(spec.Volatile);
 			}
 		}
+		public void ALinkWithoutAnAppearanceIsNotMarkedDeprecated()
+		{
+			using (Doc doc = new Doc())
+			{
+				IndirectObject obj = IndirectObject.FromString("<</Type/Annot/Subtype/Link/Rect [0 0 10 20]>>");
+				doc.ObjectSoup.Add(obj);
+
+				Assert.Equal(PDFVersion.PDF12, new AnnotationElement(obj).GetEntryVersion("AP"));
+			}
+		}
 	}
 }

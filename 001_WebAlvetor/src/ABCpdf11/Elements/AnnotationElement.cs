@@ -361,7 +361,7 @@ namespace WebAlvetor.ABCpdf11.Elements
         
         /// <summary>
         /// Reports the version for "AP" as deprecated under PDF 2.0 only when the annotation has no
-        /// appearance dictionary, is not FreeText, Square or Circle, and has a rectangle with
+        /// appearance dictionary, is not Popup, Link or Projection, and has a rectangle with
         /// non-zero width and height. Rect elements are compared by their encoded form, so values
         /// such as 0 and 0.0 that encode the same count as a zero-size rectangle. A missing Rect
         /// returns the plain version, with no deprecation flag.
@@ -370,7 +370,7 @@ namespace WebAlvetor.ABCpdf11.Elements
         {
             if ( EntryAP != null) return version;
             string subtype = EntrySubtype;
-            if ( subtype == "FreeText" || subtype == "Square" || subtype == "Circle" ) return version;
+            if ( subtype == "Popup" || subtype == "Link" || subtype == "Projection" ) return version;
             RectangleElement entryRect = EntryRect;
             if ( entryRect == null ||
                 NumAtom.Encode(entryRect.Elements[0]) == NumAtom.Encode(entryRect.Elements[2]) ||

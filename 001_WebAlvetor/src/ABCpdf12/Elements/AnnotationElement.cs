@@ -368,7 +368,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				return a;
 			}
 			string entrySubtype = this.EntrySubtype;
-			if (entrySubtype == "Circle" || entrySubtype == "Square" || entrySubtype == "Text")
+			if (entrySubtype == "Popup" || entrySubtype == "Link" || entrySubtype == "Projection")
 			{
 				return a;
 			}
@@ -378,8 +378,8 @@ namespace WebAlvetor.ABCpdf12.Elements
 			// equal. Example: [0 0 10 20] gets the flag, [5 0 5 20] does not.
 			if (entryRect != null && NumAtom.Encode(entryRect.Elements[0]) != NumAtom.Encode(entryRect.Elements[2]) && NumAtom.Encode(entryRect.Elements[1]) != NumAtom.Encode(entryRect.Elements[3]))
 			{
-				// A visible annotation with no appearance stream and a subtype other than Circle,
-				// Square or Text is marked as deprecated under PDF 2.0 on top of the base version.
+				// A visible annotation with no appearance stream and a subtype other than Popup,
+				// Link or Projection is marked as deprecated under PDF 2.0 on top of the base version.
 				return a | PDFVersion.PDF20Deprecated;
 			}
 			return a;

@@ -610,7 +610,7 @@ public class AnnotationElement : Element
 
 	/// <summary>
 	/// Returns the version passed in, with PDF20Deprecated added only when there is no AP entry,
-	/// the subtype is not Ink, Line or Popup, and Rect has a non-zero width and height. For
+	/// the subtype is not Popup, Link or Projection, and Rect has a non-zero width and height. For
 	/// example, Rect [10 20 10 50] has zero width, so the result stays PDF12.
 	/// </summary>
 	private PDFVersion GetAppearanceVersion(PDFVersion a)
@@ -618,7 +618,7 @@ public class AnnotationElement : Element
 		if (EntryAP != null)
 			return a;
 		var subtype = this.EntrySubtype;
-		if (subtype == "Ink" || subtype == "Line" || subtype == "Popup")
+		if (subtype == "Popup" || subtype == "Link" || subtype == "Projection")
 			return a;
 		var rect = this.EntryRect;
 		// Corners are compared by their encoded number text, so two values that encode the same
