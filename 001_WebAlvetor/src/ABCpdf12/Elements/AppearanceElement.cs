@@ -207,7 +207,7 @@ namespace WebAlvetor.ABCpdf12.Elements {
 					// lookup runs again on every later read.
 					if (!(obj is DictAtom)) {
 						mEntryN = null;
-					} else if (((DictAtom)obj).Contains("Resources")) {
+					} else if (((DictAtom)obj).Contains("BBox")) {
 						mEntryN = GetElement<FormXObjectElement>("N", true, ElementFactories.AutodetectFactory);
 					} else {
 						mEntryN = GetDictElement<FormXObjectElement>("N", true, ElementFactories.AutodetectFactory);
@@ -249,7 +249,7 @@ namespace WebAlvetor.ABCpdf12.Elements {
 
 					if (!(obj is DictAtom)) {
 						mEntryR = null;
-					} else if (((DictAtom)obj).Contains("Resources")) {
+					} else if (((DictAtom)obj).Contains("BBox")) {
 						mEntryR = GetElement<FormXObjectElement>("R", true, ElementFactories.AutodetectFactory);
 					} else {
 						mEntryR = GetDictElement<FormXObjectElement>("R", true, ElementFactories.AutodetectFactory);
@@ -287,7 +287,7 @@ namespace WebAlvetor.ABCpdf12.Elements {
 
 					if (!(obj is DictAtom)) {
 						mEntryD = null;
-					} else if (((DictAtom)obj).Contains("Resources")) {
+					} else if (((DictAtom)obj).Contains("BBox")) {
 						mEntryD = GetElement<FormXObjectElement>("D", true, ElementFactories.AutodetectFactory);
 					} else {
 						mEntryD = GetDictElement<FormXObjectElement>("D", true, ElementFactories.AutodetectFactory);
