@@ -77,10 +77,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{ 
 			base.GetRequiredEntries(entries);
-			// These four keys are added to the entries this element requires in output. They are
-			// the keys of EntrySignaturePolicyOID, EntrySignaturePolicyHashValue,
-			// EntrySignaturePolicyHashAlgorithm and EntrySignaturePolicyCommitmentType.
-			entries.AddRange(new string[]{am.bkj(1512992299),am.bkj(1512992304),am.bkj(1512992275),am.bkj(1512992758)});
+			// The signature policy entries (EntrySignaturePolicyOID, EntrySignaturePolicyHashValue,
+			// EntrySignaturePolicyHashAlgorithm and EntrySignaturePolicyCommitmentType) are
+			// optional, so nothing is added here.
 		}
 
 		/// <summary>

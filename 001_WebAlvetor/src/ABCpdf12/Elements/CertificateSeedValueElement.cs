@@ -6,8 +6,8 @@ using WebAlvetor.ABCpdf12.Objects;
 #pragma warning disable 1591
 namespace WebAlvetor.ABCpdf12.Elements {
 /// <summary>
-/// The required list adds four keys to whatever the base requires; validation and creation of
-/// required entries depend on these being listed here.
+/// The required list is whatever the base requires; validation and creation of required entries
+/// depend on the entries being listed there.
 /// </summary>
 public class CertificateSeedValueElement : Element {
 #region uiproperties
@@ -22,10 +22,9 @@ public class CertificateSeedValueElement : Element {
     #endregion construction/destruction
     #region entries
     /// <summary>
-    /// Entries added here are appended after the base list, so duplicates from the base are not
-    /// filtered.
+    /// The signature policy entries are optional, so nothing is added after the base list.
     /// </summary>
-    internal override void GetRequiredEntries(List<string> entries) { base.GetRequiredEntries(entries); entries.AddRange(new[] { am.bkj(1512992299), am.bkj(1512992304), am.bkj(1512992275), am.bkj(1512992758) }); }
+    internal override void GetRequiredEntries(List<string> entries) { base.GetRequiredEntries(entries); }
     /// <summary>
     /// Keys of equal length are told apart by first character before Equals, so two seven-character
     /// keys map to different versions, one to PDF10 and one to PDF17.

@@ -61,10 +61,8 @@ namespace WebAlvetor.ABCpdf13.Elements
         /// </summary>
         internal override void GetRequiredEntries(List<string> entries)
         {
-            // Base requirements come first, then the four signature policy entries are appended to
-            // the required list.
+            // The signature policy entries are optional, so only the base requirements apply.
             base.GetRequiredEntries(entries);
-            entries.AddRange(new string[] { am.bkj(1512992299), am.bkj(1512992304), am.bkj(1512992275), am.bkj(1512992758) });
         }
 
         /// <summary>

@@ -63,18 +63,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 		}
 
 		/// <summary>
-		/// The four signature policy entries are added after whatever the base class requires.
+		/// The signature policy entries are optional, so nothing is added after whatever the base
+		/// class requires.
 		/// </summary>
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new string[]
-			{
-				Entries.SignaturePolicyOID,
-				Entries.SignaturePolicyHashValue,
-				Entries.SignaturePolicyHashAlgorithm,
-				Entries.SignaturePolicyCommitmentType
-			});
 		}
 
 		/// <summary>
