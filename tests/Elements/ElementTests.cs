@@ -429,5 +429,26 @@ namespace WebAlvetor.Tests
 				Assert.Equal(PDFVersion.PDF12, new AnnotationElement(obj).GetEntryVersion("AP"));
 			}
 		}
+
+		[Fact]
+		public void AComboBoxKeepsItsSelectionApartFromItsValue()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				XRect rect = new XRect();
+				rect.String = "100 100 300 120";
+				// Made as XForm.AddChoiceField makes it, unnamed: a named field needs the form's
+				// AcroForm, which is made from hidden object text (README).
+				ChoiceFieldAnnotation annot = new ChoiceFieldAnnotation(doc, rect);
+				Field field = Field.Create(annot.ID, annot.Soup);
+				field.SetOptions(new[] { "One", "Two" }, new[] { 1 });
+
+				Atom dict = doc.ObjectSoup[field.ID].Atom;
+				ArrayAtom selection = Assert.IsType<ArrayAtom>(Atom.GetItem(dict, "I"));
+				Assert.Equal(1, ((NumAtom)selection[0]).Num);
+				Assert.Null(Atom.GetItem(dict, "V"));
+			}
+		}
 	}
 }

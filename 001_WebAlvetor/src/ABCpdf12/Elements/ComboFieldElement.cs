@@ -73,9 +73,9 @@ namespace WebAlvetor.ABCpdf12.Elements
                 // TI is read only so a non-integer value is caught by the getter; its range is not
                 // checked.
                 int? ival = EntryTI;
-                validation.Start("V");
-                // The V entry is validated as an array of numbers through EntryI, which reads key
-                // V, not I.
+                validation.Start("I");
+                // The I entry is validated as an array of numbers through EntryI, which reads key
+                // I.
                 IList<int> vals = EntryI;
                 if (vals != null)
                 {
@@ -104,14 +104,14 @@ namespace WebAlvetor.ABCpdf12.Elements
             {
                 if (mEntryI == null)
                 {
-                    // Passing false rather than true as the sort element does changes how V is
+                    // Passing false rather than true as the sort element does changes how I is
                     // fetched; the cached wrapper must be cleared by ClearCache when the
                     // dictionary changes.
-                    mEntryI = GetAtomicArrayElement<int>("V", false, AtomicTypes.Numbers);
+                    mEntryI = GetAtomicArrayElement<int>("I", false, AtomicTypes.Numbers);
                 }
                 return mEntryI;
             }
-            set { mEntryI = SetAtomicArrayElement<int>("V", AtomicTypes.Numbers, mEntryI, value); }
+            set { mEntryI = SetAtomicArrayElement<int>("I", AtomicTypes.Numbers, mEntryI, value); }
         }
         public override void ClearCache()
         {

@@ -13,7 +13,7 @@ namespace WebAlvetor.ABCpdf14.Elements
     public class ComboFieldElement : FieldElement
     {
         /// <summary>
-        /// Cached wrapper over the number array kept in V, reached through EntryI.
+        /// Cached wrapper over the number array kept in I, reached through EntryI.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         protected AtomicArrayElement<int> mEntryI;
@@ -78,9 +78,9 @@ namespace WebAlvetor.ABCpdf14.Elements
                 validation.Start(@"TI");
                 // Read only so that a non-integer TI can be reported.
                 _ = this.EntryTI;
-                validation.Start(@"V");
-                // The indices come from the V entry, so the problems found here are reported under
-                // V.
+                validation.Start(@"I");
+                // The indices come from the I entry, so the problems found here are reported under
+                // I.
                 System.Collections.Generic.IList<int> indices = this.EntryI;
                 if (indices != null)
                 {
@@ -125,21 +125,21 @@ namespace WebAlvetor.ABCpdf14.Elements
         {
             get
             {
-                // Reads V as an array of numbers, cached until ClearCache; the false argument
+                // Reads I as an array of numbers, cached until ClearCache; the false argument
                 // differs from the true used for the collection sort arrays.
                 if (this.mEntryI == null)
-                    this.mEntryI = this.GetAtomicArrayElement<int>(@"V", false, AtomicTypes.Numbers);
+                    this.mEntryI = this.GetAtomicArrayElement<int>(@"I", false, AtomicTypes.Numbers);
                 return this.mEntryI;
             }
             set
             {
-                this.mEntryI = this.SetAtomicArrayElement<int>(@"V", AtomicTypes.Numbers, this.mEntryI, value);
+                this.mEntryI = this.SetAtomicArrayElement<int>(@"I", AtomicTypes.Numbers, this.mEntryI, value);
             }
         }
         public override void ClearCache()
         {
             base.ClearCache();
-            // Drops the cached indices so they are rebuilt from the current V entry.
+            // Drops the cached indices so they are rebuilt from the current I entry.
             this.mEntryI = null;
         }
     }
