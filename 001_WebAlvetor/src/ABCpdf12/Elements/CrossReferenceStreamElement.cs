@@ -221,7 +221,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					// a failure cannot leave it set.
 					try {
 						mEntryIndex.ValidationContext = ValidationContext;
-						int start = 0;
+						int start = -1;
 						for (int k = 0; k < count; k += 2) {
 							int iStart = vIndex[k];
 							int iSize = vIndex[k + 1];
