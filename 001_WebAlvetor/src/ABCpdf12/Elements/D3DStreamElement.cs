@@ -73,14 +73,14 @@ internal override void GetRequiredEntries(List<string> entries)
 public override PDFVersion GetEntryVersion(string entry)
 {
     PDFVersion version = base.GetEntryVersion(entry);
-    // A non-PDF10 answer from the base or stream entries wins, so the switch below only settles
-    // names they leave at PDF10.
-    if (version != PDFVersion.PDF10) return version;
+    // A known, non-PDF10 answer from the base or stream entries wins, so the switch below only settles
+    // names they leave at PDF10 or None.
+    if (version != PDFVersion.PDF10 && version != PDFVersion.None) return version;
     StreamElement streamElement = StreamElement;
     if (streamElement != null)
     {
         version = streamElement.GetEntryVersion(entry);
-        if (version != PDFVersion.PDF10) return version;
+        if (version != PDFVersion.PDF10 && version != PDFVersion.None) return version;
     }
     switch (entry)
     {
@@ -130,8 +130,8 @@ public override void Validate(Validation validation)
         var entryType = EntryType;
         switch (entryType)
         {
-            case "3DView" when (entryType == XSTR.S(EntryNameStrings.Name_3DView)):
-            // A missing /Type is allowed; only a present value other than 3DView is reported.
+            case "3D":
+            // A missing /Type is allowed; only a present value other than 3D is reported.
             case var _ when (entryType == null):
             {
                 break;

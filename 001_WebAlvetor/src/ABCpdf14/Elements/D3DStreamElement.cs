@@ -129,8 +129,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
 				validation.Start("Type");
 				String vType = EntryType;
 				switch(vType) {
-				case "3DView" : break;
-				// An absent Type is allowed; only a present value other than 3DView is reported.
+				case "3D" : break;
+				// An absent Type is allowed; only a present value other than 3D is reported.
 				default: if(vType!=null) validation.ReportIncorrectEntryValue(vType); break;
 				}
 
