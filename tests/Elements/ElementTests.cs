@@ -450,5 +450,19 @@ namespace WebAlvetor.Tests
 				Assert.Null(Atom.GetItem(dict, "V"));
 			}
 		}
+
+		[Fact]
+		public void AFitRDestinationHasItsFourParameters()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				PageObjectElement page = FirstPage(doc);
+				DestinationElement destination = new DestinationElement(page, CreationOptions.Direct);
+				destination.SetTarget(page, DestinationType.FitR);
+
+				Assert.Equal(6, destination.ArrayAtom.Count);
+			}
+		}
 	}
 }

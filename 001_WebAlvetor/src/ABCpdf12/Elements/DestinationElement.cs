@@ -61,13 +61,13 @@ namespace WebAlvetor.ABCpdf12.Elements {
 			ArrayAtom.Add(pageatom);
 			ArrayAtom.Add(new NameAtom(type.ToString()));
 			switch (type) {
-				// XYZ and FitR both get three zeros here, so FitR gets one fewer parameter than
-				// the four properties can hold.
+				// XYZ gets three zeros and FitR gets four, one for each of its parameters.
 				case DestinationType.XYZ:
 				case DestinationType.FitR:
 					ArrayAtom.Add(new NumAtom(0));
 					ArrayAtom.Add(new NumAtom(0));
 					ArrayAtom.Add(new NumAtom(0));
+					if (type == DestinationType.FitR) ArrayAtom.Add(new NumAtom(0));
 					break;
 				// These types take a single coordinate, written as zero.
 				case DestinationType.FitH:

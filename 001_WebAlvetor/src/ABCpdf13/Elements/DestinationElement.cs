@@ -93,13 +93,14 @@ namespace WebAlvetor.ABCpdf13.Elements {
 			ArrayAtom.Add(pageAtom);
 			ArrayAtom.Add(new NameAtom(type.ToString()));
 			switch (type) {
-				// XYZ and FitR get three zero parameters and the single-side fits get one, while
+				// XYZ gets three zero parameters, FitR four, and the single-side fits get one, while
 				// Fit and FitB get none.
 				case DestinationType.XYZ:
 				case DestinationType.FitR:
 					ArrayAtom.Add(new NumAtom(0));
 					ArrayAtom.Add(new NumAtom(0));
 					ArrayAtom.Add(new NumAtom(0));
+					if (type == DestinationType.FitR) ArrayAtom.Add(new NumAtom(0));
 					break;
 				case DestinationType.FitH:
 				case DestinationType.FitV:

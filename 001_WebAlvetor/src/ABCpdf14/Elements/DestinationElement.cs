@@ -197,12 +197,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 			switch(type) 
 			{
 				// Three zero parameters follow, e.g. XYZ gives [ref /XYZ 0 0 0], five items in
-				// all.
+				// all; FitR gets a fourth, one for each of its parameters.
 				case DestinationType.XYZ:
 				case DestinationType.FitR:
 					ArrayAtom.Add(new NumAtom(0));
 					ArrayAtom.Add(new NumAtom(0));
 					ArrayAtom.Add(new NumAtom(0));
+					if(type == DestinationType.FitR) ArrayAtom.Add(new NumAtom(0));
 					break;
 				// One zero parameter follows, e.g. FitH gives [ref /FitH 0]; Fit and FitB get no
 				// parameters.
