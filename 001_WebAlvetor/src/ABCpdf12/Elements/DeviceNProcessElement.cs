@@ -49,8 +49,8 @@ namespace WebAlvetor.ABCpdf12.Elements {
 		public override PDFVersion GetEntryVersion(string entry) {
 			var result = base.GetEntryVersion(entry);
 			// Base version wins when it is higher than PDF10; both entries here need only PDF10,
-			// so any other version comes from the base class.
-			if (result != PDFVersion.PDF10) return result;
+			// so any other version except None comes from the base class.
+			if (result != PDFVersion.PDF10 && result != PDFVersion.None) return result;
 			if (entry == am.bkj(1512977562)) { result = PDFVersion.PDF10; }
 			else if (entry == am.bkj(1513011398)) { result = PDFVersion.PDF10; }
 			return result;
