@@ -457,11 +457,10 @@ namespace WebAlvetor.ABCpdf12.Elements
 			NameAtom nameAtom = a as NameAtom;
 			if (nameAtom == null)
 			{
-				if (ValidationContext != null)
+				// A null array slot, or one whose reference does not resolve, is not a type error
+				// and gives null without a report.
+				if (ValidationContext != null && a != null)
 				{
-					// A null array slot, or one whose reference does not resolve, reaches the type
-					// report with a null atom, so this report needs a resolvable non-name value to
-					// run.
 					ValidationContext.ReportIncorrectItemType(typeof(NameAtom).Name, a.GetType().Name, a);
 				}
 				return null;
@@ -537,7 +536,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 			NumAtom numAtom = a as NumAtom;
 			if (numAtom == null)
 			{
-				if (ValidationContext != null)
+				if (ValidationContext != null && a != null)
 				{
 					ValidationContext.ReportIncorrectItemType(typeof(NumAtom).Name, a.GetType().Name, a);
 				}
@@ -610,7 +609,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 			NumAtom numAtom = a as NumAtom;
 			if (numAtom == null)
 			{
-				if (ValidationContext != null)
+				if (ValidationContext != null && a != null)
 				{
 					ValidationContext.ReportIncorrectItemType(typeof(NumAtom).Name, a.GetType().Name, a);
 				}
