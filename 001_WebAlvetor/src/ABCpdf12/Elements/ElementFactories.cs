@@ -425,7 +425,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 
 		/// <summary>
 		/// Returns a typed field only for a terminal field. That is a field with no Kids, or whose
-		/// Kids are all Widget annotations with no Parent entry of their own. FT and Ff are
+		/// Kids are all Widget annotations with no partial name T of their own. FT and Ff are
 		/// inherited, so they are looked up up the Parent chain.
 		/// </summary>
 		internal static FieldElement LeafFieldFromAtom(Atom atom, IndirectObject host, object reference)
@@ -446,9 +446,9 @@ namespace WebAlvetor.ABCpdf12.Elements
 						if (kid == null) throw new ArgumentException("Unexpected type found in Kids array.");
 						NameAtom subtype = host.Resolve(kid["Subtype"]) as NameAtom;
 						IndirectObject parent = host.ResolveObj(kid["Parent"]);
-						bool hasSubtype = subtype != null && subtype.Text == "Widget", hasParent = parent != null;
-						// A kid that is not a widget, or that has its own Parent, is a child
-						// field, so this field is not a leaf.
+						bool hasSubtype = subtype != null && subtype.Text == "Widget", hasParent = parent != null && host.Resolve(kid["T"]) != null;
+						// A kid that is not a widget, or that has its own Parent and partial name,
+						// is a child field, so this field is not a leaf.
 						if (!hasSubtype || hasParent)
 						{
 							ok = false;
