@@ -151,9 +151,9 @@ public override void Validate(Validation validation) { try {
 	ValidationContext = validation;
 	// Required. The type of the dictionary
 	validation.Start("Type"); var valType = this.EntryType; if (valType == null) validation.ReportMissingRequiredEntry();
-		// The dictionary type must be exactly OBJR. A missing value has already been reported
+		// The dictionary type must be exactly MCR. A missing value has already been reported
 		// once, so null is excluded here to avoid a second report.
-		if (valType != "OBJR" && valType != null)
+		if (valType != "MCR" && valType != null)
 			validation.ReportIncorrectEntryValue(valType);
 	// Optional. The page on which the marked content is drawn
 	validation.Start("Pg"); var valPg = this.EntryPg;
