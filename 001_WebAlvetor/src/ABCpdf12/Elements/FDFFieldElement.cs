@@ -106,8 +106,8 @@ namespace WebAlvetor.ABCpdf12.Elements
 		{
 			base.GetRequiredEntries(entries);
 			// These entries are appended after whatever the base class requires. Validate reports
-			// the same two when they are missing.
-			entries.AddRange(new string[] { "T", "Opt" });
+			// the same entry when it is missing.
+			entries.AddRange(new string[] { "T" });
 		}
 		/// <exclude />
 		public override PDFVersion GetEntryVersion(string entry)
@@ -259,7 +259,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					}
 				}
 				validation.Start("T");
-				// T and Opt are the two entries that GetRequiredEntries adds, so each is reported
+				// T is the entry that GetRequiredEntries adds, so it is reported
 				// when absent.
 				if(this.EntryT == null) validation.ReportMissingRequiredEntry();
 				validation.Start("V");
@@ -304,7 +304,6 @@ namespace WebAlvetor.ABCpdf12.Elements
 				if (EntryIFa != null) EntryIFa.Validate(validation);
 				validation.Start("Opt");
 				ArrayElement<Element> EntryOpta = this.EntryOpt;
-				if(EntryOpta == null) validation.ReportMissingRequiredEntry();
 				if (EntryOpta != null)
 				{
 					int EntryOpta_count = EntryOpta.Count;
