@@ -123,9 +123,9 @@ namespace WebAlvetor.ABCpdf12.Elements
 				{
                     string val = EntryType;
 					// A missing Type is reported as missing; a present one must equal
-					// PrintPageRange.
+					// FixedPrint.
 					if (val == null) validation.ReportMissingRequiredEntry();
-					if (val != AtomicStrings.PrintPageRange && val != null) 
+					if (val != "FixedPrint" && val != null) 
 						validation.ReportIncorrectEntryValue(val);
 				}
 
