@@ -1100,9 +1100,8 @@ mEntryTR = SetElement<Element>(am.bkj(1513007404), false, ElementFactories.Autod
 }
 else if (value is FunctionElement)
 {
-// The value is cast with as to ArrayElement<FunctionElement>, so a lone FunctionElement reaches
-// SetArrayElement as null.
-mEntryTR = SetArrayElement<FunctionElement>(am.bkj(1513007404), false, true, false, ElementFactories.AutodetectFactory, value as ArrayElement<FunctionElement>);
+// A lone FunctionElement is stored directly as a single function.
+mEntryTR = SetElement<FunctionElement>(am.bkj(1513007404), false, ElementFactories.AutodetectFactory, value as FunctionElement);
 }
 else if (value != null)
 {
@@ -1150,7 +1149,7 @@ mEntryTR2 = SetElement<Element>(am.bkj(1513008866), false, ElementFactories.Auto
 }
 else if (value is FunctionElement)
 {
-mEntryTR2 = SetArrayElement<FunctionElement>(am.bkj(1513008866), false, true, false, ElementFactories.AutodetectFactory, value as ArrayElement<FunctionElement>);
+mEntryTR2 = SetElement<FunctionElement>(am.bkj(1513008866), false, ElementFactories.AutodetectFactory, value as FunctionElement);
 }
 else if (value != null)
 {
