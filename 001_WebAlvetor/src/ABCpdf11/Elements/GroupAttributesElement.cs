@@ -47,7 +47,6 @@ public class GroupAttributesElement : Element {
 		base.GetRequiredEntries(entries);
 		entries.AddRange(new string[] {
 			am.bkj(1512988249),
-			am.bkj(1512966154),
 		});
 	}
 

@@ -114,7 +114,6 @@ namespace WebAlvetor.ABCpdf12.Elements
             entries.AddRange(new string[]
             {
                 am.bkj(1512988249), // S
-                am.bkj(1512966154), // CS
             });
         }
 

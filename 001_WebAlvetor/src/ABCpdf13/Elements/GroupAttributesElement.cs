@@ -81,7 +81,7 @@ public class GroupAttributesElement : Element
 	internal override void GetRequiredEntries(List<string> entries)
 	{
 		base.GetRequiredEntries(entries);
-		entries.AddRange(new string[] { am.bkj(1512988249), am.bkj(1512966154) });
+		entries.AddRange(new string[] { am.bkj(1512988249) });
 	}
 
 	public override PDFVersion GetEntryVersion(string entry)

@@ -76,8 +76,8 @@ namespace WebAlvetor.ABCpdf14.Elements
         internal override void GetRequiredEntries(List<string> entries)
         {
             base.GetRequiredEntries(entries);
-            // The two keys added here are the ones read by EntryS and EntryCS.
-            entries.AddRange(new string[] { am.bkj(1512988249), am.bkj(1512966154) });
+            // The key added here is the one read by EntryS; CS is optional.
+            entries.AddRange(new string[] { am.bkj(1512988249) });
         }
 
         public override PDFVersion GetEntryVersion(string entry)
