@@ -349,8 +349,8 @@ public class ImageXObjectElement : XObjectElement
 			// The stream's compression decides which BitsPerComponent values are legal, so it is
 			// read before the checks.
 			CompressionType compression = (StreamElement.Object as StreamObject).Compression;
-			// BitsPerComponent may be left out only when a Mask is present or the data is JPX.
-			if(bitsPerComponent == null && mask == null && compression != CompressionType.Jpx) validation.ReportMissingRequiredEntry();
+			// BitsPerComponent may be left out only when ImageMask is true or the data is JPX.
+			if(bitsPerComponent == null && imageMask != true && compression != CompressionType.Jpx) validation.ReportMissingRequiredEntry();
 
 			switch(compression)
 			{
@@ -364,11 +364,11 @@ public class ImageXObjectElement : XObjectElement
 				}
 				default:
 				{
-					if(mask != null)
+					if(imageMask == true)
 					{
-						// With any other compression, a present Mask also requires 1 bit per
+						// With any other compression, an ImageMask image also requires 1 bit per
 						// component.
-						if(bitsPerComponent != 1) validation.ReportIncorrectEntryValue(bitsPerComponent.GetValueOrDefault().ToString());
+						if(bitsPerComponent != null && bitsPerComponent != 1) validation.ReportIncorrectEntryValue(bitsPerComponent.GetValueOrDefault().ToString());
 					}
 					break;
 				}

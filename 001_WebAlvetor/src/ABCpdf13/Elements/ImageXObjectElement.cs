@@ -154,6 +154,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 				ValidationContext = validation;
 				//
 				Element mask = null;
+				bool? imageMask = null;
 				//
                 validation.Start(am.bkj(1512964490)); // Subtype
 				{
@@ -199,7 +200,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 				//
 				validation.Start(am.bkj(1512975215)); // ImageMask
 				{
-					bool? b = EntryImageMask;
+					bool? b = imageMask = EntryImageMask;
 				}
 				//
 				validation.Start(am.bkj(1512975231)); // Mask
@@ -374,7 +375,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 					// object fails here and ends in ReportException.
 					CompressionType compression = (this.StreamElement.Object as StreamObject).Compression;
 					//
-					if (!bits.HasValue && mask == null && compression != CompressionType.Jpx) validation.ReportMissingRequiredEntry();
+					if (!bits.HasValue && imageMask != true && compression != CompressionType.Jpx) validation.ReportMissingRequiredEntry();
 					//
 					switch (compression)
 					{
@@ -385,9 +386,9 @@ namespace WebAlvetor.ABCpdf13.Elements
 							if (bits.GetValueOrDefault() != 1) validation.ReportIncorrectEntryValue(bits.GetValueOrDefault().ToString());
 							break;
 						default:
-							// For other compressions, a value other than 1 is flagged only when
-							// Mask was found.
-							if (mask == null) break;
+							// For other compressions, a present value other than 1 is flagged only
+							// when ImageMask is true.
+							if (imageMask != true || !bits.HasValue) break;
 							//
 							if (bits.GetValueOrDefault() != 1) validation.ReportIncorrectEntryValue(bits.GetValueOrDefault().ToString());
 							break;

@@ -353,9 +353,9 @@ namespace WebAlvetor.ABCpdf14.Elements
                     validation.ReportIncorrectEntryValue(intent);
                 }
                 validation.Start(am.bkj(1512975215));
-                // The read is kept only for its side effect: the getter may report a wrongly typed
-                // value through the active context.
-                _ = this.EntryImageMask;
+                // The getter may report a wrongly typed value through the active context; the
+                // value decides below whether BitsPerComponent may be left out.
+                bool? imageMask = this.EntryImageMask;
                 validation.Start(am.bkj(1512975231));
                 Element mask = this.EntryMask;
                 // Mask may hold either a number array or an image stream, so only the array form
@@ -502,19 +502,19 @@ namespace WebAlvetor.ABCpdf14.Elements
                 // Assumes that StreamElement wraps a StreamObject. Any other object gives null
                 // here, and the exception that follows is caught and reported below.
                 WebAlvetor.ABCpdf14.Objects.CompressionType compression = (this.StreamElement.Object as WebAlvetor.ABCpdf14.Objects.StreamObject).Compression;
-                // BitsPerComponent may be left out only when a Mask is present or the data is
+                // BitsPerComponent may be left out only when ImageMask is true or the data is
                 // JPX-compressed.
                 if (((bitsPerComponent == null)
-                            && ((mask == null)
+                            && ((imageMask != true)
                             && (compression != WebAlvetor.ABCpdf14.Objects.CompressionType.Jpx))))
                 {
                     validation.ReportMissingRequiredEntry();
                 }
-                // For CCITT, JBIG2 or masked images the only valid depth is 1. A missing value
-                // counts as 0, so it is reported as "0".
+                // For CCITT, JBIG2 or ImageMask images the only valid depth is 1. A missing value
+                // counts as 0 for CCITT and JBIG2, so it is reported as "0".
                 if (((compression == WebAlvetor.ABCpdf14.Objects.CompressionType.Ccitt)
                             || ((compression == WebAlvetor.ABCpdf14.Objects.CompressionType.Jbig2)
-                            || (mask != null))))
+                            || ((imageMask == true) && (bitsPerComponent != null)))))
                 {
                     if (((bitsPerComponent ?? 0)
                                 != 1))
