@@ -608,10 +608,8 @@ namespace WebAlvetor.ABCpdf11.Elements
                 if (k >= SplitAt)
                     Split(r1, null, 0);
             }
-            // Walk the path from the deepest ancestor up to the root, so a split lower down adds
-            // kids to its parent before that parent's own size is checked. The node one step
-            // deeper and its index are passed so the split pieces are inserted into this node at
-            // the position of the child being split.
+            // Walk the path from the deepest ancestor up to the root. Inner nodes are split in
+            // place, the same way as the last node above.
             for (var i = matches.Count - 2; i >= 0; i--)
             {
                 var node = matches[i].Node;
@@ -619,7 +617,7 @@ namespace WebAlvetor.ABCpdf11.Elements
                 var j = HasKids(node) ? GetKidCount(node) : 0;
                 var k = r / 2;
                 if (k >= SplitAt || j >= SplitAt)
-                    Split(node, matches[i + 1].Node, matches[i + 1].Index);
+                    Split(node, null, 0);
             }
         }
         /// <summary>
@@ -658,7 +656,8 @@ namespace WebAlvetor.ABCpdf11.Elements
                     // with splitInto 3 give pieces of 3, 3 and 1 kids.
                     for (var i = 0; i < c; i++)
                     {
-                        var kid = GetKid(node, i);
+                        // Split in place, the new nodes stand ahead of the kids still to be read.
+                        var kid = GetKid(node, isRoot ? index + i : i);
                         if (i % splitInto == 0)
                         {
                             inode = MakeTreeNodeElement();

@@ -38,15 +38,17 @@ namespace WebAlvetor.ABCpdf12.Elements
 
 		public NameOrNumberTree(TreeNodeElement root)
 		{
-			if (typeof(TKey) == typeof(string) && root.GetType() != typeof(NameTreeNodeElement<>))
+			if (typeof(TKey) == typeof(string) && !(root is NameTreeNodeElement<TVal>))
 			{
 				throw new InvalidOperationException("Root is not of type NameTreeNodeElement<,>");
 			}
-			else if (typeof(TKey) == typeof(int) && root.GetType() != typeof(NumberTreeNodeElement<>))
+			else if (typeof(TKey) == typeof(int) && !(root is NumberTreeNodeElement<TVal>))
 			{
 				throw new InvalidOperationException("Root is not of type NumberTreeNodeElement<,>");
 			}
 			Root = root;
+			SplitAt = 200;
+			SplitInto = 4;
 		}
 
 #region TreeSpecific
@@ -104,12 +106,12 @@ namespace WebAlvetor.ABCpdf12.Elements
 		{
 			if (typeof(TKey) == typeof(string))
 			{
-				TreeNodeElement node = new NameTreeNodeElement<Element>(Root, CreationOptions.Default);
+				TreeNodeElement node = new NameTreeNodeElement<TVal>(Root, CreationOptions.Default);
 				return node;
 			}
 			else if (typeof(TKey) == typeof(int))
 			{
-				TreeNodeElement node = new NumberTreeNodeElement<Element>(Root, CreationOptions.Default);
+				TreeNodeElement node = new NumberTreeNodeElement<TVal>(Root, CreationOptions.Default);
 				return node;
 			}
 			throw new ArgumentException();
@@ -762,8 +764,8 @@ namespace WebAlvetor.ABCpdf12.Elements
 				var nodeKidsCount = HasKids(node) ? GetKidCount(node) : 0;
 				if (nodeKeysCount / 2 >= SplitAt || nodeKidsCount >= SplitAt)
 				{
-					// The node and index passed here come from the next entry down the path.
-					Split(node, matches[i + 1].Node, matches[i + 1].Index);
+					// Inner nodes are split in place, the same way as the leaf above.
+					Split(node, null, 0);
 				}
 			}
 		}
@@ -811,7 +813,8 @@ namespace WebAlvetor.ABCpdf12.Elements
 				Limits currLimits = null;
 				for (j = 0; j < itemCount; j++)
 				{
-					currNode = GetKid(node, j);
+					// Split in place, the new group nodes stand ahead of the kids still to be read.
+					currNode = GetKid(node, isRoot ? index + j : j);
 					// The first item of each group opens a new node and takes its lower bound from
 					// that item.
 					if (j % limit == 0)

@@ -538,8 +538,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
 				TreeNodeElement node = matches[i].Node;
 				int keyPairs = HasKeys(node) ? GetKeyCount(node) / 2 : 0;
 				int kids = HasKids(node) ? GetKidCount(node) : 0;
+				// Inner nodes are split in place, the same way as the leaf above.
 				if (keyPairs >= SplitAt || kids >= SplitAt)
-					Split(node, matches[i + 1].Node, matches[i + 1].Index);
+					Split(node, null, 0);
 			}
 
 		}
@@ -586,7 +587,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
 				TreeNodeElement sibling = null;
 				NameOrNumberTree<TKey, TVal>.Limits limits = null;
 				for (int i = 0; i < n; i++) {
-					TreeNodeElement kid = GetKid(node, i);
+					// Split in place, the new siblings stand ahead of the kids still to be read.
+					TreeNodeElement kid = GetKid(node, fakeRoot ? index + i : i);
 
 					// new sibling
 					if (i % iSplitInto == 0) {
