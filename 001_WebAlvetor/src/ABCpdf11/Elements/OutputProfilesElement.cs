@@ -45,11 +45,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 			base.GetRequiredEntries(entries);
 			entries.AddRange(new string[] {
 				am.bkj(1513010805),
-				am.bkj(1513020053),
-				am.bkj(1513020025),
-				am.bkj(1513019982),
-				am.bkj(1513019998),
-				am.bkj(1513019948)
+				am.bkj(1513019982)
 			});
 		}
 

@@ -64,9 +64,9 @@ namespace WebAlvetor.ABCpdf12.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			// These six keys are the same six that GetEntryVersion maps to PDF 2.0, so adding an
+			// These two keys are among the six that GetEntryVersion maps to PDF 2.0, so adding an
 			// entry means changing both lists.
-			entries.AddRange(new string[] {am.bkj(1513010805), am.bkj(1513020053), am.bkj(1513020025), am.bkj(1513019982), am.bkj(1513019998), am.bkj(1513019948)});
+			entries.AddRange(new string[] {am.bkj(1513010805), am.bkj(1513019982)});
 		}
         public override PDFVersion GetEntryVersion(String entry)
         {

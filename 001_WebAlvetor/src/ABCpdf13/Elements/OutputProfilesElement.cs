@@ -118,11 +118,7 @@ namespace WebAlvetor.ABCpdf13.Elements
             entries.AddRange(new String[]
             {
                 "C",
-                "ColorantTable",
-                "Version",
                 "Subtype",
-                "OutputConditionIdentifier",
-                "URLs",
             });
         }
 

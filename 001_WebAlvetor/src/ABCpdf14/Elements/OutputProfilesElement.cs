@@ -97,17 +97,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <param name="entries">A list of required entries.</param>
 		internal override void GetRequiredEntries(List<string> entries)
 		{
-			// The base entries come first and these six are added after them. Duplicates are not
+			// The base entries come first and these two are added after them. Duplicates are not
 			// removed.
 			base.GetRequiredEntries(entries);
 			entries.AddRange(new string[]
 			{
 				StringTable.Get(1513010805),
-				StringTable.Get(1513020053),
-				StringTable.Get(1513020025),
-				StringTable.Get(1513019982),
-				StringTable.Get(1513019998),
-				StringTable.Get(1513019948)
+				StringTable.Get(1513019982)
 			});
 		}
 		/// <summary>
