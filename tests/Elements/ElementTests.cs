@@ -464,5 +464,45 @@ namespace WebAlvetor.Tests
 				Assert.Equal(6, destination.ArrayAtom.Count);
 			}
 		}
+
+		[Fact]
+		public void ARemoteGoToActionWithoutADestinationIsReported()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				RemoteGoToActionElement action = new RemoteGoToActionElement(FirstPage(doc), CreationOptions.Direct);
+				action.DictAtom["S"] = new NameAtom("GoToR");
+				action.DictAtom["F"] = new StringAtom("other.pdf");
+				RecordingValidation validation = new RecordingValidation();
+				action.Validate(validation);
+
+				Assert.Contains("D: missing", validation.Reports);
+			}
+		}
+
+		/// <summary>
+		/// Keeps each value and missing-entry report as "entry: what", so a test can tell which
+		/// entry a check flagged.
+		/// </summary>
+		private sealed class RecordingValidation : Validation
+		{
+			private string mEntry;
+			public readonly List<string> Reports = new List<string>();
+			public override bool Start(Element element) { return true; }
+			public override void Start(string entry) { mEntry = entry; }
+			public override void Start(int index) { }
+			public override void Finish(Element element) { }
+			public override void Seen(RefAtom refAtom) { }
+			public override void ReportEntryVersion(string entry, PDFVersion version) { }
+			public override void ReportUnknownEntryName(string entry) { }
+			public override void ReportIncorrectEntryValue(string value) { Reports.Add(mEntry + ": incorrect " + value); }
+			public override void ReportMissingRequiredEntry() { Reports.Add(mEntry + ": missing"); }
+			public override void ReportNotIndirectObject() { }
+			public override void ReportIncorrectItemType(string expectedType, string actualType, Atom atom) { Reports.Add(mEntry + ": type " + actualType); }
+			public override void ReportIncorrectNumberOfEntries(int expected, int found) { }
+			public override void ReportException(Element element, Exception ex) { Reports.Add("exception: " + ex.Message); }
+			public override void ReportRecursiveStructure() { }
+		}
 	}
 }

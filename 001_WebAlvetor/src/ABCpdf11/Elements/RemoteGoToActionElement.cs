@@ -173,6 +173,8 @@ namespace WebAlvetor.ABCpdf11.Elements
                 // D
                 validation.Start("D");
                 var objD = EntryD;
+                if (objD == null)
+                    validation.ReportMissingRequiredEntry();
                 if (objD != null && objD.Atom is NameAtom)
                 {
                     var value = ((NameAtom)objD.Atom).Text;

@@ -110,6 +110,10 @@ namespace WebAlvetor.ABCpdf12.Elements
 				
 				validation.Start(am.bkj(1512994389));
 				var d = EntryD;
+				if (d == null)
+				{
+					validation.ReportMissingRequiredEntry(); 
+				}
 				// Name and string destinations are only read here and never validated further;
 				// only other forms reach Validate below.
 				if (d != null && d.Atom is NameAtom)

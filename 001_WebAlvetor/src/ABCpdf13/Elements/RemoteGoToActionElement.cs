@@ -221,9 +221,10 @@ namespace WebAlvetor.ABCpdf13.Elements {
 				}
 				//Required
 				validation.Start(am.bkj(1512994389));//D
-				// D is not reported when missing, even though it is listed among the required
-				// entries.
 				Element D = EntryD;
+				if (D == null) {
+					validation.ReportMissingRequiredEntry();
+				}
 				if (D != null && D.Atom is NameAtom) {
 					String DName = (D.Atom as NameAtom).Text;
 				}

@@ -122,6 +122,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				}
 				validation.Start("D");
 				var oCheck = EntryD;
+				if (oCheck == null) { validation.ReportMissingRequiredEntry(); }
 				// The D value is read as name or string text but not checked; only the Validate
 				// call below reports on it.
 				if (oCheck != null && oCheck.Atom is NameAtom) { var sCheck3 = ((NameAtom) oCheck.Atom).Text; }
