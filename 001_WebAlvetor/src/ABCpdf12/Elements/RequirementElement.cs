@@ -67,8 +67,8 @@ namespace WebAlvetor.ABCpdf12.Elements {
 		///<summary>Internal.</summary>
 		internal override void GetRequiredEntries( List<string> entries ) {
 			base.GetRequiredEntries( entries );
-			// Encrypt and DigSig are listed as required along with S.
-			entries.AddRange( new string[] { "S", "Encrypt", "DigSig" } );
+			// Only S is required; Encrypt and DigSig are optional.
+			entries.AddRange( new string[] { "S" } );
 		}
 		///<summary>Internal.</summary>
 		public override PDFVersion GetEntryVersion( string entry ) {
@@ -140,8 +140,7 @@ namespace WebAlvetor.ABCpdf12.Elements {
 				// Penalty is read but its value is not checked.
 				int? val_Penalty = EntryPenalty;
 				validation.Start( "Encrypt" );
-				// Encrypt and DigSig are validated only when present, though both are listed as
-				// required.
+				// Encrypt and DigSig are optional and are validated only when present.
 				EncryptionElement val_Encrypt = EntryEncrypt;
 				if ( val_Encrypt != null )
 					val_Encrypt.Validate( validation );
