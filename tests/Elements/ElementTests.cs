@@ -481,6 +481,22 @@ namespace WebAlvetor.Tests
 			}
 		}
 
+		[Fact]
+		public void ANoOpRequirementHandlerIsValid()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				RequirementHandlerElement handler = new RequirementHandlerElement(FirstPage(doc), CreationOptions.Direct);
+				handler.EntryType = "RequirementHandler";
+				handler.EntryS = "NoOp";
+				RecordingValidation validation = new RecordingValidation();
+				handler.Validate(validation);
+
+				Assert.Empty(validation.Reports);
+			}
+		}
+
 		/// <summary>
 		/// Keeps each value and missing-entry report as "entry: what", so a test can tell which
 		/// entry a check flagged.

@@ -84,8 +84,8 @@ namespace WebAlvetor.ABCpdf12.Elements {
 				string val_S = EntryS;
 				if ( val_S == null )
 					validation.ReportMissingRequiredEntry();
-				// S may be JS or MinimumVersion; a missing S is reported only as missing.
-				if ( val_S != "JS" && val_S != "MinimumVersion" && val_S != null )
+				// S may be JS or NoOp; a missing S is reported only as missing.
+				if ( val_S != "JS" && val_S != "NoOp" && val_S != null )
 					validation.ReportIncorrectEntryValue( val_S );
 				validation.Start( "Script" );
 				// Script is read but its content is not checked.
@@ -113,7 +113,7 @@ namespace WebAlvetor.ABCpdf12.Elements {
 
 		/// <summary>
 		/// Get or set the S entry. Requirement type to be handled.
-		/// Valid values are "JS" and "MinimumVersion".
+		/// Valid values are "JS" and "NoOp".
 		/// Sample value: "JS"
 		/// </summary>
 		public string EntryS {

@@ -6,7 +6,7 @@ using WebAlvetor.ABCpdf13.Objects;
 
 namespace WebAlvetor.ABCpdf13.Elements {
 /// <summary>
-/// Typed view of a requirement handler dictionary; S must be JS or NJS.
+/// Typed view of a requirement handler dictionary; S must be JS or NoOp.
 /// </summary>
 public class RequirementHandlerElement: Element {
 #region Constructors
@@ -77,7 +77,7 @@ public override void Validate(Validation validation) {
 		switch(vS) {
 			default: if(vS==null)validation.ReportMissingRequiredEntry();else validation.ReportIncorrectEntryValue(vS); break;
 			case "JS":
-			case "NJS":
+			case "NoOp":
 			case null: break;
 			}
 		validation.Start("Script");

@@ -116,9 +116,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
                 validation.Start("S");
                 var S = this.EntryS;
                 if (S == null) validation.ReportMissingRequiredEntry();
-                // Only JS and SOFT are accepted as handler types. A missing S is reported once, as
+                // Only JS and NoOp are accepted as handler types. A missing S is reported once, as
                 // missing.
-                if (S != "JS" && S != "SOFT" && S != null) validation.ReportIncorrectEntryValue(S);
+                if (S != "JS" && S != "NoOp" && S != null) validation.ReportIncorrectEntryValue(S);
 
                 validation.Start("Script");
                 // Script is read only so that a malformed string throws and is reported. Its
