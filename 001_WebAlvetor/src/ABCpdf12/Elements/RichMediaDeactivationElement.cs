@@ -93,9 +93,9 @@ namespace WebAlvetor.ABCpdf12.Elements
                 //Condition 12.5.6.4 (see RichMediaDeactivationElement.xml line 88)
                 validation.Start("Condition");
                 String val1 = EntryCondition;
-                // Condition may be absent; when present it must be PO, PV or OP, and any other
+                // Condition may be absent; when present it must be XD, PC or PI, and any other
                 // name is reported.
-                if (val1 != "PO" && val1 != "PV" && val1 != "OP" && val1 != null) { validation.ReportIncorrectEntryValue(val1); }
+                if (val1 != "XD" && val1 != "PC" && val1 != "PI" && val1 != null) { validation.ReportIncorrectEntryValue(val1); }
             }
             catch (System.Exception exception)
             {
