@@ -59,10 +59,10 @@ namespace WebAlvetor.ABCpdf12.Elements {
                 //Subtype
                 validation.Start(@"Subtype");
                 // A missing Subtype is reported as missing, and a present value other than
-                // RubberStamp as incorrect; the two checks never both fire.
+                // Stamp as incorrect; the two checks never both fire.
                 str = EntrySubtype;
                 if (str == null) validation.ReportMissingRequiredEntry();
-                if (!(str == @"RubberStamp") && str != null) validation.ReportIncorrectEntryValue(str);
+                if (!(str == @"Stamp") && str != null) validation.ReportIncorrectEntryValue(str);
                 //Name
                 validation.Start(@"Name");
                 {string ignore__ = EntryName;}
