@@ -76,9 +76,9 @@ namespace WebAlvetor.ABCpdf12.Elements {
           switch (entry[0]) {
             case 'D':
               // Only a DigestMethod array that holds SHA1 gets the deprecated flag, so an absent
-              // or SHA1-free array reports plain 1.2.
+              // or SHA1-free array reports plain 1.7.
               if (entry == kEntryDigestMethod) {
-                version = PDFVersion.PDF12;
+                version = PDFVersion.PDF17;
                 // we only want to evaluate if digest method is present
                 // to avoid false positive
                 if (EntryDigestMethod is

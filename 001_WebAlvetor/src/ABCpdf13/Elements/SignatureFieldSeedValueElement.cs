@@ -110,7 +110,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 				case "SubFilter": return PDFVersion.PDF10;
 				case "DigestMethod":
 					{
-						v= PDFVersion.PDF12;
+						v= PDFVersion.PDF17;
 						if(EntryDigestMethod != null)
 						{
 							foreach(String value in EntryDigestMethod)

@@ -118,12 +118,12 @@ namespace WebAlvetor.ABCpdf14.Elements
 					switch (entry[0])
 					{
 						case 'D':
-							// DigestMethod needs 1.2, and listing SHA1 anywhere in the array also
+							// DigestMethod needs 1.7, and listing SHA1 anywhere in the array also
 							// flags the entry as deprecated in 2.0; the loop stops at the first
 							// SHA1.
 							if (entry == kDigestMethod)
 							{
-								current = PDFVersion.PDF12;
+								current = PDFVersion.PDF17;
 								if (EntryDigestMethod != null)
 									foreach (string DigestMethod in EntryDigestMethod)
 										if (DigestMethod == kSHA1)
