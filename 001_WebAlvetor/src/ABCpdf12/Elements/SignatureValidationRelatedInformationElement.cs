@@ -51,9 +51,8 @@ namespace WebAlvetor.ABCpdf12.Elements
 		{
 			base.GetRequiredEntries(entries);
 			
-			// CRL and OCSP are listed as required here even though Validate never reports them
-			// missing, so this list and Validate can disagree.
-			entries.AddRange(new string[] {"CRL", "OCSP"});
+			// CRL and OCSP are optional, so no entries are added here beyond those of the base
+			// class, which keeps this list in step with Validate.
 		}
 		
 		public override PDFVersion GetEntryVersion(string entry)

@@ -85,9 +85,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 		/// <param name="entries">entries</param>
 		internal override void GetRequiredEntries(List<String> entries) {
 			base.GetRequiredEntries(entries);
-			// These two names are also the CRL and OCSP keys that the accessors read, so renaming
-			// a key means changing it in both places.
-			entries.AddRange(new String[] { am.bkj(1513018202), am.bkj(1513018192) });
+			// The CRL and OCSP keys are optional, so nothing is added to what the base requires.
 		}
 
 		/// <summary>

@@ -72,9 +72,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			// These two names are appended after whatever the base class requires, so callers see
-			// the combined list.
-			entries.AddRange(new string[] {"CRL","OCSP"});
+			// CRL and OCSP are optional, so nothing is added to what the base class requires.
 		}
 #endregion
 		public override PDFVersion GetEntryVersion(string entry)
