@@ -62,7 +62,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				case "G": //CR-116
 				case "BC": //CR-116
     			case "TR": //CR-116
-					return PDFVersion.PDF10;
+					return PDFVersion.PDF14;
 				default: 
 					return PDFVersion.Unknown;
 			}
