@@ -497,6 +497,22 @@ namespace WebAlvetor.Tests
 			}
 		}
 
+		[Fact]
+		public void APrintFieldRoleIsValid()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				StandardStructureAttributesElement attributes = new StandardStructureAttributesElement(FirstPage(doc), CreationOptions.Direct);
+				attributes.DictAtom["O"] = new NameAtom("PrintField");
+				attributes.DictAtom["Role"] = new NameAtom("rb");
+				RecordingValidation validation = new RecordingValidation();
+				attributes.Validate(validation);
+
+				Assert.Empty(validation.Reports);
+			}
+		}
+
 		/// <summary>
 		/// Keeps each value and missing-entry report as "entry: what", so a test can tell which
 		/// entry a check flagged.

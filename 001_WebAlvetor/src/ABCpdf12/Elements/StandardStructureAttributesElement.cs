@@ -80,7 +80,7 @@ namespace WebAlvetor.ABCpdf12.Elements {
 				validation.Start("O");
 				string EntryO = this.EntryO;
 				if (EntryO == null) validation.ReportMissingRequiredEntry();
-				else if (EntryO != "Layout" && EntryO != "List" && EntryO != "Table" && EntryO != "UserProperties" && EntryO != null) validation.ReportIncorrectEntryValue(EntryO);
+				else if (EntryO != "Layout" && EntryO != "List" && EntryO != "PrintField" && EntryO != "Table" && EntryO != "UserProperties" && EntryO != null) validation.ReportIncorrectEntryValue(EntryO);
 				validation.Start("ListNumbering");
 				string EntryListNumbering = this.EntryListNumbering;
 				if (EntryListNumbering != null) switch (EntryListNumbering) {
@@ -106,7 +106,7 @@ namespace WebAlvetor.ABCpdf12.Elements {
 				string EntryContinuedFrom = this.EntryContinuedFrom;
 				validation.Start("Role");
 				string EntryRole = this.EntryRole;
-				if (EntryRole != "L" && EntryRole != "LI" && EntryRole != "LBody" && EntryRole != "LLabel" && EntryRole != null) validation.ReportIncorrectEntryValue(EntryRole);
+				if (EntryRole != "rb" && EntryRole != "cb" && EntryRole != "pb" && EntryRole != "tv" && EntryRole != null) validation.ReportIncorrectEntryValue(EntryRole);
 				validation.Start("checked");
 				string Entry_checked = this.Entry_checked;
 				if (Entry_checked != "off" && Entry_checked != "on" && Entry_checked != "neutral" && Entry_checked != null) validation.ReportIncorrectEntryValue(Entry_checked);

@@ -181,10 +181,10 @@ namespace WebAlvetor.ABCpdf14.Elements
                 validation.Start("Role");
                 switch (EntryRole)
                 {
-                    case "LBody":
-                    case "LI":
-                    case "Lbl":
-                    case "L":
+                    case "rb":
+                    case "cb":
+                    case "pb":
+                    case "tv":
                     case null:
                         break;
                     default:
