@@ -104,7 +104,8 @@ namespace WebAlvetor.ABCpdf11.Elements
 				validation.Start("S");
 				if (EntryS == null) validation.ReportMissingRequiredEntry();
 				validation.Start("P");
-				var p = EntryP; if (p != null)
+				var p = EntryP; if (p == null) validation.ReportMissingRequiredEntry();
+				if (p != null)
 				{
 					// P, Pg and NS must be indirect references, so an entry held directly in the
 					// dictionary is reported but still validated.

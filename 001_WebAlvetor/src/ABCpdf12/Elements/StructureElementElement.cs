@@ -128,14 +128,17 @@ public class StructureElementElement: Element {
 
 			validation.Start ("S");
 			string S = EntryS;
-			// S is the only entry here reported when absent, matching the required list of S and
-			// P.
+			// S and P are the entries here reported when absent, matching the required list of S
+			// and P.
 			if (S == null) {
 				validation.ReportMissingRequiredEntry();
 			}
 
 			validation.Start ("P");
 			Element P = EntryP;
+			if (P == null) {
+				validation.ReportMissingRequiredEntry();
+			}
 			if (P != null && P != null) {
 				// P must be an indirect reference; a direct dictionary is reported but still
 				// validated.

@@ -198,6 +198,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 
 				validation.Start(StringTable.Get(1512964928));
 				Element eP = this.EntryP;
+				if (eP == null)
+					validation.ReportMissingRequiredEntry();
 				if (eP != null) {
 					// These references are expected to be indirect objects; a direct one is
 					// reported but still validated.

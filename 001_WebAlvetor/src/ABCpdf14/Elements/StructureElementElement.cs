@@ -240,6 +240,10 @@ namespace WebAlvetor.ABCpdf14.Elements
 				}
 				validation.Start(am.bkj(1512964928));
 				Element entryp = this.EntryP;
+				if (entryp == null)
+				{
+					validation.ReportMissingRequiredEntry();
+				}
 				if (entryp != null && entryp != null)
 				{
 					// The parent, page and namespace entries are reported when they are held
