@@ -37,7 +37,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 		/// <inheritdoc/>
 		public override object Clone() { return(Element.Clone(this, Indirect)); }
 		/// <inheritdoc/>
-		internal override void GetRequiredEntries(List<string> entries) { base.GetRequiredEntries(entries); entries.AddRange(new string[] { am.bkj(1512978064) /* EntryType      (Type) */, am.bkj(1513016001) /* EntryIDTree      (IDTree) */, am.bkj(1513016018) /* EntryParentTree      (ParentTree) */, am.bkj(1513015971) /* EntryNamespaces      (Namespaces) */ }); }
+		internal override void GetRequiredEntries(List<string> entries) { base.GetRequiredEntries(entries); entries.AddRange(new string[] { am.bkj(1512978064) /* EntryType      (Type) */ }); }
 		/// <inheritdoc/>
 		public override PDFVersion GetEntryVersion(string entry)
 		{

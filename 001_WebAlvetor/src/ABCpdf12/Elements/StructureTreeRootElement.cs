@@ -96,12 +96,12 @@ namespace WebAlvetor.ABCpdf12.Elements {
             return Element.Clone<StructureTreeRootElement>(this, Indirect);
         }
         /// <summary>
-        /// IDTree, ParentTree and Namespaces are reported as required alongside Type, even though
-        /// the IDTree documentation says it is only needed when elements carry identifiers.
+        /// Only Type is reported as required; IDTree, ParentTree and Namespaces are optional, and
+        /// the IDTree is only needed when elements carry identifiers.
         /// </summary>
         internal override void GetRequiredEntries(List<string> entries) {
             base.GetRequiredEntries(entries);
-            entries.AddRange(new string[] {"Type", "IDTree", "ParentTree", "Namespaces"});
+            entries.AddRange(new string[] {"Type"});
         }
         /// <summary>Returns the minimum PDF version required for a specified entry.</summary>
         /// <param name="entry">The name of the entry being tested.</param>

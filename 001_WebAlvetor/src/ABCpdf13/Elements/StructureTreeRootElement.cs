@@ -77,9 +77,9 @@ namespace WebAlvetor.ABCpdf13.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			// Type, IDTree, ParentTree and Namespaces are reported as required on top of whatever
-			// the base class requires.
-			entries.AddRange(new string[] { Name_Type, Name_IDTree, Name_ParentTree, Name_Namespaces });
+			// Type is reported as required on top of whatever the base class requires; IDTree,
+			// ParentTree and Namespaces are optional.
+			entries.AddRange(new string[] { Name_Type });
 		}
 
 		public override PDFVersion GetEntryVersion(string entry)

@@ -277,7 +277,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			base.GetRequiredEntries(entries);
 			// These names are passed to the base for checking when the dictionary is parsed;
 			// entries that are only conditionally required are not listed here.
-			entries.AddRange(new string[] { am.bkj(1512978064), am.bkj(1513016001), am.bkj(1513016018), am.bkj(1513015971) });
+			entries.AddRange(new string[] { am.bkj(1512978064) });
 		}
 		/// <summary>
 		/// Returns the lowest PDF version that supports the given entry name.
