@@ -87,8 +87,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 			base.GetRequiredEntries(entries);
 			entries.AddRange(new string[] {
 				"Subtype",
-				"StateModel",
 			});
+			if (EntryState != null)
+				entries.Add("StateModel");
 		}
 
 		/// <summary>

@@ -46,7 +46,9 @@ public class TextAnnotationElement:MarkupAnnotationElement {
     base.GetRequiredEntries(entries);
     // Adds this type's required entries after the base list, so callers see inherited requirements
     // first.
-    entries.AddRange(new string[]{am.bkj(1512964490),am.bkj(1513015872)});}
+    entries.Add(am.bkj(1512964490));
+    if(EntryState!=null){
+      entries.Add(am.bkj(1513015872));}}
   /// <summary>
   /// See PDF reference 12.5.6.4 - Text Annotations
   /// </summary>

@@ -73,10 +73,13 @@ namespace WebAlvetor.ABCpdf13.Elements
         // for this element type, this version or any previous version.
         internal override void GetRequiredEntries(List<string> entries)
         {
-            // The base list comes first; this type appends its own two required keys, and a key
-            // the base already lists appears twice.
+            // The base list comes first; this type appends its own required keys, and a key
+            // the base already lists appears twice. StateModel is required only when State is
+            // present.
             base.GetRequiredEntries(entries);
-            entries.AddRange(new string[] { StringTable.Get(1512964490), StringTable.Get(1513015872) });
+            entries.Add(StringTable.Get(1512964490));
+            if (EntryState != null)
+                entries.Add(StringTable.Get(1513015872));
         }
 
         // Return required PDF version for any available entry.

@@ -49,7 +49,10 @@ namespace WebAlvetor.ABCpdf14.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new string[] { StringTable.Decode(1512964490), StringTable.Decode(1513015872) });
+			entries.Add(StringTable.Decode(1512964490));
+			// StateModel is required only when State is present.
+			if (EntryState != null)
+				entries.Add(StringTable.Decode(1513015872));
 		}
 
 		public override PDFVersion GetEntryVersion(string entry)
