@@ -535,6 +535,12 @@ namespace WebAlvetor.Tests
 			public override void ReportIncorrectNumberOfEntries(int expected, int found) { }
 			public override void ReportException(Element element, Exception ex) { Reports.Add("exception: " + ex.Message); }
 			public override void ReportRecursiveStructure() { }
+		public void ATextStreamReportsTheVersionsOfItsStreamEntries()
+		{
+			TextStreamElement text = new TextStreamElement();
+
+			Assert.Equal(PDFVersion.PDF15, text.GetEntryVersion("DL"));
+			Assert.Equal(PDFVersion.None, text.GetEntryVersion("AnyKey"));
 		}
 	}
 }

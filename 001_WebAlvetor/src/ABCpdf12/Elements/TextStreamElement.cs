@@ -28,10 +28,7 @@ public class TextStreamElement:StreamElement {
   /// <param name="entry">The name of the entry</param>
   /// <returns>Return the minimum version for the entry</returns>
   public override PDFVersion GetEntryVersion(string entry){
-    // Every entry is reported as needing PDF 1.5 unless the base places it at PDF 2.0 or later,
-    // where None is returned instead.
-    if(base.GetEntryVersion(entry)<PDFVersion.PDF20){
-      return PDFVersion.PDF15;}
-    return PDFVersion.None;}
+    // Every entry is reported with the version that the base stream assigns to it.
+    return base.GetEntryVersion(entry);}
 }
 }

@@ -66,11 +66,8 @@ namespace WebAlvetor.ABCpdf13.Elements
         // Return required PDF version for any available entry.
         public override PDFVersion GetEntryVersion(string entry)
         {
-            var ver = base.GetEntryVersion(entry);
-            // Any base version below PDF 2.0, None included, maps to PDF 1.5. Only base versions
-            // of PDF 2.0 and above map to None.
-            if (ver < PDFVersion.PDF20) return PDFVersion.PDF15;
-            return PDFVersion.None;
+            // Every entry is reported with the version that the base stream assigns to it.
+            return base.GetEntryVersion(entry);
         }
     }
 }

@@ -34,10 +34,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 
 		public override PDFVersion GetEntryVersion(string entry)
 		{
-			// Every entry of a text stream needs at least PDF 1.5, so lower base versions are
-			// raised to 1.5, while entries already at 1.5 or above report None.
-			if (base.GetEntryVersion(entry) < PDFVersion.PDF15) return PDFVersion.PDF15;
-			return PDFVersion.None;
+			// Every entry is reported with the version that the base stream assigns to it.
+			return base.GetEntryVersion(entry);
 		}
 	}
 }
