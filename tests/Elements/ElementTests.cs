@@ -331,6 +331,21 @@ namespace WebAlvetor.Tests
 				FileSpecification spec = new FileSpecification(doc.ObjectSoup);
 				// The platform of the Unicode entry, which the Uri setter also writes.
 				Assert.Equal("Caf\u00e9.pdf", spec.SetPath(am.bkj(1512980394), "Caf\u00e9.pdf"));
+			}
+		}
+
+		[Fact]
+		public void ANullableBooleanIsReadBackAsItWasSet()
+		{
+			using (Doc doc = new Doc())
+			{
+				FileSpecification spec = new FileSpecification(doc.ObjectSoup);
+				spec.Volatile = true;
+				Assert.True(spec.Volatile);
+			}
+		}
+
+		[Fact]
 		public void AnFdfFieldWithoutOptIsNotMissingAnEntry()
 		{
 			using (Doc doc = new Doc())
@@ -345,14 +360,6 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
-		public void ANullableBooleanIsReadBackAsItWasSet()
-		{
-			using (Doc doc = new Doc())
-			{
-				FileSpecification spec = new FileSpecification(doc.ObjectSoup);
-				spec.Volatile = true;
-				Assert.True(spec.Volatile);
-			}
 		public void A3DMarkupExternalDataKeepsItsStandardSubtype()
 		{
 			using (Doc doc = new Doc())
@@ -362,22 +369,10 @@ namespace WebAlvetor.Tests
 				RecordingValidation validation = new RecordingValidation();
 				data.Validate(validation);
 
-				Assert.DoesNotContain("incorrect Markup3D", validation.Reports);
+				Assert.DoesNotContain("Subtype: incorrect Markup3D", validation.Reports);
 			}
 		}
 
-		private sealed class RecordingValidation : ValidationBase
-		{
-			public readonly List<string> Reports = new List<string>();
-			public override void ReportEntryVersion(string entry, PDFVersion version) { }
-			public override void ReportUnknownEntryName(string entry) { }
-			public override void ReportIncorrectEntryValue(string value) { Reports.Add("incorrect " + value); }
-			public override void ReportMissingRequiredEntry() { Reports.Add("missing"); }
-			public override void ReportNotIndirectObject() { }
-			public override void ReportIncorrectNumberOfEntries(int expected, int found) { }
-			public override void ReportException(Element element, Exception ex) { Reports.Add("exception " + ex.Message); }
-			public override void ReportRecursiveStructure() { }
-		}
 		private class RootedNumberTree : NameOrNumberTree<int, TextAnnotationElement>
 		{
 			public RootedNumberTree(TreeNodeElement root) : base(root) { }
@@ -410,15 +405,15 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
-		public void ANullableBooleanIsReadBackAsItWasSet()
+		public void ATextStreamReportsTheVersionsOfItsStreamEntries()
 		{
-			using (Doc doc = new Doc())
-			{
-				FileSpecification spec = new FileSpecification(doc.ObjectSoup);
-				spec.Volatile = true;
-				Assert.True(spec.Volatile);
-			}
+			TextStreamElement text = new TextStreamElement();
+
+			Assert.Equal(PDFVersion.PDF15, text.GetEntryVersion("DL"));
+			Assert.Equal(PDFVersion.None, text.GetEntryVersion("AnyKey"));
 		}
+
+		[Fact]
 		public void ALinkWithoutAnAppearanceIsNotMarkedDeprecated()
 		{
 			using (Doc doc = new Doc())
@@ -513,6 +508,12 @@ namespace WebAlvetor.Tests
 			}
 		}
 
+		[Fact]
+		public void AType0FontsToUnicodeNeedsPdf12()
+		{
+			Assert.Equal(PDFVersion.PDF12, new Type0FontElement().GetEntryVersion("ToUnicode"));
+		}
+
 		/// <summary>
 		/// Keeps each value and missing-entry report as "entry: what", so a test can tell which
 		/// entry a check flagged.
@@ -535,12 +536,6 @@ namespace WebAlvetor.Tests
 			public override void ReportIncorrectNumberOfEntries(int expected, int found) { }
 			public override void ReportException(Element element, Exception ex) { Reports.Add("exception: " + ex.Message); }
 			public override void ReportRecursiveStructure() { }
-		public void ATextStreamReportsTheVersionsOfItsStreamEntries()
-		{
-			TextStreamElement text = new TextStreamElement();
-
-			Assert.Equal(PDFVersion.PDF15, text.GetEntryVersion("DL"));
-			Assert.Equal(PDFVersion.None, text.GetEntryVersion("AnyKey"));
 		}
 	}
 }

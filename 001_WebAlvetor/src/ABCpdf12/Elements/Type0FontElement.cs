@@ -277,9 +277,11 @@ namespace WebAlvetor.ABCpdf12.Elements
 				|| entry == global::WebAlvetor.ABCpdf12.Internal.Utils1.GetString( global::WebAlvetor.ABCpdf12.Localization.XpsElementStrings.Subtype )
 				|| entry == global::WebAlvetor.ABCpdf12.Internal.Utils1.GetString( global::WebAlvetor.ABCpdf12.Localization.XpsElementStrings.BaseFont )
 				|| entry == global::WebAlvetor.ABCpdf12.Internal.Utils1.GetString( global::WebAlvetor.ABCpdf12.Localization.XpsElementStrings.Encoding )
-				|| entry == global::WebAlvetor.ABCpdf12.Internal.Utils1.GetString( global::WebAlvetor.ABCpdf12.Localization.XpsElementStrings.DescendantFonts )
-				|| entry == global::WebAlvetor.ABCpdf12.Internal.Utils1.GetString( global::WebAlvetor.ABCpdf12.Localization.XpsElementStrings.ToUnicode ) )
+				|| entry == global::WebAlvetor.ABCpdf12.Internal.Utils1.GetString( global::WebAlvetor.ABCpdf12.Localization.XpsElementStrings.DescendantFonts ) )
 				return PDFVersion.PDF10;
+
+			if ( entry == global::WebAlvetor.ABCpdf12.Internal.Utils1.GetString( global::WebAlvetor.ABCpdf12.Localization.XpsElementStrings.ToUnicode ) )
+				return PDFVersion.PDF12;
 
 			return ret;
 		}

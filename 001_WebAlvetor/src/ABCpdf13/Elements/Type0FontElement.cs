@@ -85,8 +85,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 				case "BaseFont": return PDFVersion.PDF10;
 				case "Encoding": return PDFVersion.PDF10;
 				case "DescendantFonts": return PDFVersion.PDF10;
-				// Every entry here reports PDF 1.0, ToUnicode included, unlike the TrueType font.
-				case "ToUnicode": return PDFVersion.PDF10;
+				// ToUnicode needs PDF 1.2, as in the TrueType font.
+				case "ToUnicode": return PDFVersion.PDF12;
 			}
 			return 0;
 		}

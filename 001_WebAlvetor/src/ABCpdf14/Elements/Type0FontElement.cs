@@ -130,7 +130,7 @@ namespace WebAlvetor.ABCpdf14.Elements
       }
       else if ("ToUnicode" /*_loc*/ /*1512979679*/ == entry)
       {
-        version = PDFVersion.PDF10;
+        version = PDFVersion.PDF12;
       }
 
       return version;
