@@ -70,8 +70,8 @@ namespace WebAlvetor.ABCpdf12.Elements
             // is our base supported?
             PDFVersion ver = base.GetEntryVersion(entry);
             // A base version above PDF10 is returned unchanged; local keys are only consulted when
-            // the base gives the minimum.
-            if (ver != PDFVersion.PDF10) return ver;
+            // the base gives the minimum or None.
+            if (ver != PDFVersion.PDF10 && ver != PDFVersion.None) return ver;
 
             // supported by 1.7 extension 3
             if (entry == am.bkj(1512998352) || entry == am.bkj(1512998307))

@@ -84,8 +84,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 			// start by getting measurement for Element - works for all derived entries
 			var version = base.GetEntryVersion(entry);
 			// Both entries of this dictionary map to the PDF 1.7 extension level 3 version unless
-			// the base has already given a non-PDF10 answer.
-			if (version != PDFVersion.PDF10) return version;
+			// the base has already given an answer other than PDF10 or None.
+			if (version != PDFVersion.PDF10 && version != PDFVersion.None) return version;
 			switch (entry) {
 				case NotableEntries.ViewParamsElement.Instance:
 				case NotableEntries.ViewParamsElement.Data: version = PDFVersion.PDF17Extension3; break;
