@@ -77,8 +77,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 			{
 				return version;
 			}
-			// Every key here needs PDF 1.7 extension level 3 except the settings key, which maps
-			// to PDF 1.0.
+			// Every key here needs PDF 1.7 extension level 3.
 			if (!(entry == StringTable.Get(1512978064)))
 			{
 				if (entry != StringTable.Get(1513020567))
@@ -93,7 +92,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 								{
 									return version;
 								}
-								version = PDFVersion.PDF10;
+								version = PDFVersion.PDF17Extension3;
 								return version;
 							}
 							version = PDFVersion.PDF17Extension3;

@@ -350,7 +350,7 @@ namespace WebAlvetor.ABCpdf12.Elements
                 else if (entry == am.bkj(1513020529))
                     v = PDFVersion.PDF17Extension3;
                 else if (entry == am.bkj(1513020548))
-                    v = PDFVersion.PDF10;
+                    v = PDFVersion.PDF17Extension3;
 
                 return v;
             }

@@ -140,9 +140,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 					res = PDFVersion.PDF17Extension3;
 					break;
 				case Text.Settings:
-					// Settings maps to PDF10 while every other entry here maps to the extension
-					// level.
-					res = PDFVersion.PDF10;
+					res = PDFVersion.PDF17Extension3;
 					break;
 			}
 

@@ -96,9 +96,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					version = PDFVersion.PDF17Extension3;
 					break;
 				case AuxCode.Local.LiteralEntrySettings545E82AF3A9F29B786CC1E18FFB53C1D:
-					// Settings is given PDF 1.0, unlike the other entries, which are given the
-					// extension level.
-					version = PDFVersion.PDF10;
+					version = PDFVersion.PDF17Extension3;
 					break;
 			}
 			return version;
