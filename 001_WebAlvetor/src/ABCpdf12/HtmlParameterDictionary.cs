@@ -254,7 +254,7 @@ namespace WebAlvetor.ABCpdf12 {
 				[Category ("Settings")]
 				[Description ("Adds the specified key and value to the dictionary.")]
 				public void Add (string key, HtmlParameter value) 				{
-						if ((this.Count <= 0)) {
+						if ((entries.Count <= 0)) {
 								entries.Add(key, new ParameterEntry(value));
 								return ;
 						}
