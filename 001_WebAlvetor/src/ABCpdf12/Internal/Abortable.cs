@@ -53,8 +53,10 @@ namespace WebAlvetor.ABCpdf12.Internal
 				if (_state == TaskState.Running && _kids.Count == 0 && !_lock) {
 					return;
 				}
-				//abort and free
-				Abort(timespan);
+			}
+			//abort and free
+			Abort(timespan);
+			lock (_owner) {
 				foreach(Abortable kid in _kids) {
 					kid._parent = null;
 				}

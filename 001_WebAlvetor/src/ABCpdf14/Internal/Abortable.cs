@@ -49,10 +49,12 @@ namespace WebAlvetor.ABCpdf14.Internal
 				// don't do anything unless we need to
 				if (theState == TaskState.Running && theKids.Count == 0 && !theLocked)
 					return;
+			}
 
-				// make sure the kids are aborted
-				Abort(span);
+			// make sure the kids are aborted
+			Abort(span);
 
+			lock (theOwner) {
 				// make the kids forget me
 				foreach (Abortable kid in theKids)
 					kid.theParent = null;
