@@ -61,7 +61,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 			AddImageDocUpdateSMaskForegroundInfo(theDoc, page);
 
 			// Update resource text
-			resourcesText = resourcesText.Replace(swapName, string.Format("{0} {1}", theOpacityAlphaName, swapName));
+			resourcesText = resourcesText.Replace(swapName, string.Format("{0} gs {1}", theOpacityAlphaName, swapName));
 			resources.SetText(resourcesText);
 		}
 
@@ -354,7 +354,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 					Atom.SetItem(annotation.Atom, "BBox", Atom.FromString("[0 0 1 1]"));
 				}
 				AddImageDocTransformNode(annotation, "BBox", theTransform);
-				if (asr != null && !(annotation.Resolve(Atom.GetItem(asr, "N")) is NumAtom)) Atom.SetItem(asr, "N", Atom.FromString("<</Default 0>>"));
+				if (asr != null && annotation.Resolve(Atom.GetItem(asr, "N")) == null) Atom.SetItem(asr, "N", Atom.FromString("<</Default 0>>"));
 
 				// Adjust appearance
 				if (doScale) AddImageDocTransformDict(annotation, "AP", "N", scale);
