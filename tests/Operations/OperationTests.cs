@@ -260,6 +260,9 @@ namespace WebAlvetor.Tests
 				rewriter.Rewrite();
 				Assert.Equal(new[] { "0>5", "q@0:5/0/1", "5>0", "Q@0://", "0>0" }, rewriter.Calls);
 			}
+		}
+
+		[Fact]
 		public void AClipWhosePathIsNotBuiltYetHidesNothing()
 		{
 			// No SVG-to-PDF transform is set yet, so the clip has no drawing path.
@@ -272,6 +275,13 @@ namespace WebAlvetor.Tests
 		{
 			byte[] content = System.Text.Encoding.ASCII.GetBytes("q 10 0 0 10 0 0 cm BI /W 1 /H 1 /BPC 8 /CS /G ID x EI Q");
 			Assert.True(PageContentUtilities.DataNeedsDeInline(content));
+		}
+
+		[Fact]
+		public void BidiKeepsBothHalvesOfACharacterOutsideTheBasicPlane()
+		{
+			Bidi bidi = new Bidi(Bidi.ConversionType.GlyphsToChars, Bidi.Direction.LeftToRight);
+			Assert.Equal("a\U0001F600b", bidi.Convert("a\U0001F600b"));
 		}
 	}
 }

@@ -145,15 +145,17 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			this.mTypeTable.Add(item);
 			this.mRuns.Clear();
 			for (int i = 0; i < input.Length; i++) {
-				// A surrogate pair takes one table entry, but only its low surrogate is stored in
-				// mRuns, which keeps mRuns the same length as the table minus its first slot.
+				// A surrogate pair takes two table entries of the same class, one for each half
+				// stored in mRuns, which keeps mRuns the same length as the table minus its first slot.
 				bool flag = char.IsSurrogatePair(input, i);
 				uint charCode = (uint)char.ConvertToUtf32(input, i);
 				UnicodeBidiClass unicodeBidiClass = NDoc.GetUnicodeBidiClass(charCode);
 				this.mTypeTable.Add(unicodeBidiClass);
-				this.mRuns.Add(flag ? input[i + 1] : input[i]);
+				this.mRuns.Add(input[i]);
 				if (flag) {
 					i++;
+					this.mTypeTable.Add(unicodeBidiClass);
+					this.mRuns.Add(input[i]);
 				}
 			}
 		}
@@ -309,6 +311,15 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				char value = chars[j];
 				chars[j] = chars[i - j];
 				chars[i - j] = value;
+			}
+			// Surrogate pairs are put back in their high-then-low order.
+			for (int k = 0; k + 1 < chars.Length; k++) {
+				if (char.IsLowSurrogate(chars[k]) && char.IsHighSurrogate(chars[k + 1])) {
+					char value = chars[k];
+					chars[k] = chars[k + 1];
+					chars[k + 1] = value;
+					k++;
+				}
 			}
 		}
 
