@@ -486,10 +486,10 @@ namespace WebAlvetor.ABCpdf12.Internal {
 				nCodes = ReadNumber(fntFile, 1);
 				for (uint u = 0; u < nCodes; u++) {
 					uint Code = ReadNumber(fntFile, 1);
-					encoding_codeToUname[Code] = u;
+					encoding_codeToUname[Code] = u + 1;
 				}
 			} else if (format == 0x01) {
-				uint soid = 0;
+				uint soid = 1;
 				nCodes = ReadNumber(fntFile, 1);
 				for (uint i1 = 0; i1 < nCodes; i1++) {
 					uint Code = ReadNumber(fntFile, 1);

@@ -385,12 +385,12 @@ namespace WebAlvetor.ABCpdf14.Internal
                 for (uint i = 0; i < nCodes; i++)
                 {
                     uint encoding = ReadNumber(Stream, 1);
-                    encodingToGID[encoding] = i;
+                    encodingToGID[encoding] = i + 1;
                 }
             }
             else if (format == 1)
             {
-                uint gid = 0;
+                uint gid = 1;
                 uint nRanges = ReadNumber(Stream, 1);
                 for (uint i = 0; i < nRanges; i++)
                 {
