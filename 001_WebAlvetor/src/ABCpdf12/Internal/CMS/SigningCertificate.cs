@@ -112,7 +112,7 @@ namespace WebAlvetor.ABCpdf12.Internal.CMS {
 						try {
 							bytePassword = new byte[Marshal.ReadInt32(unmanagedPasswordBstr, -4) + 2]; // number of bytes of the BSTR plus the terminating null character (2 bytes in unicode)
 							for (int i = 0; i < bytePassword.Length; i++) { bytePassword[i] = Marshal.ReadByte(unmanagedPasswordBstr, i); }
-							var p = new CngProperty("UI Policy", bytePassword, CngPropertyOptions.None);
+							var p = new CngProperty("SmartCardPin", bytePassword, CngPropertyOptions.None);
 							pvtKey.Key.SetProperty(p);
 						} finally {
 							for (int i = 0; i < bytePassword.Length; i++) { bytePassword[i] = 0; }
