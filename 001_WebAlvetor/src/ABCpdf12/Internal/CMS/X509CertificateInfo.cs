@@ -161,7 +161,7 @@ namespace WebAlvetor.ABCpdf12.Internal.CMS
         {
             try
             {
-                issuer.Verify(subject.GetPublicKey());
+                subject.Verify(issuer.GetPublicKey());
                 return true;
             }
             catch
@@ -228,7 +228,7 @@ namespace WebAlvetor.ABCpdf12.Internal.CMS
 
         public bool IsCA()
         {
-            return this.ees.Length >= 6 && this.ees[5] == true;
+            return this.ees != null && this.ees.Length >= 6 && this.ees[5] == true;
         }
 
         /// <summary>

@@ -25,8 +25,7 @@ namespace WebAlvetor.ABCpdf14.Internal.CMS {
 		public X509CertificateInfo(X509Certificate cert) {
 			Certificate = cert;
 
-			// GetKeyUsage returns null when the certificate has no key usage extension, and IsCA
-			// then reads Length on null.
+			// GetKeyUsage returns null when the certificate has no key usage extension.
 			KeyUsages = Certificate.GetKeyUsage();
 
 			OCSPUrls = new List<string>();
@@ -177,7 +176,7 @@ namespace WebAlvetor.ABCpdf14.Internal.CMS {
 		public bool IsCA() {
 			// Bit 5 of key usage is keyCertSign, so this checks for certificate signing, not the
 			// basic constraints CA flag.
-			return KeyUsages.Length >= 6 && KeyUsages[5] == true;
+			return KeyUsages != null && KeyUsages.Length >= 6 && KeyUsages[5] == true;
 		}
 		public byte[] GetOnlineCRLData(string url) {
 			try {
