@@ -83,6 +83,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Chrome
         public ABCChromeMessage(String msgData)
         {
             _fields = new SortedDictionary<Field, string>();
+            IsValid = true;
             Parse(msgData);
         }
 
