@@ -51,10 +51,10 @@ namespace WebAlvetor.ABCpdf12.Internal {
 				signerCert = new X509CertificateParser().ReadCertificate(cert.GetRawCertData());
 			}
 			SetAlgoOidFromDigestString(opt_digest_algo != null ? opt_digest_algo.Value : WebAlvetor.ABCpdf12.SIG.sha256);
-			// The dictionary acts as a set of digest names. Its keys become the digestAlgorithms
+			// The dictionary acts as a set of digest OIDs. Its keys become the digestAlgorithms
 			// field in MakeExternalPKCS1, and a repeated Initialise with the same digest adds no
 			// duplicate.
-			DigestAlgorithms[digestString] = null;
+			DigestAlgorithms[algoOid] = null;
 			SigningTime = DateTime.Now;
 			// Without a certificate, only an external delegate can sign. Initialise returns early
 			// here, leaving Silent, the legacy signer and the timestamp URL unset.
@@ -332,7 +332,8 @@ namespace WebAlvetor.ABCpdf12.Internal {
 			// getAttributeSet is used both for the bytes sent to the signer and for the wrapped
 			// signer info. Both calls must produce identical attributes, or the signature will not
 			// verify.
-			s1.Add(new DerSequence(new DerSequence(new DerOctetString(SigningCert.GetCertHash(algoOid)))));
+			var certHash = new DerOctetString(SigningCert.GetCertHash(algoOid));
+			s1.Add(new DerSequence(algoOid == WebAlvetor.ABCpdf12.SIG.sha1 || algoOid == WebAlvetor.ABCpdf12.SIG.sha256 ? new DerSequence(certHash) : new DerSequence(new AlgorithmIdentifier(new DerObjectIdentifier(algoOid)), certHash)));
 			v3.Add(new DerSet(new DerSequence(s1)));
 			var v4 = new Asn1EncodableVector();
 			v4.Add(new DerSequence(v1));

@@ -114,10 +114,10 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				signerCertificate = (Org.BouncyCastle.X509.X509Certificate) objCert;
 			}
 
-			// Without an explicit algorithm OID a default is used; the chosen OID is then recorded
-			// as a digest algorithm key for the CMS digestAlgorithms set.
+			// Without an explicit algorithm OID a default is used; the hash OID it maps to is then
+			// recorded as a digest algorithm key for the CMS digestAlgorithms set.
 			this.SetSigningAlgorithm((oid != null) ? oid.Value : am.bkj(1512858834));
-			digestAlgorithms[algorithmOid] = null;
+			digestAlgorithms[hashAlgorithmOid] = null;
 
 			SetSigningTime(DateTime.Now);
 
@@ -307,7 +307,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
         if (SigningCert == null) { throw PDFException.Create(am.bkj(1512871709)); }
         bool rsassaPssSigningPadding =
         (ExternalSignerArgumentType & SigningDelegateArgumentType.RsaPss) == SigningDelegateArgumentType.RsaPss;
-        encodedSignature = SigningCert.SignData(GetPKCS9Digest(hash), this.algorithmOid, Silent, rsassaPssSigningPadding);
+        encodedSignature = SigningCert.SignData(GetPKCS9Digest(hash), this.hashAlgorithmOid, Silent, rsassaPssSigningPadding);
       }
 			else {
         // When the callback asks for the hashed digest it signs the raw content hash, so no
@@ -512,7 +512,9 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			// algorithm in use.
 			signingCertificate.Add(new DerObjectIdentifier(hashAlgorithmOid == am.bkj(1512968200) ? am.bkj(1512969297) : am.bkj(1512969270)));
 			var essCertIDv2 = new Asn1EncodableVector();
-			essCertIDv2.Add(new DerSequence(new DerSequence(new DerOctetString(SigningCert.GetCertHash(this.hashAlgorithmOid)))));
+			// SHA-256 is the default hash of an ESSCertIDv2, so only other hashes name their algorithm.
+			var certHash = new DerOctetString(SigningCert.GetCertHash(this.hashAlgorithmOid));
+			essCertIDv2.Add(new DerSequence(hashAlgorithmOid == am.bkj(1512968200) || hashAlgorithmOid == am.bkj(1512858834) ? new DerSequence(certHash) : new DerSequence(new AlgorithmIdentifier(new DerObjectIdentifier(hashAlgorithmOid)), certHash)));
 			signingCertificate.Add(new DerSet(new DerSequence(essCertIDv2)));
 
 			var v = new Asn1EncodableVector();
