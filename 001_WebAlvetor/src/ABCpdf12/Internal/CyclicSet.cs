@@ -172,6 +172,7 @@ sealed class CyclicSet<T>: ICollection<T> where T: struct, IConvertible {
 
                 array[++arrayIndex] = d.Max;
             }
+            ++arrayIndex;
         }
     }
 

@@ -168,6 +168,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 					array[++index] = interval.Max;
 				}
+				++index;
 			}
 		}
 
