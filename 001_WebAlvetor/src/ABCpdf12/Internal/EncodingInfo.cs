@@ -15,11 +15,11 @@ namespace WebAlvetor.ABCpdf12.Internal
         /// </summary>
         private static readonly KeyValuePair<String, LanguageType>[] _kvp = new KeyValuePair<String, LanguageType>[]
         {
-            new KeyValuePair<String, LanguageType>("Identity-",		LanguageType.ChineseT),
-            new KeyValuePair<String, LanguageType>("UniCNS-UCS2-",	LanguageType.ChineseS),
+            new KeyValuePair<String, LanguageType>("Identity-",		LanguageType.Unicode),
+            new KeyValuePair<String, LanguageType>("UniCNS-UCS2-",	LanguageType.ChineseT),
             new KeyValuePair<String, LanguageType>("UniJIS-UCS2-",	LanguageType.Japanese),
             new KeyValuePair<String, LanguageType>("UniKS-UCS2-",	LanguageType.Korean),
-            new KeyValuePair<String, LanguageType>("UniG-UCS2-",	LanguageType.Unicode),
+            new KeyValuePair<String, LanguageType>("UniGB-UCS2-",	LanguageType.ChineseS),
         };
         /// <summary>
         /// Returns Latin horizontal for null, empty or WinAnsiEncoding, and null for any name that
