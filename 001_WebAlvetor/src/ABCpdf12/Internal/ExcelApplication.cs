@@ -29,9 +29,8 @@ namespace WebAlvetor.ABCpdf14.Internal
 
             _application.SetProp("Visible", Settings.IsDiagnosticMode);
 
-            // Visible is always true at the end, whatever the diagnostic setting wrote just
-            // before.
-            _application.SetProp("Visible", true);
+            // Visible follows the diagnostic setting at the end as well.
+            _application.SetProp("Visible", Settings.IsDiagnosticMode);
 
             _application.SetProp("DisplayAlerts", false);
 
@@ -256,6 +255,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                     // Closes without saving changes, and clearing the field makes a second Dispose
                     // call do nothing.
                     _workBook.Call("Close", new Object[] { false, MSOfficeValues.Missing, MSOfficeValues.Missing });
+                    _workBook.Dispose();
                     _workBook = null;
                 }
             }
