@@ -398,7 +398,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public void CopyData( int start, byte[] pv, int ib, int cb ) { ObjectUtils.SetPropData( fku, ObjectMethod.CopyData, start, pv, ib, cb ); }
 		public void CopyData( int start, nint pv, int cb ) { ObjectUtils.SetPropData( fku, ObjectMethod.CopyData, start, pv, cb ); }
 		// data must be at least cbData in length or we will crash
-		public void CopyDataTo( int ibData, byte[] data, int ibDest, int cbDest ) { ObjectUtils.GetPropData( fku, ObjectMethod.Data, 0, data, ibDest, cbDest ); }
+		public void CopyDataTo( int ibData, byte[] data, int ibDest, int cbDest ) { ObjectUtils.GetPropData( fku, ObjectMethod.Data, ibData, data, ibDest, cbDest ); }
 		public string GetText() { return fku.get_PropString( ObjectMethod.Data, 0 ); }
 		public void SetText( string psData ) { fku.set_PropString( ObjectMethod.Data, 0, psData ); }
 		/// <summary>

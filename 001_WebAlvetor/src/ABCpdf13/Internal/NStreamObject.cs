@@ -130,7 +130,7 @@ internal struct NStreamObject: INOwnedPtr, INPtr
 	public void CopyData(int dataIndex, byte[] data) { CopyData(dataIndex, data, 0, (data == null ? 0 : data.Length)); }
 	public void CopyData(int dataIndex, byte[] data, int index, int count) { ObjectUtils.SetPropData(iaq, ObjectMethod.CopyData, dataIndex, data, index, count); }
 	public void CopyData(int dataIndex, IntPtr data, int count) { ObjectUtils.SetPropData(iaq, ObjectMethod.CopyData, dataIndex, data, count); }
-	public void CopyDataTo(int dataIndex, byte[] data, int index, int count) { ObjectUtils.GetPropData(iaq, ObjectMethod.Data, 0, data, index, count); }
+	public void CopyDataTo(int dataIndex, byte[] data, int index, int count) { ObjectUtils.GetPropData(iaq, ObjectMethod.Data, dataIndex, data, index, count); }
 	public string GetText() { return iaq.get_PropString(ObjectMethod.Data, 0); }
 	public void SetText(string value) { iaq.set_PropString(ObjectMethod.Data, 0, value); }
 	/// <summary>

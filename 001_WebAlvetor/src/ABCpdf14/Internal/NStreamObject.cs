@@ -155,9 +155,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		
 		public void CopyDataTo(int dataIndex,byte[] data,int index,int count)
 		{
-			// dataIndex is not passed on, so the copy always reads from the start of the stream
-			// data.
-			ObjectUtils.GetPropData(mObject,ObjectMethod.Data,0,data,index,count);
+			ObjectUtils.GetPropData(mObject,ObjectMethod.Data,dataIndex,data,index,count);
 		}
 
 		public string GetText() {return mObject.get_PropString(ObjectMethod.Data,0);}
