@@ -82,8 +82,14 @@ namespace WebAlvetor.ABCpdf12.Internal.HTML
   
             // The script and style writers are closed before the XML writer, then Cleanup drops
             // all references. A second EndDoc would find null writers.
-            this.mJs.Close();
-            this.mStyleWriter.Close();
+            if (this.mJs != null)
+            {
+                this.mJs.Close();
+            }
+            if (this.mStyleWriter != null)
+            {
+                this.mStyleWriter.Close();
+            }
             this.mXmlWriter.Close();
             this.Cleanup();
         }
@@ -123,7 +129,7 @@ namespace WebAlvetor.ABCpdf12.Internal.HTML
             // lands relative to the visible area.
             if (pageInfo.Page.CropBox != null)
             {
-                this.mMatrix.PostTranslate(this.mBounds.Left, this.mBounds.Bottom);
+                this.mMatrix.PostTranslate(-this.mBounds.Left, this.mBounds.Bottom);
             }
             pageInfo.Dispose();
         }
@@ -340,6 +346,7 @@ namespace WebAlvetor.ABCpdf12.Internal.HTML
                 string fontName = String.Format(Res.were_rti, font.FamilyName, font.FontType.ToString(), UserNumUtils.MakeString(this.mEmbeddedFonts.Count));
                 fontName = fontName.Replace(' ', '_');
                 fontName = fontName.Replace('+', '_');
+                fontName = String.Join("_", fontName.Split(System.IO.Path.GetInvalidFileNameChars()));
                 string fontFile = System.IO.Path.Combine(this.mFolderSavePath, fontName) + (font.FontType == Font.TFontType.TrueType ? Res.were_ire : Res.weere);
                 using (FileStream fs = new FileStream(fontFile, FileMode.Create, FileAccess.Write))
                 {

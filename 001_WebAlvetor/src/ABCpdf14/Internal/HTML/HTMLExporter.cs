@@ -103,10 +103,10 @@ namespace WebAlvetor.ABCpdf14.Internal.HTML {
 			pageMatrix.PostTranslate(0, pageRect.Height);
 			baseMatrix.PostScale(1, -1);
 			baseMatrix.PostTranslate(0, pageRect.Height);
-			// With a CropBox the page origin is not at zero, so the box's left and bottom are
-			// added back.
+			// With a CropBox the page origin is not at zero, so the box's left is taken off and,
+			// the y axis being flipped, its bottom is added back.
 			if (info.Page.CropBox != null)
-				pageMatrix.PostTranslate(pageRect.Left, pageRect.Bottom);
+				pageMatrix.PostTranslate(-pageRect.Left, pageRect.Bottom);
 			info.Dispose();
 		}
 
