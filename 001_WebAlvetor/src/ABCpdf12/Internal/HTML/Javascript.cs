@@ -56,7 +56,7 @@ internal sealed class Javascript : IDisposable
 		// The nearest enclosing 'div' above the current element bounds the search below; reaching
 		// it returns null.
 		mWriter.WriteLine( "		var top = str.current;" );
-		mWriter.WriteLine( "		while( ( top = top.parentNode ) && top.nodeName != 'div' ) {{ }}" );
+		mWriter.WriteLine( "		while( ( top = top.parentNode ) && top.nodeName.toUpperCase() != 'DIV' ) {{ }}" );
 		mWriter.WriteLine( "		while( obj && obj.nodeName.toUpperCase() != nodeValue ) {{ if( obj == top ) return null; obj = obj.parentNode; }}" );
 		mWriter.WriteLine( "		return obj;" );
 		mWriter.WriteLine( "	}};" );
