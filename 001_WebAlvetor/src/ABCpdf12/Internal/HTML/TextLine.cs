@@ -65,7 +65,7 @@ internal sealed class TextLine<ProxyFactoryT, PathT> : IDisposable where ProxyFa
 		if( run != null ) {
 			// Baseline shift rounded to whole pixels; a run within half a pixel of the line
 			// baseline gets no vertical-align.
-			double baseOffset = Math.Round( run.Base - mBase, 0 ); 
+			double baseOffset = Math.Round( mBase - run.Base, 0 ); 
 			if( baseOffset != 0.0 ) { 
 				mWriter.WriteAttributeString( "style", string.Format( "vertical-align:{0}px;", UserNumUtils.MakeString( baseOffset ) ) );
 			}

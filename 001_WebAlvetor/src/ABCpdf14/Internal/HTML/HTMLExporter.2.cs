@@ -192,8 +192,8 @@ namespace WebAlvetor.ABCpdf14.Internal.HTML
       if (inRun != null)
       { 
         // Baseline shifts are rounded to whole pixels; a shift of 0 adds no style, so a run 2.4
-        // units lower gives "vertical-align:2px;".
-        double offset = Math.Round(inRun.Base - lastY2, 0);
+        // units higher gives "vertical-align:2px;".
+        double offset = Math.Round(lastY2 - inRun.Base, 0);
         if (offset != 0)
           writer.WriteAttributeString("style", string.Format("vertical-align:{0}px;", UserNumUtils.MakeString(offset)));
       }
