@@ -51,7 +51,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
             if (string.Equals(tag, "BASE", StringComparison.OrdinalIgnoreCase)) {
                 // BASE changes the root for the links that follow it only; links before it were
                 // already resolved against the old root.
-                newRoot = new Uri(hit);
+                newRoot = new Uri(newRoot!, hit);
                 return string.Empty;
             }
             string outFile = Path.GetFileName(hit);

@@ -85,7 +85,7 @@ namespace WebAlvetor.ABCpdf14.Html
 			// removed from the output.
 			if (tag.Equals("base", StringComparison.OrdinalIgnoreCase))
 			{
-				mUriBase = new Uri(relativeUrl);
+				mUriBase = new Uri(mUriBase, relativeUrl);
 				return string.Empty;
 			}
 			string filename = System.IO.Path.GetFileName(relativeUrl);
