@@ -38,6 +38,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 			myHwnd = Helpers.FindHWndByCaptionPart(captionPart);
 			if (myHwnd == IntPtr.Zero)
 			{
+				Quit();
 				throw PDFException.Create(Internal.TranslatedTextId.TechZEXCEL);
 			}
 
@@ -48,6 +49,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 			Debug.Assert(myPid != 0);
 			if (myPid == 0)
 			{
+				Quit();
 				throw PDFException.Create(Internal.TranslatedTextId.TechZEXCEL); 
 			}
 			Pid = (int)myPid;

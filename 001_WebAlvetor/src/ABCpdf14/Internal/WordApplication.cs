@@ -28,11 +28,17 @@ internal sealed partial class WordApplication : BaseApplication, IMSOfficeApplic
     appObject.SetProp("Caption", caption);
     hwnd = MSOfficeDetails.Helpers.FindHWndByCaptionPart(caption);
     if (hwnd == IntPtr.Zero)
+    {
+      Quit();
       throw PDFException.Create("An unexpected error has occurred.");
+    }
     uint lpdwProcessId = 0;
     SafePInvoke.GetWindowThreadProcessId(hwnd, out lpdwProcessId);
     if (lpdwProcessId == 0U)
+    {
+      Quit();
       throw PDFException.Create("Failed to get Word process ID.");
+    }
     Pid = (int) lpdwProcessId;
     // Runs only after Pid is set, so a failure above leaves no purge behind.
     MSOfficeDetails.Helpers.PurgeDisabledItems(MSOfficeAppType.Word);
