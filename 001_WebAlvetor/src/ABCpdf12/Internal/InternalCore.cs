@@ -644,8 +644,7 @@ namespace WebAlvetor.ABCpdf12.Internal
             Transform.PostMultiply(matrix);
 
             int rotation = page_obj.Rotation;
-            // For a quarter turn the box's x and y are swapped. Only the lower-left corner gets
-            // the scale factor again.
+            // For a quarter turn the box's x and y are swapped.
             if (rotation == 90 || rotation == 270)
             {
                 DirectRect dr = PageBox.DirectRect;
@@ -654,7 +653,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                 urx = 0.0;
                 ury = 0.0;
                 dr.GetRect(ref llx, ref lly, ref urx, ref ury);
-                dr.SetRect(lly * scale, llx * scale, ury, urx);
+                dr.SetRect(lly, llx, ury, urx);
             }
 
             return true;

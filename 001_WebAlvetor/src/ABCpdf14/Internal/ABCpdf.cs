@@ -449,13 +449,12 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			Transform.PostMultiply(hold);
 
 			int rotation = page.Rotation;
-			// A quarter-turn rotation swaps the box axes. Only the first pair of coordinates is
-			// multiplied by scaleFactor.
+			// A quarter-turn rotation swaps the box axes.
 			if (rotation == 90 || rotation == 270) {
 				var directRect = PageBox.DirectRect;
 				double left = 0, top = 0, right = 0, bottom = 0;
 				directRect.GetRect(ref left, ref top, ref right, ref bottom);
-				directRect.SetRect(top * scaleFactor, left * scaleFactor, bottom, right);
+				directRect.SetRect(top, left, bottom, right);
 			}
 			return true;
 		}
