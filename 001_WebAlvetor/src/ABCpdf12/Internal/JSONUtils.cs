@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -108,13 +109,13 @@ namespace WebAlvetor.ABCpdf12.Internal
         public static void VectorToJSON(Vector3D v, StringBuilder sb)
         {
             // The "0.####" format keeps at most four decimals and drops trailing zeros, so 1.23456
-            // is written as 1.2346 and 2.0 as 2. It uses the current culture, so a culture with a
-            // comma as the decimal separator would mix with the commas between components.
-            sb.Append(v.X.ToString("0.####"))
+            // is written as 1.2346 and 2.0 as 2. It uses the invariant culture, so the decimal
+            // separator is always a point and cannot mix with the commas between components.
+            sb.Append(v.X.ToString("0.####", CultureInfo.InvariantCulture))
                 .Append(',')
-                .Append(v.Y.ToString("0.####"))
+                .Append(v.Y.ToString("0.####", CultureInfo.InvariantCulture))
                 .Append(',')
-                .Append(v.Z.ToString("0.####"));
+                .Append(v.Z.ToString("0.####", CultureInfo.InvariantCulture));
         }
 
         /// <summary>

@@ -118,10 +118,11 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// </summary>
 		public static void VectorToJSON( Vector3D v, StringBuilder outstr )
 		{
-			// The "R" format keeps enough digits for the double to parse back to the same value.
-			outstr.Append(v.X.ToString("R")).Append(',')
-                  .Append(v.Y.ToString("R")).Append(',')
-                  .Append(v.Z.ToString("R"));
+			// The "R" format keeps enough digits for the double to parse back to the same value;
+			// the invariant culture keeps the decimal point apart from the separating commas.
+			outstr.Append(v.X.ToString("R", System.Globalization.CultureInfo.InvariantCulture)).Append(',')
+                  .Append(v.Y.ToString("R", System.Globalization.CultureInfo.InvariantCulture)).Append(',')
+                  .Append(v.Z.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		/// <summary>
