@@ -335,18 +335,17 @@ namespace WebAlvetor.ABCpdf12.Internal
                                     match = jsObjs[index];
                                     return match.Value;
                                 }
-                                // The script object is added to the list only after all its
-                                // properties are defined. A cycle back to this object during that
-                                // step is therefore not yet in the list.
+                                // The script object is added to the list before its properties
+                                // are defined, so a cycle back to this object reuses its handle.
                                 IntPtr jsObj = CreateObj();
+                                MakeObjList(ref jsObjs);
+                                jsObjs.Add(managedVal, jsObj);
                                 foreach (var pair in value)
                                 {
                                     if (pair.Key == null) throw new ArgumentNullException("property name can't be null");
                                     if (pair.Value == null) throw new ArgumentNullException("property value can't be null");
                                     DefineJSProperty(jsObj, pair.Key, pair.Value, ref jsObjs);
                                 }
-                                MakeObjList(ref jsObjs);
-                                jsObjs.Add(managedVal, jsObj);
                                 return jsObj;
                             // The number passed to Marshal_CreateArray is the typed-array kind
                             // code for the native side, which is a separate scale from DataType.
@@ -510,7 +509,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                                         // Marshal_FillArray writes. Each full group is flushed at
                                         // offset objOff.
                                         obji = new IntPtr[16];
-                                        objiAddr = StaticMath.Offset(_buffer, ArgOffset + IntPtrSize + Int32Size * 2);
+                                        objiAddr = StaticMath.Offset(_buffer, ArgOffset + IntPtrSize + Int32Size * 4);
                                     }
                                     // The recursive conversion uses the shared buffer, so handles
                                     // are kept in the managed array and copied into the buffer
@@ -862,7 +861,7 @@ namespace WebAlvetor.ABCpdf12.Internal
             public IntPtr DeleteProperty(IntPtr obj, string propName)
             {
                 SafeUtils.Marshal_WriteIntPtr(_buffer, ArgOffset, obj);
-                obj = CallWithPinAddr(JSDispatch.HasProperty, propName, IntPtrSize);
+                obj = CallWithPinAddr(JSDispatch.DeleteProperty, propName, IntPtrSize);
                 if (obj == IntPtr.Zero) throw PDFException.Create("Failed to delete JS Property.");
                 return obj;
             }

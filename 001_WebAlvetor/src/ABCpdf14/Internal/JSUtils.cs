@@ -234,14 +234,14 @@ namespace WebAlvetor.ABCpdf14.Internal {
 							ix = objList == null ? -1 : objList.IndexOfKey(dict);
 							if (ix >= 0) return objList[ix].Value;
 							v = CreateObj();
+							// Registered before its properties, so a cycle back to it reuses v.
+							MakeObjList(ref objList);
+							objList.Add(value, v);
 							foreach (var kv in dict) {
 								if (kv.Key == null) throw new ArgumentNullException();
 								if (kv.Value == null) throw new ArgumentNullException();
 								DefineJSProperty(v, kv.Key, kv.Value, ref objList);
 							}
-
-							MakeObjList(ref objList);
-							objList.Add(value, v);
 
 							return v;
 						} else if (value is IEnumerable<sbyte> bs) {
@@ -721,7 +721,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			}
 			public nint DeleteProperty(nint v, string name) {
 				Marshal.WriteIntPtr(_buffer, ArgOffset, v);
-				v = CallWithPinAddr(JSDispatch.HasProperty, name, IntPtrSize);
+				v = CallWithPinAddr(JSDispatch.DeleteProperty, name, IntPtrSize);
 				if (v == IntPtr.Zero) throw PDFException.Create("!DeleteProperty");
 				return v;
 			}
