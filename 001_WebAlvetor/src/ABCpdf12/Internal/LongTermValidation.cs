@@ -281,6 +281,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 
 			// Get X509 certificates then convert to BC certificates.
 			var bcCerts = new List<X509Certificate>();
+			var alreadyValidated = new List<bool>();
 			if (chain.ChainElements == null)
 			{
                 throw new System.NullReferenceException("Chain.ChainElements == NULL");
@@ -300,12 +301,8 @@ namespace WebAlvetor.ABCpdf12.Internal
 					throw new Exception("X509 Certificate not initialized.");
 				}
 
-				// skip this certificate if we have already validated it
-                if (validatedCertificates.Contains(chainCertificate))
-				{
-                    continue;
-				}
-				validatedCertificates.Add(chainCertificate);
+				// note whether we have already validated this certificate; it stays in the list as an issuer
+				alreadyValidated.Add(!validatedCertificates.Add(chainCertificate));
 
 				var rawData2 = chainCertificate.GetRawCertData();
                 if (rawData2 == null)
@@ -324,6 +321,10 @@ namespace WebAlvetor.ABCpdf12.Internal
 			for (int i = 0; i < bcCerts.Count; i++)
 			{
 				var bcCert = bcCerts[i];
+				if (alreadyValidated[i])
+				{
+					continue;
+				}
 				DSS.AddCertificate(_sigHash, bcCert.GetEncoded());
 
 				var x509Info = new X509CertificateInfo(bcCert);
