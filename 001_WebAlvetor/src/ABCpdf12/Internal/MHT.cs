@@ -85,7 +85,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 			if(web_file.DetectedEncoding != null) {
 				WriteMimeLine(HttpUtils.HttpHeaderContentType + web_file.ContentType + HttpUtils.MimeMhtContentTypeEncoding);
 				char sepr = Convert.ToChar(0x09);
-				WriteMimeLine(sepr.ToString() + HttpUtils.HttpHeaderContentType + web_file.DetectedEncoding.WebName + HttpUtils.MimeMhtContentTypeEncodingEnd);
+				WriteMimeLine(sepr.ToString() + HttpUtils.MimeMhtContentTypeEncodingDirective + "=\"" + web_file.DetectedEncoding.WebName + HttpUtils.MimeMhtContentTypeEncodingEnd);
 				WriteMimeLine(HttpUtils.HttpHeaderContentEncodingQuote);
 				WriteMimeLine(HttpUtils.HttpHeaderContentLocation + url);
 				CreateMimeLineSeperator();
@@ -113,12 +113,12 @@ namespace WebAlvetor.ABCpdf12.Internal {
 		public void SaveToFile(string filename) {
 			StreamWriter file = null;
 			try {
-				// The archive text is written as UTF-8 in one piece. Any failure is swallowed, so
-				// a caller cannot tell a failed save from a successful one.
+				// The archive text is written as UTF-8 in one piece. Any failure is passed on to
+				// the caller.
 				file = new StreamWriter(filename, false, Encoding.UTF8);
 				file.Write(fileData.ToString());
 			} 
-			catch(Exception) {}
+			catch(Exception) {throw;}
 			finally {
 				if(file != null) file.Close();
 				// The buffer is released after any save attempt, so this builder cannot be saved
@@ -603,7 +603,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 					string encoding = pieces[1];
 					string text = pieces[2];
 					try {
-						Encoding the_encoding =  System.Text.CodePagesEncodingProvider.Instance.GetEncoding(charset);
+						Encoding the_encoding =  System.Text.CodePagesEncodingProvider.Instance.GetEncoding(charset) ?? Encoding.GetEncoding(charset);
 						if(string.Compare(encoding, HttpUtils.MimeMhtEncodingQuotedPrintable, StringComparison.OrdinalIgnoreCase) == 0) return the_encoding.GetString(QuotedPrintable.Decode(text));
 						if(string.Compare(encoding, HttpUtils.MimeMhtEncodingBase64, StringComparison.OrdinalIgnoreCase) == 0) return the_encoding.GetString(Convert.FromBase64String(text));
 					} catch(Exception) {throw;}
