@@ -79,7 +79,7 @@ namespace WebAlvetor.ABCpdf12.Internal.MSOfficeDetails
 
         public static int IDFromString(String s)
         {
-            return Int32.Parse(s.Substring(10), CultureInfo.InvariantCulture); 
+            return Int32.Parse(s.Substring(20), CultureInfo.InvariantCulture); 
         }
 
         static void SetIfNull<T>(ref T target, T value) where T: class
