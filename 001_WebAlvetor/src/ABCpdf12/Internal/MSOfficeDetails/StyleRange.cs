@@ -49,10 +49,10 @@ namespace WebAlvetor.ABCpdf12.Internal.MSOfficeDetails {
 					// saved.
 					if (half > 0) {
 						DispatcherObject range1 = range.GetProp("Characters");
-						range1.Call("Collapse", start, start + half);
+						range1.Call("SetRange", start, start + half);
 						Save(range1, res);
 						DispatcherObject range2 = range.GetProp("Characters");
-						range2.Call("Collapse", start + half, end);
+						range2.Call("SetRange", start + half, end);
 						Save(range2, res);
 					}
 					// A mixed range itself is never added; only its uniform pieces are.
