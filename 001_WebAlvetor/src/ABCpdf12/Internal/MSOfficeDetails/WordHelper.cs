@@ -136,7 +136,7 @@ namespace WebAlvetor.ABCpdf12.Internal.MSOfficeDetails
 
             DispatcherObject wdTestRange = wddIHPane.GetProp("Range");
 
-            wdTestRange.Call("MoveStart", WdUnits.wdCharacter, WdMovementType.wdMove);
+            wdTestRange.Call("MoveStart", WdUnits.wdCharacter, 1);
 
             float testLeft = GetRangeLeft(wdTestRange);
 
