@@ -492,7 +492,6 @@ namespace WebAlvetor.ABCpdf12.Internal
                                 // Record others version found; maybe someone will give us better version...
                                 if (opath == null)
                                 {
-                                    fileFullName = exeFullName;
                                     secStr = verKeys[n];
                                     majorVer = verInts[n];
                                     opath = dirStr;

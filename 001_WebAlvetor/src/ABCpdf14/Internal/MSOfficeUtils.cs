@@ -785,7 +785,6 @@ namespace WebAlvetor.ABCpdf14.Internal
 					// only the first such one.
 					if (retPath == null)
 					{
-						outFilePath = folderPath;
 						outVersion = versions[i];
 						outMajorVersion = versionMajor[i];
 						retPath = installPath;
