@@ -1,5 +1,6 @@
 using System.IO;
 using WebAlvetor.ABCpdf14;
+using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Internal.Drawing;
 using Xunit;
 
@@ -49,6 +50,17 @@ namespace WebAlvetor.Tests
 			{
 				File.Delete(path);
 			}
+		}
+
+		[Fact]
+		public void ADoubleSidedMaterialIsKeptApartFromItsOneSidedTwin()
+		{
+			MaterialManager materials = new MaterialManager();
+			VertexColor red = new VertexColor(1, 0, 0, 1);
+			int oneSided = materials.AddColorMaterial(red, -1, materials.GetMaterialInfo(), false);
+			int doubleSided = materials.AddColorMaterial(red, -1, materials.GetMaterialInfo(), true);
+			Assert.NotEqual(oneSided, doubleSided);
+			Assert.True(materials.GetMaterialByIndex(doubleSided).Doublesided);
 		}
 	}
 }

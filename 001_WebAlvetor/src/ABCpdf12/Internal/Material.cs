@@ -148,6 +148,10 @@ internal class Material
         byte specularGreen = (byte)(SpecularColor.G * 255.0);
         byte specularBlue = (byte)(SpecularColor.B * 255.0);
         text = text + ae.amy(-1438751476) + specularRed.ToString(ae.amy(-1439085611)) + specularGreen.ToString(ae.amy(-1439085611)) + specularBlue.ToString(ae.amy(-1439085611));
+        if (Doublesided)
+        {
+            text += "_DoubleSided";
+        }
         return text;
     }
 }

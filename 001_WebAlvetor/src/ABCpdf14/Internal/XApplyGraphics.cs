@@ -85,6 +85,9 @@ internal sealed class Material
 		byte specG = (byte) ( SpecularColor.G * 255d );
 		byte specB = (byte) ( SpecularColor.B * 255d );
 		name += "-sp" + specR.ToString( "x2" ) + specG.ToString( "x2" ) + specB.ToString( "x2" );
+		if ( Doublesided ) {
+			name += "-ds";
+		}
 
 		return name;
 	}
