@@ -1,3 +1,6 @@
+using System.Globalization;
+using System.Text;
+using WebAlvetor.ABCpdf14.Internal;
 using WebAlvetor.ABCpdf14.Internal.Render;
 using Xunit;
 
@@ -12,6 +15,25 @@ namespace WebAlvetor.Tests
 			Assert.Equal("Helvetica", ContentProcessor.GetNonSubsetFontName("ABCDEF+Helvetica"));
 			Assert.False(ContentProcessor.FontNameIsSubset("Helvetica"));
 			Assert.Equal("Helvetica", ContentProcessor.GetNonSubsetFontName("Helvetica"));
+		}
+
+		[Fact]
+		public void ObjNumbersAreWrittenWithADotUnderACommaCulture()
+		{
+			CultureInfo before = CultureInfo.CurrentCulture;
+			CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			try
+			{
+				CultureInfo.CurrentCulture = comma;
+				StringBuilder text = new StringBuilder();
+				OBJUtils.VertexToOBJ(new Vector3D(1.5, 2, 0.25), text);
+				Assert.Equal("v 1.5 2 0.25", text.ToString());
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = before;
+			}
 		}
 	}
 }

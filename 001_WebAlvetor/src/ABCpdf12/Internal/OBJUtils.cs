@@ -1,6 +1,7 @@
 namespace WebAlvetor.ABCpdf12.Internal
 {
 	using System; 
+	using System.Globalization;
 	using WebAlvetor.ABCpdf12;
 	using System.Text; 
 	using WebAlvetor.ABCpdf12.Exporters.PathObject;
@@ -15,17 +16,17 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public OBJUtils() { 
 		} 
 		public static void VertexToOBJ(Vector3D vertex, StringBuilder strbuild) { 
-			// OBJ expects a space after the "v" keyword, and nothing is appended between them
-			// here; numbers use the current culture, so a comma decimal separator is possible.
+			// OBJ expects a space after the "v" keyword, which is written with it here; numbers
+			// use the invariant culture, so the decimal separator is always a dot.
 			// "0.#####" keeps up to five decimals, e.g. 1.234567 becomes 1.23457 and 2.0 becomes
 			// 2.
-			strbuild.Append("v").Append(vertex.X.ToString("0.#####")).Append(' ').Append(vertex.Y.ToString("0.#####")).Append(' ').Append(vertex.Z.ToString("0.#####")); 
+			strbuild.Append("v ").Append(vertex.X.ToString("0.#####", CultureInfo.InvariantCulture)).Append(' ').Append(vertex.Y.ToString("0.#####", CultureInfo.InvariantCulture)).Append(' ').Append(vertex.Z.ToString("0.#####", CultureInfo.InvariantCulture)); 
 		} 
  
 		public static void TextureCoordToOBJ(TextureCoord t, StringBuilder strbuild) { 
-			// The same layout applies to "vt" as to "v": no separator after the keyword, five
+			// The same layout applies to "vt" as to "v": a space after the keyword, five
 			// decimals at most.
-			strbuild.Append("vt").Append(t.U.ToString("0.#####")).Append(' ').Append(t.V.ToString("0.#####")); 
+			strbuild.Append("vt ").Append(t.U.ToString("0.#####", CultureInfo.InvariantCulture)).Append(' ').Append(t.V.ToString("0.#####", CultureInfo.InvariantCulture)); 
 		} 
  
 		/// <summary>
@@ -183,13 +184,13 @@ namespace WebAlvetor.ABCpdf12.Internal
 		/// value, and there is no trailing newline, so the caller adds any separator needed.
 		/// </summary>
 		public static void CreateSimpleColorMaterial(StringBuilder strbuild, string name, VertexColor c, double trans) { 
-			strbuild.Append("newmtl ").Append(name ).Append("\nkd "  ).Append(c.R.ToString("0.#####")).Append(' ').Append(c.G.ToString("0.#####")).Append(' ').Append(c.B.ToString("0.#####")).Append("\nd ").Append(trans.ToString("0.#####")).Append("\nillum 0"); 
+			strbuild.Append("newmtl ").Append(name ).Append("\nKd "  ).Append(c.R.ToString("0.#####", CultureInfo.InvariantCulture)).Append(' ').Append(c.G.ToString("0.#####", CultureInfo.InvariantCulture)).Append(' ').Append(c.B.ToString("0.#####", CultureInfo.InvariantCulture)).Append("\nd ").Append(trans.ToString("0.#####", CultureInfo.InvariantCulture)).Append("\nillum 0"); 
 		} 
  
 		public static void CreateSimpleTextureMaterial(StringBuilder strbuild, string name, string filename, double trans) { 
 			// The diffuse colour stays white so the texture map shows unchanged; the filename goes
 			// in as given, with no quoting.
-			strbuild.Append("newmtl ").Append(name ).Append("\nkd 1 1 1\nmap_Kd "  ).Append(filename).Append("\nd ").Append(trans.ToString("0.#####")).Append("\nillum 0"); 
+			strbuild.Append("newmtl ").Append(name ).Append("\nKd 1 1 1\nmap_Kd "  ).Append(filename).Append("\nd ").Append(trans.ToString("0.#####", CultureInfo.InvariantCulture)).Append("\nillum 0"); 
 		} 
 	}
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -11,16 +12,15 @@ namespace WebAlvetor.ABCpdf14.Internal
 
         /// <summary>
         /// Writes "v x y z" with up to six decimals and no trailing newline; ToString uses the
-        /// current culture, so the decimal separator can differ from the dot that OBJ readers
-        /// expect.
+        /// invariant culture, so the decimal separator is the dot that OBJ readers expect.
         /// </summary>
         public static void VertexToOBJ(Vector3D v, System.Text.StringBuilder outstr)
         {
 
             outstr.Append("v ");
-            outstr.Append(v.X.ToString("0.######")).Append(' ');
-            outstr.Append(v.Y.ToString("0.######")).Append(' ');
-            outstr.Append(v.Z.ToString("0.######"));
+            outstr.Append(v.X.ToString("0.######", CultureInfo.InvariantCulture)).Append(' ');
+            outstr.Append(v.Y.ToString("0.######", CultureInfo.InvariantCulture)).Append(' ');
+            outstr.Append(v.Z.ToString("0.######", CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -30,8 +30,8 @@ namespace WebAlvetor.ABCpdf14.Internal
         public static void TextureCoordToOBJ(TextureCoord t, System.Text.StringBuilder outstr)
         {
             outstr.Append("vt ");
-            outstr.Append(t.U.ToString("0.#####")).Append(' ');
-            outstr.Append(t.V.ToString("0.#####"));
+            outstr.Append(t.U.ToString("0.#####", CultureInfo.InvariantCulture)).Append(' ');
+            outstr.Append(t.V.ToString("0.#####", CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -227,11 +227,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 
             outstr.Append("newmtl ").Append(materialName).Append('\n')
                         .Append("# ").Append("# ");
-            outstr.Append("Kd ").Append(materialDiffuseColor.R.ToString("0.######")).Append(' ')
-                        .Append(materialDiffuseColor.G.ToString("0.######")).Append(' ')
-                        .Append(materialDiffuseColor.B.ToString("0.######")).Append('\n')
+            outstr.Append("Kd ").Append(materialDiffuseColor.R.ToString("0.######", CultureInfo.InvariantCulture)).Append(' ')
+                        .Append(materialDiffuseColor.G.ToString("0.######", CultureInfo.InvariantCulture)).Append(' ')
+                        .Append(materialDiffuseColor.B.ToString("0.######", CultureInfo.InvariantCulture)).Append('\n')
                         .Append("# ");
-            outstr.Append("d ").Append(alpha.ToString("0.######")).Append('\n')
+            outstr.Append("d ").Append(alpha.ToString("0.######", CultureInfo.InvariantCulture)).Append('\n')
                         .Append("# ");
         }
 
@@ -248,7 +248,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             outstr.Append("Kd 1 1 1 ")
                         .Append("# ")
                         .Append("map_Kd ").Append(texturePath).Append('\n');
-            outstr.Append("d ").Append(alpha.ToString("0.######")).Append('\n')
+            outstr.Append("d ").Append(alpha.ToString("0.######", CultureInfo.InvariantCulture)).Append('\n')
                         .Append("# ");
         }
     }
