@@ -503,7 +503,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 				else
 				{
 					var result = new byte[bytes - size];
-					SafeUtils.Marshal_Copy(data, result, offset, (int)(bytes - size));
+					SafeUtils.Marshal_Copy(StaticMath.Offset(data, offset), result, 0, (int)(bytes - size));
 					return result;
 				}
 

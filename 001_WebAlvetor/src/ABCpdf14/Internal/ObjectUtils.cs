@@ -548,7 +548,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             else
             {
                byte[] retVal = new byte[len - trimBytes];
-               SafeUtils.Marshal_Copy(ptr, retVal, trimStartBytes, len - trimBytes);
+               SafeUtils.Marshal_Copy(WebAlvetor.FlashEngine.StaticMath.Offset(ptr, trimStartBytes), retVal, 0, len - trimBytes);
                return retVal;
             }
          }
