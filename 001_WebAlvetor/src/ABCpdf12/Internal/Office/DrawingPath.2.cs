@@ -89,7 +89,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office
 						// The pattern image must already have a relationship id, because r:id
 						// refers to a package relationship of the main document.
 						fill.SetAttributeNode(xml.NewAttribute(mDocument, "r:id", "http://schemas.openxmlformats.org/officeDocument/2006/relationships", image.RelationshipId));
-						fill.SetAttributeNode(xml.NewAttribute(mDocument, "o:title", "http://schemas.microsoft.com/office/word/2010/wordml", string.Format("Image{0}", image.EmbeddedId)));
+						fill.SetAttributeNode(xml.NewAttribute(mDocument, "o:title", "urn:schemas-microsoft-com:office:office", string.Format("Image{0}", image.EmbeddedId)));
 						fill.SetAttributeNode(xml.NewAttribute(mDocument, "recolor", "t"));
 						fill.SetAttributeNode(xml.NewAttribute(mDocument, "type", "tile"));
 					}
@@ -114,7 +114,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office
 					if (mPath.StrokePattern != null) {
 						EmbeddedImage image = (EmbeddedImage)mPath.StrokePattern;
 						stroke.SetAttributeNode(xml.NewAttribute(mDocument, "r:id", "http://schemas.openxmlformats.org/officeDocument/2006/relationships", image.RelationshipId));
-						stroke.SetAttributeNode(xml.NewAttribute(mDocument, "o:title", "http://schemas.microsoft.com/office/word/2010/wordml", string.Format("Image{0}", image.EmbeddedId)));
+						stroke.SetAttributeNode(xml.NewAttribute(mDocument, "o:title", "urn:schemas-microsoft-com:office:office", string.Format("Image{0}", image.EmbeddedId)));
 						stroke.SetAttributeNode(xml.NewAttribute(mDocument, "recolor", "t"));
 						stroke.SetAttributeNode(xml.NewAttribute(mDocument, "type", "tile"));
 					}
