@@ -61,7 +61,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office {
 
                 if (mPath.Filled) {
                     XmlElement r_v_shape10_v_fill = factory.NewElementWithAttributes(mDocument, shape10, factory.NewParam(KW.v_fill, null, KW.v), factory.NewParam(KW.opacity, TextUtils.MakeString(mPath.Opacity)));
-                    if(mPath.FillColor != null) shape10.SetAttributeNode(factory.NewAttribute(mDocument, KW.color2, "#" + TextUtils.MakeString(mPath.FillColor.Value)));
+                    if(mPath.FillColor != null) r_v_shape10_v_fill.SetAttributeNode(factory.NewAttribute(mDocument, KW.color, "#" + TextUtils.MakeString(mPath.FillColor.Value)));
                     if (mPath.FillPattern != null) {
                         // The pattern must be an EmbeddedImage with the same type arguments.
                         // Otherwise image is null and the exception that follows makes Serialize
