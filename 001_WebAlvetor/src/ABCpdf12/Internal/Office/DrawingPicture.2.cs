@@ -136,11 +136,11 @@ namespace WebAlvetor.ABCpdf12.Internal.Office
 				XmlElement blipFill = xml.NewElement(mDocument, drawingPicture, xml.NewParam("blipFill", DrawingPicture.PictureNamespace));
 				// The blip links to the image part through the relationship id created by
 				// EmbeddedImage.Embed. That method must have run first, or the id here is null.
-				xml.NewElementWithAttributes(mDocument, blipFill, xml.NewParam("blip", DrawingPicture.MainNamespace), new OpenXmlFactory.XmlParam[] { xml.NewParam("embed", RelationshipId, "http://schemas.openxmlformats.org/officeDocument/2006/relationships"), });
+				XmlElement blip = xml.NewElementWithAttributes(mDocument, blipFill, xml.NewParam("blip", DrawingPicture.MainNamespace), new OpenXmlFactory.XmlParam[] { xml.NewParam("embed", RelationshipId, "http://schemas.openxmlformats.org/officeDocument/2006/relationships"), });
 				// Transparency is written only when the image is not fully opaque. DrawingML
 				// expresses it in thousandths of a percent, so an alpha of 0.5 becomes 50000.
 				if (Alpha != 1)
-					xml.NewElementWithAttributes(mDocument, blipFill, xml.NewParam("alphaModFix", DrawingPicture.MainNamespace), new OpenXmlFactory.XmlParam[] { xml.NewParam("amt", TextUtils.MakeString((int)Math.Round(Alpha * 100000))) });
+					xml.NewElementWithAttributes(mDocument, blip, xml.NewParam("alphaModFix", DrawingPicture.MainNamespace), new OpenXmlFactory.XmlParam[] { xml.NewParam("amt", TextUtils.MakeString((int)Math.Round(Alpha * 100000))) });
 				XmlElement stretch = xml.NewElement(mDocument, blipFill, xml.NewParam("stretch"));
 				xml.NewElement(mDocument, stretch, xml.NewParam("fillRect"));
 
