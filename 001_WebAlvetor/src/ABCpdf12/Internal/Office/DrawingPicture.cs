@@ -68,7 +68,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office {
                 XmlElement para = WordElementBuilder.CreateTextBoxWithTopAlignHack(factory, mDocument, parent, WordElementBuilder.StandardShapeStyle(Left, Top, Width + 1.0, Height, WordElementBuilder.StandardZIndex(mImage.Id)));
                 XmlElement r = WordElementBuilder.CreateTextRun(factory, mDocument, para, false);
 
-                XmlElement run10 = factory.NewElement(mDocument, r, factory.NewParam(KW.w_pict, null, KW.w));
+                XmlElement run10 = factory.NewElement(mDocument, r, factory.NewParam(KW.w_drawing, null, KW.w));
                 XmlElement inline10 = null;
                 inline10 = factory.NewElementWithAttributes(mDocument, run10, factory.NewParam(KW.wp_inline, null, KW.wp),
                     factory.NewParam(KW.distT, KW.zero),
