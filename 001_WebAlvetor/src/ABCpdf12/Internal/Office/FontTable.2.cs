@@ -48,7 +48,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office
 			string relIdTable = "rId" + mExporter.NextRelIdCounter().ToString();
 			mExporter.MainDocumentPart.CreateRelationship(new Uri("fontTable.xml", UriKind.Relative), TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/fontTable", relIdTable);
 			mRootDocument = new XmlDocument(exporter.NameSpaceManager.NameTable);
-			mRootElement = mRootDocument.CreateElement("w", "fonts");
+			mRootElement = mRootDocument.CreateElement("w", "fonts", "http://schemas.openxmlformats.org/wordprocessingml/2006/main");
 			mRootElement.SetAttribute("xmlns:r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
 			mRootDocument.AppendChild(mRootElement);
 		}
