@@ -39,7 +39,7 @@ internal struct OpenXmlFactory {
 	public XmlElement NewElement(XmlDocument xmlDoc, XmlElement parent, XmlParam name) {
 		XmlElement element = xmlDoc.CreateElement(name.Name, name.Namespace);
 		if (name.Value != null)
-			element.Value = name.Value;
+			element.InnerText = name.Value;
 		if (parent != null)
 			parent.AppendChild(element);
 		return element;

@@ -53,9 +53,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Office
             XmlElement? el = inDoc.CreateElement(inParam.Name, inParam.Namespace);
             if (inParam.Value != null)
             {
-                // Setting Value on an XmlElement throws in System.Xml, so a non-null Value here
-                // fails; text content goes through NewElementWithValue.
-                el.Value = inParam.Value;
+                el.InnerText = inParam.Value;
             }
             if (inParent != null)
             {
