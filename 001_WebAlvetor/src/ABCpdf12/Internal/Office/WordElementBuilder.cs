@@ -26,10 +26,10 @@ internal static class WordElementBuilder {
 	/// </summary>
 	public static XmlElement CreateTextBoxWithTopAlignHack(OpenXmlFactory parts, XmlDocument xmlDoc, XmlElement parent, string name) {
 		XmlElement tboxElement = CreateTextBox(parts, xmlDoc, parent, name);
-		XmlElement element = parts.NewElement(xmlDoc, tboxElement,
-			parts.NewParam(OfficeConstants.PElement, null, OfficeConstants.MainNS));
+		XmlElement element = (XmlElement) tboxElement.ParentNode;
 		CreateParagraphTopAlignHack(parts, xmlDoc, element);
-		return element;
+		element.AppendChild(tboxElement);
+		return tboxElement;
 	}
 
 	public static XmlElement CreateTextRun(OpenXmlFactory parts, XmlDocument xmlDoc, XmlElement parent, bool noPageNumbering) {
@@ -84,9 +84,9 @@ internal static class WordElementBuilder {
 			parts.NewParam(OfficeConstants.RElement, null, OfficeConstants.MainNS),
 			parts.NewParam(OfficeConstants.SizeAttribute, "2")
 			);
-		// InnerText escapes markup, so this string is stored as literal characters, not as a
-		// character reference.
-		runElement.InnerText = "&#160;";
+		// InnerText escapes markup, so the non-breaking space is set as the character itself,
+		// not as a character reference.
+		runElement.InnerText = "\u00A0";
 		return pElement2;
 	}
 }
