@@ -320,7 +320,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office {
                                                         } else {
                                                             int ii;
                                                             for ( ii=textLength; ii>textLength-cSpaces; ii-- ) {
-                                                                if (glyphInfo.Text[ii-1] != ' ') {
+                                                                if (glyphInfo.Text[j+ii-1] != ' ') {
                                                                     cSpaces = textLength-ii;
                                                                     break;
                                                                 }
@@ -650,11 +650,11 @@ namespace WebAlvetor.ABCpdf12.Internal.Office {
             aFactory.NewElementWithAttributes(Document, run, aFactory.NewParam(StrConst.w_szCs), aFactory.NewParam(StrConst.w_val, TextUtils.MakeString(twips)));
             // Bold and italic are written only for substituted fonts, since an embedded font
             // already draws them.
-            if (rStyle.StyleInfo.FontInfo.Bold && rStyle.StyleInfo.FontInfo.IsSubstituted) {
+            if (rStyle.StyleInfo!=null && rStyle.StyleInfo.FontInfo.Bold && rStyle.StyleInfo.FontInfo.IsSubstituted) {
                 aFactory.NewElementWithAttributes(Document, run, aFactory.NewParam(StrConst.w_bCs), aFactory.NewParam(StrConst.w_val, StrConst._1));
                 aFactory.NewElementWithAttributes(Document, run, aFactory.NewParam(StrConst.w_b), aFactory.NewParam(StrConst.w_val, StrConst._1));
             }
-            if (rStyle.StyleInfo.FontInfo.Italic && rStyle.StyleInfo.FontInfo.IsSubstituted) {
+            if (rStyle.StyleInfo!=null && rStyle.StyleInfo.FontInfo.Italic && rStyle.StyleInfo.FontInfo.IsSubstituted) {
                 aFactory.NewElementWithAttributes(Document, run, aFactory.NewParam(StrConst.w_iCs), aFactory.NewParam(StrConst.w_val, StrConst._1));
                 aFactory.NewElementWithAttributes(Document, run, aFactory.NewParam(StrConst.w_i), aFactory.NewParam(StrConst.w_val, StrConst._1));
             }
