@@ -130,7 +130,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office
 				{
 					a.NewParam(XmlNames.W, TextUtils.MakeString((double)WordCoords.ToTwipsU(e+10.0))),
 					a.NewParam(XmlNames.H, TextUtils.MakeString((double)WordCoords.ToTwipsU(f))),
-					a.NewParam(XmlNames.HAnchor, XmlDefaults.Exact),
+					a.NewParam(XmlNames.HAnchor, XmlDefaults.Page),
 					a.NewParam(XmlNames.VAnchor, XmlDefaults.Page),
 					a.NewParam(XmlNames.Wrap, XmlDefaults.None),
 					a.NewParam(XmlNames.DropCap, XmlDefaults.None),
@@ -268,7 +268,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office
 				});
 			// Bold and italic are set only for substituted fonts. A non-substituted font is
 			// assumed to carry its own weight and slant.
-			if(c.GetTextRun().GetFont().Bold && c.GetTextRun().GetFont().IsSubstituted)
+			if(c.GetTextRun()!=null && c.GetTextRun().GetFont().Bold && c.GetTextRun().GetFont().IsSubstituted)
 			{
 				a.NewElementWithAttributes(GetDocument(), runProperties, a.NewParam(XmlNames.B), new OpenXmlFactory.XmlParam[]
 					{
@@ -279,7 +279,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office
 						a.NewParam(XmlNames.FakeVal, XmlDefaults.On)
 					});
 			}
-			if(c.GetTextRun().GetFont().Italic && c.GetTextRun().GetFont().IsSubstituted)
+			if(c.GetTextRun()!=null && c.GetTextRun().GetFont().Italic && c.GetTextRun().GetFont().IsSubstituted)
 			{
 				a.NewElementWithAttributes(GetDocument(), runProperties, a.NewParam(XmlNames.I), new OpenXmlFactory.XmlParam[]
 					{
@@ -524,7 +524,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office
 													while(m>(intLength-newCharCountF))
 													{
 														m--;
-														if(tr_i.GetText()[m]!=' ')
+														if(tr_i.GetText()[textIndex+m]!=' ')
 														{
 															//This char is not a space for this textrun
 															newCharCountF=intLength-(m+1);
@@ -1081,7 +1081,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Office
 			}
 			public string GetColor()
 			{
-				return TextUtils.MakeString(textRun.IsFill() ? style.Fill : style.Stroke);
+				return TextUtils.MakeString(textRun==null || textRun.IsFill() ? style.Fill : style.Stroke);
 			}
 			public string GetFontName()
 			{

@@ -66,8 +66,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Office
 			{
 				get
 				{
-					// Needs a text run; an annotation made without one has no run to read.
-					return TextUtils.MakeString(mTextRun.IsFill ? mStyle.Fill : mStyle.Stroke);
+					return TextUtils.MakeString(mTextRun == null || mTextRun.IsFill ? mStyle.Fill : mStyle.Stroke);
 				}
 			}
 
@@ -795,7 +794,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Office
 												{
 													for (int i = numchars; i > numchars - backoutChars; --i)
 													{
-														if (run.Text[i - 1] != ' ')
+														if (run.Text[disablespace + i - 1] != ' ')
 														{
 															backoutChars = numchars - (i - 1 + 1);
 															break;
@@ -1280,15 +1279,14 @@ namespace WebAlvetor.ABCpdf14.Internal.Office
 			factory.NewElementWithAttributes(Document, runprop, factory.NewParam(am.bkj(1512803481)), factory.NewParam(am.bkj(1512803469), TextUtils.MakeString(fontSize)));
 
 			// Bold and italic are only written for substituted fonts; otherwise the embedded face
-			// is taken to show the style already. This reads inAnnotation.TextRun, so it needs an
-			// annotation made from a run.
-			if (inAnnotation.TextRun.Font.Bold && inAnnotation.TextRun.Font.IsSubstituted)
+			// is taken to show the style already.
+			if (inAnnotation.TextRun != null && inAnnotation.TextRun.Font.Bold && inAnnotation.TextRun.Font.IsSubstituted)
 			{ // <w:b> & <w:bCs>
 				factory.NewElementWithAttributes(Document, runprop, factory.NewParam(am.bkj(1512801499)), factory.NewParam(am.bkj(1512803469), am.bkj(1512976754)));
 				factory.NewElementWithAttributes(Document, runprop, factory.NewParam(am.bkj(1512801489)), factory.NewParam(am.bkj(1512803469), am.bkj(1512976754)));
 			}
 
-			if (inAnnotation.TextRun.Font.Italic && inAnnotation.TextRun.Font.IsSubstituted)
+			if (inAnnotation.TextRun != null && inAnnotation.TextRun.Font.Italic && inAnnotation.TextRun.Font.IsSubstituted)
 			{ // <w:i> & <w:iCs>
 				factory.NewElementWithAttributes(Document, runprop, factory.NewParam(am.bkj(1512802239)), factory.NewParam(am.bkj(1512803469), am.bkj(1512976754)));
 				factory.NewElementWithAttributes(Document, runprop, factory.NewParam(am.bkj(1512802229)), factory.NewParam(am.bkj(1512803469), am.bkj(1512976754)));
