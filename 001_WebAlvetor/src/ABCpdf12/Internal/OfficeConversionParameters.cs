@@ -17,10 +17,10 @@ namespace WebAlvetor.ABCpdf12.Internal {
             // Builds a fresh list on every call, so a caller may edit the result without changing
             // the defaults of other conversions.
             return new ListDictionary() {
-                { "FilterData/SelectPdfVersion", true },
+                { "FilterData/SelectPdfVersion", 0 },
                 { "FilterData/MaxImageResolution", 90 },
-                { "FilterData/Quality", false },
-                { "FilterData/EmbedStandardFonts", 72 },
+                { "FilterData/Quality", 72 },
+                { "FilterData/EmbedStandardFonts", false },
                 { "FilterData/ExportFormFields", true },
                 { "FilterData/UseTaggedPDF", true },
                 { "FilterData/IsSkipEmptyPages", false },
