@@ -274,8 +274,8 @@ namespace WebAlvetor.ABCpdf12.Internal {
         }
 
         /// <summary>
-        /// A null value becomes DateTime's default (year 1). NanoSeconds times 10 is passed where
-        /// DateTime expects milliseconds.
+        /// A null value becomes DateTime's default (year 1). NanoSeconds are converted to the
+        /// milliseconds that DateTime expects.
         /// </summary>
         public DateTime OODateTime2DateTime(object ooDateTime) {
             if (ooDateTime == null)
@@ -288,13 +288,13 @@ namespace WebAlvetor.ABCpdf12.Internal {
             object second = invokeMember(ooDateTime, "Seconds", BindingFlags.GetProperty, null);
             object nanosecond = invokeMember(ooDateTime, "NanoSeconds", BindingFlags.GetProperty, null);
             return new DateTime(
-                (unchecked((short)year)),
-                unchecked((short)month),
-                unchecked((short)day),
-                unchecked((short)hour),
-                unchecked((short)minute),
-                unchecked((short)second),
-                10 * unchecked((short)nanosecond));
+                Convert.ToInt32(year),
+                Convert.ToInt32(month),
+                Convert.ToInt32(day),
+                Convert.ToInt32(hour),
+                Convert.ToInt32(minute),
+                Convert.ToInt32(second),
+                (int)(Convert.ToInt64(nanosecond) / 1000000));
         }
 
         public Info GetDocumentInfo(string fileName) {
@@ -448,7 +448,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
                 // The entries in this array are released in the finally block, so each one must be
                 // a COM struct or null.
                 convertArgs = new object[]{
-                    Pv("OutputStream", dataout(document)),
+                    Pv("FilterName", dataout(document)),
                     Pv("Overwrite", true),
                     Pv("FilterData", this.Parameters),
                 };
@@ -474,13 +474,13 @@ namespace WebAlvetor.ABCpdf12.Internal {
         }
         /// <summary>
         /// Matches the document services in order and takes the first hit; if none match, it falls
-        /// back to the generic output stream name.
+        /// back to the text document PDF export filter name.
         /// </summary>
         private string dataout(object document) {
             int i;
-            string retVal = "com.sun.star.io.OutputStream";
-            string[] descriptors = { "isCalc", "isDraw", "isFormula", "isGeneric", "isImpress", "isMath", "isText", "isWeb" };
-            string[] targets = { "com.sun.star.sheet.SpreadsheetViewPipe", "com.sun.star.drawing.DrawingViewPipe", "com.sun.star.formula.FormulaProperties", "com.sun.star.document.GenericTextDocumentFilterSettings", "com.sun.star.io.OutputStream", "com.sun.star.formula.FormulaProperties", "com.sun.star.document.GenericTextDocumentFilterSettings", "com.sun.star.document.NativeTextDocumentFilterSettings" };
+            string retVal = "writer_pdf_Export";
+            string[] descriptors = { "com.sun.star.sheet.SpreadsheetDocument", "com.sun.star.presentation.PresentationDocument", "com.sun.star.drawing.DrawingDocument", "com.sun.star.formula.FormulaProperties", "com.sun.star.text.WebDocument", "com.sun.star.text.TextDocument" };
+            string[] targets = { "calc_pdf_Export", "impress_pdf_Export", "draw_pdf_Export", "math_pdf_Export", "writer_web_pdf_Export", "writer_pdf_Export" };
             object[] arguments = new object[1];
             for (i = 0; i < descriptors.Length; i++) {
                 arguments[0] = descriptors[i];
@@ -550,7 +550,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
                 // no recovery
             }
             if (fileName.Length > 2 && fileName[0] == '\\' && fileName[1] == '\\' && fileName[2] != '\\')
-                return "file:///\\" + HttpUtils.UrlPathEncode(fileName.Replace('\\', '/'));
+                return "file:" + HttpUtils.UrlPathEncode(fileName.Replace('\\', '/'));
             return "file:///" + HttpUtils.UrlPathEncode(fileName.Replace('\\', '/'));
         }
     }

@@ -323,21 +323,20 @@ namespace WebAlvetor.ABCpdf14.Internal
 			}
 		}
 		/// <summary>
-		/// Returns default(DateTime) for null. NanoSeconds is read as a short and multiplied by 10
-		/// to give DateTime's millisecond argument. For example, 50 becomes 500 ms, and any value
-		/// over 99 throws.
+		/// Returns default(DateTime) for null. NanoSeconds are converted to the milliseconds that
+		/// DateTime expects.
 		/// </summary>
 		public DateTime OODateTime2DateTime(object ooDateTime) {
 			if(ooDateTime==null)
 				return default(DateTime);
-			var year = (short)InvokeMemberOnValue(ooDateTime, "Year", BindingFlags.GetProperty, null);
-			var month = (short)InvokeMemberOnValue(ooDateTime, "Month", BindingFlags.GetProperty, null);
-			var day = (short)InvokeMemberOnValue(ooDateTime, "Day", BindingFlags.GetProperty, null);
-			var hours = (short)InvokeMemberOnValue(ooDateTime, "Hours", BindingFlags.GetProperty, null);
-			var minutes = (short)InvokeMemberOnValue(ooDateTime, "Minutes", BindingFlags.GetProperty, null);
-			var seconds = (short)InvokeMemberOnValue(ooDateTime, "Seconds", BindingFlags.GetProperty, null);
-			var nanoseconds = (short)InvokeMemberOnValue(ooDateTime, "NanoSeconds", BindingFlags.GetProperty, null);
-			return new DateTime(year, month, day, hours, minutes, seconds, 10 * nanoseconds);
+			var year = Convert.ToInt32(InvokeMemberOnValue(ooDateTime, "Year", BindingFlags.GetProperty, null));
+			var month = Convert.ToInt32(InvokeMemberOnValue(ooDateTime, "Month", BindingFlags.GetProperty, null));
+			var day = Convert.ToInt32(InvokeMemberOnValue(ooDateTime, "Day", BindingFlags.GetProperty, null));
+			var hours = Convert.ToInt32(InvokeMemberOnValue(ooDateTime, "Hours", BindingFlags.GetProperty, null));
+			var minutes = Convert.ToInt32(InvokeMemberOnValue(ooDateTime, "Minutes", BindingFlags.GetProperty, null));
+			var seconds = Convert.ToInt32(InvokeMemberOnValue(ooDateTime, "Seconds", BindingFlags.GetProperty, null));
+			var nanoseconds = Convert.ToInt64(InvokeMemberOnValue(ooDateTime, "NanoSeconds", BindingFlags.GetProperty, null));
+			return new DateTime(year, month, day, hours, minutes, seconds, (int)(nanoseconds / 1000000));
 		}
 
 		public sealed class Info {
@@ -521,19 +520,19 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// <summary>
 		/// The two arrays are parallel and the first matching service wins, so the order matters:
 		/// the specific text kinds are tested before the generic TextDocument. With no match,
-		/// "writer8" is used.
+		/// the text document PDF export filter is used.
 		/// </summary>
 		private string GetFilterName(object doc) {
-			const string defaultType = "writer8";
+			const string defaultType = "writer_pdf_Export";
 			var nameSuffixes = new[] {
-				"text",
-				"calc",
-				"web",
-				"Global",
-				"writer8",
-				"writer",
-				"draw",
-				"impress",
+				"writer_pdf_Export",
+				"calc_pdf_Export",
+				"writer_web_pdf_Export",
+				"writer_globaldocument_pdf_Export",
+				"writer_pdf_Export",
+				"writer_pdf_Export",
+				"draw_pdf_Export",
+				"impress_pdf_Export",
 			};
 			var serviceNames = new[] {
 				"com.sun.star.text.XTextDocument",
@@ -636,7 +635,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			}
 			catch {
 			}
-			const string fileTypePrefixUnc = "file://";
+			const string fileTypePrefixUnc = "file:";
 			const string fileTypePrefix = "file:///";
 			if (fileName.Length > 2 && fileName[0] == '\\' && fileName[1] == '\\' && fileName[2] != '\\') {
 				return fileTypePrefixUnc + HttpUtils.UrlPathEncode(fileName.Replace('\\', '/'));
