@@ -897,8 +897,15 @@ namespace WebAlvetor.ABCpdf12.Internal
         }
         private IEmbeddedImage RenderPattern(WebAlvetor.ABCpdf12.Exporters.PatternBitmap bmp, in RenderImage.EncodeParam encodeParam, ImageCache.CreateMethod createImage)
         {
-            // lookup image cache (like ArgbReference)
-            string hash = Internal.HashableObject.MakeHash(bmp.Pixels.Buffer);
+            // lookup image cache (like ArgbReference); the tile carries its offset, view and page
+            // matrix, so they are part of the key
+            string hash = Internal.HashableObject.MakeHash(bmp.Pixels.Buffer)
+                + "_" + TextUtils.MakeString(bmp.Left) + "_" + TextUtils.MakeString(bmp.Top)
+                + "_" + TextUtils.MakeString(bmp.ViewX) + "_" + TextUtils.MakeString(bmp.ViewY)
+                + "_" + TextUtils.MakeString(bmp.ViewWidth) + "_" + TextUtils.MakeString(bmp.ViewHeight)
+                + "_" + TextUtils.MakeString(mPageMatrix.Matrix00) + "_" + TextUtils.MakeString(mPageMatrix.Matrix01)
+                + "_" + TextUtils.MakeString(mPageMatrix.Matrix10) + "_" + TextUtils.MakeString(mPageMatrix.Matrix11)
+                + "_" + TextUtils.MakeString(mPageMatrix.Matrix20) + "_" + TextUtils.MakeString(mPageMatrix.Matrix21);
 
             // either create image ref, embed image ref and add to cache or retrieve from cache
             IEmbeddedImage img = mImageCache.Get(hash);

@@ -255,13 +255,17 @@ namespace WebAlvetor.ABCpdf12.Internal
 		}
 
 		/// <summary>
-		/// Pattern images are cached by a hash of their pixel buffer, so identical patterns are
-		/// built and embedded once.
+		/// Pattern images are cached by a hash of their pixel buffer, offset, view and second
+		/// transform, so identical patterns are built and embedded once.
 		/// </summary>
 		IEmbeddedImage CreatePattern(PatternBitmap pattern, ImageCache.CreateMethod image)
 		{ 
 			IEmbeddedImage embed;
-			string h = MakeHash(pattern.Pixels.Buffer);
+			string h = MakeHash(pattern.Pixels.Buffer)
+				+ "_" + TextUtils.MakeString((double)pattern.Left) + "_" + TextUtils.MakeString((double)pattern.Top)
+				+ "_" + TextUtils.MakeString((double)pattern.ViewX) + "_" + TextUtils.MakeString((double)pattern.ViewY)
+				+ "_" + TextUtils.MakeString((double)pattern.ViewWidth) + "_" + TextUtils.MakeString((double)pattern.ViewHeight)
+				+ "_" + mSecondTransform.String;
 
 			if((embed = mCache.Get(h)) == null)
 			{
