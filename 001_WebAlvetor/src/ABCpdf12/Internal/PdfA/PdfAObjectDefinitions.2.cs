@@ -226,13 +226,13 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA
 			{
 				array[i] = fwo[i].Type;
 			}
-			Thread.MemoryBarrier();
-			fwq = array;
-			// Message groups are resolved only after fwq is published, since GetDef reads it.
+			// Message groups are resolved from the local table before fwq is published.
 			for (int j = 0; j < fwp.Length; j++)
 			{
-				fwp[j].Definition = GetDef(fwp[j].ObjectType);
+				fwp[j].Definition = fwo[Array.BinarySearch(array, fwp[j].ObjectType)];
 			}
+			Thread.MemoryBarrier();
+			fwq = array;
 		}
 		/// <summary>
 		/// The type must be present; a missing type gives a negative BinarySearch result and

@@ -363,16 +363,16 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
       for (var i = 0; i < objectDefs.Length; i++)
         sorted[i] = objectDefs[i].Type;
 
-      // The barrier keeps the filling of the sorted array from being reordered after its
-      // publication, so a thread that sees objectTypes non-null also sees every element set.
+      // Message groups are resolved from the local table before objectTypes is published. Every
+      // type in entries must have an entry in objectDefs.
+      for (var i = 0; i < entries.Length; i++)
+        entries[i].Definition = objectDefs[Array.BinarySearch(sorted, entries[i].Type)];
+
+      // The barrier keeps the filling of the sorted array and of the entries from being reordered
+      // after its publication, so a thread that sees objectTypes non-null also sees every element set.
       Thread.MemoryBarrier();
 
       objectTypes = sorted;
-
-      // This runs after objectTypes is assigned because GetDef searches objectTypes. Every type in entries must have
-      // an entry in objectDefs.
-      for (var i = 0; i < entries.Length; i++)
-        entries[i].Definition = GetDef(entries[i].Type);
     }
 
     /// <summary>
