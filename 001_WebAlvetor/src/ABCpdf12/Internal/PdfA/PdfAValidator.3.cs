@@ -824,9 +824,9 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA
 				NumAtom fontFlags = Resolve(descriptor[ae.amy(-1438922943)], null) as NumAtom;
 				if (!this.IsPdfAPart1)
 				{
-					// Flag bit 32 marks the font as symbolic; at part 2/3 symbolic fonts skip the
+					// Flag value 4 marks the font as symbolic; at part 2/3 symbolic fonts skip the
 					// Unicode mapping check below.
-					if (fontFlags != null && (fontFlags.Num & 32) != 0)
+					if (fontFlags != null && (fontFlags.Num & 4) != 0)
 					{
 						symbolic = true;
 					}
@@ -856,8 +856,8 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA
 					{
 						if ((fontFlags.Num & 32) != 0)
 						{
-							// Part 1 symbolic TrueType fonts may only use one of two named
-							// encodings, or none.
+							// Part 1 non-symbolic TrueType fonts (flag value 32) must use one of
+							// two named encodings.
 							NameAtom nameAtom = Resolve(font[ae.amy(-1438946909)], null) as NameAtom;
 							string text = (nameAtom == null) ? null : nameAtom.Text;
 							if (text != ae.amy(-1438949539) && text != ae.amy(-1438950173))
@@ -869,7 +869,7 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA
 						}
 						else
 						{
-							// Non-symbolic part 1 TrueType fonts must not carry an encoding, and
+							// Symbolic part 1 TrueType fonts must not carry an encoding, and
 							// their embedded font must have exactly one cmap; the count is only
 							// compared when the decoder could read it.
 							if (!PdfValidator.IsNullResolved(Resolve(font[ae.amy(-1438946909)], null)))

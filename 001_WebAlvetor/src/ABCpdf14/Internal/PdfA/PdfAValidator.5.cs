@@ -37,7 +37,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 var flags = Resolve(encoding[Key.Flags]) as NumAtom;
                 if (!IsPdfAPart1)
                 {
-                    if (flags != null && ((flags.Num & 32) != 0))
+                    if (flags != null && ((flags.Num & 4) != 0))
                         hasEncoding = true;
                 }
                 else
