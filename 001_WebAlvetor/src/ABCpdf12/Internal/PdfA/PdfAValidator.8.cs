@@ -476,9 +476,9 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA {
                         if (xobjectMap != null) {
                             xobjectMap.TryGetValue(d.VObj.Object.ID, out mapInfo);
                         }
-                        // In pass 2 a form already mapped but not yet flagged Checked is skipped;
-                        // this pass is for forms with no mapping.
-                        if (mapInfo != null && (mapInfo[0] & XObjectTransparent_Checked) == 0) continue;
+                        // In pass 2 a form already flagged Checked is skipped, since pass 1 has
+                        // scanned it; this pass is for the forms not scanned yet.
+                        if (mapInfo != null && (mapInfo[0] & XObjectTransparent_Checked) != 0) continue;
 
                         _contentStreamValidator.CheckTransparency = false;
                         _contentStreamValidator.GetFormXObjectIds = false;

@@ -456,7 +456,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						if(formXObjectPages!=null)
 							formXObjectPages.TryGetValue(streamData.VObj.Object.ID,out formEntry);
 						// Pass 2 skips forms already marked by bit 1 as checked.
-						if(formEntry!=null&&(formEntry[0]&1)==0)
+						if(formEntry!=null&&(formEntry[0]&1)!=0)
 							continue;
 						contentStreamValidator.CheckTransparency=false;
 						contentStreamValidator.GetFormXObjectIds=false;
