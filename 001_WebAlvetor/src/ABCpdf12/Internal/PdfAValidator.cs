@@ -513,7 +513,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 							// `factor` entries starting at encodingSequenceN; K shifts the phase
 							// so the group lines up with the offset. Out-of-range indexes fall
 							// back to the last def.
-							itemIndex = encodingSequenceN + (i + encodingSequenceK) % factor;
+							itemIndex = (i < encodingSequenceN) ? i : (encodingSequenceN + (i + encodingSequenceK) % factor);
 							if (itemIndex >= itemDefs.Length || itemIndex < 0) {
 								itemIndex = itemDefs.Length - 1;
 							}

@@ -524,7 +524,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     }
                     else
                     {
-                        index = altItemDefIndex + ((i + contextAdj) % factor);
+                        index = (i < altItemDefIndex) ? i : altItemDefIndex + ((i + contextAdj) % factor);
                         if (index >= itemDefs.Length || index < 0)
                         {
                             index = itemDefs.Length - 1;
