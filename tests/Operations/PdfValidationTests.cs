@@ -74,5 +74,16 @@ namespace WebAlvetor.Tests
 			PdfAObjectDefinitions.RemoveDuplicates(messages);
 			Assert.Equal(new[] { "x", "Font 1 is bad", "Font 1 is odd", "Font 1 is bad" }, messages.ConvertAll(m => m.Message));
 		}
+
+		[Fact]
+		public void ANumberStepAcceptsMultiplesOnlyAndNotEveryValueWithARemainderOfOneOrMore()
+		{
+			var even = (WebAlvetor.ABCpdf14.Internal.PdfValidation.NumberDef)WebAlvetor.ABCpdf14.Internal.PdfValidation.NumberDef.RequiredNonNegativeEvenInteger.ObjectDef;
+			var weight = (WebAlvetor.ABCpdf14.Internal.PdfValidation.NumberDef)WebAlvetor.ABCpdf14.Internal.PdfValidation.NumberDef.OptionalFontWeight.ObjectDef;
+			Assert.True(even.SatisfiesFactor(4));
+			Assert.False(even.SatisfiesFactor(3));
+			Assert.True(weight.SatisfiesFactor(400));
+			Assert.False(weight.SatisfiesFactor(450));
+		}
 	}
 }

@@ -245,7 +245,7 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfValidation
         {
             // Remainder of the distance from Offset in units of Factor. With Factor 0 the
             // remainder is NaN, so both comparisons fail and the method returns false.
-            Number = Math.Abs((Number - Offset) % Factor);
+            Number = Math.Abs((Number - Offset) % Factor / Factor);
             // Tolerates rounding error on either side of a multiple. For example, Factor 100 and
             // Number 400 give remainder 0, so the check passes.
             return Number <= 2.220446049250313e-16 || Number >= 0.9999999999999998;

@@ -269,13 +269,14 @@ internal sealed class NumberDef : ObjectDef
 	}
 
 	/// <summary>
-	/// Values are compared after removing Offset. A remainder within double epsilon of 0, or one
-	/// rounding up to about 1, counts as a match, so 2.9999999999999996 passes with Factor 1. With
-	/// Factor 0, % yields NaN, both comparisons fail, and every value is accepted.
+	/// Values are compared after removing Offset, and the remainder is taken in units of Factor. A
+	/// remainder within double epsilon of 0, or one rounding up to about 1, counts as a match, so
+	/// 2.9999999999999996 passes with Factor 1. With Factor 0, % yields NaN, both comparisons fail,
+	/// and every value is accepted.
 	/// </summary>
 	public bool SatisfiesFactor(double v)
 	{
-		v = Math.Abs((v - Offset) % Factor);
+		v = Math.Abs((v - Offset) % Factor / Factor);
 		if (v > 2.220446049250313E-16)
 		{
 			return v >= 0.9999999999999998;
