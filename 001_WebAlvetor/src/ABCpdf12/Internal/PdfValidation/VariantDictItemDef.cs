@@ -69,10 +69,11 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfValidation
 
                 case DefActualization.OutlineOutlineItem:
                     type = resolver.Resolve(d["Type"]) as NameAtom;
-                    // && binds tighter than ||, so this means either the type is OutlineItem, or
-                    // both First and Last are absent. Either case maps to Outlines; everything
-                    // else becomes OutlineItem.
-                    if (type != null && type.Text == "OutlineItem" || PdfValidator.IsNullResolved(resolver.Resolve(d["First"])) && PdfValidator.IsNullResolved(resolver.Resolve(d["Last"])))
+                    // A declared OutlineItem type maps to OutlineItem. Otherwise, && binds tighter
+                    // than ||, so this means either the type is Outlines, or both First and Last
+                    // are absent. Either case maps to Outlines; everything else becomes OutlineItem.
+                    if (type != null && type.Text == "OutlineItem") return Actualize(stack, PdfObjectType.OutlineItem);
+                    if (type != null && type.Text == "Outlines" || PdfValidator.IsNullResolved(resolver.Resolve(d["First"])) && PdfValidator.IsNullResolved(resolver.Resolve(d["Last"])))
                     {
                         return Actualize(stack, PdfObjectType.Outlines);
                     }
@@ -89,8 +90,8 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfValidation
                         }
                     }
                     // no type - use heuristics
-                    if (!PdfValidator.IsNullResolved(resolver.Resolve(d["K"])) || !PdfValidator.IsNullResolved(resolver.Resolve(d["IDTree"]))) return Actualize(stack, PdfObjectType.StructTreeRoot);
                     if (!PdfValidator.IsNullResolved(resolver.Resolve(d["P"])) || !PdfValidator.IsNullResolved(resolver.Resolve(d["S"]))) return Actualize(stack, PdfObjectType.StructElem);
+                    if (!PdfValidator.IsNullResolved(resolver.Resolve(d["K"])) || !PdfValidator.IsNullResolved(resolver.Resolve(d["IDTree"]))) return Actualize(stack, PdfObjectType.StructTreeRoot);
                     break;
 
                 case DefActualization.StructElemK:
