@@ -95,7 +95,7 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfValidation
         public readonly PdfObjectType DefaultSubtype;
         public readonly SortedList<string, PdfObjectType> Subtypes;
         public readonly SortedList<int, PdfObjectType> IntSubtypes;
-        public static readonly ItemDef RequiredNonType5Halftone = AbstractDictDef.NewItemDef(ObjectDef.PdfSpecDef, ItemFlags.Required, nameof (AbstractDictDef), new KeyValuePair<int, PdfObjectType>(1, PdfObjectType.Type1Halftone), new KeyValuePair<int, PdfObjectType>(6, PdfObjectType.Type6Halftone), new KeyValuePair<int, PdfObjectType>(10, PdfObjectType.Type10Halftone), new KeyValuePair<int, PdfObjectType>(16, PdfObjectType.Type16Halftone));
+        public static readonly ItemDef RequiredNonType5Halftone = AbstractDictDef.NewItemDef(ObjectDef.PdfSpecDef, ItemFlags.Required, "HalftoneType", new KeyValuePair<int, PdfObjectType>(1, PdfObjectType.Type1Halftone), new KeyValuePair<int, PdfObjectType>(6, PdfObjectType.Type6Halftone), new KeyValuePair<int, PdfObjectType>(10, PdfObjectType.Type10Halftone), new KeyValuePair<int, PdfObjectType>(16, PdfObjectType.Type16Halftone));
 
         public AbstractDictDef(
             PdfSpec spec,
@@ -362,7 +362,7 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfValidation
                     // No numeric flag found here or inherited, so the field type decides: when
                     // this dictionary does not resolve to this button type as a general field, the
                     // missing or default subtype is returned without consulting the flag map.
-                    if (atomA == null && checkAgainst != PdfObjectType.Field && ((AbstractDictDef)resolver.GetDef(PdfObjectType.Field)).GetConcreteType(resolver, container, @object, preceding, checkAgainst) != this.Type)
+                    if (atomA == null && checkAgainst != PdfObjectType.Field && ((AbstractDictDef)resolver.GetDef(PdfObjectType.Field)).GetConcreteType(resolver, container, atom, preceding, checkAgainst) != this.Type)
                         return PdfValidator.IsNullResolved(@object) ? this.MissingSubtype : this.DefaultSubtype;
                 }
                 PdfObjectType pdfObjectType;

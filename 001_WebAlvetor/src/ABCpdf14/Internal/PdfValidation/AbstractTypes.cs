@@ -328,7 +328,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfValidation
 					// this one without end. The shortcut is taken only when no flags value is
 					// found anywhere and the Field definition resolves to something other than
 					// this Type.
-					if (nameAtom == null && baseType != PdfObjectType.Field && ((AbstractDictDef)resolver.GetDef(PdfObjectType.Field)).GetConcreteType(resolver, obj, atom, parent, baseType) != Type)
+					if (nameAtom == null && baseType != PdfObjectType.Field && ((AbstractDictDef)resolver.GetDef(PdfObjectType.Field)).GetConcreteType(resolver, obj, dict, parent, baseType) != Type)
 					{
 						// A key that is present but not a number gives DefaultSubtype. Only a
 						// truly absent key gives MissingSubtype.
