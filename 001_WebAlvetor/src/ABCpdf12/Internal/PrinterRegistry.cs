@@ -28,9 +28,9 @@ internal static class PrinterRegistry
             using RegistryKey writableWindowsKey = CreateOrOpenForWriting(Registry.CurrentUser, "Software\\Microsoft\\Windows NT\\CurrentVersion\\Windows");
             using (RegistryKey writableDevicesKey = CreateOrOpenForWriting(Registry.CurrentUser, "Software\\Microsoft\\Windows NT\\CurrentVersion\\Devices"))
             {
-                using (defaultWindowsKey = Registry.Users.OpenSubKey("S-1-5-21-0-0-0-.DEFAULT\\Software\\Microsoft\\Windows NT\\CurrentVersion\\Windows"))
+                using (defaultWindowsKey = Registry.Users.OpenSubKey(".DEFAULT\\Software\\Microsoft\\Windows NT\\CurrentVersion\\Windows"))
                 {
-                    using RegistryKey defaultDevicesKey = Registry.Users.OpenSubKey("S-1-5-21-0-0-0-.DEFAULT\\Software\\Microsoft\\Windows NT\\CurrentVersion\\Devices");
+                    using RegistryKey defaultDevicesKey = Registry.Users.OpenSubKey(".DEFAULT\\Software\\Microsoft\\Windows NT\\CurrentVersion\\Devices");
                     string[] valueNames = defaultWindowsKey.GetValueNames();
                     foreach (string name in valueNames)
                     {
