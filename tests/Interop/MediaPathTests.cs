@@ -46,5 +46,19 @@ namespace WebAlvetor.Tests
 			Assert.False(path.Figures[1].IsClosed);
 			Assert.IsType<MediaBezierSegment>(Assert.Single(path.Figures[2].Segments));
 		}
+
+		[Fact]
+		public void AnArcScaledUnevenlyTakesTheScaledRadii()
+		{
+			var arc = new MediaArcSegment(new PointD(20, 10), new SizeD(10, 10), 0, false, MediaSweepDirection.Clockwise, true);
+			var figure = new MediaFigure(new PointD(0, 10), new System.Collections.Generic.List<MediaSegment> { arc }, false);
+			var path = new MediaPath(new System.Collections.Generic.List<MediaFigure> { figure });
+			MediaPath scaled = new ProxyObjects.GeometryProxy<MediaProxyFactory, MediaPath>(path, new MatrixD(2, 0, 0, 3, 0, 0)).Geometry;
+
+			// A circle of radius 10 scaled by 2 across and 3 down is an ellipse of radii 20 and 30.
+			SizeD size = ((MediaArcSegment)scaled.Figures[0].Segments[0]).Size;
+			Assert.Equal(20, System.Math.Min(size.Width, size.Height), 9);
+			Assert.Equal(30, System.Math.Max(size.Width, size.Height), 9);
+		}
 	}
 }

@@ -581,14 +581,14 @@ namespace WebAlvetor.ABCpdf12.Internal {
                                         factory.SetRotationAngle(dstArc, rotation);
                                         // When w and h differ, mtx has already been scaled by
                                         // them, so the eigenvalues include the radii. For a circle
-                                        // no scale was applied, so the radius is multiplied in
-                                        // here.
+                                        // no scale was applied, so the squared radius is
+                                        // multiplied in here.
                                         if (w == h) {
-                                            ev1 *= w;
-                                            ev2 *= w;
+                                            ev1 *= w * w;
+                                            ev2 *= w * w;
                                         }
-                                        ev1 = System.Math.Abs(ev1);
-                                        ev2 = System.Math.Abs(ev2);
+                                        ev1 = System.Math.Sqrt(System.Math.Abs(ev1));
+                                        ev2 = System.Math.Sqrt(System.Math.Abs(ev2));
                                         // If rotating the vector changed which axis it refers to,
                                         // the sizes are swapped. This keeps Width paired with the
                                         // axis at the stored rotation angle.

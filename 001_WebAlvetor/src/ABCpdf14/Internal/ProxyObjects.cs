@@ -659,16 +659,16 @@ namespace WebAlvetor.ABCpdf14.Internal
 											rot += 180d;
 										}
 										fact.SetRotationAngle(iArcSegment, rot);
-										// With equal radii no Scale was applied to t, so the radii
+										// With equal radii no Scale was applied to t, so the squared radii
 										// are multiplied in here instead. With unequal radii they
 										// are already folded into t by Scale(xMag, yMag).
 										if (xMag == yMag)
 										{ // 150x150 transformed by 2,0 is not rotated
-											w *= xMag;
-											h *= xMag;
+											w *= xMag * xMag;
+											h *= xMag * xMag;
 										}
-										w = Math.Abs(w);
-										h = Math.Abs(h);
+										w = Math.Sqrt(Math.Abs(w));
+										h = Math.Sqrt(Math.Abs(h));
 										// Width and height are swapped when the chosen axis
 										// orientation and the eigenvalue that produced the
 										// eigenvector disagree, so width stays along the rotated x
