@@ -372,7 +372,8 @@ namespace WebAlvetor.ABCpdf12.Internal.Render
   {
    // Dictionaries held by operands are disposed here. Do not keep a returned DictAtom across the
    // next ReadOperator call.
-   for (int i = 0; i < operandCount; ++i)
+   int held = Math.Min(operands.Length, operandCount);
+   for (int i = 0; i < held; ++i)
    {
     if (operands[i].Dict != null)
     {
