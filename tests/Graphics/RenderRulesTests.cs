@@ -35,5 +35,25 @@ namespace WebAlvetor.Tests
 				CultureInfo.CurrentCulture = before;
 			}
 		}
+
+		[Fact]
+		public void ANameOperandDecodesLowerCaseHexEscapes()
+		{
+			byte[] data = Encoding.ASCII.GetBytes("/Im#4a Do ");
+			System.IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(data.Length);
+			try
+			{
+				System.Runtime.InteropServices.Marshal.Copy(data, 0, ptr, data.Length);
+				UnmanagedContentStream stream = new UnmanagedContentStream(null, ptr, (uint)data.Length);
+				stream.ReadOperator(null, out string op);
+				Assert.Equal("Do", op);
+				Assert.True(stream.ReadOperandName(out string name));
+				Assert.Equal("ImJ", name);
+			}
+			finally
+			{
+				System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
+			}
+		}
 	}
 }

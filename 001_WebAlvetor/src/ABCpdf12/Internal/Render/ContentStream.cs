@@ -203,7 +203,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Render
 						}
 						else
 						{
-							// Only uppercase hex digits are recognised; a lowercase or other digit
+							// Upper and lowercase hex digits are recognised; any other digit
 							// adds nothing to the value. A '#' at the very end yields a zero byte,
 							// and "#4" at the end yields 0x40.
 							int parsedChar = 0;
@@ -214,6 +214,8 @@ namespace WebAlvetor.ABCpdf12.Internal.Render
 									parsedChar = (((c)-'0') << 4);
 								else if (c >= 'A' && c <= 'F')
 									parsedChar = (((c - 'A') + 10) << 4);
+								else if (c >= 'a' && c <= 'f')
+									parsedChar = (((c - 'a') + 10) << 4);
 								if (++index < end)
 								{
 									c = str[index];
@@ -221,6 +223,8 @@ namespace WebAlvetor.ABCpdf12.Internal.Render
 										parsedChar += (((c) - '0'));
 									else if (c >= 'A' && c <= 'F')
 										parsedChar += (((c - 'A') + 10));
+									else if (c >= 'a' && c <= 'f')
+										parsedChar += (((c - 'a') + 10));
 								}
 							}
 							bytes[destIndex] = (byte) parsedChar;
@@ -294,7 +298,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Render
 						}
 						else
 						{
-							// As in DecodeName, only uppercase hex is understood; here the value
+							// Here only uppercase hex is understood, and the value
 							// becomes a char directly instead of a byte for UTF-8 decoding, so
 							// "#C3#A9" gives two chars.
 							int parsedChar = 0;

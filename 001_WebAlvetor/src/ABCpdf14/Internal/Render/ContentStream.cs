@@ -139,18 +139,17 @@ internal abstract class ContentStream
                     }
                     else
                     {
-                        // Only the digits 0-9 and upper-case A-F are read as hex; any other char,
-                        // lower-case a-f included, counts as 0. A '#' at the very end gives a zero
-                        // byte, and "#4" alone gives 0x40.
+                        // The digits 0-9, A-F and a-f are read as hex; any other char counts as 0. A
+                        // '#' at the very end gives a zero byte, and "#4" alone gives 0x40.
                         int v = 0;
                         if (++p < e)
                         {
                             ch = s[p];
-                            v = (ch >= '0' && ch <= '9') ? (ch - '0') << 4 : (ch >= 'A' && ch <= 'F') ? (ch - 'A' + 10) << 4 : 0;
+                            v = (ch >= '0' && ch <= '9') ? (ch - '0') << 4 : (ch >= 'A' && ch <= 'F') ? (ch - 'A' + 10) << 4 : (ch >= 'a' && ch <= 'f') ? (ch - 'a' + 10) << 4 : 0;
                             if (++p < e)
                             {
                                 ch = s[p];
-                                v += (ch >= '0' && ch <= '9') ? (ch - '0') : (ch >= 'A' && ch <= 'F') ? (ch - 'A' + 10) : 0;
+                                v += (ch >= '0' && ch <= '9') ? (ch - '0') : (ch >= 'A' && ch <= 'F') ? (ch - 'A' + 10) : (ch >= 'a' && ch <= 'f') ? (ch - 'a' + 10) : 0;
                             }
                         }
                         bytes[j] = (byte)v;
