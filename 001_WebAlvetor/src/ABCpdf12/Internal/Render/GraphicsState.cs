@@ -93,7 +93,7 @@ internal partial class GraphicsState
         horzTextScale = 100;
         textRender = TextRenderingMode.Fill;
         lineWidth = 1;
-        lineCap = MediaLineCap.Square;
+        lineCap = MediaLineCap.Flat;
         lineJoin = MediaLineJoin.Miter;
         miterLimit = 10;
         renderingIntent = RenderingIntent.RelativeColorimetric;

@@ -139,7 +139,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Render
 			horzTextScale = 100;
 			textRender = TextRenderingMode.Fill;
 			lineWidth = 1;
-			lineCap = MediaLineCap.Square;
+			lineCap = MediaLineCap.Flat;
 			lineJoin = MediaLineJoin.Miter;
 			miterLimit = 10;
 			renderingIntent = RenderingIntent.RelativeColorimetric;
