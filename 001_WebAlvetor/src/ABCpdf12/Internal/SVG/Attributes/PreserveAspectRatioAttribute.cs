@@ -55,7 +55,7 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Attributes {
 			if (mValueStr == ae.amy(-1438757574)) {
 				// set the x factor and y factor
 				// no uniform scale
-				transform = new WebAlvetor.FlashEngine.MatrixD(canvasRect.Width / viewRect.Width, 0, 0, canvasRect.Height / viewRect.Height, -viewRect.Left, -viewRect.Bottom);
+				transform = new WebAlvetor.FlashEngine.MatrixD(canvasRect.Width / viewRect.Width, 0, 0, canvasRect.Height / viewRect.Height, -viewRect.Left * (canvasRect.Width / viewRect.Width), -viewRect.Bottom * (canvasRect.Height / viewRect.Height));
 			} else {
 				// find the min factor
 				double minScale = Math.Min(canvasRect.Width / viewRect.Width, canvasRect.Height / viewRect.Height);
