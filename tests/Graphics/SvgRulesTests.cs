@@ -37,5 +37,13 @@ namespace WebAlvetor.Tests
 			Assert.Equal(100, new LengthAttribute(50, SvgUnitType.Percentage, options).ToPixels(200), 9);
 			Assert.Throws<ArgumentException>(() => new LengthAttribute("wide", options));
 		}
+
+		[Fact]
+		public void ATransformThatStartsWithABracketIsReadToTheEnd()
+		{
+			var read = System.Threading.Tasks.Task.Run(() => TransformAttribute.GetMatrix("(1 2)"));
+			Assert.True(read.Wait(5000), "the transform was still being read after five seconds");
+			Assert.True(read.Result.IsIdentity);
+		}
 	}
 }

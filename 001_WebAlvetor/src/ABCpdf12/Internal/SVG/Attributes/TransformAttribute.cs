@@ -73,7 +73,7 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Attributes
             while (prevPtr >= 0 && closeBracket >= 0)
             {
                 prevPtr = inValue.IndexOf('(', closeBracket);
-                if (prevPtr > 0)
+                if (prevPtr >= 0)
                     closeBracket = inValue.IndexOf(')', prevPtr + 1);
                 // An argument list must be non-empty to be applied.
                 if (prevPtr > 0 && closeBracket > prevPtr + 1)
@@ -82,7 +82,7 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Attributes
                     // and has the word "transform" removed before matching. Names not listed below
                     // are ignored.
                     string command = inValue.Substring(cmdPtr, prevPtr - cmdPtr);
-                    command = command.Trim();
+                    command = command.Trim().TrimStart(',').Trim();
                     command = command.Replace("transform", string.Empty);
                     string value = inValue.Substring(prevPtr + 1, closeBracket - prevPtr - 1);
                     switch (command)

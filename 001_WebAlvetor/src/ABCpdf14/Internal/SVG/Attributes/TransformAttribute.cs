@@ -36,14 +36,14 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Attributes
 			while (open >= 0 && close >= 0)
 			{
 				open = s.IndexOf('(', close);
-				if (open > 0)
+				if (open >= 0)
 				{
 					close = s.IndexOf(')', open + 1);
 				}
 				if (open > 0 && close > open + 1)
 				{
 					functionName = s.Substring(prevClose, open - prevClose);
-					functionName = functionName.Trim();
+					functionName = functionName.Trim().TrimStart(',').Trim();
 					functionName = functionName.Replace(am.bkj(1512964991), string.Empty);
 					commandString = s.Substring(open + 1, close - open - 1);
 					if (functionName == am.bkj(1512583213))
