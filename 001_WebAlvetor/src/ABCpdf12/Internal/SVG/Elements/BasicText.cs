@@ -101,7 +101,6 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements
                 sbRet.Append("<u>");
             if (ts.Strike)
                 sbRet.Append("<s>");
-            sbRet.Append('>');
             if (ts.Rotate == null)
                 sbRet.Append((inputText.Clone() as string).Replace("&lt;", "&#160;"));
             else
