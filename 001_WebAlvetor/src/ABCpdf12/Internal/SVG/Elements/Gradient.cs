@@ -12,6 +12,7 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements {
 		protected AttributesLevel mLevel;
 		protected string mParentGradientId;
 		protected bool mLoaded;
+		private bool mMerging;
 		protected MatrixD mGradientMatrix;
 		protected XRect mGradientBBox;
 		internal List<GradientStop> mStops = new List<GradientStop>();
@@ -196,12 +197,18 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements {
 			Gradient parent = null;
 			if (mParentGradientId != null && SVGDoc.ReferencedObjects.TryGetValue(mParentGradientId, out SVGElement pe))
 				parent = pe as Gradient;
-			// Without a resolvable referenced gradient, nothing is merged and null is returned.
-			if (parent == null)
-				return parent;
+			// Without a resolvable referenced gradient, or while this gradient is already being
+			// merged, nothing is merged and null is returned.
+			if (parent == null || mMerging)
+				return null;
 			// The parent is merged first so values it inherits further up the chain are passed
 			// down here.
-			parent.MergeWithParent();
+			mMerging = true;
+			try {
+				parent.MergeWithParent();
+			} finally {
+				mMerging = false;
+			}
 
 			var styles = (Gradient.ReparsedStyles)mRpStyles;
 			var parentStyles = (Gradient.ReparsedStyles)parent.mRpStyles;

@@ -37,6 +37,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 		protected AttributesLevel mLevel;
 		protected string mParentGradientId;
 		protected bool mLoaded;
+		private bool mMerging;
 
 		protected MatrixD mGradientMatrix;
 		protected XRect mGradientBBox;
@@ -318,12 +319,22 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 			if (mParentGradientId != null && SVGDoc.ReferencedObjects.TryGetValue(mParentGradientId, out elem))
 				parentGradient = elem as Gradient;
 
-			if (parentGradient == null)
-				return parentGradient;
+			// While this gradient is already being merged, as in a reference loop, nothing more is
+			// merged.
+			if (parentGradient == null || mMerging)
+				return null;
 
 			// The parent is merged first so that values inherited across several levels of
 			// reference chain reach this gradient.
-			parentGradient.MergeWithParent();
+			mMerging = true;
+			try
+			{
+				parentGradient.MergeWithParent();
+			}
+			finally
+			{
+				mMerging = false;
+			}
 
 			ReparsedStyles rpStyles = (ReparsedStyles)mRpStyles;
 			ReparsedStyles parentRpStyles = (ReparsedStyles)parentGradient.mRpStyles;
