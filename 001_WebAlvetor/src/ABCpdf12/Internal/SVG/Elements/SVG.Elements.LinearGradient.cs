@@ -9,10 +9,10 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements
     /// </summary>
     internal sealed class LinearGradient : Gradient
     {
-        private LengthAttribute mX1 = (LengthAttribute)0;
-        private LengthAttribute mY1 = (LengthAttribute)0;
-        private LengthAttribute mX2 = (LengthAttribute)1;
-        private LengthAttribute mY2 = (LengthAttribute)0;
+        private LengthAttribute mX1;
+        private LengthAttribute mY1;
+        private LengthAttribute mX2;
+        private LengthAttribute mY2;
         private double mX_2 = 1;
         private double mY_1;
         private double mX_1;
@@ -50,17 +50,14 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements
                 return null;
 
             LinearGradient parent = base.MergeWithParent() as LinearGradient;
-            if (parent != null)
-            {
-                if (mX1 == null)
-                    mX1 = parent.mX1 ?? new LengthAttribute(0);
-                if (mY1 == null)
-                    mY1 = parent.mY1 ?? new LengthAttribute(0);
-                if (mX2 == null)
-                    mX2 = parent.mX2 ?? new LengthAttribute(1);
-                if (mY2 == null)
-                    mY2 = parent.mY2 ?? new LengthAttribute(0);
-            }
+            if (mX1 == null)
+                mX1 = (parent != null ? parent.mX1 : null) ?? new LengthAttribute(0);
+            if (mY1 == null)
+                mY1 = (parent != null ? parent.mY1 : null) ?? new LengthAttribute(0);
+            if (mX2 == null)
+                mX2 = (parent != null ? parent.mX2 : null) ?? new LengthAttribute(1);
+            if (mY2 == null)
+                mY2 = (parent != null ? parent.mY2 : null) ?? new LengthAttribute(0);
             mLoaded = true;
             return null;
         }

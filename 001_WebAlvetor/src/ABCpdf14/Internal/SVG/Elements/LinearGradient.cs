@@ -24,10 +24,10 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 		private double mx1;
 		private double my1;
 		private double my2;
-		private LengthAttribute dx1 = (LengthAttribute)0;
-		private LengthAttribute dy1 = (LengthAttribute)0;
-		private LengthAttribute dx2 = (LengthAttribute)1;
-		private LengthAttribute dy2 = (LengthAttribute)0;
+		private LengthAttribute dx1;
+		private LengthAttribute dy1;
+		private LengthAttribute dx2;
+		private LengthAttribute dy2;
 		private double mx2 = 1.0;
 
 		#endregion Fields
@@ -81,26 +81,23 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 				return null;
 			}
 			LinearGradient parent = base.MergeWithParent() as LinearGradient;
-			if (parent != null)
+			// Attributes this gradient does not set are taken from the parent, or else get their
+			// defaults.
+			if (dx1 == null)
 			{
-				// The field initializers are non-null, so these branches run only when something
-				// else has cleared a field.
-				if (dx1 == null)
-				{
-					dx1 = parent.dx1 ?? new LengthAttribute(0);
-				}
-				if (dy1 == null)
-				{
-					dy1 = parent.dy1 ?? new LengthAttribute(0);
-				}
-				if (dx2 == null)
-				{
-					dx2 = parent.dx2 ?? new LengthAttribute(1);
-				}
-				if (dy2 == null)
-				{
-					dy2 = parent.dy2 ?? new LengthAttribute(0);
-				}
+				dx1 = (parent != null ? parent.dx1 : null) ?? new LengthAttribute(0);
+			}
+			if (dy1 == null)
+			{
+				dy1 = (parent != null ? parent.dy1 : null) ?? new LengthAttribute(0);
+			}
+			if (dx2 == null)
+			{
+				dx2 = (parent != null ? parent.dx2 : null) ?? new LengthAttribute(1);
+			}
+			if (dy2 == null)
+			{
+				dy2 = (parent != null ? parent.dy2 : null) ?? new LengthAttribute(0);
 			}
 			mLoaded = true;
 			return null;
