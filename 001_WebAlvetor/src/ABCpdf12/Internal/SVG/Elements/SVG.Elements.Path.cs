@@ -215,6 +215,7 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements
         {
             mX += ReadNumber();
             mY += ReadNumber();
+            mNewSubpath = true;
             mContent.Move(mX, mY);
             mConstructor.AddPoint(mX, mY);
             MarkSubpathStart();
@@ -224,6 +225,7 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements
         {
             mX = ReadNumber();
             mY = ReadNumber();
+            mNewSubpath = true;
             mContent.Move(mX, mY);
             mConstructor.AddPoint(mX, mY);
             MarkSubpathStart();

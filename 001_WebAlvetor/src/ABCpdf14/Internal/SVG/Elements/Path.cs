@@ -295,6 +295,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 		{
 			mCurrentPointX += ParseDouble();
 			mCurrentPointY += ParseDouble();
+			mIsNewSubPath = true;
 			mPDFContent.Move(mCurrentPointX, mCurrentPointY);
 			mBBoxConstructor.AddPoint(mCurrentPointX, mCurrentPointY);
 			SaveLastPoint();
@@ -304,6 +305,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 		{
 			mCurrentPointX = ParseDouble();
 			mCurrentPointY = ParseDouble();
+			mIsNewSubPath = true;
 			mPDFContent.Move(mCurrentPointX, mCurrentPointY);
 			mBBoxConstructor.AddPoint(mCurrentPointX, mCurrentPointY);
 			SaveLastPoint();
