@@ -50,8 +50,9 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements
 
 			this.mReader.MoveToElement();
 			this.mReader.MoveToContent();
-			// Collects character data and tspans until the closing text tag.
-			while (this.mReader.Read() && (this.mReader.LocalName != "text" || this.mReader.NodeType != XmlNodeType.EndElement))
+			string endName = this.mReader.LocalName;
+			// Collects character data and tspans until the closing tag of this element.
+			while (this.mReader.Read() && (this.mReader.LocalName != endName || this.mReader.NodeType != XmlNodeType.EndElement))
 			{
 				if (this.mReader.NodeType == XmlNodeType.CDATA || this.mReader.NodeType == XmlNodeType.Text)
 				{
