@@ -42,9 +42,11 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements
 
 		public sealed override void ToPDF(PDFContent pdf, SVGParams p, AttributesCollection attributes)
 		{
-			// The translation is applied to the stored matrix on every call, so repeated draws
-			// accumulate the offset.
-			this.mMatrix.Translate(this.mX.ToPixels(p.BBox.Width), this.mY.ToPixels(p.BBox.Height));
+			// The translation is applied to the stored matrix for this call and undone afterwards,
+			// so repeated draws use the same offset.
+			double dx = this.mX.ToPixels(p.BBox.Width);
+			double dy = this.mY.ToPixels(p.BBox.Height);
+			this.mMatrix.Translate(dx, dy);
 			if (this.mLink != null)
 			{
         // The lookup key is the href with any literal "xlink:href" text removed; an unknown key
@@ -63,6 +65,7 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements
 					if (grs != null) this.UndoReparseStyle(grs);
 				}
 			}
+			this.mMatrix.Translate(-dx, -dy);
 		}
 	}
 }

@@ -44,9 +44,11 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 
         public override sealed void ToPDF(PDFContent content, SVGParams p, AttributesCollection attributes)
         {
-            // Translating changes the stored matrix itself, so each repeated ToPDF call adds the
-            // offset again.
-            mMatrix.Translate(mOffsetX.ToPixels(p.BBox.Width), mOffsetY.ToPixels(p.BBox.Height));
+            // The offset is applied to the stored matrix for this call and taken off again at the
+            // end, so repeated ToPDF calls use the same offset.
+            double offsetX = mOffsetX.ToPixels(p.BBox.Width);
+            double offsetY = mOffsetY.ToPixels(p.BBox.Height);
+            mMatrix.Translate(offsetX, offsetY);
             if (mHref != null)
             {
                 // Strips the prefix token to form the lookup key. An unknown reference draws
@@ -74,6 +76,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
                     }
                 }
             }
+            mMatrix.Translate(-offsetX, -offsetY);
         }
     }
 }
