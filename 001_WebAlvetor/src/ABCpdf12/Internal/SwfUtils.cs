@@ -151,9 +151,9 @@ namespace WebAlvetor.ABCpdf12.Internal
 							int position = 23;
 							do
 							{
-								if (existingSwfHeaderPath.Length > position + 9 && string.CompareOrdinal(existingSwfHeaderPath, position, "abcfps:", 0, 9) == 0 && existingSwfHeaderPath[position + 9] == ':')
+								if (existingSwfHeaderPath.Length > position + 6 && string.CompareOrdinal(existingSwfHeaderPath, position, "abcfps:", 0, 7) == 0 && existingSwfHeaderPath[position + 6] == ':')
 								{
-									int valueStart = position + 9 + 1;
+									int valueStart = position + 6 + 1;
 									position = existingSwfHeaderPath.IndexOf('\0', valueStart);
 									if (ushort.TryParse((position >= 0) ? existingSwfHeaderPath.Substring(valueStart, position - valueStart) : existingSwfHeaderPath.Substring(valueStart), System.Globalization.NumberStyles.AllowLeadingSign, NumberFormatInfo.InvariantInfo, out ushort value))
 									{
