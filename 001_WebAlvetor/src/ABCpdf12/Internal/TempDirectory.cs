@@ -103,11 +103,12 @@ namespace WebAlvetor.ABCpdf12.Internal
 							// folder name is found.
 							if (processIds == null)
 							{
-								processIds = new HashSet<int>();
+								HashSet<int> ids = new HashSet<int>();
 								foreach (Process process in Process.GetProcesses())
 								{
-									processIds.Add(process.Id);
+									ids.Add(process.Id);
 								}
+								processIds = ids;
 							}
 							if (!processIds.Contains(processId))
 							{

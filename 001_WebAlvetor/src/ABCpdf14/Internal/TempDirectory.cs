@@ -101,9 +101,10 @@ namespace WebAlvetor.ABCpdf14.Internal
 							// one.
 							if (hash == null)
 							{
-								hash = new HashSet<int>();
+								HashSet<int> ids = new HashSet<int>();
 								foreach (Process proc in Process.GetProcesses())
-									hash.Add(proc.Id);
+									ids.Add(proc.Id);
+								hash = ids;
 							}
 							// A folder is deleted only when no running process has its PID. A
 							// reused PID keeps the folder.
