@@ -15,10 +15,10 @@ namespace WebAlvetor.ABCpdf12.Internal {
 		/// </summary>
 		public static string MakeString(double mValue) { return mValue.ToString("0.#####",NumberFormatInfo.InvariantInfo); }
 		/// <summary>
-		/// Each channel is unpadded hex, so values below 16 give one digit. R=5, G=255, B=0 gives
-		/// "5FF0".
+		/// Each channel is two-digit hex, so values below 16 get a leading zero. R=5, G=255, B=0 gives
+		/// "05FF00".
 		/// </summary>
-		public static string MakeString(FlashEngine.Argb mValue) { return MakeStringHex(mValue.R)+MakeStringHex(mValue.G)+MakeStringHex(mValue.B); }
+		public static string MakeString(FlashEngine.Argb mValue) { return MakeStringHex(mValue.R).PadLeft(2,'0')+MakeStringHex(mValue.G).PadLeft(2,'0')+MakeStringHex(mValue.B).PadLeft(2,'0'); }
 		/// <summary>
 		/// The values are separated by a single space, for example "1.5 2".
 		/// </summary>
