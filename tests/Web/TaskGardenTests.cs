@@ -178,5 +178,19 @@ namespace WebAlvetor.Tests
 			}
 			return Convert.ToBase64String(ms.ToArray());
 		}
+
+		[Fact]
+		public void ThrottleWorkersStopQuietlyWhenItIsDisposed()
+		{
+			ThreadPoolThrottle throttle = new ThreadPoolThrottle(2);
+			int ran = 0;
+			throttle.QueueUserWorkItem(_ => System.Threading.Interlocked.Increment(ref ran));
+			Assert.True(throttle.WaitOne(5000, false));
+			throttle.Dispose();
+			// Idle workers look for work every 10 ms; one failing on the disposed throttle would end
+			// the test process here.
+			System.Threading.Thread.Sleep(200);
+			Assert.Equal(1, ran);
+		}
 	}
 }

@@ -58,7 +58,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 			}
 
 			// Background threads, so they never keep the process alive; they start polling at once
-			// and run until Dispose aborts them.
+			// and run until Dispose stops them.
 			m_semaphore = new Semaphore(m_maxThreads, m_maxThreads);
 
 			// create the threads that will do the work 
@@ -187,8 +187,8 @@ namespace WebAlvetor.ABCpdf12.Internal {
 			if (bRet) {
 				//	issue14240 the wait count may have been left above 1, e.g. during shutdown if/when external processes are aborted, so allow it
 
-				//reset, handles pending situations whereby m_waitCount may have been > 1, in which case m_waitHandle will still be set, so handle is reset for next time (else the next call could fall through without actually waiting)
-				m_waitCount = 1;
+				//restore the base count decremented on entry, keeping any count added meanwhile, and reset the handle for next time (else the next call could fall through without actually waiting)
+				Interlocked.Increment(ref m_waitCount);
 				m_waitHandle.Reset();
 			} else {
 				//	issue14386 on timeout restore the wait count decremented on entry, otherwise a thread could later get stuck waiting forever!
@@ -212,11 +212,13 @@ namespace WebAlvetor.ABCpdf12.Internal {
 			// Each pass takes a semaphore slot, takes at most one item from the lowest-numbered
 			// non-empty priority, runs it and releases the slot.
 			while (true) {
+				var semaphore = m_semaphore;
+				if (semaphore == null) return;
 				bool semaphoreCalled = false;
 
 				try {
 					//	wait on events and require access to the semaphore
-					semaphoreCalled = m_semaphore.WaitOne();
+					semaphoreCalled = semaphore.WaitOne();
 
 					//	safely look for work
 					info = null;
@@ -259,10 +261,15 @@ namespace WebAlvetor.ABCpdf12.Internal {
 							IfEqualZeroSet();
 						}
 					}
+				} catch (ObjectDisposedException) {
+					//	the pool has been disposed, so this worker stops
+					return;
 				} finally {
 					//	release access to the semaphore in our finally block which will guarantee that we always release
 					//	access for each acquisition.
-					if (semaphoreCalled) m_semaphore.Release();
+					if (semaphoreCalled) {
+						try { semaphore.Release(); } catch (ObjectDisposedException) { }
+					}
 				}
 
 				//	give other threads a chance without wasting cpu cycles - more importantly issue14261 was having this wait occur inside the lock, shoot.
@@ -275,7 +282,8 @@ namespace WebAlvetor.ABCpdf12.Internal {
 			// Only the decrement that reaches exactly 0 sets the handle; a count left above 0
 			// leaves WaitOne waiting.
 			if (Interlocked.Decrement(ref m_waitCount) == 0) {
-				m_waitHandle.Set();
+				var handle = m_waitHandle;
+				if (handle != null) handle.Set();
 			}
 		}
 	}

@@ -43,8 +43,8 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				Thread thread = new Thread(new ThreadStart(ThreadProc));
 				_threads.Add(thread);
 				thread.Name = "PdfTetraGeneratorWorker" + i.ToString();
-				// Background threads never keep the process alive; they loop forever and are never
-				// joined.
+				// Background threads never keep the process alive; they loop until Dispose and are
+				// never joined.
 				thread.IsBackground = true;
 				thread.Start();
 			}
@@ -152,8 +152,8 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			return WaitOne((int)timeout.TotalMilliseconds, exitContext);
 		}
 		/// <summary>
-		/// Signals once every queued item has finished. On success the count is reset to one for
-		/// the next batch; on timeout the decrement is undone.
+		/// Signals once every queued item has finished. The decrement taken on entry is undone
+		/// afterwards, on success and on timeout alike.
 		/// </summary>
 		public bool WaitOne(int millisecondsTimeout, bool exitContext) {
 			this.CheckExists();
@@ -161,7 +161,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 
 			bool rc = this._reset.WaitOne(millisecondsTimeout, exitContext);
 			if (rc) {
-				this._itemCount = 1; //Simulate a complete set.
+				Interlocked.Increment(ref this._itemCount); //Restore the count taken on entry, keeping items queued meanwhile.
 				this._reset.Reset();
 				return rc;
 			} else {
@@ -172,9 +172,11 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		private void ThreadProc() {
 			WorkItem item;
 			for (; true;) {
+				Semaphore sem = this._semMaxThreads;
+				if (sem == null) return;
 				bool isSet = false;
 				try {
-					isSet = this._semMaxThreads.WaitOne();
+					isSet = sem.WaitOne();
 					item.Callback = null;
 					item.Param = null;
 					lock (this._semaphoreLock) {
@@ -212,9 +214,12 @@ namespace WebAlvetor.ABCpdf14.Internal {
 							this.Decrement();
 						}
 					}
+				} catch (ObjectDisposedException) {
+					// The pool was disposed, so this worker stops.
+					return;
 				} finally {
 					if (isSet) {
-						this._semMaxThreads.Release();
+						try { sem.Release(); } catch (ObjectDisposedException) { }
 					}
 				}
 				// Sleeps briefly when idle, since the loop polls the queues rather than waiting on
@@ -226,7 +231,8 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		}
 		private void Decrement() {
 			if (Interlocked.Decrement(ref this._itemCount) == 0) {
-				this._reset.Set();
+				ManualResetEvent reset = this._reset;
+				if (reset != null) reset.Set();
 			}
 		}
 		private void CheckExists() {
