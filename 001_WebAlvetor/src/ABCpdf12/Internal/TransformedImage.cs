@@ -71,7 +71,7 @@ namespace WebAlvetor.ABCpdf12.Internal
             MatrixTransform transform = new MatrixTransform(adMToP[0], adMToP[1], adMToP[2], adMToP[3], adMToP[4], adMToP[5]);
             // Bounds of the placed picture. Rotation or skew widens the box beyond the source
             // size.
-            Rect rect = transform.TransformBounds(new Rect(0, 0, _source.Width, _source.Height));
+            Rect rect = transform.TransformBounds(new Rect(0, 0, _source.PixelWidth, _source.PixelHeight));
             PathGeometry clipGeometry = null;
             if (_style.Clip != null)
             {
@@ -99,7 +99,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                 // Move the bounds to the origin so the render target starts at (0,0); the clip is
                 // shifted by the same amount, and flipped when rows run bottom-up, so it stays
                 // aligned with the picture.
-                if (rect.Left != 0 || rect.Top != 0)
+                if (rect.Left != 0 || rect.Top != 0 || (clipGeometry != null && _fUsePngDefaultResolution))
                 {
                     Matrix matrix = transform.Matrix;
                     matrix.Translate(-rect.Left, -rect.Top);
