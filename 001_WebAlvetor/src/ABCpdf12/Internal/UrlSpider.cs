@@ -58,9 +58,8 @@ namespace WebAlvetor.ABCpdf12.Internal {
 						Monitor.Enter(syncRoot, ref lockTaken);
 						if (owner.StartPage == null)
 							owner.StartPage = WebPage.AbsoluteUri;
-						// Add throws on a duplicate key; that lands outside the WebException
-						// handler and escapes Download.
-						owner.Visited.Add(WebPage.AbsoluteUri, webFile);
+						// A page already present under its final URI is replaced by this download.
+						owner.Visited[WebPage.AbsoluteUri] = webFile;
 					} finally { 
 						if (lockTaken)
 							Monitor.Exit(syncRoot);

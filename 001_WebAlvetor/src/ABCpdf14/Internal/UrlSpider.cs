@@ -64,9 +64,9 @@ namespace WebAlvetor.ABCpdf14.Internal
                         {
                             this.explorer.StartPage = this.WebPage.AbsoluteUri;
                         }
-						// Add throws if another thread already stored this URI, which can happen
-						// when two links redirect to the same place.
-						this.explorer.Visited.Add(this.WebPage.AbsoluteUri, webFile);
+						// Another thread may already have stored this URI, when two links redirect
+						// to the same place; the entry is then replaced by this download.
+						this.explorer.Visited[this.WebPage.AbsoluteUri] = webFile;
 					}
 
 
