@@ -514,10 +514,10 @@ namespace WebAlvetor.ABCpdf12.Internal
 		{
 			if (String.IsNullOrEmpty(s) || s.IndexOf("D:", StringComparison.Ordinal) >= 0) return new DateTime();
 			int c = 0;
-			// Every colon except one directly after 'D' causes rejection. Colons in the time part
-			// therefore reach this loop, which starts after position 0.
+			// A colon directly after 'D' causes rejection. Colons in the time part are accepted
+			// by this loop, which starts after position 0.
 			while ((c = s.IndexOf(':', c + 1)) >= 1)
-				if (s[c - 1] != 'D') return new DateTime();
+				if (s[c - 1] == 'D') return new DateTime();
 			// Apostrophes, used in PDF offset notation such as +01'00', become colons so the
 			// zzz-style offsets can parse.
 			s = s.Replace('\'', ':');
@@ -949,7 +949,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 		private static StringBuilder InternalEscapeString(StringBuilder sb, string text, int index, int count, char quote, ref char[] store)
 		{
 			int bound = index + count;
-			if (text.Length <= bound) return null; // Short-circuit no allocation.
+			if (count <= 0) return null; // Short-circuit no allocation.
 			if (store == null) store = new char[] { quote, '\x1a' };
 			int first = text.IndexOfAny(store, index, count);
 			if ((first <= 0 || text[first] == quote ? first : text.IndexOf(quote, first + 1, bound - (first + 1))) < 0) return null; // Short-circuit no allocation.
@@ -1386,7 +1386,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 				{
 					PROCESS_DPI_AWARENESS	dpiAwareness					= PROCESS_DPI_AWARENESS.PROCESS_DPI_UNAWARE;
 
-					using (LoadLibrary wm = new LoadLibrary("WinMM.dll"))
+					using (LoadLibrary wm = new LoadLibrary("Shcore.dll"))
 					{
 						GetProcessDpiAwareness getProcessDpiAwareness = (GetProcessDpiAwareness)wm.GetDelegate("GetProcessDpiAwareness",	typeof(GetProcessDpiAwareness));
 
@@ -1400,7 +1400,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 				}
 				set
 				{
-					using (LoadLibrary wm = new LoadLibrary("WinMM.dll"))
+					using (LoadLibrary wm = new LoadLibrary("Shcore.dll"))
 					{
 						SetProcessDpiAwareness setProcessDpiAwareness = (SetProcessDpiAwareness)wm.GetDelegate("SetProcessDpiAwareness", typeof(SetProcessDpiAwareness));
 

@@ -2311,7 +2311,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                 {
                     var value = PROCESS_DPI_AWARENESS.PROCESS_DPI_UNAWARE;
 
-                    using (var lib = new LoadLibrary("user32.dll"))
+                    using (var lib = new LoadLibrary("Shcore.dll"))
                     {
                         var get = (ProcessDpiAwareness_Getter)lib.GetDelegate("GetProcessDpiAwareness", typeof(ProcessDpiAwareness_Getter));
                         if (get != null)
@@ -2325,7 +2325,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                 // If SetProcessDpiAwareness cannot be found, the set does nothing.
                 set
                 {
-                    using (var lib = new LoadLibrary("user32.dll"))
+                    using (var lib = new LoadLibrary("Shcore.dll"))
                     {
                         var set = (SetProcessDpiAwareness)lib.GetDelegate("SetProcessDpiAwareness", typeof(SetProcessDpiAwareness));
                         if (null == set)
