@@ -62,5 +62,37 @@ namespace WebAlvetor.Tests
 			Assert.NotEqual(oneSided, doubleSided);
 			Assert.True(materials.GetMaterialByIndex(doubleSided).Doublesided);
 		}
+
+		[Fact]
+		public void SameColourPathsMergeOntoTheirOwnVerticesAndALineAfterThemIsKept()
+		{
+			var settings = new WebAlvetor.ABCpdf14.Internal.WebGL.WebGLAssetManager<MediaProxyFactory, MediaPath>.Settings { AllowMeshConsolidation = true };
+			var blend = new WebAlvetor.ABCpdf14.Exporters.BlendInfo(1, 1, 1, WebAlvetor.ABCpdf14.Exporters.BlendMode.Normal, 0);
+			var identity = new WebAlvetor.FlashEngine.MatrixD();
+			VertexColor red = new VertexColor(1, 0, 0, 1);
+			using (var assets = new WebAlvetor.ABCpdf14.Internal.WebGL.WebGLAssetManager<MediaProxyFactory, MediaPath>(in settings))
+			using (XRect box = new XRect())
+			{
+				box.String = "0 0 100 100";
+				assets.AddPageMeshColor(box, WebAlvetor.FlashEngine.Argb.White, false, 0);
+				WebAlvetor.ABCpdf14.Exporters.PathTessellation Shape(WebAlvetor.ABCpdf14.Exporters.PathObject.GeometryType type, int corners, params int[] indices)
+				{
+					var points = new WebAlvetor.ABCpdf14.Exporters.PointF[corners];
+					for (int i = 0; i < corners; i++)
+						points[i] = new WebAlvetor.ABCpdf14.Exporters.PointF(10 * i, 10 * (i % 2));
+					return new WebAlvetor.ABCpdf14.Exporters.PathTessellation(type, points, indices, box, false, null);
+				}
+				var triangles = WebAlvetor.ABCpdf14.Exporters.PathObject.GeometryType.Triangles;
+				assets.Add2DGeometry(Shape(triangles, 4, 0, 1, 2, 0, 2, 3), null, box, identity, red, blend, null, 0, false);
+				assets.Add2DGeometry(Shape(triangles, 3, 0, 1, 2), null, box, identity, red, blend, null, 0, false);
+				assets.Add2DGeometry(Shape(WebAlvetor.ABCpdf14.Exporters.PathObject.GeometryType.Lines, 2, 0, 1), null, box, identity, red, blend, null, 0, false);
+
+				GeometryBase merged = assets.GeometryManager.GetObject(1);
+				Assert.Equal(7, merged.Vertices.Count);
+				Assert.Equal(new[] { 0, 1, 2, 0, 2, 3, 4, 5, 6 }, merged.Indices);
+				Assert.Equal(3, assets.GeometryManager.NumObjects);
+				Assert.Equal(2, assets.GeometryManager.GetObject(2).Vertices.Count);
+			}
+		}
 	}
 }

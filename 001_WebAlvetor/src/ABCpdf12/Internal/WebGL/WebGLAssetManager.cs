@@ -516,7 +516,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL
 			// Consecutive paths merge into the last created mesh only when consolidation is
 			// allowed, no pattern is drawn and the colour matches the previous path. A patterned
 			// path never merges and always starts a new consolidated mesh.
-			bool mergeable = m_Settings.AllowMeshConsolidation && a_Pattern == null && ConsolidatedMesh != null && PrevColor != null && PrevColor.IsSameColor(a_Color);
+			bool mergeable = m_Settings.AllowMeshConsolidation && a_Pattern == null && a_Tess.Type == PathObject.GeometryType.Triangles && ConsolidatedMesh != null && PrevColor != null && PrevColor.IsSameColor(a_Color);
 
 			// also confirm the total number of indices doesn't exceed the maximum size
 			if (mergeable && GeometryManager.GetObject(ConsolidatedMesh.GeometryIndex).Indices.Count + a_Tess.Indices.Length >= ushort.MaxValue)
@@ -585,9 +585,9 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL
 				inds = new int[a_Tess.Indices.Length];
 
 				// Each tessellation's indices are zero-based, so they are shifted past the
-				// existing data. The shift uses the consolidated geometry's index count as the
-				// vertex offset. For example, 300 existing indices turn incoming index 0 into 300.
-				int eix = GeometryManager.GetObject(ConsolidatedMesh.GeometryIndex).Indices.Count;
+				// existing data. The shift uses the consolidated geometry's vertex count as the
+				// vertex offset. For example, 300 existing vertices turn incoming index 0 into 300.
+				int eix = GeometryManager.GetObject(ConsolidatedMesh.GeometryIndex).Vertices.Count;
 
 				for (int ix = 0; ix < a_Tess.Indices.Length; ix++)
 				{

@@ -421,7 +421,7 @@ namespace WebAlvetor.ABCpdf14.Internal.WebGL
                 SetHasAlpha(true);
 
             // Mesh Consolidation
-            bool consolidate = mSettings.AllowMeshConsolidation && pattern == null && mLastGeoInsert != null && mLastColor != null && mLastColor.IsSameColor(color);
+            bool consolidate = mSettings.AllowMeshConsolidation && pattern == null && inGeo.Type == PathObject.GeometryType.Triangles && mLastGeoInsert != null && mLastColor != null && mLastColor.IsSameColor(color);
             // Consolidation is refused once the merged index count would reach 65535, so every
             // merged geometry keeps its indices addressable by an unsigned 16-bit index. For
             // example, 65000 existing indices plus 600 new ones gives 65600, so a new geometry is
@@ -471,11 +471,10 @@ namespace WebAlvetor.ABCpdf14.Internal.WebGL
             int[] indices = inGeo.Indices;
             if (consolidate)
             {
-                // New indices are offset by the number of indices already in the reused geometry,
-                // not by its vertex count. For example, with 300 existing indices, an incoming
-                // index of 2 becomes 302.
+                // New indices are offset by the number of vertices already in the reused geometry.
+                // For example, with 300 existing vertices, an incoming index of 2 becomes 302.
                 indices = new int[inGeo.Indices.Length];
-                int indexBlockAmount = GeometryManager.GetObject(mLastGeoInsert.GeometryIndex).Indices.Count;
+                int indexBlockAmount = GeometryManager.GetObject(mLastGeoInsert.GeometryIndex).Vertices.Count;
                 for (int i = 0; i < inGeo.Indices.Length; i++)
                     indices[i] = inGeo.Indices[i] + indexBlockAmount;
             }
