@@ -553,7 +553,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL
             m_XmlWriter.WriteStartElement("html", "http://www.w3.org/1999/xhtml");
             // The language is written both as xml:lang and as a plain lang attribute, which suits
             // both XML and HTML parsers.
-            m_XmlWriter.WriteAttributeString("http://www.w3.org/XML/1998/namespace", "lang", null, "en");
+            m_XmlWriter.WriteAttributeString("xml", "lang", "http://www.w3.org/XML/1998/namespace", "en");
             m_XmlWriter.WriteAttributeString("lang", "en");
 
             m_XmlWriter.WriteStartElement("head");
@@ -594,7 +594,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL
             string strCanvasName = "abcpdfCanvasName";
 
             m_XmlWriter.WriteStartElement("body");
-            m_XmlWriter.WriteAttributeString("onload", strCanvasName);
+            m_XmlWriter.WriteAttributeString("onload", "abcpdfMain();");
             m_XmlWriter.WriteAttributeString("bgcolor", strBackgroundColor);
 
             // Canvas
@@ -622,7 +622,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL
             StringBuilder strStyles = new StringBuilder();
             // Embedded styles start on a new line and are indented two more levels so they sit
             // inside the style element.
-            Indent indent = new Indent(4, ", ");
+            Indent indent = new Indent(4, Environment.NewLine);
             if (m_Settings.EmbedContent == true)
             {
                 strStyles.Append(indent.LineDelimiter);
