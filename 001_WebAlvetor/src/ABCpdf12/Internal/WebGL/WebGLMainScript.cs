@@ -291,7 +291,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL {
 			sb.Append(indent.String).Append("if (!this.gl) {");
 			sb.Append(indent.OpenBlock(1, '{'));
 			sb.Append(indent.String).Append("console.log(\"Failed to get the rendering context for WebGL\");").Append(indent.CreateSimpleBlock("return;", 1, '{', '}'));
-			sb.Append(indent.String).Append("console.log(\"All attributes: \" + this.gl.getProgramParameter(this.shader_info.shaderProgram, this.gl.ACTIVE_ATTRIBUTES));").Append(indent.CreateSimpleBlock("", 1, '{', '}'));
+			sb.Append(indent.String).Append("if (this.shader_info) console.log(\"All attributes: \" + this.gl.getProgramParameter(this.shader_info.shaderProgram, this.gl.ACTIVE_ATTRIBUTES));").Append(indent.CreateSimpleBlock("", 1, '{', '}'));
 			// RenderFlags is a page-level global shared by every generated function. It is created
 			// only if the page has not already defined it.
 			sb.Append(indent.String).Append("if (typeof RenderFlags === 'undefined')");
@@ -301,7 +301,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL {
 			// shaders
 			sb.Append(indent.String).Append("this.shader_info = ShaderController.GetInfo();");
 			sb.Append(indent.OpenBlock(1, '{'));
-			sb.Append(indent.String).Append("gl.useProgram(this.shader_info.shaderProgram);");
+			sb.Append(indent.String).Append("this.gl.useProgram(this.shader_info.shaderProgram);");
 			sb.Append(indent.String).Append("this.InitShaders(this.gl, this.shader_info);");
 			sb.Append(indent.CloseBlock(2, '}'));
 			sb.Append(indent.String).Append("var depth_enabled =");
@@ -478,7 +478,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL {
 			sb.Append(indent.String).Append("var normalmap_texture = ZeroRGBTexture;");
 			sb.Append(indent.String).Append("if(material_shadername.NormalMap) {");
 			sb.Append(indent.OpenBlock(1, '{'));
-			sb.Append(indent.String).Append("normalmap_texture = InitSingleMeshNormalMap(gl, material_shadername, mat_contender);");
+			sb.Append(indent.String).Append("normalmap_texture = InitSingleMeshNormalMap(gl, material_shadername.NormalMap, mat_contender);");
 			sb.Append(indent.CloseBlock(1, '}'));
 			sb.Append(indent.String).Append("return normalmap_texture;");
 			sb.Append(indent.CloseBlock(2, '}'));
@@ -679,6 +679,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL {
 			// BindArray returns the count later used as the loop bound for normals, tangents,
 			// bitangents and colors. Positions must therefore be bound first.
 			sb.Append(indent.String).Append(positionCount).Append(" = This.BindArray(gl, mesh_object.").Append(positions).Append(", ").Append(positionData).Append(");");
+			sb.Append(indent.String).Append("mesh_object.vertex_count = mesh_object.").Append(positions).Append(".length / 3;");
 
 			// normals
 			string normalBuffer = "mesh_object." + ShaderBase.GetAttributeName(ShaderBase.MeshAttributes.Normal) + "_buffer";
@@ -822,12 +823,15 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL {
 			sb.Append(indent.String).Append("if(mesh_object.").Append(color_indices).Append(" != null) {");
 			sb.Append(indent.OpenBlock(1, '{'));
 			sb.Append(indent.String).Append("var color_indices = mesh_object.").Append(color_indices).Append(";");
+			sb.Append(indent.String).Append("for (v = 0; v < ").Append(positionCount).Append("; ++v) {");
+			sb.Append(indent.OpenBlock(1, '{'));
 			// With color indices, the indexed entry of the color table is copied. Index 2 reads
 			// colors[8..11].
 			sb.Append(indent.String).Append("source_array[v * 4] = mesh_object.").Append(colors).Append("[color_indices[v] * 4];");
 			sb.Append(indent.String).Append("source_array[v * 4 + 1] = mesh_object.").Append(colors).Append("[color_indices[v] * 4 + 1];");
 			sb.Append(indent.String).Append("source_array[v * 4 + 2] = mesh_object.").Append(colors).Append("[color_indices[v] * 4 + 2];");
 			sb.Append(indent.String).Append("source_array[v * 4 + 3] = mesh_object.").Append(colors).Append("[color_indices[v] * 4 + 3];");
+			sb.Append(indent.CloseBlock(1, '}'));
 			sb.Append(indent.CloseBlock(1, '}'));
 			sb.Append(indent.CloseBlock(1, '}'));
 			sb.Append(indent.String).Append("/// colors");
@@ -901,6 +905,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL {
 			// The index buffer is bound as the element array, which is the binding drawElements
 			// reads from.
 			sb.Append(indent.String).Append("gl.bindBuffer(gl.ELEMENT_ARRAY_BUFFER, mesh_object.index_buffer);");
+			sb.Append(indent.String).Append("gl.bufferData(gl.ELEMENT_ARRAY_BUFFER, new Uint32Array(index_array), gl.STATIC_DRAW);");
 			sb.Append(indent.String).Append("mesh_object.index_count = mesh_object.").Append(indices).Append(".length;");
 
 			// children
