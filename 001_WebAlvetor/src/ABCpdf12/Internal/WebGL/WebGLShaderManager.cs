@@ -156,7 +156,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL {
         #region Helper Functions that create common code for our shaders
         void createVertexShaderSource_SingleImage( StringBuilder sb, Indent indent ) {
             sb.Append(indent.String).Append("main: {").Append(indent.OpenBlock(1, '{'))
-                .Append(indent.String).Append("___tagname___ : \"geometry_vs\"")
+                .Append(indent.String).Append("___tagname___ : \"geometry_vs\",")
                 .Append(indent.String).Append("code : ")
                 .Append(indent.More(1)).Append("[ \"#ifdef COS1526_NEED_TEXTURE\", \"attribute vec2 a_v2TexCoord;\", \"varying vec2 v_v2TexCoord;\", \"#endif // COS1526_NEED_TEXTURE\",")
                 .Append(indent.Less(1, false)).Append("\"precision mediump float;\", \"\",")
