@@ -183,5 +183,32 @@ namespace WebAlvetor.Tests
 			Assert.False(clone.OpenPortfolios);
 			Assert.Equal(300, clone.DotsPerInch);
 		}
+
+		[Fact]
+		public void APageRotatedAQuarterTurnTakesItInItsRotateEntry()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				WebAlvetor.ABCpdf14.Objects.Page page = (WebAlvetor.ABCpdf14.Objects.Page)doc.ObjectSoup[doc.Page];
+				// The content turns a quarter the other way, so the page shows as it did.
+				page.Rotate(90);
+				Assert.Equal(90, page.Rotation);
+			}
+		}
+
+		[Fact]
+		public void AWebKitCommandLineKeepsThePageSizeFraction()
+		{
+			using (Doc doc = new Doc())
+			{
+				var task = new WebAlvetor.ABCpdf14.Internal.WebKit.WebKitTask(doc.HtmlOptions.mOptions, 0, null, "fshield.log");
+				task.UrlOrFilepath = "http://localhost/";
+				task.SetAspectRatio(215900, 279400); // Letter, in thousandths of a millimetre
+				string args = task.GetCommandlineArgs();
+				Assert.Contains(" 215.9mm", args);
+				Assert.Contains(" 279.4mm", args);
+			}
+		}
 	}
 }

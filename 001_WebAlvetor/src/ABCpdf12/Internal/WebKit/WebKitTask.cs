@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -51,7 +52,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebKit
 			}
 			else
 			{
-				AddGlobalOption("--no-images", null);
+				AddGlobalOption("--disable-javascript", null);
 			}
 
 			AddOption("--no-stop-slow-scripts", null);
@@ -83,9 +84,9 @@ namespace WebAlvetor.ABCpdf12.Internal.WebKit
 
 		private string ConvertScript(string js)
 		{
-			// Removing double spaces and line breaks keeps the script as one argument. A "//" line
-			// comment would then swallow everything after it.
-			var minified = js.Replace("  ", string.Empty).Replace("\r\n", string.Empty).Replace("\n", string.Empty);
+			// Double spaces are collapsed and line breaks are kept, so statements and tokens stay
+			// separated inside the single quoted argument.
+			var minified = js.Replace("  ", " ").Replace("\r\n", "\n");
 			// Scripts are always quoted, even with no spaces, so the renderer gets the script as a
 			// single token.
 			return QuoteArgument(minified, true);
@@ -126,10 +127,9 @@ namespace WebAlvetor.ABCpdf12.Internal.WebKit
 
 		public void SetAspectRation(int pageWidth, int pageHeight)
 		{
-			// Integer division truncates to whole inches. For example, 8500 gives 8in, and
-			// anything under 1000 gives 0in.
-			AddGlobalOption("--page-width", $"{(pageWidth / 1000)}in");
-			AddGlobalOption("--page-height", $"{(pageHeight / 1000)}in");
+			// Sizes are in thousandths of an inch. For example, 8500 gives 8.5in.
+			AddGlobalOption("--page-width", $"{(pageWidth / 1000.0).ToString(CultureInfo.InvariantCulture)}in");
+			AddGlobalOption("--page-height", $"{(pageHeight / 1000.0).ToString(CultureInfo.InvariantCulture)}in");
 		}
 
 		public bool FireShieldEnabled

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace WebAlvetor.ABCpdf14.Internal.WebKit
 {
@@ -119,12 +120,12 @@ namespace WebAlvetor.ABCpdf14.Internal.WebKit
 		}
 
 		public void SetAspectRatio(double width, double height) {
-			// Width and height are rounded, then integer-divided by 1000 before the "mm" suffix,
-			// so 210600 gives "210mm" and any value under 999.5 gives "0mm".
+			// Width and height are rounded, then divided by 1000 before the "mm" suffix, so 210600
+			// gives "210.6mm".
 			int iw = (int)Math.Round(width);
 			int ih = (int)Math.Round(height);
-			AddGlobalOption("--page-width", $"{iw/1000}mm");
-			AddGlobalOption("--page-height", $"{ih/1000}mm");
+			AddGlobalOption("--page-width", $"{(iw / 1000.0).ToString(CultureInfo.InvariantCulture)}mm");
+			AddGlobalOption("--page-height", $"{(ih / 1000.0).ToString(CultureInfo.InvariantCulture)}mm");
 		}
 
 		/// <summary>
