@@ -123,8 +123,8 @@ namespace WebAlvetor.ABCpdf12.Internal.WebKit
 				this.task.SetAspectRation(width, height);
 				this.task.UrlOrFilepath = url;
 
-				// The output path is appended last and unquoted, after the per-page options.
-				var commandLineArgs = this.task.GetCommandlineArgs() + " " + this.task.OutputFilepath;
+				// The output path is appended last and quoted, after the per-page options.
+				var commandLineArgs = this.task.GetCommandlineArgs() + " \"" + this.task.OutputFilepath + "\"";
 
 				log.AppendLine("--input " + this.task.UrlOrFilepath);
 				log.AppendLine(commandLineArgs);

@@ -133,8 +133,8 @@ namespace WebAlvetor.ABCpdf14.Internal.WebKit
 
 				task.SetAspectRatio(width, height);
 				task.UrlOrFilepath = url;	
-				// The output path goes last and unquoted, after the page options.
-				var cmdargs =  task.GetCommandlineArgs() + " " + task.OutputFilepath;
+				// The output path goes last and quoted, after the page options.
+				var cmdargs =  task.GetCommandlineArgs() + " \"" + task.OutputFilepath + "\"";
 				var log = mLog;
 				log.AppendLine($"AddImageURL called for URL={task.UrlOrFilepath}");
 				mLog.AppendLine(cmdargs);
