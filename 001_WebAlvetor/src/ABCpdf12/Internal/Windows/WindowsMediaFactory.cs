@@ -76,17 +76,17 @@ namespace WebAlvetor.ABCpdf12.Internal.Windows {
 		public void SetAlloc ( PathFigureCollection a, int i, PathFigure b ) => a [i] = b;
 
 		/// <summary>
-		/// Writes the geometry as path markup, appending to b and always returning null. "F0" is
+		/// Writes the geometry as path markup, appending to b and always returning null. "F1" is
 		/// emitted only for the Nonzero fill rule; with EvenOdd nothing is written. Prefix c is
 		/// used once, before the first token, so later figures get no separator. For example, a
-		/// Nonzero path with one closed triangle yields c + "F0" + "M x,y L ... Z" with no space
-		/// after "F0".
+		/// Nonzero path with one closed triangle yields c + "F1" + "M x,y L ... Z" with no space
+		/// after "F1".
 		/// </summary>
 		public string ? AppendAbbreviated ( PathGeometry a, StringBuilder b, string c ) {
 			int n = b.Length;
 			if ( a.FillRule == FillRule.Nonzero ) {
 				b.Append ( c );
-				b.Append ( "F0" );
+				b.Append ( "F1" );
 				}
 			PathFigureCollection x;
 			if ( (x = a.Figures) != null ) {
@@ -325,11 +325,10 @@ namespace WebAlvetor.ABCpdf12.Internal.Windows {
 										b.Append ( ' ' );
 										b.Append ( TextUtils.MakeString ( FromPoint ( points [1] ) ) );
 										for ( int i = 2; i + 2 <= points.Count; i += 2 ) {
-											// After the first pair, each pair is written with "T".
-											// Under path-markup rules, "T" takes a single point
-											// and reflects the control point, so writing a pair
-											// after it means something different from another "Q".
-											b.Append ( " T " );
+											// After the first pair, each pair is written with its
+											// own "Q", so both the control point and the end point
+											// are kept as they are.
+											b.Append ( " Q " );
 											b.Append ( TextUtils.MakeString ( FromPoint ( points [i] ) ) );
 											b.Append ( ' ' );
 											b.Append ( TextUtils.MakeString ( FromPoint ( points [i + 1] ) ) );

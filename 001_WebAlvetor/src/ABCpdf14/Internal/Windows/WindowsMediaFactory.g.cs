@@ -103,7 +103,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Windows
             if (path.FillRule == System.Windows.Media.FillRule.Nonzero)
             {
                 builder.Append(prefix);
-                builder.Append('F');
+                builder.Append("F1");
             }
             System.Windows.Media.PathFigureCollection figs = path.Figures;
             if (figs != null)
@@ -430,7 +430,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Windows
                     builder.Append(TextUtils.MakeString(FromPoint(pts[1])));
                     for (int i = 1 * 2; i + 1 * 2 <= pts.Count; i += 1 * 2)
                     {
-                        builder.Append(" T");
+                        builder.Append(" Q");
                         builder.Append(TextUtils.MakeString(FromPoint(pts[i])));
                         builder.Append(' ');
                         builder.Append(TextUtils.MakeString(FromPoint(pts[i + 1])));
