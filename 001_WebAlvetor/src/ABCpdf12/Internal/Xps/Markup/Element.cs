@@ -29,7 +29,7 @@ internal abstract class Element {
 
 	protected void AddKey(XpsDocumentResources resources, XmlWriter writer) {
 		if (Key != null) {
-			writer.WriteAttributeString("xml", "key", null, Key);
+			writer.WriteAttributeString("x", "Key", "http://schemas.microsoft.com/xps/2005/06/resourcedictionary-key", Key);
 		}
 	}
 
