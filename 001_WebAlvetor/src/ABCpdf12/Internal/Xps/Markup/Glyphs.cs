@@ -54,8 +54,8 @@ internal sealed class Glyphs : Element {
 			writer.WriteAttributeString("Indices", indices);
 		}
 		if (IsSideways) {
-			// Sideways runs are written as bidi level 1.
-			writer.WriteAttributeString("BidiLevel", "1");
+			// Sideways runs are written with the IsSideways attribute.
+			writer.WriteAttributeString("IsSideways", "true");
 		}
 		// A keyed fill goes out as an attribute; otherwise it is written as a child element.
 		if (Fill != null && !Fill.AddAsAttribute("Fill", resources, writer)) {

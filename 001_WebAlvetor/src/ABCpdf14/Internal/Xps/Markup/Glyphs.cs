@@ -64,7 +64,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Xps.Markup
             if (cluster != null)
                 xmlWriter.WriteAttributeString("Indices", cluster);
             if (IsSideways)
-                xmlWriter.WriteAttributeString("BidiLevel", "1");
+                xmlWriter.WriteAttributeString("IsSideways", "true");
             if (Fill != null)
             {
                 // A keyed brush becomes a Fill attribute; otherwise it is written inline as a
