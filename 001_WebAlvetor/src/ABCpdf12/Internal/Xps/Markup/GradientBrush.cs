@@ -10,7 +10,6 @@ internal abstract class GradientBrush : Brush {
 	}
 
 	public override void Add(XpsDocumentResources resources, XmlWriter writer) {
-		writer.WriteStartElement("GradientBrush");
 		AddKey(resources, writer);
 		if (Opacity != 1.0) {
 			writer.WriteAttributeString("Opacity", StringHelper.MakeString(this.Opacity));
@@ -25,12 +24,10 @@ internal abstract class GradientBrush : Brush {
 			writer.WriteAttributeString("ColorInterpolationMode", ColorInterpretationMode.ToString());
 		}
 		if (Transform != null) {
-			// The brush transform is written under the RenderTransform name here, unlike the base
-			// Brush which writes Transform.
-			writer.WriteAttributeString("RenderTransform", Transform.ToString());
+			// The brush transform is written under the Transform name, as in the base
+			// Brush.
+			writer.WriteAttributeString("Transform", Transform.ToString());
 		}
-		writer.WriteEndElement();
-		WriteNewLine(writer);
 	}
 
 	public Brush.EMappingMode MappingMode {

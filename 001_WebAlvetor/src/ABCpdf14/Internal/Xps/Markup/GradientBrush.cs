@@ -15,8 +15,8 @@ namespace WebAlvetor.ABCpdf14.Internal.Xps.Markup
 
         public override void Add(XpsDocumentResources resources, XmlWriter xmlWriter)
         {
-            // This writes an empty element with no stops; GradientStops are not emitted here.
-            xmlWriter.WriteStartElement("GradientBrush");
+            // This writes the shared attributes into the element the subclass has opened;
+            // GradientStops are not emitted here.
             AddKey(resources, xmlWriter);
             if (Opacity != 1.0)
                 xmlWriter.WriteAttributeString("Opacity", StringHelper.MakeString(Opacity));
@@ -27,12 +27,9 @@ namespace WebAlvetor.ABCpdf14.Internal.Xps.Markup
                 xmlWriter.WriteAttributeString("SpreadMethod", SpreadMethod.ToString());
             if (ColorInterpretationMode != EColorInterpretationMode.SRgbLinearInterpolation)
                 xmlWriter.WriteAttributeString("ColorInterpolationMode", ColorInterpretationMode.ToString());
-            // The transform is written under the name RenderTransform, not Transform, which
-            // differs from Brush.Add.
+            // The transform is written under the name Transform, as in Brush.Add.
             if (Transform != null)
-                xmlWriter.WriteAttributeString("RenderTransform", Transform.ToString());
-            xmlWriter.WriteEndElement();
-            WriteNewLine(xmlWriter);
+                xmlWriter.WriteAttributeString("Transform", Transform.ToString());
         }
 
         //------------------------------------------------------
