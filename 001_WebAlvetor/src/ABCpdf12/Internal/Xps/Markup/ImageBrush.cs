@@ -31,7 +31,7 @@ internal sealed class ImageBrush : Brush {
 		if (colorProfileUri == null)
 			throw new InvalidCastException("Attempted to use an XPS color profile that isn't in resources.");
 
-		return "ImageBrush DpiScale=\"False\" " + imageUri + ',' + colorProfileUri + '}';
+		return "{ImageBrush DpiScale=\"False\" " + imageUri + ',' + colorProfileUri + '}';
 	}
 
 	public override void Add(XpsDocumentResources resources, XmlWriter writer) {
