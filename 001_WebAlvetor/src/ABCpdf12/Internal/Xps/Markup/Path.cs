@@ -86,7 +86,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Xps.Markup
 
 			if (OpacityMask != null)
 			{
-				if (OpacityMask.AddAsAttribute("Opacity.Opacity", resources, writer))
+				if (OpacityMask.AddAsAttribute("OpacityMask", resources, writer))
 					opacityMaskAsAttribute = true;
 			}
 
@@ -105,7 +105,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Xps.Markup
 			if (OpacityMask != null && !opacityMaskAsAttribute)
 			{
 				// Property elements come in the order opacity mask, clip, fill, stroke, data.
-				writer.WriteStartElement("Path.Opacity");
+				writer.WriteStartElement("Path.OpacityMask");
 				OpacityMask.Add(resources, writer);
 				writer.WriteEndElement();
 			}
