@@ -966,9 +966,9 @@ namespace WebAlvetor.ABCpdf12.Internal.Xps
 			}
 			
 			System.Text.StringBuilder result	= new System.Text.StringBuilder();
-			// F0 selects the nonzero fill rule; without it XPS uses even-odd.
+			// F1 selects the nonzero fill rule; without it XPS uses even-odd.
 			if (theClip.EvenOdd == false)
-			{ result.Append("F0"); }
+			{ result.Append("F1"); }
             for (int i = 0; i < length; i++)
 			{ if (points[i] != null)
 				{   if (types[i] == Drawing2D.PathPointType.Start)
@@ -997,7 +997,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Xps
 				return string.Empty;
 			var result = new System.Text.StringBuilder();
 			if (tessellation.EvenOdd == false)
-				result.Append("F0");
+				result.Append("F1");
 
 			int wasLine = 0;
 			for (int i = 0; i < tesVerticesCount; i++)
