@@ -21,14 +21,15 @@ namespace WebAlvetor.ABCpdf12.Internal.Xps {
 		}
 		// Pop all remaining saved state used in error recovery
 		public Canvas FinalRestore() {
-			Restore();
+			Canvas restoredClip = Restore();
 			// Set after the first Restore so that later Restore calls become no-ops, leaving the
 			// counts empty without an underflow.
 			isFinal = true;
-			Canvas deepestClip = null;
+			Canvas deepestClip = restoredClip;
 			while (clips.Count > 0)
 				deepestClip = clips.Pop();
 			fills.Clear();
+			strokes.Clear();
 			popClipCounts.Clear();
 			popFillCounts.Clear();
 			popStrokeCounts.Clear();

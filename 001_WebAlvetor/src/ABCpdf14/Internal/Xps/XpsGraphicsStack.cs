@@ -21,11 +21,11 @@ namespace WebAlvetor.ABCpdf14.Internal.Xps {
 		/// all nested clips, and leaves the stack empty.
 		/// </summary>
 		public Canvas FinalRestore() {
-			Restore();
+			Canvas clip = Restore();
 			finalRestored = true;
-			Canvas clip = null;
 			while (clips.Count > 0) { clip = clips.Pop(); }
 			fillBrushes.Clear();
+			strokeBrushes.Clear();
 			clipCounts.Clear();
 			fillCounts.Clear();
 			strokeCounts.Clear();
