@@ -311,7 +311,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Xps
 				context.XmlnsDictionary.Add( @"x", @"http://schemas.microsoft.com/winfx/2006/xaml" );
 				// Relative resource URIs in the generated markup resolve against this base;
 				// slashes in the package URI are swapped for commas so it forms one path segment.
-				context.BaseUri = new Uri( @"/" + mExporter.PackageUri.AbsoluteUri.Replace( '/', ',' ) + @"0/" );
+				context.BaseUri = new Uri( @"/" + mExporter.PackageUri.AbsoluteUri.Replace( '/', ',' ) + @"0/", UriKind.Relative );
 
 				Canvas canvas1 = (Canvas)XamlReader.Load( stream, context );
 
