@@ -537,5 +537,192 @@ namespace WebAlvetor.Tests
 			public override void ReportException(Element element, Exception ex) { Reports.Add("exception: " + ex.Message); }
 			public override void ReportRecursiveStructure() { }
 		}
+
+		[Fact]
+		public void GroupingFieldsPassesOverAKidWithoutAPartialName()
+		{
+			using (Doc doc = new Doc())
+			{
+				FieldElement parent = new FieldElement(NewDictionaryObject(doc));
+				parent.EntryKids = new ArrayElement<FieldElement>(parent);
+				IndirectObject namedObject = NewDictionaryObject(doc);
+				FieldElement named = new FieldElement(namedObject);
+				named.EntryT = "a";
+				FieldElement widget = new FieldElement(NewDictionaryObject(doc));
+				foreach (FieldElement kid in new[] { named, widget })
+				{
+					kid.EntryParent = parent;
+					parent.EntryKids.Add(kid);
+				}
+
+				Assert.False(doc.Form.MakeFieldIntoGroup(Field.Create(namedObject.ID, doc.ObjectSoup)));
+				Assert.Equal(2, parent.EntryKids.Count);
+			}
+		}
+
+		[Fact]
+		public void RelatedFilesUnderTheMirroredPlatformAloneAreReadAndKeptByRationalize()
+		{
+			using (Doc doc = new Doc())
+			{
+				// Made from plain object text: the public constructor's text is a hidden string (README).
+				FileSpecification spec = new FileSpecification(doc.AddObject("<</Type/Filespec>>"), doc.ObjectSoup);
+				EmbeddedFile file = new EmbeddedFile(doc.ObjectSoup, new byte[] { 1, 2, 3 });
+				// The related files are stored only under the key the default platform falls back to.
+				spec.SetEmbeddedFiles(am.bkj(1512980394), new[] { Tuple.Create("source", file) });
+
+				Assert.Equal("source", Assert.Single(spec.EmbeddedFiles).Item1);
+				spec.Rationalize();
+				Assert.Equal("source", Assert.Single(spec.GetEmbeddedFiles(am.bkj(1512980445))).Item1);
+			}
+		}
+
+		[Fact]
+		public void EmbeddedFilesSkipANameTreeEntryThatIsNotAReferencedFileSpecification()
+		{
+			using (Doc doc = new Doc())
+			{
+				FileSpecification spec = new FileSpecification(doc.ObjectSoup);
+				ArrayAtom names = new ArrayAtom();
+				names.Add(new StringAtom("direct.pdf"));
+				names.Add(new DictAtom());
+				names.Add(new StringAtom("a.pdf"));
+				names.Add(new RefAtom(spec));
+				DictAtom tree = new DictAtom();
+				tree["Names"] = names;
+				DictAtom nameDictionary = new DictAtom();
+				nameDictionary["EmbeddedFiles"] = tree;
+				Atom.SetItem(doc.ObjectSoup.Catalog.Atom, "Names", nameDictionary);
+
+				IDictionary<string, FileSpecification> files = doc.ObjectSoup.Catalog.GetEmbeddedFiles();
+
+				KeyValuePair<string, FileSpecification> only = Assert.Single(files);
+				Assert.Equal("a.pdf", only.Key);
+				Assert.Equal(spec.ID, only.Value.ID);
+			}
+		}
+
+		[Fact]
+		public void AReferenceWithoutAPageIsReportedMissingIt()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				ReferenceElement reference = new ReferenceElement(FirstPage(doc), CreationOptions.Direct);
+				RecordingValidation validation = new RecordingValidation();
+				reference.Validate(validation);
+
+				// F and Page are both required and both absent.
+				Assert.Equal(2, validation.Reports.Count(r => r.EndsWith(": missing")));
+			}
+		}
+
+		[Fact]
+		public void ZeroTablePaddingIsValid()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				StandardLayoutAttributesElement layout = new StandardLayoutAttributesElement(FirstPage(doc), CreationOptions.Direct);
+				layout.EntryTPadding = new[] { 0, 0, 0, 0 };
+				RecordingValidation validation = new RecordingValidation();
+				layout.Validate(validation);
+
+				Assert.DoesNotContain(validation.Reports, r => r.EndsWith(": incorrect 0"));
+			}
+		}
+
+		[Fact]
+		public void StandardShadingFlagWidthsAreValid()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				Type6ShadingElement coons = new Type6ShadingElement(FirstPage(doc), CreationOptions.Indirect);
+				coons.EntryBitsPerFlag = 8;
+				Type7ShadingElement tensor = new Type7ShadingElement(FirstPage(doc), CreationOptions.Indirect);
+				tensor.EntryBitsPerFlag = 4;
+				RecordingValidation validation = new RecordingValidation();
+				coons.Validate(validation);
+				tensor.Validate(validation);
+
+				Assert.DoesNotContain("BitsPerFlag: incorrect 8", validation.Reports);
+				Assert.DoesNotContain("BitsPerFlag: incorrect 4", validation.Reports);
+			}
+		}
+
+		[Fact]
+		public void AStreamsFileDecodeParmsFollowItsFileFilters()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				StreamElement stream = new StreamElement(FirstPage(doc), CreationOptions.Indirect);
+				stream.EntryFilter = new[] { "FlateDecode" };
+				stream.EntryFFilter = new[] { "LZWDecode", "FlateDecode" };
+				ArrayAtom parms = new ArrayAtom();
+				parms.Add(new DictAtom());
+				parms.Add(new DictAtom());
+				stream.DictAtom["FDecodeParms"] = parms;
+
+				Assert.IsType<LzwParametersElement>(stream.EntryFDecodeParms[0]);
+				Assert.IsType<FlateParametersElement>(stream.EntryFDecodeParms[1]);
+			}
+		}
+
+		[Fact]
+		public void A3DMarkupExternalDataWithoutItsAnnotationIsReported()
+		{
+			using (Doc doc = new Doc())
+			{
+				D3DAnnotationExternalDataElement data = new D3DAnnotationExternalDataElement(NewDictionaryObject(doc));
+				data.EntrySubtype = "Markup3D";
+				RecordingValidation validation = new RecordingValidation();
+				data.Validate(validation);
+
+				Assert.Contains("3DA: missing", validation.Reports);
+			}
+		}
+
+		[Fact]
+		public void ClearingTheAttributesOfADeviceNSpaceKeepsItsTintTransform()
+		{
+			using (Doc doc = new Doc())
+			{
+				ArrayAtom names = new ArrayAtom();
+				names.Add(new NameAtom("Spot"));
+				ArrayAtom array = new ArrayAtom();
+				array.Add(new NameAtom("DeviceN"));
+				array.Add(names);
+				array.Add(new NameAtom("DeviceGray"));
+				array.Add(new DictAtom());
+				array.Add(new DictAtom());
+				IndirectObject obj = new IndirectObject();
+				obj.Atom = array;
+				doc.ObjectSoup.Add(obj);
+				DeviceNColorSpaceElement space = new DeviceNColorSpaceElement(obj);
+
+				space.EntryAttributes = null;
+
+				Assert.Equal(4, space.ArrayAtom.Count);
+			}
+		}
+
+		[Fact]
+		public void AFormWithoutACalculationOrderIsGuessedAsAForm()
+		{
+			using (Doc doc = new Doc())
+			{
+				DictAtom form = new DictAtom();
+				form["Fields"] = new ArrayAtom();
+				form["DA"] = new StringAtom("/Helv 0 Tf 0 g");
+				form["DR"] = new DictAtom();
+				IndirectObject obj = new IndirectObject();
+				obj.Atom = form;
+				doc.ObjectSoup.Add(obj);
+
+				Assert.IsType<InteractiveFormElement>(ElementFactories.AutoguessFactory(obj.Atom, obj, null));
+			}
+		}
 	}
 }

@@ -383,13 +383,12 @@ namespace WebAlvetor.ABCpdf10.Objects
 		internal Tuple<string, EmbeddedFile>[] GetEmbeddedFiles(string platform)
         {
             List<Tuple<string, EmbeddedFile>> list = null;
-			// Returns null when the dictionary is missing, but an empty array when the dictionary
-			// exists without a valid array for this platform.
+			// Returns null when the dictionary or its array for this platform is missing.
 			if (Resolve(Atom.GetItem(Atom, WebAlvetor.ABCpdf14.Internal.NBundleName.Characters(1512980304))) is DictAtom dictAtom)
 			{
-				list = new List<Tuple<string, EmbeddedFile>>();
 				if (Resolve(Atom.GetItem(dictAtom, platform)) is ArrayAtom arrayAtom)
 				{
+					list = new List<Tuple<string, EmbeddedFile>>();
                     // Entries come in name and file pairs; an odd last item is ignored, so 5 items
                     // give 2 pairs.
                     int num = arrayAtom != null ? arrayAtom.Count / 2 : 0;

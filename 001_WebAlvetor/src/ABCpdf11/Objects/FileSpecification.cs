@@ -333,13 +333,13 @@ namespace WebAlvetor.ABCpdf11.Objects
 		{
 			List<Tuple<string, EmbeddedFile>> result = null;
 			// "EFF" maps each platform to a flat array of alternating name and file-stream
-			// entries. It returns null only when "EFF" is absent; an existing "EFF" without this
-			// platform gives an empty array.
+			// entries. It returns null when "EFF" or its array for this platform is absent.
 			DictAtom ef = Resolve(Atom.GetItem(Atom, "EFF")) as DictAtom;
 			if (ef != null)
 			{
-				result = new List<Tuple<string, EmbeddedFile>>();
 				ArrayAtom pairs = Resolve(Atom.GetItem(ef, platform)) as ArrayAtom;
+				if (pairs != null)
+					result = new List<Tuple<string, EmbeddedFile>>();
 				// An odd trailing element is ignored. For example, 5 entries give 2 pairs.
 				int count = pairs != null ? pairs.Count / 2 : 0;
 				for (int n = 0; n < count; n++)

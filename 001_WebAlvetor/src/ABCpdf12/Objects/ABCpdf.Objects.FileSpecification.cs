@@ -310,8 +310,9 @@ namespace WebAlvetor.ABCpdf12.Objects
 			var rfs = Resolve( Atom.GetItem( Atom, MASK_RF ) ) as DictAtom;
 			if ( rfs != null )
 			{
-				files = new List<Tuple<string, EmbeddedFile>>();
 				var platforms = Resolve( Atom.GetItem( rfs, platform ) ) as ArrayAtom;
+				if ( platforms != null )
+					files = new List<Tuple<string, EmbeddedFile>>();
 				// The array holds pairs of a relationship name followed by a stream. An odd
 				// element at the end is ignored; for example, 5 elements give 2 pairs.
 				var count = platforms != null ? platforms.Count / 2 : 0;
@@ -328,8 +329,8 @@ namespace WebAlvetor.ABCpdf12.Objects
 					}
 				}
 			}
-			// Null means there is no RF dictionary at all, while an empty array means RF exists
-			// but has no pairs for this platform.
+			// Null means there is no RF array for this platform, while an empty array means the
+			// array exists but has no pairs.
 			return files != null ? files.ToArray() : null;
 		}
 

@@ -270,8 +270,9 @@ namespace WebAlvetor.ABCpdf13.Objects {
 			List<Tuple<string, EmbeddedFile>> result = null;
 			DictAtom embeddedFile = Resolve(Atom.GetItem(Atom, AmFixes.bkj(1512980304))) as DictAtom;
 			if (embeddedFile != null) {
-				result = new List<Tuple<string, EmbeddedFile>>();
 				ArrayAtom parts = Resolve(Atom.GetItem(embeddedFile, platform)) as ArrayAtom;
+				if (parts != null)
+					result = new List<Tuple<string, EmbeddedFile>>();
 				// The array holds name and stream pairs, so an odd trailing element is ignored;
 				// for example five elements yield two pairs.
 				int count = parts != null ? parts.Count / 2 : 0;
@@ -286,8 +287,8 @@ namespace WebAlvetor.ABCpdf13.Objects {
 					}
 				}
 			}
-			// Null means the container dictionary is absent; an empty array means it exists but
-			// holds nothing for this platform.
+			// Null means there is no array for this platform; an empty array means it exists but
+			// holds no pairs.
 			return result != null ? result.ToArray() : null;
 		}
 		internal void SetEmbeddedFiles(string platform, Tuple<string, EmbeddedFile>[] files) {

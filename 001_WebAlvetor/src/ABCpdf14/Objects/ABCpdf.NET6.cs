@@ -185,8 +185,8 @@ namespace WebAlvetor.ABCpdf14.Objects {
             List<Tuple<string, EmbeddedFile>> files = null;
             DictAtom ef = this.Resolve(Atom.GetItem(this.Atom, am.bkj(1512980304))) as DictAtom;
             if (ef != null) {
-                files = new List<Tuple<string, EmbeddedFile>>();
                 ArrayAtom n = this.Resolve(Atom.GetItem(ef, platform)) as ArrayAtom;
+                if (n != null) files = new List<Tuple<string, EmbeddedFile>>();
                 // The array holds description and stream pairs; an odd trailing item is ignored,
                 // e.g. 5 items give 2 files.
                 int fileCount = n == null ? 0 : n.Count / 2;
@@ -199,8 +199,8 @@ namespace WebAlvetor.ABCpdf14.Objects {
                     }
                 }
             }
-            // Null means no container dictionary exists; an existing container with no entry for
-            // the platform gives an empty array.
+            // Null means there is no array for the platform; an existing array with no pairs gives
+            // an empty array.
             return files == null ? null : files.ToArray();
         }
         internal void SetEmbeddedFiles(string platform, Tuple<string, EmbeddedFile>[] files) {
