@@ -163,7 +163,8 @@ namespace WebAlvetor.ABCpdf10.Objects
                         // A later duplicate key overwrites an earlier one. The wrapper used to
                         // read the ID is disposed, and the FileSpecification is given only the ID
                         // and the soup.
-                        spec[fileName.Text] = new FileSpecification(specObject.ID, specObject.Doc.ObjectSoup);
+                        if (fileName != null && specObject != null)
+                            spec[fileName.Text] = new FileSpecification(specObject.ID, specObject.Doc.ObjectSoup);
                     }
                 }
             }

@@ -197,7 +197,8 @@ namespace WebAlvetor.ABCpdf11.Objects
 					StringAtom keyAtom = Resolve(values[i * 2]) as StringAtom;
 					using (IndirectObject val2 = this.ResolveObj(values[(i * 2) + 1]))
 					{
-						filemap[keyAtom.Text] = new FileSpecification(val2.ID, val2.Doc.ObjectSoup);
+						if (keyAtom != null && val2 != null)
+							filemap[keyAtom.Text] = new FileSpecification(val2.ID, val2.Doc.ObjectSoup);
 					}
 				}
 			}

@@ -157,7 +157,8 @@ public class Catalog : IndirectObject, IEquatable<Catalog> {
 				var name = Resolve( names[i * 2] ) as StringAtom;
 				using ( var file = ResolveObj( names[i * 2 + 1] ) ) {
 					// A later duplicate key overwrites the earlier one rather than throwing.
-					embedders[name.Text] = new FileSpecification( file.ID, file.Doc.ObjectSoup );
+					if ( name != null && file != null )
+						embedders[name.Text] = new FileSpecification( file.ID, file.Doc.ObjectSoup );
 				}
 			}
 	}

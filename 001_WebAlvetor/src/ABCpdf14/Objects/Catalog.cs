@@ -157,7 +157,8 @@ namespace WebAlvetor.ABCpdf14.Objects {
 					StringAtom atomName = Resolve(nameTree[i * 2 + 0]) as StringAtom;
 					using (IndirectObject fs = ResolveObj(nameTree[i * 2 + 1])) {
 						// A later duplicate name overwrites an earlier one rather than throwing.
-						result[atomName.Text] = new FileSpecification(fs.ID, fs.Doc.ObjectSoup);
+						if (atomName != null && fs != null)
+							result[atomName.Text] = new FileSpecification(fs.ID, fs.Doc.ObjectSoup);
 					}
 				}
 			}
