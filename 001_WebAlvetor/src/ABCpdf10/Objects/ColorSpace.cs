@@ -184,6 +184,11 @@ namespace WebAlvetor.ABCpdf10.Objects
                         mWhitePoint = null;
                     }
                 }
+                else if (mWhitePoint != null)
+                {
+                    mWhitePoint.SetOnChangeHandler(null, null);
+                    mWhitePoint = null;
+                }
 
                 // Only three-component values are stored. A null value or one of any other size
                 // clears the entry, and a null value is accepted for every type.
