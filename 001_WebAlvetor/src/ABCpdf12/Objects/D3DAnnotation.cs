@@ -34,10 +34,11 @@ namespace WebAlvetor.ABCpdf12.Objects {
 		}
 
 		/// <summary>
-		/// This constructor wraps an annotation that already exists, so D3DElement stays null here.
+		/// This constructor wraps an annotation that already exists.
 		/// </summary>
 		internal D3DAnnotation(WebAlvetor.ABCpdf14.Internal.NIndirectObject inIndirectObject, ObjectSoup objects) 
 			: base(inIndirectObject, objects) {
+			ept(new D3DAnnotationElement(this));
 		}
 
 		/// <summary>
