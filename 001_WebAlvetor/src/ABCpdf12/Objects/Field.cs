@@ -81,6 +81,7 @@ namespace WebAlvetor.ABCpdf12.Objects
 			}
 			set {
 				SetOptions(value, null);
+				mOptions = null;
 			}
 		}
 

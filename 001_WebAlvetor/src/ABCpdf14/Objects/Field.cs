@@ -165,7 +165,11 @@ namespace WebAlvetor.ABCpdf14.Objects
                     mOptions = GetOptions();
                 return mOptions;
             }
-            set => SetOptions(value, null);
+            set
+            {
+                SetOptions(value, null);
+                mOptions = null;
+            }
         }
 
         /// <summary>
