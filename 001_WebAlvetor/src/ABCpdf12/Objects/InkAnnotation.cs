@@ -31,12 +31,13 @@ public class InkAnnotation : Annotation
         InkElement.EntryRect = new RectangleElement(ArrayAtom.FromXRect(rect), this);
     }
     /// <summary>
-    /// Wraps an existing native object; mInkElement is not assigned here, so InkElement returns
-    /// null for instances built this way.
+    /// Wraps an existing native object; mInkElement is assigned from the wrapped annotation
+    /// object.
     /// </summary>
     internal InkAnnotation(NIndirectObject inIndirectObject, ObjectSoup objects)
         : base(inIndirectObject, objects)
     {
+        SetInkElement(new InkAnnotationElement(this));
     }
     /// <summary>
     /// The container for element dictionary entries.
