@@ -40,12 +40,12 @@ public class LineAnnotation : Annotation
         LineElement.EntryC = color.Components;
     }
     /// <summary>
-    /// Wraps an existing native object; mLineElement stays unset, so the setters below would
-    /// dereference null.
+    /// Wraps an existing native object; mLineElement is set from the wrapped object.
     /// </summary>
     internal LineAnnotation(NIndirectObject inIndirectObject, ObjectSoup objects)
         : base(inIndirectObject, objects)
     {
+        SetLineElement(new LineAnnotationElement(this));
     }
     /// <summary>
     /// The container for element dictionary entries.
