@@ -31,12 +31,12 @@ public class LinkAnnotation : Annotation
         LinkElement.EntryRect = new RectangleElement(ArrayAtom.FromXRect(rect), this);
     }
     /// <summary>
-    /// Wraps an existing native object; mLinkElement is not assigned here, so LinkElement returns
-    /// null for instances built this way.
+    /// Wraps an existing native object and assigns mLinkElement from the wrapped object.
     /// </summary>
     internal LinkAnnotation(ABCpdf14.Internal.NIndirectObject inIndirectObject, ObjectSoup objects)
         : base(inIndirectObject, objects)
     {
+        SetLinkElement(new LinkAnnotationElement(this));
     }
     /// <summary>
     /// The container for element dictionary entries.
