@@ -151,8 +151,8 @@ namespace WebAlvetor.ABCpdf12.Objects
 		public ColorSpaceType ColorSpaceType
 		{
 			get { return (ColorSpaceType) XUtils.KeepAlive(this, ObjNPixMap().ColorSpaceType); }
-			// The color space name is written under the Filter key, exactly as the code stands.
-			set { Atom.SetItem(Atom, "Filter", Atom.FromString(ColorSpace.GetColorSpaceString(value))); }
+			// The color space name is written under the ColorSpace key.
+			set { Atom.SetItem(Atom, "ColorSpace", Atom.FromString(ColorSpace.GetColorSpaceString(value))); }
 		}
 
 		/// <summary>
@@ -229,13 +229,13 @@ namespace WebAlvetor.ABCpdf12.Objects
 						throw PDFException.Create("An image with more than one bit per component cannot be an image mask.");
 					// A stencil mask carries no color space entry, so it is removed. Turning the
 					// flag off restores DeviceRGB, not any earlier space.
-					Atom.RemoveItem(Atom, "Filter");
+					Atom.RemoveItem(Atom, "ColorSpace");
 					Atom.SetItem(Atom, "ImageMask", new BoolAtom(true));
 				}
 				else
 				{
 					Atom.RemoveItem(Atom, "ImageMask");
-					Atom.SetItem(Atom, "Filter", new NameAtom("DeviceRGB"));
+					Atom.SetItem(Atom, "ColorSpace", new NameAtom("DeviceRGB"));
 				}
 			}
 		}
