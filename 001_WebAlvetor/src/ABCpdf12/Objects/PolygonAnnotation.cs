@@ -39,7 +39,9 @@ namespace WebAlvetor.ABCpdf12.Objects
 
 		internal PolygonAnnotation(NIndirectObject inIndirectObject, ObjectSoup objects):
 			base(inIndirectObject, objects)
-		{}
+		{
+			SetPolygonElement(new PolygonAnnotationElement(this));
+		}
 
 		/// <summary>
 		/// Encapsulates the Polygon annotation dictionary.
