@@ -193,7 +193,7 @@ namespace WebAlvetor.ABCpdf12.Objects {
 			++i;
 
 			string query = str.Substring(i);
-			string escapedQuery = System.Uri.EscapeDataString(query);
+			string escapedQuery = System.Uri.EscapeDataString(query).Replace("%3D", "=").Replace("%26", "&");
 			// EscapeDataString only lengthens text, so equal length means nothing in the query was
 			// escaped.
 			if (escapedQuery.Length <= query.Length) {
@@ -211,7 +211,7 @@ namespace WebAlvetor.ABCpdf12.Objects {
 			// existing escape, so the "25" is dropped to restore it. For example, "%2541" becomes
 			// "%41".
 			for (int j = 0; (j = escapedQuery.IndexOf('%', j)) >= 0 && j + 4 < escapedQuery.Length;) {
-				if (UrlIsHexDigit(escapedQuery[j + 3]) && UrlIsHexDigit(escapedQuery[j + 4])) {
+				if (escapedQuery[j + 1] == '2' && escapedQuery[j + 2] == '5' && UrlIsHexDigit(escapedQuery[j + 3]) && UrlIsHexDigit(escapedQuery[j + 4])) {
 					// actual value
 					if (builder == null) {
 						builder = new StringBuilder(prefix);

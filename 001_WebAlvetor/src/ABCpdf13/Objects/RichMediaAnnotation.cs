@@ -188,7 +188,7 @@ namespace WebAlvetor.ABCpdf13.Objects
 
             // If escaping does not lengthen the query, nothing in it needed encoding and the whole
             // URL is path-encoded as is.
-            string encodedQuery = Uri.EscapeDataString(query);
+            string encodedQuery = Uri.EscapeDataString(query).Replace("%3D", "=").Replace("%26", "&");
             if (encodedQuery.Length <= query.Length)
             {
                 return HttpUtils.UrlPathEncode(url);

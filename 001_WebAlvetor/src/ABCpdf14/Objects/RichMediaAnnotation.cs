@@ -142,7 +142,7 @@ namespace WebAlvetor.ABCpdf14.Objects {
 
             num1++;
             string text1 = a.Substring(num1);
-            string text2 = Uri.EscapeDataString(text1);
+            string text2 = Uri.EscapeDataString(text1).Replace("%3D", "=").Replace("%26", "&");
             // Escaping that did not lengthen the query means it needed no extra escaping.
             if (text2.Length <= text1.Length) {
                 return HttpUtils.UrlPathEncode(a);
