@@ -162,6 +162,7 @@ namespace WebAlvetor.ABCpdf12.Objects
 			tmpFontSize = doc.FontSize;
 			tmpCharSpacing = doc.TextStyle.CharSpacing;
 			tmpAlpha = doc.Color.Alpha;
+			string tmpPos = doc.Pos.String;
 			try
 			{
 				tmpVo = new VirtualPageOperation(doc, 600d, 44d);
@@ -200,6 +201,7 @@ namespace WebAlvetor.ABCpdf12.Objects
 				doc.Font = tmpFont;
 				doc.TextStyle.CharSpacing = tmpCharSpacing;
 				doc.Color.Alpha = tmpAlpha;
+				doc.Pos.String = tmpPos;
 			}
 			return tmpFmX;
 		}

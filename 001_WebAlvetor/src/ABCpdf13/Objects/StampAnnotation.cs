@@ -122,6 +122,7 @@ namespace WebAlvetor.ABCpdf13.Objects
             int oldAlpha = doc.Color.Alpha;
             double oldHPos = doc.TextStyle.HPos;
             double oldVPos = doc.TextStyle.VPos;
+            string oldPos = doc.Pos.String;
             try
             {
                 VirtualPageOperation vpo = new VirtualPageOperation(doc, 600, 44);
@@ -166,6 +167,7 @@ namespace WebAlvetor.ABCpdf13.Objects
                 doc.Color.Alpha = oldAlpha;
                 doc.TextStyle.HPos = oldHPos;
                 doc.TextStyle.VPos = oldVPos;
+                doc.Pos.String = oldPos;
             }
         }
     }

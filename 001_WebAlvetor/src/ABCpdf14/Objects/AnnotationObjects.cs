@@ -142,6 +142,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 			int oldAlpha = doc.Color.Alpha;
 			double oldHPos = doc.TextStyle.HPos;
 			double oldVPos = doc.TextStyle.VPos;
+			string oldPos = doc.Pos.String;
 
 			try
 			{
@@ -188,6 +189,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 				doc.Color.Alpha = oldAlpha;
 				doc.TextStyle.HPos = oldHPos;
 				doc.TextStyle.VPos = oldVPos;
+				doc.Pos.String = oldPos;
 			}
 		}
 	}
