@@ -486,14 +486,18 @@ namespace WebAlvetor.ABCpdf12.Operations {
 							var paragraph = list.GetTextParagraph();
 							var block = paragraph != null ? paragraph.Block : null;
 							var rolemapIndex = -1;
-							fontDescriptorToParent.TryGetValue(block, out rolemapIndex);
+							if (block == null || !fontDescriptorToParent.TryGetValue(block, out rolemapIndex)) {
+								rolemapIndex = -1;
+							}
 
 							var outerStruct = doc.AddObject("<</Type /StructElem /S /L>>");
 							doc.SetInfo(outerStruct, "/BBox", list.Rect.ToString(null));
 							doc.SetInfo(outerStruct, "/ListNumbering", list.ListType.ToString());
 
 							var cand = parameterTreeRoot;
-							fontDescriptorToDocStructParent.TryGetValue(block, out cand);
+							if (block == null || !fontDescriptorToDocStructParent.TryGetValue(block, out cand)) {
+								cand = parameterTreeRoot;
+							}
 							// A non-negative rolemapIndex makes AddKid place the list at that
 							// position in the parent's Kids instead of appending it.
 							AddKid(doc, cand, outerStruct, headingLevel, rolemapIndex);
@@ -542,12 +546,16 @@ namespace WebAlvetor.ABCpdf12.Operations {
 							var paragraph = table.GetTextParagraph();
 							var block = paragraph != null ? paragraph.Block : null;
 							var rolemapIndex = -1;
-							fontDescriptorToParent.TryGetValue(block, out rolemapIndex);
+							if (block == null || !fontDescriptorToParent.TryGetValue(block, out rolemapIndex)) {
+								rolemapIndex = -1;
+							}
 
 							var tableStruct = doc.AddObject("<</Type /StructElem /S /Table>>");
 							doc.SetInfo(tableStruct, "/BBox", table.Rect.ToString(null));
 							var cand = parameterTreeRoot;
-							fontDescriptorToDocStructParent.TryGetValue(block, out cand);
+							if (block == null || !fontDescriptorToDocStructParent.TryGetValue(block, out cand)) {
+								cand = parameterTreeRoot;
+							}
 							AddKid(doc, cand, tableStruct, headingLevel, rolemapIndex);
 
 							var tableHeader = tableStruct;
