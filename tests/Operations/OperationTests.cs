@@ -283,5 +283,44 @@ namespace WebAlvetor.Tests
 			Bidi bidi = new Bidi(Bidi.ConversionType.GlyphsToChars, Bidi.Direction.LeftToRight);
 			Assert.Equal("a\U0001F600b", bidi.Convert("a\U0001F600b"));
 		}
+
+		[Fact]
+		public void AGraphicsStateReadsABlendModeHeldInAnotherObject()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				WebAlvetor.ABCpdf14.Objects.IndirectObject mode = new WebAlvetor.ABCpdf14.Objects.IndirectObject();
+				mode.Atom = new WebAlvetor.ABCpdf14.Atoms.NameAtom("Multiply");
+				doc.ObjectSoup.Add(mode);
+				WebAlvetor.ABCpdf14.Objects.IndirectObject gs = new WebAlvetor.ABCpdf14.Objects.IndirectObject();
+				gs.Atom = WebAlvetor.ABCpdf14.Atoms.Atom.FromString("<</Type/ExtGState/BM " + mode.ID + " 0 R>>");
+				doc.ObjectSoup.Add(gs);
+				ExtGState state = new ExtGState(gs, gs.Atom, null);
+				Assert.Equal(new[] { BlendMode.Multiply }, state.BlendMode);
+			}
+		}
+
+		[Fact]
+		public void APartOfATextOperatorHasAPointForEachOfItsCharacters()
+		{
+			DrawTextOperator op = new DrawTextOperator { RawText = "abcd", widths1000 = "500,500,500,500", Trm = "1 0 0 1 0 0" };
+			TextFragment fragment = new TextFragment(op, 2, 2);
+			WebAlvetor.ABCpdf14.Internal.Drawing.PointV[] points = fragment.GetCharacterCenterPoints();
+			Assert.Equal(new[] { 1.25, 1.75 }, Array.ConvertAll(points, p => p.X));
+			Assert.Equal(8, fragment.GetCharacterCenterAreas(0.25, 0.75, 0, 1).Length);
+		}
+
+		[Fact]
+		public void AnEmbeddedCMapWithASingleDigitRangeIsReadAsOneByteCodes()
+		{
+			// The text of an embedded CMap stream, given to the parser as CMap.Create gives it (the
+			// stand-in engine hands back no stream data).
+			CMap cmap = (CMap)Activator.CreateInstance(typeof(CMap), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
+				new object[] { string.Empty, "1 begincodespacerange\n<0> <F>\nendcodespacerange\n", null }, null);
+
+			CMap.ByteRange range = Assert.Single(Assert.Single(cmap.ByteRanges));
+			Assert.Equal(0xF, range.Last);
+			Assert.Equal(1, range.Bytes);
+		}
 	}
 }

@@ -70,7 +70,7 @@ namespace WebAlvetor.ABCpdf12.Operations
                         else {
                             // Byte length comes from the stop string, two hex digits per byte;
                             // "<0000>" to "<FFFF>" gives 2, stored in Ranges[1].
-                            int length = stop.Length / 2;
+                            int length = (stop.Length + 1) / 2;
                             if (errors != null && length > 4) errors.Add(am.bkj(1513023133) + name + am.bkj(1513023434) + data + am.bkj(1513023097) + start + am.bkj(1513023044) + stop + am.bkj(1513023431));
                             while (Ranges.Count < length) Ranges.Add(new List<Range>());
                             Ranges[length - 1].Add(new Range(first, last, length));

@@ -139,7 +139,7 @@ namespace WebAlvetor.ABCpdf14.Operations
                         }
                         // The byte length comes from the number of hex digits. For example,
                         // "<8140>" has 4 digits, giving len 2, which is stored in ByteRanges[1].
-                        int len = finishCodeRange.Length / 2;
+                        int len = (finishCodeRange.Length + 1) / 2;
                         if (errors is not null && len > 4)
                         {
                             errors.Add($@"CMap error. CMap ""{Name}"" unsupported len in ""{cmapText}"" range ({startCodeRange},{finishCodeRange})");
