@@ -569,7 +569,7 @@ namespace WebAlvetor.ABCpdf12.Operations
 							// A number inside a TJ array is in thousandths of text space and moves
 							// against the writing direction, so a value of 250 moves the position
 							// back by 0.25 units before scaling.
-							Text.Advance(-aa[n, 0.0] / 1000.0, encoding.Vertical);
+							Text.Advance(-aa[n, 0.0] / 1000.0 * _gstack.Peek().TextFontSize * (encoding.Vertical ? 1.0 : _gstack.Peek().TextHorizontalScaling), encoding.Vertical);
 						}
 					}
 				}

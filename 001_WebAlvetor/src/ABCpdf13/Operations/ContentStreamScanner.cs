@@ -904,7 +904,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 						}
 						else
 						{
-							double delta = -aa[i, 0d] * size / 1000;
+							double delta = -aa[i, 0d] * size / 1000 * (enc.Vertical ? 1.0 : this._stack.Peek().TextHorizontalScaling);
 							this._text.Advance(delta, enc.Vertical);
 						}
 					}

@@ -1882,9 +1882,9 @@ namespace WebAlvetor.ABCpdf14.Operations
 				else
 				{
 					// A number inside a TJ array moves the pen backwards in thousandths of text
-					// space. Example: -250 at size 12 moves 3 units forward. In vertical fonts
-					// Advance turns the same delta into a downward move.
-					Text.Advance((0.0 - arrayAtom[i, 0.0]) * fontSize / 1000.0, fontEncoding.Vertical);
+					// space. Example: -250 at size 12 moves 3 units forward; horizontal text is then
+					// scaled by Tz. In vertical fonts Advance turns the same delta into a downward move.
+					Text.Advance((0.0 - arrayAtom[i, 0.0]) * fontSize / 1000.0 * (fontEncoding.Vertical ? 1.0 : _stack.Peek().TextHorizontalScaling), fontEncoding.Vertical);
 				}
 			}
 		}
