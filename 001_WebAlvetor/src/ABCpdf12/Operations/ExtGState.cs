@@ -96,8 +96,8 @@ namespace WebAlvetor.ABCpdf12.Operations {
 					case string k when k == am.bkj(1513007425): Flatness = ops == null || ops.Contains(am.bkj(1512994750)) ? (double?)Atom.GetDouble(io.Resolve(kv.Value)) : null; break;
 					case string k when k == am.bkj(1513007410): Smoothness = Atom.GetDouble(io.Resolve(kv.Value)); break;
 					case string k when k == am.bkj(1513011857): StrokeAdjustment = Atom.GetBool(io.Resolve(kv.Value)); break;
-					// kv.Value is passed without Resolve.
-					case string k when k == am.bkj(1512994766): BlendMode = GetBlendMode(kv.Value); break;
+					// kv.Value is resolved before it is passed.
+					case string k when k == am.bkj(1512994766): BlendMode = GetBlendMode(io.Resolve(kv.Value)); break;
 					case string k when k == am.bkj(1512975174): SoftMask = kv.Value; break;
 					case string k when k == am.bkj(1512994773): StrokeAlpha = Atom.GetDouble(io.Resolve(kv.Value)); break;
 					case string k when k == am.bkj(1512994780): FillAlpha = Atom.GetDouble(io.Resolve(kv.Value)); break;

@@ -81,7 +81,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 					case "FL": Flatness = (ops == null || ops.Contains("i")) ? Atom.GetDouble(io.Resolve(en.Value)) : (double?)null; break;
 					case "SM": Smoothness = Atom.GetDouble(io.Resolve(en.Value)); break;
 					case "SA": StrokeAdjustment = Atom.GetBool(io.Resolve(en.Value)); break;
-					case "BM": BlendMode = GetBlendMode(v); break;
+					case "BM": BlendMode = GetBlendMode(io.Resolve(v)); break;
 					case "SMask": SoftMask = en.Value; break;
 					case "CA": StrokeAlpha = Atom.GetDouble(io.Resolve(en.Value)); break;
 					case "ca": FillAlpha = Atom.GetDouble(io.Resolve(en.Value)); break;

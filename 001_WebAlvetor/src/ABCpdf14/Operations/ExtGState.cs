@@ -270,9 +270,9 @@ namespace WebAlvetor.ABCpdf14.Operations
                         this.StrokeAdjustment = (bool?)Atom.GetBool(io.Resolve(kvp.Value));
                         break;
                     case ("BM"):
-                        // The value is not resolved first, so an indirect reference reaches
-                        // GetBlendMode and fails the ArrayAtom cast.
-                        this.BlendMode = GetBlendMode(kvp.Value);
+                        // The value is resolved first, so an indirect reference reaches
+                        // GetBlendMode as the name or array it points to.
+                        this.BlendMode = GetBlendMode(io.Resolve(kvp.Value));
                         break;
                     case ("SMask"):
                         this.SoftMask = kvp.Value;
