@@ -21,12 +21,13 @@ namespace WebAlvetor.ABCpdf11.Operations {
 			// Scans pages until the first Layer stream is found. The document is only re-read when
 			// one exists.
 			bool flag = false;
+			int callerPage = doc.PageNumber;
 			{
 				int pageNumber = 1;
 				int num = doc.PageCount;
 				while (pageNumber <= num) {
-					// This changes doc.PageNumber during the scan. The scan happens before the
-					// saved state is captured, so the page is not restored when no layer is found.
+					// This changes doc.PageNumber during the scan. The caller's page is kept
+					// before it, but is put back only when a layer is found.
 					doc.PageNumber = pageNumber;
 					foreach (StreamObject stream in ((Page)(doc.ObjectSoup[doc.Page])).GetLayers()) {
 						if (stream as Layer != null) {
@@ -45,7 +46,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
 				UnitType units = doc.Units;
 				string documentID = doc.String;
 				string encryptID = doc.Encryption.String;
-				int pageNumber = doc.PageNumber;
+				int pageNumber = callerPage;
 				int layer = doc.Layer;
 				string rect = doc.Rect.String;
 				string pos = doc.Pos.String;

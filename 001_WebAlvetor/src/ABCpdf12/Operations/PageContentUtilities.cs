@@ -17,6 +17,7 @@ namespace WebAlvetor.ABCpdf12.Operations {
 			// see if need to read doc again to remove inlines - we're only interested in rendering, so can strip all layers
 			bool hasLayers = false;
 			// Stops at the first page that has any layer; there is no need to scan the rest.
+			int nCallerPage = doc.PageNumber;
 			for (int p = 1; p <= doc.PageCount; p++) {
 				doc.PageNumber = p;
 				foreach (on.StreamObject o in ((on.Page)doc.ObjectSoup[doc.Page]).GetLayers()) {
@@ -37,7 +38,7 @@ namespace WebAlvetor.ABCpdf12.Operations {
 				UnitType eUnits = doc.Units;
 				string sData = doc.String;
 				string sEncryption = doc.Encryption.String;
-				int nPage = doc.PageNumber;
+				int nPage = nCallerPage;
 				int nLayer = doc.Layer;
 				string sRect = doc.Rect.String;
 				string sPos = doc.Pos.String;

@@ -17,6 +17,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 		/// </summary>
 		internal static void DoPreflight(Doc doc) {
 			bool hasLayers = false;
+			int callerPage = doc.PageNumber;
 			// are there layers
 			for (int n = 1; n <= doc.PageCount; n++) {
 				doc.PageNumber = n;
@@ -40,7 +41,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 				UnitType oldUnits = doc.Units;
 				string oldStr = doc.String;
 				string oldEn = doc.Encryption.String;
-				int oldPage = doc.PageNumber;
+				int oldPage = callerPage;
 				int oldLayer = doc.Layer;
 				string oldRect = doc.Rect.String;
 				string oldPos = doc.Pos.String;
