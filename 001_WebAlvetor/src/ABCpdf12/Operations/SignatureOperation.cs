@@ -444,8 +444,10 @@ namespace WebAlvetor.ABCpdf12.Operations {
 		}
 
 		void UpdateDocTimeStamp() {
-			doc.ObjectSoup.Catalog.SetInfo( "MarkInfo", "<</Marked true>>" );
-			doc.ObjectSoup.Catalog.SetInfo( "Perms", "<</DocMDP << /P 1 1 0 R >>>>" );
+			Catalog cat = doc.ObjectSoup.Catalog;
+			if ( Atom.GetItem( cat.Atom, "MarkInfo" ) == null ) {
+				cat.SetInfo( "MarkInfo", "<</Marked true>>" );
+			}
 		}
 	}
 }
