@@ -400,12 +400,12 @@ namespace WebAlvetor.ABCpdf12.Operations {
         internal PointV[] GetCharacterCenterPoints() {
             double start = 0.0;
             int[] widths = op.GetTextWidths();
-            // The array is sized by length - startPos and the loop keeps indexes below length.
-            // This treats length as an end index rather than a count, unlike Text.
-            PointV[] points = new PointV[ (length - startPos) ];
+            // The array is sized by length and the loop keeps indexes below startPos + length.
+            // This treats length as a count, like Text.
+            PointV[] points = new PointV[ length ];
             for (int ii = 0; ii < widths.Length; ii++) {
                 double end = start + widths[ii] / 1000.0;
-                if (ii >= startPos && ii < length) {
+                if (ii >= startPos && ii < startPos + length) {
                     points[ii - startPos].X = (start + end) / 2.0;
                     points[ii - startPos].Y = 0.3;
                 }
@@ -423,11 +423,11 @@ namespace WebAlvetor.ABCpdf12.Operations {
             int[] widths = op.GetTextWidths();
             // Each character gets four points: (x1,y1), (x2,y1), (x1,y2), (x2,y2). x1 and x2 are
             // fractions of the glyph advance.
-            PointV[] points = new PointV[ (length - startPos) * 4 ];
+            PointV[] points = new PointV[ length * 4 ];
             for (int ii = 0; ii < widths.Length; ii++) {
                 double width = widths[ii] / 1000.0;
                 double end = start + width;
-                if (ii >= startPos && ii < length) {
+                if (ii >= startPos && ii < startPos + length) {
                     double x = start;
                     double X1 = width * x1;
                     double X2 = width * x2;

@@ -497,12 +497,12 @@ namespace WebAlvetor.ABCpdf14.Operations
 		{
 			var w = 0.0;
 			var widths = m_drawTextOp.GetTextWidths();
-			var result = new PointV[m_subStringLength - m_subStringStartPos];
+			var result = new PointV[m_subStringLength];
 			for (var n = 0; n < widths.Length; ++n)
 			{
 				var lastW = w;
 				w += widths[n] / 1000.0;
-				if ((n < m_subStringStartPos) || (n >= m_subStringLength)) continue;
+				if ((n < m_subStringStartPos) || (n >= m_subStringStartPos + m_subStringLength)) continue;
 				result[n - m_subStringStartPos].X = (lastW + w) / 2;
 				// 0.3 is the midpoint of the -0.2..0.8 band used for rectangles.
 				result[n - m_subStringStartPos].Y = 0.3;
@@ -524,7 +524,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 			{
 				var widths = m_drawTextOp.GetTextWidths();
 
-				result = new PointV[(m_subStringLength - m_subStringStartPos) * 4];
+				result = new PointV[m_subStringLength * 4];
 				for (var i = 0; i < widths.Length; ++i)
 				{
 					double charWidth;
@@ -532,7 +532,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 						var lastW = w;
 						charWidth = widths[i] / 1000.0;
 						w += charWidth;
-						if ((i < m_subStringStartPos) || (i >= m_subStringLength)) continue;
+						if ((i < m_subStringStartPos) || (i >= m_subStringStartPos + m_subStringLength)) continue;
 
 						var lastCharW = lastW;
 						{
