@@ -301,9 +301,10 @@ namespace WebAlvetor.ABCpdf12.Operations
                 return String.Empty;
 
             StringBuilder cssText = new();
-            // LineSpacing is used as a percentage here, so a spacing of 14.4 is written as
-            // "line-height:14%;". Zero or below writes nothing.
-            int lineSpacing = (int)Math.Round(this.LineSpacing);
+            // LineSpacing is written as a percentage of the font size, so a spacing of 14.4 at
+            // size 12 is written as "line-height:120%;". Zero or below writes nothing.
+            double fontSize = this.FontSize;
+            int lineSpacing = fontSize > 0 ? (int)Math.Round(this.LineSpacing / fontSize * 100) : 0;
             if (lineSpacing > 0)
             {
                 cssText.Append(@"line-height:");
