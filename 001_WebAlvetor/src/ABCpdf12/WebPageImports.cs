@@ -661,10 +661,9 @@ namespace WebAlvetor.ABCpdf12
 							if (subtype.StartsWith("ACP_CFG1_TEXT_ENCODE_"))
 							{
 								var imgAltTag = new ImageAltTag();
-								// The "ACP_CFG1_TEXT_ENCODE_" prefix is 22 characters, but only
-								// the first 9 are stripped here, so the alt text keeps the
-								// remainder of the prefix before URL decoding.
-								imgAltTag.AltTag = HttpUtils.UrlDecode(subtype.Substring(9));
+								// The whole "ACP_CFG1_TEXT_ENCODE_" prefix is stripped here
+								// before URL decoding.
+								imgAltTag.AltTag = HttpUtils.UrlDecode(subtype.Substring("ACP_CFG1_TEXT_ENCODE_".Length));
 								imgAltTag.Rect = ann.Rect;
 								imgAltTag.UntransformedRect = rects[i - annotationIndex];
 								imgAltTag.Transform = trxfm;
@@ -1028,7 +1027,7 @@ namespace WebAlvetor.ABCpdf12
 		public List<ImageAltTag> GetAltTags()
 		{
 			List<ImageAltTag> altTags = new List<ImageAltTag>();
-			foreach (WebPageImport pages in WebPagesByID.Values)
+			foreach (WebPageImport pages in WebPages)
 			{
 				foreach (List<ImageAltTag> altTagsOnPage in pages.ImgAltTags.Values)
 				{

@@ -399,7 +399,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Chrome
 								if (tag.StartsWith(DocInfo.Bits20))
 								{
 									ImageAltTag imageAlt = new ImageAltTag();
-									imageAlt.AltTag = HttpUtils.UrlDecode(tag.Substring(9));
+									imageAlt.AltTag = HttpUtils.UrlDecode(tag.Substring(DocInfo.Bits20.Length));
 									imageAlt.Rect = annot.Rect;
 									imageAlt.UntransformedRect = annotationRects[i - destinationPageStart];
 									imageAlt.Transform = activeTransform;
@@ -877,7 +877,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Chrome
 		public List<ImageAltTag> GetAltTags()
 		{
 			List<ImageAltTag> alts = new List<ImageAltTag>();
-			foreach (WebPageImport wpi in mDocIDImports.Values)
+			foreach (WebPageImport wpi in mImports)
 			{
 				foreach (List<ImageAltTag> l in wpi.ImgAltTags.Values)
 				{
