@@ -533,7 +533,7 @@ namespace WebAlvetor.ABCpdf12
             if (name != null) this[name] = addedField;
             FieldElement field = new FieldElement(addedField);
             field.EntryFT = am.bkj(1513010793);
-            field.EntryFf = 0x1000;
+            field.EntryFf = 0;
             field.EntryQ = 1;
             field.EntryDA = am.bkj(1513037618);
             if (text != null) field.EntryV = new Element(new StringAtom(text), addedField);
@@ -801,6 +801,7 @@ namespace WebAlvetor.ABCpdf12
             {
                 if (cur == null) continue;
                 string curName = cur.EntryT;
+                if (curName == null) continue;
                 if (!subLists.ContainsKey(curName)) subLists[curName] = new List<FieldElement>();
                 subLists[curName].Add(cur);
             }

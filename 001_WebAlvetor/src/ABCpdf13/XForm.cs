@@ -1118,9 +1118,9 @@ namespace WebAlvetor.ABCpdf13
 			{
 				if ( f != null )
 				{
-					// A kid without a T entry has a null name here, which would throw as a
-					// dictionary key.
+					// A kid without a T entry has no name to group by, so it is left alone.
 					string name = f.EntryT;
+					if ( name == null ) continue;
 					if ( !names.ContainsKey( name ) ) names[name] = new List<FieldElement>();
 					names[name].Add( f );
 				}

@@ -876,9 +876,12 @@ namespace WebAlvetor.ABCpdf14
                     continue;
                 }
 
-                // Siblings are grouped by their partial name (T). A null T would make a null
-                // dictionary key and throw.
+                // Siblings are grouped by their partial name (T); one without a T is left alone.
                 string key = kid.EntryT;
+                if (key == null)
+                {
+                    continue;
+                }
                 if (!kidDict.ContainsKey(key))
                 {
                     kidDict[key] = new List<Elements.FieldElement>();
