@@ -395,7 +395,7 @@ namespace WebAlvetor.ABCpdf13.Atoms {
 								}
 								// Numbers are collected backwards until a non-number is reached,
 								// then reversed into document order.
-								for (int i = 1; i < index; ++i) {
+								for (int i = 1; i <= index; ++i) {
 									var numAtom = array[index - i] as NumAtom;
 									if (numAtom == null) break;
 									if (dr != null) dr.Add(numAtom);
