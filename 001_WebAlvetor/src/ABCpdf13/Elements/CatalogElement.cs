@@ -691,11 +691,11 @@ namespace WebAlvetor.ABCpdf13.Elements
                     Atom atm = Host.Resolve(val);
                     if (atm != null)
                     {
-                        // A resolved dictionary with a "D" key is read as an action; anything
-                        // else, including an array, is read as a destination. The check works on
-                        // the resolved atom, so an indirect reference to a dictionary is judged by
-                        // its target.
-                        if (atm is DictAtom && ((DictAtom)atm)["D"] != null) mEntryOpenAction = GetElement<ActionElement>("OpenAction", false, ElementFactories.AutodetectFactory);
+                        // A resolved dictionary with a "D" or an "S" key is read as an action;
+                        // anything else, including an array, is read as a destination. The check
+                        // works on the resolved atom, so an indirect reference to a dictionary is
+                        // judged by its target.
+                        if (atm is DictAtom && (((DictAtom)atm)["D"] != null || ((DictAtom)atm)["S"] != null)) mEntryOpenAction = GetElement<ActionElement>("OpenAction", false, ElementFactories.AutodetectFactory);
                         else mEntryOpenAction = GetElement<DestinationElement>("OpenAction", false, ElementFactories.AutodetectFactory);
                     }
                 }
