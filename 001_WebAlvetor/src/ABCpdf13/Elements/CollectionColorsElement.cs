@@ -124,8 +124,8 @@ int i;
 string entryType = this.EntryType;
 switch (entryType)
 {
-case "ColorsCollection": break;
-// A missing Type is accepted; only a present value other than ColorsCollection is reported.
+case "CollectionColors": break;
+// A missing Type is accepted; only a present value other than CollectionColors is reported.
 default: if (entryType!=null)validation.ReportIncorrectEntryValue(entryType); break;
 }
 				validation.Start("EntryBackground");
