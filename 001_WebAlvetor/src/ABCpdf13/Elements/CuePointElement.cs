@@ -152,7 +152,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 					validation.Start("Subtype");
 					{
 						string subtype = EntrySubtype;
-						if (!(subtype == "Text") && !(subtype == "Content") && subtype != null)
+						if (!(subtype == "Navigation") && !(subtype == "Event") && subtype != null)
 						{
 							validation.ReportIncorrectEntryValue(subtype);
 						}
