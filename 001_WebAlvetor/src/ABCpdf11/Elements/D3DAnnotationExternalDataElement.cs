@@ -90,6 +90,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 				validation.Start("3DA");
 				{
 					var element = Entry3DA;
+					if (element == null) validation.ReportMissingRequiredEntry();
 					if (element != null && element.Atom is StringAtom) {var value = ((StringAtom)element.Atom).Text;}
 					if (element != null) element.Validate(validation);
 				}
@@ -97,8 +98,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 				validation.Start("3DV");
 				{
 					var element = Entry3DV;
-					// 3DV is the only entry here whose absence is reported directly; a missing 3DA
-					// is not reported by this method.
+					// A missing 3DV is reported directly, as a missing 3DA is above.
 					if (element == null) validation.ReportMissingRequiredEntry();
 					if (element != null) element.Validate(validation);
 				}

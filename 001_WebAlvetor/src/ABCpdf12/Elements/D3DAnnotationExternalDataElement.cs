@@ -93,11 +93,10 @@ namespace WebAlvetor.ABCpdf12.Elements
                 string subtypeValue = EntrySubtype;
                 if (subtypeValue == null) validation.ReportMissingRequiredEntry();
                 else if (subtypeValue != am.bkj(1512998099) /* 3DM */) validation.ReportIncorrectEntryValue(subtypeValue);
-            // Listed as required, yet a missing 3DA is not reported here; only 3DV and Subtype
-            // produce missing-entry reports.
             validation.Start(am.bkj(1512998686) /* 3DA */);
-                // 3DA, Optional
+                // 3DA (required)
                 Element entry3DAValue = Entry3DA;
+                if (entry3DAValue == null) validation.ReportMissingRequiredEntry();
                 if (entry3DAValue != null && entry3DAValue.Atom is StringAtom)
                 {
                     byte[] valueValue = ((StringAtom)(entry3DAValue.Atom)).Text;

@@ -60,6 +60,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 
                 validation.Start(Defs.Entry3DA);
                 e = Entry3DA;
+                if (e == null) validation.ReportMissingRequiredEntry();
                 // A string 3DA is read but not checked; an annotation form validates itself below.
                 if (e != null && e.Atom is StringAtom) {
                     string text = ((StringAtom)e.Atom).Text;
@@ -68,7 +69,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 
                 validation.Start(Defs.Entry3DV);
                 D3DViewElement entry3dv = Entry3DV;
-                // 3DV is the one entry here that reports itself missing when absent.
+                // 3DV reports itself missing when absent.
                 if (entry3dv == null) validation.ReportMissingRequiredEntry();
                 if (entry3dv != null) entry3dv.Validate(validation);
 

@@ -80,13 +80,13 @@ namespace WebAlvetor.ABCpdf14.Elements
                 if (subtype != "Markup3D" && subtype != null) validation.ReportIncorrectEntryValue(subtype);
                 validation.Start("3DA");
                 Element eE3DA = Entry3DA;
+                if (eE3DA == null) validation.ReportMissingRequiredEntry();
                 if (eE3DA != null && eE3DA.Atom is WebAlvetor.ABCpdf14.Atoms.StringAtom)
                     _ = ((WebAlvetor.ABCpdf14.Atoms.StringAtom)eE3DA.Atom).Text;
                 if (eE3DA != null && eE3DA != null) eE3DA.Validate(validation);
                 validation.Start("3DV");
                 D3DViewElement eE3DV = Entry3DV;
-                // A missing 3DV is reported here, but the absence of 3DA is not checked in this
-                // method.
+                // A missing 3DV is reported here, as a missing 3DA is above.
                 if (eE3DV == null) validation.ReportMissingRequiredEntry();
                 if (eE3DV != null) eE3DV.Validate(validation);
                 validation.Start("MD5");
