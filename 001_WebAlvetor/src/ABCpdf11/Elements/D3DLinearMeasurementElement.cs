@@ -99,13 +99,13 @@ namespace WebAlvetor.ABCpdf11.Elements
         }
 
         /// <summary>
-        /// A version already raised by the base wins. Only entries the base leaves at PDF10 are
-        /// lifted to the 3D measurement extension level.
+        /// A version the base reports wins. Only entries the base does not know are lifted to
+        /// the 3D measurement extension level.
         /// </summary>
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion version = base.GetEntryVersion(entry);
-            if (version != PDFVersion.PDF10)
+            if (version != PDFVersion.None)
                 return version;
             // A null entry name is treated as an empty string, matches no case and keeps the base
             // version.

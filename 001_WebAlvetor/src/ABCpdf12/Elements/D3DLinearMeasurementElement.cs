@@ -105,10 +105,10 @@ namespace WebAlvetor.ABCpdf12.Elements {
 		/// </summary>
 		///
 		public override PDFVersion GetEntryVersion(string entry) {
-			// A non-PDF10 answer from the base class wins. PDF10 here means the base class has no
-			// newer version for this name, so the switch below can refine it.
+			// A version from the base class wins. None here means the base class does not know
+			// this name, so the switch below can give it one.
 			var baseVersion = base.GetEntryVersion(entry);
-			if (baseVersion != PDFVersion.PDF10)
+			if (baseVersion != PDFVersion.None)
 				return baseVersion;
 			switch (entry) {
 			case var _ when entry == WebAlvetor.ABCpdf12.am.bkj(1512978064): // Type

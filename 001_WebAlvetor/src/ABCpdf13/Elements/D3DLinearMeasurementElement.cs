@@ -64,9 +64,9 @@ internal override void GetRequiredEntries(List<string> entries)
 
 public override WebAlvetor.ABCpdf13.PDFVersion GetEntryVersion(string entry){
 	WebAlvetor.ABCpdf13.PDFVersion ret=base.GetEntryVersion(entry);
-	// A version the base class already reports wins; only entries the base leaves at PDF10 are
+	// A version the base class already reports wins; only entries the base reports as Unknown are
 	// checked against this class's list.
-	if (ret!=WebAlvetor.ABCpdf13.PDFVersion.PDF10) return ret;
+	if (ret!=WebAlvetor.ABCpdf13.PDFVersion.Unknown) return ret;
 	if (entry==am.bkj(1512978064) // "Type"
 		|| entry==am.bkj(1512964490) // "Subtype"
 		|| entry==am.bkj(1512976453) // "AP"
@@ -84,8 +84,8 @@ public override WebAlvetor.ABCpdf13.PDFVersion GetEntryVersion(string entry){
 		|| entry==am.bkj(1512998815) // "UT"
 		|| entry==am.bkj(1512988249)) // "S"
 		return WebAlvetor.ABCpdf13.PDFVersion.PDF17Extension3;
-	// Any entry not listed here, including unknown ones, is reported as PDF10.
-	return WebAlvetor.ABCpdf13.PDFVersion.PDF10;
+	// Any entry not listed here is reported as Unknown.
+	return WebAlvetor.ABCpdf13.PDFVersion.Unknown;
 }
 
 public override void Validate(WebAlvetor.ABCpdf13.Elements.Validation validation){
