@@ -137,8 +137,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 					}
 					SetElement<DeviceNColorSpaceAttributesElement>(4, false, value);
 				} else {
-					// Clearing the attributes trims the array back to its three required elements.
-					while (ArrayAtom.Count > 3) {
+					// Clearing the attributes trims the array back to its four required elements.
+					while (ArrayAtom.Count > 4) {
 						ArrayAtom.RemoveAt(ArrayAtom.Count - 1);
 					}
 				}

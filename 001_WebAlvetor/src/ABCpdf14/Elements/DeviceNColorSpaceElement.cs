@@ -281,7 +281,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                 {
                     // Setting null trims the array to its first four items, dropping the
                     // attributes slot.
-                    while(ArrayAtom.Count > 3)
+                    while(ArrayAtom.Count > 4)
                     {
                         ArrayAtom.RemoveAt(ArrayAtom.Count - 1);
                     }
