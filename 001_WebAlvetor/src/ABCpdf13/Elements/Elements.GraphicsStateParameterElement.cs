@@ -1022,7 +1022,7 @@ public class GraphicsStateParameterElement : Element
                 if (value != null && (value.Atom is NameAtom)) // must use native
                     mEntryTR = SetElement<Element>("TR", false, ElementFactories.AutodetectFactory, value);
                 else if (value is FunctionElement) // explicit over auto
-                    mEntryTR = SetArrayElement<FunctionElement>("TR", false, true, false, ElementFactories.AutodetectFactory, value as ArrayElement<FunctionElement>);
+                    mEntryTR = SetElement<FunctionElement>("TR", false, ElementFactories.AutodetectFactory, value as FunctionElement);
                 else if (value != null)
                     mEntryTR = SetElement<Element>("TR", false, ElementFactories.AutodetectFactory, value);
                 else
@@ -1060,7 +1060,7 @@ public class GraphicsStateParameterElement : Element
                 if (value != null && (value.Atom is NameAtom)) // must use native TR
                     mEntryTR2 = SetElement<Element>("TR2", false, ElementFactories.AutodetectFactory, value);
                 else if (value is FunctionElement) // explicit over auto
-                    mEntryTR2 = SetArrayElement<FunctionElement>("TR2", false, true, false, ElementFactories.AutodetectFactory, value as ArrayElement<FunctionElement>);
+                    mEntryTR2 = SetElement<FunctionElement>("TR2", false, ElementFactories.AutodetectFactory, value as FunctionElement);
                 else if (value != null)
                     mEntryTR2 = SetElement<Element>("TR2", false, ElementFactories.AutodetectFactory, value);
                 else
