@@ -107,8 +107,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 				ValidationContext = validation;       //Expose full context
 				validation.Start("Type");
 				switch(EntryType) {
-					// Type is optional; when it is present, it must be "DeveloperExtensions".
-					case "DeveloperExtensions":
+					// Type is optional; when it is present, it must be "Extensions".
+					case "Extensions":
 					case null:
 						break;
 					default:
