@@ -117,9 +117,8 @@ namespace WebAlvetor.ABCpdf13.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			// T and Opt are the required entries for this type, and Validate reports each one when
-			// it is absent.
-			entries.AddRange(new string[] {ekT, ekOpt});
+			// T is the required entry for this type, and Validate reports it when it is absent.
+			entries.AddRange(new string[] {ekT});
 		}
 
 		/// <inheritdoc/>
@@ -267,13 +266,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 
 				validation.Start(ekOpt);
 				var entryOpt = EntryOpt;
-				// Opt is treated as required, as GetRequiredEntries lists. Its absence is reported
-				// and validation carries on.
-				if (entryOpt == null)
-				{
-					validation.ReportMissingRequiredEntry();
-				}
-
+				// Opt is optional, so its absence is not reported.
 				if (entryOpt != null)
 				{
 					int countOpt = entryOpt.Count;
