@@ -131,7 +131,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 							case "Butt":
 							case "ROpenArrow":
 							case "RClosedArrow":
-							case "ReverseClosed":
+							case "Diamond":
 							case "OpenArrow":
 							case "ClosedArrow":
 							case "Slash":
