@@ -89,12 +89,12 @@ namespace WebAlvetor.ABCpdf11.Elements
 		#region version
 
 		/// <summary>
-		/// The keys used by EntryFields and EntryCO are added to the required list.
+		/// The key used by EntryFields is added to the required list.
 		/// </summary>
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new string[] { am.bkj(1513011008), am.bkj(1513011843) });
+			entries.AddRange(new string[] { am.bkj(1513011008) });
 		}
 	
 		public override PDFVersion GetEntryVersion(string entry)

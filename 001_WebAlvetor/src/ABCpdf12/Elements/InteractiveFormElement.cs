@@ -201,7 +201,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 			base.GetRequiredEntries(entries);
 			entries.AddRange(new[]
 				{
-					am.bkj(1513011008), am.bkj(1513011843)
+					am.bkj(1513011008)
 				});
 		}
 

@@ -104,15 +104,14 @@ namespace WebAlvetor.ABCpdf13.Elements
         }
 
         /// <summary>
-        /// Fields and CO are added after the inherited names, so the combined list keeps base order
+        /// Fields is added after the inherited names, so the combined list keeps base order
         /// first.
         /// </summary>
         internal override void GetRequiredEntries( List<String> entries )
         {
             base.GetRequiredEntries( entries );
             entries.AddRange( new string[] {
-                XL.am("Fields"),
-                XL.am("CO")
+                XL.am("Fields")
             } );
         }
 
@@ -201,8 +200,7 @@ namespace WebAlvetor.ABCpdf13.Elements
                 #region CO
                 validation.Start( XL.am( "CO" ) );
                 ArrayElement<FieldElement> cO = EntryCO;
-                // CO is listed as required by GetRequiredEntries, yet its absence raises no report
-                // in this method.
+                // CO is optional, so its absence raises no report in this method.
                 if ( cO != null )
                 {
                     int n = cO.Count;

@@ -98,8 +98,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
 
         internal override void GetRequiredEntries(List<string> entries) {
             base.GetRequiredEntries(entries);
-            // CO is listed as required here, while Validate only checks it when it is present.
-            entries.AddRange(new[] { "Fields", "CO" });
+            // CO is optional, and Validate only checks it when it is present.
+            entries.AddRange(new[] { "Fields" });
         }
 
         /// <summary>
