@@ -111,7 +111,6 @@ namespace WebAlvetor.ABCpdf11.Elements
             entries.AddRange(new string[]
             {
                 am.bkj(1512964490),
-                am.bkj(1513005791),
             });
         }
 

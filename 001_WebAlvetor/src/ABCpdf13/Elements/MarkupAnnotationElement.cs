@@ -56,8 +56,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 		}
 		internal override void GetRequiredEntries(System.Collections.Generic.List<string> entries) {
 			base.GetRequiredEntries (entries);
-			// Subtype and IRT are added to the base annotation's required entries.
-			entries.AddRange(new string[] { am.bkj(1512964490), am.bkj(1513005791) });
+			// Subtype is added to the base annotation's required entries.
+			entries.AddRange(new string[] { am.bkj(1512964490) });
 		}
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion version = base.GetEntryVersion (entry);

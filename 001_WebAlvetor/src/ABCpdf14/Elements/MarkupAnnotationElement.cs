@@ -88,9 +88,9 @@ namespace WebAlvetor.ABCpdf14.Elements
         internal override void GetRequiredEntries(List<string> entries)
         {
             base.GetRequiredEntries(entries);
-            // Subtype and IRT are added to the required entries on top of those the base
-            // annotation class requires.
-            entries.AddRange(new string[] { am.bkj(1512964490), am.bkj(1513005791) });
+            // Subtype is added to the required entries on top of those the base annotation class
+            // requires.
+            entries.AddRange(new string[] { am.bkj(1512964490) });
         }
 
         /// <summary>
