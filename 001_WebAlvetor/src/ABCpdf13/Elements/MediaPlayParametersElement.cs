@@ -91,9 +91,9 @@ namespace WebAlvetor.ABCpdf13.Elements {
 
 				validation.Start("Type");
 				string entryType = EntryType;
-				// Type is optional, so null passes. Any other value except MediaPP is reported,
+				// Type is optional, so null passes. Any other value except MediaPlayParams is reported,
 				// and validation then carries on with the remaining entries.
-				if (entryType != "MediaPP" && entryType != null) validation.ReportIncorrectEntryValue(entryType);
+				if (entryType != "MediaPlayParams" && entryType != null) validation.ReportIncorrectEntryValue(entryType);
 
 				validation.Start("PL");
 				var entryPL = EntryPL;
@@ -400,9 +400,9 @@ namespace WebAlvetor.ABCpdf13.Elements {
 
 				validation.Start("Type");
 				string entryType = EntryType;
-				// Type is optional, so null passes. Only a present value other than MediaPlayer is
+				// Type is optional, so null passes. Only a present value other than MediaPlayerInfo is
 				// reported.
-				if (entryType != "MediaPlayer" && entryType != null) validation.ReportIncorrectEntryValue(entryType);
+				if (entryType != "MediaPlayerInfo" && entryType != null) validation.ReportIncorrectEntryValue(entryType);
 
 				validation.Start("PID");
 				var entryPID = EntryPID;
