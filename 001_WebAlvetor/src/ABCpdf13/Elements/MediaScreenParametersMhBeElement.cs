@@ -57,10 +57,10 @@ namespace WebAlvetor.ABCpdf13.Elements {
         }
         internal override void GetRequiredEntries(List<string> entries) {
             base.GetRequiredEntries(entries);
-			// TF is the only entry listed as required here, yet Validate treats TF as optional and
+			// F is the only entry listed as required here, yet Validate treats F as optional and
 			// reports nothing when it is absent.
 			entries.AddRange (new string[]{
-				"TF" 
+				"F" 
 			});
         }
         public override PDFVersion GetEntryVersion(string entry) {
@@ -72,7 +72,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 				if (entry ==  "B") return PDFVersion.PDF10;
 				if (entry ==  "O") return PDFVersion.PDF10;
 				if (entry ==  "M") return PDFVersion.PDF10;
-				if (entry ==  "TF") return PDFVersion.PDF10;
+				if (entry ==  "F") return PDFVersion.PDF10;
             return version;
         }
         public override void Validate (Validation validation){
@@ -119,8 +119,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 			validation.Start("M");
 			var objM = EntryM;
 			
-			validation.Start("TF");
-			// EntryF reads the TF key, so the property name differs from the dictionary key it
+			validation.Start("F");
+			// EntryF reads the F key, so the property name matches the dictionary key it
 			// maps to.
 			var objTF = EntryF; //optional
 			if (objTF != null) {
@@ -162,7 +162,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 		/// <summary>
 		/// A dictionary specifying the title and control options for a floating window
 		/// </summary>
-		public FloatingWindowParametersElement EntryF { get { if (mEntryF == null) mEntryF = GetElement<FloatingWindowParametersElement> ("TF", false, null); return mEntryF; } set { mEntryF = SetElement<FloatingWindowParametersElement> ("TF", false, null, value); } }
+		public FloatingWindowParametersElement EntryF { get { if (mEntryF == null) mEntryF = GetElement<FloatingWindowParametersElement> ("F", false, null); return mEntryF; } set { mEntryF = SetElement<FloatingWindowParametersElement> ("F", false, null, value); } }
 		#endregion
         #region Caching
 		public override void ClearCache(){
