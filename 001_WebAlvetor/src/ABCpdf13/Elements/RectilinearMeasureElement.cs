@@ -217,14 +217,14 @@ namespace WebAlvetor.ABCpdf13.Elements
                 validation.Start("Type");
                 {
                     string val = EntryType;
-                    // A missing Type is accepted; only a present value other than RL is reported.
-                    if (val != "RL" && val != null)
+                    // A missing Type is accepted; only a present value other than Measure is reported.
+                    if (val != "Measure" && val != null)
                         validation.ReportIncorrectEntryValue(val);
                 }
                 validation.Start("Subtype");
                 {
                     string val2 = EntrySubtype;
-                    // Subtype is checked against the same RL value as Type, and a null is again
+                    // Subtype is checked against the RL value, and a null is again
                     // not reported.
                     if (val2 != "RL" && val2 != null)
                         validation.ReportIncorrectEntryValue(val2);
