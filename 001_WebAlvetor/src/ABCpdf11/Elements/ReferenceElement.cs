@@ -104,6 +104,8 @@ namespace WebAlvetor.ABCpdf11.Elements
 				
 				validation.Start (kPage);
 				Element page = EntryPage;
+				if (page == null)
+					validation.ReportMissingRequiredEntry ();
 				// Page may be a number or a string; the value is read only so that a failure
 				// surfaces in the catch below.
 				if (page != null && page.Atom is NumAtom)

@@ -99,8 +99,9 @@ namespace WebAlvetor.ABCpdf12.Elements {
 				#region "Page"
 				validation.Start("Page");
 				Element Page = EntryPage;
+				if (Page == null) validation.ReportMissingRequiredEntry();
 				// Page may be a number or a string. Each kind is only extracted, with no range or
-				// format check. Any other atom type passes silently.
+				// format check. Any other atom type reads as null and is reported as missing.
 				if (Page != null && Page.Atom is WebAlvetor.ABCpdf12.Atoms.NumAtom) {
 					int Navigate = ((WebAlvetor.ABCpdf12.Atoms.NumAtom)Page.Atom).Num;
 					//number... no validation

@@ -185,8 +185,10 @@ namespace WebAlvetor.ABCpdf13.Elements
                 validation.Start("Page");
                 {
                     Element val = EntryPage;
+                    if (null == val)
+                        validation.ReportMissingRequiredEntry();
                     // Reading Num or Text makes a malformed value throw into the outer catch. Page
-                    // of any other type yields a null element and is not reported, although
+                    // of any other type yields a null element and is reported as missing, as
                     // GetRequiredEntries lists it.
                     if (null != val && val.Atom is NumAtom) _ = ((NumAtom)val.Atom).Num;
                     if (null != val && val.Atom is StringAtom) _ = ((StringAtom)val.Atom).Text;

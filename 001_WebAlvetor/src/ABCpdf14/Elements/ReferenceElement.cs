@@ -149,6 +149,10 @@ FileSpecificationElement t0 = EntryF;
 				}
 				validation.Start(am.bkj(1512994332));
 Element t1 = EntryPage;
+				if (t1 == null)
+				{
+					validation.ReportMissingRequiredEntry();
+				}
 				if (t1 != null)
 				{
 					{
