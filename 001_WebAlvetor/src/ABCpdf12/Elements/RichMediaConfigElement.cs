@@ -100,7 +100,7 @@ namespace WebAlvetor.ABCpdf12.Elements
                 String val1 = EntrySubtype;
                 // Subtype must be one of the four configuration names; an absent value is not
                 // reported, even though the property summary calls it required.
-                if (val1 != "Configuration3D" && val1 != "ConfigurationFlash" && val1 != "ConfigurationSound" && val1 != "ConfigurationVideo" && val1 != null) { validation.ReportIncorrectEntryValue(val1); }
+                if (val1 != "3D" && val1 != "Flash" && val1 != "Sound" && val1 != "Video" && val1 != null) { validation.ReportIncorrectEntryValue(val1); }
 
                 //Name 12.6.4.12 (see RichMediaConfigElement.xml line 261)
                 validation.Start("Name");

@@ -84,9 +84,9 @@ namespace WebAlvetor.ABCpdf13.Elements {
 					// Subtype is optional; when present it must be one of the four listed names,
 					// anything else is reported.
 					if(!(_value==SN.Flash)
-						&&!(_value==SN.Flash3D)
+						&&!(_value=="3D")
 						&&!(_value==SN.Sound)
-						&&!(_value==SN.Video3D)
+						&&!(_value=="Video")
 						&&_value!=null) {
 						validation.ReportIncorrectEntryValue(_value);
 					}
