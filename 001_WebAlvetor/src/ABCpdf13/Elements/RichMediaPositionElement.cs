@@ -152,14 +152,14 @@ namespace WebAlvetor.ABCpdf13.Elements
 					// HAlign
 					validation.Start(Text.HAlign);
 					string str2 = EntryHAlign;
-					if (str2 != Text.Left && str2 != Text.Center && str2 != Text.Right && str2 != null)
+					if (str2 != "Near" && str2 != Text.Center && str2 != "Far" && str2 != null)
 						validation.ReportIncorrectEntryValue(str2);
 
 					// VAlign
 					validation.Start(Text.VAlign);
 					string str3 = EntryVAlign;
-					// VAlign is checked against the same Left, Center and Right names as HAlign.
-					if (str3 != Text.Left && str3 != Text.Center && str3 != Text.Right && str3 != null)
+					// VAlign is checked against the same Near, Center and Far names as HAlign.
+					if (str3 != "Near" && str3 != Text.Center && str3 != "Far" && str3 != null)
 						validation.ReportIncorrectEntryValue(str3);
 
 					// HOffset
