@@ -107,8 +107,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 			// The base class adds its entries first, so the required list builds up down the class
 			// chain.
 			base.GetRequiredEntries(entries);
-			// This class adds one required entry on top of those from the base class.
-			entries.AddRange(new string[]{am.bkj(1512977165)});
+			// This class adds no required entry; BBox is optional.
 		}
 
 		#endregion
@@ -481,9 +480,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 					{
 						mEntryTPadding.ValidationContext = ValidationContext;
 						for (int i = 0; i < n; i++) { int EntryTPaddingi = EntryTPaddings[i];
-							// Each present value must be at least 1. Zero and negative values are
+							// Each present value must be at least 0. Negative values are
 							// reported.
-							if (EntryTPaddingi < 1) validation.ReportIncorrectEntryValue(EntryTPaddingi.ToString());
+							if (EntryTPaddingi < 0) validation.ReportIncorrectEntryValue(EntryTPaddingi.ToString());
 						}
 					}
 					finally

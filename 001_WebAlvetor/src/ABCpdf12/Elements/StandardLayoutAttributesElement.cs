@@ -61,10 +61,8 @@ namespace WebAlvetor.ABCpdf12.Elements
 		}
 		internal override void GetRequiredEntries(List<String> entries)
 		{
-			// The base entries come first and BBox is appended, so the list holds both the
-			// inherited required entries and this one.
+			// Only the inherited required entries are listed; BBox is optional.
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new String[] {"BBox"});
 		}
 		///<summary>Gets PDF version required for element's entry</summary>
 		///<param name="entry">The entry to query</param>
@@ -517,9 +515,9 @@ namespace WebAlvetor.ABCpdf12.Elements
 						for (var i = 0; i < count; i++)
 						{
 							int v = pad[i];
-							// TPadding members are read as integers, and any value below 1 is
-							// reported, so 0 is reported just as a negative value is.
-							if (v<1)
+							// TPadding members are read as integers, and any value below 0 is
+							// reported; 0 passes.
+							if (v<0)
 							{
 								validation.ReportIncorrectEntryValue(v.ToString());
 							}

@@ -64,9 +64,8 @@ namespace WebAlvetor.ABCpdf13.Elements
 		[SuppressMessage("Microsoft.Maintainability","CA1502:AvoidExcessiveComplexity",Justification="Required here")]
         internal override void GetRequiredEntries(List<string> entries){ 
 			base.GetRequiredEntries(entries);
-			// The base class's required keys are kept, and the key that EntryBBox reads is added
-			// after them.
-			entries.AddRange(new []{MultiCoreStatics.GetResourceString(1512977165),});
+			// The base class's required keys are kept. The key that EntryBBox reads is optional,
+			// so it is not added.
 		}
 		/// <summary>
 		/// Returns the PDF version where an entry became valid.
@@ -95,7 +94,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 			if(entry==MultiCoreStatics.GetResourceString(1513017527)){ return PDFVersion.PDF10; }
 			if(entry==MultiCoreStatics.GetResourceString(1513017740)){ return PDFVersion.PDF10; }
 			if(entry==MultiCoreStatics.GetResourceString(1513017479)){ return PDFVersion.PDF10; }
-			// This is the same key used by EntryBBox and added by GetRequiredEntries.
+			// This is the same key used by EntryBBox.
 			if(entry==MultiCoreStatics.GetResourceString(1512977165)){ return PDFVersion.PDF10; }
 			if(entry==MultiCoreStatics.GetResourceString(1512975010)){ return PDFVersion.PDF10; }
 			if(entry==MultiCoreStatics.GetResourceString(1512975038)){ return PDFVersion.PDF10; }
@@ -364,14 +363,14 @@ namespace WebAlvetor.ABCpdf13.Elements
 				}}
 				validation.Start(MultiCoreStatics.GetResourceString(1513017615));
 				{ var collection=EntryTPadding;
-				// There is no count rule, but every item must be at least 1. A 0 or a negative
-				// item is reported.
+				// There is no count rule, but every item must be at least 0. A negative item is
+				// reported.
 				if(collection!=null){ var count=collection.Count;
 				try{
 				mEntryTPadding.ValidationContext=ValidationContext;
 				for(var index=0;index<count;index++){
 				{ var value=collection[index];
-				{ if(value<1){ validation.ReportIncorrectEntryValue(value.ToString()); }}
+				{ if(value<0){ validation.ReportIncorrectEntryValue(value.ToString()); }}
 				}
 				}
 				}finally{ mEntryTPadding.ValidationContext=null;

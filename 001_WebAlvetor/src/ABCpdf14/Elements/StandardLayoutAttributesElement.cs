@@ -56,14 +56,10 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		public override object Clone() { return StandardLayoutAttributesElement.Clone(this,Indirect); }
 		#endregion
 		/// <summary>
-		/// The added entry sits after the base class entries, so BBox is required on top of
-		/// whatever the base requires.
+		/// BBox is optional, so only the base class entries are required.
 		/// </summary>
 		internal override void GetRequiredEntries(List<string> entries) {
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new string[] {
-				am.bkj(1512977165),
-			});
 		}
 		// 
 		// Gets the version of PDF in which the supplied entry was introduced.
@@ -424,9 +420,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
 						mEntryTPadding.ValidationContext=ValidationContext;
 						for (var i=0;i<c;++i) {
 							var e=tPadding[i];
-							// TPadding items are integers and must be at least 1, so 0 is
-							// reported.
-							if (e<1) 
+							// TPadding items are integers and must be at least 0, so only a
+							// negative item is reported.
+							if (e<0) 
 								validation.ReportIncorrectEntryValue(e.ToString());
 						}
 					} finally {
