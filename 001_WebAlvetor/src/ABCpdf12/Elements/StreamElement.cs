@@ -225,11 +225,11 @@ namespace WebAlvetor.ABCpdf12.Elements {
 		}
 		public ArrayElement<ParameterElement> EntryFDecodeParms {
 			get {
-				if (mEntryFDecodeParms == null) mEntryFDecodeParms = GetArrayElement<ParameterElement>("FDecodeParms", false, true, false, new Factory(ParameterFactory));
+				if (mEntryFDecodeParms == null) mEntryFDecodeParms = GetArrayElement<ParameterElement>("FDecodeParms", false, true, false, new Factory((atom, host, tag) => ParameterFactory(atom, host, tag, EntryFFilter)));
 				return mEntryFDecodeParms;
 			}
 			set {
-				mEntryFDecodeParms = SetArrayElement<ParameterElement>("FDecodeParms", false, true, false, new Factory(ParameterFactory), value);
+				mEntryFDecodeParms = SetArrayElement<ParameterElement>("FDecodeParms", false, true, false, new Factory((atom, host, tag) => ParameterFactory(atom, host, tag, EntryFFilter)), value);
 			}
 		}
 		public int? EntryDL {
@@ -239,17 +239,17 @@ namespace WebAlvetor.ABCpdf12.Elements {
 
 		/// <summary>
 		/// Picks the typed parameter dictionary for the Filter name at the same position, taking
-		/// tag as that item's index. It always consults Filter, even when building FDecodeParms
-		/// entries.
+		/// tag as that item's index. FDecodeParms entries consult FFilter instead.
 		/// </summary>
-		ParameterElement ParameterFactory(Atom atom, IndirectObject host, object tag) {
+		ParameterElement ParameterFactory(Atom atom, IndirectObject host, object tag) => ParameterFactory(atom, host, tag, EntryFilter);
+
+		ParameterElement ParameterFactory(Atom atom, IndirectObject host, object tag, IList<string> filter) {
 			Atom resolve = host.Resolve(atom);
 			// A PDF null in a slot means that filter takes no parameters. It is still wrapped so
 			// slots stay aligned with Filter.
 			if (resolve is NullAtom) return new ParameterElement(atom, host);
 			if (resolve is DictAtom) {
 				int index = (int)tag;
-				IList<string> filter = EntryFilter;
 				int filterCount = filter == null ? 0 : filter.Count;
 				// A parameter dictionary beyond the end of Filter has no filter to match. Example:
 				// index 2 with two filters is reported as 3 entries against 2 and then skipped.
@@ -287,8 +287,8 @@ namespace WebAlvetor.ABCpdf12.Elements {
 
 		public override void ClearCache() {
 			base.ClearCache();
-			// All five caches are cleared together because ParameterFactory reads Filter when it
-			// builds parameter entries.
+			// All five caches are cleared together because ParameterFactory reads Filter or FFilter
+			// when it builds parameter entries.
 			mEntryFilter = null;
 			mEntryDecodeParms = null;
 			mEntryF = null;

@@ -165,10 +165,10 @@ namespace WebAlvetor.ABCpdf13.Elements
 		/// </summary>
 		public ArrayElement<ParameterElement> EntryFDecodeParms
 		{
-			// This differs from DecodeParms only in the fourth flag. DecodeFactory still looks up
-			// EntryFilter, not EntryFFilter, to pick the parameter class.
-			get => mEntryFDecodeParms ??= GetArrayElement<ParameterElement>(Localize.A_0051, false, true, false, (Atoms.Atom arg0, Objects.IndirectObject arg1, object arg2) => DecodeFactory(arg0, arg1, arg2));
-			set => mEntryFDecodeParms = SetArrayElement(Localize.A_0051, false, true, false, (Atoms.Atom arg0, Objects.IndirectObject arg1, object arg2) => DecodeFactory(arg0, arg1, arg2), value);
+			// This differs from DecodeParms in the fourth flag, and DecodeFactory looks up
+			// EntryFFilter, not EntryFilter, to pick the parameter class.
+			get => mEntryFDecodeParms ??= GetArrayElement<ParameterElement>(Localize.A_0051, false, true, false, (Atoms.Atom arg0, Objects.IndirectObject arg1, object arg2) => DecodeFactory(arg0, arg1, arg2, EntryFFilter));
+			set => mEntryFDecodeParms = SetArrayElement(Localize.A_0051, false, true, false, (Atoms.Atom arg0, Objects.IndirectObject arg1, object arg2) => DecodeFactory(arg0, arg1, arg2, EntryFFilter), value);
 		}
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		protected ArrayElement<ParameterElement> mEntryFDecodeParms;
@@ -430,7 +430,9 @@ namespace WebAlvetor.ABCpdf13.Elements
 			}
 		}
 
-		private ParameterElement DecodeFactory(NetAtom atom, NetIndirectObject host, object arg)
+		private ParameterElement DecodeFactory(NetAtom atom, NetIndirectObject host, object arg) => DecodeFactory(atom, host, arg, EntryFilter);
+
+		private ParameterElement DecodeFactory(NetAtom atom, NetIndirectObject host, object arg, IList<string> filter)
 		{
 			// Direct and referenced items are both resolved before their type is checked.
 			NetAtom resolve = host.Resolve(atom);
@@ -445,7 +447,6 @@ namespace WebAlvetor.ABCpdf13.Elements
 				// The argument is the item's position in the array, and that position is matched
 				// to the filter at the same index.
 				int index = (int)arg;
-				IList<string> filter = EntryFilter;
 				int numFilters = null != filter ? filter.Count : 0;
 				// For example, three parameter dictionaries with two filters: the third one, at
 				// index 2, is reported as 3 entries against 2 and is left untyped.

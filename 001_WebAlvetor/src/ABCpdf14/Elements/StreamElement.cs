@@ -411,7 +411,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                         false,
                         allowNullable: true,
                         allowSingular: false,
-                        factory: CreateDecodeParms);
+                        factory: (atom, host, context) => CreateDecodeParms(atom, host, context, EntryFFilter));
                 return mEntryFDecodeParms;
             }
             set
@@ -421,7 +421,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                     false,
                     allowNullable: true,
                     allowSingular: false,
-                    factory: CreateDecodeParms,
+                    factory: (atom, host, context) => CreateDecodeParms(atom, host, context, EntryFFilter),
                     element: value);
             }
         }
@@ -436,9 +436,14 @@ namespace WebAlvetor.ABCpdf14.Elements
 
         /// <summary>
         /// Builds the parameter element for one DecodeParms or FDecodeParms item; context is the
-        /// item's index, matched by position against EntryFilter, including for FDecodeParms.
+        /// item's index, matched by position against EntryFilter, or EntryFFilter for FDecodeParms.
         /// </summary>
         ParameterElement CreateDecodeParms(Atoms.Atom atom, Objects.IndirectObject host, object context)
+        {
+            return CreateDecodeParms(atom, host, context, EntryFilter);
+        }
+
+        ParameterElement CreateDecodeParms(Atoms.Atom atom, Objects.IndirectObject host, object context, IList<string> filter)
         {
             var resolved = host.Resolve(atom);
             if (resolved is Atoms.NullAtom)
@@ -450,7 +455,6 @@ namespace WebAlvetor.ABCpdf14.Elements
             else if (resolved is Atoms.DictAtom)
             {
                 var index = (int)context;
-                var filter = EntryFilter;
                 var count = filter == null ? 0 : filter.Count;
                 // A dictionary with no filter at its position is reported only while validating;
                 // outside validation it is dropped as null without notice.
