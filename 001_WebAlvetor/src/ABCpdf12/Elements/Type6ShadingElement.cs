@@ -144,10 +144,10 @@ namespace WebAlvetor.ABCpdf12.Elements
                     if (!tmp.HasValue)
                         validation.ReportMissingRequiredEntry();
                     // Comparisons on a null int? are false, so a missing flag is reported only
-                    // once, as missing. Allowed values are 0 through 3.
-                    if (tmp < 0)
+                    // once, as missing. Allowed values are 2, 4 and 8.
+                    if (tmp < 2)
                         validation.ReportIncorrectEntryValue(tmp.ToString());
-                    if (tmp > 3)
+                    if (tmp > 2 && tmp != 4 && tmp != 8)
                         validation.ReportIncorrectEntryValue(tmp.ToString());
                 }
             }

@@ -224,11 +224,10 @@ namespace WebAlvetor.ABCpdf13.Elements {
 				validation.Start(Local.I18N("soup:E1A02E45") /* "BitsPerFlag" */);
 				System.Int32? entryBitsPerFlag = EntryBitsPerFlag;
 				if(entryBitsPerFlag == null) validation.ReportMissingRequiredEntry();
-				// Values outside 0 to 3 are reported, and both bounds are inclusive, so 0 and 3
-				// pass and 4 fails.
-				if(entryBitsPerFlag != null && entryBitsPerFlag < 0)
+				// Values other than 2, 4 and 8 are reported.
+				if(entryBitsPerFlag != null && entryBitsPerFlag < 2)
 				validation.ReportIncorrectEntryValue(entryBitsPerFlag.ToString());
-				if(entryBitsPerFlag != null && entryBitsPerFlag > 3)
+				if(entryBitsPerFlag != null && entryBitsPerFlag > 2 && entryBitsPerFlag != 4 && entryBitsPerFlag != 8)
 				validation.ReportIncorrectEntryValue(entryBitsPerFlag.ToString());
 			}
 			catch(Exception ex) {

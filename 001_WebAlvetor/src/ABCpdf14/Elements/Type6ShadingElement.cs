@@ -209,9 +209,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
                 Int32? vBitsPerFlagnn = EntryBitsPerFlag;
                 if (vBitsPerFlagnn == null) validation.ReportMissingRequiredEntry();
                 // A missing entry gives null, and a lifted comparison with null is false, so only
-                // present values outside 0 to 3 are reported.
-                if (vBitsPerFlagnn < 0) validation.ReportIncorrectEntryValue(vBitsPerFlagnn.ToString());
-                if (vBitsPerFlagnn > 3) validation.ReportIncorrectEntryValue(vBitsPerFlagnn.ToString());
+                // present values other than 2, 4 and 8 are reported.
+                if (vBitsPerFlagnn < 2) validation.ReportIncorrectEntryValue(vBitsPerFlagnn.ToString());
+                if (vBitsPerFlagnn > 2 && vBitsPerFlagnn != 4 && vBitsPerFlagnn != 8) validation.ReportIncorrectEntryValue(vBitsPerFlagnn.ToString());
             } catch (Exception ex) {
                 // Any exception is turned into a report, so one broken entry does not stop
                 // validation of the rest of the document.
