@@ -126,10 +126,10 @@ namespace WebAlvetor.ABCpdf12.Elements
                     if (!tmp.HasValue)
                         validation.ReportMissingRequiredEntry();
                     // A null value fails both range tests, so it is reported only as missing.
-                    // Valid range is 0 through 3.
-                    if (tmp < 0)
+                    // Valid values are 2, 4 and 8.
+                    if (tmp < 2)
                         validation.ReportIncorrectEntryValue(tmp.ToString());
-                    if (tmp > 3)
+                    if (tmp > 2 && tmp != 4 && tmp != 8)
                         validation.ReportIncorrectEntryValue(tmp.ToString());
                 }
             }

@@ -222,11 +222,11 @@ namespace WebAlvetor.ABCpdf13.Elements {
 				validation.Start(Local.I18N("soup:E1A02E45") /* "BitsPerFlag" */);
 				System.Int32? entryBitsPerFlag = EntryBitsPerFlag;
 				if(entryBitsPerFlag == null) validation.ReportMissingRequiredEntry();
-				// Values outside 0 to 3 are reported, and both bounds are inclusive, so 0 and 3
-				// pass and 4 fails.
-				if(entryBitsPerFlag != null && entryBitsPerFlag < 0)
+				// Only 2, 4 and 8 pass; any other value, such as 0, 1, 3 or anything above 8,
+				// is reported.
+				if(entryBitsPerFlag != null && entryBitsPerFlag < 8 && entryBitsPerFlag != 2 && entryBitsPerFlag != 4)
 				validation.ReportIncorrectEntryValue(entryBitsPerFlag.ToString());
-				if(entryBitsPerFlag != null && entryBitsPerFlag > 3)
+				if(entryBitsPerFlag != null && entryBitsPerFlag > 8)
 				validation.ReportIncorrectEntryValue(entryBitsPerFlag.ToString());
 			}
 			catch(Exception ex) {

@@ -204,9 +204,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
                 Int32? vBitsPerFlagnn = EntryBitsPerFlag;
                 if (vBitsPerFlagnn == null) validation.ReportMissingRequiredEntry();
                 // A null value compares false in both checks, so a missing entry is reported only
-                // once, as missing.
-                if (vBitsPerFlagnn < 0) validation.ReportIncorrectEntryValue(vBitsPerFlagnn.ToString());
-                if (vBitsPerFlagnn > 3) validation.ReportIncorrectEntryValue(vBitsPerFlagnn.ToString());
+                // once, as missing. Only 2, 4 and 8 pass.
+                if (vBitsPerFlagnn < 2) validation.ReportIncorrectEntryValue(vBitsPerFlagnn.ToString());
+                if (vBitsPerFlagnn > 2 && vBitsPerFlagnn != 4 && vBitsPerFlagnn != 8) validation.ReportIncorrectEntryValue(vBitsPerFlagnn.ToString());
             } catch (Exception ex) {
                 // Exceptions are reported rather than thrown, so validation of the rest of the
                 // document goes on.
