@@ -327,6 +327,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 			int n=array==null ? 0 : array.Count;
 			if (index<0 || index>=n) return null;
 			Atom atom=Host.Resolve(array[index]);
+			if (atom==null) return null;
 			if (atom is NameAtom) return ((NameAtom)atom).Text;
 			if (ValidationContext!=null) ValidationContext.ReportIncorrectItemType(typeof(NameAtom).Name,atom.GetType().Name,atom);
 			return null;
@@ -363,6 +364,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 			int n=array==null ? 0 : array.Count;
 			if (index<0 || index>=n) return null;
 			Atom atom=Host.Resolve(array[index]);
+			if (atom==null) return null;
 			if (atom is NumAtom) return ((NumAtom)atom).Num;
 			if (ValidationContext!=null) ValidationContext.ReportIncorrectItemType(typeof(NumAtom).Name,atom.GetType().Name,atom);
 			return null;
@@ -396,6 +398,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 			int n=array==null ? 0 : array.Count;
 			if (index<0 || index>=n) return null;
 			Atom atom=Host.Resolve(array[index]);
+			if (atom==null) return null;
 			if (atom is NumAtom) return ((NumAtom)atom).Real;
 			if (ValidationContext!=null) ValidationContext.ReportIncorrectItemType(typeof(NumAtom).Name,atom.GetType().Name,atom);
 			return null;
