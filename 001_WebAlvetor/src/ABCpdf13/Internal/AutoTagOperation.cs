@@ -499,7 +499,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
 			var minimal = new List<Range>();
 			// BDC/MP hits are taken in pairs. A pair that is not BDC followed by MP is skipped,
 			// and a range already covered by a tagged item is excluded.
-			for (var i = 0; i < all.Count; i += 2) {
+			for (var i = 0; i + 1 < all.Count; i += 2) {
 				if (all[i].Item1 != "BDC" || all[i + 1].Item1 != "MP") continue;
 				var r = new Range(all[i].Item2, all[i + 1].Item2);
 				var exists = ctx.Contains(r);
