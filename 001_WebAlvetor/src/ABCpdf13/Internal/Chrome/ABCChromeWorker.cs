@@ -535,7 +535,7 @@ namespace WebAlvetor.ABCpdf13.Internal.Chrome
             if (file.StartsWith("file://"))
                 file = url.Substring(8);
             else if (file.StartsWith("file:/"))
-                file = url.Substring(7);
+                file = url.Substring(6);
             else
                 return;
             string fileWin = file.Replace('/', '\\');
