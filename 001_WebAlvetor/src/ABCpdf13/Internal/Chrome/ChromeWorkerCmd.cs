@@ -31,12 +31,13 @@ namespace WebAlvetor.ABCpdf13.Internal.Chrome
 
         public bool IsCompatible(NHtmlOptions options, HtmlManagedOptions managedOptions)
         {
-            // CmdOptions is not part of this comparison.
+            // CmdOptions is part of this comparison.
             return this.Engine == options.Engine
                 && this.m_UseProxyServer == options.UseProxyServer
                 && this.DisableFireShield == options.DisableFireShield
                 && this.FireShieldRuleText == GetFireShieldRuleText(managedOptions.FireShield)
-                && Utilities.DictsEqual(this.Options, managedOptions.Options, true);
+                && Utilities.DictsEqual(this.Options, managedOptions.Options, true)
+                && this.CmdOptions == managedOptions.CmdOptions;
         }
 
         private static string GetFireShieldRuleText(HtmlFireShieldOptions options)

@@ -28,12 +28,13 @@ namespace WebAlvetor.ABCpdf14.Internal.Chrome {
         }
 
         public bool IsCompatible(NHtmlOptions options, HtmlManagedOptions managedOptions) {
-            // CmdOptions is not compared, so a change to it alone still counts as compatible.
+            // CmdOptions is compared too, so a change to it alone needs another worker.
             return Engine == options.Engine
                 && useProxyServer == options.UseProxyServer
                 && DisableFireShield == options.DisableFireShield
                 && FireShieldRuleText == FireShieldToString(managedOptions.FireShield)
-                && Utilities.DictsEqual(Options, managedOptions.Options, true);
+                && Utilities.DictsEqual(Options, managedOptions.Options, true)
+                && CmdOptions == managedOptions.CmdOptions;
         }
 
         private static string FireShieldToString(HtmlFireShieldOptions a) {
