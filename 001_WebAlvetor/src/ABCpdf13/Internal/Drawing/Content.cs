@@ -207,12 +207,12 @@ namespace WebAlvetor.ABCpdf13.Internal.Drawing {
 		public void MoveTo(double x, double y) { WriteOperatorFormat("{0} {1} m", ClampToInt(x), ClampToInt(y)); }
 		public void LineTo(double x, double y) { WriteOperatorFormat("{0} {1} l", ClampToInt(x), ClampToInt(y)); }
 		public void BezierTo(double ctrl0x, double ctrl0y, double ctrl1x, double ctrl1y, double x, double y) {
-			// When the second control point equals the end point, the shorter "v" form is used.
+			// When the second control point equals the end point, the shorter "y" form is used.
 			// Otherwise the full "c" form is written.
-			if (ctrl1x == x && ctrl1y == y) WriteOperatorFormat("{0} {1} {2} {3} v", ClampToInt(ctrl0x), ClampToInt(ctrl0y), ClampToInt(x), ClampToInt(y));
+			if (ctrl1x == x && ctrl1y == y) WriteOperatorFormat("{0} {1} {2} {3} y", ClampToInt(ctrl0x), ClampToInt(ctrl0y), ClampToInt(x), ClampToInt(y));
 			else WriteOperatorFormat("{0} {1} {2} {3} {4} {5} c", ClampToInt(ctrl0x), ClampToInt(ctrl0y), ClampToInt(ctrl1x), ClampToInt(ctrl1y), ClampToInt(x), ClampToInt(y));
 		}
-		public void BezierToUsingCurrent(double ctrl1x, double ctrl1y, double x, double y) { WriteOperatorFormat("{0} {1} {2} {3} y", ClampToInt(ctrl1x), ClampToInt(ctrl1y), ClampToInt(x), ClampToInt(y)); }
+		public void BezierToUsingCurrent(double ctrl1x, double ctrl1y, double x, double y) { WriteOperatorFormat("{0} {1} {2} {3} v", ClampToInt(ctrl1x), ClampToInt(ctrl1y), ClampToInt(x), ClampToInt(y)); }
 		public void SetLineWidth(double width) { WriteOperatorFormat("{0} w", ClampToInt(width)); }
 		public void SetLineCap(PdfLineCap lineCap) { WriteOperatorFormat("{0} J", (int)lineCap); }
 		public void SetLineJoin(PdfLineJoin lineJoin) { WriteOperatorFormat("{0} j", (int)lineJoin); }
