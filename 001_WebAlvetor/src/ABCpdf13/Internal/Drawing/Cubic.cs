@@ -95,9 +95,9 @@ namespace WebAlvetor.ABCpdf13.Internal.Drawing {
 			// dropped for odd-only requests.
 			if (ExMath.DoubleIsZero(d)) {
 				a = ExMath.Cbrt(p);
-				t0 = 2 * a - e;
+				t0 = -2 * a - e;
 				if (oddMultiplicityOnly) return 1;
-				t1 = -a - e;
+				t1 = a - e;
 				return 2;
 			}
 			if (d > 0) {

@@ -129,11 +129,11 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 			b = a * a + tan * tan * tan / 27;
 			if (ExMath.DoubleIsZero(b)) {
 				c = ExMath.Cbrt(a);
-				t0 = 2 * c - coe;
+				t0 = -2 * c - coe;
 				if (oddMultiplicityOnly)
 					return 1;
 
-				t1 = -c - coe;
+				t1 = c - coe;
 				return 2;
 			} else if (b > 0) {
 				b = Math.Sqrt(b);
