@@ -473,7 +473,9 @@ namespace WebAlvetor.ABCpdf13.Internal {
                             // not sizes. Y is flipped against clipMax.
                             result=_path.GetBounds();
                             result.Width+=result.X;
-                            result.Height=clipMax-(result.Y+result.Height);
+                            Double top=result.Y;
+                            result.Y=clipMax-(result.Y+result.Height);
+                            result.Height=clipMax-top;
                             if(StrokeKind!=PaintKind.None){
                                 // Stroke padding is five times the line width, and at least 5.
                                 // Example: width 2 gives 10.
