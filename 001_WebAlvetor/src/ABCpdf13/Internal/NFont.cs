@@ -240,8 +240,8 @@ namespace WebAlvetor.ABCpdf13.Internal
                         {
                             // On the first positional mismatch, every remaining previous wrapper
                             // from i onward is indexed by handle. Earlier slots already matched by
-                            // position, so they are left out. Dictionary.Add throws if two of
-                            // these wrappers hold the same handle.
+                            // position, so they are left out. If two of these wrappers hold
+                            // the same handle, the later one is kept.
                             for (int j = i; j < Unused.Length; ++j)
                             {
                                 if (Unused[j] != null)
@@ -250,7 +250,7 @@ namespace WebAlvetor.ABCpdf13.Internal
                                     {
                                         Map = new Dictionary<NFont, T0>();
                                     }
-                                    Map.Add(Unused[j].NPtr, Unused[j]);
+                                    Map[Unused[j].NPtr] = Unused[j];
                                 }
                             }
                         }

@@ -644,14 +644,14 @@ namespace WebAlvetor.ABCpdf14.Internal
 							this.m_fonts[i] = this.m_mEF[i];
 							return next;
 						}
-						// Only entries from index i onward go into the map; Dictionary.Add throws
-						// if two of them share one native pointer.
+						// Only entries from index i onward go into the map; if two of them share
+						// one native pointer, the later one is kept.
 						for (int j = i; j < this.m_mEF.Length; j++)
 						{
 							if (this.m_mEF[j] != null)
 							{
 								if (this.m_mEFM == null)	this.m_mEFM = new Dictionary<NFont, T0>();
-								this.m_mEFM.Add(this.m_mEF[j].NPtr, this.m_mEF[j]);
+								this.m_mEFM[this.m_mEF[j].NPtr] = this.m_mEF[j];
 							}
 						}
 					}
