@@ -816,16 +816,20 @@ namespace WebAlvetor.ABCpdf13.Internal
 			get
 			{
 				System.IntPtr length;
+				System.IntPtr p;
+				UInt32 result;
 				// Only the entry point's UInt32 return value leaves this getter. The data pointer
-				// and the length written to the out arguments are not used here.
+				// is only released, and the length written to the out argument is not used here.
 				if (Product.Uses32Bit)
 				{
-					return afu.w(hzk, out nint p, out length);
+					result = afu.w(hzk, out p, out length);
 				}
 				else
 				{
-					return afu.Q(hzk, out nint p, out length);
+					result = afu.Q(hzk, out p, out length);
 				}
+				NIndirectObject.FreeData(p);
+				return result;
 			}
 		}
 		
