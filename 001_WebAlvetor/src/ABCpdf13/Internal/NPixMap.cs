@@ -76,7 +76,7 @@ internal struct NPixMap: INOwnedPtr, INPtr {
 	/// </summary>
 	public bool Decompress(NDoc doc, int width, int height) {
 		System.Globalization.NumberFormatInfo format=System.Globalization.NumberFormatInfo.InvariantInfo;
-		string selector="\x2Chstm.decompress[,"+width.ToString(format)+",,"+height.ToString(format);
+		string selector="\x2Chstm.decompress["+width.ToString(format)+",,"+height.ToString(format);
 		doc.GetInfo(ID, selector, null);
 		return stream.Decompress();
 		}
