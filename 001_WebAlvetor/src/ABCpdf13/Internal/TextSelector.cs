@@ -72,8 +72,8 @@ namespace WebAlvetor.ABCpdf13.Internal
 			watch.Start();
 
 			var contents = ArrayAtom.FromContentLayers(page.GetLayers());
-			// This is replaced on the first Q.
-			_offset = 1000.0;
+			// This is replaced on the first Q or Tf.
+			_offset = 0.35;
 			_active = null;
 			_container = new TextContainer(page, contents);
 			_containers = new Dictionary<IndirectObject, TextContainer>();
@@ -656,9 +656,9 @@ namespace WebAlvetor.ABCpdf13.Internal
 			base.ProcessItem(owner, contents, op, pos);
 
 			_active = null;
-			// After Q, the vertical offset for glyph locations is half the sum of the ascent and
+			// After Q or Tf, the vertical offset for glyph locations is half the sum of the ascent and
 			// descent, in text space. With no font it is 0.35.
-			if (op == "Q")
+			if (op == "Q" || op == "Tf")
 			{
 				_offset = 0.35;
 				var resource2 = GetFont();
@@ -1163,6 +1163,9 @@ namespace WebAlvetor.ABCpdf13.Internal
 								arguments.Add(stringAtom.Clone());
 								fragment.Advances.AddRange(fragment2.Advances);
 								fragment.Locs.AddRange(fragment2.Locs);
+								fragment.CodeWidths.AddRange(fragment2.CodeWidths);
+								textOperator.Fragments.Add(fragment);
+								fragment = TextOperator.NewFragment(this);
 							}
 							else
 							{
@@ -1177,8 +1180,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 										memoryStream.Write(data, num3, fragment2.CodeWidths[k]);
 										fragment.Advances.Add(fragment2.Advances[k]);
 										fragment.Locs.Add(fragment2.Locs[k]);
-										textOperator.Fragments.Add(fragment);
-										fragment = TextOperator.NewFragment(this);
+										fragment.CodeWidths.Add(fragment2.CodeWidths[k]);
 									}
 									else
 									{
@@ -1196,6 +1198,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 									}
 
 									num3 += fragment2.CodeWidths[k];
+								}
+
+								if (TextOperator.FlushString(textOperator, memoryStream, fragment, arguments))
+								{
+									fragment = TextOperator.NewFragment(this);
 								}
 							}
 						}
@@ -1244,13 +1251,12 @@ namespace WebAlvetor.ABCpdf13.Internal
 						replacement.Add(Container.Contents[num - 1]);
 						Container.Contents[num - 1] = replacement;
 						Container.Contents.Insert(num - 1, new OpAtom("T*"));
-						Container.Contents.Insert(num - 1, new OpAtom("Tw"));
-						// The "Tc" operator goes in front of the first argument, after the two
-						// spacing operands, so the operands end up before their own operators. The
-						// result is that "Tc" and "Tw" each take one of the two numbers, then "T*"
-						// runs, then the TJ runs. The return of 3 counts the atoms inserted before
-						// the TJ.
-						Container.Contents.Insert(num - 2, new OpAtom("Tc"));
+						Container.Contents.Insert(num - 1, new OpAtom("Tc"));
+						// The "Tw" operator goes between the two spacing operands, so the operands
+						// end up before their own operators. The result is that "Tw" takes the word
+						// spacing and "Tc" the character spacing, then "T*" runs, then the TJ runs.
+						// The return of 3 counts the atoms inserted before the TJ.
+						Container.Contents.Insert(num - 2, new OpAtom("Tw"));
 						opAtom.Text = "TJ";
 						return 3;
 					case "TJ":
@@ -1264,7 +1270,8 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				var fragment = new Fragment
 				{
-					Advances = new List<double>()
+					Advances = new List<double>(),
+					CodeWidths = new List<int>()
 				};
 				if (original.Fragments.Count > 0)
 				{

@@ -93,8 +93,8 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 		public void ScanPage(Page page, ref Operator keepOp, bool commitDiscarded)
 		{
-			// A large default mid height is used until a TL sets it from the font.
-			_glyphMidY = 1000;
+			// A default mid height is used until a Q or Tf sets it from the font.
+			_glyphMidY = 0.35;
 			_currentTextOp = null;
 
 			int id = page.ID;
@@ -1133,7 +1133,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			if (SelectText)
 			{
 				_currentTextOp = null;
-				if (op == "TL")
+				if (op == "Q" || op == "Tf")
 				{
 					// Without font metrics the mid height defaults to 0.35. With ascent 900 and
 					// descent -200 it is (0.9 - 0.2) / 2 = 0.35 text-space units.
@@ -1931,6 +1931,9 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 								newFragment.Advances.AddRange(fragment.Advances);
 								newFragment.Locs.AddRange(fragment.Locs);
+								newFragment.CodeWidths.AddRange(fragment.CodeWidths);
+								newOp.Fragments.Add(newFragment);
+								newFragment = GetEmptyFragment(this);
 							}
 							else
 							{
@@ -1952,10 +1955,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 										newFragment.Advances.Add(fragment.Advances[kk]);
 										newFragment.Locs.Add(fragment.Locs[kk]);
-
-										newOp.Fragments.Add(newFragment);
-
-										newFragment = GetEmptyFragment(this);
+										newFragment.CodeWidths.Add(fragment.CodeWidths[kk]);
 									}
 									else
 									{
@@ -1972,6 +1972,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 									}
 
 									offset2 += fragment.CodeWidths[kk];
+								}
+
+								if (SpitFragment(newOp, prevArg, memory, newFragment, output))
+								{
+									newFragment = GetEmptyFragment(this);
 								}
 							}
 						}
@@ -1994,6 +1999,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			{
 				Fragment newFragment = new Fragment();
 				newFragment.Advances = new List<double>();
+				newFragment.CodeWidths = new List<int>();
 				if (original.Fragments.Count > 0)
 				{
 					Fragment originalFragment = original.Fragments[0];
