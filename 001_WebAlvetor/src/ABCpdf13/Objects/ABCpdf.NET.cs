@@ -744,8 +744,8 @@ namespace WebAlvetor.ABCpdf13.Objects{
 				case 0: break;
 				case 90: NPixMap.Rotate90(Doc.mDoc); break;
 				// A half turn is the same as flipping both axes. Flip already carries the masks
-				// along, so at 180 the mask calls below apply them a second time.
-				case 180: Flip(true, true); break;
+				// along, so at 180 the mask calls below are skipped.
+				case 180: Flip(true, true); return;
 				case 270: NPixMap.Rotate270(Doc.mDoc); break;
 				default: throw new ArgumentOutOfRangeException(am.bkj(1513032362));				
 			}
