@@ -223,6 +223,10 @@ namespace WebAlvetor.ABCpdf13.Objects
 				{
 					StringAtom stringAtom = Resolve(arrayAtom2[i * 2]) as StringAtom;
 					using IndirectObject indirectObject = ResolveObj(arrayAtom2[i * 2 + 1]);
+					if (stringAtom == null || indirectObject == null)
+					{
+						continue;
+					}
 					// Assigning by key means a duplicate name keeps the last file specification
 					// seen rather than throwing.
 					files[stringAtom.Text] = new FileSpecification(indirectObject.ID, indirectObject.Doc.ObjectSoup);
