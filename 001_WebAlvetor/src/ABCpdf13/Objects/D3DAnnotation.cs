@@ -89,8 +89,8 @@ namespace WebAlvetor.ABCpdf13.Objects
 			v1.EntryCO = 4;
 			// The 3x4 camera to world matrix
 			v1.EntryC2W = new List<double> { -1, 0, 0, 0, 1, 0, 0, 0, -1, 0, 0, 4};
-			// MS is set to "PO", the same value as the activation dictionary in the constructor.
-			v1.EntryMS = "PO";
+			// MS is set to "M", so the camera offset and camera to world matrix above are used.
+			v1.EntryMS = "M";
 
 			// The back view uses a dark background, bounding-box rendering and no lighting, so it
 			// looks clearly different from the front view.
@@ -136,7 +136,7 @@ namespace WebAlvetor.ABCpdf13.Objects
 			v2.EntryCO = 10;
 			// The 3x4 camera to world matrix
 			v2.EntryC2W = new List<double> {1, 0, 0, 0, 0, 1, 0, -1, 0, 0, 10, 0};
-			v2.EntryMS = "PO";
+			v2.EntryMS = "M";
 
 			// Stream
 			var st = new D3DStream(this.Soup);
