@@ -148,6 +148,7 @@ namespace WebAlvetor.ABCpdf13.Objects
             set
             {
                 SetOptions(value, null);
+                mOptions = null;
             }
         }
 
@@ -564,7 +565,7 @@ namespace WebAlvetor.ABCpdf13.Objects
                     // The cached colour stays linked to this field until the setter receives a
                     // different instance or the field is disposed.
                     mTextColor.SetOnChangeHandler( delegate(object owner) {
-                        ((Field)owner).TextColor = (XColor)owner;
+                        ((Field)owner).TextColor = ((Field)owner).mTextColor;
                     }, this );
                 }
                 return mTextColor;
