@@ -733,7 +733,7 @@ namespace WebAlvetor.ABCpdf13.Objects
 							// Both positions then map to the same XRef, so either lookup reuses
 							// it.
 							if (prevXRefPos != pos && prevXRefPos != 0)
-								XRefMap.Add(prevXRefPos, xref);
+								XRefMap[prevXRefPos] = xref;
 						}
 						XRefMap.Add(pos, xref);
 					}

@@ -378,11 +378,11 @@ namespace WebAlvetor.ABCpdf14.Objects
                                     );
                             }
                             // A table's trailer lies at a different offset, so the same XRef is
-                            // cached under both positions. Add throws if trailerPos is already
-                            // present.
+                            // cached under both positions. An entry already present at trailerPos
+                            // is replaced.
                             if (trailerPos != pos && trailerPos != 0)
                             {
-                                this.XRefMap.Add(trailerPos, xref);
+                                this.XRefMap[trailerPos] = xref;
                             }
                         }
                         this.XRefMap.Add(pos, xref);
