@@ -448,10 +448,11 @@ namespace WebAlvetor.ABCpdf12.Objects {
                     op.ReferenceCertificates = mReferenceCertificates;
                     var ts = (Signature)Doc.Form.Fields[stampName];
                     ts.TimestampServiceUrl = mTimestampServiceUrl;
+                    ts.CustomSigner = CustomSigner;
                     ts.CustomSigner2 = CustomSigner2;
-                    // A reserve is kept only when CustomSigner2 will produce the timestamp; with
+                    // A reserve is kept only when a custom signer will produce the timestamp; with
                     // zero the reserve is left unset.
-                    var size = CustomSigner2 == null ? 0 : MaxSignatureLength;
+                    var size = CustomSigner == null && CustomSigner2 == null ? 0 : MaxSignatureLength;
                     ts.CustomSignerArgumentType = CustomSignerArgumentType;
                     ts.Timestamp(mTimestampHashAlgorithm, size);
                 }

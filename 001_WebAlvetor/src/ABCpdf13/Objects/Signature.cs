@@ -548,10 +548,11 @@ namespace WebAlvetor.ABCpdf13.Objects
 					signatureOperation.ReferenceCertificates = ReferenceCertificates;
 					var ts = (Signature)Doc.Form.Fields[timestampName];
 					ts.TimestampServiceUrl = TimestampServiceUrl;
+					ts.CustomSigner = CustomSigner;
 					ts.CustomSigner2 = CustomSigner2;
-					// With no CustomSigner2 the reserve is 0, and the timestamp then depends on
+					// With no custom signer the reserve is 0, and the timestamp then depends on
 					// TimestampServiceUrl. Timestamp throws if neither a URL nor a signer is set.
-					int reserve = CustomSigner2 == null ? 0 : MaxSignatureLength;
+					int reserve = CustomSigner == null && CustomSigner2 == null ? 0 : MaxSignatureLength;
 					ts.CustomSignerArgumentType = CustomSignerArgumentType;
 					ts.Timestamp(TimestampHashAlgorithm, reserve);
 				}

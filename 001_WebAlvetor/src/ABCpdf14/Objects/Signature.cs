@@ -668,10 +668,11 @@ namespace WebAlvetor.ABCpdf14.Objects
 					op.ReferenceCertificates = mReferenceCertificates;
 					Signature tss = (Signature)Doc.Form.Fields[timestampName];
 					tss.TimestampServiceUrl = mTimestampServiceUrl;
+					tss.CustomSigner = CustomSigner;
 					tss.CustomSigner2 = CustomSigner2;
-					// Space is reserved only when a SigningDelegate2 will supply the token; zero
+					// Space is reserved only when a custom signer will supply the token; zero
 					// leaves the size to the timestamp service path.
-					int reserve = CustomSigner2 != null ? MaxSignatureLength : 0;
+					int reserve = CustomSigner != null || CustomSigner2 != null ? MaxSignatureLength : 0;
 					tss.CustomSignerArgumentType = CustomSignerArgumentType;
 					tss.Timestamp(mTimestampHashAlgorithm, reserve);
 				}
