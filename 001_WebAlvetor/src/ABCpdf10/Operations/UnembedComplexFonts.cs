@@ -609,7 +609,7 @@ namespace WebAlvetor.ABCpdf10.Operations {
 					result.Append(' ');
 				}
 			}
-			result.Append(span ? "] " : "]");
+			result.Append(span ? "]]" : "]");
 			return result.ToString();
 		}
 

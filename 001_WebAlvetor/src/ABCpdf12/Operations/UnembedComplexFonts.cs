@@ -104,7 +104,7 @@ namespace WebAlvetor.ABCpdf12.Operations {
 				string descriptor = d.GetInfo( f.ID, "FontDescName" );
 				string baseFont = f.BaseFont;
 				int[] widths = new int[lastChar-firstChar+1];
-				StringBuilder sb = new StringBuilder( "[" + firstChar.ToString() + "[" );
+				StringBuilder sb = new StringBuilder( "[" );
 				for ( int j = 0; j < widths.Length; j++ ) {
 					int w = d.GetInfoInt( f.ID, "Widths[" + j.ToString() + "]" );
 					sb.Append( w.ToString() );
@@ -431,7 +431,7 @@ namespace WebAlvetor.ABCpdf12.Operations {
 						case LanguageType.Korean:
 							d.SetInfo( fontId, "Encoding", "/Identity-" + verticalChar );
 							d.SetInfo( renderFontObj, "CIDFontName", string.Empty );
-							d.SetInfo( renderFontObj, "Ordering", "FT" );
+							d.SetInfo( renderFontObj, "Ordering", "Korea1" );
 							d.SetInfo( renderFontObj, "Supplement", string.Empty );
 							d.SetInfo( renderFontObj, "W", CreateCompactWidths( languageType, vertical, cid, 1000, _fontChars[fontId] ) );
 							d.GetInfo( fontId, "ToUnicode" );
@@ -593,7 +593,7 @@ namespace WebAlvetor.ABCpdf12.Operations {
 			int cp;
 			// Codes that use the default width are left out. A run of other widths becomes
 			// "start[w w ...]", as in the compact W array form. For example, codes 3 and 4 with
-			// width 500 give "[3[500 500 ]".
+			// width 500 give "[3[500 500 ]]".
 			for ( cp = 0; cp <= maxBase; cp++ ) {
 				if ( widths[cp] == missingWidth ) {
 					if ( openArray ) {
@@ -610,8 +610,8 @@ namespace WebAlvetor.ABCpdf12.Operations {
 				sb.Append( widths[cp].ToString() );
 				sb.Append( ' ' );
 			}
-			// When the last run is still open it is closed with "null]".
-			sb.Append( ( !openArray ) ? "]" : "null]" );
+			// When the last run is still open it is closed with "]]".
+			sb.Append( ( !openArray ) ? "]" : "]]" );
 			return sb.ToString();
 		}
 		

@@ -108,14 +108,14 @@ namespace WebAlvetor.ABCpdf13.Operations {
 				//
 				int[] newWidths=new int[lastChar-firstChar+1];
 				// Builds a W array with a single run that starts at FirstChar. For FirstChar 32
-				// with widths 250 and 333 this gives "[32[250 333 ]".
+				// with widths 250 and 333 this gives "[32[250 333 ]]".
 				StringBuilder sb=new StringBuilder("["+firstChar.ToString()+"[");
 				for (int j=0;j<newWidths.Length;j++) {
 					int width=theDoc.GetInfoInt(font.ID,"Widths["+j+"]");
 					sb.Append(width);
 					sb.Append(" ");
 				}
-				sb.Append("]");
+				sb.Append("]]");
 
 				theDoc.SetInfo(font.ID,"Subtype","/Type0");
 				theDoc.SetInfo(font.ID,"Encoding","/Identity-H");
@@ -597,7 +597,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 				sb.Append(reqdWidths[j]);
 				sb.Append(' ');
 			}
-			sb.Append(iterating ? "]" : "]");
+			sb.Append(iterating ? "]]" : "]");
 			return sb.ToString();
 		}
 
