@@ -76,9 +76,10 @@ namespace WebAlvetor.ABCpdf11.Objects
 		{
 			if (mField.ID == 0) return null;
 			DictAtom atom = (DictAtom)mField.Atom;
-			// For a widget the children are stored under a "Field" sub-dictionary rather than on
-			// the widget annotation itself.
-			bool widget = Atom.GetName(mField.Resolve(Atom.GetItem(atom, "Subtype"))) == "Widget";
+			// For a widget, or a field that already has one, the children are stored under a
+			// "Field" sub-dictionary rather than on the field itself, as kids reads them.
+			bool widget = Atom.GetName(mField.Resolve(Atom.GetItem(atom, "Subtype"))) == "Widget"
+				|| mField.Resolve(Atom.GetItem(atom, "Field")) != null;
 			if (widget)
 			{
 				DictAtom value = mField.Resolve(Atom.GetItem(atom, "Field")) as DictAtom;

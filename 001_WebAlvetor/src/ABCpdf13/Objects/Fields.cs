@@ -65,9 +65,11 @@ namespace WebAlvetor.ABCpdf13.Objects {
 		private ArrayAtom CreateKids() {
 			if (mField.ID == 0) return null;
 			DictAtom field = (DictAtom)mField.Atom;
-			bool widget = Atom.GetName(mField.Resolve(Atom.GetItem(field, AmFixes.bkj(1512978064)))) == AmFixes.bkj(1512991152);
-			// A widget keeps its kids under a parent dictionary, which is created and attached
-			// here if absent before the array is made inside it.
+			bool widget = Atom.GetName(mField.Resolve(Atom.GetItem(field, AmFixes.bkj(1512978064)))) == AmFixes.bkj(1512991152)
+				|| mField.Resolve(Atom.GetItem(field, AmFixes.bkj(1512990822))) != null;
+			// A widget, or a field that already has the parent entry, keeps its kids under a
+			// parent dictionary, which is created and attached here if absent before the array
+			// is made inside it.
 			if (widget) {
 				DictAtom parentRef = mField.Resolve(Atom.GetItem(field, AmFixes.bkj(1512990822))) as DictAtom;
 				if (parentRef == null) {

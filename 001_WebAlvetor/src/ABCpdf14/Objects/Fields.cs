@@ -169,10 +169,12 @@ namespace WebAlvetor.ABCpdf14.Objects
 			if (mField.ID == 0)
 				return null;
 			DictAtom fieldElement = (DictAtom)mField.Atom;
-			// A field whose type name matches this value keeps its children in a separate
-			// dictionary stored under the first key, and that dictionary is created here if
-			// absent. Any other field keeps its kids array directly on its own dictionary.
-			bool terminalField = Atom.GetName(mField.Resolve(Atom.GetItem(fieldElement,am.bkj(1512978064))))==am.bkj(1512991152);
+			// A field whose type name matches this value, or that already has that dictionary,
+			// keeps its children in a separate dictionary stored under the first key, and that
+			// dictionary is created here if absent. Any other field keeps its kids array directly
+			// on its own dictionary, as GetKids reads it.
+			bool terminalField = Atom.GetName(mField.Resolve(Atom.GetItem(fieldElement,am.bkj(1512978064))))==am.bkj(1512991152)
+				|| mField.Resolve(Atom.GetItem(fieldElement,am.bkj(1512990822))) != null;
 			if (terminalField) {
 				DictAtom kidsAtom = mField.Resolve(Atom.GetItem(fieldElement,am.bkj(1512990822))) as DictAtom;
 				if (kidsAtom == null) {
