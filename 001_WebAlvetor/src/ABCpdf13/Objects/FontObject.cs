@@ -546,7 +546,7 @@ namespace WebAlvetor.ABCpdf13.Objects
 						objID = fontName14 != null ? Doc.EmbedFont(fontName14, LanguageType.Latin) : 0;
 						if (objID != 0)
 						{
-							Doc.SetInfo(ID, "BaseFont", Doc.GetInfo(objID, "MissingWidth"));
+							Doc.SetInfo(ID, "BaseFont", Doc.GetInfo(objID, "BaseFont"));
 							Doc.SetInfo(ID, "ItalicAngle", Doc.GetInfo(objID, "ItalicAngle"));
 							// Extra descriptor values are copied only when the font had no Italic
 							// entry of its own, so existing italic data is kept.
