@@ -1194,7 +1194,7 @@ namespace WebAlvetor.ABCpdf11.Objects {
 			Transform(new XTransform(matrix));
 
 			//update rotation
-			int newRotation = (Rotation - angle) % 360;
+			int newRotation = (Rotation + angle) % 360;
 			if (newRotation < 0) newRotation = 360 + newRotation;
 			Rotation = newRotation;
 		}

@@ -944,10 +944,10 @@ namespace WebAlvetor.ABCpdf12.Objects {
 				default: throw new ArgumentException(am.bkj(1513014914));
 			}
 			Transform(new XTransform(rotation));
-			// The content is turned by angle, and the Rotate entry is reduced by the same amount,
-			// so the page looks the same on display: for example Rotation 90 with angle 90 gives
-			// 0.
-			int newRotation = (Rotation - angle) % 360;
+			// The content is turned by angle, and the Rotate entry is increased by the same
+			// amount, so the page looks the same on display: for example Rotation 90 with angle 90
+			// gives 180.
+			int newRotation = (Rotation + angle) % 360;
 			if(newRotation < 0) newRotation = 360 + newRotation;
 			Rotation = newRotation;
 		}

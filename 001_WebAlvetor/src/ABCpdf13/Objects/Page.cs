@@ -207,7 +207,7 @@ namespace WebAlvetor.ABCpdf13.Objects {
 		[Category("Settings"), Description("Detaches a content stream from the page.")]
 		public void Detach(StreamObject layer) {
 			if (layer != null) {
-				Doc.SetInfo(ID, ObjectProperty.Contents, layer.ID);
+				Doc.SetInfo(ID, "Detach", layer.ID);
 			}
 		}
 
@@ -780,9 +780,6 @@ namespace WebAlvetor.ABCpdf13.Objects {
 									oprIndexes = OpAtom.Find(replacement, "sh");
 								} else if (res == ObjectProperty.Pattern) {
 									oprIndexes = OpAtom.Find(replacement, "scn");
-									// For scn the pattern name sits two atoms before the operator
-									// rather than one.
-									offset = -2;
 								} else if (res == ObjectProperty.XObject) {
 									oprIndexes = OpAtom.Find(replacement, "Do");
 								}
@@ -915,9 +912,9 @@ namespace WebAlvetor.ABCpdf13.Objects {
 				default: throw new ArgumentException("Angle must be a multiple of ninety degrees.");
 			}
 			this.Transform(new XTransform(matrixStr));
-			// The Rotate entry is reduced by the same angle, so the displayed orientation is
+			// The Rotate entry is increased by the same angle, so the displayed orientation is
 			// unchanged while content and boxes move.
-			int addAngle = (this.Rotation - angle) % 360;
+			int addAngle = (this.Rotation + angle) % 360;
 			if (addAngle < 0) addAngle = 360 + addAngle;
 			this.Rotation = addAngle;
 		}

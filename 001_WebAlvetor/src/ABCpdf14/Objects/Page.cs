@@ -1314,9 +1314,9 @@ public partial class Page : IndirectObject, IEquatable<Page> {
 #pragma warning restore ERP022
 			}
 			Transform(new XTransform(xformString));
-			// The stored Rotation has the angle subtracted, because the content has already been
-			// turned by the transform. For example, Rotation 0 and angle 90 give 270.
-			int degrees = (this.Rotation - angle) % 360;
+			// The stored Rotation has the angle added, because the content has already been
+			// turned the other way by the transform. For example, Rotation 0 and angle 90 give 90.
+			int degrees = (this.Rotation + angle) % 360;
 			if (degrees < 0)
 				degrees = 360 + degrees;
 			Rotation = degrees;
