@@ -345,7 +345,7 @@ namespace WebAlvetor.MineVio8
 		[Description("Adds the specified key and value to the dictionary.")]
 		public void Add(string key, HtmlParameter value)
 		{
-			if (Count <= 0)
+			if (mDictionary.Count <= 0)
 			{
 				mDictionary.Add(key, new ParameterEntry(value));
 				return;
