@@ -53,6 +53,7 @@ namespace WebAlvetor.ABCpdf12.Elements {
 			// Any existing contents are discarded first, so calling with None leaves an empty
 			// array.
 			ArrayAtom.Clear();
+			mEntryTarget = null;
 			if (type == DestinationType.None) return;
 			RefAtom pageatom = new RefAtom();
 			// With a null page the reference keeps its default ID, yet it is still added so the

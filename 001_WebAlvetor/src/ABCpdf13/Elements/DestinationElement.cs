@@ -85,6 +85,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 			// The array is always emptied first, so DestinationType.None leaves an empty
 			// destination rather than a stale one.
 			ArrayAtom.Clear();
+			mEntryTarget = null;
 			if (type == DestinationType.None) return;
 			// With a null page the reference keeps its default ID, so the slot is still written
 			// and the parameter positions do not shift.

@@ -177,6 +177,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			// Clearing first means the array only ever holds the new destination; with
 			// DestinationType.None it stays empty.
 			ArrayAtom.Clear();
+			mEntryTarget = null;
 			if(type == DestinationType.None) 
 			{
 				return;
