@@ -119,10 +119,10 @@ namespace WebAlvetor.ABCpdf13.Operations.Accessibility
         if (obj1.Area != obj2.Area)
           return obj1.Area.CompareTo(obj2.Area);
 
-        // Lefts more than 3 units apart put the larger left first; within 3 units the lower top
+        // Lefts more than 3 units apart put the smaller left first; within 3 units the lower top
         // comes first.
         if (Math.Abs(obj1.BBox.Left - obj2.BBox.Left) > 3D)
-          return obj2.BBox.Left.CompareTo(obj1.BBox.Left);
+          return obj1.BBox.Left.CompareTo(obj2.BBox.Left);
 
         return obj1.BBox.Top.CompareTo(obj2.BBox.Top);
       });

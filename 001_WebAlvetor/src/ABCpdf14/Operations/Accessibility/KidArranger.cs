@@ -219,9 +219,8 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
         {
             if (p1.PageNumber != p2.PageNumber) return p1.PageNumber.CompareTo(p2.PageNumber);
             if (p1.Area != p2.Area) return p1.Area.CompareTo(p2.Area);
-            // Lefts within 3 units count as one column; otherwise a larger Left comes first, so
-            // this order runs right to left despite the name.
-            if (Math.Abs(p1.BBox.Left - p2.BBox.Left) > 3) return p2.BBox.Left.CompareTo(p1.BBox.Left);
+            // Lefts within 3 units count as one column; otherwise a smaller Left comes first.
+            if (Math.Abs(p1.BBox.Left - p2.BBox.Left) > 3) return p1.BBox.Left.CompareTo(p2.BBox.Left);
             return p1.BBox.Top.CompareTo(p2.BBox.Top);
         }
 
