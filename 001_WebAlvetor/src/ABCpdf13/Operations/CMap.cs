@@ -35,6 +35,14 @@ namespace WebAlvetor.ABCpdf13.Operations {
 						if (a > ByteRanges.Count-1) ByteRanges.Add(new List<ByteRange>());
 						foreach (ByteRange byteRange in source.ByteRanges[a]) ByteRanges[a].Add(byteRange);
 					}
+					for (int a = 0; a < source.CharMaps.Count; a++) {
+						if (a > CharMaps.Count-1) CharMaps.Add(new Dictionary<int,int>());
+						foreach (KeyValuePair<int,int> pair in source.CharMaps[a]) if (!CharMaps[a].ContainsKey(pair.Key)) CharMaps[a][pair.Key] = pair.Value;
+					}
+					for (int a = 0; a < source.RangeMaps.Count; a++) {
+						if (a > RangeMaps.Count-1) RangeMaps.Add(new List<ValueRange>());
+						RangeMaps[a].AddRange(source.RangeMaps[a]);
+					}
 				}
 				else if (tt.EndsWith("begincodespacerange", StringSegment.ComparisonType.Ordinal)) {
 					while (lines.MoveNext()) {
@@ -159,7 +167,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 		/// ASCII, and the result is not cached.
 		/// </summary>
 		public static CMap Create(FontObject font, List<string> errors) {
-			Atom target = Atom.GetItem(font.Atom, Names.DESCENDANTFONTS);
+			Atom target = Atom.GetItem(font.Atom, Names.ENCODING);
 			if (font.Resolve(target) is NameAtom nameAtom) return Create(nameAtom.Text, errors);
 			StreamObject stream = (StreamObject)font.ResolveObj(target);
 			byte[] bytes = new byte[stream.CopyDecompressedData(null, 0, int.MaxValue)];
@@ -251,8 +259,8 @@ namespace WebAlvetor.ABCpdf13.Operations {
 				List<ValueRange> ranges = RangeMaps[bytes - 1];
 				// Relies on the ranges having been sorted by First in the constructor.
 				int index = Utilities.BinarySearch(ranges, new ValueRange(code, code, 0), (a,b) => a.First.CompareTo(b.First));
-				if (index < 0) index = ~index;
-				if (index < ranges.Count) {
+				if (index < 0) index = ~index - 1;
+				if (index >= 0 && index < ranges.Count) {
 					ValueRange r = ranges[index];
 					if (!r.Contains(code)) return 0;
 					// Offset from the range start. For example, <20> <7E> 1 maps 0x41 to 1 + 0x41

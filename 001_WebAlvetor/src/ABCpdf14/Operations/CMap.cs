@@ -80,8 +80,8 @@ namespace WebAlvetor.ABCpdf14.Operations
                 ss = line.Trim();
                 if (ss.Length == 0) continue;
                 // The child's name starts after the leading character of the line and runs up to
-                // the first space. Only the child's codespace ranges are merged, each into the
-                // slot for the same byte length.
+                // the first space. The child's codespace ranges and mappings are merged, each into
+                // the slot for the same byte length.
                 if (ss.EndsWith(" usecmap", StringSegment.ComparisonType.Ordinal))
                 {
                     string childCMapName = ss.Subsegment(1, ss.IndexOf(' ') - 1);
@@ -93,6 +93,19 @@ namespace WebAlvetor.ABCpdf14.Operations
                         {
                             ByteRanges[i].Add(range);
                         }
+                    }
+                    for (int i = 0; i < child.CharMaps.Count; ++i)
+                    {
+                        if (i > CharMaps.Count - 1) CharMaps.Add(new Dictionary<int, int>());
+                        foreach (var pair in child.CharMaps[i])
+                        {
+                            if (!CharMaps[i].ContainsKey(pair.Key)) CharMaps[i][pair.Key] = pair.Value;
+                        }
+                    }
+                    for (int i = 0; i < child.RangeMaps.Count; ++i)
+                    {
+                        if (i > RangeMaps.Count - 1) RangeMaps.Add(new List<ValueRange>());
+                        RangeMaps[i].AddRange(child.RangeMaps[i]);
                     }
                 }
                 else if (ss.EndsWith("begincodespacerange", StringSegment.ComparisonType.Ordinal))
@@ -373,10 +386,10 @@ namespace WebAlvetor.ABCpdf14.Operations
             {
                 var ranges = RangeMaps[bytes - 1];
                 int index = Utilities.BinarySearch(ranges, new ValueRange(code, code, 0), (a, b) => { return a.First - b.First; });
-                // A negative result is the complement of the insertion point, and ~index recovers
-                // it.
-                if (index < 0) index = ~index;
-                if (index >= ranges.Count) return 0;
+                // A negative result is the complement of the insertion point; the range that can
+                // hold the code is the one before it.
+                if (index < 0) index = ~index - 1;
+                if (index < 0 || index >= ranges.Count) return 0;
                 var range = ranges[index];
                 if (!range.Contains(code)) return 0;
                 // The CID is offset from the range's first value. For example, range <8140><817E>
