@@ -51,7 +51,7 @@ namespace WebAlvetor.ABCpdf13.Operations
                     _gp = ParsePathData(this.Path, true, SvgToPdfTransform, this.Transform);
                     // The rectangle is derived from the finished path, so both caches are filled
                     // together here.
-                    _gr = ParsePathRect(_gp);
+                    _gr = _gp != null ? ParsePathRect(_gp) : null;
                 }
                 return _gp;
             }

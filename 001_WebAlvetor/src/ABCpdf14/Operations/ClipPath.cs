@@ -183,7 +183,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
 				// Nothing is built until SvgToPdfTransform is set; until then the path stays null.
 				if (_gp == null && SvgToPdfTransform != null) {
 					_gp = Create(Path, true, SvgToPdfTransform, Transform);
-					_rect = Rect(_gp);
+					_rect = _gp != null ? Rect(_gp) : null;
 				}
 				return _gp;
 			}
