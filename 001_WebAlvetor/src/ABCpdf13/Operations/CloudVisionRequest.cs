@@ -242,11 +242,14 @@ namespace WebAlvetor.ABCpdf13.Operations
 			IList<EntityAnnotation> _textAnnotations;
 			TextAnnotation _fullTextAnnotation;
 			WebDetection _webDetection;
+			IList<EntityAnnotation> _labelAnnotations;
 
 			public IList<EntityAnnotation> textAnnotations { get { return _textAnnotations; } set { _textAnnotations = value; } }
 			public TextAnnotation fullTextAnnotation { get { return _fullTextAnnotation; } set { _fullTextAnnotation = value; } }
 
 			public WebDetection webDetection { get { return _webDetection; } set { _webDetection = value; } }
+
+			public IList<EntityAnnotation> labelAnnotations { get { return _labelAnnotations; } set { _labelAnnotations = value; } }
 		}
 
 		internal class EntityAnnotation

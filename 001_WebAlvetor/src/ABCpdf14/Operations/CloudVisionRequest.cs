@@ -289,6 +289,7 @@ class CloudVisionRequest
         IList<EntityAnnotation> _textAnnotations;
         TextAnnotation _fullTextAnnotation;
         WebDetection _webDetection;
+        IList<EntityAnnotation> _labelAnnotations;
 
         public Result() { }
 
@@ -308,6 +309,12 @@ class CloudVisionRequest
         {
             get { return _webDetection; }
             set { _webDetection = value; }
+        }
+
+        public IList<EntityAnnotation> labelAnnotations
+        {
+            get { return _labelAnnotations; }
+            set { _labelAnnotations = value; }
         }
     }
 
