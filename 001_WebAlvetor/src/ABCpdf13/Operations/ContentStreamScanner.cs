@@ -20,6 +20,9 @@ namespace WebAlvetor.ABCpdf13.Operations
 		bool? _callDoGsPermitted = null;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		int _processDepth;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		Stack<GraphicsState> _stack = new Stack<GraphicsState>();
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -305,16 +308,17 @@ namespace WebAlvetor.ABCpdf13.Operations
 		/// <param name="ops">An list of operators to scan for.</param>
 		public virtual void Process(IndirectObject owner, ArrayAtom contents, IList<Tuple<string, int>> ops)
 		{
+			foreach (var instance in this.Owners)
+			{
+				if (instance.ID == owner.ID)
+				{
+					throw new Exception("ContentStreamScanner Loop");
+				}
+			}
 			try
 			{
-				foreach (var instance in this.Owners)
-				{
-					if (instance.ID == owner.ID)
-					{
-						throw new Exception("ContentStreamScanner Loop");
-					}
-				}
 				this.Owners.Push(owner);
+				this._processDepth++;
 				for (int index = 0; index < ops.Count; index++)
 				{
 					if (this._abort)
@@ -337,7 +341,8 @@ namespace WebAlvetor.ABCpdf13.Operations
 			{
 				this._stack = new Stack<GraphicsState>();
 				this._stack.Push(new GraphicsState());
-				this._abort = false;
+				if (--this._processDepth == 0)
+					this._abort = false;
 				this.Owners.Pop();
 			}
 		}

@@ -937,6 +937,9 @@ namespace WebAlvetor.ABCpdf14.Operations
 		private bool _aborted;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private int _processDepth;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private bool? _inheritState;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -1173,19 +1176,19 @@ namespace WebAlvetor.ABCpdf14.Operations
 		/// </summary>
 		public virtual void Process(IndirectObject owner, ArrayAtom contents, IList<Tuple<string, int>> ops)
 		{
+			// An owner already on the Owners stack means a form draws itself, directly or
+			// through other forms; this throws before anything is pushed or popped.
+			foreach (IndirectObject owner2 in Owners)
+			{
+				if (owner2.ID == owner.ID)
+				{
+					throw new Exception("Circular reference while processing form XObject");
+				}
+			}
 			try
 			{
-				// An owner already on the Owners stack means a form draws itself, directly or
-				// through other forms; this throws before anything is pushed, and the finally
-				// block then pops the caller's owner.
-				foreach (IndirectObject owner2 in Owners)
-				{
-					if (owner2.ID == owner.ID)
-					{
-						throw new Exception("Circular reference while processing form XObject");
-					}
-				}
 				Owners.Push(owner);
+				_processDepth++;
 				for (int i = 0; i < ops.Count; i++)
 				{
 					if (_aborted)
@@ -1208,11 +1211,13 @@ namespace WebAlvetor.ABCpdf14.Operations
 			}
 			finally
 			{
-				// After every run the stack is reset to one default state and the abort flag is
-				// cleared, so a later Process starts clean even if q and Q were unbalanced.
+				// After every run the stack is reset to one default state, and the abort flag is
+				// cleared when the outermost run ends, so a later Process starts clean even if q
+				// and Q were unbalanced.
 				_stack = new Stack<GraphicsState>();
 				_stack.Push(new GraphicsState());
-				_aborted = false;
+				if (--_processDepth == 0)
+					_aborted = false;
 				Owners.Pop();
 			}
 		}
@@ -1223,16 +1228,17 @@ namespace WebAlvetor.ABCpdf14.Operations
 			{
 				ops = ObjectUtils.FindOpAtomsW<Atom, ArrayAtom>(contents.OneList, Operators);
 			}
+			foreach (IndirectObject owner2 in Owners)
+			{
+				if (owner2.ID == owner.ID)
+				{
+					throw new Exception("Circular reference while processing form XObject");
+				}
+			}
 			try
 			{
-				foreach (IndirectObject owner2 in Owners)
-				{
-					if (owner2.ID == owner.ID)
-					{
-						throw new Exception("Circular reference while processing form XObject");
-					}
-				}
 				Owners.Push(owner);
+				_processDepth++;
 				for (int i = 0; i < ops.Count; i++)
 				{
 					if (_aborted)
@@ -1257,7 +1263,8 @@ namespace WebAlvetor.ABCpdf14.Operations
 			{
 				_stack = new Stack<GraphicsState>();
 				_stack.Push(new GraphicsState());
-				_aborted = false;
+				if (--_processDepth == 0)
+					_aborted = false;
 				Owners.Pop();
 			}
 		}
