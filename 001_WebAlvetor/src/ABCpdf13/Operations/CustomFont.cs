@@ -200,7 +200,8 @@ namespace WebAlvetor.ABCpdf13.Operations
 
                 // Write /Resources object
                 XTransform fm = new XTransform(1 / BBox.Right, 0, 0, 1 / BBox.Top, 0, 0);
-                string dictstr = am.bkj(1513030439) + BBox.Left + am.bkj(1512986946) + BBox.Bottom + am.bkj(1512986946) + BBox.Right + am.bkj(1512986946) + BBox.Top +
+                System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+                string dictstr = am.bkj(1513030439) + BBox.Left.ToString(inv) + am.bkj(1512986946) + BBox.Bottom.ToString(inv) + am.bkj(1512986946) + BBox.Right.ToString(inv) + am.bkj(1512986946) + BBox.Top.ToString(inv) +
                     am.bkj(1513030421) + am.bkj(1513029858) + fm +
                     am.bkj(1513029876) + first +
                     am.bkj(1513029849) + last +
@@ -227,11 +228,11 @@ namespace WebAlvetor.ABCpdf13.Operations
                     double right = bbox.Right * (1 + spacing);
                     if (color)
                     {
-                        place.SetData(Encoding.ASCII.GetBytes($"{right}" + am.bkj(1513029720) + glyph.Name + am.bkj(1513029674)));
+                        place.SetData(Encoding.ASCII.GetBytes(right.ToString(inv) + am.bkj(1513029720) + glyph.Name + am.bkj(1513029674)));
                     }
                     else
                     {
-                        place.SetData(Encoding.ASCII.GetBytes($"{right}" + am.bkj(1513029664) + bbox.Left + am.bkj(1512986946) + bbox.Bottom + am.bkj(1512986946) + bbox.Right + am.bkj(1512986946) + bbox.Top + am.bkj(1513029694) + glyph.Name + am.bkj(1513029674)));
+                        place.SetData(Encoding.ASCII.GetBytes(right.ToString(inv) + am.bkj(1513029664) + bbox.Left.ToString(inv) + am.bkj(1512986946) + bbox.Bottom.ToString(inv) + am.bkj(1512986946) + bbox.Right.ToString(inv) + am.bkj(1512986946) + bbox.Top.ToString(inv) + am.bkj(1513029694) + glyph.Name + am.bkj(1513029674)));
                     }
 
                     imgens[glyph.Name] = new RefAtom(place);

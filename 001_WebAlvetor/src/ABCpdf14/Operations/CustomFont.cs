@@ -154,7 +154,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
                 // Right of 200 gives 0.005 horizontally. A box whose Right or Top is zero would
                 // divide by zero even though HasArea passed.
                 var matrix = new XTransform(1 / BBox.Right, 0, 0, 1 / BBox.Top, 0, 0);
-                var font = $@"<<
+                var font = FormattableString.Invariant($@"<<
 /Type /Font
 /Subtype /Type3
 /FontBBox [{BBox.Left} {BBox.Bottom} {BBox.Right} {BBox.Top}]
@@ -164,7 +164,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
 /Widths [{widths}]
 /Encoding << /Type /Encoding /Differences [{differences}] >>
 >>
-";
+");
                 t3fontRef = doc.ObjectSoup[doc.AddObject(font)];
                 var charProcs = new DictAtom(); Atom.SetItem(t3fontRef.Atom, "CharProcs", charProcs);
                 var resources = new DictAtom(); Atom.SetItem(t3fontRef.Atom, PageObject.keyResources, resources);
@@ -177,10 +177,10 @@ namespace WebAlvetor.ABCpdf14.Operations {
                     // d0 lets a glyph keep its own colours. d1 marks it as a shape painted in the
                     // current text colour, and d1 also needs the glyph box.
                     if (color) {
-                        cpstream.SetData(Encoding.ASCII.GetBytes($"{advance} 0 d0\r\n/{glyph.Name} Do\r\n"));
+                        cpstream.SetData(Encoding.ASCII.GetBytes(FormattableString.Invariant($"{advance} 0 d0\r\n/{glyph.Name} Do\r\n")));
 
                     } else {
-                        cpstream.SetData(Encoding.ASCII.GetBytes($"{advance} 0 {bbox.Left} {bbox.Bottom} {bbox.Right} {bbox.Top} d1\r\n/{glyph.Name} Do\r\n"));
+                        cpstream.SetData(Encoding.ASCII.GetBytes(FormattableString.Invariant($"{advance} 0 {bbox.Left} {bbox.Bottom} {bbox.Right} {bbox.Top} d1\r\n/{glyph.Name} Do\r\n")));
                     }
                     charProcs[glyph.Name] = new RefAtom(cpstream);
 
