@@ -189,9 +189,11 @@ namespace WebAlvetor.ABCpdf13.Operations
                 {
                     if (kid.NumAtom != null)
                     {
-                        // The page is looked up once, on the first integer kid; an element with
-                        // integer kids must have a page entry.
-                        if (page == null) page = element.EntryPg.Object as Page;
+                        // The page is looked up on the first integer kid, falling back to the
+                        // nearest ancestor's page; ids with no page anywhere are skipped.
+                        for (var current = element; page == null && current != null; current = current.EntryP as StructureElementElement)
+                            page = current.GetPage();
+                        if (page == null) continue;
                         HashSet<int> pageMcids = null;
                         mcids.TryGetValue(page, out pageMcids);
                         if (pageMcids == null)

@@ -263,9 +263,16 @@ namespace WebAlvetor.ABCpdf14.Operations
 					// We can't just use the element's page reference, which may be nested...
 					if (page == null)
 					{
-						// Resolved once per element and reused for every numeric kid. EntryPg must
-						// be set whenever there are numeric kids.
-						page = element.EntryPg.Object as Page;
+						// Resolved once per element and reused for every numeric kid, falling back
+						// to the nearest ancestor's page; ids with no page anywhere are skipped.
+						for (StructureElementElement item = element; page == null && item != null; item = item.EntryP as StructureElementElement)
+						{
+							page = GetPage(item);
+						}
+						if (page == null)
+						{
+							continue;
+						}
 					}
 
 					// Retrieve the existing hash set for this page, or create one...
