@@ -64,9 +64,9 @@ namespace WebAlvetor.ABCpdf13.Operations
                         }
                     }
                 }
-                // When no encoding covers the text, the fixed font is added as a Unicode font and
-                // cached.
-                if (lang == LanguageType.Unicode && !embed)
+                // When a non-embedded encoding covers the text, the fixed font is added with that
+                // encoding and cached.
+                if (lang != LanguageType.Unicode && !embed)
                 {
                     int id = Doc.AddFont(Constants.FONT_CONSOLA, lang, false);
                     var fontObj = (FontObject)Doc.ObjectSoup[id];
@@ -79,7 +79,7 @@ namespace WebAlvetor.ABCpdf13.Operations
                     {
                         // Fonts found this way are returned without being added to the cache, so
                         // the same text searches installed fonts again on every call.
-                        int id = lang != LanguageType.Unicode ? Doc.AddFont(xFont.PostScriptName, lang, false) : Doc.EmbedFont(xFont.PostScriptName, lang, false, true);
+                        int id = lang != LanguageType.Unicode && !embed ? Doc.AddFont(xFont.PostScriptName, lang, false) : Doc.EmbedFont(xFont.PostScriptName, lang, false, true);
                         return (FontObject)Doc.ObjectSoup[id];
                     }
                 }

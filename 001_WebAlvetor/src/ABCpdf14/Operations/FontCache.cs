@@ -116,7 +116,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 					{
 						// This is a candidate - full embed it...
 						int id;
-						if (embedLanguage != LanguageType.Unicode)
+						if (embedLanguage != LanguageType.Unicode && !applyDifferences)
 						{
 							id = doc.AddFont(xfont.PostScriptName, embedLanguage, false);
 						}
