@@ -27,7 +27,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
 				int num = doc.PageCount;
 				while (pageNumber <= num) {
 					// This changes doc.PageNumber during the scan. The caller's page is kept
-					// before it, but is put back only when a layer is found.
+					// before it and put back after the scan.
 					doc.PageNumber = pageNumber;
 					foreach (StreamObject stream in ((Page)(doc.ObjectSoup[doc.Page])).GetLayers()) {
 						if (stream as Layer != null) {
@@ -39,6 +39,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
 					pageNumber++;
 				}
 			}
+			doc.PageNumber = callerPage;
 			if (flag) {
 				bool linearize = doc.SaveOptions.Linearize;
 				bool remap = doc.SaveOptions.Remap;

@@ -28,6 +28,7 @@ namespace WebAlvetor.ABCpdf12.Operations {
 				}
 				if (hasLayers) break;
 			}
+			doc.PageNumber = nCallerPage;
 			// if so, read it again
 			if (hasLayers) {
 				// The settings below are captured before the reread and restored in finally, so

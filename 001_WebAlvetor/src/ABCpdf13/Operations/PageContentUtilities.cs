@@ -33,6 +33,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 					break;
 				}
 			}
+			doc.PageNumber = callerPage;
 			if (hasLayers) {
 				int? oldLvl = doc.SaveOptions.CompressionLevel;
 				bool oldLin = doc.SaveOptions.Linearize;
