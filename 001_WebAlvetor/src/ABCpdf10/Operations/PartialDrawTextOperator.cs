@@ -174,9 +174,9 @@ namespace WebAlvetor.ABCpdf10.Operations
             }
 
             // Once no part is claimed elsewhere, this partial takes the whole operator and marks
-            // the remaining span entries as in use, so later partials see them as claimed.
+            // all its span entries as in use, so later partials see them as claimed.
             this.IsPartialOperator = false;
-            for (int i = 0; i < first.TextSpanIndex; i++)
+            for (int i = 0; i <= last.TextSpanIndex; i++)
             {
                 DrawTextOperator before = drawTextOperator.TextSpan[i];
                 fragsInUse.Add(before);

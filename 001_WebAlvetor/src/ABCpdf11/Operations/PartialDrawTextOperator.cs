@@ -135,7 +135,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 
 			//mark the spans that are going to be in use!
 			IsPartialOperator = false;
-			for (int i = 0; i < fragment.TextSpanIndex; i++)
+			for (int i = 0; i <= fragment1.TextSpanIndex; i++)
 			{
 				DrawTextOperator preOp = tmpOp.TextSpan[i];
 				fragsInUse.Add(preOp);

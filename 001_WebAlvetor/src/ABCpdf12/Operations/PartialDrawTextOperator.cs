@@ -81,10 +81,10 @@ namespace WebAlvetor.ABCpdf12.Operations
 				var tms = dto.TextSpan[ix];
 				if (fragsInUse.Contains(tms)) return;
 			}
-			// Otherwise this group takes all the remaining entries of the span. It claims them in
+			// Otherwise this group takes all the entries of the span. It claims them in
 			// fragsInUse and is then treated as covering the whole operator.
 			IsPartialOperator = false;
-			for (var ix = 0; ix < firstFragment.TextSpanIndex; ix++)
+			for (var ix = 0; ix <= lastFragment.TextSpanIndex; ix++)
 			{
 				var tms = dto.TextSpan[ix];
 				fragsInUse.Add(tms);

@@ -97,7 +97,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 
 		/// <summary>
 		/// A group that does not cover the whole text span is partial. It is treated as whole only
-		/// when no other group uses the remaining spans; those spans are then claimed in
+		/// when no other group uses the remaining spans; all spans of the text span are then claimed in
 		/// fragsInUse, so a later group that needs them stays partial.
 		/// </summary>
 		public void FinishCreate(HashSet<DrawTextOperator> fragsInUse)
@@ -135,7 +135,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 				}
 			}
 			this.IsPartialOperator = false;
-			for (int i = 0; i < firstFrag.TextSpanIndex; ++i)
+			for (int i = 0; i <= lastFrag.TextSpanIndex; ++i)
 			{
 				var tsOp = opTextSpanOp.TextSpan[i];
 				fragsInUse.Add(tsOp);

@@ -801,7 +801,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 			this.IsPartialOperator = false;
 
 			// 'claim' the operator fragments for our partial frag
-			for (int i = 0; i < frag.TextSpanIndex; i++)
+			for (int i = 0; i <= lastFrag.TextSpanIndex; i++)
 			{
 				var frag2 = dto.TextSpan[i];
 				fragsInUse.Add(frag2);

@@ -158,10 +158,10 @@ namespace WebAlvetor.ABCpdf9.Operations
 					return;
 				}
             }
-			// Otherwise this group claims the rest of the span, so later groups from the same span
+			// Otherwise this group claims the whole span, so later groups from the same span
 			// see those operators as in use and stay partial.
 			IsPartialOperator = false;
-			for (i = 0; i < first.TextSpanIndex; i++)
+			for (i = 0; i <= last.TextSpanIndex; i++)
 			{
 				DrawTextOperator drawTextOperator2 = drawTextOperator.TextSpan[i];
 				fragsInUse.Add(drawTextOperator2);
