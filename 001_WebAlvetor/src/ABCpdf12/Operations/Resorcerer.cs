@@ -51,8 +51,9 @@ public class Resorcerer {
         if(results.TryGetValue(lu,out ao)) return ao;
         string n=nms[(int)type];
         // Walks up the /Parent chain, so inherited resources are found on ancestors as well as on
-        // the owner.
-        for(;owner!=null;owner=owner.ResolveObj(Atoms.Atom.GetItem(owner.Atom,"/Parent"))) {
+        // the owner; an ancestor already searched ends a Parent cycle.
+        HashSet<int> seen=new HashSet<int>();
+        for(;owner!=null && seen.Add(owner.ID);owner=owner.ResolveObj(Atoms.Atom.GetItem(owner.Atom,"/Parent"))) {
             Atoms.DictAtom da=owner.Resolve(Atoms.Atom.GetItem(owner.Atom,"/Resources")) as Atoms.DictAtom;
             // A missing /Resources or category dictionary gives null, and lookup moves on to the
             // parent.

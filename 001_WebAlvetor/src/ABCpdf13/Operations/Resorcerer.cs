@@ -75,6 +75,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 		}
 		internal static Atom GetRez(IndirectObject owner, String type, String name) {
 			IndirectObject ownerRoot = owner;
+			HashSet<Int32> visited = new HashSet<Int32>();
 			while (owner != null) {
 				DictAtom resources = owner.Resolve(Atom.GetItem(owner.Atom, "Resources")) as DictAtom;
 				DictAtom typed = owner.Resolve(Atom.GetItem(resources, type)) as DictAtom;
@@ -93,10 +94,11 @@ namespace WebAlvetor.ABCpdf13.Operations {
 				// Pages inherit resources, so the search climbs the Parent chain. Other objects
 				// are searched only in their own Resources.
 				if (owner is Page) {
+					visited.Add(owner.ID);
 					owner = owner.ResolveObj(Atom.GetItem(owner.Atom, "Parent")) as Page; // see if there's a parent page
-					// Stops when the chain leads back to the starting page, which ends a Parent
-					// cycle through it.
-					if (owner == ownerRoot) break; // must be a cycle
+					// Stops when the chain leads back to a page already searched, which ends any
+					// Parent cycle.
+					if (owner == ownerRoot || (owner != null && visited.Contains(owner.ID))) break; // must be a cycle
 				} else {
 					break;
 				}
