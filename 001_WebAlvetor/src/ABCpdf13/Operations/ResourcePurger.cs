@@ -59,7 +59,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 					if (item.Value != null)
 					{
 						var atomText = "AtomAndObject" + (item.Value.Atom != null ? item.Value.Atom.ToString() : "null");
-						var objectText = $"Object {(item.Value.Object != null ? item.Value.Object.ID : "null")}";
+						var objectText = $"Object {(item.Value.Object != null ? item.Value.Object.ID.ToString() : "null")}";
 						value = $"{{{atomText}, {objectText}}}";
 					}
 					sb.AppendLine($"      '{key}': {value}");
