@@ -103,7 +103,9 @@ namespace WebAlvetor.ABCpdf13.Operations
 			FormXObject xo = io as FormXObject;
 			if (xo != null)
 			{
-				xo.SetData(data, true);
+				Byte[] part = new Byte[count];
+				Array.Copy(data, index, part, 0, count);
+				xo.SetData(part, true);
 				xo.CompressFlate();
 				return xo;
 			}

@@ -140,9 +140,7 @@ class StructUtils
         FormXObject fxo = io as FormXObject;
         if (fxo != null)
         {
-            // Unlike the page path, index and count are ignored here and the whole array is
-            // stored.
-            fxo.SetData(data, true);
+            fxo.SetData(data, index, count, true);
             fxo.CompressFlate();
             return fxo;
         }
