@@ -454,7 +454,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 
             // The style attribute holds only width and height; the left and top values are passed
             // but have no placeholder. Deeper blocks get a shorter transition delay.
-            sb.AppendLine(string.Format("<li style=\"width:{0}px;height:{1}px;transition-delay:{5}ms\" class=\"{4} {6}\" title=\"{7}\"></li>", block.Rect.Left, pageHeight - block.Rect.Top, block.Rect.Width, block.Rect.Height, color, maxDepth - depth + 1, styleID, tooltip));
+            sb.AppendLine(string.Format("<li style=\"width:{2}px;height:{3}px;transition-delay:{5}ms\" class=\"{4} {6}\" title=\"{7}\"></li>", block.Rect.Left, pageHeight - block.Rect.Top, block.Rect.Width, block.Rect.Height, color, maxDepth - depth + 1, styleID, tooltip));
         }
 
         public static bool IsFormXObject(Doc doc, int id)
