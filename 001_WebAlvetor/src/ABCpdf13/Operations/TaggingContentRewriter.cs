@@ -115,6 +115,8 @@ namespace WebAlvetor.ABCpdf13.Operations
                 IndentLevel--;
                 writeLine("EMC");
                 tagOpen = false;
+                if (op == "ET")
+                    textMatrix = false;
                 return;
             }
             else if (op == "BT")
@@ -185,6 +187,7 @@ namespace WebAlvetor.ABCpdf13.Operations
                     if (partial.Mcid >= 0)
                         writeLine(string.Format("/NGRUK531<</MCID {0}>> BDC", partial.Mcid));
                     writeOperator("BT");
+                    writeOperator("[");
                     List<string> tokens = getTJArray(command);
                     // Widths are worked out once from the first partial item and reused for the
                     // rest that share this command.
@@ -220,7 +223,6 @@ namespace WebAlvetor.ABCpdf13.Operations
                     {
                         //optimisation: save a bit of time by reusing the old widths
                         writeOperator(NumAtom.Encode(totalWidth));
-                        writeOperator("TJ");
                     }
 
                     int firstIndex = partial.TextSpanIndex;
@@ -248,8 +250,9 @@ namespace WebAlvetor.ABCpdf13.Operations
                         {
                             writeOperator(NumAtom.Encode(-widths[x]));
                         }
-                        writeOperator("TJ");
                     }
+                    writeOperator("]");
+                    writeOperator("TJ");
                     writeLine("ET");
                     if (partial.Mcid >= 0)
                         writeLine("EMC");
@@ -287,7 +290,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 
         private void writeOperator(string text)
         {
-            this.sb.Append(text);
+            this.sb.Append(text).Append(' ');
         }
 
         private void writeLine(string text)
