@@ -463,7 +463,7 @@ namespace WebAlvetor.ABCpdf13.Operations
             else
             {
                 Kids.Sort((lhs, rhs)
-                           => leftToRight ? lhs.Rect.Left.CompareTo(rhs.Rect.Left) : rhs.Rect.Left.CompareTo(lhs.Rect.Left));
+                           => lhs.Rect.Left.CompareTo(rhs.Rect.Left));
                 if (!leftToRight) Kids.Reverse();
             }
         }
