@@ -58,7 +58,8 @@ namespace WebAlvetor.ABCpdf12.Operations
             xobj.SetData(data);
             xobj.BBox = page.MediaBox;
             Atom atom = Atom.GetItem(page.Atom, "Resources");
-            Atom.SetItem(xobj.Atom, "Resources", atom.Clone());
+            if (atom != null)
+                Atom.SetItem(xobj.Atom, "Resources", atom.Clone());
             xobj.CompressFlate();
             return xobj;
         }

@@ -213,7 +213,9 @@ namespace WebAlvetor.ABCpdf13.Operations {
       formXObjectOut.SetData(data);
       formXObjectOut.BBox = page.MediaBox;
       WebAlvetor.ABCpdf13.Atoms.Atom resourcesAtom = WebAlvetor.ABCpdf13.Atoms.Atom.GetItem(page.Atom, WebAlvetor.ABCpdf13.Objects.KnownNames.Resources);
-      WebAlvetor.ABCpdf13.Atoms.Atom.SetItem(formXObjectOut.Atom, WebAlvetor.ABCpdf13.Objects.KnownNames.Resources, resourcesAtom.Clone());
+      if (resourcesAtom != null) {
+        WebAlvetor.ABCpdf13.Atoms.Atom.SetItem(formXObjectOut.Atom, WebAlvetor.ABCpdf13.Objects.KnownNames.Resources, resourcesAtom.Clone());
+      }
       formXObjectOut.CompressFlate();
       return formXObjectOut;
     }

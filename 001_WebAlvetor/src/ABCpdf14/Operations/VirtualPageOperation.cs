@@ -119,7 +119,8 @@ VirtualPageOperation
 		result.BBox = page.MediaBox;
 		// This entry is cloned from the page so the form does not share the same atom with it.
 		WebAlvetor.ABCpdf14.Atoms.Atom atom = WebAlvetor.ABCpdf14.Atoms.Atom.GetItem( page.Atom, am.bkj( 1512976504 ) );
-		WebAlvetor.ABCpdf14.Atoms.Atom.SetItem( result.Atom, am.bkj( 1512976504 ), atom.Clone() );
+		if ( atom != null )
+			WebAlvetor.ABCpdf14.Atoms.Atom.SetItem( result.Atom, am.bkj( 1512976504 ), atom.Clone() );
 		// The form stream is flate-compressed before it is returned.
 		result.CompressFlate();
 		return result;
