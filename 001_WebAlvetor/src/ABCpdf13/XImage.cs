@@ -677,6 +677,8 @@ namespace WebAlvetor.ABCpdf13
             // The target is cleared first so its previous native image, file and stream are freed
             // before they are overwritten.
             to.Clear();
+			if ( !to.mImage.IsNull && to.mReleaseImage )
+				to.mImage.Delete();
 			// Ownership of the native handle moves along with it, keeping the rule that only an
 			// owning image deletes its handle.
 			to.mReleaseImage		= from.mReleaseImage;

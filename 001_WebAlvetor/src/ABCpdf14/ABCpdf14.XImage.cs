@@ -758,6 +758,8 @@ namespace WebAlvetor.ABCpdf14
 		private static void Assign(XImage a, XImage b)
         {
 			b.Clear();
+			if (!b.mImage.IsNull && b.mOwnInternalData)
+				b.mImage.Delete();
 			b.mOwnInternalData = a.mOwnInternalData;
 			b.mImage = a.mImage;
 			b.mReadOptions = a.mReadOptions;
