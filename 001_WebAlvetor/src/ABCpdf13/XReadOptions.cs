@@ -887,11 +887,16 @@ namespace WebAlvetor.ABCpdf13
                     {
                         throw PDFException.Create(am.bkj(1512995821));
                     }
-                    // The temporary file is removed when the using block ends. ReadImageFromAny
-                    // copies what it needs into its own detached XPS file first.
+                    // ReadImageFromAny copies a non-XPS source into its own detached XPS file. An
+                    // XPS source is read in place, so its temporary file is detached and kept.
                     using (var temp = TempFile.FromData(m_fileExtension, data))
                     {
                         res = ReadImageFromAny(temp.Path);
+                        if (!res.mOwnPath)
+                        {
+                            res.mReadPath = temp.Detach();
+                            res.mOwnPath = true;
+                        }
                     }
                     break;
                 case ReadModuleType.MSOffice:
@@ -1258,6 +1263,11 @@ namespace WebAlvetor.ABCpdf13
                     using (var temp = TempFile.FromStream(m_fileExtension, stream))
                     {
                         res = ReadImageFromAny(temp.Path);
+                        if (!res.mOwnPath)
+                        {
+                            res.mReadPath = temp.Detach();
+                            res.mOwnPath = true;
+                        }
                     }
                     break;
                 case ReadModuleType.MSOffice:
@@ -2751,6 +2761,10 @@ namespace WebAlvetor.ABCpdf13
             res.m_readModule = m_readModule;
             res.m_skipRevisions = m_skipRevisions;
             res.m_timeout = m_timeout;
+            res.m_shrinkToFit = m_shrinkToFit;
+            res.m_openPortfolios = m_openPortfolios;
+            res.m_defaultDotsPerInch = m_defaultDotsPerInch;
+            res.m_richConversion = m_richConversion;
 
             return res;
         }

@@ -1264,6 +1264,11 @@ namespace WebAlvetor.ABCpdf14 {
 
           using (TempFile tf = TempFile.FromStream(fileExtension, stream)) {
             ret = _ReadConvertedImage(tf.Path);
+            // An XPS extension reads the temporary file itself, which the image then owns.
+            if (ret.mReadPath == tf.Path) {
+              ret.mReadPath = tf.Detach();
+              ret.mOwnPath = true;
+            }
           }
 
           break;
@@ -2616,6 +2621,7 @@ namespace WebAlvetor.ABCpdf14 {
       ret.shrinkToFit = this.shrinkToFit;
       ret.openPortfolios = this.openPortfolios;
       ret.dotsPerInch = this.dotsPerInch;
+      ret.richConversion = this.richConversion;
 
       return ret;
     }
