@@ -109,12 +109,11 @@ namespace WebAlvetor.ABCpdf13 {
             }
 
             /// <summary>
-            /// Only reached when WriteMethod was assigned, because the WritePageSeparator setter
-            /// creates this object only for a non-null delegate. A page number above int.MaxValue
-            /// wraps to a negative int in the cast.
+            /// Does nothing when WriteMethod has been cleared to null after this object was
+            /// created. A page number above int.MaxValue wraps to a negative int in the cast.
             /// </summary>
             void NSaveOptions.IExportArgs.WritePageSeparator(uint a) {
-                WriteMethod!((int)a, this);
+                WriteMethod?.Invoke((int)a, this);
             }
 
             /// <summary>
@@ -401,7 +400,8 @@ namespace WebAlvetor.ABCpdf13 {
             set {
                 // Assigning null never creates an ExportArgs; when one already exists, null clears
                 // its delegate but leaves the object attached.
-                if (mOptions.ExportArgs is not ExportArgs args && value != null) {
+                var args = mOptions.ExportArgs as ExportArgs;
+                if (args == null && value != null) {
                     mOptions.ExportArgs = args = new();
                 }
                 // This is null only when ExportArgs holds a foreign implementation and value is

@@ -323,8 +323,9 @@ namespace WebAlvetor.ABCpdf14
 
 			void NSaveOptions.IExportArgs.WritePageSeparator(uint pageNum)
 			{
-				// The native page number is unsigned and is cast to int for the public delegate.
-				this.WriteMethod((int)pageNum, this);
+				// The native page number is unsigned and is cast to int for the public delegate. A
+				// delegate cleared to null after this object was created is not called.
+				this.WriteMethod?.Invoke((int)pageNum, this);
 			}
 
 			/// <summary>
