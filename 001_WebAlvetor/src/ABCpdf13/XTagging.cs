@@ -233,8 +233,11 @@ internal sealed class XTagging {
 	private int WriteEndTag(Tag a) =>
 		_page.AddLayer("EMC");
 
-	private int NextTagID() =>
-		_doc.GetInfoInt(0, "@META-TagMaxID");
+	private int NextTagID() {
+		int id = _doc.GetInfoInt(0, "@META-TagMaxID");
+		_doc.SetInfo(0, "@META-TagMaxID", id + 1);
+		return id;
+	}
 
 	[DebuggerDisplay("{ID} {Type}")]
 	public sealed class Tag {
