@@ -115,6 +115,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		#region Caching
 		override public void ClearCache() {
 			base.ClearCache();
+			mElements = null;
 		}
 		#endregion
 	}
