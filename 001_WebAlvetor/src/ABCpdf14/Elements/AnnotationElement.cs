@@ -530,7 +530,7 @@ public class AnnotationElement : Element
 							break;
 
 							case 'S':
-							if (entry == "Saturation")
+							if (entry == "SoftLight")
 							break;
 							validation.ReportIncorrectEntryValue(entry);
 							break;
@@ -553,7 +553,7 @@ public class AnnotationElement : Element
 							break;
 
 							case 'i':
-							if (entry == "HardMix")
+							if (entry == "Luminosity")
 							break;
 							validation.ReportIncorrectEntryValue(entry);
 							break;
@@ -571,7 +571,7 @@ public class AnnotationElement : Element
 							break;
 
 							case 'u':
-							if (entry == "Subtract")
+							if (entry == "Saturation")
 							break;
 							validation.ReportIncorrectEntryValue(entry);
 							break;
