@@ -67,14 +67,14 @@ namespace WebAlvetor.ABCpdf14.Elements
                 this.ValidationContext = validation;
                 validation.Start("Type");
                 string s = this.EntryType;
-                // The expected Type here is Sort, not Split; only a present, different value is
+                // The expected Type here is CollectionSplit; only a present, different value is
                 // reported.
-                if ((s != "Sort") && (s != null))
+                if ((s != "CollectionSplit") && (s != null))
                     validation.ReportIncorrectEntryValue(s);
                 validation.Start(@"D");
                 string s1 = this.EntryDirection;
-                // D must be one of L2R, R2L or T2B when present; a missing D is allowed.
-                if ((s1 != "L2R") && (s1 != "R2L") && (s1 != "T2B") && (s1 != null))
+                // D must be one of H, V or N when present; a missing D is allowed.
+                if ((s1 != "H") && (s1 != "V") && (s1 != "N") && (s1 != null))
                     validation.ReportIncorrectEntryValue(s1);
                 validation.Start(@"P");
                 // Read only so that a value of the wrong type can be reported against P.
