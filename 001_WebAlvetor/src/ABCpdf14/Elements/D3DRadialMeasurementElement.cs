@@ -242,7 +242,8 @@ namespace WebAlvetor.ABCpdf14.Elements
                 validation.Start(am.bkj(1512998302)); // D3DRadialMeasurementElement.Entry.A3
                 {
                     IList<double> entryValue = EntryA3;
-                    // A3 and A4 are optional, so a null value is skipped without a report.
+                    // A3 and A4 are required, so a null value is reported as missing.
+                    if (entryValue == null) validation.ReportMissingRequiredEntry();
                     if (entryValue != null)
                     {
                         int c = entryValue.Count;
@@ -260,6 +261,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                 validation.Start(am.bkj(1512998295)); // D3DRadialMeasurementElement.Entry.A4
                 {
                     IList<double> entryValue = EntryA4;
+                    if (entryValue == null) validation.ReportMissingRequiredEntry();
                     if (entryValue != null)
                     {
                         int c = entryValue.Count;
