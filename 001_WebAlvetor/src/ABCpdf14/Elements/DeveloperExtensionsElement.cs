@@ -168,9 +168,9 @@ namespace WebAlvetor.ABCpdf14.Elements
                 string entryType = EntryType;
 			    switch(entryType)
                 {
-				    // Only the name "Extension" passes; any other value is reported, while an
+				    // Only the name "DeveloperExtensions" passes; any other value is reported, while an
 				    // absent type is not.
-				    case "Extension" : break;
+				    case "DeveloperExtensions" : break;
 				    default : 
 				    if(entryType != null) 
 				    {
