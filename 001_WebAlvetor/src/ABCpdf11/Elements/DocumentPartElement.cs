@@ -122,9 +122,6 @@ namespace WebAlvetor.ABCpdf11.Elements {
 			base.GetRequiredEntries(entries);
 			entries.AddRange(new string[]{
 				am.bkj(1512976456),
-				am.bkj(1513012963),
-				am.bkj(1513012988),
-				am.bkj(1513012936),
 			});
 		}
 

@@ -104,13 +104,12 @@ namespace WebAlvetor.ABCpdf13.Elements
 		}
 
 		/// <summary>
-		/// These four entries are treated as required. Validation itself only reports Parent as
-		/// missing; Start, End and DParts are not checked for presence there.
+		/// This entry is treated as required, as Validation reports Parent when it is missing.
 		/// </summary>
 		internal override void GetRequiredEntries(List<String> entries)
 		{
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new String[] { am.bkj(1512976456), am.bkj(1513012963), am.bkj(1513012988), am.bkj(1513012936) });
+			entries.AddRange(new String[] { am.bkj(1512976456) });
 		}
 
 		public override PDFVersion GetEntryVersion(String entry)

@@ -67,11 +67,11 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		public override object Clone() { return Clone<DocumentPartElement>(this,Indirect); }
 
 		/// <summary>
-		/// These four entries are added to the base list of entries the element must contain.
+		/// This entry is added to the base list of entries the element must contain.
 		/// </summary>
 		internal override void GetRequiredEntries(List<string> entries) {
 			base.GetRequiredEntries(entries);
-			entries.AddRange(new string[]{am.bkj(1512976456),am.bkj(1513012963),am.bkj(1513012988),am.bkj(1513012936)});
+			entries.AddRange(new string[]{am.bkj(1512976456)});
 		}
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion res=base.GetEntryVersion(entry);
