@@ -77,9 +77,9 @@ public class DocumentPartRootElement : Element
 	public override PDFVersion GetEntryVersion(string entry)
 	{
 		var result = base.GetEntryVersion(entry);
-		// Only a base answer of PDF14 is treated as "no opinion". Any other base answer wins, so
+		// Only a base answer of zero is treated as "no opinion". Any other base answer wins, so
 		// these entries never lower a version the base already requires.
-		if (result != PDFVersion.PDF14)
+		if (result != 0)
 			return result;
 		if (entry == StringTable.Get(1512978064))
 			result = PDFVersion.PDF20;
