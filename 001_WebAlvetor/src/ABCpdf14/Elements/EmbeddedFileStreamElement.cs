@@ -93,7 +93,6 @@ namespace WebAlvetor.ABCpdf14.Elements
 			base.GetRequiredEntries(entries);
 			entries.AddRange(new string[] 
 			{ 
-				am.bkj(1513010756), // "EncryptionRevision"
 			});
 		}
 
