@@ -134,7 +134,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                 }
                 return mEntryT;
             }
-            set { if (value != null && value.Atom is Atoms.StringAtom) mEntryT = SetElement<Element>(am.bkj(1512991442), false, ElementFactories.AutodetectFactory, value); else if (value != null) mEntryT = SetArrayElement<Element>(am.bkj(1512991442), true, false, false, ElementFactories.AutodetectFactory, value as ArrayElement<Element>); else if (value is AnnotationElement) mEntryT = SetElement<AnnotationElement>(am.bkj(1512991442), true, ElementFactories.AutodetectFactory, value as AnnotationElement); else if (value != null) mEntryT = SetElement<Element>(am.bkj(1512991442), true, ElementFactories.AutodetectFactory, value); else mEntryT = SetElement<Element>(am.bkj(1512991442), false, null, null); }
+            set { if (value != null && value.Atom is Atoms.StringAtom) mEntryT = SetElement<Element>(am.bkj(1512991442), false, ElementFactories.AutodetectFactory, value); else if (value is ArrayElement<Element>) mEntryT = SetArrayElement<Element>(am.bkj(1512991442), true, false, false, ElementFactories.AutodetectFactory, value as ArrayElement<Element>); else if (value is AnnotationElement) mEntryT = SetElement<AnnotationElement>(am.bkj(1512991442), true, ElementFactories.AutodetectFactory, value as AnnotationElement); else if (value != null) mEntryT = SetElement<Element>(am.bkj(1512991442), true, ElementFactories.AutodetectFactory, value); else mEntryT = SetElement<Element>(am.bkj(1512991442), false, null, null); }
         }
         /// <summary>
         /// H entry.
