@@ -84,9 +84,10 @@ namespace WebAlvetor.ABCpdf14.Elements {
 			set {
 				if (mElements == null) { var temp = Elements; }
 				if (mElements == null) return;
+				List<double> copy = value != null ? new List<double>(value) : null;
 				mElements.Clear();
-				if (value != null) {
-					foreach (double d in value) mElements.Add(d);
+				if (copy != null) {
+					foreach (double d in copy) mElements.Add(d);
 				}
 			}
 		}

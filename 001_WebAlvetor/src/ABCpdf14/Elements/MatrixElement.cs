@@ -78,6 +78,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override bool Assign(Atom atom, IndirectObject host)
 		{
 			// Unlike the dictionary wrappers, this class accepts only array atoms.
+			mElements = null;
 			return base.Assign(atom, host) && Atom is ArrayAtom;
 		}
 
@@ -141,8 +142,9 @@ namespace WebAlvetor.ABCpdf14.Elements
                 if (mElements == null) return;
                 // Assignment replaces the whole contents; assigning null leaves an empty array,
                 // which validation then reports.
+                List<double> copy = value != null ? new List<double>(value) : null;
                 mElements.Clear();
-                if (value != null) foreach (double c in value) mElements.Add(c);
+                if (copy != null) foreach (double c in copy) mElements.Add(c);
             }
         }
 
