@@ -69,9 +69,12 @@ namespace WebAlvetor.ABCpdf14.Elements
                                         v = PDFVersion.PDF10;
                                         break;
                         }
-                        // The flags are combined with OR onto v even when v is Unknown, so an
-                        // unlisted entry also comes back carrying these flags rather than plain
-                        // Unknown.
+                        // The flags are combined with OR onto v only when v is known, so an
+                        // unlisted entry comes back as plain Unknown.
+                        if (v == PDFVersion.Unknown)
+                        {
+                                return v;
+                        }
                         return v | PDFVersion.PDF17Obsolescent | PDFVersion.PDF20Deprecated;
                 }
                 public override void Validate(Validation validation)
