@@ -181,6 +181,13 @@ namespace WebAlvetor.ABCpdf14.Elements {
             return version;
         }
 
+        private static readonly HashSet<string> sStandardRequirementTypes = new HashSet<string> {
+            "OCInteract", "OCAutoStates", "AcroFormInteract", "Navigation", "Markup", "3DMarkup",
+            "Multimedia", "U3D", "PRC", "Action", "EnableJavaScripts", "Attachment", "AttachmentEditing",
+            "Collection", "CollectionEditing", "DigSigValidation", "DigSig", "DigSigMDP", "RichMedia",
+            "Geospatial2D", "Geospatial3D", "DPartInteract", "SeparationSimulation", "Transitions", "Encryption",
+        };
+
         /// <summary>
         /// Validate against the PDF 1.7 specification.
         /// </summary>
@@ -197,9 +204,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
                 validation.Start("S");
                 var S = this.EntryS;
                 if (S == null) validation.ReportMissingRequiredEntry();
-                // Only the name NOCHG passes. Any other requirement type is reported as an
-                // incorrect value.
-                if (S != "NOCHG" && S != null) validation.ReportIncorrectEntryValue(S);
+                // Only the standard requirement types pass. Any other requirement type is reported
+                // as an incorrect value.
+                if (S != null && !sStandardRequirementTypes.Contains(S)) validation.ReportIncorrectEntryValue(S);
 
                 validation.Start("RH");
                 {
