@@ -100,8 +100,8 @@ namespace WebAlvetor.ABCpdf14.Elements
         if (entryType != null && entryType != "RichMediaAnimation") validation.ReportIncorrectEntryValue(entryType);
         validation.Start("Subtype");
         var entrySubtype = EntrySubtype;
-        // Subtype is optional but, when present, must be Linear, Palindrome or Open.
-        if (entrySubtype != null && entrySubtype != "Linear" && entrySubtype != "Palindrome" && entrySubtype != "Open") validation.ReportIncorrectEntryValue(entrySubtype);
+        // Subtype is optional but, when present, must be None, Linear or Oscillating.
+        if (entrySubtype != null && entrySubtype != "None" && entrySubtype != "Linear" && entrySubtype != "Oscillating") validation.ReportIncorrectEntryValue(entrySubtype);
         validation.Start("PlayCount");
         // PlayCount is only read, so a malformed value surfaces as an exception; no count range is
         // checked.
@@ -141,7 +141,7 @@ namespace WebAlvetor.ABCpdf14.Elements
     }
 
     /// <summary>
-    /// The EntrySubtype entry specifies the animation style and must be one of <c>Linear</c>, <c>Palindrome</c> or <c>Open</c>.
+    /// The EntrySubtype entry specifies the animation style and must be one of <c>None</c>, <c>Linear</c> or <c>Oscillating</c>.
     /// </summary>
     public string EntrySubtype 
     {
