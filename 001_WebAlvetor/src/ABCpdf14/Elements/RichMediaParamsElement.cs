@@ -67,10 +67,9 @@ namespace WebAlvetor.ABCpdf14.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			// BindingMaterialName and Settings are the entries listed as required here.
+			// Type is the entry listed as required here.
 			entries.AddRange(new string[] {
-				AuxCode.Local.LiteralEntryBindingMaterialNameF7059E75AA4CFD2B10E6560FD3477A68,
-				AuxCode.Local.LiteralEntrySettings545E82AF3A9F29B786CC1E18FFB53C1D
+				AuxCode.Local.LiteralEntryTypeA58C3D6225DA44DC9566C06EA42A1EF9
 			});
 		}
 	
