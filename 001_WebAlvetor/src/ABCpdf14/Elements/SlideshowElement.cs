@@ -102,7 +102,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					// only the missing-entry report.
 					if(type==null)
 						validation.ReportMissingRequiredEntry();
-					if(type!=null && type!="Bookmark")
+					if(type!=null && type!="SlideShow")
 						validation.ReportIncorrectEntryValue(type);
 				}
 				validation.Start("Subtype");
@@ -110,7 +110,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 					string subtype=EntrySubtype;
 					if(subtype==null)
 						validation.ReportMissingRequiredEntry();
-					if(subtype!=null && subtype!="Slideshow")
+					if(subtype!=null && subtype!="Embedded")
 						validation.ReportIncorrectEntryValue(subtype);
 				}
 				validation.Start("Resources");
@@ -142,7 +142,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			}
 		}
 		/// <summary>
-		///  (Required) The name Type, which shall identify this dictionary as the Slideshow.
+		///  (Required) The name Type, which shall be SlideShow for a slideshow dictionary.
 		///</summary>
 		public string EntryType
 		{
@@ -150,7 +150,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			set{SetName("Type",value);}
 		}
 		/// <summary>
-		///  (Required) The subtype name, which shall identify this dictionary as the Slideshow.
+		///  (Required) The subtype name, which shall be Embedded for a slideshow dictionary.
 		///</summary>
 		public string EntrySubtype
 		{
