@@ -101,8 +101,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 				validation.Start("Type");
 				{
 					string type=EntryType;
-					// Type is optional; only a value present and other than XObject is reported.
-					if(type!=null && type!="XObject")
+					// Type is optional; only a value present and other than SoftwareIdentifier is reported.
+					if(type!=null && type!="SoftwareIdentifier")
 						validation.ReportIncorrectEntryValue(type);
 				}
 				validation.Start("U");
