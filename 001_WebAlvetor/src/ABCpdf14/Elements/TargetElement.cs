@@ -173,8 +173,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		/// <param name="entries">An accumulator for the entry names. These will be validated when the dictionary atom is parsed.</param>
 		internal override void GetRequiredEntries(List<string> entries) {
 			base.GetRequiredEntries(entries);
-			// N, P and A are listed as required alongside R, whatever the value of R.
-			entries.AddRange(new string[] { am.bkj(1512987189), am.bkj(1512993842), am.bkj(1512964928), am.bkj(1512987307) });
+			// Only R is listed as required; N, P and A depend on the value of R.
+			entries.AddRange(new string[] { am.bkj(1512987189) });
 		}
 		/// <summary>
 		/// Returns the lowest PDF version that supports the given entry name.
