@@ -194,6 +194,11 @@ namespace WebAlvetor.ABCpdf14.Elements
         validation.Start("Encoding" /*_loc*/ /*1512964595*/);
         {
           var value = EntryEncoding;
+          if (value is null)
+          {
+            validation.ReportMissingRequiredEntry();
+          }
+
           // For this font type any encoding name is accepted; the value is read but not compared
           // against a list.
           if ((value is not null) && (value.Atom is NameAtom))
