@@ -141,10 +141,10 @@ namespace WebAlvetor.ABCpdf14.Elements
 				string key;
 				switch (key = EntryType)
 				{
-					case "HALFTONE":
+					case "Halftone":
 						break;
 					default:
-						// An absent Type is allowed; only a present value other than HALFTONE is
+						// An absent Type is allowed; only a present value other than Halftone is
 						// reported.
 						if (key != null)
 							validation.ReportIncorrectEntryValue(key);
@@ -172,6 +172,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 					validation.ReportMissingRequiredEntry();
 				validation.Start("SpotFunction");
 				Element spotfunction = EntrySpotFunction;
+				if (spotfunction == null)
+					validation.ReportMissingRequiredEntry();
 				// Only a name is checked against the list of spot function names; a function
 				// object is validated by its own Validate below.
 				if ((spotfunction != null) && (spotfunction.Atom is NameAtom))
