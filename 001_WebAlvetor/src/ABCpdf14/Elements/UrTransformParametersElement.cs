@@ -215,8 +215,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
                         mEntryEF.ValidationContext = ValidationContext;
                         for (i = 0; i < iCount; i++) {
                             String EFnn = EF[i];
-                            // Only Create is allowed for embedded file rights.
-                            if (EFnn != "Create" && EFnn != null) validation.ReportIncorrectEntryValue(EFnn);
+                            // Allowed embedded file rights are Create, Delete, Modify and Import.
+                            if (EFnn != "Create" && EFnn != "Delete" && EFnn != "Modify" && EFnn != "Import" && EFnn != null) validation.ReportIncorrectEntryValue(EFnn);
                         }
                     } finally {
                         mEntryEF.ValidationContext = null;
