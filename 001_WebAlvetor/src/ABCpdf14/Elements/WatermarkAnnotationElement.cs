@@ -134,7 +134,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                 // than the one accepted here is reported as incorrect.
                 switch (this.EntrySubtype)
                 {
-                    case "Widget":
+                    case "Watermark":
                         break;
                     case null:
                         validation.ReportMissingRequiredEntry();
