@@ -89,19 +89,22 @@ namespace WebAlvetor.ABCpdf14.Elements {
 
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion version = base.GetEntryVersion(entry);
-			if(version!=PDFVersion.PDF10) { return version; }
+			if(version!=PDFVersion.PDF10 && version!=PDFVersion.None) { return version; }
 			StreamElement se=StreamElement;
 			if(se!=null) {
 				// Entries of the underlying stream dictionary are also entries of the XObject, so
 				// their versions are considered before this class's own table.
-				version=se.GetEntryVersion(entry);
-				if(version!=PDFVersion.PDF10) { return version; }
+				PDFVersion streamVersion=se.GetEntryVersion(entry);
+				if(streamVersion!=PDFVersion.PDF10 && streamVersion!=PDFVersion.None) { return streamVersion; }
+				if(version==PDFVersion.None) { version=streamVersion; }
 			}
 			switch(entry) {
 				case "Type": { return PDFVersion.PDF10; }
 				case "AF": { return PDFVersion.PDF20; }
 			}
-			return PDFVersion.PDF10;
+			// An entry that neither the base, the stream nor this table knows stays None, so
+			// derived classes reach their own tables.
+			return version;
 		}
 
 		/// <summary>
