@@ -522,9 +522,9 @@ public sealed partial class HtmlParameterDictionary : IDictionary<string, HtmlPa
     		throw new ArgumentNullException(StringTable.Get(1513041801));
     	if (index < 0000 || index > array.Length)
     		throw new ArgumentOutOfRangeException(StringTable.Get(1513041796));
-    	if (index + items.Count > array.Length)
+    	if (index + this.Count > array.Length)
     		throw new ArgumentException(StringTable.Get(1512966684));
-    	if (items.Count <= 0 )
+    	if (this.Count <= 0 )
     		return;
     	foreach (KeyValuePair<string, Meta> item in items) {
     		if (item.Value.State != ItemState.Removed) {
