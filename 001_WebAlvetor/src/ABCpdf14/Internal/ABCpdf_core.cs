@@ -57,8 +57,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 
         // For each signer in the CMS signature, apply a timestamp 
         int signerIndex = 0;
-        // One token is fetched for the first signer and reused for every signer. All signers
-        // therefore carry a stamp over the first signer's signature hash.
+        // One token is fetched for each signer, over that signer's own signature hash.
         foreach (SignerInformation signer in signerInfoStore.GetSigners())
         {
           if (timestampDer == null)
@@ -84,6 +83,7 @@ namespace WebAlvetor.ABCpdf14.Internal
           signersArray[signerIndex] = SignerInformation.ReplaceUnsignedAttributes(signer, new Org.BouncyCastle.Asn1.Cms.AttributeTable(vector));
 
           signerIndex++;
+          timestampDer = null;
         }
       }
       finally
@@ -430,11 +430,11 @@ namespace WebAlvetor.ABCpdf14.Internal
       result.AppendLine("/CMapName /Adobe-Identity-UCS def");
       result.AppendLine("/CMapType 2 def");
       result.AppendLine("1 begincodespacerange");
-      // The codespace runs from the lowest to the highest used code and is always four hex digits,
-      // even for simple fonts.
-      WriteUTF16hex(result, (int)used[0], false);
+      // The codespace runs from the lowest to the highest used code as four hex digits, or over
+      // all single-byte codes for simple fonts.
+      WriteUTF16hex(result, isSimpleFont ? 0 : (int)used[0], isSimpleFont);
       result.Append(' ');
-      WriteUTF16hex(result, (int)used[used.Count - 1], false);
+      WriteUTF16hex(result, isSimpleFont ? 255 : (int)used[used.Count - 1], isSimpleFont);
       result.AppendLine();
       result.AppendLine("endcodespacerange");
       for (i = 0; i < spans.Count; i += ii)
@@ -763,6 +763,9 @@ namespace WebAlvetor.ABCpdf14.Internal
 
           if (op.Command == OpCommand.hintmask || op.Command == OpCommand.cntrmask)
           {
+            // Values left before hintmask are implicit vertical stems.
+            if (op.Command == OpCommand.hintmask)
+              vstem += stack.Count / 2;
             // Each mask holds one bit per hint, rounded up to whole bytes. For example 9 hints
             // take (9 + 7) / 8 = 2 bytes.
             int v = (hstem + vstem + 7) / 8;
