@@ -560,9 +560,9 @@ namespace WebAlvetor.ABCpdf14.Internal
 				// Resolve the annot to its dict
 				Objects.Annotation annot = doc.ObjectSoup[annotID] as Objects.Annotation;
 				if (annot == null) continue;
-				RemapAnnotationRect(annot, KeyNames.Dest, trans);
+				RemapAnnotationRect(annot, "Rect", trans);
 				Atom bs = Atom.GetItem(annot.Atom, KeyNames.BS), border = Atom.GetItem(annot.Atom, KeyNames.Border);
-				if (bs == null && border == null) Atom.SetItem(annot.Atom, KeyNames.Border, Atom.FromString("<< /S /ResetForm >>"));
+				if (bs == null && border == null) Atom.SetItem(annot.Atom, KeyNames.Border, Atom.FromString("[0 0 1]"));
 				RemapAnnotationBorder(annot, KeyNames.Border, trans);
 				if (bs != null && !(annot.Resolve(Atom.GetItem(bs, KeyNames.W)) is NumAtom))
 					Atom.SetItem(bs, KeyNames.W, Atom.FromString("25"));
