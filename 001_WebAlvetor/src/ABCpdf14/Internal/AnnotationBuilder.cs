@@ -120,6 +120,9 @@ namespace WebAlvetor.ABCpdf14.Internal
             var includeRect = ConversionUtils.RectToDoubles(rect);
             if(includeRect == null || includeRect.Length < 4)
                 return;
+            includeRect = new[] {
+                Math.Min(includeRect[0], includeRect[2]), Math.Min(includeRect[1], includeRect[3]),
+                Math.Max(includeRect[0], includeRect[2]), Math.Max(includeRect[1], includeRect[3]) };
 
             // Each edge only ever moves outward, so the annotation grows to include the rect and
             // never shrinks; each string form is cleared before its numeric value is set.
