@@ -123,7 +123,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             {
                 // Scans a run of uncached slots and searches it natively in one call; cached runs
                 // are then compared wrapper by wrapper with ValueEquals.
-                for(listEnd = index; listEnd < cache.Count && cache[listEnd] == null;)
+                for(listEnd = index; listEnd < end && listEnd < cache.Count && cache[listEnd] == null;)
                     ++listEnd;
                 // Past the end of the cache, every remaining slot up to end is uncached and is
                 // searched natively.
@@ -137,7 +137,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                 }
                 GC.KeepAlive(Arr);
 
-                for(index = listEnd; ; ++index)
+                for(index = listEnd; index < end; ++index)
                 {
                     var item = index < cache.Count ? cache[index] : null;
                     if(item == null)
@@ -162,7 +162,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             int end = count > index ? -1 : index - count;
             for(index = Math.Min(index, arrayCount - 1); index > end;)
             {
-                for(listStart = Math.Min(cache.Count - 1, index); listStart > end && cache[listStart] == null;)
+                for(listStart = Math.Max(end, Math.Min(cache.Count - 1, index)); listStart > end && cache[listStart] == null;)
                     --listStart;
                 if(index > listStart)
                 {
