@@ -27,7 +27,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			if (a.mAtom.get_PropInt32( AtomMethod.Detached, 0 ) != 0) {
 				// Dropping the wrapper here means the caller deletes the native atom after storing
 				// it.
-				if (!iuh.IsContentStream ? a is OpAtom : a is NullAtom && a.mAtom.Type==AtomType.Op) a = null;
+				if (!iuh.IsContentStream ? a is OpAtom : a is NullAtom && a.mAtom.Type==AtomType.Op) return new WTuple<Atom, NAtom>( null, a.mAtom );
 				return new WTuple<Atom, NAtom>( a, a.mAtom );
 			}
 			NAtom res = a.mAtom.get_PropAtom( AtomMethod.Copy, 0 );
