@@ -739,7 +739,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                                         // The parent-tree array is grown to cover both this
                                         // object's new mcids and the remapped ones, with null for
                                         // gaps; a higher index already present is left alone.
-                                        int maxMcid = mcids[mcids.Count - 1];
+                                        int maxMcid = mcids.Count > 0 ? mcids[mcids.Count - 1] : -1;
                                         if (highestRemapped > maxMcid)
                                             maxMcid = highestRemapped;
 
@@ -1255,7 +1255,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             // past it; e.g. NextKey 5 gives key 5 and NextKey 6.
             if (GetStructParents(page, xobject) == null && assign)
             {
-                int value = (int)(cat.EntryStructTreeRoot.EntryParentTreeNextKey);
+                int value = cat.EntryStructTreeRoot.EntryParentTreeNextKey.GetValueOrDefault();
                 int num4 = value;
                 cat.EntryStructTreeRoot.EntryParentTreeNextKey = new int?(num4 + 1);
                 SetStructParents(page, xobject, new int?(num4));
