@@ -166,6 +166,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			if (_text == null && _weakText != null)
 			{
 				_text = _weakText.Target as string;
+				if (_text != null && _text.Length < _length) { _text = null; }
 				_weakText = null;
 			}
 			// The weakly held text is still alive, so the compressed bytes are dropped and no
@@ -611,6 +612,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 					if (left > 0) // don't discord the left over byte! (a byte has been split from unicode text)
 					{
 						copied = (int)left;
+						if (_bytes == null) { _bytes = new byte[2]; }
 						SafeUtils.Marshal_Copy(ptr, _bytes, _byteCount, copied);
 						_pendingBytes += copied;
 						_byteCount += copied;

@@ -157,6 +157,8 @@ namespace WebAlvetor.MineVio12.Internal
 			// If the weakly held text is still alive it is reused, and no decompression is done.
 			if (Raw == null && Extra != null) {
 				Raw = Extra.Target as string;
+				if (Raw != null && Raw.Length < Capacity)
+					Raw = null;
 				Extra = null;
 			}
 			// Returns false here even though the text is uncompressed again, because no decoding
@@ -554,6 +556,8 @@ namespace WebAlvetor.MineVio12.Internal
 					if (cbIn > 0) {
 						// there's at least one byte, let's stack it for the next go
 						int ccoml = (int)cbIn;
+						if (ByteBuf == null)
+							ByteBuf = new byte [2];
 						SafeUtils.Marshal_Copy (pIn, ByteBuf, ByteCountInByteBufLessOne, ccoml);
 						ByteCountInByteBuf += ccoml;
 						ByteCountInByteBufLessOne += ccoml;
