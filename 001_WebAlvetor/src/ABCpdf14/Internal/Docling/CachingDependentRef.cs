@@ -453,8 +453,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Docling {
         }
 
         /// <summary>
-        /// Takes ownership of the new reference: it is disposed on every path that does not hand it
-        /// to a wrapper.
+        /// Takes ownership of the new reference: it is disposed on every path.
         /// </summary>
         protected static T ConvertToRef<T>(DocumentCache cache, ref NewReference reference, BorrowedReference classRef)
             where T : CachingDependentRef {
@@ -471,12 +470,11 @@ namespace WebAlvetor.ABCpdf14.Internal.Docling {
             }
             T result;
             try {
-                // If the constructor throws, the reference is released before the exception is
-                // rethrown so it is not leaked.
+                // The wrapper only borrows the object, which the object it was read from keeps
+                // alive, so this reference is released whether or not the constructor throws.
                 result = (T)Activator.CreateInstance(typeof(T), cache, reference);
-            } catch {
+            } finally {
                 reference.Dispose();
-                throw;
             }
             return result;
         }
