@@ -211,8 +211,8 @@ internal abstract class DependentRefDictBase<KeyT, ValueT> : CachingDependentRef
     /// <inheritdoc />
     public bool Contains(KeyValuePair<KeyT, ValueT> item)
     {
-        // A cached key counts as a match without comparing the value.
-        if (_dict != null && _dict.ContainsKey(item.Key))
+        // A cached key counts as a match only when its cached value is the given value.
+        if (_dict != null && _dict.TryGetValue(item.Key, out ValueT? cached) && (Object)cached != (Object)_placeHolder && (Object)cached == (Object)item.Value)
         {
             return true;
         }
@@ -240,9 +240,11 @@ internal abstract class DependentRefDictBase<KeyT, ValueT> : CachingDependentRef
         if ((Object)_placeHolder != null)
         {
             _dict ??= new Dictionary<KeyT, ValueT>();
-            // Add throws if the key is already cached; the early return above means it is not
-            // cached at this point.
-            _dict.Add(item.Key, _placeHolder);
+            // The key may already be cached, so the placeholder is added only when it is not.
+            if (!_dict.ContainsKey(item.Key))
+            {
+                _dict.Add(item.Key, _placeHolder);
+            }
         }
 
         return true;
