@@ -18,12 +18,13 @@ namespace WebAlvetor.ABCpdf14.Internal.Docling {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)] ImageRef _imageRef;
 
     public override void Dispose() {
-      // The grouped lists are released only when reference flags are set. _imageRef is not
-      // released here. The base release runs last, so children go before their parent reference.
+      // The grouped lists and _imageRef are released only when reference flags are set.
+      // The base release runs last, so children go before their parent reference.
       if (_r.HasRefFlags != 0) {
         _captionsGrouped?.Dispose();
         _footnotesGrouped?.Dispose();
         _referencesGrouped?.Dispose();
+        _imageRef?.Dispose();
       }
       base.Dispose();
     }
