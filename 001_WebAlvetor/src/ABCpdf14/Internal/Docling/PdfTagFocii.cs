@@ -252,6 +252,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Docling
 			{
 				attr = new StandardStructureAttributesElement();
 			}
+			bool found = false;
 			if (ele.EntryA is null)
 			{
 				ele.EntryA = new ArrayElement<Element>(ele, CreationOptions.Default);
@@ -261,15 +262,16 @@ namespace WebAlvetor.ABCpdf14.Internal.Docling
 				foreach (Element attrA in ele.EntryA)
 				{
 					// The wrapper is re-pointed at each array entry in turn. If the loop ends with
-					// no match, attr still refers to the last entry, and the DictAtom check below
+					// no match, attr still refers to the last entry, and the found flag below
 					// decides whether a new dictionary is added.
 					if (attr.Assign(attrA.Atom, attrA.Host) && (attr.EntryO == attrOwner))
 					{
+						found = true;
 						break;
 					}
 				}
 			}
-			if (!(attr.Atom is DictAtom))
+			if (!found)
 			{
 				if (!attr.Assign(new DictAtom(), ele.Host))
 				{
@@ -444,7 +446,14 @@ namespace WebAlvetor.ABCpdf14.Internal.Docling
 				{
 					resumeStack.Add(default);
 				}
-				resumeStack.Add(point);
+				if (resumeStack.Count > depth)
+				{
+					resumeStack[depth] = point;
+				}
+				else
+				{
+					resumeStack.Add(point);
+				}
 			}
 
 			/// <summary>
