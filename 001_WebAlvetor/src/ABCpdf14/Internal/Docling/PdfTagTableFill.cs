@@ -280,11 +280,10 @@ namespace WebAlvetor.ABCpdf14.Internal.Docling
                 // so they get empty TR elements only.
                 for (long i = Math.Min(nextRow, endRow) - row; --i > 0;)
                     _ = tr = new StructEleConstruct(_tableEle, default, ABCpdf.Language.LOC.MapString(0x5A2EA92C));
+                row = Math.Min(nextRow, endRow);
                 ResetTr();
                 nextRow = rowCount;
-                // row = nextRow after reset sets the row to rowCount; the check below clamps it
-                // back to endRow.
-                row = nextRow;
+                // The row moves to the next end of a span, or to endRow, whichever comes first.
             }
             if (row > endRow)
             {
