@@ -105,6 +105,7 @@ internal struct PdfTagging : IDisposable
 	/// </summary>
 	public PdfTagData? ToData()
 	{
+		_pageNums = default;
 		if (_cache == null)
 		{
 			_cache = new DocumentCache();
@@ -175,7 +176,7 @@ internal struct PdfTagging : IDisposable
 		for (int i = 0; i < count; i++)
 		{
 			PictureItem pictureItem = pictures[i];
-			pictureItems[i].Children = ToRefItems(pictureItem.Children);
+			pictureItems[i].Children = ToRefItems(pictureItem?.Children);
 		}
 		DependentRefList<TableItem> tables = _document.Tables;
 		count = ((tables != null) ? tables.Count : 0);
@@ -183,9 +184,8 @@ internal struct PdfTagging : IDisposable
 		for (int i = 0; i < count; i++)
 		{
 			TableItem tableItem = tables[i];
-			// Children are read before Data, so a null table entry fails here even though Data is
-			// read with a null check.
-			PdfTagData.RefItemT[] children = ToRefItems(tableItem.Children);
+			// A null table entry gives no children and no data, so it is emitted empty.
+			PdfTagData.RefItemT[] children = ToRefItems(tableItem?.Children);
 			TableData tableData = tableItem?.Data;
 			long numRows = ((tableData != null) ? tableData.NumRows : 0);
 			// Columns are read only when there are rows, so a table with no rows gets 0 columns
@@ -268,7 +268,7 @@ internal struct PdfTagging : IDisposable
 			}
 			if (needsSort)
 			{
-				Array.Sort(array);
+				Array.Sort(array, 0, validCount);
 			}
 			// Only the first validCount entries of TableCells are filled.
 			tableItems[i] = new PdfTagData.TableItemT
