@@ -34,7 +34,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 			PathValueId pathValueId = new PathValueId();
 			if (currentPath != null)
 			{
-				currentPath.CopyValue(this);
+				currentPath.CopyValue(pathValueId);
 			}
 			return pathValueId;
 		}
