@@ -105,6 +105,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 				ref var outerLoopC = ref i;
 				ref var innerLoopC = ref i0;
 				ref var innerLoopV = ref m.M00;
+				ref var rowFirstV = ref m.M00;
 				double innerLoopLim = Math.Max(Math.Abs(m.M00), Math.Abs(m.M01));
 				double matrixV = matrix.M00;
 				for (sc = 0; sc < 4; sc++) {
@@ -118,6 +119,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 							innerLoopC = ref j0;
 							innerLoopLim = Math.Max(Math.Abs(m.M10), Math.Abs(m.M11));
 							innerLoopV = ref m.M10;
+							rowFirstV = ref m.M10;
 							matrixV = matrix.M10;
 							break;
 						case 3:
@@ -126,15 +128,15 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 							break;
 					}
 					MakeFinite(ref matrixV);
+					// Applies the scale already chosen for this row to the second entry, so
+					// both entries of a row share one factor.
+					if (innerLoopC != 1)
+						innerLoopV *= innerLoopC;
 					// The remainder is taken from the caller's original value. Scaling applies
 					// only when that value has a fractional part above 2^-23 that quantizing at
 					// 1/100000 would lose.
 					m0 = Math.Abs(QuantizeRemainder(matrixV));
 					if (m0 > 0.00000011920928955078125) {
-						// Applies the scale already chosen for this row to the second entry, so
-						// both entries of a row share one factor.
-						if (innerLoopC != 1)
-							innerLoopV *= innerLoopC;
 						m0 = Math.Abs(QuantizeRemainder(innerLoopV));
 						// Scales up by 32 until the lost remainder is under one twentieth of the
 						// row's largest entry. innerLoopLim grows with it, so the ratio test
@@ -144,6 +146,8 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 							innerLoopC *= 32;
 							innerLoopLim *= 32;
 							innerLoopV *= 32;
+							if ((sc & 1) != 0)
+								rowFirstV *= 32;
 							m0 = Math.Abs(QuantizeRemainder(innerLoopV));
 						}
 					}
