@@ -371,7 +371,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing {
 			_gstate.Clip.Ref.Set(ref _regionCache, ref v.Ref, ref v.Cache);
 			if (!_gstate.ClipV.IsEmpty()) {
 				if (doesNotTransform)
-					_gstate.ClipV.Translate(ref v.Cache, _xOrigin, double.IsNaN(_yConv) ? _yOrigin : 0.0);
+					_gstate.ClipV.Translate(ref _regionCache, _xOrigin, double.IsNaN(_yConv) ? _yOrigin : 0.0);
 				else
 					_gstate.ClipV.Transform(ref _regionCache, ref _workMatrix);
 			}
@@ -491,6 +491,10 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing {
 				RegionV.Cache tempCache	= region.Cache;
 				temp.V.Transform(ref tempCache, ref _workMatrix);
 				temp.V.Complete(ref tempCache);
+				if (_gstate.Clip == null) {
+					SetClip(ref region, false);
+					return;
+				}
 				MakeClipExclusive();
 				// Intersect returns true when the result equals the other region. The clip then
 				// shares its storage.
@@ -1335,7 +1339,6 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing {
 							inverse.TransformPoint(rect.X, rect.Y + rect.Height, out pt.X, out pt.Y);
 							target.ClosedLineTo(ref context, pt);
 						}
-						target.Rect(ref context, rect);
 					}
 					else {
 						IList<GraphicsPathV.PointType> pointTypeList	= path.PathTypes;
