@@ -36,7 +36,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing {
 		public bool MovePrev() {
 			// This relies on the point just before Pos carrying the type of the previous segment,
 			// so that a Bezier steps back over all three points.
-			var sz = (int)(Path.Types[Pos - 1] & GraphicsPathV.PointType.TypeMask);
+			var sz = Pos > 0 ? (int)(Path.Types[Pos - 1] & GraphicsPathV.PointType.TypeMask) : 1;
 			int newPos = Pos - (sz > 0 ? sz : 1);
 			Pos = newPos;
 			return newPos >= StartPos;
