@@ -382,7 +382,7 @@ internal class GraphicsPathV : IGraphicsPath<int>
 	{
 		PointType nextType;
 		BezierToPoints bz;
-		var lastType = Types[0];
+		var lastType = Types.Count > 0 ? Types[0] : PointType.Start;
 		for (var i = 0; i < Points.Count; ) {
 			switch (lastType & (PointType.TypeMask | PointType.Closed)) {
 			case PointType.Start:
@@ -526,7 +526,7 @@ internal class GraphicsPathV : IGraphicsPath<int>
 		///////////////
 		// PHASE 2 //
 		///////////////
-		Types.Reverse(1, Points.Count);
+		Types.Reverse(1, Points.Count - 1);
 
 		///////////////
 		// PHASE 3 //
@@ -850,9 +850,10 @@ internal class GraphicsPathV : IGraphicsPath<int>
 			f=Math.Sqrt(1/f-0.25);
 			if (((flags & ArcFlags.ArcLarge) != 0) == ((flags & ArcFlags.SweepPositive)!=0)) f=-f;
 		}
-		var ctr=new PointV((x0.X+x1.X)/2-f*e,(x0.Y+x1.Y)/2+f*d);
-		double arcStartAngle=Math.Atan2(x0.Y/ry-ctr.X,x0.X/rx-ctr.Y);
-		double arcEndAngle=Math.Atan2(x1.Y/ry-ctr.X,x1.X/rx-ctr.Y);
+		var ctr=new PointV((x0.X+x1.X)/2-f*e*rx,(x0.Y+x1.Y)/2+f*d*ry);
+		double arcStartAngle=Math.Atan2((x0.Y-ctr.Y)/ry,(x0.X-ctr.X)/rx);
+		double arcEndAngle=Math.Atan2((x1.Y-ctr.Y)/ry,(x1.X-ctr.X)/rx);
+		ctr=new PointV(s*ctr.X-t*ctr.Y,t*ctr.X+s*ctr.Y);
 		// The angle difference must match the requested sweep direction, so one end is wrapped by
 		// a full turn.
 		if (((flags & ArcFlags.SweepPositive)!=0) != (arcStartAngle <= arcEndAngle)) {
@@ -905,8 +906,8 @@ internal class GraphicsPathV : IGraphicsPath<int>
 		var y = ry * k * Math.Cos(arcStartAngle);
 		var bz = new BezierToPoints {
 			CtrlPt0 = new PointV {
-				X = ctr.X + (!identity ? x : cos * x - sin * y),
-				Y = ctr.Y + (!identity ? y : cos * y + sin * x)
+				X = start.X + (!identity ? x : cos * x - sin * y),
+				Y = start.Y + (!identity ? y : cos * y + sin * x)
 			}
 		};
 		for (var i = 1; i < numBeziers; ++i) {
@@ -992,12 +993,12 @@ internal class GraphicsPathV : IGraphicsPath<int>
 		var bz = new BezierToPoints();
 		bz.CtrlPt0.X=start.X+startXDir;
 		bz.CtrlPt0.Y=start.Y+startYDir;
-		for (var i=2;i<pts.Count;i++) {
+		for (var i=2;i<=pts.Count;i++) {
 			double xdir=start.X;
 			double ydir=start.Y;
 			bz.Pt=start=next;
-			// The last loop pass reuses the stored last point.
-			next = i + 1 >= pts.Count ? last : pts[i];
+			// The last loop pass wraps round to the first point.
+			next = i >= pts.Count ? pts[0] : pts[i];
 			xdir=tension*(next.X-xdir)/6;
 			ydir=tension*(next.Y-ydir)/6;
 			bz.CtrlPt1.X=start.X-xdir;
@@ -1091,8 +1092,8 @@ internal class GraphicsPathV : IGraphicsPath<int>
 		var height = Math.Min(radii.Height, rect.Height / 2);
 		var left = rect.X;
 		var top = rect.Y;
-		var hscale = rect.Width - 2 * width;
-		var vscale = rect.Width - 2 * height;
+		var hscale = rect.Width;
+		var vscale = rect.Height;
 		path.MoveTo(ref context, new PointV(left + hscale, top + height));
 		BezierToPoints bz;
 		bz.CtrlPt0 = new PointV(left + hscale, top + height * 0.44799999999999995);
@@ -1225,12 +1226,12 @@ internal class GraphicsPathV : IGraphicsPath<int>
 					if (kind2 == PointType.Start) kind2 = PointType.Line;
 					if (kind == PointType.Start) kind = kind2;
 				}
-				if (kind == PointType.Line && kind2 == PointType.Line) {
+				if (kind2 == PointType.Line) {
 					var pt = vertices[i % length + start];
 					var pt2 = vertices[(i + 1) % length + start];
 					crossings += GetCrossingsOfSegment(point, pt, pt2);
 				}
-				else if (kind == PointType.Bezier) {
+				else if (kind2 == PointType.Bezier) {
 					var start2 = vertices[i % length + start];
 					var ctr = vertices[(i + 1) % length + start];
 					var ctr2 = vertices[(i + 2) % length + start];
@@ -1283,14 +1284,14 @@ internal class GraphicsPathV : IGraphicsPath<int>
 		}
 	}
 	/// <summary>
-	/// Tests each subpath that ends in a Closed flag. An unterminated tail makes the result false.
+	/// Tests each subpath that ends in a Closed flag or ends before closedEnd. An unterminated tail makes the result false.
 	/// </summary>
 	public static bool IsVisible(PointV pt, FillModeT fillMode, List<PointType> typeList, List<PointV> ptList, int closedEnd)
 	{
 		if (typeList.Count != ptList.Count) throw new ArgumentException();
 		for (var i = 0; i < typeList.Count;) {
 			var j = i;
-			while (j < typeList.Count && (typeList[j] & PointType.Closed) == 0) ++j;
+			while (j < typeList.Count && (typeList[j] & PointType.Closed) == 0 && !(j < closedEnd && (j + 1 >= typeList.Count || (typeList[j + 1] & PointType.TypeMask) == 0))) ++j;
 			if (j >= typeList.Count) return false;
 			if (PointInPolygon.IsInside(pt, ptList, typeList, i, j - i + 1, fillMode == FillModeT.Winding)) return true;
 			i = j + 1;
@@ -1545,8 +1546,10 @@ internal class GraphicsPathV : IGraphicsPath<int>
 	{
 		var types = new List<PointType>();
 		var pts = new List<PointV>();
+		var newIndex = new int[Points.Count + 1];
 		int j;
 		for (int i = 0; i < Points.Count;) {
+			newIndex[i] = types.Count;
 			if ((Types[i] & PointType.TypeMask) == PointType.Bezier && i != 0 && i + 3 <= Points.Count) {
 				var flag = ( ( Types[i] & PointType.Closed ) != 0 || ( Types[i + 1] & PointType.Closed ) != 0 || ( Types[i + 2] & PointType.Closed ) != 0 );
 				var defn = new Bezier(Points[i - 1], Points[i], Points[i + 1], Points[i + 2]);
@@ -1574,8 +1577,13 @@ internal class GraphicsPathV : IGraphicsPath<int>
 				++i;
 			}
 		}
+		newIndex[Points.Count] = types.Count;
 		Types = types;
 		Points = pts;
+		_sanEnd = newIndex[Math.Min(_sanEnd, newIndex.Length - 1)];
+		_sanClosedEnd = newIndex[Math.Min(_sanClosedEnd, newIndex.Length - 1)];
+		_markersStart = newIndex[Math.Min(_markersStart, newIndex.Length - 1)];
+		_markersEnd = newIndex[Math.Min(_markersEnd, newIndex.Length - 1)];
 	}
 	[Flags]
 	public enum PointType : byte
