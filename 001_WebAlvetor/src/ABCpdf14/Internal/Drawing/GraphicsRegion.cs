@@ -52,11 +52,13 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
         public void Share(ref GraphicsRegion region)
         {
             Ref.Share(ref region.Ref);
-            if (region.RegionObj != null)
+            RegionObj shared = region.RegionObj;
+            if (shared != null)
             {
-                region.RegionObj.IncRef();
-                RegionObj = region.RegionObj;
+                shared.IncRef();
             }
+            OnChange();
+            RegionObj = shared;
         }
     }
 }
