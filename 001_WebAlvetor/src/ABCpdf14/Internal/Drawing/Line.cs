@@ -32,9 +32,9 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
         }
         public Line(PointV pt, double angle)
         {
-            // The angle is passed through Atan to get the value stored as A, so A here is not
+            // The angle is passed through Tan to get the value stored as A, so A here is
             // tan(angle).
-            this.A = Math.Atan(angle);
+            this.A = Math.Tan(angle);
             this.B = pt.Y - this.A * pt.X;
             this.xVal = pt.X;
             this.angle = angle;
