@@ -271,13 +271,14 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
                             item.Ctl0 = second.Ctrl0;
                             item.Ctl1 = second.Ctrl1;
                             item.Pt2 = second.End;
+                            lineEnd = first == GraphicsPathItem.Location.Start ? second.Start : second.End;
                         }
                     }
                     break;
                 }
             } while (item.Move(delta) == delta);
             // Clears the visited segments up to but not including the stop position, collapsing
-            // them onto the cut point; if a curve was cut, the default point is used.
+            // them onto the cut point, whether a line or a curve was cut.
             int endPos = item.Pos;
             item.Pos = startPos;
             while (item.Pos != endPos)
