@@ -60,9 +60,12 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
             NumAlgorithm.CombineHash(ref hash, WrapMode.GetHashCode());
             if (InterpolationColors == null && LinearColors != null)
             {
-                // Uses the array's reference hash, while Equals compares contents, so equal
-                // brushes with different arrays can hash apart.
-                NumAlgorithm.CombineHash(ref hash, LinearColors.GetHashCode());
+                // Combines the element hashes, as Equals compares contents, so equal brushes
+                // with different arrays hash alike.
+                foreach (ColorV color in LinearColors)
+                {
+                    NumAlgorithm.CombineHash(ref hash, color.GetHashCode());
+                }
             }
             if (InterpolationColors != null)
             {
@@ -198,10 +201,10 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
             }
             else
             {
-                // Half the rect's extent projected onto the angle, e.g. a 10x4 rect at angle 0
-                // gives lengthX 5 and lengthY 2.
-                double lengthX = ((cos < 0f ? -Rect.Width : Rect.Width) * cos + (sin < 0f ? -Rect.Height : Rect.Height) * sin) / 2.0;
-                double lengthY = ((cos < 0f ? -Rect.Height : Rect.Height) * cos + (sin < 0f ? -Rect.Width : Rect.Width) * sin) / 2.0;
+                // The rect's extent projected onto the angle, e.g. a 10x4 rect at angle 0
+                // gives lengthX 10 and lengthY 4.
+                double lengthX = ((cos < 0f ? -Rect.Width : Rect.Width) * cos + (sin < 0f ? -Rect.Height : Rect.Height) * sin);
+                double lengthY = ((cos < 0f ? -Rect.Height : Rect.Height) * cos + (sin < 0f ? -Rect.Width : Rect.Width) * sin);
                 Transform.M00 = cos * lengthX / Rect.Width;
                 Transform.M01 = sin * lengthX / Rect.Width;
                 Transform.M10 = -sin * lengthY / Rect.Height;
