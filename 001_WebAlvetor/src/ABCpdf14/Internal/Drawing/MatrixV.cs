@@ -278,6 +278,12 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing {
 			ExMath.TransformPosAndLen(ref aRect.Y, ref aRect.Height, rect.Y, rect.Height, M00);
 
 			double d = Determinant;
+			if(d<0) {
+				aRect.X += aRect.Width;
+				aRect.Y += aRect.Height;
+				aRect.Width = -aRect.Width;
+				aRect.Height = -aRect.Height;
+			}
 			aRect.X /= d;
 			aRect.Y /= d;
 			aRect.Width /= d;
