@@ -617,9 +617,10 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
                     this.splitIndex = index;
                 }
             }
-            if (this.singleRect.MaximizeIntersection(in rect))
+            RectV single = this.singleRect;
+            if (single.MaximizeIntersection(in rect))
             {
-                this.singleRect = rect;
+                this.singleRect = single;
                 result = 0;
                 // singleRect changed, so every cached position is invalid and both indexes go to
                 // 0.
