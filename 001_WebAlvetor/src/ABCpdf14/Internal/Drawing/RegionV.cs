@@ -393,7 +393,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 					}
 					// Shrink the cached bounds only when rect was actually applied. Otherwise the
 					// bounds still cover the unclipped paths.
-					if( applies ) this.bounds.Intersect( in rect );
+					if( applies ) union.bounds.Intersect( in rect );
 				}
 				return applies;
 			}
@@ -441,8 +441,8 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 					// value before TrueUnion is restored.
 					if( path.IsRect == false ) rawRect = oldRawRect;
 				}
-				this.paths.Add( new PathV( in rect ) );
-				this.bounds.Union( in rect );
+				this.paths.Add( new PathV( in rawRect ) );
+				this.bounds.Union( in rawRect );
 				return index;
 			}
 			
@@ -662,7 +662,9 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 					}
 					else
 					{
-						this.rect = path.GetBounds();
+						this.rect = new RectV();
+						MatrixV empty0 = new MatrixV();
+						GraphicsPathV.GetBounds( pointTypes!, points!, ref this.rect, 0, ref empty0, false );
 					}
 					empty = false;
 				}
@@ -2366,7 +2368,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 						jj--;
 						union = unions[jj];
 						
-						union.Union( in rect, 0 );
+						union.Union( rawUnion ? rect : rawRect, 0 );
 						
 						IList<PathV> paths = union.Paths;
 						if( paths.Count == 1 )
@@ -2430,6 +2432,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 			while( iii > 0 )
 			{
 				iii--;
+				copy.UnionIndex = iii;
 				
 				PathUnion union = unions[iii];
 				IList<PathV> underPaths = union.Paths;
@@ -2496,6 +2499,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 				{
 					ii--;
 					PathUnion union = this.unions[ii];
+					copy.UnionIndex = ii;
 					IList<PathV> underPaths = union.Paths;
 					PathV underPath = underPaths[underPaths.Count - 1];
 					if( underPath.ValueEquals( ref pathV ) == false )
@@ -2632,6 +2636,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 					ii--;
 					PathUnion union = this.unions[ii];
 					
+					copy.UnionIndex = ii;
 					IList<PathV> oldPaths = union.Paths;
 					PathV oldPath = oldPaths[oldPaths.Count - 1];
 					if( oldPath.ValueEquals( ref pathV ) == false )
@@ -2679,7 +2684,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 				{
 					return false;
 				}
-				oldUnions = this.unions!.ToArray();
+				oldUnions = copiesOnChange != null ? CopyUnions( 0 ).ToArray() : this.unions!.ToArray();
 				// The result has one union for each pair of an old union and a region union,
 				// because (A1 ∩ A2) ∪ (B1 ∩ B2) is the intersection of every Ai ∪ Bj. A single old
 				// union needs room only for region's count.
