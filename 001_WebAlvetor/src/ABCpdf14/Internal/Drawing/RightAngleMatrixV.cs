@@ -56,6 +56,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 		{
 			if (ExMath.DoubleIsZeroRelativeToOne(matrix.M01) && ExMath.DoubleIsZeroRelativeToOne(matrix.M10))
 			{
+				isSwapped = false;
 				factorX = matrix.M00;
 				factorY = matrix.M11;
 			}
@@ -65,8 +66,9 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 				{
 					return false;
 				}
-				// Anti-diagonal input keeps the factors but isSwapped is not set here, so callers
-				// must track the swap themselves.
+				// Anti-diagonal input keeps the factors off the diagonal and marks the matrix as
+				// swapped.
+				isSwapped = true;
 				factorX = matrix.M10;
 				factorY = matrix.M01;
 			}
