@@ -219,7 +219,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 				double num = FontSize / 1000.0;
 				for (int i = 0; i < array2.Length; i++)
 				{
-					if (double.TryParse(array[i], out result))
+					if (double.TryParse(array[i], NumberStyles.Float | NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out result))
 					{
 						array2[i] = result * num;
 					}
