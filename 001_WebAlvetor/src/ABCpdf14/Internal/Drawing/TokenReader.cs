@@ -80,7 +80,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
             {
                 // Once a prefix has been stripped, a one-character token fails here, so a prefix
                 // and suffix are never taken from the same character.
-                if (token.Length <= index + count || token[index + count - 1] != removeSuffix)
+                if (count <= 0 || token[index + count - 1] != removeSuffix)
                 {
                     return errV;
                 }
