@@ -618,8 +618,8 @@ return name; }
 /// internal use only
 /// </summary>
 public string GetPattern(BrushV brush) {
-// only gradient and hatch brushes are drawn as patterns
-if (!(brush is LinearGradBrushV || brush is HatchBrushV || brush is PathGradBrushV)) { return null; }
+// only linear gradient brushes are drawn as patterns
+if (!(brush is LinearGradBrushV)) { return null; }
 // hash lookup
 var resource = _resources.FindResource(brush);
 if (resource == null) {
@@ -650,9 +650,9 @@ var startColor = linear.LinearColors[0]; var endColor = linear.LinearColors[1];
 if (startColor.ColorSpace != endColor.ColorSpace) { throw new ArgumentException("incorrect, the 2 colors of the gradient must be of the same type"); }
 var functionId = _doc.AddObject($"<</FunctionType 2 /Domain[0 1] /C0[{TextUtils.MakeString(startColor)}] /C1[{TextUtils.MakeString(endColor)}] /N 1>>");
 var shadingPatternId = _doc.AddObject($"<</PatternType 2 /Shading<</ShadingType 2 /ColorSpace/{TextUtils.MakeString(startColor.ColorSpace)} /Coords[{TextUtils.MakeStringLtrb(coords)}] /Function {functionId} 0 R /Extend[false false]>>>>");
-// The stream length of 13 must match the bytes of "/tp scn" plus the CRLF that follows it.
+// The stream length of 9 must match the bytes of "/tp scn" plus the CRLF that follows it.
 // Changing the stream text means updating the length too.
-return _doc.AddObject($"<</Resources<</Shading<</tp {shadingPatternId} 0 R>>>> /PatternType 1 /Length 13 /PaintType 2 /TilingType 1 /BBox[0 0 1 1] /YStep 1 /XStep 1>>stream\r\n/tp scn\r\nendstream"); }
+return _doc.AddObject($"<</Resources<</Shading<</tp {shadingPatternId} 0 R>>>> /PatternType 1 /Length 9 /PaintType 2 /TilingType 1 /BBox[0 0 1 1] /YStep 1 /XStep 1>>stream\r\n/tp scn\r\nendstream"); }
 ///////////////////////////////////////////////////////////////////////////
 /// <summary>
 /// internal use only
@@ -720,14 +720,15 @@ var offset = fontHeight - fontSize;
 // first line moves down by the same amount.
 if (!ExMath.DoubleIsZero(offset))
 { textStyle.LineSpacing = offset; y1 += offset; }
+else { textStyle.LineSpacing = 0; }
 // flag indiciating we pushed
 var needsRestore = false;
 // positioning
 textStyle.HPos = format.Alignment; textStyle.VPos = format.LineAlignment;
 // any character spacing?
-if (!ExMath.DoubleIsZero(format.CharSpacing) || !ExMath.DoubleIsZero(format.WordSpacing)) {
 textStyle.CharSpacing = format.CharSpacing;
 textStyle.WordSpacing = format.WordSpacing;
+if (!ExMath.DoubleIsZero(format.CharSpacing) || !ExMath.DoubleIsZero(format.WordSpacing)) {
 streamWrite.Content.SaveState();
 // The spacing changes are bracketed by a save and restore, so they do not leak into later content.
 needsRestore = true; }
