@@ -170,8 +170,8 @@ namespace WebAlvetor.ABCpdf14.Internal
 			double x = rect.Left;
 			double y = rect.Bottom;
 			rect = CheckRect(rect);
-			dX = rect.Left - x;
-			dY = rect.Bottom - y;
+			dX = rect != null ? rect.Left - x : 0;
+			dY = rect != null ? rect.Bottom - y : 0;
 			return rect;
 		}
 	}
