@@ -370,6 +370,10 @@ namespace WebAlvetor.ABCpdf14.Internal
 								kvp.Value.Shared = share.Paths[kvp.Key];
 							}
 						}
+						if (share.Paths == null)
+						{
+							share.Paths = new Dictionary<string, SharedFileOwners>();
+						}
 						of.MakeShared(share.Paths, path);
 						if (of.Shared != null)
 						{
