@@ -621,7 +621,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                 charWidths = new SortedList<char, int>(immutableWidths.Length);
             else
                 charWidths = null;
-            for (int loop = 0; loop < immutableWidths.Length; loop++)
+            for (int loop = 0; loop < Math.Min(0x10000, immutableWidths.Length); loop++)
             {
                 if (immutableWidths[loop] < 0)
                     continue;
