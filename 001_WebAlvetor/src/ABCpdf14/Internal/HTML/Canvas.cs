@@ -151,6 +151,7 @@ namespace WebAlvetor.ABCpdf14.Internal.HTML
                 WriteLine(aWriter, String.Format("var imgP = new Image(); imgP.src = '{0}/{1}';", mResourceFolder.Replace("\\", "/"), image.File));
 
                 IncrementIndent(aWriter, "imgP.onload = function()");
+                WriteLine(aWriter, "var imgP = this;");
 
                 double aWidth = pdfToScreen(image.Width);
                 double aHeight = pdfToScreen(image.Height);
@@ -176,7 +177,7 @@ namespace WebAlvetor.ABCpdf14.Internal.HTML
                     if (image.ViewX != 0 || image.ViewY != 0 || image.ViewWidth != 0 || image.ViewHeight != 0)
                         WriteLine(aWriter, String.Format("ctxP.drawImage(imgP, {0}, {1}, {2}, {3});", UserNumUtils.MakeString(pdfToScreen(image.ViewX)), UserNumUtils.MakeString(pdfToScreen(image.ViewY)), aWidthString, aHeightString));
                     else
-                        WriteLine(aWriter, String.Format("ctxP.drawImage(imgP, {0}, {1});", aWidthString, aHeightString));
+                        WriteLine(aWriter, String.Format("ctxP.drawImage(imgP, 0, 0, {0}, {1});", aWidthString, aHeightString));
 
                     WriteLine(aWriter, "var ptrnView = canvasP;");
                 }
@@ -224,6 +225,7 @@ namespace WebAlvetor.ABCpdf14.Internal.HTML
                 WriteLine(aWriter, String.Format("var imgP = new Image(); imgP.src = '{0}/{1}';", mResourceFolder.Replace("\\", "/"), image.File));
 
                 IncrementIndent(aWriter, "imgP.onload = function()");
+                WriteLine(aWriter, "var imgP = this;");
                 WriteLine(aWriter, "var ptrnView = imgP;");
 
                 WriteLine(aWriter, "c.strokeStyle = c.createPattern(ptrnView, 'repeat');");
