@@ -57,7 +57,7 @@ namespace WebAlvetor.ABCpdf14.Internal.HTML
 
             // Bold is emitted only for substituted fonts; an embedded font file already contains
             // its own weight.
-            inWriter.WriteLine(string.Format("x_font_{0} {{ font-style : {1}; font-weight : {2}; src : {3}; color : {4}; font-size : {5}; }}", mClassName, Font.Italic ? "italic" : "normal", Font.Bold && Font.IsSubstituted ? "bold" : "normal", aFont, TextUtils.MakeString(Fill), UserNumUtils.MakeString(mFontSize)));
+            inWriter.WriteLine(string.Format(".{0} {{ font-family : '{6}'; font-style : {1}; font-weight : {2}; src : {3}; color : {4}; font-size : {5}; }}", mClassName, Font.Italic ? "italic" : "normal", Font.Bold && Font.IsSubstituted ? "bold" : "normal", aFont, TextUtils.MakeString(Fill), UserNumUtils.MakeString(mFontSize), aFontFamily));
             inWriter.WriteLine();
         }
 
