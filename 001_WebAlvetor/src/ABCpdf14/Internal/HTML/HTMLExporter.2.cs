@@ -51,7 +51,7 @@ namespace WebAlvetor.ABCpdf14.Internal.HTML
 
     private void WriteHead()
     {
-      writer.WriteLine("function {0}()", functionPrefix);
+      writer.WriteLine("function {0}()", mainFunction);
       writer.WriteLine('{');
       writer.WriteLine("doTextInit();");
       writer.WriteLine("fs_useSetTimeout = {0};");
