@@ -67,7 +67,7 @@ namespace WebAlvetor.ABCpdf14.Internal
         read = stream.Read(buffer, 0, buffer.Length);
         hash.BlockUpdate(buffer, 0, read);
       }
-      while (read >= buffer.Length);
+      while (read > 0);
       byte[] result = new byte[hash.GetDigestSize()];
       hash.DoFinal(result, 0);
       return result;
