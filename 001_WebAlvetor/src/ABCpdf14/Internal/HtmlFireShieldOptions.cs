@@ -74,7 +74,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			// The policy XML sits between two \x07 characters, the second appended at the end of
 			// the next statement. The enum name, for example "Deny", is written as the Enforcement
 			// value.
-			sb.Append($"AddFireShield:i\x07<Policies><Enforcement>{Policy};");
+			sb.Append($"AddFireShield:i\x07<Policies><Enforcement>{Policy}");
 			sb.Append("</Enforcement>"
 				+ "<Logging>true</Logging>"
 				+ "<TempCleanupPolicies>"
@@ -109,7 +109,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 					+ "</TempCleanup>"
 				+ "</TempCleanupPolicies>"
 			+ "</Policies>"
-			+ "\x07");
+			+ "\x07;");
 		}
 		/// <summary>
 		/// Formats this struct according to what's required by the Html COM component
@@ -188,7 +188,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			// Replaces the longer "<Path>#TempPath#" form first, so that cleanup paths get the
 			// .NET temp path and only the remaining markers get the library's temp path. Swapping
 			// the two lines would send every marker to the second path.
-			sb.Replace("<Path>#TempPath#", cleanDotNet);
+			sb.Replace("<Path>#TempPath#", "<Path>" + cleanDotNet);
 			sb.Replace("#TempPath#", cleanAbcPdf);
 		}
 
