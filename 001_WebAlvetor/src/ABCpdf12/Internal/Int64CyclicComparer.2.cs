@@ -49,11 +49,12 @@ namespace WebAlvetor.ABCpdf12.Internal
 		}
 
 		/// <summary>
-		/// The boxed result is a long, so the cast back to T succeeds only when T is Int64.
+		/// The shifted Int64 value is converted back to T.
 		/// </summary>
 		public override T Add(T first, int second)
 		{
-			return (T)(object)(first.ToInt64(CultureInfo.InvariantCulture) + second);
+			long r = first.ToInt64(CultureInfo.InvariantCulture) + second;
+			return typeof(T).IsEnum ? (T)Enum.ToObject(typeof(T), r) : (T)Convert.ChangeType(r, typeof(T), CultureInfo.InvariantCulture);
 		}
 	}
 }

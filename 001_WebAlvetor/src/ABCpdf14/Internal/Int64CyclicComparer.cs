@@ -63,8 +63,9 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 		public override T Add(T v, int diff)
 		{
-			// The unboxing cast succeeds only when T is long itself.
-			return (T)(object)(v.ToInt64(CultureInfo.InvariantCulture) + diff);
+			// The shifted Int64 value is converted back to T.
+			long r = v.ToInt64(CultureInfo.InvariantCulture) + diff;
+			return typeof(T).IsEnum ? (T)Enum.ToObject(typeof(T), r) : (T)Convert.ChangeType(r, typeof(T), CultureInfo.InvariantCulture);
 		}
 	}
 }
