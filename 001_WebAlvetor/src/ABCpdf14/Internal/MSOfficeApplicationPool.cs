@@ -144,6 +144,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 
 		public WordApplication GetWord(ApplicationBootOptions options, ref Object lockedObj) {
 			WordApplication owningPoolwordapp;
+			WordApplication currentwordapp;
 			// Loops until the locked instance is still the pool's current one, so a caller never
 			// holds the lock of an application that was already swapped out.
 			do {
@@ -158,13 +159,20 @@ namespace WebAlvetor.ABCpdf14.Internal {
 					}
 					owningPoolwordapp = ___word;
 				}
+				var priorLockedObj = lockedObj;
 				PrepareForLock(owningPoolwordapp, ref ___word, ref lockedObj);
-			} while (owningPoolwordapp != ___word);
+				currentwordapp = ___word;
+				if (owningPoolwordapp != currentwordapp && !object.ReferenceEquals(lockedObj, priorLockedObj)) {
+					Monitor.Exit(lockedObj);
+					lockedObj = priorLockedObj;
+				}
+			} while (owningPoolwordapp != currentwordapp);
 			return (owningPoolwordapp);
 		}
 
 		public ExcelApplication GetExcel(ApplicationBootOptions options, ref Object lockedObj) {
 			ExcelApplication owningPoolxlsapp;
+			ExcelApplication currentxlsapp;
 			do {
 				lock (SyncRoot) {
 					PreapreObtainingInstance();
@@ -174,8 +182,14 @@ namespace WebAlvetor.ABCpdf14.Internal {
 					}
 					owningPoolxlsapp = ___excel;
 				}
+				var priorLockedObj = lockedObj;
 				PrepareForLock(owningPoolxlsapp, ref ___excel, ref lockedObj);
-			} while (owningPoolxlsapp != ___excel);
+				currentxlsapp = ___excel;
+				if (owningPoolxlsapp != currentxlsapp && !object.ReferenceEquals(lockedObj, priorLockedObj)) {
+					Monitor.Exit(lockedObj);
+					lockedObj = priorLockedObj;
+				}
+			} while (owningPoolxlsapp != currentxlsapp);
 			return (owningPoolxlsapp);
 		}
 
@@ -288,12 +302,17 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			try {
 				// Quit runs on a separate thread so that a hung application cannot block the
 				// caller for longer than the 15.5 second join.
+				var released = false;
 				var thr = new Thread(new ThreadStart(() => {
-					app.Quit();
-					app.ConfirmUsageReleased();
+					try {
+						app.Quit();
+						app.ConfirmUsageReleased();
+						released = true;
+					} catch (Exception) {
+					}
 				}));
 				thr.Start();
-				killed = thr.Join(15500);
+				killed = thr.Join(15500) && released;
 			} catch (Exception) {
 			} finally {
 				if (___jobs != null)
