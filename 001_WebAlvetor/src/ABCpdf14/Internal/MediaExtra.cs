@@ -374,9 +374,9 @@ namespace WebAlvetor.ABCpdf14.Internal
             // Uses one Bézier per 30° of sweep, rounded up, and at most 12. For example, a 100°
             // sweep gives 4 pieces.
             int arcCount = sweepAngle > (Math.PI * (330.0 / 180.0)) ? 12 : (int)Math.Ceiling(sweepAngle / (Math.PI * (30.0 / 180.0)));
-            // Divides the signed angle difference, not the wrapped sweep, so the step sign follows
-            // the raw angles.
-            double sweep = (endAngle - startAngle) / arcCount;
+            // Divides the wrapped sweep, signed by the sweep direction, so each step follows the
+            // arc the right way.
+            double sweep = (SweepDirection == MediaSweepDirection.Clockwise ? sweepAngle : -sweepAngle) / arcCount;
 
             // move x-axis back to ellipse axis
             cM = new MatrixD(vCos, vSin, -vSin, vCos, c.X, c.Y);
