@@ -592,10 +592,12 @@ namespace WebAlvetor.ABCpdf14.Internal
 							c.Append(StrokeType == PaintType.None ? (_geometry.FillRule == MediaFillRule.Nonzero ? EncodedStrings.Get(-916360537) : EncodedStrings.Get(-916360559)) : (FillType == PaintType.None ? EncodedStrings.Get(-916360550) : (_geometry.FillRule == MediaFillRule.Nonzero ? EncodedStrings.Get(-916014950) : EncodedStrings.Get(-916014959))));
 							bounds = _geometry.GetBounds();
 							// From here on, bounds holds edges rather than sizes: Width is the
-							// right edge and Height is the bottom edge, flipped to PDF y with
-							// pathHeight.
+							// right edge, Y the bottom edge and Height the top edge, flipped to
+							// PDF y with pathHeight.
 							bounds.Width += bounds.X;
-							bounds.Height = pathHeight - (bounds.Y + bounds.Height);
+							double top = pathHeight - bounds.Y;
+							bounds.Y = pathHeight - (bounds.Y + bounds.Height);
+							bounds.Height = top;
 							if (StrokeType != PaintType.None)
 							{
 								// The stroke margin is five times the line width, with a minimum
