@@ -65,7 +65,7 @@ internal sealed class MediaQuadraticBezierSegment : MediaSegment
 		double value = 0.0;
 		if (MediaBezierSegment.ValidUnitDivide(pt0.X - pt1.X, pt0.X - 2.0 * pt1.X + pt2.X, ref value) > 0)
 		{
-			double width = ((pt2.X - 2.0 * pt1.X + pt0.X) * value + (2.0 * pt1.X - pt0.X)) * value + pt0.X;
+			double width = ((pt2.X - 2.0 * pt1.X + pt0.X) * value + 2.0 * (pt1.X - pt0.X)) * value + pt0.X;
 			if (result.X > width)
 			{
 				result.X = width;
@@ -77,7 +77,7 @@ internal sealed class MediaQuadraticBezierSegment : MediaSegment
 		}
 		if (MediaBezierSegment.ValidUnitDivide(pt0.Y - pt1.Y, pt0.Y - 2.0 * pt1.Y + pt2.Y, ref value) > 0)
 		{
-			double height = ((pt2.Y - 2.0 * pt1.Y + pt0.Y) * value + (2.0 * pt1.Y - pt0.Y)) * value + pt0.Y;
+			double height = ((pt2.Y - 2.0 * pt1.Y + pt0.Y) * value + 2.0 * (pt1.Y - pt0.Y)) * value + pt0.Y;
 			if (result.Y > height)
 			{
 				result.Y = height;
