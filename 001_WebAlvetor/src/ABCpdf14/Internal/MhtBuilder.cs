@@ -146,6 +146,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             }
             catch ( Exception )
             {
+                throw;
             }
             finally
             {
