@@ -494,9 +494,8 @@ namespace WebAlvetor.ABCpdf14.Internal
       int modi = loc.IndexOf('?');
       if (modi < 0)
       {
-        // Only "=2F" is matched with its "=". The bare codes "3F", "3A", "3D", "3B" and "2B" are
-        // replaced wherever they appear, even inside plain names. For example, "a3Fb" becomes
-        // "a_b".
+        // Each code is matched only with its "=", so "a=3Fb" becomes "a_b" and a plain "a3Fb"
+        // stays as it is.
         return MhtParseHelper.PathExpr.Replace(loc, "_");
       }
       else

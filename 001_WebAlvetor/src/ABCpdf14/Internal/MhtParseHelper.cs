@@ -26,13 +26,13 @@ namespace WebAlvetor.ABCpdf14.Internal
     /// <summary>
     /// regular expression for body content path
     /// </summary>
-    public static readonly Regex PathExpr = new Regex("=(2F)|(3F)|(3A)|(3D)|(3B)|(2B)", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
+    public static readonly Regex PathExpr = new Regex("=(2F)|=(3F)|=(3A)|=(3D)|=(3B)|=(2B)", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
 
 
     /// <summary>
     /// regular expression for body content file name
     /// </summary>
-    public static readonly Regex FileNameExpr = new Regex("=(2F)|(3F)|(3A)|(3D)|(3B)|(2B)|(2E)", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
+    public static readonly Regex FileNameExpr = new Regex("=(2F)|=(3F)|=(3A)|=(3D)|=(3B)|=(2B)|=(2E)", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
 
     #endregion public fields
 
@@ -111,7 +111,7 @@ namespace WebAlvetor.ABCpdf14.Internal
         string key = pair2[0].Trim();
         // An existing key is never overwritten. This is why the bare type still replaces
         // Content-Type: that key always exists when this runs.
-        if (!headers.ContainsKey(key))
+        if (key.Length > 0 && !headers.ContainsKey(key))
         {
           if (pair2.Length > 1)
           {
@@ -178,7 +178,7 @@ namespace WebAlvetor.ABCpdf14.Internal
           {
             // An unknown charset, or bad quoted-printable or base64 content, throws out to the
             // header parser.
-            var encoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(code);
+            var encoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(code) ?? Encoding.GetEncoding(code);
 
             if (string.Compare(type, MhtConstants.HEADER_CONTENT_TRANSFER_ENCODING_VAL_QUOTED_PRINTABLE, StringComparison.OrdinalIgnoreCase) == 0)
             {
