@@ -77,7 +77,7 @@ namespace WebAlvetor.ABCpdf14.Internal
         {
           try
           {
-            var encoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(contentType);
+            var encoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding(contentType) ?? Encoding.GetEncoding(contentType);
             if (encoding == null)
             {
               return System.Text.CodePagesEncodingProvider.Instance.GetEncoding(MhtDeconstructor.MhtEncoding.CodePage);
@@ -333,10 +333,10 @@ namespace WebAlvetor.ABCpdf14.Internal
         else if (IsJPEG())
         {
           string ext = Path.GetExtension(ContentLocation);
-          if (String.Compare(ext, ".tiff", StringComparison.OrdinalIgnoreCase) != 0 &&
-              String.Compare(ext, ".tif", StringComparison.OrdinalIgnoreCase) != 0)
+          if (String.Compare(ext, ".jpeg", StringComparison.OrdinalIgnoreCase) != 0 &&
+              String.Compare(ext, ".jpg", StringComparison.OrdinalIgnoreCase) != 0)
           {
-            ContentLocation = Path.ChangeExtension(ContentLocation, ".tif");
+            ContentLocation = Path.ChangeExtension(ContentLocation, ".jpg");
           }
         }
         else if (HasUtf8FileMark())
@@ -377,6 +377,10 @@ namespace WebAlvetor.ABCpdf14.Internal
       }
 
       int j = i <= 0 ? -1 : loc.LastIndexOf('.', i - 1);
+      if (j >= 0 && j < loc.LastIndexOfAny(new[] { '/', '\\' }, i - 1))
+      {
+        j = -1;
+      }
 
       if (j < 0)
       {
