@@ -33,9 +33,9 @@ namespace WebAlvetor.ABCpdf14.Internal
 		public static readonly int FieldType = Utilities.GetCode("FieldType");
 		public static readonly int FieldValue = Utilities.GetCode("FieldValue");
 		/// <summary>
-		/// The name passed here is "FieldNames", so FullName holds the same code as FieldNames.
+		/// The name passed here is "FullName", so FullName holds its own code.
 		/// </summary>
-		public static readonly int FullName = Utilities.GetCode("FieldNames");
+		public static readonly int FullName = Utilities.GetCode("FullName");
 		public static readonly int FieldOptions = Utilities.GetCode("FieldOptions");
 		public static readonly int Stamp = Utilities.GetCode("Stamp");
 		public static readonly int PartialName = Utilities.GetCode("PartialName");
@@ -125,9 +125,9 @@ namespace WebAlvetor.ABCpdf14.Internal
 		public static readonly int TextStart = Utilities.GetCode("TextStart");
 		public static readonly int TextNext = Utilities.GetCode("TextNext");
 		/// <summary>
-		/// The name passed here is "NextMcid", so Mcids holds the same code as NextMcid.
+		/// The name passed here is "Mcids", so Mcids holds its own code.
 		/// </summary>
-		public static readonly int Mcids = Utilities.GetCode("NextMcid");
+		public static readonly int Mcids = Utilities.GetCode("Mcids");
 		public static readonly int ContentWidth = Utilities.GetCode("ContentWidth");
 		public static readonly int ContentHeight = Utilities.GetCode("ContentHeight");
 		public static readonly int ScrollWidth = Utilities.GetCode("ScrollWidth");
