@@ -75,7 +75,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Office {
                 XmlElement innerDrawing = WordElementBuilder.CreateTextBoxWithTopAlignHack(factory, mDocument, inRun, WordElementBuilder.StandardShapeStyle(Left, Top, Width + 1, Height, WordElementBuilder.StandardZIndex(mImage.Id)));
                 XmlElement innerTextRun = WordElementBuilder.CreateTextRun(factory, mDocument, innerDrawing, false);
 
-                XmlElement drawingElement = factory.NewElement(mDocument, innerTextRun, factory.NewParam("w:drawing", null, MainNamespace));
+                XmlElement drawingElement = factory.NewElement(mDocument, innerTextRun, factory.NewParam("w:drawing", null, "http://schemas.openxmlformats.org/wordprocessingml/2006/main"));
 
                 XmlElement anchorElement = null;
                 anchorElement = factory.NewElementWithAttributes(mDocument, drawingElement, factory.NewParam("wp:anchor", null, "http://schemas.openxmlformats.org/drawingml/2006/wordprocessingDrawing"),
@@ -127,7 +127,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Office {
                 XmlElement picImageFill = factory.NewElement(mDocument, graphicFrameTypePicture, factory.NewParam("p:blipFill", null, "http://schemas.openxmlformats.org/drawingml/2006/picture"));
 
                 XmlElement picStretch = factory.NewElementWithAttributes(mDocument, picImageFill, factory.NewParam("a:blip", null, "http://schemas.openxmlformats.org/drawingml/2006/main"),
-                    factory.NewParam("r:embed", GetImageRelationshipID(), PictureNamespace),
+                    factory.NewParam("r:embed", GetImageRelationshipID(), "http://schemas.openxmlformats.org/officeDocument/2006/relationships"),
                     factory.NewParam("cstate", "print")
                 );
 
