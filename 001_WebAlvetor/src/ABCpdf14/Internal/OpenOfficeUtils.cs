@@ -38,6 +38,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 			switch (ext) {
 				case ".DOC":
 				case ".DOT":
+				case ".DOCX":
 				case ".RTF":
 				case ".DOTX":
 				case ".XLS":
