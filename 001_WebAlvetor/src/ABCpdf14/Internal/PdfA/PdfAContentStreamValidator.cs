@@ -949,6 +949,11 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
                 _adoptMemStream = Stream as MemStream;
 
+                if (_adoptMemStream != null)
+                {
+                    _adoptAddress = _adoptMemStream.P;
+                }
+
                 if (_adoptMemStream == null)
                 {
                     long bytesLeftInStream = Stream.CanSeek ? Stream.Length - Stream.Position : -1;
