@@ -45,7 +45,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			if (p == IntPtr.Zero) Nonconforming(PdfAClause.None, Localize(1512825316, @"PDF/A file must terminate with '%%EOF' but no EOF is present (8.1.3)"));
 			else if (len < 5) Nonconforming(PdfAClause.None, Localize(1512825257, @"PDF/A file is too short to contain an EOF marker and line end (8.1.3)"));
 			else if (!(SafeUtils.Marshal_ReadByte(p) == 0x25 && SafeUtils.Marshal_ReadByte(p, 1) == 0x25 && SafeUtils.Marshal_ReadByte(p, 2) == 0x45 && SafeUtils.Marshal_ReadByte(p, 3) == 0x4F && SafeUtils.Marshal_ReadByte(p, 4) == 0x46)) Nonconforming(PdfAClause.None, Localize(1512825246, @"PDF/A file must terminate with '%%EOF' but doesn't appear to do so (8.1.3)"));
-			else if (len > 7 || (len > 5 && !(SafeUtils.Marshal_ReadByte(p, 5) == 0x0A || (SafeUtils.Marshal_ReadByte(p, 5) == 0x0D && (len <= 6 || SafeUtils.Marshal_ReadByte(p, 6) == 0x0A))))) {
+			else if (len > 7 || (len > 5 && !((SafeUtils.Marshal_ReadByte(p, 5) == 0x0A && len == 6) || (SafeUtils.Marshal_ReadByte(p, 5) == 0x0D && (len <= 6 || SafeUtils.Marshal_ReadByte(p, 6) == 0x0A))))) {
 				// stream contains no more than one end-of-line marker
 				if (IsPdfAPart2Or3) Nonconforming(PdfAClause.Part2_1_3, Localize(1512825160, @"PDF/A file cannot terminate with more than one end-of-line after '%%EOF' (8.1.3)"));
 				else if (IsPdfAPart1) Nonconforming(PdfAClause.Part1_1_3, Localize(1512825160, @"PDF/A file cannot terminate with more than one end-of-line after '%%EOF' (8.1.3)"));
