@@ -70,15 +70,15 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 			IndirectObject stmObj = stream.GetCurrentObject(out ofs, out stmOfs);
 			switch (error) {
 				case StreamError.OperatorError:
-					AddErrorFormat(PdfAClause.None, "Error {2} in content stream {1} offset {0}", ofs, stmObj.ID);
+					AddErrorFormat(PdfAClause.None, "Error {2} in content stream {1} offset {0}", ofs, stmObj.ID, v);
 					break;
 				case StreamError.NotAnOperator:
 					AddErrorFormat(PdfAClause.None, v == null ? "Content stream {1} offset {0}. Operand not applicable to operator {2}" : "Content stream {1} offset {0}. Operand {2} not applicable to operator", ofs, stmObj.ID, v);
 					break;
 				case StreamError.UnknownOperator: {
-						// The format string is chosen by whether v is null. When it is null, the
-						// operator is read from a fourth argument that is not supplied.
-						string format = v == null ? "Content stream {1} offset {0}. Unknown operator {3}" : "Content stream {1} offset {0}. Unknown operator {2}";
+						// The format string is chosen by whether v is null. When it is null, no
+						// operator name is shown.
+						string format = v == null ? "Content stream {1} offset {0}. Unknown operator" : "Content stream {1} offset {0}. Unknown operator {2}";
 						if (IsPdfAPart2Or3) AddErrorFormat(PdfAClause.Part2_2_2, format, ofs, stmObj.ID, v);
 						else if (IsPdfAPart1) AddErrorFormat(PdfAClause.Part1_2_10, format, ofs, stmObj.ID, v);
 						else AddWarningFormat(format, ofs, stmObj.ID, v);
@@ -189,16 +189,16 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA {
 				AddErrorFormat(PdfAClause.None, "Invalid OutputIntent indirect object {0}", vobj.Object.ID);
 				return;
 			}
-			if (!outputIntent.StartsWith("PDFA_CONDITION_", StringComparison.Ordinal)) {
+			if (outputIntent != "PDFA_CONDITION" && !outputIntent.StartsWith("PDFA_CONDITION_", StringComparison.Ordinal)) {
 				AddErrorFormat(PdfAClause.None, "Invalid OutputIntent indirect object {0}, {1}", vobj.Object.ID, outputIntent);
 				return;
 			}
-			// Parsing starts at index 5, so a value such as "PDFA_CONDITION_3]..." yields the text
-			// between index 5 and ']'. That text is given to TryParseInt32; if it does not parse,
-			// or there is no ']' past index 5, requirement stays -1.
-			int ofs, nd = outputIntent.IndexOf(']', 5);
+			// Parsing starts after the "PDFA_CONDITION_" prefix, so a value such as "PDFA_CONDITION_3]..." yields the text
+			// between the prefix and ']'. That text is given to TryParseInt32; if it does not parse,
+			// or there is no ']' past the prefix, requirement stays -1.
+			int ofs, nd = outputIntent.IndexOf(']', 14);
 			int requirement = -1;
-			if (nd > 5 && !Utilities.TryParseInt32(outputIntent.Substring(5, nd - 5), out requirement)) requirement = -1;
+			if (nd > 15 && !Utilities.TryParseInt32(outputIntent.Substring(15, nd - 15), out requirement)) requirement = -1;
 			nd++;
 			// A requirement of 0 means one entry follows ']', running to the string end. Its first
 			// char is the type code, and it is reported once.
