@@ -203,6 +203,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 				if (_document != null)
 				{
 					_document.Call(am.bkj(1512878947));
+					_document.Dispose();
 					_document = null;
 				}
 			}
