@@ -173,7 +173,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Python
 			// and is cleared; zero just means not an instance.
 			if (borrowedReference.IsNull || (!classRef.IsNull && (num = Runtime.PyObject_IsInstance(borrowedReference, classRef)) <= 0))
 			{
-				if (num < 0)
+				if (num < 0 || borrowedReference.IsNull)
 				{
 					Runtime.PyErr_Clear();
 				}
