@@ -834,13 +834,13 @@ namespace WebAlvetor.ABCpdf14.Internal.Python
 				else
 				{
 					// Fallback for reference and other element types. Every element is written
-					// with its tag (noType is true, but the non-primitive cases ignore it), so
-					// nulls and mixed subtypes round-trip.
+					// with its tag (noType is false), so nulls, boxed primitives and mixed
+					// subtypes round-trip.
 					if (ndim == 1)
 					{
 						for (int i = 0; i < d0; i++)
 						{
-							SerializeAny(writer, true, v.GetValue(i));
+							SerializeAny(writer, false, v.GetValue(i));
 						}
 					}
 					else if (ndim == 2)
@@ -849,7 +849,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Python
 						{
 							for (int j = 0; j < d1; j++)
 							{
-								SerializeAny(writer, true, v.GetValue(i, j));
+								SerializeAny(writer, false, v.GetValue(i, j));
 							}
 						}
 					}
@@ -861,7 +861,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Python
 							{
 								for (int k = 0; k < d2; k++)
 								{
-									SerializeAny(writer, true, v.GetValue(i, j, k));
+									SerializeAny(writer, false, v.GetValue(i, j, k));
 								}
 							}
 						}
@@ -1835,7 +1835,9 @@ namespace WebAlvetor.ABCpdf14.Internal.Python
 		public static ISer DeserializeObjUserISer(BinaryReader reader, ConstructorInfo ctor)
 		{
 			SerInfo info = new SerInfo(reader);
-			return (ISer)ctor.Invoke(new object?[] { info, 0 });
+			ISer result = (ISer)ctor.Invoke(new object?[] { info, 0 });
+			info.GetToEnd();
+			return result;
 		}
 
 		/// <summary>
