@@ -470,11 +470,11 @@ namespace WebAlvetor.ABCpdf14.Internal {
             /// sink existed but the override supplies no targets.
             /// </summary>
             public readonly void GetTextSink(out TextSink stdOutSink, out TextSink stdErrSink) {
-                StringBuilder sb1 = null;
-                StringBuilder sb2 = null;
-                TextWriter tw1 = null;
-                TextWriter tw2 = null;
-                Action<string> c1, c2;
+                StringBuilder sb1 = StdOut;
+                StringBuilder sb2 = StdErr;
+                TextWriter tw1 = StdOutWriter;
+                TextWriter tw2 = StdErrWriter;
+                Action<string> c1 = StdOutCallback, c2 = StdErrCallback;
                 if (StdOutSink != null
                         ? StdOutSink.Callback == (c1 = StdOutCallback) && (StdOutCallback != null || StdOutSink.Builder == (sb1 = StdOut) && (StdOut != null || StdOutSink.Writer == (tw1 = StdOutWriter)))
                         : (c1 = StdOutCallback) == null && (sb1 = StdOut) == null && (tw1 = StdOutWriter) == null
@@ -636,6 +636,10 @@ namespace WebAlvetor.ABCpdf14.Internal {
         public static int AsInt32(BorrowedReference reference, out Exception exc) {
             var a = Runtime.PyLong_AsSignedSize_t(reference);
             if (a == Utilities.MinusOnePtr && Exceptions.ErrorOccurred()) {
+                exc = DefaultOverflowException(reference, typeof(int));
+                return 0;
+            }
+            if (a < int.MinValue || a > int.MaxValue) {
                 exc = DefaultOverflowException(reference, typeof(int));
                 return 0;
             }
