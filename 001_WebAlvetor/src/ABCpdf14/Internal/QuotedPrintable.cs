@@ -123,9 +123,14 @@ internal static class QuotedPrintable
                 {
                     hex = input.Substring(num + 1, 2);
                     // "=" followed by a newline is a soft break and produces no byte.
-                    if (hex == Environment.NewLine)
+                    if (hex == Environment.NewLine || hex == "\r\n")
                     {
                         hex = null;
+                    }
+                    else if (hex[0] == '\n')
+                    {
+                        hex = null;
+                        num--;
                     }
                 }
                 else
