@@ -433,7 +433,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 					break;
 
 				case LanguageType.ChineseT:
-					doc.SetInfo(srcFontId,"Encoding","/B5pc-H-" + h_or_v);
+					doc.SetInfo(srcFontId,"Encoding","/B5pc-" + h_or_v);
 					doc.SetInfo(destFontId,"Subtype",String.Empty);
 					doc.SetInfo(destFontId,"Type0","/Type0");
 					doc.SetInfo(destFontId,"DescendentFonts",String.Empty);
@@ -671,11 +671,11 @@ namespace WebAlvetor.ABCpdf13.Operations {
 
 		public void EncodeText(int fontId,string text,StringBuilder sb) {
 			// Latin text is written as a literal string through the chosen single-byte map. CJK
-			// text is written as a hex string.
+			// text is written as a hex string through the chosen CMap encoding.
 			if (selectedLanguages[fontId]==LanguageType.Latin) {
 				ObjectUtils.EncodeIntoPdfString(text,ucs4Encodings[fontId],sb);
 			} else {
-				ObjectUtils.EncodeIntoPdfHexString(text,null,sb);
+				ObjectUtils.EncodeIntoPdfHexString(text,ucs4Encodings[fontId],sb);
 			}
 		}
 

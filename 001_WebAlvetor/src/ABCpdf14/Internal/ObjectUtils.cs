@@ -380,6 +380,28 @@ namespace WebAlvetor.ABCpdf14.Internal
 
          return builder;
       }
+
+      public static StringBuilder EncodeIntoPdfHexString(string text, IDictionary<int, char> encoding, StringBuilder builder)
+      {
+         builder.Append('<');
+
+         for (int i = 0; i < text.Length; )
+         {
+            // A valid surrogate pair is read as one code point, as in EncodeIntoPdfString.
+            bool _32bit = (i + 1 < text.Length && char.IsSurrogatePair(text, i));
+            int code = _32bit ? char.ConvertToUtf32(text, i) : text[i];
+
+            if (!encoding.TryGetValue(code, out char ch))
+               ch = '?';
+
+            builder.Append(((int)ch).ToString("X4"));
+            i += _32bit ? 2 : 1;
+         }
+
+         builder.Append('>');
+
+         return builder;
+      }
       #endregion
 
       #region CopyContentStreamToBytes

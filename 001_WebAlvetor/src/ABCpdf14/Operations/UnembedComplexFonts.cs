@@ -1014,14 +1014,14 @@ namespace WebAlvetor.ABCpdf14.Operations
         public void EncodeText(int fontId, string text, StringBuilder sb)
         {
             // Latin fonts get a single-byte encoding through the chosen table. Other languages are
-            // written as hex strings.
+            // written as hex strings through theirs.
             if (fontLanguages[fontId] == LanguageType.Latin)
             {
                 ObjectUtils.EncodeIntoPdfString(text, fontEncodings[fontId], sb);
             }
             else
             {
-                ObjectUtils.EncodeIntoPdfHexString(text, null, sb);
+                ObjectUtils.EncodeIntoPdfHexString(text, fontEncodings[fontId], sb);
             }
         }
         #endregion
