@@ -849,7 +849,7 @@ namespace WebAlvetor.ABCpdf13
         [Category("Settings"), Description("Set the color to a grayscale value.")]
         public virtual void SetGray (double gray)
         {
-            SetGray (gray, 256);
+            SetGray (gray, 255);
         }
         /// <summary>
         /// Set the color to a transparent grayscale value.
@@ -898,7 +898,7 @@ namespace WebAlvetor.ABCpdf13
         [Category("Settings"), Description("Set the color to an RGB value.")]
         public virtual void SetRgb (double red, double green, double blue)
         {
-            SetRgb (red, green, blue, 256);
+            SetRgb (red, green, blue, 255);
         }
         /// <summary>
         /// Set the color to a transparent RGB value.
@@ -959,7 +959,7 @@ namespace WebAlvetor.ABCpdf13
         [Category("Settings"), Description("Set the color to a CMYK value.")]
         public virtual void SetCmyk (double cyan, double magenta, double yellow, double black)
         {
-            SetCmyk (cyan, magenta, yellow, black, 256);
+            SetCmyk (cyan, magenta, yellow, black, 255);
         }
         /// <summary>
         /// Set the color to a CMYK value.

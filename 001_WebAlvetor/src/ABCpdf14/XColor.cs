@@ -841,14 +841,12 @@ namespace WebAlvetor.ABCpdf14 {
         [Category("Settings")]
         [Description("Set the color to a grayscale value.")]
         public virtual void SetGray(double gray) {
-            // The default alpha of 256 divides to about 1.004, just over full opacity. The int
-            // overloads use 255 instead.
-            SetGray(gray, 256.0D);
+            SetGray(gray, 255.0D);
         }
 
         /// Set the color to a transparent grayscale value.
         /// The gray intensity of the color (0 to 255).
-        /// The alpha opacity of the color (0 to 256).
+        /// The alpha opacity of the color (0 to 255).
         [Category("Settings")]
         [Description("Set the color to a transparent grayscale value.")]
         public virtual void SetGray(double gray, double alpha) {
@@ -904,14 +902,14 @@ namespace WebAlvetor.ABCpdf14 {
         [Category("Settings")]
         [Description("Set the color to an RGB value.")]
         public virtual void SetRgb(double red, double green, double blue) {
-            SetRgb(red, green, blue, 256.0D);
+            SetRgb(red, green, blue, 255.0D);
         }
 
         /// Set the color to a transparent RGB value.
         /// The red intensity of the color (0 to 255).
         /// The green intensity of the color (0 to 255).
         /// The blue intensity of the color (0 to 255).
-        /// The alpha opacity of the color (0 to 256).
+        /// The alpha opacity of the color (0 to 255).
         [Category("Settings")]
         [Description("Set the color to a transparent RGB value.")]
         public virtual void SetRgb(double red, double green, double blue, double alpha) {
@@ -971,7 +969,7 @@ namespace WebAlvetor.ABCpdf14 {
         [Category("Settings")]
         [Description("Set the color to a CMYK value.")]
         public virtual void SetCmyk(double cyan, double magenta, double yellow, double black) {
-            SetCmyk(cyan, magenta, yellow, black, 256.0D);
+            SetCmyk(cyan, magenta, yellow, black, 255.0D);
         }
 
         /// Set the color to a CMYK value.
@@ -979,7 +977,7 @@ namespace WebAlvetor.ABCpdf14 {
         /// The magenta intensity of the color (0 to 100).
         /// The yellow intensity of the color (0 to 100).
         /// The black intensity of the color (0 to 100).
-        /// The alpha opacity of the color (0 to 256).
+        /// The alpha opacity of the color (0 to 255).
         [Category("Settings")]
         [Description("Set the color to a CMYK value.")]
         public virtual void SetCmyk(double cyan, double magenta, double yellow, double black, double alpha) {
