@@ -322,5 +322,33 @@ namespace WebAlvetor.Tests
 			Assert.Equal(0xF, range.Last);
 			Assert.Equal(1, range.Bytes);
 		}
+
+		[Fact]
+		public void ACodeInsideACidRangeMapsToItsOffsetFromTheRangeStart()
+		{
+			CMap cmap = (CMap)Activator.CreateInstance(typeof(CMap), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null,
+				new object[] { string.Empty, "1 begincodespacerange\n<00> <FF>\nendcodespacerange\n1 begincidrange\n<20> <7E> 1\nendcidrange\n", null }, null);
+
+			Assert.Equal(34, cmap.MapToCID(0x41, 1));
+		}
+
+		[Fact]
+		public void TwoGroupsSplittingOneTextSpanDoNotBothTakeTheWholeOperator()
+		{
+			DrawTextOperator first = new DrawTextOperator { RawText = "ab", TextSpanIndex = 0 };
+			DrawTextOperator second = new DrawTextOperator { RawText = "cd", TextSpanIndex = 1 };
+			first.TextSpan = second.TextSpan = new List<DrawTextOperator> { first, second };
+			PartialDrawTextOperator firstGroup = new PartialDrawTextOperator(null);
+			firstGroup.Fragments.Add(new TextFragment(first));
+			PartialDrawTextOperator secondGroup = new PartialDrawTextOperator(null);
+			secondGroup.Fragments.Add(new TextFragment(second));
+
+			HashSet<DrawTextOperator> inUse = new HashSet<DrawTextOperator>();
+			firstGroup.FinishCreate(inUse);
+			secondGroup.FinishCreate(inUse);
+
+			Assert.False(firstGroup.IsPartialOperator);
+			Assert.True(secondGroup.IsPartialOperator);
+		}
 	}
 }
