@@ -488,7 +488,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
                     }{
                         validation.Start("E");
                         v = EntryE;
-                        if (v != null && ((v != "Raw") && (v != "Signed") && (v != "Unsigned") && (v != "muLaw"))) validation.ReportIncorrectEntryValue(v);
+                        if (v != null && ((v != "Raw") && (v != "Signed") && (v != "muLaw") && (v != "ALaw"))) validation.ReportIncorrectEntryValue(v);
                     }{
                         validation.Start("CO");
                         String w = EntryCO;
