@@ -51,8 +51,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         internal override void GetRequiredEntries(List<string> entries)
         {
             base.GetRequiredEntries(entries);
-            // Adds V to the required entries reported by the base field.
-            entries.AddRange(new string[]{@"V"});
+            // Combo-box fields add no required entries beyond those of the base field.
         }
 
         public override PDFVersion GetEntryVersion(string entry)
@@ -62,7 +61,7 @@ namespace WebAlvetor.ABCpdf14.Elements
                 return v;
             if ((entry == "TI"))
                 v = PDFVersion.PDF10;
-            else if ((entry == "V"))
+            else if ((entry == "I"))
                 v = PDFVersion.PDF14;
             return v;
         }
