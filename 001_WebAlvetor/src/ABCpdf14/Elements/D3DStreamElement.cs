@@ -172,9 +172,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
 				if(entryDV!=null && entryDV.Atom is NameAtom) {
 					NameAtom a = (NameAtom)entryDV.Atom; String t = a.Text;
 					switch(t) {
-					case "FRONT":
-					case "TOP":
-					case "LEFT":
+					case "F":
+					case "L":
 						break;
 					default: if(t!=null) validation.ReportIncorrectEntryValue(t); break;
 					}
