@@ -724,5 +724,48 @@ namespace WebAlvetor.Tests
 				Assert.IsType<InteractiveFormElement>(ElementFactories.AutoguessFactory(obj.Atom, obj, null));
 			}
 		}
+
+		[Fact]
+		public void AHideActionKeepsTheAnnotationItHides()
+		{
+			using (Doc doc = new Doc())
+			{
+				HideActionElement action = new HideActionElement(NewDictionaryObject(doc));
+				TextAnnotationElement note = new TextAnnotationElement(NewDictionaryObject(doc));
+				action.EntryT = note;
+
+				// The T entry, under the key EntryT writes.
+				Assert.Equal(note.Object.ID, Assert.IsType<RefAtom>(action.DictAtom[am.bkj(1512991442)]).ID);
+			}
+		}
+
+		[Fact]
+		public void AnAnnotationsSoftLightBlendModeIsValid()
+		{
+			using (Doc doc = new Doc())
+			{
+				IndirectObject obj = IndirectObject.FromString("<</Type/Annot/Subtype/Square/Rect [0 0 10 20]/BM/SoftLight>>");
+				doc.ObjectSoup.Add(obj);
+				RecordingValidation validation = new RecordingValidation();
+				new AnnotationElement(obj).Validate(validation);
+
+				Assert.DoesNotContain("BM: incorrect SoftLight", validation.Reports);
+			}
+		}
+
+		[Fact]
+		public void ACollectionSplitOfItsOwnTypeIsValid()
+		{
+			using (Doc doc = new Doc())
+			{
+				CollectionSplitElement split = new CollectionSplitElement(NewDictionaryObject(doc));
+				split.EntryType = "CollectionSplit";
+				split.EntryDirection = "H";
+				RecordingValidation validation = new RecordingValidation();
+				split.Validate(validation);
+
+				Assert.Empty(validation.Reports);
+			}
+		}
 	}
 }
