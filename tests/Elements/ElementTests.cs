@@ -767,5 +767,49 @@ namespace WebAlvetor.Tests
 				Assert.Empty(validation.Reports);
 			}
 		}
+
+		[Fact]
+		public void AnXObjectsAFNeedsPdf20WhileAnUnknownEntryStaysUnknown()
+		{
+			using (Doc doc = new Doc())
+			{
+				StreamObject stream = new StreamObject(doc.ObjectSoup, new byte[] { 1 });
+
+				Assert.Equal(PDFVersion.PDF20, new XObjectElement(stream).GetEntryVersion("AF"));
+				Assert.Equal(PDFVersion.None, new PostScriptXObjectElement(stream).GetEntryVersion("AnyKey"));
+			}
+		}
+
+		[Fact]
+		public void ARequirementToEnableScriptsIsValid()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				RequirementElement requirement = new RequirementElement(FirstPage(doc), CreationOptions.Direct);
+				requirement.EntryType = "Requirement";
+				requirement.EntryS = "EnableJavaScripts";
+				RecordingValidation validation = new RecordingValidation();
+				requirement.Validate(validation);
+
+				Assert.Empty(validation.Reports);
+			}
+		}
+
+		[Fact]
+		public void AWellFormedSlideshowHasNoIncorrectValue()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				SlideshowElement slideshow = new SlideshowElement(FirstPage(doc), CreationOptions.Direct);
+				slideshow.EntryType = "SlideShow";
+				slideshow.EntrySubtype = "Embedded";
+				RecordingValidation validation = new RecordingValidation();
+				slideshow.Validate(validation);
+
+				Assert.DoesNotContain(validation.Reports, r => r.Contains(": incorrect "));
+			}
+		}
 	}
 }
