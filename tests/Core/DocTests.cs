@@ -210,5 +210,32 @@ namespace WebAlvetor.Tests
 				Assert.Contains(" 279.4mm", args);
 			}
 		}
+
+		[Fact]
+		public void TheParametersOfAnEmbedCopyIntoAnArrayOfTheirCountAfterOneIsRemoved()
+		{
+			// Two entries laid out as the engine hands them to the embed callback: name, value.
+			int ptrSize = IntPtr.Size;
+			IntPtr[] strings = { System.Runtime.InteropServices.Marshal.StringToHGlobalUni("a"), System.Runtime.InteropServices.Marshal.StringToHGlobalUni("1"), System.Runtime.InteropServices.Marshal.StringToHGlobalUni("b"), System.Runtime.InteropServices.Marshal.StringToHGlobalUni("2") };
+			IntPtr list = System.Runtime.InteropServices.Marshal.AllocHGlobal(strings.Length * ptrSize);
+			try
+			{
+				for (int i = 0; i < strings.Length; i++)
+					System.Runtime.InteropServices.Marshal.WriteIntPtr(list, i * ptrSize, strings[i]);
+				HtmlParameterDictionary parameters = new HtmlParameterDictionary(2 * ptrSize, list, 2, false);
+				Assert.True(parameters.Remove("a"));
+
+				object[] array = new object[parameters.Count];
+				((System.Collections.ICollection)parameters).CopyTo(array, 0);
+
+				Assert.Equal("b", ((System.Collections.Generic.KeyValuePair<string, HtmlParameter>)array[0]).Key);
+			}
+			finally
+			{
+				System.Runtime.InteropServices.Marshal.FreeHGlobal(list);
+				foreach (IntPtr p in strings)
+					System.Runtime.InteropServices.Marshal.FreeHGlobal(p);
+			}
+		}
 	}
 }
