@@ -423,7 +423,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				PageBox.Magnify(userUnit, userUnit);
 			}
 
-			Transform = new WebAlvetor.FlashEngine.MatrixD(ScaleX * scaleFactor, 0, 0, ScaleX * scaleFactor, 0, 0);
+			Transform = new WebAlvetor.FlashEngine.MatrixD(ScaleX * scaleFactor, 0, 0, ScaleY * scaleFactor, 0, 0);
 			// Folds the user-unit magnification into the transform. The comparison and division
 			// only happen when the magnify above changed the box, which also means both old
 			// dimensions were positive.
@@ -753,10 +753,10 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				var factory = new ProxyFactoryT();
 				ProxyObjects.GeometryProxy<ProxyFactoryT, PathT> xform = new ProxyObjects.GeometryProxy<ProxyFactoryT, PathT>(tessellation, _matrix);
 				MediaIntersectionDetail containsResult = factory.FillContainsWithDetail(clip, xform.Geometry);
-				// A path lying wholly outside the clip returns null and is dropped. Only an empty
-				// tessellation returns string.Empty.
+				// A path lying wholly outside the clip returns string.Empty and is dropped, as an
+				// empty tessellation is.
 				if (containsResult == MediaIntersectionDetail.Empty)
-					return null;
+					return string.Empty;
 				else if (containsResult == MediaIntersectionDetail.FullyContains) {
 					// Both clip branches offset the geometry by the bounds origin so its
 					// coordinates are relative to _rect, matching what _TakeTessPoint does in the
