@@ -107,5 +107,47 @@ namespace WebAlvetor.Tests
 			foreach (GraphicsPathV.PointType t in path.Types)
 				Assert.NotEqual(GraphicsPathV.PointType.Bezier, t & GraphicsPathV.PointType.TypeMask);
 		}
+
+		[Fact]
+		public void RightAngleMatrixMovesPointsLikeTheQuarterTurnItWasMadeFrom()
+		{
+			MatrixV turn = new MatrixV(0, 2, -3, 0, 10, 20);
+			RightAngleMatrixV ra = default(RightAngleMatrixV);
+			Assert.True(ra.TryInit(ref turn));
+			ra.TransformPoint(4, 5, out double x, out double y);
+			turn.TransformPoint(4, 5, out double ex, out double ey);
+			Assert.Equal(ex, x, 9);
+			Assert.Equal(ey, y, 9);
+		}
+
+		[Fact]
+		public void ReversedPathRunsFromItsLastPointToItsFirst()
+		{
+			GraphicsPathV path = new GraphicsPathV();
+			path.MoveTo(new PointV(0, 0));
+			path.LineTo(new PointV(10, 0));
+			path.LineTo(new PointV(10, 5));
+			path.Reverse();
+			Assert.Equal(new PointV(10, 5), path.Points[0]);
+			Assert.Equal(new PointV(0, 0), path.Points[2]);
+			Assert.Equal(GraphicsPathV.PointType.Start, path.Types[0] & GraphicsPathV.PointType.TypeMask);
+			Assert.Equal(GraphicsPathV.PointType.Line, path.Types[2] & GraphicsPathV.PointType.TypeMask);
+		}
+
+		[Fact]
+		public void EllipticalArcStaysOnItsEllipse()
+		{
+			GraphicsPathV path = new GraphicsPathV();
+			path.MoveTo(new PointV(0, 0));
+			path.ArcTo(20, 10, 0, GraphicsPathV.ArcFlags.SweepPositive, new PointV(20, 0));
+			path.Flatten(0.01, true);
+			// The chord is one radius long, so the centre lies at (10, +-8.66).
+			double cy = 10 * System.Math.Sqrt(0.75);
+			foreach (PointV pt in path.Points) {
+				double above = System.Math.Pow((pt.X - 10) / 20, 2) + System.Math.Pow((pt.Y - cy) / 10, 2);
+				double below = System.Math.Pow((pt.X - 10) / 20, 2) + System.Math.Pow((pt.Y + cy) / 10, 2);
+				Assert.True(System.Math.Abs(above - 1) < 0.01 || System.Math.Abs(below - 1) < 0.01, $"{pt.X} {pt.Y}");
+			}
+		}
 	}
 }
