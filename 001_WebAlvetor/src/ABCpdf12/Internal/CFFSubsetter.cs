@@ -169,6 +169,10 @@ namespace WebAlvetor.ABCpdf12.Internal {
 			public void Read(Stream fs) {
 				int i;
 				uint count = ReadNumber(fs, 2);
+				if (count == 0) {
+					Chunks = new Chunk[0];
+					return;
+				}
 				int j;
 				uint offSize = ReadNumber(fs, 1);
 				if (count * offSize > fs.Length) {
@@ -430,7 +434,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 					if (format == 0) {
 						for (last = 1; last < charstringIDX.Chunks.Length; last++) {
 							first = (int) ReadNumber(fntFile, 2);
-							string glyphName = GetSID(first);
+							string glyphName = dictData.isCID ? first.ToString() : GetSID(first);
 							charset_idToName[last] = (glyphName);
 							charset_nameToId[glyphName] = last;
 						}

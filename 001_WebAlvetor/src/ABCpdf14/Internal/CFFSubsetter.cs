@@ -326,7 +326,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                     for (uint i = 1; i < CharStrings.Chunks.Length; i++)
                     {
                         int sid = (int)ReadNumber(Stream, 2);
-                        string name = GetSID(sid);
+                        string name = !Decoder.IsCID ? GetSID(sid) : sid.ToString();
                         GIDToName[i] = name;
                         NameToGID[name] = i;
                     }
@@ -693,6 +693,11 @@ namespace WebAlvetor.ABCpdf14.Internal
             {
                 int i;
                 uint count = ReadNumber(stream, 2);
+                if (count == 0)
+                {
+                    Chunks = new Chunk[0];
+                    return;
+                }
                 int n;
                 uint offSize = ReadNumber(stream, 1);
                 if ((count * offSize) > stream.Length)
