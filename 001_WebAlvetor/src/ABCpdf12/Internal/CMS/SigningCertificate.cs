@@ -234,8 +234,9 @@ namespace WebAlvetor.ABCpdf12.Internal.CMS {
 		}
 
 		public byte[] GetCertHash(string algorithmType) {
-			using (var sha256 = SHA256.Create()) {
-				return sha256.ComputeHash(_cert_.RawData);
+			using (var hashAlg = IncrementalHash.CreateHash(new HashAlgorithmName(new Oid(algorithmType).FriendlyName.ToUpper()))) {
+				hashAlg.AppendData(_cert_.RawData);
+				return hashAlg.GetHashAndReset();
 			}
 		}
 	}

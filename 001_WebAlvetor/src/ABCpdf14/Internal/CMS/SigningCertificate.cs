@@ -267,9 +267,10 @@ namespace WebAlvetor.ABCpdf14.Internal.CMS
 
         public byte[] GetCertHash(string algo)
         {
-            using (SHA256 sha256Alg = SHA256.Create())
+            using (IncrementalHash hashAlg = IncrementalHash.CreateHash(HashAlgorithmName.FromOid(algo)))
             {
-                return sha256Alg.ComputeHash(cert.RawData);
+                hashAlg.AppendData(cert.RawData);
+                return hashAlg.GetHashAndReset();
             }
         }
 
