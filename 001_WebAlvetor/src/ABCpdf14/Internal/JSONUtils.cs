@@ -131,12 +131,12 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// </summary>
 		public static void VertexColorToJSON( VertexColor vc, StringBuilder outstr, bool skipAlpha = false )
 		{
-			outstr.Append( vc.R ).Append( ',' )
-                  .Append( vc.G ).Append( ',' )
-                  .Append( vc.B );
+			outstr.Append( vc.R.ToString( System.Globalization.CultureInfo.InvariantCulture ) ).Append( ',' )
+                  .Append( vc.G.ToString( System.Globalization.CultureInfo.InvariantCulture ) ).Append( ',' )
+                  .Append( vc.B.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
 
 			if( !skipAlpha )
-				outstr.Append( ',' ).Append( vc.A );
+				outstr.Append( ',' ).Append( vc.A.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
 		}
 
 		/// <summary>
@@ -144,7 +144,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// </summary>
 		public static void TextureCoordToJSON( TextureCoord tc, StringBuilder outstr )
 		{
-			outstr.Append( tc.U ).Append( ',' ).Append( tc.V );
+			outstr.Append( tc.U.ToString( System.Globalization.CultureInfo.InvariantCulture ) ).Append( ',' ).Append( tc.V.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
 		}
 
 		/// <summary>
@@ -153,7 +153,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// </summary>
 		public static void GetVectorArrayAsJSON( GeometryBase geo, StringBuilder outstr, in Indent indent, List<Vector3D> vectors, JSONDataField field )
 		{
-			outstr.Append( indent.String ).Append( '\"' ).Append( JSONUtils.GetJSONFieldName( field ) ).Append( "[" );
+			outstr.Append( indent.String ).Append( JSONUtils.GetJSONFieldName( field ) ).Append( "[" );
 			for( int i = 0; i < vectors.Count; ++i )
 			{
 				VectorToJSON( vectors[i], outstr );
@@ -174,7 +174,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// </summary>
 		public static void GetIndicesAsJSON( GeometryBase geo, StringBuilder outstr, in Indent indent )
 		{
-			outstr.Append( indent.String ).Append( '\"' ).Append( JSONUtils.GetJSONFieldName( JSONDataField.Indices ) ).Append( "[" );
+			outstr.Append( indent.String ).Append( JSONUtils.GetJSONFieldName( JSONDataField.Indices ) ).Append( "[" );
 			for( int i = 0; i < geo.Indices.Count; ++i )
 			{
 				outstr.Append( geo.Indices[i] );
@@ -201,7 +201,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 
 		public static void GetColorsAsJSON( GeometryBase geo, StringBuilder outstr, in Indent indent )
 		{
-			outstr.Append( indent.String ).Append( '\"' ).Append( JSONUtils.GetJSONFieldName( JSONDataField.Colors ) ).Append( "[" );
+			outstr.Append( indent.String ).Append( JSONUtils.GetJSONFieldName( JSONDataField.Colors ) ).Append( "[" );
 			// A null colour list still produces an empty array, so the key is always present.
 			if( geo.Colors != null )
 			{
@@ -217,7 +217,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 
 		public static void GetColorIndicesAsJSON( GeometryBase geo, StringBuilder outstr, in Indent indent )
 		{
-			outstr.Append( indent.String ).Append( '\"' ).Append( JSONUtils.GetJSONFieldName( JSONDataField.ColorIndices ) ).Append( "[" );
+			outstr.Append( indent.String ).Append( JSONUtils.GetJSONFieldName( JSONDataField.ColorIndices ) ).Append( "[" );
 			// As with colours, a null list writes an empty array rather than omitting the key.
 			if( geo.ColorIndices != null )
 			{
@@ -233,7 +233,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 
 		public static void GetTextureCoordArrayAsJSON( GeometryBase geo, StringBuilder outstr, in Indent indent, List<TextureCoord> texCoords, JSONDataField field )
 		{
-			outstr.Append( indent.String ).Append( '\"' ).Append( JSONUtils.GetJSONFieldName( field ) ).Append( "[" );
+			outstr.Append( indent.String ).Append( JSONUtils.GetJSONFieldName( field ) ).Append( "[" );
 			// Null coordinate lists are written as an empty array.
 			if( texCoords != null )
 			{
