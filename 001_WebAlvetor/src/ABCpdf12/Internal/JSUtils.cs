@@ -351,7 +351,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                             // code for the native side, which is a separate scale from DataType.
                             // The batch argument is the element count per chunk, so each chunk is
                             // 128 bytes: 0x80 × 1 or 0x10 × 8.
-                            case IEnumerable<SByte> value:
+                            case IEnumerable<SByte> value when managedVal.GetType() != typeof(byte[]):
                                 if ((index = (jsObjs == null ? -1 : jsObjs.IndexOfKey(value))) >= 0)
                                 {
                                     match = jsObjs[index];
@@ -375,7 +375,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                                 MakeObjList(ref jsObjs);
                                 jsObjs.Add(managedVal, jsObj);
                                 return jsObj;
-                            case IEnumerable<Int16> value:
+                            case IEnumerable<Int16> value when managedVal.GetType() != typeof(ushort[]):
                                 if ((index = (jsObjs == null ? -1 : jsObjs.IndexOfKey(value))) >= 0)
                                 {
                                     match = jsObjs[index];
@@ -399,7 +399,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                                 MakeObjList(ref jsObjs);
                                 jsObjs.Add(managedVal, jsObj);
                                 return jsObj;
-                            case IEnumerable<Int32> value:
+                            case IEnumerable<Int32> value when managedVal.GetType() != typeof(uint[]):
                                 if ((index = (jsObjs == null ? -1 : jsObjs.IndexOfKey(value))) >= 0)
                                 {
                                     match = jsObjs[index];
@@ -423,7 +423,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                                 MakeObjList(ref jsObjs);
                                 jsObjs.Add(managedVal, jsObj);
                                 return jsObj;
-                            case IEnumerable<Int64> value:
+                            case IEnumerable<Int64> value when managedVal.GetType() != typeof(ulong[]):
                                 if ((index = (jsObjs == null ? -1 : jsObjs.IndexOfKey(value))) >= 0)
                                 {
                                     match = jsObjs[index];

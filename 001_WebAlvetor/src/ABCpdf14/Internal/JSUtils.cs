@@ -244,7 +244,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 							}
 
 							return v;
-						} else if (value is IEnumerable<sbyte> bs) {
+						} else if (value is IEnumerable<sbyte> bs && value.GetType() != typeof(byte[])) {
 							ix = objList == null ? -1 : objList.IndexOfKey(bs);
 							if (ix >= 0) return objList[ix].Value;
 							// The second argument selects the typed array kind. Sequences that are
@@ -272,7 +272,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 							objList.Add(value, v);
 
 							return v;
-						} else if (value is IEnumerable<short> i16) {
+						} else if (value is IEnumerable<short> i16 && value.GetType() != typeof(ushort[])) {
 							ix = objList == null ? -1 : objList.IndexOfKey(i16);
 							if (ix >= 0) return objList[ix].Value;
 							v = CreateArr(getArrayCount(i16), 3);
@@ -294,7 +294,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 							objList.Add(value, v);
 
 							return v;
-						} else if (value is IEnumerable<int> i32) {
+						} else if (value is IEnumerable<int> i32 && value.GetType() != typeof(uint[])) {
 							ix = objList == null ? -1 : objList.IndexOfKey(i32);
 							if (ix >= 0) return objList[ix].Value;
 							v = CreateArr(getArrayCount(i32), 5);
@@ -316,7 +316,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 							objList.Add(value, v);
 
 							return v;
-						} else if (value is IEnumerable<long> i64) {
+						} else if (value is IEnumerable<long> i64 && value.GetType() != typeof(ulong[])) {
 							ix = objList == null ? -1 : objList.IndexOfKey(i64);
 							if (ix >= 0) return objList[ix].Value;
 							v = CreateArr(getArrayCount(i64), 8);
@@ -388,11 +388,11 @@ namespace WebAlvetor.ABCpdf14.Internal {
 								if (i == null) throw new ArgumentNullException();
 								if (buf == null) {
 									buf = new nint[1 << 4];
-									// The handles are staged past the target, offset and count
-									// fields. The recursive conversion above can overwrite the
-									// buffer's argument area, so each batch is copied in only
-									// right before the call that uses it.
-									bufAddr = IntPtr.Add(_buffer, ArgOffset + IntPtrSize + Int32Size * (1 + 1));
+									// The handles are staged past the target, offset, count,
+									// data type and flag fields. The recursive conversion above
+									// can overwrite the buffer's argument area, so each batch is
+									// copied in only right before the call that uses it.
+									bufAddr = IntPtr.Add(_buffer, ArgOffset + IntPtrSize + Int32Size * (1 + 1 + 2));
 								}
 								buf[ct] = GetJSValueInternal(i, ref objList);
 								// Each batch of 16 handles is flushed with offset bufCount. For
