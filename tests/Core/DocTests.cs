@@ -237,5 +237,19 @@ namespace WebAlvetor.Tests
 					System.Runtime.InteropServices.Marshal.FreeHGlobal(p);
 			}
 		}
+
+		[Fact]
+		public void FireShieldPreCoreRulesKeepTheEnforcementValueAndTheCleanupPathTag()
+		{
+			var options = new WebAlvetor.ABCpdf14.Internal.HtmlFireShieldOptions(new WebAlvetor.ABCpdf14.Internal.IHtmlFireShieldRule[0]);
+			options.Policy = WebAlvetor.ABCpdf14.Internal.HtmlFireShieldOptions.Enforcement.Deny;
+			var rules = new System.Text.StringBuilder();
+			options.GetPreCoreRules(rules, "fshield.log");
+			WebAlvetor.ABCpdf14.Internal.HtmlFireShieldOptions.ExpandTempDirsInFireShieldRules(rules);
+			string text = rules.ToString();
+			Assert.Contains("<Enforcement>Deny</Enforcement>", text);
+			Assert.Contains("<TempCleanup><Path>" + System.IO.Path.GetTempPath().TrimEnd(System.IO.Path.DirectorySeparatorChar), text);
+			Assert.EndsWith("</Policies>\x07;", text);
+		}
 	}
 }
