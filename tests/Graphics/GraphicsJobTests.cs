@@ -94,5 +94,23 @@ namespace WebAlvetor.Tests
 				Assert.Equal(2, assets.GeometryManager.GetObject(2).Vertices.Count);
 			}
 		}
+
+		[Fact]
+		public void GeometryPositionsAndIndicesAreWrittenAsValidJsonMembers()
+		{
+			PointSet points = new PointSet();
+			points.AddVerticesAndIndices(new[] { new Vector3D(1.5, 2, 0), new Vector3D(3, 4.25, 0) }, new[] { 0, 1 });
+			var json = new System.Text.StringBuilder("{");
+			Indent indent = new Indent("\n");
+			JSONUtils.GetPositionsAsJSON(points, json, indent);
+			json.Append(',');
+			JSONUtils.GetIndicesAsJSON(points, json, indent);
+			json.Append('}');
+			using (var document = System.Text.Json.JsonDocument.Parse(json.ToString()))
+			{
+				Assert.Equal(6, document.RootElement.GetProperty("Positions").GetArrayLength());
+				Assert.Equal(2, document.RootElement.GetProperty("Indices").GetArrayLength());
+			}
+		}
 	}
 }
