@@ -123,5 +123,14 @@ namespace WebAlvetor.Tests
 			Assert.False(properties.IsModified);
 			Assert.False(properties.IsTrusted);
 		}
+
+		[Fact]
+		public void TheSigningCertificateIsHashedWithTheSignatureHashAlgorithm()
+		{
+			X509Certificate2 leaf = CertificateChainTests.MakeLeaf(CertificateChainTests.MakeRoot("Test Root"));
+			var signingCertificate = new WebAlvetor.ABCpdf14.Internal.CMS.SigningCertificate(leaf, null, false);
+			// 2.16.840.1.101.3.4.2.2 is SHA-384, which the ESSCertIDv2 of a SHA-384 signature names.
+			Assert.Equal(SHA384.HashData(leaf.RawData), signingCertificate.GetCertHash("2.16.840.1.101.3.4.2.2"));
+		}
 	}
 }
