@@ -251,5 +251,16 @@ namespace WebAlvetor.Tests
 			Assert.Contains("<TempCleanup><Path>" + System.IO.Path.GetTempPath().TrimEnd(System.IO.Path.DirectorySeparatorChar), text);
 			Assert.EndsWith("</Policies>\x07;", text);
 		}
+
+		[Fact]
+		public void AnEmptyCffIndexTakesOnlyItsCountSoTheNextIndexReadsRight()
+		{
+			// An empty INDEX, then an INDEX holding the one string "A".
+			var stream = new System.IO.MemoryStream(new byte[] { 0, 0, 0, 1, 1, 1, 2, 65 });
+			var empty = new WebAlvetor.ABCpdf14.Internal.CFFSubsetter.INDEXData(stream);
+			var next = new WebAlvetor.ABCpdf14.Internal.CFFSubsetter.INDEXData(stream);
+			Assert.Empty(empty.Chunks);
+			Assert.Equal("A", next.GetString(stream, 0));
+		}
 	}
 }
