@@ -56,7 +56,7 @@ namespace WebAlvetor.ABCpdf14.Internal
       public const string CalGrayCS = "[/CalGray <</WhitePoint [0.9505 1.0000 1.0890] /Gamma 2.222>>]";
       public const string CalRGBCS = "[/CalRGB <</WhitePoint [0.9505 1.0000 1.0890] /Gamma [1.8000 1.8000 1.8000] /Matrix [0.4497 0.2446 0.0252 0.3163 0.6720 0.1412 0.1845 0.0833 0.9227]>>]";
       public const string ICCBasedCS = "[/ICCBased null]";
-      public const string LabCS = "[/Lab <</WhitePoint [0.9505 1.0000 1.0890] /Range [-128 127 -128 127]]>>]";
+      public const string LabCS = "[/Lab <</WhitePoint [0.9505 1.0000 1.0890] /Range [-128 127 -128 127]>>]";
       public const string IndexedCS = "[/Indexed /DeviceRGB 15 <000000 800000 008000 808000 000080 800080 008080 C0C0C0 808080 FF0000 00FF00 FFFF00 0000FF FF00FF 00FFFF FFFFFF>]";
       public const string PatternCS = "[/Pattern /DeviceRGB]";
       public const string SeparationCS = "[/Separation /None /DeviceCMYK null]";
@@ -272,10 +272,9 @@ namespace WebAlvetor.ABCpdf14.Internal
                builder.Append(ch);
                return;
             default:
-               // Printable ASCII and everything from 0xA1 upward are written as-is, apart from the
-               // soft hyphen 0xAD. The byte conversion later keeps only the low 8 bits of these
-               // characters.
-               if ((ch >= ' ' && ch <= '~') || (ch >= '\xA1' && ch != '\xAD'))
+               // Printable ASCII and 0xA1 to 0xFF are written as-is, apart from the soft hyphen
+               // 0xAD.
+               if ((ch >= ' ' && ch <= '~') || (ch >= '\xA1' && ch <= '\xFF' && ch != '\xAD'))
                {
                   builder.Append(ch);
                   return;
@@ -1136,7 +1135,7 @@ namespace WebAlvetor.ABCpdf14.Internal
             if (color != null && color.Length > 0)
                pinHandle = SafeUtils.GCHandle_Alloc(color, GCHandleType.Pinned);
 
-            string selString = String.Format(NumberFormatInfo.InvariantInfo, "&{0},{1},{2},{3},{4},{5},{6},{7},{8}",
+            string selString = String.Format(NumberFormatInfo.InvariantInfo, "&{0},{1},{2},{3},{4},{5},{6},{7},{8},{9}",
                resourceDict.AddressString, intent, colorSpace.AddressString,
                Utilities.GetAddressString(!pinHandle.IsAllocated ? IntPtr.Zero : SafeUtils.GCHandle_AddrOfPinnedObject(ref pinHandle)),
                color == null ? 0 : color.Length,
