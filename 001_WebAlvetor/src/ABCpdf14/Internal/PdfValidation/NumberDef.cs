@@ -89,7 +89,7 @@ internal sealed class NumberDef : ObjectDef
 
 	public static readonly ItemDef RequiredBitsPerCoordinate = NewNumber(ObjectDef.PdfSpecDef, "BitsPerCoordinate (Required)", ItemFlags.Required, NumberFlags.None, 0.0, 0.0, double.NaN, double.NaN, new KeyValuePair<double, EnumDef>[] { MakeEnum(1.0), MakeEnum(2.0), MakeEnum(4.0), MakeEnum(8.0), MakeEnum(16.0), MakeEnum(32.0) });
 
-	public static readonly ItemDef RequiredBitsPerSample = NewNumber(ObjectDef.PdfSpecDef, "BitsPerSample (Required)", ItemFlags.None, NumberFlags.None, 0.0, 0.0, double.NaN, double.NaN, new KeyValuePair<double, EnumDef>[] { MakeEnum(1.0), MakeEnum(2.0), MakeEnum(4.0), MakeEnum(8.0), MakeEnum(16.0), MakeEnum(24.0), MakeEnum(32.0) });
+	public static readonly ItemDef RequiredBitsPerSample = NewNumber(ObjectDef.PdfSpecDef, "BitsPerSample (Required)", ItemFlags.Required, NumberFlags.None, 0.0, 0.0, double.NaN, double.NaN, new KeyValuePair<double, EnumDef>[] { MakeEnum(1.0), MakeEnum(2.0), MakeEnum(4.0), MakeEnum(8.0), MakeEnum(16.0), MakeEnum(24.0), MakeEnum(32.0) });
 
 	public static readonly ItemDef OptionalFontFlags = NewItemDef(ObjectDef.PdfSpecDef, "FontFlags (Optional)", ItemFlags.None, NumberFlags.None, 0.0, 1.0, double.NaN, double.NaN, 0, -1, 36);
 
