@@ -60,5 +60,17 @@ namespace WebAlvetor.Tests
 			Assert.Equal(20, System.Math.Min(size.Width, size.Height), 9);
 			Assert.Equal(30, System.Math.Max(size.Width, size.Height), 9);
 		}
+
+		[Fact]
+		public void AQuadraticCurveKeepsItsTurningPointInsideThePathBounds()
+		{
+			var curve = new MediaQuadraticBezierSegment(new PointD(10, -30), new PointD(20, 10), true);
+			var figure = new MediaFigure(new PointD(0, 10), new System.Collections.Generic.List<MediaSegment> { curve }, false);
+			RectD bounds = new MediaPath(new System.Collections.Generic.List<MediaFigure> { figure }).GetBounds();
+
+			// The curve from (0,10) through control (10,-30) to (20,10) dips to y = -10 halfway.
+			Assert.Equal(-10, bounds.Y, 9);
+			Assert.Equal(20, bounds.Height, 9);
+		}
 	}
 }
