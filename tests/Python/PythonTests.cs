@@ -102,5 +102,17 @@ namespace WebAlvetor.Tests
             Assert.Equal(names.VarStdOutCallback, names.VarStdErrCallback);
             Assert.Null(names.VarVEnvPath);
         }
+
+        [Fact]
+        public void AnIntBeyondTheInt32RangeIsAnOverflowNotAWrappedValue()
+        {
+            var env = Initialized();
+            using (var runtime = env.GetRuntime())
+            using (var scope = runtime.CreateScope())
+            {
+                Assert.Equal(int.MaxValue, scope.EvalInt32("2**31 - 1"));
+                Assert.Throws<InvalidCastException>(() => scope.EvalInt32("2**32 + 5"));
+            }
+        }
     }
 }
