@@ -117,19 +117,8 @@ internal sealed class Ranges
             _list.Sort();
             _readSorted = true;
         }
-        int lower = _list.BinarySearch(r);
-        if (lower < 0)
-        {
-            // On a miss, the binary search gives the complement of the insertion point. The
-            // element just before that point is the last one whose order is below r, which is
-            // where the scan starts.
-            lower = ~lower - 1;
-        }
-        if (lower < 0)
-        {
-            return null;
-        }
-        for (int i = lower; i < _list.Count; i++)
+        // Any range ordered before r may still enclose it, so the scan starts at zero.
+        for (int i = 0; i < _list.Count; i++)
         {
             // Ranges are sorted by Start, so once a Start passes r.End no later range can enclose
             // r.
