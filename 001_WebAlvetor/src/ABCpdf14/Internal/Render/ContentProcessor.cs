@@ -2767,7 +2767,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Render
                     pos = positions[i];
                     if (!double.IsNaN(pos))
                     {
-                        mTextPoint.X -= scale * pos;
+                        TranslateCombinedTextX(-scale * pos);
                     }
                 }
                 return null;
@@ -2795,7 +2795,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Render
                 // keeps the original order of numbers and strings.
                 if (!double.IsNaN(pos))
                 {
-                    mTextPoint.X -= mul * pos;
+                    TranslateCombinedTextX(-mul * pos);
                 }
                 else
                 {
