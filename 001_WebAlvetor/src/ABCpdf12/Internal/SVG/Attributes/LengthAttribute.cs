@@ -236,9 +236,9 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Attributes {
 			if (IsEmpty) {
 				return string.Empty;
 			} else {
-				// Uses the current culture, so the decimal separator can differ from the invariant
-				// form used for parsing.
-				return mValue.ToString() + GetUnitString(mType);
+				// Uses the invariant culture, so the decimal separator matches the form used for
+				// parsing.
+				return mValue.ToString(CultureInfo.InvariantCulture) + GetUnitString(mType);
 			}
 		}
 

@@ -204,9 +204,9 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Attributes
         {
             if (IsEmpty) return String.Empty;
 
-            // Uses the current culture to format the number, so the decimal separator may differ
-            // from the parsed text.
-            return mValue + GetSuffix(mUnits);
+            // Uses the invariant culture to format the number, so the decimal separator matches
+            // the parsed text.
+            return mValue.ToString(CultureInfo.InvariantCulture) + GetSuffix(mUnits);
         }
 
         public double ToPixels()
