@@ -45,6 +45,8 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG
 							string href=s.Substring(i+1, end-i-1);
 							if (!SVGUtils.FileExists(href))
 							{
+								if (string.IsNullOrEmpty(svgFileName))
+									return;
 								FileInfo	info=new FileInfo(svgFileName);
 								href=info.DirectoryName+am.bkj(1512968648)+href;
 								if (!SVGUtils.FileExists(href))
