@@ -495,6 +495,12 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements
         {
             rx = Math.Abs(rx);
             ry = Math.Abs(ry);
+            if (rx == 0 || ry == 0)
+            {
+                mContent.Line(x, y);
+                mConstructor.AddPoint(x, y);
+                return;
+            }
 
             double sinPhi = Math.Sin(phi * DegToRad);
             double cosPhi = Math.Cos(phi * DegToRad);

@@ -584,6 +584,12 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 		{
 			rx = System.Math.Abs(rx);
 			ry = System.Math.Abs(ry);
+			if (rx == 0.0 || ry == 0.0)
+			{
+				mPDFContent.Line(x, y);
+				mBBoxConstructor.AddPoint(x, y);
+				return;
+			}
 			double num = System.Math.Sin(xAxisRotation * 0.017453292519943295);
 			double num2 = System.Math.Cos(xAxisRotation * 0.017453292519943295);
 			double num3 = (curx - x) / 2.0;
