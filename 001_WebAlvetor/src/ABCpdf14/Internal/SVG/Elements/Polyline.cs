@@ -11,7 +11,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 
 		public Polyline(SVGElement parent) : base(parent, new ReparsedStyles())
 		{
-			mElementType = "poyline";
+			mElementType = "polyline";
 			Read();
 		}
 
