@@ -58,9 +58,10 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
             }
             mReader.MoveToElement();
             mReader.MoveToContent();
+            string ownName = mReader.LocalName;
             // Reads until this element's own end tag. Text and CDATA become chunks. Only span
             // children are kept, and only those that are displayed.
-            while (mReader.Read() && (mReader.LocalName != am.bkj(1512982837) || mReader.NodeType != System.Xml.XmlNodeType.EndElement))
+            while (mReader.Read() && (mReader.LocalName != ownName || mReader.NodeType != System.Xml.XmlNodeType.EndElement))
             {
                 if (mReader.NodeType == System.Xml.XmlNodeType.CDATA || mReader.NodeType == System.Xml.XmlNodeType.Text)
                 {
