@@ -45,9 +45,10 @@ namespace WebAlvetor.ABCpdf12.Internal.SVG.Elements
 			rs.Style = new Style(this);
 
 			this.mReader.MoveToContent();
+			bool isEmpty = this.mReader.IsEmptyElement;
 
 			rs.TextStyle = new TextStyle(this);
-			while (this.mReader.Read() && (this.mReader.LocalName != "tspan" || this.mReader.NodeType != XmlNodeType.EndElement))
+			while (!isEmpty && this.mReader.Read() && (this.mReader.LocalName != "tspan" || this.mReader.NodeType != XmlNodeType.EndElement))
 			{
 				if (this.mReader.NodeType == XmlNodeType.CDATA || this.mReader.NodeType == XmlNodeType.Text)
 				{

@@ -70,10 +70,11 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
             ReparsedStyles rs = (ReparsedStyles)mRpStyles;
             rs.Style = new Style(this);
             mReader.MoveToContent();
+            bool isEmpty = mReader.IsEmptyElement;
             rs.TextStyle = new TextStyle(this);
             // Reads until this span's own end tag. A nested span consumes its own end tag, so the
             // loop continues on the outer one.
-            while (mReader.Read() && (mReader.LocalName != am.bkj(1512984287) || mReader.NodeType != System.Xml.XmlNodeType.EndElement))
+            while (!isEmpty && mReader.Read() && (mReader.LocalName != am.bkj(1512984287) || mReader.NodeType != System.Xml.XmlNodeType.EndElement))
             {
                 if (mReader.NodeType == System.Xml.XmlNodeType.CDATA || mReader.NodeType == System.Xml.XmlNodeType.Text)
                 {
