@@ -211,10 +211,11 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
                 }
 
                 // The clip and viewBox transform are written once, before the first drawn child,
-                // so they apply to all later children. They are never popped here.
+                // so they apply to all later children. They are popped after the last child.
                 if (!matrix_written)
                 {
                     matrix_written = true;
+                    content.SaveState();
                     content.Rect(0, 0, svg_p.BBox.Width, svg_p.BBox.Height);
                     content.Clip();
 
@@ -232,6 +233,9 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 
                 element.ToPDF(content, svg_p, attributes);
             }
+
+            if (matrix_written)
+                content.RestoreState();
 
             if (rp_styles != null)
                 this.UndoReparseStyle(rp_styles);

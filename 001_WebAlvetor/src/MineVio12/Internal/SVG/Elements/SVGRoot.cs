@@ -151,6 +151,7 @@ namespace WebAlvetor.MineVio12.Internal.SVG.Elements {
 					// child drawn, so the clip is left out entirely when nothing is drawn.
 					if (!clipped) {
 						clipped = true;
+						pdf.SaveState();
 						pdf.Rect(0, 0, svgParams.BBox.Width, svgParams.BBox.Height);
 						pdf.Clip();
 						if (mViewBox != null) {
@@ -164,6 +165,9 @@ namespace WebAlvetor.MineVio12.Internal.SVG.Elements {
 					}
 					elem.ToPDF(pdf, svgParams, attrColl);
 				}
+			}
+			if (clipped) {
+				pdf.RestoreState();
 			}
 
 			if (rpStyle != null) {
