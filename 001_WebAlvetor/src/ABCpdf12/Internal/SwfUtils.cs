@@ -20,7 +20,9 @@ namespace WebAlvetor.ABCpdf12.Internal
 		/// </summary>
 		private static void SetFrameBounds(SwfExporter.PageMetrics pageMetrics, MSaveTemplateData templateData, ref SwfHeader swfHeader, out double scaleX, out double scaleY)
 		{
+			ushort frameRateMarker = swfHeader.FrameRate.RawUInt16;
 			swfHeader = default(SwfHeader);
+			swfHeader.FrameRate.RawUInt16 = frameRateMarker;
 			double dpiX = 0.0;
 			double dpiY = 0.0;
 			if (templateData != null)

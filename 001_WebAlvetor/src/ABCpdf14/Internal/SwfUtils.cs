@@ -21,7 +21,9 @@ namespace WebAlvetor.ABCpdf14.Internal
         private static void ComputeMaxMetricsScale(SwfExporter.PageMetrics pageMetrics, MSaveTemplateData templateData,
             ref SwfHeader header, out double scaleX, out double scaleY)
         {
+            ushort frameRateMarker = header.FrameRate.RawUInt16;
             header = default(SwfHeader);
+            header.FrameRate.RawUInt16 = frameRateMarker;
             double dpiX = 0d;
             double dpiY = 0d;
             if (templateData != null)
