@@ -280,7 +280,7 @@ internal sealed class MapToCharRune<MapT, KeyT, RuneT> :
 			m_Enumerator = enumerator;
 		}
 
-		public object Current => m_Enumerator.Current;
+		public object Current => Entry;
 
 		public object Key => m_Enumerator.Current.Key;
 
