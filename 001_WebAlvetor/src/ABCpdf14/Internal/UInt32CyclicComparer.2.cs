@@ -34,9 +34,9 @@ namespace WebAlvetor.ABCpdf14.Internal
 
         public override T Add(T v, int diff)
         {
-            // The sum is a uint or long depending on the sign of diff. The cast back to T unboxes,
-            // which throws unless the sum's type is exactly T.
-            return (T)(Object)(v.ToUInt32(CultureInfo.InvariantCulture) + diff);
+            // The sum is narrowed back to a uint so it wraps like Subtract. The cast back to T unboxes,
+            // which throws unless the boxed uint can be unboxed as T.
+            return (T)(Object)unchecked((uint)(v.ToUInt32(CultureInfo.InvariantCulture) + diff));
         }
     }
 }
