@@ -377,7 +377,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 
 					// The last argument is the attempt count minus one, passed to the throttle as
 					// the retry number.
-					this.throttle.QueueUserWorkItem(new WaitCallback(Download), uri, webFile.DownloadAttempts - 1);
+					this.throttle.QueueUserWorkItem(new WaitCallback(Download), new UriObj(uri), webFile.DownloadAttempts - 1);
 					this.throttle.WaitOne();
 
 					// The entry may have been replaced by the worker's own WebFile, which holds
@@ -386,7 +386,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 					{
 						if (webFile.LocalPath == string.Empty)
 						{
-							webFile.LocalPath = Path.Combine(outputPath, this.title) + extension;
+							webFile.LocalPath = Path.Combine(outputPath, RemoveIllegalChars(HtmlParser.ConvertNCR(this.title))) + extension;
 						}
 
 						Save(webFile);
