@@ -72,15 +72,15 @@ namespace WebAlvetor.ABCpdf14.Internal.WebGL
             outstr.Append(indent.String).Append("varying vec2").Append(' ').Append("normalMapCoord").Append(';').Append(indent.LineDelimiter);
             if (useNormalMaps)
             {
-                // With normal maps on, viewSpaceNormal3x3 is assigned below but declared only in
-                // the else branch here, so its declaration must come from elsewhere in the emitted
-                // text.
-                outstr.Append(indent.String).Append("varying mat3").Append(' ').Append("viewSpaceBitangent3x3").Append(';').Append(indent.LineDelimiter);
-                outstr.Append(indent.String).Append("varying mat3").Append(' ').Append("viewSpaceTangent3x3").Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
+                // With normal maps on, viewSpaceNormal3x3 is assigned below, so it is declared
+                // here as well as in the else branch.
+                outstr.Append(indent.String).Append("varying vec3").Append(' ').Append("viewSpaceNormal3x3").Append(';').Append(indent.LineDelimiter);
+                outstr.Append(indent.String).Append("varying vec3").Append(' ').Append("viewSpaceBitangent3x3").Append(';').Append(indent.LineDelimiter);
+                outstr.Append(indent.String).Append("varying vec3").Append(' ').Append("viewSpaceTangent3x3").Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
             }
             else
             {
-                outstr.Append(indent.String).Append("varying mat3").Append(' ').Append("viewSpaceNormal3x3").Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
+                outstr.Append(indent.String).Append("varying vec3").Append(' ').Append("viewSpaceNormal3x3").Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
             }
 
             // Write main function.
@@ -103,18 +103,18 @@ namespace WebAlvetor.ABCpdf14.Internal.WebGL
             outstr.Append(indent.String).Append("vec3").Append(" lightDirection = ").Append("normalize").Append('(').Append("lightsource").Append('.').Append("position").Append(')').Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
             if (useNormalMaps)
             {
-                // mat3(vec3) fills the matrix diagonal with the vector's components; the fragment
-                // shader then normalizes the matrix as it stands.
-                outstr.Append(indent.String).Append("viewSpaceNormal3x3").Append(" = ").Append("mat3").Append('(').Append("viewModelRotationMatrix").Append(' ').Append('*').Append(' ').Append("inNormal").Append(')').Append(';').Append(indent.LineDelimiter);
-                outstr.Append(indent.String).Append("viewSpaceBitangent3x3").Append(" = ").Append("mat3").Append('(').Append("viewModelRotationMatrix").Append(' ').Append('*').Append(' ').Append("inBitangent").Append(')').Append(';').Append(indent.LineDelimiter);
-                outstr.Append(indent.String).Append("viewSpaceTangent3x3").Append(" = ").Append("mat3").Append('(').Append("viewModelRotationMatrix").Append(' ').Append('*').Append(' ').Append("inTangent").Append(')').Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
+                // Each vector is rotated into view space; the fragment shader builds the TBN
+                // basis from the three.
+                outstr.Append(indent.String).Append("viewSpaceNormal3x3").Append(" = ").Append("vec3").Append('(').Append("viewModelRotationMatrix").Append(' ').Append('*').Append(' ').Append("inNormal").Append(')').Append(';').Append(indent.LineDelimiter);
+                outstr.Append(indent.String).Append("viewSpaceBitangent3x3").Append(" = ").Append("vec3").Append('(').Append("viewModelRotationMatrix").Append(' ').Append('*').Append(' ').Append("inBitangent").Append(')').Append(';').Append(indent.LineDelimiter);
+                outstr.Append(indent.String).Append("viewSpaceTangent3x3").Append(" = ").Append("vec3").Append('(').Append("viewModelRotationMatrix").Append(' ').Append('*').Append(' ').Append("inTangent").Append(')').Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
                 // gl_PointSize only matters for point primitives, so it has no effect on
                 // triangles.
                 outstr.Append(indent.String).Append("gl_PointSize = 1.0;").Append(indent.LineDelimiter).Append(indent.LineDelimiter);
             }
             else
             {
-                outstr.Append(indent.String).Append("viewSpaceNormal3x3").Append(" = ").Append("mat3").Append('(').Append("viewModelRotationMatrix").Append(' ').Append('*').Append(' ').Append("inNormal").Append(')').Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
+                outstr.Append(indent.String).Append("viewSpaceNormal3x3").Append(" = ").Append("vec3").Append('(').Append("viewModelRotationMatrix").Append(' ').Append('*').Append(' ').Append("inNormal").Append(')').Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
             }
 
             // And write out the position.
@@ -156,12 +156,13 @@ namespace WebAlvetor.ABCpdf14.Internal.WebGL
             outstr.Append(indent.String).Append("varying vec2").Append(' ').Append("normalMapCoord").Append(';').Append(indent.LineDelimiter);
             if (useNormalMaps)
             {
-                outstr.Append(indent.String).Append("varying mat3").Append(' ').Append("viewSpaceBitangent3x3").Append(';').Append(indent.LineDelimiter);
-                outstr.Append(indent.String).Append("varying mat3").Append(' ').Append("viewSpaceTangent3x3").Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
+                outstr.Append(indent.String).Append("varying vec3").Append(' ').Append("viewSpaceNormal3x3").Append(';').Append(indent.LineDelimiter);
+                outstr.Append(indent.String).Append("varying vec3").Append(' ').Append("viewSpaceBitangent3x3").Append(';').Append(indent.LineDelimiter);
+                outstr.Append(indent.String).Append("varying vec3").Append(' ').Append("viewSpaceTangent3x3").Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
             }
             else
             {
-                outstr.Append(indent.String).Append("varying mat3").Append(' ').Append("viewSpaceNormal3x3").Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
+                outstr.Append(indent.String).Append("varying vec3").Append(' ').Append("viewSpaceNormal3x3").Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
             }
             // The struct definitions above must come first; these uniforms use their types by
             // name.
@@ -218,7 +219,7 @@ namespace WebAlvetor.ABCpdf14.Internal.WebGL
                 outstr.Append(indent.String).Append("if").Append(' ').Append('(').Append("dot").Append('(').Append("normalVector").Append(", ").Append("normalSample").Append(") < 0.0)").Append(indent.LineDelimiter);
                 outstr.Append(indent.More(1)).Append("normalSample").Append(" = ").Append("-").Append("normalSample").Append(';').Append(indent.LineDelimiter);
                 outstr.Append(indent.Less(1, false)).Append("else").Append(indent.LineDelimiter);
-                outstr.Append(indent.More(1)).Append("normalSample").Append(" = ").Append("normalize").Append('(').Append("viewSpaceNormal3x3").Append(')').Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
+                outstr.Append(indent.More(1)).Append("normalSample").Append(" = ").Append("normalize").Append('(').Append("normalSample").Append(')').Append(';').Append(indent.LineDelimiter).Append(indent.LineDelimiter);
                 // The closing argument differs from the one after discard, which changes the line
                 // break the indent writer emits.
                 outstr.Append(indent.Less(1, true));
