@@ -87,8 +87,8 @@ namespace WebAlvetor.ABCpdf14.Internal.WebGL
                 outstr.Append(indent.String).Append("if").Append(' ').Append('(').Append("gl_FrontFacing").Append(')').Append(indent.LineDelimiter);
                 outstr.Append(indent.OpenBlock(1, '{'));
                 {
-                    outstr.Append(indent.String).Append("float").Append(' ').Append("lightVectorDotProduct").Append(" = ").Append("dot").Append('(').Append("normalizedCoordinate").Append(", ").Append("lightVector").Append(");").Append(indent.LineDelimiter);
-                    outstr.Append(indent.String).Append("float").Append(' ').Append("lightVectorDotHalfVector").Append(" = ").Append("dot").Append('(').Append("normalizedCoordinate").Append(", ").Append("lightsource").Append('.').Append("halfVector").Append(')').Append(';').Append(indent.LineDelimiter);
+                    outstr.Append(indent.String).Append("float").Append(' ').Append("lightVectorDotProduct").Append(" = ").Append("dot").Append('(').Append("viewSpaceNormal").Append(", ").Append("lightVector").Append(");").Append(indent.LineDelimiter);
+                    outstr.Append(indent.String).Append("float").Append(' ').Append("lightVectorDotHalfVector").Append(" = ").Append("dot").Append('(').Append("viewSpaceNormal").Append(", ").Append("lightsource").Append('.').Append("halfVector").Append(')').Append(';').Append(indent.LineDelimiter);
                     outstr.Append(indent.String).Append("lightColor").Append(" += ").Append("vec3").Append('(').Append("attenuationQuadratic").Append(" * ").Append("material").Append('.').Append("diffuse").Append(" * ").Append("diffuseMaterialComponent").Append(')').Append(';').Append(indent.LineDelimiter);
                     // If lightVectorDotProduct is 0 the division is undefined in GLSL. The
                     // exponent 16 sets the highlight tightness, so a ratio of 0.9 gives about
