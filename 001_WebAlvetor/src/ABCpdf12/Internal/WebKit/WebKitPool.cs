@@ -113,22 +113,27 @@ using WebAlvetor.ABCpdf12.Internal;
 			public bool Deregister(WebKitWorker worker) {
 				try
 				{
+					FireShieldProcess process = null;
+					bool removed = false;
 					lock (s_lock) {
 						if (m_workers.ContainsKey(worker)) {
 							try
 							{
-								FireShieldProcess process = m_workers[worker];
+								process = m_workers[worker];
 								// Removed before termination so the slot frees up even if
 								// Terminate fails; Terminate swallows its own errors anyway.
 								m_workers.Remove(worker);
-								Terminate(process);
-								return true;
+								removed = true;
 							}
 							catch
 							{
 								/* suppress exceptions */
 							}
 						}
+					}
+					if (removed) {
+						Terminate(process);
+						return true;
 					}
 				}
 				catch

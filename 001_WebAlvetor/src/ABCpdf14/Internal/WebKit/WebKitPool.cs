@@ -92,24 +92,30 @@ namespace WebAlvetor.ABCpdf14.Internal.WebKit {
         {
             try
             {
+                FireShieldProcess process = null;
+                bool removed = false;
                 lock(_syncLock)
                 {
                     if(_currentWorkers.ContainsKey(worker))
                     {
                         try
                         {
-                            FireShieldProcess process = _currentWorkers[worker];
+                            process = _currentWorkers[worker];
                             // Removed before terminating so the slot is freed even if termination
                             // waits or fails.
                             _currentWorkers.Remove(worker);
-                            Terminate(process);
-                            return true;
+                            removed = true;
                         }
                         catch
                         {
                             // ignored
                         }
                     }
+                }
+                if(removed)
+                {
+                    Terminate(process);
+                    return true;
                 }
             }
             catch
