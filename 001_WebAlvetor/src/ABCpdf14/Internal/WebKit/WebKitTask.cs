@@ -192,7 +192,7 @@ namespace WebAlvetor.ABCpdf14.Internal.WebKit
 			// Global options must come before the source and page options after it, because page
 			// options apply to the page that precedes them.
 			foreach (var tup in globalOptions) {
-				sb.Append($" -{tup.Item1}");
+				sb.Append($" {tup.Item1}");
 				if (tup.Item2 != null) {
 					sb.Append($" {tup.Item2}");
 				}
@@ -201,7 +201,7 @@ namespace WebAlvetor.ABCpdf14.Internal.WebKit
 			sb.Append($" {QuoteArgument(UrlOrFilepath)}");
 
 			foreach (var tup in pageOptions) {
-				sb.Append($" -{tup.Item1}");
+				sb.Append($" {tup.Item1}");
 				if (tup.Item2 != null) {
 					sb.Append($" {tup.Item2}");
 				}
