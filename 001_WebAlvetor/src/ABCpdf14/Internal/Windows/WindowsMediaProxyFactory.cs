@@ -379,10 +379,10 @@ namespace WebAlvetor.ABCpdf14.Internal.Windows
 
             public override byte[] GetDataForHash()
             {
-                // The stride is computed with no row padding and assumes whole bytes per pixel.
+                // The stride is computed with no row padding beyond rounding up to a whole byte.
                 // The bytes serve only as hash input, so the same pixels always yield the same
                 // array.
-                int stride = _renderImage.Format.BitsPerPixel / 8 * _renderImage.PixelWidth;
+                int stride = (_renderImage.Format.BitsPerPixel * _renderImage.PixelWidth + 7) / 8;
                 byte[] pixels = new byte[stride * _renderImage.PixelHeight];
                 _renderImage.CopyPixels(pixels, stride, 0);
                 
