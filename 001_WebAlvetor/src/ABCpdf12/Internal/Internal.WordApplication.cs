@@ -355,6 +355,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 					// The document is closed without saving. Clearing the field makes a repeated
 					// Dispose harmless.
 					currentDocument.Call("Close" /* NO TRANSLATE */, MSOfficeValues.False, MSOfficeValues.Missing, MSOfficeValues.Missing);
+					currentDocument.Dispose();
 					currentDocument = null;
 				}
 			}

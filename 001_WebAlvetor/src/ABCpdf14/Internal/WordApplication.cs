@@ -274,6 +274,7 @@ internal sealed partial class WordApplication : BaseApplication, IMSOfficeApplic
       if (this.document == null)
         return;
       this.document.Call("Close", MSOfficeValues.False, MSOfficeValues.Missing, MSOfficeValues.Missing);
+      this.document.Dispose();
       this.document = (DispatcherObject) null;
     }
 
