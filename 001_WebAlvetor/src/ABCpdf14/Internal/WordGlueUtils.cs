@@ -46,9 +46,9 @@ public sealed class WordGlueUtils
       if ((object) this.Assembly != null)
       {
         int major = this.Assembly.GetName().Version.Major;
-        // Below major 3 the namespace is "WordGlue"; otherwise the digit is replaced, so major 4
-        // gives "WordGlue.V4".
-        this.Namespace = major < 3 ? "WordGlue" : "WordGlue.V3".Replace("3", major.ToString());
+        // Below major 3 the namespace prefix is "WordGlue."; otherwise the digit is replaced, so
+        // major 4 gives "WordGlue.V4.".
+        this.Namespace = major < 3 ? "WordGlue." : "WordGlue.V3.".Replace("3", major.ToString());
       }
     }
     catch (Exception ex)
