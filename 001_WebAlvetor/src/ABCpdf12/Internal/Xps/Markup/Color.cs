@@ -234,7 +234,7 @@ internal sealed class Color : Element {
 		if (rgb[maxRgbIndex] > rgb[minRgbIndex]) {
 			channels[midRgbIndex + 1] = (rgb[midRgbIndex] - rgb[minRgbIndex]) * saturation / (rgb[maxRgbIndex] - rgb[minRgbIndex]);
 			channels[maxRgbIndex + 1] = saturation;
-			channels[minRgbIndex + 1] = rgb[minRgbIndex];
+			channels[minRgbIndex + 1] = 0;
 		}
 		else {
 			channels[3] = channels[2] = channels[1] = 0.0;

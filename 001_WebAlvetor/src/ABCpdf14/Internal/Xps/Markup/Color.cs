@@ -259,7 +259,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Xps.Markup
             {
                 result[medChannel + 1] = (rgb[medChannel] - rgb[minChannel]) * sat / (rgb[maxChannel] - rgb[minChannel]);
                 result[maxChannel + 1] = sat;
-                result[minChannel + 1] = rgb[minChannel];
+                result[minChannel + 1] = 0;
             }
             else result[1] = result[2] = result[3] = 0;
 
