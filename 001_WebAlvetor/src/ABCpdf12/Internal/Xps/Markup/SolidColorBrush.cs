@@ -43,7 +43,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Xps.Markup
 				return true;
 			}
 
-			if (color != null)
+			if (color != null && Opacity == 1.0)
 			{
 				writer.WriteAttributeString(attributeName, color.GetAttribute(resources));
 				return true;

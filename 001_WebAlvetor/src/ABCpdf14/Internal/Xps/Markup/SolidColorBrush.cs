@@ -39,7 +39,7 @@ internal sealed class SolidColorBrush : Brush {
             return true;
         }
 
-        if (color != null) {
+        if (color != null && Opacity == 1.0f) {
             xmlWriter.WriteAttributeString(attributeName, color.GetAttribute(resources));
             return true;
         }
