@@ -190,7 +190,19 @@ namespace WebAlvetor.ABCpdf14.Objects
 					// needs an attached profile.
 					case ColorSpaceType.ICCBased: return IccProfile.AlternateColorSpaceType;
 					case ColorSpaceType.Lab: return ColorSpaceType.Lab;
-					case ColorSpaceType.Indexed: return GetColorSpaceType(this, Resolve(Atom.GetItem(Atom, 1)));
+					case ColorSpaceType.Indexed:
+						{
+							Atom baseSpace = Resolve(Atom.GetItem(Atom, 1));
+							ColorSpaceType baseType = GetColorSpaceType(this, baseSpace);
+							if (baseType == ColorSpaceType.CalGray) return ColorSpaceType.DeviceGray;
+							if (baseType == ColorSpaceType.CalRGB) return ColorSpaceType.DeviceRGB;
+							if (baseType == ColorSpaceType.ICCBased)
+							{
+								int n = GetIccComponentCount(this, baseSpace);
+								return n == 1 ? ColorSpaceType.DeviceGray : (n == 4 ? ColorSpaceType.DeviceCMYK : ColorSpaceType.DeviceRGB);
+							}
+							return baseType;
+						}
 					case ColorSpaceType.Pattern: return ColorSpaceType.Pattern;
 					case ColorSpaceType.Separation: return ColorSpaceType.Separation;
 					case ColorSpaceType.DeviceN: return ColorSpaceType.DeviceN;
