@@ -889,7 +889,7 @@ namespace WebAlvetor.ABCpdf14.Objects
                     {
                         bytessaved = fontfile.Length;
                     }
-                    descid = Doc.AddObject(Doc.GetInfo(descid, "FontName"));
+                    descid = Doc.AddObject(Doc.GetInfo(descid, am.bkj(1512977363)));
                     Doc.SetInfo(ID, "FontDescriptorID", descid);
                     Doc.SetInfo(ID, "FontName", basefont);
                     Doc.SetInfo(descid, "FamilyName", basefont);
