@@ -289,6 +289,7 @@ namespace WebAlvetor.ABCpdf13.Objects
 				CMSSigner.MaxSignatureLength = MaxSignatureLength;
 
 				CMSSigner.Compliance = (WebAlvetor.ABCpdf.Crypto.SignatureCompliance)mCompliancePades;
+				CMSSigner.IncludeDetailedBuildInfo = IncludeDetailedBuildInfo;
 				// The signer name and time are only known after Initialise, so
 				// SetSignerNameAndDate must come after it.
 				CMSSigner.Initialise(cert, null, oid, silent, option);

@@ -406,6 +406,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 				CMSSigner.ExternalSignerArgumentType = (SigningDelegateArgumentType)CustomSignerArgumentType;
 				CMSSigner.MaxSignatureLength = MaxSignatureLength;
 				CMSSigner.Compliance = (SignatureCompliance)mCompliancePades;
+				CMSSigner.IncludeDetailedBuildInfo = IncludeDetailedBuildInfo;
 				// Initialise runs before SetSignerNameAndDate because it is what fills SignerName
 				// and SigningTime.
 				CMSSigner.Initialise(cert, null, oid, silent, option);
