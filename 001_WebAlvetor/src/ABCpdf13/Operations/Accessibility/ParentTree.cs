@@ -53,7 +53,7 @@ namespace WebAlvetor.ABCpdf13.Operations.Accessibility {
                     // Only multi-target owners that are pages are handled; every item in the array
                     // receives this page as its page reference.
                     if (container is Page) {
-                        var arr = this.structure.Catalog.Resolve(this.tree[num]) as ArrayAtom;
+                        var arr = this.tree.TryGetValue(num, out var entry) ? this.structure.Catalog.Resolve(entry) as ArrayAtom : null;
                         // A missing or non-array entry is treated as empty, so nothing is set.
                         int count = arr != null ? arr.Count : 0;
                         for (var ai = 0; ai < count; ai++) {

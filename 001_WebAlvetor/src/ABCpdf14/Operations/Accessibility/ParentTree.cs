@@ -59,7 +59,8 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 						// A page's entry in the tree is an array of marked-content parents, so
 						// each resolved element gets this page as its owner; a missing or
 						// non-array entry leaves the count at 0 and nothing is set.
-						ArrayAtom arrayAtom = structure.Catalog.Resolve(tree[key]) as ArrayAtom;
+						Atom entry;
+						ArrayAtom arrayAtom = tree.TryGetValue(key, out entry) ? structure.Catalog.Resolve(entry) as ArrayAtom : null;
 						int count = (arrayAtom != null) ? arrayAtom.Count : 0;
 						for (int i = 0; i < count; i++)
 						{
