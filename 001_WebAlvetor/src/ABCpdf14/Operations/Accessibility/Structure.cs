@@ -431,7 +431,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 							if ( operation != null && i != 0 )
 							{
 								StringAtom stringAtom = null;
-								if ( operation.Text == "Tj" )
+								if ( operation.Text == "TJ" )
 								{
 									// The numbers in the operand array are positioning adjustments
 									// and are zeroed. Every string is emptied, and the last one is
@@ -455,7 +455,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 										}
 									}
 								}
-								else if ( operation.Text == "'" || operation.Text == "\"" || operation.Text == "T*" )
+								else if ( operation.Text == "Tj" || operation.Text == "'" || operation.Text == "\"" || operation.Text == "T*" )
 								{
 									stringAtom = structParent.Contents[i - 1] as StringAtom;
 								}
@@ -593,7 +593,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 						{
 							page = page2;
 						}
-						else if ( page2.ID != page.ID )
+						else if ( page2 == null || page2.ID != page.ID )
 						{
 							return null;
 						}
@@ -701,6 +701,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			public override void End( StructureElementElement item, Page page )
 			{
 				List<bool> list = this._keep.Pop();
+				this._mcids.Pop();
 				for ( int i = list.Count - 1; i >= 0; i-- )
 				{
 					if ( !list[i] )
@@ -1303,13 +1304,13 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 				}
 				this.LoadContents();
 				this.SetMCIDs( new SortedDictionary<int, Range>() );
-				IList<Tuple<string, int>> all = OpAtom.Find( this.Contents, "BMC", "EMC" );
+				IList<Tuple<string, int>> all = OpAtom.Find( this.Contents, "BDC", "BMC", "EMC" );
 				for ( int beginOpIndex = 0; beginOpIndex < all.Count; beginOpIndex++ )
 				{
 					Tuple<string, int> tuple = all[beginOpIndex];
-					if ( tuple.Item1 == "BMC" )
+					if ( tuple.Item1 == "BDC" )
 					{
-						// The property dictionary is the operand just before the operator. A BMC
+						// The property dictionary is the operand just before the operator. A BDC
 						// at index 0 has no operand slot, so it is skipped.
 						DictAtom dictAtom = (tuple.Item2 > 0) ? (this.Contents[tuple.Item2 - 1] as DictAtom) : null;
 						if ( dictAtom != null )
@@ -1317,15 +1318,15 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 							NumAtom numAtom = Atom.GetItem( dictAtom, "MCID" ) as NumAtom;
 							if ( numAtom != null )
 							{
-								// Tracks nesting from this BMC. Each later BMC adds one and each
+								// Tracks nesting from this BDC. Each later BDC or BMC adds one and each
 								// EMC subtracts one, so the range closes at the matching EMC. For
-								// BMC(a) BMC EMC EMC, the range of a ends at the second EMC. A BMC
+								// BDC(a) BMC EMC EMC, the range of a ends at the second EMC. A BDC
 								// with no matching EMC gets no entry.
 								int num = 1;
 								for (var nopIndex = beginOpIndex + 1; nopIndex < all.Count; nopIndex++)
 								{
 									var nop = all[nopIndex];
-									if ( nop.Item1 == "BMC" )
+									if ( nop.Item1 == "BMC" || nop.Item1 == "BDC" )
 									{
 										num++;
 									}
@@ -1421,6 +1422,14 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 						formXObject.CopyDecompressedData( array, 0, int.MaxValue );
 						ArrayAtom operands2 = ArrayAtom.FromContentStream( array );
 						TextScanner inner = new TextScanner( this );
+						if ( this.TextMap != null )
+						{
+							inner.TextMap = new SortedDictionary<int, StringBuilder>();
+						}
+						if ( this.RectMap != null )
+						{
+							inner.RectMap = new SortedDictionary<int, XRect>();
+						}
 						// Form content is measured in the caller's space. The inner CTM starts as
 						// the outer CTM and then applies the form Matrix when there is one.
 						inner.State.CTM.SetTransform( this.State.CTM );
@@ -1435,12 +1444,12 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 						Array.Reverse( array2 );
 						inner.Owners = new Stack<IndirectObject>( array2 );
 						inner.Process( formXObject, operands2 );
-						// The Do index then holds every text entry currently in the map, joined by
+						// The Do index then holds every text entry found in the form, joined by
 						// single spaces. For example, "Hello" and "World" become "Hello World".
 						if ( this.TextMap != null )
 						{
 							StringBuilder stringBuilder = new StringBuilder();
-							foreach ( KeyValuePair<int, StringBuilder> keyValuePair in this.TextMap )
+							foreach ( KeyValuePair<int, StringBuilder> keyValuePair in inner.TextMap )
 							{
 								if ( stringBuilder.Length > 0 )
 								{
@@ -1452,10 +1461,10 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 						}
 						if ( this.RectMap != null )
 						{
-							// Likewise, the Do index gets the union of every rectangle currently
-							// in the map.
+							// Likewise, the Do index gets the union of every rectangle found
+							// in the form.
 							XRect xRect = new XRect();
-							foreach ( KeyValuePair<int, XRect> keyValuePair2 in this.RectMap )
+							foreach ( KeyValuePair<int, XRect> keyValuePair2 in inner.RectMap )
 							{
 								xRect.Union( keyValuePair2.Value, true );
 							}
