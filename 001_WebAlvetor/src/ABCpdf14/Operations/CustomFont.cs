@@ -224,10 +224,6 @@ namespace WebAlvetor.ABCpdf14.Operations {
                 var tounicode = new StreamObject(doc.ObjectSoup);
                 tounicode.SetText(toUnicode.ToString());
                 Atom.SetItem(t3fontRef.Atom, PDFName.ToUnicode, new RefAtom(tounicode));
-
-                var dict = doc.ObjectSoup[doc.AddObject("<<>>")];
-                Atom.SetItem(dict.Atom, PDFName.Type, new NameAtom($"{PDFName.Font}{dict.ID}"));
-                Atom.SetItem(t3fontRef.Atom, PDFName.FontBBox, new RefAtom(dict));
                 return t3fontRef.ID;
             }
             #endregion
@@ -249,10 +245,10 @@ namespace WebAlvetor.ABCpdf14.Operations {
                 Image = image;
             }
             /// <summary>
-            /// The name comes from Unicode, not the character code, so glyphs with the same Unicode
-            /// value, including all glyphs left at 0, end up with the same name.
+            /// The name comes from the character code, not Unicode, so each character code gets
+            /// its own name even when glyphs share a Unicode value or are left at 0.
             /// </summary>
-            public string Name => $"x{Unicode:X4}";
+            public string Name => $"x{(int)Char:X4}";
         }
 
     }
