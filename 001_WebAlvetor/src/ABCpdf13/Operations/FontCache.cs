@@ -50,9 +50,9 @@ namespace WebAlvetor.ABCpdf13.Operations
                 }
                 bool embed = false;
                 LanguageType lang = LanguageType.Unicode;
-                // Step 0 tries non-embedded encodings and step 1 embedded ones. The inner break
-                // leaves only the language loop, so a step 1 match overwrites a step 0 match.
-                for (int step = 0; step < 2; ++step)
+                // Step 0 tries non-embedded encodings and step 1 embedded ones. The loop stops
+                // after the first step that matches, so a step 0 match is kept.
+                for (int step = 0; step < 2 && lang == LanguageType.Unicode; ++step)
                 {
                     foreach (var item in new[] { LanguageType.Latin, LanguageType.Japanese, LanguageType.Korean, LanguageType.ChineseS, LanguageType.ChineseT })
                     {

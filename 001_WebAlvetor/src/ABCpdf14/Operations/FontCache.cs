@@ -76,9 +76,9 @@ namespace WebAlvetor.ABCpdf14.Operations
 				// Stays Unicode when no base encoding covers the text, and that selects a full
 				// embed below.
 				LanguageType embedLanguage = LanguageType.Unicode;
-				// The loop has no outer break, so a match on pass 1 overrides pass 0. Within a
+				// The loop stops after the first pass that matches, so pass 0 is preferred. Within a
 				// pass, the first matching language wins.
-				for (int pass = 0; pass < 2; ++pass)
+				for (int pass = 0; pass < 2 && embedLanguage == LanguageType.Unicode; ++pass)
 				{
 					foreach (LanguageType language in new LanguageType[] {
 						LanguageType.Latin,
