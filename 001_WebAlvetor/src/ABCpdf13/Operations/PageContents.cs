@@ -456,7 +456,9 @@ namespace WebAlvetor.ABCpdf13.Operations
 					{
 						IndirectObject indirectObject = layers2[i].Clone();
 						this.Doc.ObjectSoup.Add(indirectObject);
-						(page.Resolve(Atom.GetItem(page.Atom, ConstantStrings.dictionaryKeyContents)) as ArrayAtom)[i] = new RefAtom(indirectObject);
+						ArrayAtom contents = page.Resolve(Atom.GetItem(page.Atom, ConstantStrings.dictionaryKeyContents)) as ArrayAtom;
+						if (contents != null) contents[i] = new RefAtom(indirectObject);
+						else Atom.SetItem(page.Atom, ConstantStrings.dictionaryKeyContents, new RefAtom(indirectObject));
 					}
 				}
 			}

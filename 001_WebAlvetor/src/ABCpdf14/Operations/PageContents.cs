@@ -408,7 +408,14 @@ namespace WebAlvetor.ABCpdf14.Operations
 					    IndirectObject clone = lLayers[i].Clone();
 					    this.Doc.ObjectSoup.Add(clone);
                         ArrayAtom contentsAtom = page.Resolve(Atom.GetItem(page.Atom, "/Contents")) as ArrayAtom;
-                        contentsAtom[i] = new RefAtom(clone);
+                        if (contentsAtom != null)
+                        {
+                            contentsAtom[i] = new RefAtom(clone);
+                        }
+                        else
+                        {
+                            Atom.SetItem(page.Atom, "/Contents", new RefAtom(clone));
+                        }
                     }
 				}
 			}
