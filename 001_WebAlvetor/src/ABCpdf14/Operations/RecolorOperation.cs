@@ -53,9 +53,9 @@ public sealed class RecolorOperation : Operation {
 			// Keeps the operation reachable until the native call returns, so its finalizer cannot
 			// free the pipe map mid-conversion.
 			GC.KeepAlive(_op);
-			// A count that differs from to.Length in either direction is rejected, so the array
-			// must match the output space exactly; e.g. CMYK output needs to.Length 4.
-			if (n != to.Length) {
+			// A count above to.Length is rejected, so the array must be at least as large as the
+			// output space; e.g. CMYK output needs to.Length of 4 or more.
+			if (n > to.Length) {
 				throw new ArgumentException($"The number of output components (returned: {n}; expected: {to.Length}) is incorrect for this color space conversion.");
 			}
 		}
