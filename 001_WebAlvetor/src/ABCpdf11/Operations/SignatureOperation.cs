@@ -267,10 +267,10 @@ namespace WebAlvetor.ABCpdf11.Operations
 				signature.ValidationPolicy = saveType;
 			}
 
-			ltv.BuildVRI(signature.SigningUtcTime);
-
 			//Build DSS
 			AddDocSecurityStore(ltv.DSS);
+
+			ltv.BuildVRI(signature.SigningUtcTime);
 
 			//add new data to the DSS dictionary
 			Catalog catalog = doc.ObjectSoup.Catalog;
@@ -416,7 +416,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 
 				DSS.AddPreExistingCertificate(dest, sobj.ID);
 
-				((X509Certificate2Collection)referenceCertificates).Add(X509.MakeX509Certificate2(dest));
+				(referenceCertificates as X509Certificate2Collection)?.Add(X509.MakeX509Certificate2(dest));
 			}
 		}
 

@@ -258,13 +258,13 @@ namespace WebAlvetor.ABCpdf12.Operations {
 				signature.ValidationPolicy = valPolicy;
 			}
 
-			ltv.BuildVRI( signature.SigningUtcTime );
-
 			// create a DSS dictionary, or retrieve it if it is there already.
 			DocumentSecurityStore dss = ltv.DSS;
-			// Existing DSS certificates are loaded into the store and the reference set before new
-			// objects are written, so the store can map them to their existing object IDs.
+			// Existing DSS certificates are loaded into the store and the reference set before the
+			// VRI is built, so the store can map them to their existing object IDs.
 			UpdateDocSecurityStore( dss );
+
+			ltv.BuildVRI( signature.SigningUtcTime );
 
 			Catalog cat = doc.ObjectSoup.Catalog;
 			DictAtom catDict = cat.Atom as DictAtom;
@@ -353,9 +353,8 @@ namespace WebAlvetor.ABCpdf12.Operations {
 			if ( ( certs = catDict.Resolve( Atom.GetItem( DSS, "Certs" ) ) as ArrayAtom ) == null ) {
 				return; // none there yet.
 			}
-			// When the caller gave no reference certificates a new collection is created;
-			// otherwise the cast below requires the caller's set to be an
-			// X509Certificate2Collection.
+			// When the caller gave no reference certificates a new collection is created; a
+			// caller's set of any other IEnumerable type gets no certificates below.
 			if ( ( certs.Count > 0 ) && ( ReferenceCertificates == null ) ) {
 				ReferenceCertificates = new X509Certificate2Collection();
 			}
@@ -369,7 +368,7 @@ namespace WebAlvetor.ABCpdf12.Operations {
 							byte[] preexisting = new byte[ length ];
 							so.CopyDecompressedData( preexisting, 0, int.MaxValue );
 							dss.AddPreExistingCertificate( preexisting, so.ID );
-							( ( X509Certificate2Collection )ReferenceCertificates ).Add( X509.MakeX509Certificate2( preexisting ) );
+							( ReferenceCertificates as X509Certificate2Collection )?.Add( X509.MakeX509Certificate2( preexisting ) );
 						}
 					}
 				}

@@ -293,11 +293,11 @@ namespace WebAlvetor.ABCpdf13.Operations
 				signature.ValidationPolicy = prevValidationPolicy;
 			}
 
-			longTermValidator.BuildVRI(signature.SigningUtcTime);
-
 			// Certificates already in the DSS are registered first so that they are reused instead
 			// of being written again, and they also become reference certificates.
 			AddCertificatesAndOCSPandCRLtoDSS(longTermValidator.DSS);
+
+			longTermValidator.BuildVRI(signature.SigningUtcTime);
 
 			// Now create the VRI entries and add the developer extensions
 			var catalog = this.doc.ObjectSoup.Catalog;
@@ -399,8 +399,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 			if (dssDict == null) return;
 			ArrayAtom certs = catalog.Resolve(Atom.GetItem(dssDict, Constants.Keys.Certs)) as ArrayAtom;
 			if (certs == null) return;
-			// The cast further down needs referenceCertificates to be an
-			// X509Certificate2Collection whenever it is not null.
+			// A caller-supplied value of any other IEnumerable type gets no certificates below.
 			if (certs.Count > 0 && referenceCertificates == null) referenceCertificates = new X509Certificate2Collection();
 			foreach (Atom r in certs)
 			{
@@ -416,7 +415,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 							var data = new byte[dataLen];
 							s.CopyDecompressedData(data, 0, int.MaxValue);
 							ltvDocSec.AddPreExistingCertificate(data, s.ID);
-							((X509Certificate2Collection)referenceCertificates).Add(X509.MakeX509Certificate2(data));
+							(referenceCertificates as X509Certificate2Collection)?.Add(X509.MakeX509Certificate2(data));
 						}
 					}
 				}

@@ -264,10 +264,10 @@ sealed class SignatureOperation
         {
             signature.ValidationPolicy = st;
         }
-        ltv.BuildVRI(signature.SigningUtcTime);
         // Certificates already in the store are registered first so that BuildVRI output can reuse
         // their existing object ids instead of adding duplicates.
         processDSSorDocTimestamp(ltv.DSS);
+        ltv.BuildVRI(signature.SigningUtcTime);
         var xs = _doc.ObjectSoup.Catalog;
         DictAtom daDSS;
         obtain(xs.Atom as DictAtom, am.bkj(1512990760), out daDSS);
@@ -366,7 +366,7 @@ sealed class SignatureOperation
             return;
         }
         // A collection is created here only when ReferenceCertificates is unset. A caller-supplied
-        // value of any other IEnumerable type would make the cast below yield null.
+        // value of any other IEnumerable type is left as it is and gets no certificates below.
         if (aaCertDSS.Count > 0 && ReferenceCertificates == null)
         {
             ReferenceCertificates = new X509Certificate2Collection();
@@ -384,7 +384,7 @@ sealed class SignatureOperation
                         var barr = new byte[length];
                         so.CopyDecompressedData(barr, 0, Int32.MaxValue);
                         dss.AddPreExistingCertificate(barr, so.ID);
-                        (ReferenceCertificates as X509Certificate2Collection).Add(X509.MakeX509Certificate2(barr));
+                        (ReferenceCertificates as X509Certificate2Collection)?.Add(X509.MakeX509Certificate2(barr));
                     }
                 }
             }
