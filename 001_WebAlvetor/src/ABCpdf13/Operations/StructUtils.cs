@@ -34,7 +34,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 				if (kids != null) foreach (Atom kid in kids) LoadNumberTreeSub(io, kid as DictAtom, tree);
 				ArrayAtom nums = io.Resolve(Atom.GetItem(branch, "Nums")) as ArrayAtom;
 				int i, len = nums == null ? 0 : nums.Count;
-				for (i = 0; i < len; i += 2)
+				for (i = 0; i + 1 < len; i += 2)
 				{
 					NumAtom num = nums[i] as NumAtom;
 					tree[num.Num] = nums[i + 1];

@@ -53,7 +53,7 @@ class StructUtils
             var num = aa?.Count ?? 0;
             // Entries come as key/value pairs, and an odd trailing count would index past the end
             // of the array.
-            for (int i = 0; i < num; i += 2)
+            for (int i = 0; i + 1 < num; i += 2)
             {
                 var key = aa[i] as NumAtom;
                 nums[key.Num] = aa[i + 1];
