@@ -377,15 +377,12 @@ namespace WebAlvetor.ABCpdf14.Operations {
 		public static void SortTopToBottomLeftToRight(List<TextBlock> blocks, double epsilon, bool invertHorizontalOrder) {
 			blocks.Sort((t, u) => {
 				double at, bt;
-				if (invertHorizontalOrder) {
-					at = t.Rect.Right;
-					bt = u.Rect.Right;
+				at = t.Rect.Top;
+				bt = u.Rect.Top;
+				if (Math.Abs(at - bt) < epsilon) {
+					if (invertHorizontalOrder) return u.Rect.Right.CompareTo(t.Rect.Right);
+					return t.Rect.Left.CompareTo(u.Rect.Left);
 				}
-				else {
-					at = t.Rect.Top;
-					bt = u.Rect.Top;
-				}
-				if (Math.Abs(at - bt) < epsilon) return t.Rect.Left.CompareTo(u.Rect.Left);
 				return u.Rect.Top.CompareTo(t.Rect.Top);
 			});
 		}
