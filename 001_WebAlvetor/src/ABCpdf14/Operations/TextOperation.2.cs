@@ -589,8 +589,9 @@ public sealed class TextOperation {
                     if (xr.NodeType == XmlNodeType.Element) {
                         string id = xr.GetAttribute("clip-path");
                         ClipPath cp = null;
-                        clipPathsById.TryGetValue(id, out cp);
-                        if (clipPathsById == null)
+                        if (id != null)
+                            clipPathsById.TryGetValue(id, out cp);
+                        if (cp == null)
                             cp = new ClipPath();
                         // Every g element pushes a ClipState, with or without a clip path, so that
                         // each end tag pops exactly one level.
