@@ -214,7 +214,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 
     /// <summary>
     /// Merges each TD whose parent is a TD. If the children's combined box has area, some child has
-    /// an Alt, and no Alt repeats the one just before it, the parent takes the box, Block placement
+    /// an Alt, and every Alt matches the one just before it, the parent takes the box, Block placement
     /// and the last Alt. The children then lose their Alt and are demoted TD to Div and Div to
     /// Span. Otherwise the parent becomes a Div.
     /// </summary>
@@ -241,7 +241,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
         foreach (WebAlvetor.ABCpdf13.Elements.StructureElementElement child in kids) {
           r.Union(child.GetBBox());
           if (child.EntryAlt != null) {
-            if (alt != null && child.EntryAlt == alt) {
+            if (alt != null && child.EntryAlt != alt) {
               allgood = false;
             }
             alt = child.EntryAlt;

@@ -317,11 +317,11 @@ WebPageOperation
 			foreach (StructureElementElement kid in kids)
 			{
 				parentRect.Union( Extension.GetBBox( kid ) );
-				// Same becomes false when two children carry equal alt text, and the last non-null
+				// Same becomes false when two children carry differing alt text, and the last non-null
 				// alt text is kept.
 				if (kid.EntryAlt != null)
 				{
-					if ((parentAlt != null) && (kid.EntryAlt == parentAlt))
+					if ((parentAlt != null) && (kid.EntryAlt != parentAlt))
 					{
 						same = false;
 					}
