@@ -728,10 +728,10 @@ namespace WebAlvetor.ABCpdf14
 		/// </summary>
 		bool Internal.IXHtmlOptions.FireShieldEnabled { get { return !mOptions.DisableFireShield; } set { mOptions.DisableFireShield = !value; } }
 		/// <summary>
-		/// Reads mManagedOptions directly without creating it. This throws if the managed options
-		/// were never set or Managed has not been read yet.
+		/// Goes through Managed, so the managed options are created on first use if they were
+		/// never set.
 		/// </summary>
-		string Internal.IXHtmlOptions.CmdOptions { get { return mManagedOptions.CmdOptions; } set { mManagedOptions.CmdOptions = value; } }
+		string Internal.IXHtmlOptions.CmdOptions { get { return Managed.CmdOptions; } set { Managed.CmdOptions = value; } }
 		/// <summary>
 		/// Creates the managed options on first use, seeded with the current FireShield rules.
 		/// Reading FireShield here may itself create the XHtmlFireShield.
