@@ -323,6 +323,13 @@ namespace WebAlvetor.ABCpdf14
 
 			void NSaveOptions.IExportArgs.WritePageSeparator(uint pageNum)
 			{
+				// With no method set, the exporter writes its default separator if it can.
+				if (this.WriteMethod == null) {
+					var ex = this.Exporter as IExporterEx;
+					if (ex != null)
+						ex.WriteDefaultPageSeparator(pageNum);
+					return;
+				}
 				// The native page number is unsigned and is cast to int for the public delegate. A
 				// delegate cleared to null after this object was created is not called.
 				this.WriteMethod?.Invoke((int)pageNum, this);
