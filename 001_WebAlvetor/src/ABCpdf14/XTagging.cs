@@ -155,7 +155,7 @@ namespace WebAlvetor.ABCpdf14
 			{
 				// Removal needs both a realized element and the construct's agreement; Element
 				// stays set when either is missing.
-				if (Element == null || !eleConstruct.Remove())
+				if (Element == null || eleConstruct == null || !eleConstruct.Remove())
 				{
 					return false;
 				}
