@@ -483,8 +483,9 @@ namespace WebAlvetor.ABCpdf10.Objects {
 		void IDisposable.Dispose() {}
 		public Field Current {
 			get {
-				// Current is null before the first MoveNext and after the end.
-				if (current == null) throw new InvalidOperationException();
+				// Current throws before the first MoveNext and after the end; a null entry is
+				// returned as null.
+				if (index < 0 || index >= count) throw new InvalidOperationException();
 				return current;
 			}
 		}

@@ -35,9 +35,9 @@ namespace WebAlvetor.ABCpdf5.Objects
 		// System.Collections.IEnumerator implementation
 		object System.Collections.IEnumerator.Current
 		{
-			// Current is null before the first MoveNext and after the end, so reading it then
-			// throws rather than returning null.
-			get { if (mField == null) {throw new System.InvalidOperationException();} return mField; }
+			// Current is invalid before the first MoveNext and after the end, so reading it then
+			// throws; a null element inside the range is returned as null.
+			get { if (mIndex < 0 || mIndex >= mCollection.Count) {throw new System.InvalidOperationException();} return mField; }
 		}
 		bool System.Collections.IEnumerator.MoveNext()
 		{

@@ -26,8 +26,9 @@ namespace WebAlvetor.ABCpdf6.Objects
 		{
 			get
 			{
-				// Before the first MoveNext, after the end, or after Reset, Current throws.
-				if (this.field == null)
+				// Before the first MoveNext, after the end, or after Reset, Current throws. A null
+				// entry in the collection is returned as null.
+				if (this.pos < 0 || this.pos >= this.count)
 				{
 					throw new System.InvalidOperationException();
 				}
@@ -46,8 +47,6 @@ namespace WebAlvetor.ABCpdf6.Objects
 				throw new System.InvalidOperationException();
 			}
 
-			// An entry may itself be null, which makes Current throw even though MoveNext returned
-			// true.
 			if (this.pos >= 0 && this.pos < this.count)
 			{
 				field = col[this.pos];

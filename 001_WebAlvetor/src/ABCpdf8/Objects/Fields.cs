@@ -36,8 +36,8 @@ namespace WebAlvetor.ABCpdf8.Objects
 			get
 			{
 				// Reading Current before the first MoveNext, or after the end, throws. A null
-				// entry in the collection also throws here.
-				if ( curObj == null )
+				// entry in the collection is returned as null.
+				if ( index < 0 || index >= endIndex )
 				{
 					throw new InvalidOperationException();
 				}
