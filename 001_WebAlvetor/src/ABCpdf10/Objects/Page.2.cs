@@ -206,7 +206,8 @@ namespace WebAlvetor.ABCpdf10.Objects
 			{
 				int[] pixMapIDs;
 				pages[ i ].Recolor( newSpace, convertAnnotations, true, out pixMapIDs );
-				ids.AddRange( pixMapIDs );
+				if ( pixMapIDs != null )
+					ids.AddRange( pixMapIDs );
 			}
 			sortedArray = ids.ToArray();
 			ids.Clear();

@@ -187,7 +187,8 @@ namespace WebAlvetor.ABCpdf11.Objects
             foreach (Page p in pages)
             {
                 p.Recolor(newSpace, convertAnnotations, true, out int[] recoloredIds);
-                ids.AddRange(recoloredIds);
+                if (recoloredIds != null)
+                    ids.AddRange(recoloredIds);
             }
 
             var idArray = ids.ToArray();

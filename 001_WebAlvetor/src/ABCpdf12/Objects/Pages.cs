@@ -206,7 +206,8 @@ namespace WebAlvetor.ABCpdf12.Objects
 			{
 				int[] localConverted;
 				page.Recolor(newSpace, convertAnnotations, true, out localConverted);
-				convertedIDs.AddRange(localConverted);
+				if (localConverted != null)
+					convertedIDs.AddRange(localConverted);
 			}
 			converted = convertedIDs.ToArray();
 			convertedIDs.Clear();

@@ -171,7 +171,8 @@ namespace WebAlvetor.ABCpdf13.Objects{
 				// Passing true asks each page to report the PixMap IDs it changed; the Recolor
 				// overload above passes false and discards the result.
 				page.Recolor(newSpace, convertAnnotations, true, out pixMapIDs);
-				changedPixMapIDs.AddRange(pixMapIDs);
+				if (pixMapIDs != null)
+					changedPixMapIDs.AddRange(pixMapIDs);
 			}
 			// Pages can share images, so the per-page ID lists are merged, sorted and stripped of
 			// adjacent duplicates so each PixMap is reported once. With 0 or 1 IDs the list is

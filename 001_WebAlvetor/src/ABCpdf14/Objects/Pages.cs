@@ -144,8 +144,9 @@ public class Pages: IndirectObject, IEquatable<Pages> {
 			int[] ids;
 			page.Recolor(newSpace,convertAnnotations,true,out ids);
 			// The collecting overload passes true so that each page reports the image IDs it
-			// recolored.
-			pixMapIDs.AddRange(ids!);
+			// recolored. A page whose recolor returns nothing gives null, which is skipped.
+			if (ids!=null)
+				pixMapIDs.AddRange(ids);
 		}
 		
 		int[] a=pixMapIDs.ToArray();

@@ -112,7 +112,7 @@ namespace WebAlvetor.ABCpdf6.Objects {
 			foreach (Page p in pageList) {
 				Int32[] pageReturnedData;
 				p.Recolor(newSpace, convertAnnotations, true, out pageReturnedData);
-				returnedItemList.AddRange(pageReturnedData);
+				if (pageReturnedData != null) returnedItemList.AddRange(pageReturnedData);
 			}
 			rawReturnedData = returnedItemList.ToArray();
 			//sort them and drop duplicates

@@ -129,9 +129,10 @@ namespace WebAlvetor.ABCpdf9.Objects
 			foreach(var page in pages)
 			{
 				page.Recolor(newSpace, convertAnnotations, true, out var recoloredIDs);
-				// Every page is asked for its IDs, so each recolor call is expected to return a
-				// non-null array here.
-				recoloredIDsCombined.AddRange(recoloredIDs);
+				// Every page is asked for its IDs; a page whose recolor returns nothing gives null,
+				// which is skipped.
+				if (recoloredIDs != null)
+					recoloredIDsCombined.AddRange(recoloredIDs);
 			}
 			// IDs from all pages are gathered, then sorted and de-duplicated, because one image
 			// shared by several pages would otherwise appear once per page; for example 7, 3, 7
