@@ -21,12 +21,12 @@ namespace WebAlvetor.ABCpdf7.Objects
 		}
 
 		/// <summary>
-		/// Throws before the first MoveNext, after the end, and also when the current slot holds a
-		/// null field.
+		/// Throws before the first MoveNext and after the end. A slot that holds a null field
+		/// yields null.
 		/// </summary>
 		public Field Current {
 			get {
-				if (mCurrent == null) {
+				if (mIndex < 0 || mIndex >= mVersion) {
 					throw new InvalidOperationException();
 				}
 				return mCurrent;
