@@ -311,10 +311,11 @@ namespace WebAlvetor.ABCpdf7.Objects
 			foreach (var page in GetDescendantPageList())
 			{
 				int[] dummy;
-				// Each page reports the image IDs it recolored. The out array must not be null for
-				// AddRange, so a page returning no result string would throw here.
+				// Each page reports the image IDs it recolored. A page returning no result string
+				// gives a null array, which is skipped.
 				page.Recolor(newSpace, convertAnnotations, true, out dummy);
-				ids.AddRange(dummy);
+				if (dummy != null)
+					ids.AddRange(dummy);
 			}
 
 			var array = ids.ToArray();
