@@ -589,7 +589,7 @@ namespace WebAlvetor.ABCpdf10
 		[Category("Settings"), Description("Set the color.")]
 		public virtual void SetColor(XColor color)
 		{
-			mColor = color.mColor.Clone();
+			NColor.CopyColor(mColor, color.mColor);
 			GC.KeepAlive(this);
 			GC.KeepAlive(color);
 			OnChanged(true);

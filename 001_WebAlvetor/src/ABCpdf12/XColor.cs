@@ -681,7 +681,7 @@ namespace WebAlvetor.ABCpdf12
 		/// </param>
 		[Category("Settings"), Description("Set the color.")]
 		public virtual void SetColor(XColor color)
-		{	mColor = color.mColor.Clone();
+		{	NColor.CopyColor(mColor, color.mColor);
 			GC.KeepAlive(this);
 			GC.KeepAlive(color);
 			OnChanged(true);

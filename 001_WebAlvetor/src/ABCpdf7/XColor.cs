@@ -199,9 +199,9 @@ namespace WebAlvetor.ABCpdf7 {
 		[System.ComponentModel.Category("Settings")]
 		[System.ComponentModel.Description("Set the color.")]
 		public virtual void SetColor(XColor color) {
-			// Replaces the handle with a clone, without deleting the previous native color, and
-			// leaves the owner as it was; the source color stays independent of this one.
-			this.mColor = color.mColor.Clone();
+			// Copies the source into the existing native color, so an owner sees the change;
+			// the source color stays independent of this one.
+			NColor.CopyColor(this.mColor, color.mColor);
 			System.GC.KeepAlive(this);
 			System.GC.KeepAlive(color);
 		}
