@@ -933,8 +933,12 @@ namespace WebAlvetor.ABCpdf7 {
 				e.SetFrame(frame);
 			};
 			// Records the ID of each processed object into IDs[0]; the last one is kept. IDs may
-			// be null only on paths where this handler never runs.
-			operation.ProcessedObject += (sender, e) => e.SelectedID = IDs[0] = e.ID;
+			// be null, in which case only SelectedID is set.
+			operation.ProcessedObject += (sender, e) => {
+				e.SelectedID = e.ID;
+				if (IDs != null)
+					IDs[0] = e.ID;
+			};
 			disposeOperation = true;
 			return operation;
 		}
