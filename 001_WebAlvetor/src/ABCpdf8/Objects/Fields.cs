@@ -156,9 +156,8 @@ namespace WebAlvetor.ABCpdf8.Objects
 				{
 					throw new ArgumentOutOfRangeException( "index" );
 				}
-				// Assignment through the indexer inserts at the position; it does not replace the
-				// existing entry.
-				Insert( index, value );
+				// Assignment through the indexer replaces the existing entry at the position.
+				mEntries[ index ] = value;
 			}
 		}
 		/// <summary>Settings</summary>
@@ -169,8 +168,8 @@ namespace WebAlvetor.ABCpdf8.Objects
 			get
 			{
 				int index;
-				// The name index records positions from construction only. Later inserts or
-				// removals do not update it.
+				// The name index records positions from construction. Later inserts and
+				// removals keep it in step.
 				if ( mNames.TryGetValue( name, out index ) )
 				{
 					return this[ index ];
@@ -258,6 +257,7 @@ namespace WebAlvetor.ABCpdf8.Objects
 			// [a,x,b,c].
 			Array.Copy( mEntries, index, newEntries, index + 1, mEntries.Length - index );
 			mEntries = newEntries;
+			ShiftNames( index, 1 );
 		}
 		/// <summary>Settings</summary>
 		[ Category( "Settings" ),
@@ -298,6 +298,23 @@ namespace WebAlvetor.ABCpdf8.Objects
 			// Shifts the tail one place left over the removed slot.
 			Array.Copy( mEntries, index + 1, newEntries, index, mEntries.Length - index - 1 );
 			mEntries = newEntries;
+			ShiftNames( index, -1 );
+		}
+		private void ShiftNames( int index, int delta )
+		{
+			List<string> keys = new List<string>( mNames.Keys );
+			foreach ( string key in keys )
+			{
+				int pos = mNames[ key ];
+				if ( delta < 0 && pos == index )
+				{
+					mNames.Remove( key );
+				}
+				else if ( pos >= index )
+				{
+					mNames[ key ] = pos + delta;
+				}
+			}
 		}
 		/// <summary>Settings</summary>
 		[ Category( "Settings" ),
