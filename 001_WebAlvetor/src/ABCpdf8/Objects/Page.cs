@@ -259,7 +259,8 @@ namespace WebAlvetor.ABCpdf8.Objects {
          foreach (Page pg in GetDescendantPageList()) {
             int[] pageRecoloredIDs;
             pg.Recolor(newSpace, convertAnnotations, true, out pageRecoloredIDs);
-            allRecoloredIDs.AddRange(pageRecoloredIDs);
+            if (pageRecoloredIDs != null)
+               allRecoloredIDs.AddRange(pageRecoloredIDs);
          }
          recoloredIDs = allRecoloredIDs.ToArray();
          //remove dupes
