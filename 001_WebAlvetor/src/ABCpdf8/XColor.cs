@@ -211,8 +211,9 @@ namespace WebAlvetor.ABCpdf8
         [Category("Settings"), Description("Set the color.")]
         public virtual void SetColor(XColor color)
         {
-            // The native color is cloned so the two wrappers never share one native object.
-            mColor = color.mColor.Clone();
+            // The color is copied into this wrapper's own native object, so the two wrappers
+            // never share one and an owner sees the change.
+            NColor.CopyColor(mColor, color.mColor);
             GC.KeepAlive(this); GC.KeepAlive(color);
         }
         #endregion
