@@ -661,7 +661,7 @@ namespace WebAlvetor.ABCpdf8
 				if (ext == "pdf" || ext == "ai" || ext == "epdf") return ReadModuleType.Pdf;
 				if (ext == "svg" || ext == "svgz") return ReadModuleType.Svg;
 				if (ext == "xps") return ReadModuleType.Xps;
-				if (ext == "swc") return ReadModuleType.SwfVector;
+				if (ext == "swf") return ReadModuleType.SwfVector;
 				if (ext == "eps" || ext == "ps" || ext == "epsf") return ReadModuleType.Eps;
 				msApp = MSOfficeUtils.ExtensionToApp(ext);
 				if (msApp != 0)
