@@ -493,8 +493,8 @@ namespace WebAlvetor.ABCpdf9.Objects
 			get
 			{
 				// Current throws both before the first MoveNext and after the end. A null entry in
-				// the collection also throws here.
-				if (this.mCurrent == null)
+				// the collection is returned as null.
+				if (this.mIndex < 0 || this.mIndex >= this.mCount)
 				{
 					throw new System.InvalidOperationException();
 				}
