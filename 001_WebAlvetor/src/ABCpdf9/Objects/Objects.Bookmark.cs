@@ -277,9 +277,11 @@ namespace WebAlvetor.ABCpdf9.Objects
             {
                 if (mKids == null) Refresh();
                 if (index < 0 || index >= mKids.Length) throw new ArgumentOutOfRangeException();
-                // Delegates to Insert, which adds the value at index and shifts existing items to
-                // later positions.
+                // Inserts the value at index, then removes the item that was previously there. The
+                // same item set again stays where it is.
+                if (mKids[index] != null && mKids[index].Equals(value)) return;
                 Insert(index, value);
+                RemoveAt(index + 1);
             }
         }
 
