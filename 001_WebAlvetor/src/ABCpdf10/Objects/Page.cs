@@ -372,8 +372,21 @@ namespace WebAlvetor.ABCpdf10.Objects
                 switch (type)
                 {
                     case Page.TextType.Text:
-                        ret = TextOperation.GetPageText(doc, textParams.IncludeAnnotations);
+                    {
+                        // Plain text is read from the document's current page, so this page is
+                        // made current for the extraction.
+                        int page = doc.Page;
+                        doc.Page = this.ID;
+                        try
+                        {
+                            ret = TextOperation.GetPageText(doc, textParams.IncludeAnnotations);
+                        }
+                        finally
+                        {
+                            doc.Page = page;
+                        }
                         break;
+                    }
                     case Page.TextType.RawText:
                         ret = mIndirectObject.get_PropString(ObjectMethod.ContentAsText, flags);
                         break;

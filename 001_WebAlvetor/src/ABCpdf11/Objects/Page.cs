@@ -404,10 +404,15 @@ namespace WebAlvetor.ABCpdf11.Objects {
 				int flags = textParams.Flags;
 				string output = String.Empty;
 				switch (type) {
-					// Plain text goes through the document-level operation and ignores the flags
-					// and the temporary contents path. It depends on the document's current page,
-					// not on ID.
-					case TextType.Text: output = WebAlvetor.ABCpdf11.Operations.TextOperation.GetPageText(doc, textParams.IncludeAnnotations); break;
+					// Plain text goes through the document-level operation and ignores the flags.
+					// It reads the document's current page, so this page is made current for it.
+					case TextType.Text: {
+						int page = doc.Page;
+						doc.Page = ID;
+						try { output = WebAlvetor.ABCpdf11.Operations.TextOperation.GetPageText(doc, textParams.IncludeAnnotations); }
+						finally { doc.Page = page; }
+						break;
+					}
 					case TextType.RawText: output = mIndirectObject.get_PropString(ObjectMethod.ContentAsText, flags); break;
 					case TextType.Svg: output = mIndirectObject.get_PropString(ObjectMethod.ContentAsSvg, flags); break;
 					case TextType.SvgPlus: output = mIndirectObject.get_PropString(ObjectMethod.ContentAsSvgPlus, flags); break;

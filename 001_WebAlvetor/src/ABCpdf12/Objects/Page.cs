@@ -396,10 +396,10 @@ namespace WebAlvetor.ABCpdf12.Objects {
 				}
 				int flags = textParams.Flags; string s = string.Empty;
 				switch(type) {
-					// Plain text extraction goes through the document's current page rather than
-					// this object; only the annotation flag is passed on and the other options are
-					// ignored.
-					case TextType.Text: s = Operations.TextOperation.GetPageText(d, textParams.IncludeAnnotations); break;
+					// Plain text extraction goes through the document's current page, so this page
+					// is made current for it; only the annotation flag is passed on and the other
+					// options are ignored.
+					case TextType.Text: { int page = d.Page; d.Page = ID; try { s = Operations.TextOperation.GetPageText(d, textParams.IncludeAnnotations); } finally { d.Page = page; } break; }
 					case TextType.RawText: s = mIndirectObject.get_PropString(cms.ObjectMethod.ContentAsText, flags); break;
 					case TextType.Svg: s = mIndirectObject.get_PropString(cms.ObjectMethod.ContentAsSvg, flags); break;
 					case TextType.SvgPlus: s = mIndirectObject.get_PropString(cms.ObjectMethod.ContentAsSvgPlus, flags); break;

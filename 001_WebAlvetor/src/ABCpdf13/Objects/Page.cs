@@ -479,7 +479,15 @@ namespace WebAlvetor.ABCpdf13.Objects {
 				switch (type) {
 					// Plain text ignores the flag set and uses only the annotation switch; the
 					// other formats pass the full flags.
-					case TextType.Text: result = ABCpdf13.Operations.TextOperation.GetPageText(doc, textParams.IncludeAnnotations); break;
+					case TextType.Text: {
+						// Plain text is read from the document's current page, so this page is made
+						// current for the extraction.
+						int page = doc.Page;
+						doc.Page = ID;
+						try { result = ABCpdf13.Operations.TextOperation.GetPageText(doc, textParams.IncludeAnnotations); }
+						finally { doc.Page = page; }
+						break;
+					}
 					case TextType.RawText: result = mIndirectObject.get_PropString(ObjectMethod.ContentAsText, flags); break;
 					case TextType.Svg: result = mIndirectObject.get_PropString(ObjectMethod.ContentAsSvg, flags); break;
 					case TextType.SvgPlus: result = mIndirectObject.get_PropString(ObjectMethod.ContentAsSvgPlus, flags); break;

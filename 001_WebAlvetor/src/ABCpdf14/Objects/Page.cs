@@ -447,9 +447,19 @@ public partial class Page : IndirectObject, IEquatable<Page> {
 				int flags = textParams.Flags;
 				string ret = string.Empty;
 				switch (type) {
-					case TextType.Text:
-						ret = TextOperation.GetPageText(doc, textParams.IncludeAnnotations);
+					case TextType.Text: {
+						// Plain text is read from the document's current page, so this page is made
+						// current for the extraction.
+						int page = doc.Page;
+						doc.Page = this.ID;
+						try {
+							ret = TextOperation.GetPageText(doc, textParams.IncludeAnnotations);
+						}
+						finally {
+							doc.Page = page;
+						}
 						break;
+					}
 					case TextType.RawText:
 						ret = mIndirectObject.get_PropString(ObjectMethod.ContentAsText, flags);
 						break;

@@ -188,7 +188,19 @@ namespace WebAlvetor.ABCpdf9.Objects
 			switch(type)
 			{
 				case TextType.Text:
-					txt = TextOperation.GetPageText(Doc, textParams.IncludeAnnotations);
+					{
+						Doc doc = Doc;
+						int originalPage = doc.Page;
+						try
+						{
+							doc.Page = ID;
+							txt = TextOperation.GetPageText(doc, textParams.IncludeAnnotations);
+						}
+						finally
+						{
+							doc.Page = originalPage;
+						}
+					}
 					break;
 				case TextType.RawText:
 					txt = mIndirectObject.get_PropString(ObjectMethod.ContentAsText, options);
