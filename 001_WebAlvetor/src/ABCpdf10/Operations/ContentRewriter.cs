@@ -151,6 +151,10 @@ namespace WebAlvetor.ABCpdf10.Operations {
 					IndentLevel++;
 				}
 			}
+			if (this.lastGroup != null) {
+				this.groupLevels[this.lastGroup] = this.IndentLevel;
+				this.groupLastItems[this.lastGroup] = this.lastItem;
+			}
 			// A final change to null lets subclasses close the last stream; null and unparsable
 			// ids reach the int overload as 0.
 			StreamChanging(lastGroup, null);

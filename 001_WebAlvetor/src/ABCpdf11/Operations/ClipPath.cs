@@ -442,6 +442,11 @@ namespace WebAlvetor.ABCpdf11.Operations
 						IndentLevel++;
 				}
 			}
+			if (mCurrStreamIDString != null)
+			{
+				mIndentByStreamID[mCurrStreamIDString] = IndentLevel;
+				mMaxMatchIndexByStreamID[mCurrStreamIDString] = mMaxMatchIndex;
+			}
 			// This flushes the last stream. The new ID reaches subclasses as 0.
 			StreamChanging(mCurrStreamIDString, null);
 			mCurrStreamIDString = null;

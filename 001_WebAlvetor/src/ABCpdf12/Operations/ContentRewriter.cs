@@ -132,6 +132,10 @@ namespace WebAlvetor.ABCpdf12.Operations {
 					if (IndentRightCommands != null && IndentRightCommands.Contains(command)) IndentLevel++;
 				}
 			}
+			if (_streamID != null) {
+				_streamIndents[_streamID] = IndentLevel;
+				_streamOffset[_streamID] = _lastStreamOffset;
+			}
 			// Signals the end of the final stream with a new id of 0.
 			StreamChanging(_streamID, null);
 			_streamID = null;

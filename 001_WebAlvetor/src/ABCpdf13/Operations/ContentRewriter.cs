@@ -139,6 +139,10 @@ namespace WebAlvetor.ABCpdf13.Operations {
                 }
             }
 
+            if(this.streamChanging != null) {
+                indentLevel[this.streamChanging] = IndentLevel;
+                lastRewrittenForStream[this.streamChanging] = this.lastRewritten;
+            }
             // The final call passes a null new id, which reaches subclasses as 0, to mark the end
             // of the last stream.
             StreamChanging(streamChanging, null);

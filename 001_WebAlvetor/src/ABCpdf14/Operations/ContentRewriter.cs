@@ -152,6 +152,11 @@ namespace WebAlvetor.ABCpdf14.Operations {
           IndentLevel++;
         }
       }
+      // The last stream's state is saved too, so a stream met again on a later page resumes.
+      if (_lastid != null) {
+        _indentlevels[_lastid] = IndentLevel;
+        _lastids[_lastid] = _lastoperatorid;
+      }
       // Signals the end of the last stream with a new id of 0. _lastid is cleared so the next page
       // starts fresh.
       _streamChanging(_lastid, null);

@@ -228,6 +228,7 @@ namespace WebAlvetor.ABCpdf9.Operations
 				kidLists.Add(new List<int>(mcidMax.Value));
 			}
 			int		structTreeRootID	=	doc.AddObject("<</K [] /Type/StructTreeRoot>>");
+			StringBuilder	kidsStrB	=	new StringBuilder("[");
 
 			foreach (List<TaggedTextItem> taggedItemList in tagged)
 			{
@@ -256,6 +257,7 @@ namespace WebAlvetor.ABCpdf9.Operations
 						if (pxid > 0)
 						{
 							mcrStrB.AppendLine("<</Type/MCR /Pg");	
+							mcrStrB.AppendLine(" " + op.PageID.ToString() + " 0 R /MCID");
 							mcrStrB.AppendLine(op.Mcid.ToString());
 							mcrStrB.Append("/Stm ");
 							mcrStrB.Append(pxid.ToString());
@@ -283,7 +285,8 @@ namespace WebAlvetor.ABCpdf9.Operations
 					{
 						imageOpPageOrXObjectID	=	imageOp.StreamID;
 
-						mcrStrB.Append("<</Type/MCR /Pg");	
+						mcrStrB.Append("<</Type/MCR /Pg ");	
+						mcrStrB.Append(imageOp.PageID.ToString() + " 0 R /MCID ");
 						mcrStrB.Append(imageOp.Mcid.ToString());
 						mcrStrB.Append(" /Stm ");
 						mcrStrB.Append(imageOp.StreamID.ToString());
@@ -296,11 +299,13 @@ namespace WebAlvetor.ABCpdf9.Operations
 					int		op3Index	=	actToKids[imageOpPageOrXObjectID];
 					kidLists[op3Index].Add(elemID);
 				}
-				doc.SetInfo(structTreeRootID, "K", elemID);
-				doc.SetInfo(elemID, "Type/MCR /Pg", mcrStrB.ToString());
+				kidsStrB.Append(String.Format("{0} 0 R ", elemID));
+				doc.SetInfo(elemID, "K", mcrStrB.ToString());
 				doc.SetInfo(elemID, "P", structTreeRootID);
 				doc.SetInfo(elemID, "1-based.Pg", actPageID);
 			}
+			kidsStrB.Append(']');
+			doc.SetInfo(structTreeRootID, "K", kidsStrB.ToString());
 
 			int		parentTreeID	=	doc.AddObject("<</Nums[]>>");
 			doc.SetInfo(structTreeRootID, "ParentTree", parentTreeID);
@@ -308,6 +313,7 @@ namespace WebAlvetor.ABCpdf9.Operations
 			// The next free parent-tree key equals the number of StructParents indices already
 			// handed out.
 			doc.SetInfo(structTreeRootID, "ParentTreeNextKey", kidLists.Count);
+			StringBuilder	numsStrB	=	new StringBuilder("[");
 
 			for (int kidIndex = 0; kidIndex < kidLists.Count; kidIndex++)
 			{
@@ -315,16 +321,17 @@ namespace WebAlvetor.ABCpdf9.Operations
 				StringBuilder	sb			=	new StringBuilder("[");
 				foreach (int kid in kidList)
 				{
-					sb.Append(String.Format("{0} 0 R", kid));
+					sb.Append(String.Format("{0} 0 R ", kid));
 				}
 				sb.Append(']');
 				int				kidListID	=	doc.AddObject(sb.ToString());
 
-				doc.SetInfo(parentTreeID, "Nums[", kidIndex);
-				doc.SetInfo(parentTreeID, "Nums", kidListID);
+				numsStrB.Append(String.Format("{0} {1} 0 R ", kidIndex, kidListID));
 			}
-			// A default language is set only when the structure root carries none.
-			if (doc.GetInfo(structTreeRootID, "Lang") == string.Empty)
+			numsStrB.Append(']');
+			doc.SetInfo(parentTreeID, "Nums", numsStrB.ToString());
+			// A default language is set only when the catalog carries none.
+			if (doc.GetInfo(doc.Root, "Lang") == string.Empty)
 			{
 				doc.SetInfo(doc.Root, "Lang", "(EN)");
 			}
@@ -668,6 +675,11 @@ namespace WebAlvetor.ABCpdf9.Operations
 						IndentLevel++;
 					}
 				}
+			}
+			if (baselineID != null)
+			{
+				idToCommands[baselineID]		=	IndentLevel;
+				idToCommandIndents[baselineID]	=	baseline;
 			}
 			// The final null notification lets subclasses flush output for the last stream.
 			StreamChanging(baselineID, null);
