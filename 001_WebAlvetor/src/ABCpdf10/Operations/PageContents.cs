@@ -302,7 +302,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 
 			// Preflight runs before any page is extracted, because re-reading the document
 			// replaces the objects the pages would be read from.
-			if (this.doPreflight)
+			if (this.doPreflight && !this.preflightDone)
 			{
 				this.RunPreflight();
 			}
@@ -548,9 +548,9 @@ namespace WebAlvetor.ABCpdf10.Operations
 
 				// Limit the size of the returned value across multiple stored values
 				int maxLength = 10 * 1024 * 1024;
-				// With one page or none stored, the full budget is granted. The count includes the
-				// entry about to be overwritten.
-				if (this.pageXmlData.Count > 1)
+				// With no page stored, the full budget is granted; otherwise what the stored pages
+				// leave of it.
+				if (this.pageXmlData.Count > 0)
 				{
 					maxLength = this.currentSvgLength >= maxLength ? 0 : (maxLength - this.currentSvgLength);
 				}

@@ -370,7 +370,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 				}
 				int maxSize = 10 * 1024 * 1024;
 
-				if (mPageXml.Count > 1)
+				if (mPageXml.Count > 0)
 				{
 					maxSize = (mSvgSize >= 10 * 1024 * 1024) ? 0 : 10 * 1024 * 1024 - mSvgSize;
 				}

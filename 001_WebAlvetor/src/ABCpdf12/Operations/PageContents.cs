@@ -363,9 +363,8 @@ namespace WebAlvetor.ABCpdf12.Operations
 				}
 
 				int maxSize = 10 * 1024 * 1024;
-				// A lone stored page keeps the full 10 MB limit without counting the running
-				// total.
-				if (mPageXml.Count > 1)
+				// With no page stored, the full 10 MB limit applies.
+				if (mPageXml.Count > 0)
 				{
 					// Later pages get only what is left of a shared 10 MB budget, so the combined
 					// markup stays bounded. For example, if 7 MB is already stored, the next page

@@ -558,7 +558,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 				// All pages share a 10 MiB budget. For example, if 7 MiB is already held, the next
 				// page gets 3 MiB. The first page always gets the full 10 MiB.
 				int available = 10 * 1024 * 1024;
-				if (this.pageXmlData.Count > 1)
+				if (this.pageXmlData.Count > 0)
 				{
 					available = (totalPageXmlLength >= (10 * 1024 * 1024)) ? 0 : ((10 * 1024 * 1024) - totalPageXmlLength);
 				}

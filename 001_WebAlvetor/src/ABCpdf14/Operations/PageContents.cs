@@ -492,7 +492,7 @@ namespace WebAlvetor.ABCpdf14.Operations
                     default: return new CompressibleString(string.Empty);
                 }
                 int maxLength = 10 * 0x100000;
-                if (this.mPageXml.Count > 1)
+                if (this.mPageXml.Count > 0)
                 {
                     maxLength = this.m_CachedPageXmlLength >= maxLength ? 0 : maxLength - this.m_CachedPageXmlLength;
                 }

@@ -260,7 +260,7 @@ namespace WebAlvetor.ABCpdf9.Operations
 				throw PDFException.Transcode(new ArgumentOutOfRangeException(am.bkj(1512973632), endPageNumber, am.bkj(1512973652)), false);
 			}
 			// Runs before any page is extracted, because it may reload the whole document.
-			if (mPreflight)
+			if (mPreflight && !mPreflightDone)
 			{
 				PreflightLayers();
 			}
@@ -502,7 +502,7 @@ namespace WebAlvetor.ABCpdf9.Operations
 			// below.
 			int limit = 10485760;
 			// The first page cached gets the whole budget regardless of the running total.
-			if (mPages.Count > 1)
+			if (mPages.Count > 0)
 			{
 				limit = (mTotalLength >= 10485760) ? 0 : (10485760 - mTotalLength);
 			}
