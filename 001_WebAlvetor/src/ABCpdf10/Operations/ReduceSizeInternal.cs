@@ -600,9 +600,9 @@ namespace WebAlvetor.ABCpdf10.Operations {
 						break;
 				}
 			}
-			// If the name is null and no table entry matched, EndsWith and FindByName below
-			// receive null.
+			// If the name is null and no table entry matched, FindByName below receives null.
 			if (allowUnusualFonts) {
+				if (name == null) return null;
 				// A name ending in "Narrow" counts as both black and condensed.
 				bool narrow = name.EndsWith("Narrow");
 				bool black = narrow || name.EndsWith("Black");

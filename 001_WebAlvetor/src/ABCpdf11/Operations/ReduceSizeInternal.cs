@@ -590,6 +590,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 			// as they are. Others are matched against installed fonts by a normalised name.
 			if (allowUnusualFonts)
 			{
+				if (name == null) return null;
 				bool hasBold = name.EndsWith("BoldMT");
 				bool hasBoldItalic = hasBold || name.EndsWith("BoldItalicMT");
 				bool hasItalic = hasBold || name.EndsWith("ItalicMT");

@@ -784,6 +784,7 @@ namespace WebAlvetor.ABCpdf12.Operations
 			// manage unusual fonts?
 			if (allowUnusualFonts)
 			{
+				if (name == null) return null;
 				bool i = name.EndsWith(",Italic");
 				bool b = i || name.EndsWith(",Bold");
 				bool m = i || name.EndsWith("-Oblique");

@@ -538,6 +538,7 @@ namespace WebAlvetor.ABCpdf13.Operations {
 			// When unusual fonts are allowed, a name without one of these endings is returned
 			// unchanged. A name with one of them is looked up by its normalized form.
 			if (allowUnusualFonts) {
+				if (name == null) return null;
 				bool b1 = (name.EndsWith(am.bkj(1512979815)));
 				bool b2 = (b1 || name.EndsWith(am.bkj(1512979865)));
 				bool b3 = (b1 || name.EndsWith(am.bkj(1512979861)));

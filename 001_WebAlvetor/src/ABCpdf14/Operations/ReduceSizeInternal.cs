@@ -1237,6 +1237,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 			}
 			if (allowUnusualFonts)
 			{
+				if (name == null) return null;
 				// With unusual fonts allowed, names are kept as they are, except Expanded,
 				// ExtraLight and DemiBold variants, which must match an installed font.
 				bool expanded = name.EndsWith("-Expanded");

@@ -602,6 +602,10 @@ internal sealed class ReduceSizeInternal
 		// normalized search.
 		if (allowUnusualFonts)
 		{
+			if (name == null)
+			{
+				return null;
+			}
 			bool flag = name.EndsWith(am.bkj(1512979815));
 			if (!((flag || name.EndsWith(am.bkj(1512979865))) | (flag || name.EndsWith(am.bkj(1512979861)))))
 			{
