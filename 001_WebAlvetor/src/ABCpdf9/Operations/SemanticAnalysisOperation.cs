@@ -22,10 +22,10 @@ namespace WebAlvetor.ABCpdf9.Operations {
 		/// </summary>
 		double MaxIndent = 0.15;
 		/// <summary>
-		/// Prefix for the generated CSS class names, for example ".c1" for body styles and ".ch1"
+		/// Prefix for the generated CSS class names, for example "c1" for body styles and "ch1"
 		/// for header styles.
 		/// </summary>
-		const string sPrefix = ".c";
+		const string sPrefix = "c";
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)] private PageContents myPageContents;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)] private TextOperation myTextOperation;
@@ -262,14 +262,14 @@ namespace WebAlvetor.ABCpdf9.Operations {
 			#region Enumerate Styles
 			myCSSByStyle = new Dictionary<string, string>();
 			Dictionary<string, int> counts = new Dictionary<string, int>();
-			HashSet<string> headerStyles = new HashSet<string>();
+			HashSet<string> bodyStyles = new HashSet<string>();
 			foreach (TextParagraph para2 in myParas) {
 				int cc = 0;
 				string css = para2.GetTextCSS();
 				counts.TryGetValue(css, out cc);
 				counts[css] = cc + para2.Characters;
 				if (para2.Lines.Count > TagUtils.ArbitraryMaxLinesInHeader) {
-					headerStyles.Add(css);
+					bodyStyles.Add(css);
 				}
 			}
 			List<KeyValuePair<string /* css */, int /* count */>> sorted = new List<KeyValuePair<string, int>>(counts.Count);
@@ -282,7 +282,7 @@ namespace WebAlvetor.ABCpdf9.Operations {
 			int cls = 1;
 			int hcls = 1;
 			foreach (KeyValuePair<string /* css */, int /* count */> kv in sorted) {
-				if (headerStyles.Contains(kv.Key)) {
+				if (!bodyStyles.Contains(kv.Key)) {
 					myCSSByStyle[kv.Key] = sPrefix + "h" + hcls;
 					hcls++;
 				} else {
