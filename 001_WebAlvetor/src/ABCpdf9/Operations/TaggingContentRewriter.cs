@@ -137,8 +137,9 @@ namespace WebAlvetor.ABCpdf9.Operations
             {
                 var tt = tl[t];
                 var dt = tt as PartialDrawTextOperator;
-                // The else branch below dereferences dt, so every non-partial item in the list
-                // must still be a PartialDrawTextOperator.
+                // Items that are not text operators, such as images, are skipped, so the else
+                // branch below always has dt.
+                if (dt == null) continue;
                 if (dt != null && dt.IsPartialOperator) // for partials, we do kerning etc
                 {
                     AppendNewLineWithIndent(string.Format(SystemUtils.DPM, dt.Mcid));
