@@ -220,16 +220,16 @@ namespace WebAlvetor.ABCpdf9.Operations
                 kid.Sort(leftToRight, topToBottom);
             }
 
-            // Children of a column are ordered by their left edge, and children of a row by their
-            // top edge.
+            // Children of a column are ordered by their top edge, and children of a row by their
+            // left edge.
             if (IsColumn)
             {
-                Kids.Sort((x, y) => x.Rect.Left.CompareTo(y.Rect.Left));
+                Kids.Sort((x, y) => y.Rect.Top.CompareTo(x.Rect.Top));
                 if (topToBottom == false) Kids.Reverse();
             }
             else
             {
-                Kids.Sort((x, y) => x.Rect.Top.CompareTo(y.Rect.Top));
+                Kids.Sort((x, y) => x.Rect.Left.CompareTo(y.Rect.Left));
                 if (leftToRight == false) Kids.Reverse();
             }
         }
