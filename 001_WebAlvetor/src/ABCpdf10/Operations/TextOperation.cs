@@ -689,7 +689,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 
 							ClipPath p = null;
 							clipPaths.TryGetValue(clipPathReference, out p);
-							if (clipPaths == null)
+							if (p == null)
 								p = new ClipPath();
 
 							// Clip states form a chain; the end element pops back to the parent.

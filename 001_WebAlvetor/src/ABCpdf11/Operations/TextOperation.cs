@@ -644,10 +644,10 @@ namespace WebAlvetor.ABCpdf11.Operations
 								ClipPath newClipPath = null;
 								clipPaths.TryGetValue(clipName, out newClipPath);
 
-								if(clipPaths == null) newClipPath = new ClipPath();
+								if(newClipPath == null) newClipPath = new ClipPath();
 								// Each clip group pushes a child state, and its end element pops
 								// back to the parent, so nested clips form a chain. An unknown
-								// clip name leaves ClipPath null.
+								// clip name gets an empty ClipPath.
 								clipState = new ClipState(clipState);
 								clipState.ClipPath = newClipPath;
 							}

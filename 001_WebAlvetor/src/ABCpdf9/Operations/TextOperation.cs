@@ -424,7 +424,7 @@ namespace WebAlvetor.ABCpdf9.Operations
 							var id = xmlReader.GetAttribute("id");
 							ClipPath path = null;
 							clipPaths.TryGetValue(id, out path);
-							if (clipPaths == null)
+							if (path == null)
 								path = new ClipPath();
 							// Clip states nest: a new state points to its parent and the matching
 							// end element restores it.
