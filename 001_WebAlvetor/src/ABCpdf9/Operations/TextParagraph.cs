@@ -129,6 +129,7 @@ namespace WebAlvetor.ABCpdf9.Operations
 			}
 
 			second.Lines.Insert(0, first.Lines[first.Lines.Count - 1]);
+			second.LineSpacing = ls;
 			first.Lines.RemoveAt(first.Lines.Count - 1);
 
 			// A paragraph left with one line has no line pairs, so its spacing goes back to zero,
