@@ -238,9 +238,9 @@ namespace WebAlvetor.ABCpdf9 {
     /// <summary>Set the color.</summary>
     [CategoryAttribute("Settings"), DescriptionAttribute("Set the color.")]
     public virtual void SetColor(XColor color) {
-      // The replaced native color is not freed here, and the clone belongs to this object from now
-      // on.
-      mColor = color.mColor.Clone(); 
+      // The source's native state is copied into this color's own handle, so nothing is left to
+      // free and an owner sees the change.
+      NColor.CopyColor(mColor, color.mColor);
       GC.KeepAlive(this);
       GC.KeepAlive(color);
       OnChanged(true);
@@ -357,9 +357,8 @@ namespace WebAlvetor.ABCpdf9 {
 
     private static int ClampOpacity(int a)
     {
-      // This wraps the value rather than saturating it. For example, 300 gives 44 and 256 gives 0,
-      // and a negative value stays negative because C# remainder keeps the sign.
-      return a % 256;
+      // This saturates to the range 0 to 255. For example, 300 gives 255 and -5 gives 0.
+      return (a < 0) ? 0 : ((a > 255) ? 255 : a);
     }
 
     private static int ClampRecipAlpha(int a)
