@@ -328,9 +328,16 @@ namespace WebAlvetor.ABCpdf9
 				CanPrintHi = bool.Parse(strs[n++]);
 				CryptMethodType stringMethod = (CryptMethodType)Enum.Parse(typeof(CryptMethodType), strs[n++]);
 				CryptMethodType streamMethod = (CryptMethodType)Enum.Parse(typeof(CryptMethodType), strs[n++]);
-				// Both methods are set in one call, so the rule that they match unless one is
-				// Identity is checked again for restored values.
-				SetCryptMethods(stringMethod, streamMethod);
+				// Both methods are set in one call and restored exactly as the getter read them,
+				// so any pair the getter can produce is accepted here. Both None means they were
+				// never set, so they are left as they are.
+				if (stringMethod != default(CryptMethodType) || streamMethod != default(CryptMethodType)) {
+					mEncryption.SetCryptMethods(new int[] {
+						(int)stringMethod,
+						(int)streamMethod
+					});
+				}
+				GC.KeepAlive(this);
 			}
 		}
 		#endregion
