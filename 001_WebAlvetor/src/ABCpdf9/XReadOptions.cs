@@ -1180,7 +1180,9 @@ namespace WebAlvetor.ABCpdf9
                         // frameIndex[0] carries that index back to AddImageObject as the returned
                         // id. In unmanaged mode every render is disposed.
                         render.Dispose = unmanaged || render.FrameIndex >= frameIndex[0];
-                        frameIndex[0] = render.FrameIndex;
+                        if (frameIndex != null) {
+                            frameIndex[0] = render.FrameIndex;
+                        }
                         return;
                     }
                     // A page event adds a page only in managed mode, and only for frames at or
