@@ -228,10 +228,10 @@ namespace WebAlvetor.FlashEngine.Execution {
 			if (!(n >= 0.000001) || !(n < 0.0001))
 				return v.ToString(TO_STRING, ni);
 			if (n < 0.00001)
-				return (v < 0.0 ? "-0.0000" : "0.0000") + (n * 100000.0).ToString(TO_STRING, ni).Substring(2);
-			// Same scheme one decade higher: n is scaled by 10000 into [0.01, 1) before the "0."
+				return (v < 0.0 ? "-0.00000" : "0.00000") + (n * 100000.0).ToString(TO_STRING, ni).Substring(2);
+			// Same scheme one decade higher: n is scaled by 10000 into [0.1, 1) before the "0."
 			// prefix is stripped.
-			return (v < 0.0 ? "-0.000" : "0.000") + (n * 10000.0).ToString(TO_STRING, ni).Substring(2);
+			return (v < 0.0 ? "-0.0000" : "0.0000") + (n * 10000.0).ToString(TO_STRING, ni).Substring(2);
 		}
 
 		/// <summary>
@@ -277,7 +277,7 @@ namespace WebAlvetor.FlashEngine.Execution {
 				}
 				// Positive exponents get an explicit "+"; a negative exponent already carries its
 				// "-" sign.
-				sb.Append(exp > 0 ? "e+" : "e").Append(exp.ToString(NumberFormatInfo.InvariantInfo)).Append(')');
+				sb.Append(exp > 0 ? "e+" : "e").Append(exp.ToString(NumberFormatInfo.InvariantInfo));
 			} else {
 				if (exp < 0)
 					sb.Append("0.");
@@ -848,8 +848,8 @@ namespace WebAlvetor.FlashEngine.Execution {
 			}
 			parentEnd = length;
 			// Scans back to the last occurrence of the chosen separator. The length passed on
-			// below drops that separator and the character before it, so the parent path used is
-			// shorter than the text before the last separator.
+			// below stops just before that separator, so the parent path used is the text before
+			// the last separator.
 			while (parentEnd > 0 && path[--parentEnd] != outSeparator) { }
 			// If the last separator lies before the first one found, there is no usable parent.
 			if (parentEnd < i) {
@@ -862,7 +862,7 @@ namespace WebAlvetor.FlashEngine.Execution {
 				outV = null;
 				return null;
 			}
-			return GetData(path, parentEnd <= 0 ? 0 : parentEnd - 1, out outV, outSeparator, i);
+			return GetData(path, parentEnd <= 0 ? 0 : parentEnd, out outV, outSeparator, i);
 		}
 		SwfData GetData(String path, Int32 length, out SwfData outV, Char separator, Int32 start) {
 			SwfData.Object current;
@@ -978,6 +978,7 @@ namespace WebAlvetor.FlashEngine.Execution {
 		/// <param name="run">The method to call to run the actions</param>
 		/// <returns>The SwfData that describes the result of the operation</returns>
 		public SwfData Run(SwfEnvironment env, SwfScopeChain chain, List<SwfAction> actionList, UInt32 actionStartIndex, UInt32 actionEndIndex, RunMethod run) {
+			var oldEnv = environment;
 			var oldScope = scopeChain;
 			var oldActionList = this.actionList;
 			var oldActionStartIndex = this.actionStartIndex;
@@ -999,9 +1000,9 @@ namespace WebAlvetor.FlashEngine.Execution {
 				registers[i] = SwfData.Undefined.Instance;
 			target = env.Sprite;
 			var result = run();
-			// The environment is set to env here, not back to the caller's. Of the saved state,
-			// only the environment stays as set for the run.
-			environment = env;
+			// The environment is set back to the caller's, along with the rest of the saved
+			// state.
+			environment = oldEnv;
 			scopeChain = oldScope;
 			this.actionList = oldActionList;
 			this.actionStartIndex = oldActionStartIndex;
