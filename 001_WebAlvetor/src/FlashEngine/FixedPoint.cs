@@ -37,13 +37,13 @@ namespace WebAlvetor.FlashEngine
 		{
 			// The negated test sends NaN down this path; NaN fails both range checks and becomes
 			// 0.
-			if (!(z >= 128.0f)) { if (z > -128.0f) { return (short)System.Math.Round(z * 256.0f); }
+			if (!(z >= 128.0f)) { if (z > -128.0f) { return (short)System.Math.Min(System.Math.Round(z * 256.0f), (double)Int16.MaxValue); }
 				if (z <= -128.0f) { return Int16.MinValue; } return 0; }
 			return Int16.MaxValue;
 		}
 		private static short e(double z)
 		{
-			if (!(z >= 128.0)) { if (z > -128.0) { return (short)System.Math.Round(z * 256.0); }
+			if (!(z >= 128.0)) { if (z > -128.0) { return (short)System.Math.Min(System.Math.Round(z * 256.0), (double)Int16.MaxValue); }
 				if (z <= -128.0) { return Int16.MinValue; } return 0; }
 			return Int16.MaxValue;
 		}
@@ -51,7 +51,7 @@ namespace WebAlvetor.FlashEngine
 		{
 			// Decimal cannot be NaN, so anything not below -128 exclusive saturates to the
 			// minimum.
-			if (z < new decimal(128)) { if (z > new decimal(-128)) { return (short)(System.Math.Round(z * new decimal(256))); } return Int16.MinValue; }
+			if (z < new decimal(128)) { if (z > new decimal(-128)) { return (short)(System.Math.Min(System.Math.Round(z * new decimal(256)), new decimal(Int16.MaxValue))); } return Int16.MinValue; }
 			return Int16.MaxValue;
 		}
 		public override string ToString() { return this.Float.ToString(); }
@@ -117,7 +117,7 @@ namespace WebAlvetor.FlashEngine
 		}
 		private static int e(decimal z)
 		{
-			if (z < new decimal(32768)) { if (z > new decimal(-32768)) { return ((int)System.Math.Round(z * new decimal(65536))); }
+			if (z < new decimal(32768)) { if (z > new decimal(-32768)) { return ((int)System.Math.Min(System.Math.Round(z * new decimal(65536)), new decimal(Int32.MaxValue))); }
 				return Int32.MinValue; }
 			return Int32.MaxValue;
 		}
