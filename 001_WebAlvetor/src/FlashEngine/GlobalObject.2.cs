@@ -208,6 +208,7 @@ abstract partial class SwfData
             if (m != null)
                 return context.PushNaNIfSilent(m);
             var radix = 10;
+            var radixGiven = false;
             if (count > 1)
             {
                 m = args.Get(context, 1, out v);
@@ -218,6 +219,7 @@ abstract partial class SwfData
                 m = v.ToInt32(context, out radix);
                 if (m != null)
                     return context.PushNaNIfSilent(m);
+                radixGiven = radix != 0;
                 if (radix == 0)
                     radix = 10;
                 else if (radix < 2 || radix > 36)
@@ -247,7 +249,7 @@ abstract partial class SwfData
             // A leading zero can switch the radix when none was given: "0x1F" becomes hex (31) and
             // "017" becomes octal (15). A zero followed by any other character, as in "09" or
             // "0.5", gives 0 at once.
-            if (s[i] == '0')
+            if (s[i] == '0' && (radix != 10 || !radixGiven))
             {
                 if (++i >= s.Length)
                     return context.PushZero();
@@ -509,11 +511,17 @@ abstract partial class SwfData
                 var m = 0;
                 var s = 0;
                 var ms = 0;
+                var time = 0d;
                 if (args.Length > 0)
                 {
                     SwfData v;
                     if (args.Get(context, 0, out v) == null)
-                        v.TryTruncateToInt32(context, out fin, out year);
+                    {
+                        if (args.Length <= 1)
+                            fin = v.ToDouble(context, out time) == null && !double.IsNaN(time) && !double.IsInfinity(time);
+                        else
+                            v.TryTruncateToInt32(context, out fin, out year);
+                    }
                     if (fin && args.Length > 1)
                     {
                         fin = false;
@@ -562,7 +570,7 @@ abstract partial class SwfData
                             // A single argument is taken as milliseconds since 1970-01-01 UTC, so
                             // new Date(86400000) is 1970-01-02 UTC.
                             if (args.Length <= 1)
-                                d = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(year);
+                                d = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(time);
                             else
                             {
                                 // Two-digit years count from 1900, so 99 becomes 1999.
