@@ -635,8 +635,9 @@ namespace WebAlvetor.FlashEngine
 					// Here fill runs before the image matrix is concatenated, so the path uses the
 					// outer space and the image is placed by the matrix. A false result means fill
 					// was not run or the matrix was singular, so nothing more is drawn.
-					TryInvokeAndConcatenateMatrix(ref outRestore, matrixD, fill);
-					if (!outRestore)
+					bool outInvoke = true;
+					TryInvokeAndConcatenateMatrix(ref outInvoke, matrixD, fill);
+					if (!outInvoke)
 					{
 						return;
 					}
@@ -825,6 +826,7 @@ namespace WebAlvetor.FlashEngine
 				{
 					Restore();
 					outSaved = false;
+					pdfRgbColor = (object)_state.FillColor as PdfRgbColor;
 				}
 				else if (color.A <= 0 || !SetFillAlpha(color.A, ref outSaved))
 				{
@@ -881,6 +883,7 @@ namespace WebAlvetor.FlashEngine
 					{
 						Restore();
 						outSaved = false;
+						pdfRgbColor = _state.FillColor as PdfRgbColor;
 					}
 					else if (newRgbColor.Color.A <= 0 || !SetFillAlpha(newRgbColor.Color.A, ref outSaved))
 					{
@@ -994,6 +997,7 @@ namespace WebAlvetor.FlashEngine
 					{
 						Restore();
 						outSaved = false;
+						pdfRgbColor = _state.StrokeColor as PdfRgbColor;
 					}
 					else if (newRgbColor.Color.A <= 0 || !SetStrokeAlpha(newRgbColor.Color.A, ref outSaved))
 					{
@@ -1164,10 +1168,11 @@ namespace WebAlvetor.FlashEngine
 			}
 			if (isMask)
 			{
-				// The form must already carry a Group dictionary, or null is returned.
+				// A Group dictionary is added when the form does not carry one.
 				if (!(dictAtom["Group"] is Atoms.DictAtom groupDict))
 				{
-					return null;
+					groupDict = new Atoms.DictAtom();
+					dictAtom["Group"] = groupDict;
 				}
 				groupDict["S"] = new Atoms.NameAtom("Transparency");
 			}
