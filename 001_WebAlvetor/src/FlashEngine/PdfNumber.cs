@@ -37,8 +37,10 @@ namespace WebAlvetor.FlashEngine {
 
 			// Other values round to at most six decimals using the invariant culture, e.g.
 			// 1.2345678 gives "1.234568".
-			string str = v.ToString("0.######", format).TrimEnd('0');
 			string separator = format.NumberDecimalSeparator;
+			string str = v.ToString("0.######", format);
+			if (str.Contains(separator))
+				str = str.TrimEnd('0');
 			return !str.EndsWith(separator, StringComparison.Ordinal) ? str : str.Substring(0, str.Length - separator.Length);
 		}
 	}
