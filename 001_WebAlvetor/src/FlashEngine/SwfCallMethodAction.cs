@@ -120,7 +120,7 @@ namespace WebAlvetor.FlashEngine {
             if (method == null) {
                 if (member != SwfData.Undefined.Instance && member != SwfData.Null.Instance) {
                     result = context.NewTypeErrorIn(false, "CallMethod ");
-                    if (result != null) {
+                    if (result != null && !(result is SwfData.SwfSilentError)) {
                         return result;
                     }
                 }
