@@ -184,7 +184,7 @@ namespace WebAlvetor.FlashEngine
                     for (var index = 0u; index < length; index++)
                     {
                         returnV = arrayObject.Get(context, arrayObject, index.ToString(NumberFormatInfo.InvariantInfo), out value, out owner);
-                        if (returnV != null) context.PushUndefinedIfSilent(returnV);
+                        if (returnV != null) return context.PushUndefinedIfSilent(returnV);
                         if (filters != null)
                         {
                             // Elements that are neither native filters nor filter wrappers convert
