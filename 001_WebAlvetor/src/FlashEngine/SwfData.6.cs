@@ -214,7 +214,7 @@ internal abstract partial class SwfData : SwfFreeData
     {
       get
       {
-        return new SwfData.String(DisplayObject is SwfSprite ? "object" : "movieclip");
+        return new SwfData.String(DisplayObject is SwfSprite ? "movieclip" : "object");
       }
     }
 
@@ -783,8 +783,8 @@ internal abstract partial class SwfData : SwfFreeData
       var info = global.ConstructInfo;
       var linkProto = global.FunctionPrototype;
 
-      AddProperty("showMenu", new SwfMemberData.Property(info, linkProto, this.ECMA_get_width, null), Object.PropertyAttributes.Fixed);
-      AddProperty("displayState", new SwfMemberData.Property(info, linkProto, this.ECMA_get_height, null), Object.PropertyAttributes.Fixed);
+      AddProperty("width", new SwfMemberData.Property(info, linkProto, this.ECMA_get_width, null), Object.PropertyAttributes.Fixed);
+      AddProperty("height", new SwfMemberData.Property(info, linkProto, this.ECMA_get_height, null), Object.PropertyAttributes.Fixed);
       AddProperty("align", new SwfMemberData.Property(info, linkProto, this.ECMA_get_align, this.ECMA_set_align), Object.PropertyAttributes.Variable);
       AddProperty("scaleMode", new SwfMemberData.Property(info, linkProto, this.ECMA_get_scaleMode, this.ScaleMode_set), Object.PropertyAttributes.Variable);
       AddProperty("quality", new SwfMemberData.Property(info, linkProto, this.MaintainAspectRatio_get, this.MaintainAspectRatio_set), Object.PropertyAttributes.Variable);
