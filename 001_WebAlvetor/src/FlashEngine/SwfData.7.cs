@@ -712,9 +712,9 @@ namespace WebAlvetor.FlashEngine
                 SwfData err = GetArgument(context, ref args, out value);
                 if (err != null) return context.PushNaNIfSilent(err);
 
-                // Math.Round with no mode rounds halves to the nearest even number. For example,
-                // 2.5 becomes 2 and 3.5 becomes 4.
-                return context.Push(Math.Round(value));
+                // Halves round upward, toward positive infinity. For example, 2.5 becomes 3 and
+                // -2.5 becomes -2.
+                return context.Push(Math.Floor(value + 0.5));
             }
 
             SwfData Sin(SwfContext context, ref CallArgs args)
@@ -759,8 +759,8 @@ namespace WebAlvetor.FlashEngine
             {
                 _message = message;
                 _name = name;
-                AddProperty("name", new String(message), PropertyAttributes.DontEnum);
-                AddProperty("message", new String(name), PropertyAttributes.DontEnum);
+                AddProperty("name", new String(name), PropertyAttributes.DontEnum);
+                AddProperty("message", new String(message), PropertyAttributes.DontEnum);
             }
 
             /// <summary>
