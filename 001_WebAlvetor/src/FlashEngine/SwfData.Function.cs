@@ -151,7 +151,7 @@ namespace WebAlvetor.FlashEngine {
 					Function[] interfaces = obj.Interfaces;
 					if(interfaces != null) {
 						for(int i = 0; i < interfaces.Length; i += 1) {
-							if(interfaces[i] == swfDataObj) {
+							if(interfaces[i] == this) {
 								outV = true;
 								return null;
 							}
