@@ -396,9 +396,20 @@ namespace WebAlvetor.FlashEngine
 				int sortedCount;
 				SwfData.Arguments args2 =new SwfData.Arguments ( context .GlobalObject , this, callee, caller );
 				// An absent or empty internal argument set yields an arguments object of length 0.
-				// Every parameter is then left unset rather than reset to undefined.
+				// Every parameter is then reset to undefined.
 				if ( iArgs == null || (length = iArgs .Length) <= 0 )
 				{
+					for ( j = 0U;j < (uint)formalParameters .Length;j ++ )
+					{
+						if ( regIndexList == null || regIndexList [ (int)j ] <= 0 || regIndexList [ (int)j ] >= registerList .Length )
+						{
+							ResetProperty ( formalParameters [ (int)j ], SwfData.Undefined.Instance, SwfData.Object.PropertyAttributes.Variable );
+						}
+						else
+						{
+							registerList [ (int)regIndexList [ (int)j ] ] = SwfData.Undefined.Instance;
+						}
+					}
 					args2 .Initialize ( 0U, 0U, new SwfData[0] );
 					outArgs = args2;
 					return null;
