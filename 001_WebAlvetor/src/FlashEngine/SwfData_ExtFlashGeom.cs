@@ -434,7 +434,7 @@ namespace WebAlvetor.FlashEngine
 
 													tx = cs + tx - halfw; 
 	                                                dd = dd * halfh;
-    	                                            ty = tx + tx - halfh;
+    	                                            ty = cs + ty - halfh;
                                                 }
                                             }
                                         }
@@ -487,15 +487,15 @@ namespace WebAlvetor.FlashEngine
 										StaticMath.SinCos (theta, out sn, out cs);
 									}
 
-									// Temporaries keep the old aa, bb and tx for the paired
-									// updates of cc, dd and ty.
-									var a1 = aa*cs - cc*sn;
-									cc = aa*sn + cc*cs;
+									// Temporaries keep the old aa, cc and tx for the paired
+									// updates of bb, dd and ty.
+									var a1 = aa*cs - bb*sn;
+									bb = aa*sn + bb*cs;
 									aa = a1;
 
-									var b1 = bb*cs - dd*sn;
-									dd = bb*sn + dd*cs;
-									bb = b1;
+									var c1 = cc*cs - dd*sn;
+									dd = cc*sn + dd*cs;
+									cc = c1;
 
 									// Translation is rotated too. Example: tx=1, ty=0, theta=pi/2
 									// gives tx≈0, ty=1.
@@ -640,7 +640,8 @@ namespace WebAlvetor.FlashEngine
 						delegate (Execution.SwfContext context)			{	return context.PushUInt32 (((uint)System.Math.Min (255, System.Math.Max (0, StaticMath.ClampToInt32 (M40))) << 16) | ((uint)System.Math.Min (255, System.Math.Max (0, StaticMath.ClampToInt32 (M41))) << 8) | (uint)System.Math.Min (255, System.Math.Max (0, StaticMath.ClampToInt32 (M42))));		},
 						delegate (Execution.SwfContext context)			{
 	    																SwfData sd;
-	    																SwfData undefined=context.Args.Get (context, 0, out sd).ToUInt32 (context, out uint c);
+	    																uint c=0;
+	    																SwfData undefined=context.Args.Get (context, 0, out sd) ?? sd.ToUInt32 (context, out c);
 
 	    																if (undefined==null)
 	    																{
