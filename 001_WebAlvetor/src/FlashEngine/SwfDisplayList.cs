@@ -595,12 +595,12 @@ namespace WebAlvetor.FlashEngine {
 											// first list item acts as the top. Starting the copy
 											// at index 1 (or 0 for an empty list) keeps that item
 											// from being duplicated under the current top tag.
-											PlaceMultiObjectTag placeMultiObjectTag2 = new SwfDisplayList.PlaceMultiObjectTag(swfPlaceObject2BaseTag, placeMultiObjectTag.PlaceObjectList, (placeMultiObjectTag.TopPlaceObject2 != null) ? 0 : Math.Min(1, count));
 											if (placeMultiObjectTag.TopPlaceObject2 != null) {
 												this.ApplyStaticPlacement(swfPlaceObject2BaseTag, placeMultiObjectTag.TopPlaceObject2);
 											} else if (count > 0) {
 												this.ApplyStaticPlacement(swfPlaceObject2BaseTag, placeMultiObjectTag.PlaceObjectList[0]);
 											}
+											PlaceMultiObjectTag placeMultiObjectTag2 = new SwfDisplayList.PlaceMultiObjectTag(swfPlaceObject2BaseTag, placeMultiObjectTag.PlaceObjectList, (placeMultiObjectTag.TopPlaceObject2 != null) ? 0 : Math.Min(1, count));
 											sortedDictionary[num2] = placeMultiObjectTag2;
 											this.AddMultiDisplayActions(placeMultiObjectTag2);
 											continue;
@@ -1007,6 +1007,7 @@ namespace WebAlvetor.FlashEngine {
 							swfPlaceObject3Tag2 = new SwfPlaceObject3Tag();
 							this.displayList.displayTags[v.Depth] = swfPlaceObject3Tag2;
 							this.ReplacePlaceObject2(swfPlaceObject3Tag2, swfPlaceObject2BaseTag2, v);
+							swfPlaceObject3Tag2.PlacementFlags.HasMove = false;
 						} else {
 							swfPlaceObjectBaseTag = (swfDisplayTag2 as SwfPlaceObjectBaseTag);
 							if (swfPlaceObjectBaseTag != null) {
