@@ -307,6 +307,7 @@ namespace WebAlvetor.FlashEngine {
 				mHtml = value;
 				mText = null;
 				mEditTextFlags.Html = true;
+				mCachedEffectiveAlignment = null;
 			}
 		}
 		
@@ -709,21 +710,21 @@ namespace WebAlvetor.FlashEngine {
 			for (Match item = SwfEditText.FontTagRegex.Match(mHtml); item.Success; item = item.NextMatch()) {
 				GroupCollection items = item.Groups;
 				if ((fontName==null)) {
-					CaptureCollection captures = items["name"].Captures;
-					if ((0<captures.Count)) {
-						fontName = captures[0].Value;
+					string face = SwfEditText.FindFontAttribute(items["Name"].Captures, "face");
+					if ((face!=null)) {
+						fontName = face;
 					}
 				}
 				if ((fontSize==null)) {
-					CaptureCollection sizes = items["size"].Captures;
+					string size = SwfEditText.FindFontAttribute(items["Name"].Captures, "size");
 					double value;
-					if (((0<sizes.Count) 
-								&& ((double.TryParse(sizes[0].Value, NumberStyles.AllowLeadingSign | (NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent), NumberFormatInfo.InvariantInfo, out value)==true) 
+					if (((size!=null) 
+								&& ((double.TryParse(size, NumberStyles.AllowLeadingSign | (NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent), NumberFormatInfo.InvariantInfo, out value)==true) 
 								&& (0<value)))) {
 						// HTML font sizes are multiplied by 20: size 12 becomes 240. Sizes that
 						// are not positive or cannot be parsed are ignored.
 						outFontHeight = (value * 20);
-						fontSize = sizes[0].Value;
+						fontSize = size;
 					}
 				}
 				// The first font tag that supplies each value wins. The scan stops once both are
@@ -737,6 +738,16 @@ namespace WebAlvetor.FlashEngine {
 			if ((fontName!=null)) {
 				outFontName = fontName;
 			}
+		}
+		
+		private static string FindFontAttribute(CaptureCollection captures, string attribute) {
+			// The first capture is the tag name; attribute names and values follow in pairs.
+			for (int i = 1; ((i + 1) < captures.Count); i += 2) {
+				if ((captures[i].Value==attribute)) {
+					return captures[(i + 1)].Value;
+				}
+			}
+			return null;
 		}
 		
 		private static SwfData ScaleSize(ISwfMatrix matrix, int divisor, RefRectD size, out double outWidth, out double outHeight) {
@@ -1116,7 +1127,10 @@ namespace WebAlvetor.FlashEngine {
                         this.mLine.Add(lastGlyph);
                         return true;
                     }
-                    this.mLine.Add(lastGlyph);
+                    if ((charIndex > startChar)) {
+                        lastGlyph.Advance += kerningOffset;
+                        this.mLine.Add(lastGlyph);
+                    }
                     lastGlyph.Index = ((uint)(glyphIndex));
                     lastGlyph.Advance = advance;
                     kerningOffset = 0;
