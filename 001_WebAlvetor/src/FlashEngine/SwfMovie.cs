@@ -396,12 +396,12 @@ namespace WebAlvetor.FlashEngine
 
         /// <summary>
         /// The root sprite gets a read-only, undeletable, non-enumerable "_root" property holding
-        /// SwfData.String.Version.
+        /// its own movie clip object.
         /// </summary>
         public SwfSprite NewRootSprite(SwfData.GlobalObject global)
         {
             var sprite = new SwfSprite(null, null, new SwfData.MovieClip(global), mainSprite);
-            sprite.ActionObject.AddProperty("_root", (SwfMemberData)SwfData.String.Version, SwfData.Object.PropertyAttributes.ReadOnly | SwfData.Object.PropertyAttributes.DontDelete | SwfData.Object.PropertyAttributes.DontEnum);
+            sprite.ActionObject.AddProperty("_root", (SwfMemberData)sprite.ActionObject, SwfData.Object.PropertyAttributes.ReadOnly | SwfData.Object.PropertyAttributes.DontDelete | SwfData.Object.PropertyAttributes.DontEnum);
             return sprite;
         }
 
