@@ -460,7 +460,7 @@ namespace WebAlvetor.FlashEngine
                             alphaStart = blockSize;
                             buffer = new byte[2 * blockSize];
                         }
-                        pixMap.ResetData(pixelCount);
+                        if (stride != width) pixMap.ResetData(pixelCount);
                         IntPtr src = scan0;
                         int row = 0;
                         do
@@ -590,7 +590,7 @@ namespace WebAlvetor.FlashEngine
 
                 // No mask is needed when there is no alpha channel and the transform either leaves
                 // alpha untouched or keeps it opaque.
-                bool noMask = alpha == null && (alphaIndependent || transform.IsOpaque);
+                bool noMask = alpha == null && (transform == null || transform.IsOpaque);
                 // Pass-through embeds the original JPEG bytes without decoding them. That is only
                 // possible when the colours are untouched, the bitmap decodes to 24-bit RGB and
                 // the bytes are held in a MemoryStream whose buffer can be shared.
@@ -769,12 +769,10 @@ namespace WebAlvetor.FlashEngine
                         {
                             for (int x = 0, s = 0, pos = n; x < width; x++, s += 3, pos += 3)
                             {
-                                // Here alpha is known to be non-null. A null alpha with a
-                                // colour-dependent transform sets rgbMask only when the transform
-                                // is not opaque, and that case still arrives with alpha null; this
-                                // branch is entered only when rgbMask is set and colour or alpha
-                                // depends on the other.
-                                Argb color = transform.Transform(Argb.FromArgb(alpha[alphaIndex + x], SafeUtils.Marshal_ReadByte(src, s + 2), SafeUtils.Marshal_ReadByte(src, s + 1), SafeUtils.Marshal_ReadByte(src, s)));
+                                // A null alpha means every source pixel is opaque, so 255 is
+                                // used. This branch is entered only when rgbMask is set and
+                                // colour or alpha depends on the other.
+                                Argb color = transform.Transform(Argb.FromArgb(alpha == null ? (byte)255 : alpha[alphaIndex + x], SafeUtils.Marshal_ReadByte(src, s + 2), SafeUtils.Marshal_ReadByte(src, s + 1), SafeUtils.Marshal_ReadByte(src, s)));
                                 if (!passThrough)
                                 {
                                     buffer[pos] = color.R;
