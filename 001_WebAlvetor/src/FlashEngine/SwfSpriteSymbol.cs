@@ -217,22 +217,22 @@ namespace WebAlvetor.FlashEngine
 				}
 			}
 			// Only states that cost new work are cached; the list stored is the one at
-			// cachedFrame, even though it is keyed by frameIndex.
+			// cachedFrame, and it is keyed by cachedFrame.
 			if (cachedFrame > 0 && cachedFrame > bestKeyFrame)
 			{
 				if (displayListCache == null)
 				{
 					displayListCache = new KeyValueList<int, SwfDisplayList>(16);
-					displayListCache.Add(frameIndex, list);
+					displayListCache.Add(cachedFrame, list);
 				}
 				else if (displayListCache.Count < 16)
 				{
-					displayListCache.Add(frameIndex, list);
+					displayListCache.Add(cachedFrame, list);
 				}
 				else
 				{
 					displayListCache.RemoveAt(0);
-					displayListCache.Add(frameIndex, list);
+					displayListCache.Add(cachedFrame, list);
 				}
 			}
 			if (list == null)
