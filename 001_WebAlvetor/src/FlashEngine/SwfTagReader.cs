@@ -1310,7 +1310,7 @@ namespace WebAlvetor.FlashEngine
 			if (s.Read(buf, 0, 1) != 1) // 1
 				return InvalidTag;
 			info.FontInfoFlags.RawByte = buf[0];
-			if (!reader.ReadSwfCodeTable(ref info.CodeTable, tag.Shapes.Length, info.FontInfoFlags.WideCode))
+			if (tag != null && !reader.ReadSwfCodeTable(ref info.CodeTable, tag.Shapes.Length, info.FontInfoFlags.WideCode))
 				return InvalidTag;
 			if (tag != null && tag.FontInfo == null)
 				tag.FontInfo = info;
