@@ -63,17 +63,17 @@ static ushort ToRaw (float v) {
 	const double max = 256.0;
 	// Rounds to the nearest 1/256 and clamps: negatives and NaN give 0, 256 and above give 65535.
 	// Example: 0.5 becomes raw 128.
-	return v >= max ? (ushort) 65535 : (v > 0 ? (ushort) (v * max + 0.5) : (ushort) 0);
+	return v >= max - 0.5 / max ? (ushort) 65535 : (v > 0 ? (ushort) (v * max + 0.5) : (ushort) 0);
 }
 static ushort ToRaw (double v) {
 	const double max = 256.0;
-	return v >= max ? (ushort) 65535 : (v > 0 ? (ushort) (v * max + 0.5) : (ushort) 0);
+	return v >= max - 0.5 / max ? (ushort) 65535 : (v > 0 ? (ushort) (v * max + 0.5) : (ushort) 0);
 }
 static ushort ToRaw (decimal v) {
 	const decimal max = 256.0M;
 	// Same clamping and rounding as the float versions, done in decimal to avoid binary rounding
 	// error.
-	return v < max ? (v > 0 ? (ushort) (v * max + 0.5M) : (ushort) 0) : (ushort) 65535;
+	return v < max - 0.5M / max ? (v > 0 ? (ushort) (v * max + 0.5M) : (ushort) 0) : (ushort) 65535;
 }
 	#endregion
 
