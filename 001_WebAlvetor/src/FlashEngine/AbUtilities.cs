@@ -604,48 +604,48 @@ namespace WebAlvetor.FlashEngine
 		}
 
 		/// <summary>
-		/// Length of the column that carries input x and y into output x. This differs from XLen,
-		/// which measures the M00/M01 row.
+		/// Length of the transformed x axis vector (M00, M01), the same vector that XLen and
+		/// Rotation measure.
 		/// </summary>
 		public double XScale
 		{
-			get { return Math.Sqrt(Matrix00 * Matrix00 + Matrix10 * Matrix10); }
+			get { return Math.Sqrt(Matrix00 * Matrix00 + Matrix01 * Matrix01); }
 
 			set
 			{
-				// A zero column has no direction to keep, so the value is placed on M00 alone.
+				// A zero vector has no direction to keep, so the value is placed on M00 alone.
 				// Without this check the scale division below would divide by zero.
-				if (StaticMath.DoubleIsZero(Matrix00) && StaticMath.DoubleIsZero(Matrix10))
+				if (StaticMath.DoubleIsZero(Matrix00) && StaticMath.DoubleIsZero(Matrix01))
 				{
 					Matrix00 = value;
-					Matrix10 = 0.0;
+					Matrix01 = 0.0;
 					return;
 				}
 
-				// Rescales the column while keeping its direction. For example, a column (3,4) set
+				// Rescales the vector while keeping its direction. For example, a vector (3,4) set
 				// to 10 becomes (6,8).
 				double s = value / XScale;
 				Matrix00 *= s;
-				Matrix10 *= s;
+				Matrix01 *= s;
 			}
 		}
 
 		public double YScale
 		{
-			get { return Math.Sqrt(Matrix11 * Matrix11 + Matrix01 * Matrix01); }
+			get { return Math.Sqrt(Matrix11 * Matrix11 + Matrix10 * Matrix10); }
 
 			set
 			{
-				if (StaticMath.DoubleIsZero(Matrix11) && StaticMath.DoubleIsZero(Matrix01))
+				if (StaticMath.DoubleIsZero(Matrix11) && StaticMath.DoubleIsZero(Matrix10))
 				{
 					Matrix11 = value;
-					Matrix01 = 0.0;
+					Matrix10 = 0.0;
 					return;
 				}
 
 				double s = value / YScale;
 				Matrix11 *= s;
-				Matrix01 *= s;
+				Matrix10 *= s;
 			}
 		}
 

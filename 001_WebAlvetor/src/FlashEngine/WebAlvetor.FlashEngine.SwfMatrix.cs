@@ -98,11 +98,11 @@ namespace WebAlvetor.FlashEngine
 		double ISwfMatrix.RotateSkew1 => this.RotateSkew1.Float;
 
 		/// <summary>
-		/// Length of the transformed x axis vector, e.g. ScaleX 0.6 with RotateSkew1 0.8 gives 1.0.
+		/// Length of the transformed x axis vector, e.g. ScaleX 0.6 with RotateSkew0 0.8 gives 1.0.
 		/// </summary>
-		double ISwfMatrix.XScale => Math.Sqrt(this.ScaleX.Float * this.ScaleX.Float + this.RotateSkew1.Float * this.RotateSkew1.Float);
+		double ISwfMatrix.XScale => Math.Sqrt(this.ScaleX.Float * this.ScaleX.Float + this.RotateSkew0.Float * this.RotateSkew0.Float);
 
-		double ISwfMatrix.YScale => Math.Sqrt(this.ScaleY.Float * this.ScaleY.Float + this.RotateSkew0.Float * this.RotateSkew0.Float);
+		double ISwfMatrix.YScale => Math.Sqrt(this.ScaleY.Float * this.ScaleY.Float + this.RotateSkew1.Float * this.RotateSkew1.Float);
 
 		double ISwfMatrix.Rotation => StaticMath.GetRotation(this.ScaleX.Float, this.RotateSkew0.Float, this.RotateSkew1.Float, this.ScaleY.Float);
 
