@@ -54,6 +54,8 @@ public override void Write (byte[] buffer, int offset, int count) {
 		// avoids compressing those bytes twice.
 		offset += space - _available;
 		count  -= space - _available;
+		_available = 0;
+		_start = 0;
 	}
 
 	if (_buffer == null) _buffer = new byte[_BufferSize];
@@ -128,6 +130,8 @@ public override void Write (ReadOnlySpan<byte> buffer) {
 		// Same rewind as the array overload: bytes still buffered after FlushBuffer are not taken
 		// from the span again.
 		buffer = buffer.Slice(space - _available);
+		_available = 0;
+		_start = 0;
 	}
 
 	if (_buffer == null) _buffer = new byte[_BufferSize];
