@@ -51,9 +51,11 @@ public byte[] Decompress (ref int length) {
 			new MemoryStream (_compressedData, 2, _compressedData.Length - 2),
 			CompressionMode.Decompress);
 	try {
-		// A single Read may return fewer bytes than asked, and length is set to the count actually
+		// Read until the buffer is full or the stream ends; length is set to the count actually
 		// read.
-		length = stream.Read (result, 0, length);
+		int total = 0, read;
+		while (total < length && (read = stream.Read (result, total, length - total)) > 0) total += read;
+		length = total;
 	} finally {
 		stream.Dispose ();
 	}
