@@ -185,7 +185,7 @@ internal sealed partial class DefineBits
 		writer.WriteUInt32(0u);
 		writer.WriteUInt16(characterId);
 		if (hasAlpha)
-			writer.WriteUInt32((uint)(4 + length));
+			writer.WriteUInt32((uint)((data.Length < 2 || data[0] != byte.MaxValue || data[1] != 216 ? 4 : 0) + length));
 		writer.Flush();
 		byte[] marker = null;
 		// Data without a leading 0xFF 0xD8 start marker is wrapped in start and end markers here.
