@@ -251,6 +251,7 @@ internal sealed class DefineFont
 			info.PreviousPoint.X = x;
 			info.PreviousPoint.Y = y;
 		}
+		info.PreviousPointD = point;
 	}
 
 	public void WriteEdgeBitsTo(SwfWriter writer, ref WriteInfo info, Edge edge)
