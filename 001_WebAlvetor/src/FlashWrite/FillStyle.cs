@@ -97,9 +97,10 @@ namespace WebAlvetor.FlashWrite
 					}
 
 					break;
+				case SwfFillStyleType.FocalGradient:
+					return 4;
 				case SwfFillStyleType.LinearGradient:
 				case SwfFillStyleType.RadialGradient:
-				case SwfFillStyleType.FocalGradient:
 					for (int i = 0, end = mGradientFlags.RecordCount; i < end; ++i)
 					{
 						if (mGradientRecords[i].color.A < 255)

@@ -269,14 +269,19 @@ namespace WebAlvetor.FlashWrite
 					shapeVersion = 3;
 				}
 			}
-			if (shapeVersion < 3)
+			if (shapeVersion < 4)
 			{
 				for (int i = 0; i < fillStyles.Count; i++)
 				{
-					if (fillStyles[i].ShapeVersion >= 3)
+					int fillVersion = fillStyles[i].ShapeVersion;
+					if (fillVersion >= 4)
+					{
+						shapeVersion = 4;
+						break;
+					}
+					if (fillVersion >= 3)
 					{
 						shapeVersion = 3;
-						break;
 					}
 				}
 			}
