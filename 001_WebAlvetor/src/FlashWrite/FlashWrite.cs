@@ -668,7 +668,7 @@ namespace WebAlvetor.FlashWrite
 				{
 					length += tags[tagIndex++].WriteTo(writer, displayInfo);
 				}
-				if (frameExtras.Count > j)
+				if (frameExtras.Count > j && frameExtras[j] != null)
 				{
 					FrameExtras extras = frameExtras[j];
 					if (extras.exportAssets != null)
