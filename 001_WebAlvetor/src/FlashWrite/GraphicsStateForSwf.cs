@@ -214,14 +214,14 @@ namespace WebAlvetor.FlashWrite
                 return false;
             }
 
-            if (swf.mLastColor == null || swf.mLastColor.Length != length)
+            if (swf.mLastColor == null || swf.mLastColor.Length != color.Length)
             {
-                swf.mLastColor = new double[length];
+                swf.mLastColor = new double[color.Length];
             }
 
-            // Stores the converted output, not the input color, which is what the cache compare on
-            // the next call checks against.
-            Array.Copy(tempColor, swf.mLastColor, length);
+            // Stores the input color, which is what the cache compare on the next call checks
+            // against.
+            Array.Copy(color, swf.mLastColor, color.Length);
 
             swf.mLastIsDefined = true;
 
