@@ -1990,7 +1990,7 @@ namespace WebAlvetor.FlashWrite
 
             // Once the mask is gone, drawing goes back into the root. An active mask keeps content
             // in a separate sprite so the mask can cover it.
-            if (ps.SoftMaskPlaceTag == null)
+            if (ps == null || ps.SoftMaskPlaceTag == null)
             {
                 spriteInfo = rootInfo;
             }
@@ -2280,6 +2280,8 @@ namespace WebAlvetor.FlashWrite
                     {
                         return false;
                     }
+
+                    return false;
                 }
             }
             return ReferenceEquals(transformX, transformY) || (transformX != null && transformY != null && transformX.Equals(transformY));
