@@ -99,6 +99,7 @@ namespace WebAlvetor.FlashWrite {
 			// first, so the whole of it can be rewritten in the stream.
 			if (pos + 2L > position) {
 				this.FlushBuffer();
+				position = this.stream.Position;
 			}
 			this.stream.Position = pos;
 			// Uses the scratch area at offset 80 so that pending buffered bytes are left intact.
@@ -117,6 +118,7 @@ namespace WebAlvetor.FlashWrite {
 			}
 			if (pos + 4L > position) {
 				this.FlushBuffer();
+				position = this.stream.Position;
 			}
 			this.stream.Position = pos;
 			this.PutInt32(80, v);
