@@ -506,7 +506,7 @@ namespace WebAlvetor.MineVio12.Internal.Render {
                 if (count <= 0)
                     return true;
                 // we know we're reading something from an array, so force Number, otherwise we might risk trying to read a font name
-                if (opr1.TokenType != TokenType.Number)
+                if (oprLast.TokenType != TokenType.Number)
                     return false;
                 // we need to read the items in reverse order
                 for (int i = 0; i < count - 1; i++) {
