@@ -298,7 +298,7 @@ namespace WebAlvetor.ABCpdf12.Internal.Render
 						}
 						else
 						{
-							// Here only uppercase hex is understood, and the value
+							// Here upper and lowercase hex are understood, and the value
 							// becomes a char directly instead of a byte for UTF-8 decoding, so
 							// "#C3#A9" gives two chars.
 							int parsedChar = 0;
@@ -309,6 +309,8 @@ namespace WebAlvetor.ABCpdf12.Internal.Render
 									parsedChar = (((c) - '0') << 4);
 								else if (c >= 'A' && c <= 'F')
 									parsedChar = (((c - 'A') + 10) << 4);
+								else if (c >= 'a' && c <= 'f')
+									parsedChar = (((c - 'a') + 10) << 4);
 								if (++index < end)
 								{
 									c = str[index];
@@ -316,6 +318,8 @@ namespace WebAlvetor.ABCpdf12.Internal.Render
 										parsedChar += (((c) - '0'));
 									else if (c >= 'A' && c <= 'F')
 										parsedChar += (((c - 'A') + 10));
+									else if (c >= 'a' && c <= 'f')
+										parsedChar += (((c - 'a') + 10));
 								}
 							}
 							result[destIndex] = (char)parsedChar;

@@ -226,11 +226,11 @@ internal abstract class ContentStream
                 if (++p < e)
                 {
                     ch = s[p];
-                    v = (ch >= '0' && ch <= '9') ? (ch - '0') << 4 : (ch >= 'A' && ch <= 'F') ? (ch - 'A' + 10) << 4 : 0;
+                    v = (ch >= '0' && ch <= '9') ? (ch - '0') << 4 : (ch >= 'A' && ch <= 'F') ? (ch - 'A' + 10) << 4 : (ch >= 'a' && ch <= 'f') ? (ch - 'a' + 10) << 4 : 0;
                     if (++p < e)
                     {
                         ch = s[p];
-                        v += (ch >= '0' && ch <= '9') ? (ch - '0') : (ch >= 'A' && ch <= 'F') ? (ch - 'A' + 10) : 0;
+                        v += (ch >= '0' && ch <= '9') ? (ch - '0') : (ch >= 'A' && ch <= 'F') ? (ch - 'A' + 10) : (ch >= 'a' && ch <= 'f') ? (ch - 'a' + 10) : 0;
                     }
                 }
                 // Unlike DecodeName, each escaped byte becomes one char as it stands, with no
