@@ -50,19 +50,20 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 		public MatrixD TransformMatrix { get { return mGradientMatrix; } }
 		public XRect TargetBBox { get { return mGradientBBox; } }
 		/// <summary>
-		/// This is true for every value except object bounding box, so both unset and
-		/// userSpaceOnUse take the bounding box branch in SetTransform.
+		/// This is true for every value except userSpaceOnUse, so both unset and
+		/// objectBoundingBox take the bounding box branch in SetTransform.
 		/// </summary>
-		public bool UseBBoxUnits { get { return ((ReparsedStyles)mRpStyles).BBoxUnits != UnitsObjectBoundingBox; } }
+		public bool UseBBoxUnits { get { return ((ReparsedStyles)mRpStyles).BBoxUnits != UnitsUserSpaceOnUse; } }
 
 
 		public static string GetParentId(XmlReader reader, SVGDoc doc)
 		{
 			string hRef = reader.GetAttribute("xlink:href");
-			string xlinkNs = reader.GetAttribute(SVGConstants.XLINK_NAMESPACE);
+			string xlinkNs = reader.GetAttribute("href", SVGConstants.XLINK_NAMESPACE);
 
-			if (hRef != null && xlinkNs != null)
+			if (hRef != null || xlinkNs != null)
 			{
+				hRef = hRef ?? xlinkNs;
 				// Everything after the id sign is taken as the parent id; without the sign,
 				// IndexOf gives -1 and the whole href is returned.
 				int lIx = hRef.IndexOf(SVGConstants.ID_SIGN, StringComparison.Ordinal);
