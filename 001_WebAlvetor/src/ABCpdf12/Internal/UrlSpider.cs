@@ -93,6 +93,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 								Monitor.Exit(syncRoot);
 						}
 					}
+					ex.Response.Close();
 				} else 
 					owner.ReportError(this, WebPage.AbsoluteUri, ex);
 			} finally {

@@ -103,6 +103,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 							}
 						}
 					}
+					e.Response.Close();
 				}
 				else
 				{
