@@ -989,7 +989,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 										props = new DictAtom();
 										if (!noMcids)
 										{
-											focus.EmptyMcid = mcids[ii + leftCount];
+											focus.EmptyMcid = mcids[retagIndex + leftCount];
 											props["MCID"] = new NumAtom(focus.EmptyMcid);
 										}
 										_tempObjs.AtomArr4[0] = new NameAtom(focus.EleType);
@@ -2079,9 +2079,9 @@ namespace WebAlvetor.ABCpdf14.Internal
 					case "\"":
 						atom = new ArrayAtom();
 						if (tempObjs.AtomArr3 == null) tempObjs.AtomArr3 = new Atom[3];
-						tempObjs.AtomArr3[0] = new OpAtom("[");
+						tempObjs.AtomArr3[0] = new OpAtom("Tw");
 						tempObjs.AtomArr3[1] = Container.Contents[originalPos - 2];
-						tempObjs.AtomArr3[2] = new OpAtom("]");
+						tempObjs.AtomArr3[2] = new OpAtom("Tc");
 						//args
 						args = Container.Contents[originalPos - 1];
 						Container.Contents[originalPos - 1] = atom;
