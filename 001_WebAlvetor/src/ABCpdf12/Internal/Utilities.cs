@@ -196,7 +196,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 							}
 							sb.Append(arg, x, i - x);
 							sb.Append('^').Append(arg[i]);
-							x = i;
+							x = i + 1;
 						}
 						// A line break forces quoting even without exe, because it splits the
 						// argument otherwise.
@@ -218,7 +218,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 							}
 							sb.Append(arg, x, i - x);
 							sb.Append('^').Append(arg, i, 2);
-							x = i;
+							x = i + 2;
 							++i;
 						}
 						quote = true;
@@ -528,9 +528,9 @@ namespace WebAlvetor.ABCpdf12.Internal
 				int tc = c;
 				while (++tc < s.Length)
 				{
-					// After Z only white space, digits or apostrophes may follow. The tail is then
-					// cut off and the value is treated as UTC by the second parse.
-					if (!IsParsedWhite(s[tc]) && (s[tc] < '0' || s[tc] > '9') && s[tc] != '\'') return new DateTime();
+					// After Z only white space, digits or apostrophes (now colons) may follow. The
+					// tail is then cut off and the value is treated as UTC by the second parse.
+					if (!IsParsedWhite(s[tc]) && (s[tc] < '0' || s[tc] > '9') && s[tc] != ':') return new DateTime();
 				}
 				s = s.Substring(0, c);
 			}

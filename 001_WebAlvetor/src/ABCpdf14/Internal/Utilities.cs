@@ -237,9 +237,9 @@ namespace WebAlvetor.ABCpdf14.Internal
                         }
 
                         builder.Append(useCmd ? "\\^\"" : "\\\"");
-                        // start is set to the current position rather than past it, so the
-                        // character at i is copied again as the first character of the next span.
-                        start = i;
+                        // start is set past the current position, because the quote at i has
+                        // already been written in its escaped form.
+                        start = i + 1;
                         continue;
                     }
                 case '\n':
@@ -257,7 +257,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 
                         builder.Append(arg, start, i - start);
                         builder.Append('^').Append(arg[i]);
-                        start = i;
+                        start = i + 1;
                     }
 
                     // Whitespace and line breaks only force the argument into quotes; they are not
@@ -287,7 +287,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 
                         builder.Append(arg, start, i - start);
                         builder.Append('^').Append(arg, i, 2);
-                        start = i;
+                        start = i + 2;
                         i++;
                     }
 
@@ -890,7 +890,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                     if (!IsParsedWhite(s[i]))
                     {
                         if ((s[i] < '0' || s[i] > '9') 
-                            && s[i] != '\'')
+                            && s[i] != ':')
                         {
                             return new DateTime();
                         }
@@ -1511,7 +1511,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 
             int end = index + count;
 
-            if (s.Length <= end)
+            if (s.Length < end)
             {
                 return null;
             }
