@@ -350,5 +350,16 @@ namespace WebAlvetor.Tests
 			Assert.False(firstGroup.IsPartialOperator);
 			Assert.True(secondGroup.IsPartialOperator);
 		}
+
+		[Fact]
+		public void AMarkedRangeThatSortsBeforeANestedOneStillEnclosesALaterPosition()
+		{
+			Ranges marked = new Ranges();
+			marked.Add(new WebAlvetor.ABCpdf14.Internal.Range(10, 20));
+			marked.Add(new WebAlvetor.ABCpdf14.Internal.Range(12, 14));
+
+			Assert.Equal(new WebAlvetor.ABCpdf14.Internal.Range(10, 20), marked.Find(new WebAlvetor.ABCpdf14.Internal.Range(15, 15)));
+			Assert.True(marked.Contains(new WebAlvetor.ABCpdf14.Internal.Range(10, 10)));
+		}
 	}
 }
