@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -62,6 +63,14 @@ namespace WebAlvetor.Tests
 			Assert.False(WRune.IsChar(new WRune('\uD83D', '\uDE00')));
 			Assert.True(WRune.ToChar(new WRune('A'), out char ch));
 			Assert.Equal('A', ch);
+		}
+
+		[Fact]
+		public void APdfDateWithAZeroOffsetAfterItsZIsTheSameInstantAsOneEndingInZ()
+		{
+			DateTime plain = Utilities.ParsePdfDate("20240315102030Z", false);
+			Assert.NotEqual(new DateTime(), plain);
+			Assert.Equal(plain, Utilities.ParsePdfDate("20240315102030Z00'00'", false));
 		}
 	}
 }
