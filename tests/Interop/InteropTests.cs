@@ -72,5 +72,13 @@ namespace WebAlvetor.Tests
 			Assert.NotEqual(new DateTime(), plain);
 			Assert.Equal(plain, Utilities.ParsePdfDate("20240315102030Z00'00'", false));
 		}
+
+		[Fact]
+		public void AnEscapedFieldHoldingTheSeparatorComesBackWhole()
+		{
+			char[] escArr = null;
+			string fields = Utilities.EscapeString("a|b.icc", '|', ref escArr) + "|" + Utilities.EscapeString("c.icc", '|', ref escArr);
+			Assert.Equal(new[] { "a|b.icc", "c.icc" }, Utilities.UnescapeStringToStringArray(fields, "|"));
+		}
 	}
 }
