@@ -80,5 +80,11 @@ namespace WebAlvetor.Tests
 			string fields = Utilities.EscapeString("a|b.icc", '|', ref escArr) + "|" + Utilities.EscapeString("c.icc", '|', ref escArr);
 			Assert.Equal(new[] { "a|b.icc", "c.icc" }, Utilities.UnescapeStringToStringArray(fields, "|"));
 		}
+
+		[Fact]
+		public void AQuoteInsideACommandLineArgumentIsWrittenOnceEscaped()
+		{
+			Assert.Equal("\"say \\\"hi\\\" now\"", Utilities.EscapeCommandLineArgWindows("say \"hi\" now", false));
+		}
 	}
 }
