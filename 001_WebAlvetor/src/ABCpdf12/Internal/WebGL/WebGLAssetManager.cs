@@ -516,7 +516,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL
 			// Consecutive paths merge into the last created mesh only when consolidation is
 			// allowed, no pattern is drawn and the colour matches the previous path. A patterned
 			// path never merges and always starts a new consolidated mesh.
-			bool mergeable = m_Settings.AllowMeshConsolidation && a_Pattern == null && a_Tess.Type == PathObject.GeometryType.Triangles && ConsolidatedMesh != null && PrevColor != null && PrevColor.IsSameColor(a_Color);
+			bool mergeable = m_Settings.AllowMeshConsolidation && a_Pattern == null && a_Tess.Type == PathObject.GeometryType.Triangles && ConsolidatedMesh != null && GeometryManager.GetObject(ConsolidatedMesh.GeometryIndex).GeometryType == PathObject.GeometryType.Triangles && PrevColor != null && PrevColor.IsSameColor(a_Color);
 
 			// also confirm the total number of indices doesn't exceed the maximum size
 			if (mergeable && GeometryManager.GetObject(ConsolidatedMesh.GeometryIndex).Indices.Count + a_Tess.Indices.Length >= ushort.MaxValue)
@@ -776,8 +776,8 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL
 				WebGLMesh mesh = new WebGLMesh(geoIndex, materialIndex, shaderIndex);
 
 				// Only a newly created mesh becomes the merge target for following paths. Lines
-				// and points also become the target, but a later triangle path can still merge
-				// into them if the colour matches.
+				// and points also become the target, but a later triangle path merges only into
+				// a triangle set.
 				ConsolidatedMesh = mesh;
 
 				PageMesh.AddChild(mesh);
@@ -884,7 +884,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL
 
 			a_Builder.Append(indent.String).Append(ae.amy(-1438781612)).Append(indent.LineDelimiter).Append(indent.OpenBlock(1, '{'));
 
-			a_Builder.Append(indent.String).Append(ae.amy(-1438781630)).Append(indent.LineDelimiter).Append(indent.OpenBlock(1, '{')).Append(indent.String).Append(ae.amy(-1438781579)).Append(indent.LineDelimiter).Append(indent.OpenBlock(1, '{')).Append(indent.String).Append(ae.amy(-1438781586)).Append(a_Doc.TotalWidth.ToString(ae.amy(-1438831218))).Append(',').Append(indent.LineDelimiter).Append(indent.String).Append(ae.amy(-1438781806)).Append(a_Doc.TotalHeight.ToString(ae.amy(-1438831218))).Append(',').Append(indent.LineDelimiter).Append(indent.String).Append(ae.amy(-1438781818)).Append(ae.amy(-1438831218)).Append(indent.LineDelimiter).Append(indent.CloseBlock(1, '}')).Append(indent.CloseBlock(0, '}')).Append(',').Append(indent.LineDelimiter);
+			a_Builder.Append(indent.String).Append(ae.amy(-1438781630)).Append(indent.LineDelimiter).Append(indent.OpenBlock(1, '{')).Append(indent.String).Append(ae.amy(-1438781579)).Append(indent.LineDelimiter).Append(indent.OpenBlock(1, '{')).Append(indent.String).Append(ae.amy(-1438781586)).Append(a_Doc.TotalWidth.ToString(ae.amy(-1438831218))).Append(',').Append(indent.LineDelimiter).Append(indent.String).Append(ae.amy(-1438781806)).Append(a_Doc.TotalHeight.ToString(ae.amy(-1438831218))).Append(',').Append(indent.LineDelimiter).Append(indent.String).Append(ae.amy(-1438781818)).Append((0.0).ToString(ae.amy(-1438831218))).Append(indent.LineDelimiter).Append(indent.CloseBlock(1, '}')).Append(indent.CloseBlock(0, '}')).Append(',').Append(indent.LineDelimiter);
 
 			a_Builder.Append(indent.String).Append(ae.amy(-1438781814)).Append(indent.LineDelimiter).Append(indent.OpenBlock(1, '{'));
 

@@ -421,7 +421,7 @@ namespace WebAlvetor.ABCpdf14.Internal.WebGL
                 SetHasAlpha(true);
 
             // Mesh Consolidation
-            bool consolidate = mSettings.AllowMeshConsolidation && pattern == null && inGeo.Type == PathObject.GeometryType.Triangles && mLastGeoInsert != null && mLastColor != null && mLastColor.IsSameColor(color);
+            bool consolidate = mSettings.AllowMeshConsolidation && pattern == null && inGeo.Type == PathObject.GeometryType.Triangles && mLastGeoInsert != null && GeometryManager.GetObject(mLastGeoInsert.GeometryIndex).GeometryType == PathObject.GeometryType.Triangles && mLastColor != null && mLastColor.IsSameColor(color);
             // Consolidation is refused once the merged index count would reach 65535, so every
             // merged geometry keeps its indices addressable by an unsigned 16-bit index. For
             // example, 65000 existing indices plus 600 new ones gives 65600, so a new geometry is
@@ -738,7 +738,7 @@ namespace WebAlvetor.ABCpdf14.Internal.WebGL
                 .Append(indent.String).Append("\"dimensions\":").Append(indent.LineDelimiter).Append(indent.OpenBlock(1, '{'))
                 .Append(indent.String).Append("\"Width\":").Append(docData.TotalWidth.ToString("0.0####")).Append(',').Append(indent.LineDelimiter)
                 .Append(indent.String).Append("\"Height\":").Append(docData.TotalHeight.ToString("0.0####")).Append(',').Append(indent.LineDelimiter)
-                .Append(indent.String).Append("\"Offset\":").Append("0.0####").Append(indent.LineDelimiter)
+                .Append(indent.String).Append("\"Offset\":").Append((0.0).ToString("0.0####")).Append(indent.LineDelimiter)
                 .Append(indent.CloseBlock(1, '}')).Append(indent.CloseBlock(0, '}')).Append(',').Append(indent.LineDelimiter);
 
             // Write out a section for the grid
