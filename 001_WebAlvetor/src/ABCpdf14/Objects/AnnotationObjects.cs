@@ -68,7 +68,7 @@ namespace WebAlvetor.ABCpdf14.Objects
 			// If there is, we'll expand this into the equivalent PDF name in 7.2 of 32000-1:2008.
 			if (!string.IsNullOrEmpty(caption))
 			{
-				string mcsStamp = System.Text.RegularExpressions.Regex.Replace(caption, @"^\s*(\S+).*", string.Empty);
+				string mcsStamp = System.Text.RegularExpressions.Regex.Replace(caption, @"^\s*(\S+).*", "$1");
 				mcsStamp = mcsStamp.ToUpperInvariant();
 				string stampName = mcsStamp switch
 				{
