@@ -135,5 +135,22 @@ namespace WebAlvetor.Tests
 				Assert.Equal(WebAlvetor.ABCpdf14.Exporters.PathObject.GeometryType.Triangles, assets.GeometryManager.GetObject(2).GeometryType);
 			}
 		}
+
+		[Fact]
+		public void ThePageOffsetIsWrittenAsANumberInTheMeshJson()
+		{
+			var settings = new WebAlvetor.ABCpdf14.Internal.WebGL.WebGLAssetManager<MediaProxyFactory, MediaPath>.Settings();
+			using (var assets = new WebAlvetor.ABCpdf14.Internal.WebGL.WebGLAssetManager<MediaProxyFactory, MediaPath>(in settings))
+			using (XRect box = new XRect())
+			{
+				box.String = "0 0 100 100";
+				DocData data = new DocData();
+				data.AddNewPageBox(box);
+				assets.AddPageMeshColor(box, WebAlvetor.FlashEngine.Argb.White, false, 0);
+				var json = new System.Text.StringBuilder();
+				assets.WriteAllMeshesAsJSON(data, json, "\n", 0);
+				Assert.Contains("\"Offset\":0.0\n", json.ToString());
+			}
+		}
 	}
 }
