@@ -262,5 +262,18 @@ namespace WebAlvetor.Tests
 			Assert.Empty(empty.Chunks);
 			Assert.Equal("A", next.GetString(stream, 0));
 		}
+
+		[Fact]
+		public void AWebKitCommandLineWritesEachOptionNameAsGiven()
+		{
+			using (Doc doc = new Doc())
+			{
+				var task = new WebAlvetor.ABCpdf14.Internal.WebKit.WebKitTask(doc.HtmlOptions.mOptions, 0, null, "fshield.log");
+				task.UrlOrFilepath = "http://localhost/";
+				string args = task.GetCommandlineArgs();
+				Assert.StartsWith(" --disable-local-file-access", args);
+				Assert.DoesNotContain("---", args);
+			}
+		}
 	}
 }
