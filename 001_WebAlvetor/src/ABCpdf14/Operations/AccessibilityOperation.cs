@@ -627,7 +627,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 					StringBuilder arraySB = new StringBuilder("[");
 					foreach (int id in unit.Ids)
 					{
-						arraySB.Append(String.Format("{0} 0 R ", id));
+						arraySB.Append(String.Format(" {0} 0 R", id));
 					}
 					arraySB.Append(']');
 					int arrayID = doc.AddObject(arraySB.ToString());
