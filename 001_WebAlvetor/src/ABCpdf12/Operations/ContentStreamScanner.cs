@@ -343,9 +343,8 @@ namespace WebAlvetor.ABCpdf12.Operations
 					_gstack.Push(_gstack.Peek().Clone());
 					break;
 				case "Q": // Q - restore current graphics state
-					// Q with an empty stack is ignored. After more Q than q the stack can still be
-					// empty, and the next Peek throws, which becomes a warning.
-					if (_gstack.Count > 0)
+					// The base state is never popped, so more Q than q leaves it in place.
+					if (_gstack.Count > 1)
 						_gstack.Pop();
 					break;
 				case string s when s == am.bkj(1512966482): // cm - modify current transformation matrix

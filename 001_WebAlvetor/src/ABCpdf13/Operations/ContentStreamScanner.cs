@@ -371,7 +371,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 					return;
 
 				case "Q":   // Q - restore
-					if (this._stack.Count > 0)
+					if (this._stack.Count > 1)
 					{
 						this._stack.Pop();
 					}

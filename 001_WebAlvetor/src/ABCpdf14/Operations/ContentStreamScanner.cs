@@ -1283,11 +1283,11 @@ namespace WebAlvetor.ABCpdf14.Operations
 			switch (op)
 			{
 			case "q":
-				// Throws if the stack is empty, for example after more Q than q.
 				_stack.Push(_stack.Peek().Clone());
 				break;
 			case "Q":
-				if (_stack.Count > 0)
+				// The base state is never popped, so more Q than q leaves it in place.
+				if (_stack.Count > 1)
 				{
 					_stack.Pop();
 				}
