@@ -320,15 +320,15 @@ namespace WebAlvetor.ABCpdf14.Operations
 				if (stack != null)
 				{
 					// The parent is pushed around each kid so the callback can see the current
-					// ancestor chain. The recursive call does not pass the stack, so deeper levels
-					// are not tracked.
+					// ancestor chain. The recursive call passes the stack, so deeper levels are
+					// tracked too.
 					stack.Add(parent);
 				}
 
 				bool shouldStop = false;
 				if (item is StructureElementElement element)
 				{
-					ScanKids(element, func);
+					ScanKids(element, func, stack);
 				}
 				else
 				{
