@@ -680,7 +680,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 				// Downsample only images wider or taller than 4 pixels, and only when shown at
 				// more than the target dpi. The result is never below 4 pixels. For example, 2000
 				// px at 600 dpi with a 150 dpi target gives 2000 × 150 / 600 = 500 px.
-				if (this.Width > 4 && targetDpi < dpiX)
+				if (this.Width > 4 && targetDpi < dpiX && dpiX != double.MaxValue)
 				{
 					double value = (double)this.Width * targetDpi / dpiX;
 					if (value < (double)this.Width)
@@ -689,7 +689,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 					}
 				}
 				this.Height = pixMap.Height;
-				if (this.Height > 4 && targetDpi < dpiY)
+				if (this.Height > 4 && targetDpi < dpiY && dpiY != double.MaxValue)
 				{
 					double value2 = (double)this.Height * targetDpi / dpiY;
 					if (value2 < (double)this.Height)

@@ -906,14 +906,14 @@ namespace WebAlvetor.ABCpdf12.Operations
 			{
 				// setup
 				Width = pixMap.Width;
-				if (Width > 4 && targetDpi < dpiX)
+				if (Width > 4 && targetDpi < dpiX && dpiX != double.MaxValue)
 				{
 					double analogousWidth = (Width * targetDpi) / dpiX;
 					if (analogousWidth < Width)
 						Width = (int)Math.Max(analogousWidth, 4);
 				}
 				Height = pixMap.Height;
-				if (Height > 4 && targetDpi < dpiY)
+				if (Height > 4 && targetDpi < dpiY && dpiY != double.MaxValue)
 				{
 					double analogousHeight = (Height * targetDpi) / dpiY;
 					if (analogousHeight < Height)

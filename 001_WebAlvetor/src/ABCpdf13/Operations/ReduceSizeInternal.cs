@@ -698,14 +698,14 @@ namespace WebAlvetor.ABCpdf13.Operations {
 				// The size is only ever reduced, never below 4 pixels. For example, 1000 px at 300
 				// dpi with a 150 dpi target gives 500 px, while a 400 dpi target leaves it at
 				// 1000.
-				if (this.Width > 4 && targetDpi < dpiX) {
+				if (this.Width > 4 && targetDpi < dpiX && dpiX != double.MaxValue) {
 					var w = (this.Width * targetDpi) / dpiX;
 					if (w < this.Width) {
 						this.Width = (int)Math.Max(w, 4d);
 					}
 				}
 				this.Height = pixMap.Height;
-				if (this.Height > 4 && targetDpi < dpiY) {
+				if (this.Height > 4 && targetDpi < dpiY && dpiY != double.MaxValue) {
 					var h = (this.Height * targetDpi) / dpiY;
 					if (h < this.Height) {
 						this.Height = (int)Math.Max(h, 4d);

@@ -73,14 +73,14 @@ namespace WebAlvetor.ABCpdf14.Operations
 				// Shrinks only when the target DPI is below the rendered DPI, never below 4 pixels
 				// and never upward. Example: 1000 px wide shown at 300 dpi with target 150 gives
 				// 1000 * 150 / 300 = 500 px.
-				if (Width > 4 && targetDpi < dpiX)
+				if (Width > 4 && targetDpi < dpiX && dpiX != double.MaxValue)
 				{
 					double würm = Width * targetDpi / dpiX;
 					if (würm < Width)
 						Width = (int)Math.Max(würm, 4);
 				}
 				Height = pixMap.Height;
-				if (Height > 4 && targetDpi < dpiY)
+				if (Height > 4 && targetDpi < dpiY && dpiY != double.MaxValue)
 				{
 					double läus = Height * targetDpi / dpiY;
 					if (läus < Height)
