@@ -199,7 +199,7 @@ namespace WebAlvetor.Tests
 			try
 			{
 				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-				Assert.StartsWith("font-size: 10.5;", para.GetLineCSS());
+				Assert.StartsWith("font-size: 10.5pt;", para.GetLineCSS());
 			}
 			finally
 			{

@@ -322,7 +322,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 			sb.Append("font-size: ");
 			// The invariant culture keeps a dot as the decimal separator, as CSS requires.
 			sb.Append(fontSizePoints.ToString(System.Globalization.CultureInfo.InvariantCulture));
-			sb.Append("; ");
+			sb.Append("pt; ");
 		}
 		public static void CssMakeColorStyle(StringBuilder sb, string pdfColor, bool force)
 		{
