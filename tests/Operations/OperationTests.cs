@@ -361,5 +361,15 @@ namespace WebAlvetor.Tests
 			Assert.Equal(new WebAlvetor.ABCpdf14.Internal.Range(10, 20), marked.Find(new WebAlvetor.ABCpdf14.Internal.Range(15, 15)));
 			Assert.True(marked.Contains(new WebAlvetor.ABCpdf14.Internal.Range(10, 10)));
 		}
+
+		[Fact]
+		public void ARestoreWithoutASaveKeepsTheBaseGraphicsState()
+		{
+			ContentStreamScanner scanner = new ContentStreamScanner();
+			WebAlvetor.ABCpdf14.Atoms.ArrayAtom contents = new WebAlvetor.ABCpdf14.Atoms.ArrayAtom();
+			scanner.ProcessItem(null, contents, "Q", 0);
+			scanner.ProcessItem(null, contents, "q", 0);
+			Assert.NotNull(scanner.State);
+		}
 	}
 }
