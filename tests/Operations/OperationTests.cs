@@ -371,5 +371,19 @@ namespace WebAlvetor.Tests
 			scanner.ProcessItem(null, contents, "q", 0);
 			Assert.NotNull(scanner.State);
 		}
+
+		[Fact]
+		public void BlocksSortedRightToLeftKeepTheirRowsTopToBottom()
+		{
+			List<TextBlock> blocks = new List<TextBlock> {
+				TextBlock.FromPara(new TextParagraph(Line(1, 680, 300, 500, "low right"))),
+				TextBlock.FromPara(new TextParagraph(Line(2, 700, 72, 200, "high left"))),
+				TextBlock.FromPara(new TextParagraph(Line(3, 680, 72, 200, "low left"))),
+				TextBlock.FromPara(new TextParagraph(Line(4, 700, 300, 500, "high right"))),
+			};
+			TextBlock.SortTopToBottomLeftToRight(blocks, 1, true);
+			Assert.Equal(new[] { 712.0, 712.0, 692.0, 692.0 }, blocks.ConvertAll(b => b.Rect.Top));
+			Assert.Equal(new[] { 300.0, 72.0, 300.0, 72.0 }, blocks.ConvertAll(b => b.Rect.Left));
+		}
 	}
 }
