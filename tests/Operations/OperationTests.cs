@@ -385,5 +385,19 @@ namespace WebAlvetor.Tests
 			Assert.Equal(new[] { 712.0, 712.0, 692.0, 692.0 }, blocks.ConvertAll(b => b.Rect.Top));
 			Assert.Equal(new[] { 300.0, 72.0, 300.0, 72.0 }, blocks.ConvertAll(b => b.Rect.Left));
 		}
+
+		[Fact]
+		public void TextInAGroupWithoutAClipPathIsRead()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				TextOperation op = new TextOperation(doc);
+				op.PageContents.AddPages(1);
+				op.PageContents.PageXml[1] = new PageContents.PageXmlData(doc.Page, new CompressibleString(
+					"<svg transform=\"1 0 0 1 0 0\"><g><ToUnicode trm=\"10 0 0 10 72 700\" widths1000=\"500,500\">ab</ToUnicode></g></svg>"));
+				op.ShowClippedText = false;
+				Assert.Contains("ab", op.GetText());
+			}
+		}
 	}
 }
