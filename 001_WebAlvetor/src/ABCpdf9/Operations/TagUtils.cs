@@ -162,11 +162,11 @@ namespace WebAlvetor.ABCpdf9.Operations {
 			weight = 400;
 
 			XFont[] fonts = null;
-			if (!fontCache.TryGetValue(fontName, out fonts)) {
+			if (fontName != null && !fontCache.TryGetValue(fontName, out fonts)) {
 				fonts = XFont.FindByName(fontName);
 				fontCache[fontName] = fonts;
 			}
-			if (fonts.Length > 0) {
+			if (fonts != null && fonts.Length > 0) {
 				fontFamily = (string)fonts[0].FamilyName;
 				if (fonts[0].Italic) {
 					italic = true;
