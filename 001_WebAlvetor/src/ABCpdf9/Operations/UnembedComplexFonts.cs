@@ -607,6 +607,10 @@ namespace WebAlvetor.ABCpdf9.Operations {
                     lastChar = i;
                 } // if
             } // for
+            // With no code off the default width, the range is the single code 0.
+            if (firstChar > lastChar) {
+                firstChar = lastChar = 0;
+            } // if
 
             // generate widths
             StringBuilder sb = new StringBuilder("[");
@@ -614,9 +618,6 @@ namespace WebAlvetor.ABCpdf9.Operations {
                 sb.Append(newWidths[i].ToString());
                 sb.Append((i < lastChar) ? " " : "]");
             } // for
-            if (firstChar > lastChar) {
-                sb.Append("]");
-            } // if
 
             return sb.ToString();
         } // GetFontWidths
