@@ -126,5 +126,22 @@ namespace WebAlvetor.Tests
 				s.Write(part, 0, part.Length);
 			return s.ToArray();
 		}
+
+		[Fact]
+		public void SmallNumbersPrintWithAllTheirLeadingZeros()
+		{
+			byte[] swf = new M()
+				.DoAction(
+					// a = "" + 5 / 100000, b = "" + 5 / 1000000 (Add2 joins text)
+					M.PushString("a"), M.PushString(""), M.PushInt(5), M.PushInt(100000), M.B(0x0D), M.B(0x47), M.B(0x1D),
+					M.PushString("b"), M.PushString(""), M.PushInt(5), M.PushInt(1000000), M.B(0x0D), M.B(0x47), M.B(0x1D))
+				.Tag(1)
+				.ToArray();
+
+			SwfMachine machine = RunFirstFrame(swf);
+
+			Assert.Equal("0.00005", Text(machine, "a"));
+			Assert.Equal("0.000005", Text(machine, "b"));
+		}
 	}
 }
