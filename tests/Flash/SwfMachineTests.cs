@@ -143,5 +143,23 @@ namespace WebAlvetor.Tests
 			Assert.Equal("0.00005", Text(machine, "a"));
 			Assert.Equal("0.000005", Text(machine, "b"));
 		}
+
+		[Fact]
+		public void ParseIntWithRadixTenReadsALeadingZeroAsDecimal()
+		{
+			byte[] swf = new M()
+				.DoAction(
+					// p = parseInt("010", 10), q = parseInt("010"): arguments are pushed last first,
+					// then their count and the function name (CallFunction).
+					M.PushString("p"), M.PushInt(10), M.PushString("010"), M.PushInt(2), M.PushString("parseInt"), M.B(0x3D), M.B(0x1D),
+					M.PushString("q"), M.PushString("010"), M.PushInt(1), M.PushString("parseInt"), M.B(0x3D), M.B(0x1D))
+				.Tag(1)
+				.ToArray();
+
+			SwfMachine machine = RunFirstFrame(swf);
+
+			Assert.Equal(10.0, Number(machine, "p"));
+			Assert.Equal(8.0, Number(machine, "q"));
+		}
 	}
 }
