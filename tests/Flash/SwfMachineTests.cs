@@ -161,5 +161,25 @@ namespace WebAlvetor.Tests
 			Assert.Equal(10.0, Number(machine, "p"));
 			Assert.Equal(8.0, Number(machine, "q"));
 		}
+
+		[Fact]
+		public void DottedPathAssignmentSetsTheMemberOfTheNestedObject()
+		{
+			byte[] swf = new M()
+				.DoAction(
+					// a = {}, a.b = {} (InitObject with no members), then "a.b.c" = 7.
+					M.PushString("a"), M.PushInt(0), M.B(0x43), M.B(0x1D),
+					M.PushString("a.b"), M.PushInt(0), M.B(0x43), M.B(0x1D),
+					M.PushString("a.b.c"), M.PushInt(7), M.B(0x1D))
+				.Tag(1)
+				.ToArray();
+
+			SwfMachine machine = RunFirstFrame(swf);
+
+			var a = Assert.IsAssignableFrom<SwfData.Object>(Variable(machine, "a"));
+			var b = Assert.IsAssignableFrom<SwfData.Object>(a.GetProperty("b"));
+			Assert.Null(((SwfData)b.GetProperty("c")).ToDouble(machine.Context, out double c));
+			Assert.Equal(7.0, c);
+		}
 	}
 }
