@@ -72,5 +72,21 @@ namespace WebAlvetor.Tests
 			int badLength = text.Length;
 			Assert.Throws<InvalidDataException>(() => new ZlibData(bad).Decompress(ref badLength));
 		}
+
+		[Fact]
+		public void ZlibDataInflatesDataLongerThanOneRead()
+		{
+			// Bitmap data that does not compress well spans many inflate reads.
+			byte[] pixels = new byte[200000];
+			new Random(7).NextBytes(pixels);
+			var packed = new MemoryStream();
+			using (var z = new ZLibStream(packed, CompressionLevel.Optimal, true))
+				z.Write(pixels, 0, pixels.Length);
+
+			int length = pixels.Length;
+			byte[] unpacked = new ZlibData(packed.ToArray()).Decompress(ref length);
+			Assert.Equal(pixels.Length, length);
+			Assert.Equal(pixels, unpacked);
+		}
 	}
 }
