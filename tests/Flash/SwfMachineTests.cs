@@ -119,6 +119,20 @@ namespace WebAlvetor.Tests
 			Assert.NotNull(message);
 		}
 
+		[Fact]
+		public void MathRoundTakesHalvesUpward()
+		{
+			byte[] swf = new M()
+				.DoAction(
+					// r = Math.round(5 / 2)
+					M.PushString("r"), M.PushInt(5), M.PushInt(2), M.B(0x0D), M.PushInt(1),
+					M.PushString("Math"), M.B(0x1C), M.PushString("round"), M.B(0x52), M.B(0x1D))
+				.Tag(1)
+				.ToArray();
+
+			Assert.Equal(3.0, Number(RunFirstFrame(swf), "r"));
+		}
+
 		static byte[] Concat(params byte[][] parts)
 		{
 			var s = new MemoryStream();
