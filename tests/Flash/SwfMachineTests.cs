@@ -133,6 +133,19 @@ namespace WebAlvetor.Tests
 			Assert.Equal(3.0, Number(RunFirstFrame(swf), "r"));
 		}
 
+		[Fact]
+		public void RootOfTheMovieIsItsMovieClip()
+		{
+			byte[] swf = new M()
+				.DoAction(
+					// t = typeof _root
+					M.PushString("t"), M.PushString("_root"), M.B(0x1C), M.B(0x44), M.B(0x1D))
+				.Tag(1)
+				.ToArray();
+
+			Assert.Equal("movieclip", Text(RunFirstFrame(swf), "t"));
+		}
+
 		static byte[] Concat(params byte[][] parts)
 		{
 			var s = new MemoryStream();
