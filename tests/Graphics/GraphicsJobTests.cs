@@ -92,6 +92,12 @@ namespace WebAlvetor.Tests
 				Assert.Equal(new[] { 0, 1, 2, 0, 2, 3, 4, 5, 6 }, merged.Indices);
 				Assert.Equal(3, assets.GeometryManager.NumObjects);
 				Assert.Equal(2, assets.GeometryManager.GetObject(2).Vertices.Count);
+
+				// Same-colour triangles after the line start a triangle set of their own.
+				assets.Add2DGeometry(Shape(triangles, 3, 0, 1, 2), null, box, identity, red, blend, null, 0, false);
+				Assert.Equal(4, assets.GeometryManager.NumObjects);
+				Assert.Equal(2, assets.GeometryManager.GetObject(2).Vertices.Count);
+				Assert.Equal(triangles, assets.GeometryManager.GetObject(3).GeometryType);
 			}
 		}
 
@@ -110,29 +116,6 @@ namespace WebAlvetor.Tests
 			{
 				Assert.Equal(6, document.RootElement.GetProperty("Positions").GetArrayLength());
 				Assert.Equal(2, document.RootElement.GetProperty("Indices").GetArrayLength());
-			}
-		}
-
-		[Fact]
-		public void SameColourTrianglesAfterALineGetATriangleSetOfTheirOwn()
-		{
-			var settings = new WebAlvetor.ABCpdf14.Internal.WebGL.WebGLAssetManager<MediaProxyFactory, MediaPath>.Settings { AllowMeshConsolidation = true };
-			var blend = new WebAlvetor.ABCpdf14.Exporters.BlendInfo(1, 1, 1, WebAlvetor.ABCpdf14.Exporters.BlendMode.Normal, 0);
-			var identity = new WebAlvetor.FlashEngine.MatrixD();
-			VertexColor red = new VertexColor(1, 0, 0, 1);
-			using (var assets = new WebAlvetor.ABCpdf14.Internal.WebGL.WebGLAssetManager<MediaProxyFactory, MediaPath>(in settings))
-			using (XRect box = new XRect())
-			{
-				box.String = "0 0 100 100";
-				assets.AddPageMeshColor(box, WebAlvetor.FlashEngine.Argb.White, false, 0);
-				var line = new WebAlvetor.ABCpdf14.Exporters.PathTessellation(WebAlvetor.ABCpdf14.Exporters.PathObject.GeometryType.Lines, new[] { new WebAlvetor.ABCpdf14.Exporters.PointF(0, 0), new WebAlvetor.ABCpdf14.Exporters.PointF(10, 0) }, new[] { 0, 1 }, box, false, null);
-				var triangle = new WebAlvetor.ABCpdf14.Exporters.PathTessellation(WebAlvetor.ABCpdf14.Exporters.PathObject.GeometryType.Triangles, new[] { new WebAlvetor.ABCpdf14.Exporters.PointF(0, 0), new WebAlvetor.ABCpdf14.Exporters.PointF(10, 10), new WebAlvetor.ABCpdf14.Exporters.PointF(20, 0) }, new[] { 0, 1, 2 }, box, false, null);
-				assets.Add2DGeometry(line, null, box, identity, red, blend, null, 0, false);
-				assets.Add2DGeometry(triangle, null, box, identity, red, blend, null, 0, false);
-
-				Assert.Equal(3, assets.GeometryManager.NumObjects);
-				Assert.Equal(2, assets.GeometryManager.GetObject(1).Vertices.Count);
-				Assert.Equal(WebAlvetor.ABCpdf14.Exporters.PathObject.GeometryType.Triangles, assets.GeometryManager.GetObject(2).GeometryType);
 			}
 		}
 
