@@ -21,6 +21,7 @@ namespace WebAlvetor.MineVio12.Internal.SVG.Elements {
 		private double mFx;
 		private double mFy;
 		private double mRTotal = 1.0;
+		private bool mHasCx, mHasCy, mHasFx, mHasFy, mHasR;
 
 		/// <summary>
 		/// Read runs in the constructor, so the reader must be positioned on this element.
@@ -45,19 +46,22 @@ namespace WebAlvetor.MineVio12.Internal.SVG.Elements {
 			RadialGradient parentGradient = base.MergeWithParent() as RadialGradient;
 			if (parentGradient != null) {
 
-				if (mExCx == (LengthAttribute)null) {
+				if (!mHasCx) {
 					mExCx = parentGradient.mExCx ?? new LengthAttribute(0);
 				}
-				if (mExCy == (LengthAttribute)null) {
+				if (!mHasCy) {
 					mExCy = parentGradient.mExCy ?? new LengthAttribute(0);
 				}
-				if (mExFx == (LengthAttribute)null) {
-					mExFx = parentGradient.mExFx ?? new LengthAttribute(1);
+				// A focus the chain never sets follows this gradient's centre.
+				if (!mHasFx) {
+					mHasFx = parentGradient.mHasFx;
+					mExFx = mHasFx ? parentGradient.mExFx : mExCx;
 				}
-				if (mExFy == (LengthAttribute)null) {
-					mExFy = parentGradient.mExFy ?? new LengthAttribute(0);
+				if (!mHasFy) {
+					mHasFy = parentGradient.mHasFy;
+					mExFy = mHasFy ? parentGradient.mExFy : mExCy;
 				}
-				if (mR == (LengthAttribute)null) {
+				if (!mHasR) {
 					mR = parentGradient.mR ?? new LengthAttribute(0);
 				}
 			}
@@ -68,6 +72,7 @@ namespace WebAlvetor.MineVio12.Internal.SVG.Elements {
 		public override void Read() {
 			SVGOptions options = SVGDoc.SVGOptions;
 			string val = mReader.GetAttribute("cx");
+			mHasCx = val != null;
 			if (val != null) {
 				mExCx = LengthAttribute.Parse(val, options);
 			} else {
@@ -75,6 +80,7 @@ namespace WebAlvetor.MineVio12.Internal.SVG.Elements {
 			}
 
 			val = mReader.GetAttribute("cy");
+			mHasCy = val != null;
 			if (val != null) {
 				mExCy = LengthAttribute.Parse(val, options);
 			} else {
@@ -82,6 +88,7 @@ namespace WebAlvetor.MineVio12.Internal.SVG.Elements {
 			}
 
 			val = mReader.GetAttribute("fx");
+			mHasFx = val != null;
 			if (val != null) {
 				mExFx = LengthAttribute.Parse(val, options);
 			} else {
@@ -91,6 +98,7 @@ namespace WebAlvetor.MineVio12.Internal.SVG.Elements {
 			}
 
 			val = mReader.GetAttribute("fy");
+			mHasFy = val != null;
 			if (val != null) {
 				mExFy = LengthAttribute.Parse(val, options);
 			} else {
@@ -98,6 +106,7 @@ namespace WebAlvetor.MineVio12.Internal.SVG.Elements {
 			}
 
 			val = mReader.GetAttribute("r");
+			mHasR = val != null;
 			if (val != null) {
 				mR = LengthAttribute.Parse(val, options);
 			} else {
