@@ -700,16 +700,16 @@ namespace WebAlvetor.MineVio12.Internal {
 		}
 
 		/// <summary>
-		/// For 8-bit indexed bitmaps the palette is rebuilt as an inverted gray ramp that wraps
-		/// around. For 256 entries the steps are 382; entry 0 is (382*255/255)=382 as an int, and
-		/// Color.FromArgb takes only 0 to 255 per channel.
+		/// For 8-bit indexed bitmaps the palette is rebuilt as an inverted gray ramp. For 256
+		/// entries the steps are 255; entry 0 is 255 and the last entry is 0, within the 0 to 255
+		/// that Color.FromArgb takes per channel.
 		/// </summary>
 		internal static void RenderUpdatePalette( Bitmap bmp ) {
 			if ( bmp.PixelFormat == PixelFormat.Format8bppIndexed )
 			{
 				ColorPalette p = bmp.Palette;
 				int max = p.Entries.Length - 1;
-				int notionSteps=max + max / 2;
+				int notionSteps=max;
 				int i;
 				int notional;
 				for ( i = 0; i <= max; i++ )
@@ -811,8 +811,8 @@ namespace WebAlvetor.MineVio12.Internal {
 		}
 
 		public static bool StartsWithJpeg( Byte[] data ) {
-			// Also requires the SOS marker at offset 6 within the first 20 bytes.
-			return Utilities.StartsWith( data, "\xFF\xD8\xFF" ) && Utilities.IndexOf( data, "\xFF\xDA", 0, Math.Min( 20, data.Length ) ) == 6;
+			// Also requires an SOS marker somewhere in the data.
+			return Utilities.StartsWith( data, "\xFF\xD8\xFF" ) && Utilities.IndexOf( data, "\xFF\xDA" ) >= 0;
 		}
 
 		public static bool StartsWithBmp( Byte[] data ) {
@@ -881,7 +881,7 @@ namespace WebAlvetor.MineVio12.Internal {
 				return false;
 			if ( data[mII?3:2] != 0 )
 				return false;
-			Byte e = data[mII?2:1];
+			Byte e = data[mII?2:3];
 			return e == 42 || e == 43; //42=TIFF, 43=BigTIFF (>4GiB)
 		}
 
@@ -1077,15 +1077,15 @@ namespace WebAlvetor.MineVio12.Internal {
 				Byte[] data = GetDecompressedData( self, mapStream, true );
 				if ( data == null )
 					return false;
-				// The map holds big-endian 16-bit GIDs. The key stored is the byte offset x, not
-				// the CID i. A GID of 0 is skipped.
+				// The map holds big-endian 16-bit GIDs, keyed by the CID i. A GID of 0 is
+				// skipped.
 				for ( int i = 0, byteLen = data.Length / 2; i < byteLen; i++ ) {
 					int x = i * 2;
 					int j = ( data[x] << 8 ) | data[x + 1];
 					if ( c2g != null && j != 0 )
-						c2g[(char)x] = (char)j;
+						c2g[(char)i] = (char)j;
 					if ( g2c != null && j != 0 )
-						g2c[(char)j] = (char)x;
+						g2c[(char)j] = (char)i;
 				}
 			}
 			return true;
