@@ -17,7 +17,9 @@ namespace WebAlvetor.Ole.Interop
         /// Null arrays marshal as null pointers, meaning no target device or no metafile bounds.
         /// </summary>
         void Draw(UInt32 dwDrawAspect, int lindex, IntPtr pvAspect, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] DVTARGETDEVICE[] ptd, IntPtr hdcTargetDev, IntPtr hdcDraw, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] RECT[] lprcBounds, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] RECT[] lprcWBounds, [MarshalAs(UnmanagedType.FunctionPtr)] ContinueDelegate pContinue, IntPtr dwContinue);
+        [PreserveSig]
         int                         GetColorSet(UInt32 dwDrawAspect, int lindex, IntPtr pvAspect, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] DVTARGETDEVICE[] ptd, IntPtr hicTargetDev, out IntPtr ppColorSet);
+        [PreserveSig]
         int                         Freeze(UInt32 dwDrawAspect, int lindex, IntPtr pvAspect, out UInt32 pdwFreeze);
         /// <summary>
         /// Takes the cookie that Freeze returned through pdwFreeze.
