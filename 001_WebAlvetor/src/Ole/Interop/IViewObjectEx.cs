@@ -21,6 +21,6 @@ namespace WebAlvetor.Ole.Interop
         /// Both rectangles are passed by reference and only read, as [In] marks them.
         /// </summary>
         void QueryHitRect(UInt32 dwAspect, [In] ref RECT pRectBounds, [In] ref RECT pRectLoc, Int32 lCloseHint, out UInt32 pHitResult);
-        void GetNaturalExtent(UInt32 dwAspect, int lindex, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] DVTARGETDEVICE[] ptd, IntPtr hicTargetDev, [In] ref DVEXTENTINFO pExtentInfo, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] out SIZE[] pSizel);
+        void GetNaturalExtent(UInt32 dwAspect, int lindex, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] DVTARGETDEVICE[] ptd, IntPtr hicTargetDev, [In] ref DVEXTENTINFO pExtentInfo, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0, SizeConst = 1)] [In, Out] SIZE[] pSizel);
     }
 }
