@@ -1016,8 +1016,8 @@ namespace WebAlvetor.TaskGarden.Core
 			}
 			catch
 			{
-				this.DeserializationHasFailed();
 				this.EndSerializedMessage();
+				this.DeserializationHasFailed();
 				throw;
 			}
 		}
@@ -1304,7 +1304,7 @@ namespace WebAlvetor.TaskGarden.Core
 		private int WriteSimpleObject(object graph, Type type, bool noType, int id,
 			ref Type outEleType, ref ISerializationSurrogate outEleSurrogate, ref ISurrogateSelector outEleSelector)
 		{
-			switch (System.Type.GetTypeCode(type))
+			switch (type.IsEnum ? TypeCode.Object : System.Type.GetTypeCode(type))
 			{
 				case TypeCode.DBNull:
 					_writer.Write(2147483645);
@@ -1420,7 +1420,7 @@ namespace WebAlvetor.TaskGarden.Core
 								break;
 						}
 					}
-					byte[] bytes = arr as byte[];
+					byte[] bytes = arr != null && !outEleType.IsEnum ? arr as byte[] : null;
 					if (bytes != null)
 					{
 						// Byte array.
@@ -1432,7 +1432,7 @@ namespace WebAlvetor.TaskGarden.Core
 					}
 					if (arr != null)
 					{
-						switch (System.Type.GetTypeCode(outEleType))
+						switch (outEleType.IsEnum ? TypeCode.Object : System.Type.GetTypeCode(outEleType))
 						{
 							case TypeCode.DBNull:
 								DBNull[] dnArr = arr as DBNull[];
@@ -2458,7 +2458,7 @@ namespace WebAlvetor.TaskGarden.Core
 
 		private int GetEleTypeId(Type type)
 		{
-			TypeCode typeCode = Type.GetTypeCode(type);
+			TypeCode typeCode = type.IsEnum ? TypeCode.Object : Type.GetTypeCode(type);
 			if ((TypeCode.DBNull <= typeCode && typeCode <= TypeCode.Decimal)
 				|| typeCode == TypeCode.String)
 				return int.MaxValue - (int)typeCode;
@@ -2581,7 +2581,11 @@ namespace WebAlvetor.TaskGarden.Core
 			}
 			object value = ReadObject(typeId, staticType);
 			if (value is IObjectReference oRef)
+			{
 				value = oRef.GetRealObject(this._context);
+				if (typeId != int.MaxValue)
+					SetListAt(this._objList, typeId, value);
+			}
 			if (!isVal && value is IDeserializationCallback dCallback)
 			{
 				if (this._deserCallbackList == null)
@@ -2638,7 +2642,7 @@ namespace WebAlvetor.TaskGarden.Core
 			}
 
 			// Deserialized type and surrogate.
-			if (typeCode == int.MaxValue && surrogate == null)
+			if (typeCode == int.MaxValue && surrogate == null && staticType.IsArray)
 			{
 				typeCode = _reader.ReadInt32();
 				if (typeCode != _objArrTypeNum && typeCode != ~_objArrTypeNum)
@@ -2931,8 +2935,8 @@ namespace WebAlvetor.TaskGarden.Core
 
 		private object ReadSimpleObject(Type type, int typeCode, ref Type eleType)
 		{
-			if (typeCode == int.MaxValue)
-				typeCode = int.MaxValue - (int)Type.GetTypeCode(type);
+			if (typeCode == int.MaxValue || (typeCode < _minTypeNum && typeCode > ~_minTypeNum))
+				typeCode = type.IsEnum ? 2147483646 : int.MaxValue - (int)Type.GetTypeCode(type);
 			switch (typeCode)
 			{
 				case -2147483645: return this._objTrue;
@@ -2983,7 +2987,7 @@ namespace WebAlvetor.TaskGarden.Core
 						return null;
 					if ((object)eleType == null)
 						eleType = type.GetElementType();
-					switch (Type.GetTypeCode(eleType))
+					switch (eleType.IsEnum ? TypeCode.Object : Type.GetTypeCode(eleType))
 					{
 						case TypeCode.DBNull: // DBNull array.
 							typeCode = this._reader.ReadBoolean() ? -2147483628 : 2147483627;
@@ -3704,7 +3708,7 @@ namespace WebAlvetor.TaskGarden.Core
 				Func<byte[], int, int, T[], int, int> func = typeData.ReadEnumArray;
 				count = this.ReadSmallInt();
 				T[] arr = new T[count];
-				for (i = 0; i < count; i++)
+				for (i = 0; i < count;)
 				{
 					k = count - i >= step ? stepCount : (count - i) * typeData.Size;
 					if (!this.ReadFill(_buffer, 0, k))
@@ -4211,7 +4215,7 @@ namespace WebAlvetor.TaskGarden.Core
 					count = j;
 				else
 				{
-					if (j > int.MaxValue / count)
+					if (count != 0 && j > int.MaxValue / count)
 						throw new OverflowException(am.bkj(1512557951));
 					count *= j;
 				}
@@ -4234,7 +4238,7 @@ namespace WebAlvetor.TaskGarden.Core
 					count = lens[i];
 				else
 				{
-					if (lens[i] > int.MaxValue / count)
+					if (count != 0 && lens[i] > int.MaxValue / count)
 						throw new OverflowException(am.bkj(1512557951));
 					count *= lens[i];
 				}

@@ -90,7 +90,7 @@ namespace WebAlvetor.TaskGarden.Core
 					// Enums get a generic data type closed over the enum, for example
 					// SerEnumTypeData<MyEnum>.
 					Type stdType = typeof(BasicFormatter.SerEnumTypeData<>).MakeGenericType(type);
-					std = (BasicFormatter.SerEnumTypeDataBase)Activator.CreateInstance(stdType);
+					std = (BasicFormatter.SerEnumTypeDataBase)Activator.CreateInstance(stdType, type);
 				}
 				else
 				{
@@ -115,7 +115,7 @@ namespace WebAlvetor.TaskGarden.Core
 					// Closed over both the enum and its underlying type, for example an int-backed
 					// enum gives DeserEnumTypeData<MyEnum, int>.
 					Type stdType = typeof(BasicFormatter.DeserEnumTypeData<,>).MakeGenericType(type, type.GetEnumUnderlyingType());
-					std = (BasicFormatter.DeserEnumTypeDataBase)Activator.CreateInstance(stdType);
+					std = (BasicFormatter.DeserEnumTypeDataBase)Activator.CreateInstance(stdType, type);
 				}
 				else
 				{
