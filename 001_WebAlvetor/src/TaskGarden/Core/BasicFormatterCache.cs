@@ -62,7 +62,7 @@ namespace WebAlvetor.TaskGarden.Core
 				// The barrier publishes the map only after it is constructed, so a reader never
 				// sees a half-built dictionary.
 				Thread.MemoryBarrier();
-				_serTypeMap = map;
+				Interlocked.CompareExchange(ref _serTypeMap, map, null);
 			}
 		}
 
@@ -72,7 +72,7 @@ namespace WebAlvetor.TaskGarden.Core
 			{
 				Dictionary<Type, BasicFormatter.DeserTypeData> map = new Dictionary<Type, BasicFormatter.DeserTypeData>();
 				Thread.MemoryBarrier();
-				_deserTypeMap = map;
+				Interlocked.CompareExchange(ref _deserTypeMap, map, null);
 			}
 		}
 
