@@ -19,10 +19,9 @@ namespace WebAlvetor.TaskGarden.Core
 	{
 		private const string CompilerOptionsCommon = @" /t:winexe /errorreport:none  /nowarn:1607 ";
 		/// <summary>
-		/// These options contain no format placeholders, so the arguments passed to string.Format
-		/// in GenerateLocalInvoker do not appear in them.
+		/// Format slots: {0} is an extra compiler option and {1} the target platform.
 		/// </summary>
-		private const string CompilerOptions = CompilerOptionsCommon + @" /o+ /checked- ";
+		private const string CompilerOptions = CompilerOptionsCommon + @" /o+ /checked- {0} /platform:{1} ";
 
 		/// <summary>
 		/// Format slots: {0} is the assembly-load expression, {1} the resolver base folder, {2} the
@@ -31,7 +30,7 @@ namespace WebAlvetor.TaskGarden.Core
 		/// </summary>
 		private const string ProcessCode = @"using System;using System.Collections.Generic;using System.IO;using System.Reflection;internal sealed class AssemblyResolver {{private string _baseDir;public readonly ResolveEventHandler ResolveDelegate;public readonly Dictionary<string, Assembly> Cache;public AssemblyResolver() {{_baseDir = @""{1}"";ResolveDelegate = Resolve;Cache = new Dictionary<string, Assembly>(StringComparer.OrdinalIgnoreCase);}}public Dictionary<string, Assembly> RemoveHandler() {{AppDomain.CurrentDomain.AssemblyResolve -= ResolveDelegate;AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve -= ResolveDelegate;return Cache;}}private bool Load(string fullName, string path, ref Assembly asm) {{if(!File.Exists(path)) return false;try {{AssemblyName name = AssemblyName.GetAssemblyName(path);if(name != null && Cache.Comparer.Equals(fullName, name.FullName)) {{asm = {0};Cache.Add(fullName, asm);return true;}}}} catch {{ }}return false;}}public Assembly Resolve(object sender, ResolveEventArgs args) {{Assembly asm;lock(this) {{if(Cache.TryGetValue(args.Name, out asm)) return asm;string name = new AssemblyName(args.Name).Name;if(string.IsNullOrEmpty(name)) return null;string path;if(!string.IsNullOrEmpty(_baseDir)) {{path = Path.Combine(_baseDir, name);if(Load(args.Name, path + "".dll"", ref asm)) return asm;if(Load(args.Name, path + "".exe"", ref asm)) return asm;}}string folder = Environment.CurrentDirectory;if(!string.IsNullOrEmpty(folder) && folder != _baseDir) {{path = Path.Combine(folder, name);if(Load(args.Name, path + "".dll"", ref asm)) return asm;if(Load(args.Name, path + "".exe"", ref asm)) return asm;}}}}return null;}}}}static class Program {{static void Main(string[] args) {{AssemblyResolver asmResolver = new AssemblyResolver();AppDomain.CurrentDomain.AssemblyResolve += asmResolver.ResolveDelegate;AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += asmResolver.ResolveDelegate;Type type = Type.GetType(@""{3}"");MethodInfo method = type.GetMethod(@""{4}"", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.InvokeMethod | BindingFlags.Static);method.Invoke(null, new object[] {{ {2},new Func<Dictionary<string, Assembly>>(asmResolver.RemoveHandler),args }});}}}}";
 		private const string LoadFromCode =  "Assembly.LoadFrom(path)";
-		private const string LoadBytesCode = "Assembly.LoadFile(path)";
+		private const string LoadBytesCode = "Assembly.Load(File.ReadAllBytes(path))";
 		/// <summary>Outside Windows: the endings of the files that the launcher script runs beside it.</summary>
 		public static readonly string[] HostFiles = { ".dll", ".runtimeconfig.json" };
 
@@ -105,7 +104,12 @@ namespace WebAlvetor.TaskGarden.Core
 			program.CreateType();
 			MetadataBuilder metadata = ab.GenerateMetadata(out BlobBuilder ilStream, out BlobBuilder fieldData);
 			BlobBuilder pe = new BlobBuilder();
-			new ManagedPEBuilder(PEHeaderBuilder.CreateExecutableHeader(), new MetadataRootBuilder(metadata), ilStream, fieldData, entryPoint: MetadataTokens.MethodDefinitionHandle(main.MetadataToken)).Serialize(pe);
+			// The requested platform goes into the header: x64 as a 64-bit image, x86 as one that must
+			// run in a 32-bit process.
+			PEHeaderBuilder header = targetPlatform == "anycpu" ? PEHeaderBuilder.CreateExecutableHeader()
+				: new PEHeaderBuilder(targetPlatform == "x64" ? Machine.Amd64 : Machine.I386, imageCharacteristics: Characteristics.ExecutableImage);
+			new ManagedPEBuilder(header, new MetadataRootBuilder(metadata), ilStream, fieldData, entryPoint: MetadataTokens.MethodDefinitionHandle(main.MetadataToken),
+				flags: targetPlatform == "x86" ? CorFlags.ILOnly | CorFlags.Requires32Bit : CorFlags.ILOnly).Serialize(pe);
 			if (OperatingSystem.IsWindows())
 			{
 				using (FileStream file = File.Create(fileName))
