@@ -313,8 +313,10 @@ namespace WebAlvetor.TaskGarden.Core {
               _progressByteIndex = 0;
             } while (_progressIndex < ProgressData.Length);
 
-            retVal = Status;
-            break;
+            if (len <= 0) {
+              retVal = Status;
+              break;
+            }
           }
         }
 
