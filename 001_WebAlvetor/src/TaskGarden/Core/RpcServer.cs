@@ -118,7 +118,7 @@ namespace WebAlvetor.TaskGarden.Core
 
 							if (request.Protocol == RequestProtocol.Quit)
 							{
-								break;
+								return;
 							}
 
 							switch (request.Protocol)
