@@ -187,14 +187,21 @@ namespace WebAlvetor.TaskGarden.Launcher
 							// the loop ends.
 							if( !_running ) return;
 
-							_server.WaitForConnection();
-
 							RpcResponse response = new RpcResponse( RpcStatus.Failed );
 
 							object obj;
-							obj = _formatter.Deserialize( _server );
-							_formatter.DeserializationHasSucceeded();
-							_formatter.EndDeserializedMessage();
+							try
+							{
+								_server.WaitForConnection();
+								obj = _formatter.Deserialize( _server );
+								_formatter.DeserializationHasSucceeded();
+								_formatter.EndDeserializedMessage();
+							}
+							catch( Exception )
+							{
+								DisconnectClient();
+								continue;
+							}
 
 							if( (li = obj as LaunchInfo) != null )
 							{
@@ -276,8 +283,16 @@ namespace WebAlvetor.TaskGarden.Launcher
 								}
 							}
 
-							_formatter.Serialize( _server, response );
-							_formatter.EndSerializedMessage();
+							try
+							{
+								_formatter.Serialize( _server, response );
+								_formatter.EndSerializedMessage();
+							}
+							catch( Exception )
+							{
+								DisconnectClient();
+								continue;
+							}
 
 							// Disconnecting frees the single pipe instance for the next client.
 							if( _server.IsConnected ) _server.Disconnect();
@@ -304,6 +319,17 @@ namespace WebAlvetor.TaskGarden.Launcher
 		{
 			_running = false;
 			_pulse.Set();
+		}
+
+		private void DisconnectClient()
+		{
+			try
+			{
+				_server.Disconnect();
+			}
+			catch( Exception )
+			{
+			}
 		}
 
 		#region IDisposable Members
