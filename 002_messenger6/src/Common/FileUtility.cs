@@ -112,7 +112,7 @@ namespace messenger_6.Common
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Error);
+                logHelper?.WriteException(exception, ErrorSeverity.Error);
                 return false;
             }
 
@@ -137,7 +137,7 @@ namespace messenger_6.Common
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Error);
+                logHelper?.WriteException(exception, ErrorSeverity.Error);
                 return false;
             }
 
@@ -153,7 +153,7 @@ namespace messenger_6.Common
             }
             catch (Exception ex)
             {
-                logHelper.WriteException(ex, ErrorSeverity.Error);
+                logHelper?.WriteException(ex, ErrorSeverity.Error);
                 return false;
             }
 
@@ -167,8 +167,8 @@ namespace messenger_6.Common
 
         /// <summary>
         /// The stamp is always 90x40 at 96 dpi, an aspect ratio of 2.25; the image is scaled to
-        /// fill one side and centred on the other. The method returns false even after writing the
-        /// file.
+        /// fill one side and centred on the other. The method returns whether the file was
+        /// written.
         /// </summary>
         public bool SaveStampThumbnail(string imageFile, string thumbFileName)
         {
@@ -223,19 +223,19 @@ namespace messenger_6.Common
 
                 // Render the drawing into the stamp bitmap
                 resizedStamp.Render(group);
-                WriteImageToFile(resizedStamp, thumbFileName);
+                return WriteImageToFile(resizedStamp, thumbFileName);
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Critical);
+                logHelper?.WriteException(exception, ErrorSeverity.Critical);
             }
 
             return false;
         }
 
         /// <summary>
-        /// Only the exact lowercase ".png" extension gets an encoder; with any other extension the
-        /// file is still created or truncated, left empty, and true is returned.
+        /// Only the ".png" extension, in any letter case, gets an encoder; with any other extension
+        /// no file is written and false is returned.
         /// </summary>
         public bool WriteImageToFile(BitmapSource image, string imageFilename)
         {
@@ -243,11 +243,16 @@ namespace messenger_6.Common
             {
                 var fileExtension = Path.GetExtension(imageFilename);
 
+                if (!string.Equals(fileExtension, ".png", StringComparison.OrdinalIgnoreCase))
+                {
+                    return false;
+                }
+
                 using (var fileStream = new FileStream(imageFilename, FileMode.Create))
                 {
                     BitmapEncoder encoder = null;
 
-                    if (fileExtension == ".png")
+                    if (string.Equals(fileExtension, ".png", StringComparison.OrdinalIgnoreCase))
                     {
                         encoder = new PngBitmapEncoder();
                     }
@@ -266,7 +271,7 @@ namespace messenger_6.Common
             }
             catch (Exception exeption)
             {
-                logHelper.WriteException(exeption, ErrorSeverity.Error);
+                logHelper?.WriteException(exeption, ErrorSeverity.Error);
                 return false;
             }
         }
@@ -313,7 +318,7 @@ namespace messenger_6.Common
 
             catch (Exception exeption)
             {
-                logHelper.WriteException(exeption, ErrorSeverity.Error);
+                logHelper?.WriteException(exeption, ErrorSeverity.Error);
 
                 return null;
             }
@@ -350,7 +355,7 @@ namespace messenger_6.Common
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Critical);
+                logHelper?.WriteException(exception, ErrorSeverity.Critical);
             }
 
             return null;
@@ -374,8 +379,8 @@ namespace messenger_6.Common
 
             catch (Exception exception)
             {
-                logHelper.WriteError("Failed Copy file" + fromFilePath + "To" + toFilePath, ErrorSeverity.Error);
-                logHelper.WriteException(exception, ErrorSeverity.Error);
+                logHelper?.WriteError("Failed Copy file" + fromFilePath + "To" + toFilePath, ErrorSeverity.Error);
+                logHelper?.WriteException(exception, ErrorSeverity.Error);
 
                 return false;
             }
@@ -391,7 +396,7 @@ namespace messenger_6.Common
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Error);
+                logHelper?.WriteException(exception, ErrorSeverity.Error);
                 return false;
             }
 
@@ -402,11 +407,11 @@ namespace messenger_6.Common
         {
             try
             {
-                File.Create(filePath);
+                File.Create(filePath).Dispose();
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Error);
+                logHelper?.WriteException(exception, ErrorSeverity.Error);
 
                 return false;
             }
@@ -427,7 +432,7 @@ namespace messenger_6.Common
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Error);
+                logHelper?.WriteException(exception, ErrorSeverity.Error);
             }
 
             return -1;
@@ -435,8 +440,8 @@ namespace messenger_6.Common
 
         /// <summary>
         /// Returns an empty string for a missing file or for any non-IO failure. An IOException,
-        /// such as a file held open by another process, is logged and the read tried again with no
-        /// limit on attempts.
+        /// such as a file held open by another process, is logged and the read tried again after
+        /// a short wait, up to three attempts, before an empty string is returned.
         /// </summary>
         public string StringContentFromFile(string filename)
         {
@@ -445,26 +450,26 @@ namespace messenger_6.Common
                 return string.Empty;
             }
 
-            var tryCount = true;
+            var tryCount = 0;
 
-            while (tryCount)
+            while (tryCount < 3)
             {
                 try
                 {
                     string content = File.ReadAllText(filename);
 
-                    tryCount = false;
-
                     return content;
                 }
                 catch (IOException ex)
                 {
-                    logHelper.WriteException(ex, ErrorSeverity.Error);
+                    logHelper?.WriteException(ex, ErrorSeverity.Error);
+                    tryCount++;
+                    System.Threading.Thread.Sleep(100);
                     continue;
                 }
                 catch (Exception exeption)
                 {
-                    logHelper.WriteException(exeption, ErrorSeverity.Critical);
+                    logHelper?.WriteException(exeption, ErrorSeverity.Critical);
                     break;
                 }
             }
@@ -549,7 +554,7 @@ namespace messenger_6.Common
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Error);
+                logHelper?.WriteException(exception, ErrorSeverity.Error);
 
                 return false;
             }
@@ -565,7 +570,7 @@ namespace messenger_6.Common
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Error);
+                logHelper?.WriteException(exception, ErrorSeverity.Error);
 
                 return false;
             }
@@ -645,7 +650,7 @@ namespace messenger_6.Common
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Error);
+                logHelper?.WriteException(exception, ErrorSeverity.Error);
             }
         }
 
@@ -692,7 +697,7 @@ namespace messenger_6.Common
             }
             catch (Exception exception)
             {
-                logHelper.WriteException(exception, ErrorSeverity.Error);
+                logHelper?.WriteException(exception, ErrorSeverity.Error);
                 return 0;
             }
         }
