@@ -411,8 +411,8 @@ public class ContactRepository : IContactRepository
                                 return DeleteContact(contactId);
                             }
                             App.Current.LogHelper.WriteDebug(traceGUID + "Refresh token failed.");
-                            // After the SSO branches the method falls through to the final return,
-                            // so it reports true even though no delete was confirmed.
+                            // After the SSO branches the method reports false, because no delete
+                            // was confirmed.
                             App.Current.OnSSOTokenExpired(true);
                         }
                         else
@@ -420,6 +420,7 @@ public class ContactRepository : IContactRepository
                             App.Current.LogHelper.WriteDebug(traceGUID + "SSO Relogin required.");
                             App.Current.OnSSOTokenExpired(true);
                         }
+                        return false;
                     }
                     else
                     {
@@ -446,8 +447,7 @@ public class ContactRepository : IContactRepository
                     return false;
                 }
             }
-            // true means the server returned no ApiError. It is also the result after an SSO
-            // sign-on request.
+            // true means the server returned no ApiError.
             return true;
         }
         catch (Exception ex)
@@ -576,15 +576,13 @@ public class ContactRepository : IContactRepository
                         if (DateTime.Now - UserCredentials.LogInTime < TimeSpan.FromHours(8))
                         {
                             App.Current.LogHelper.WriteDebug(traceGUID + "Refresh token call.");
-                            // Not awaited. Reading .Result below blocks this async method's thread
-                            // until the refresh completes.
-                            var result = _loginRepository.RefreshToken();
-                            if (result != null && result.Result.object_type == "Authenticate")
+                            var result = await _loginRepository.RefreshToken();
+                            if (result != null && result.object_type == "Authenticate")
                             {
                                 App.Current.LogHelper.WriteDebug(traceGUID + "Refresh token successful.");
-                                // Blocks on the retried count and returns it in place of the
+                                // Awaits the retried count and returns it in place of the
                                 // expired-token response.
-                                return GetContactListCount().Result;
+                                return await GetContactListCount();
                             }
                             App.Current.LogHelper.WriteDebug(traceGUID + "Refresh token failed.");
                             // Falls through and returns the original expired-token payload.
@@ -602,8 +600,8 @@ public class ContactRepository : IContactRepository
                         var result = Task.Run(() => _loginRepository.Login(UserCredentials.UserName, UserCredentials.Password, false)).Result;
                         if (result != null && result.object_type == "Authenticate")
                         {
-                            // Retries synchronously after a successful password login.
-                            return GetContactListCount().Result;
+                            // Retries after a successful password login.
+                            return await GetContactListCount();
                         }
                         else
                         {
