@@ -677,13 +677,13 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                 // forwardFaxMultipleFax skips the token checks altogether.
                 if (response.Data != null && response.Data.forwardFaxMultipleFax != null)
                 {
-                    // The error and token checks read object_type and Message on the response
-                    // model itself, not on forwardFaxMultipleFax.
-                    if (response.Data.object_type == "API_ERROR")
+                    // The error and token checks read object_type and Message on the
+                    // forwardFaxMultipleFax result.
+                    if (response.Data.forwardFaxMultipleFax.object_type == "API_ERROR")
                     {
-                        App.Current.LogHelper.WriteError(traceGUID + " " + response.Data.Message, ErrorSeverity.LOW, null, null, null);
+                        App.Current.LogHelper.WriteError(traceGUID + " " + response.Data.forwardFaxMultipleFax.Message, ErrorSeverity.LOW, null, null, null);
                     }
-                    else if (response.Data.Message == "ACCESS_TOKEN_EXPIRED")
+                    if (response.Data.forwardFaxMultipleFax.Message == "ACCESS_TOKEN_EXPIRED")
                     {
                         _logHelper.WriteDebug(traceGUID + " Token expired.", null, null, null);
                         if (UserCredentials.IsSSOLogin)
@@ -734,11 +734,12 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                     // IsSuccess false.
                     return new ForwardFaxMultipleFaxResponseModel() { IsSuccess = false, Message = response.Errors[0].Message };
                 }
-                // Success is set whenever no GraphQL errors came back. Per-fax results are in
-                // faxIdSuccess and faxIdFail, so a partial forward still reports IsSuccess true.
+                // Success is set when no GraphQL errors came back and the forward result carries
+                // no message. Per-fax results are in faxIdSuccess and faxIdFail, so a partial
+                // forward still reports IsSuccess true.
                 // If Data is null at this point, this line throws and the catch returns the
                 // exception message.
-                response.Data.IsSuccess = true;
+                response.Data.IsSuccess = String.IsNullOrEmpty(response.Data.forwardFaxMultipleFax?.Message);
                 return response.Data;
             }
             catch (Exception ex)
@@ -1214,11 +1215,11 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                 {
                     // An ApiError is only logged here. It still reaches the echo check below,
                     // which returns null for it.
-                    if (response.Data.object_type == "API_ERROR")
+                    if (response.Data.faxMultipleMove?.object_type == "API_ERROR")
                     {
-                        App.Current.LogHelper.WriteError(traceGUID + " " + response.Data.Message, ErrorSeverity.LOW, null, null, null);
+                        App.Current.LogHelper.WriteError(traceGUID + " " + response.Data.faxMultipleMove.Message, ErrorSeverity.LOW, null, null, null);
                     }
-                    if (response.Data.Message == "ACCESS_TOKEN_EXPIRED")
+                    if (response.Data.faxMultipleMove?.Message == "ACCESS_TOKEN_EXPIRED")
                     {
                         _logHelper.WriteDebug(traceGUID + " Token expired.", null, null, null);
                         if (UserCredentials.IsSSOLogin)

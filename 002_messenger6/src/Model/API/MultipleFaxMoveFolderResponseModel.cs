@@ -13,6 +13,8 @@ public class FaxMultipleMoveResponse : BaseResponseModel
 /// </summary>
 public class FaxMultipleMove
 {
+    public string? object_type { get; set; }
+    public string? Message { get; set; }
     public List<string>? faxIds { get; set; }
     public string? folderId { get; set; }
 }

@@ -13,6 +13,8 @@ public class ForwardFaxMultipleFaxResponseModel: BaseResponseModel
 /// </summary>
 public class ForwardFaxMultipleFax
 {
+    public string? object_type { get; set; }
+    public string? Message { get; set; }
     public List<string>? faxIdFail { get; set; }
     public List<string>? faxIdSuccess { get; set; }
 }
