@@ -82,9 +82,10 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                             if ((DateTime.Now - UserCredentials.LogInTime).TotalHours >= 8)
                             {
                                 App.Current.LogHelper.WriteDebug(traceGUID + "SSO Relogin required.");
-                                // After this branch the method falls through to return true, so
-                                // the caller cannot tell that the tag was not added.
+                                // After this branch the method returns false, so the caller can
+                                // tell that the tag was not added.
                                 App.Current.OnSSOTokenExpired(true);
+                                return false;
                             }
                             else
                             {
@@ -103,6 +104,7 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                                 {
                                     App.Current.LogHelper.WriteDebug(traceGUID + "Refresh token failed.");
                                     App.Current.OnSSOTokenExpired(true);
+                                    return false;
                                 }
                             }
                         }
@@ -203,6 +205,7 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                             {
                                 App.Current.LogHelper.WriteDebug(traceGUID + "SSO Relogin required.");
                                 App.Current.OnSSOTokenExpired(true);
+                                return false;
                             }
                             else
                             {
@@ -217,6 +220,7 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                                 {
                                     App.Current.LogHelper.WriteDebug(traceGUID + "Refresh token failed.");
                                     App.Current.OnSSOTokenExpired(true);
+                                    return false;
                                 }
                             }
                         }
