@@ -36,16 +36,16 @@ namespace messenger_6.View.Common.Converter
 
             if (parameter == null ? true : System.Convert.ToBoolean(parameter))
             {
-                // The result of this comparison is discarded, so both branches build the same
-                // string.
-                formattedDateString.Equals(DateTime.Now.ToString("MM/dd/yy"));
-                // The year is always the current year, not the date's year; for example, 03/07/21
-                // 14:05 shows as 3/07/ plus this year plus the short time.
-                return month + "/" + day + "/" + DateTime.Now.Year.ToString() + " " + date.ToShortTimeString();
+                // A date that falls on today shows only its short time.
+                if (formattedDateString.Equals(DateTime.Now.ToString("MM/dd/yy")))
+                    return date.ToShortTimeString();
+                // Other dates show with their own year; for example, 03/07/21
+                // 14:05 shows as 3/07/2021 plus the short time.
+                return month + "/" + day + "/" + date.Year.ToString() + " " + date.ToShortTimeString();
             }
             else
             {
-                return month + "/" + day + "/" + DateTime.Now.Year.ToString() + " " + date.ToShortTimeString();
+                return month + "/" + day + "/" + date.Year.ToString() + " " + date.ToShortTimeString();
             }
         }
 
