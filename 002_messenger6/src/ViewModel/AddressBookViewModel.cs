@@ -334,9 +334,27 @@ namespace messenger_6.ViewModel
                 // skips nothing. The page number used here is CurrentSharedPage, not the
                 // currentPage argument.
                 var skip = CurrentSharedPage == 0 ? 0 : (CurrentSharedPage * Convert.ToInt32(SelectedSharedAddressBookCount)) - Convert.ToInt32(SelectedSharedAddressBookCount);
-                var take = sharedAddressbookdata.Skip(skip).Take(Convert.ToInt32(SelectedSharedAddressBookCount)).ToList();
+                var take = OrderSharedContacts(sharedAddressbookdata).Skip(skip).Take(Convert.ToInt32(SelectedSharedAddressBookCount)).ToList();
                 SharedAddressBookContacts = new ObservableCollection<ContactViewModel>(take);
             }
+        }
+
+        private IEnumerable<ContactViewModel> OrderSharedContacts(List<ContactViewModel> contacts)
+        {
+            Func<ContactViewModel, string> key;
+            switch (SharedContactSortBy)
+            {
+                case messenger_6.Common.SharedContactSortBy.FaxNumber: key = i => i.FaxNumber; break;
+                case messenger_6.Common.SharedContactSortBy.LastName: key = i => i.LastName; break;
+                case messenger_6.Common.SharedContactSortBy.VoiceNumber: key = i => i.VoiceNumber; break;
+                case messenger_6.Common.SharedContactSortBy.Address1: key = i => i.Address1; break;
+                case messenger_6.Common.SharedContactSortBy.Address2: key = i => i.Address2; break;
+                case messenger_6.Common.SharedContactSortBy.Address3: key = i => i.Address3; break;
+                case messenger_6.Common.SharedContactSortBy.Company: key = i => i.Company; break;
+                case messenger_6.Common.SharedContactSortBy.GroupName: key = i => i.GroupName; break;
+                default: key = i => i.FirstName; break;
+            }
+            return SharedContactSortDirection == messenger_6.Common.SortDirection.ASC ? contacts.OrderBy(key) : contacts.OrderByDescending(key);
         }
 
         private bool CanExecutePreviousSharedAddressBookCommand(object obj)
@@ -1345,8 +1363,8 @@ namespace messenger_6.ViewModel
             {
                 _searchSharedAddressBookText = value.Trim();
 
-                // Short or empty text restores the unfiltered shared list at page 1 in its stored
-                // order.
+                // Short or empty text restores the unfiltered shared list at page 1 in the chosen
+                // sort order.
                 if (SearchSharedAddressBookText == string.Empty || SearchSharedAddressBookText.Length < 3)
                 {
                     IsSearchSharedResultsDisplayed = false;
@@ -1357,7 +1375,7 @@ namespace messenger_6.ViewModel
                 if (SearchSharedAddressBookText != string.Empty && SearchSharedAddressBookText.Length >= 3)
                 {
                     var result = new List<ContactViewModel>();
-                    AllSharedContacts.Where(x =>
+                    AllSharedContacts?.Where(x =>
                     {
                         if (!string.IsNullOrEmpty(x.FirstName) && x.FirstName.ToLower().Contains(_searchSharedAddressBookText.ToLower()))
                         {
@@ -2501,10 +2519,20 @@ namespace messenger_6.ViewModel
             WeakReferenceMessenger.Default.Send(new messenger_6.Common.ChangeVisibilityOfProgressbar(new messenger_6.Common.ProgressBarInfo { IsVisible = true, Message = messenger_6.Common.Helper.GetLocalizeString("FetchingDetailsBusyIndicator_Msg") }));
             // The search runs over every contact, fetched in batches of 100 on each qualifying
             // keystroke. It is not limited to the rows on the current page.
-            await Task.Run(async () =>
+            try
             {
-                FilteredContacts = await RetrieveAllContactData();
-            });
+                await Task.Run(async () =>
+                {
+                    FilteredContacts = await RetrieveAllContactData();
+                });
+            }
+            catch (Exception ex)
+            {
+                WeakReferenceMessenger.Default.Send(new messenger_6.Common.ChangeVisibilityOfProgressbar(new messenger_6.Common.ProgressBarInfo { IsVisible = false, Message = "" }));
+                LogHelper.WriteException(ex, messenger_6_logging.ErrorSeverity.Error);
+                ErrorMessage = messenger_6.Common.Helper.GetLocalizeString("FailedToLoadContact_Msg") + " " + messenger_6.Common.Helper.GetLocalizeString("ReviewLogs_Msg");
+                return;
+            }
             WeakReferenceMessenger.Default.Send(new messenger_6.Common.ChangeVisibilityOfProgressbar(new messenger_6.Common.ProgressBarInfo { IsVisible = false, Message = "" }));
 
             // The list is rebuilt from the matches. If nothing matches, it stays empty and the
