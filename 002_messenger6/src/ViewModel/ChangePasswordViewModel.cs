@@ -101,7 +101,7 @@ namespace messenger_6.ViewModel
 
         /// <summary>
         /// Runs as async void from the command, so any exception must be caught here; the catch
-        /// only logs it and leaves ErrorMessage as it was, possibly still showing the wait text.
+        /// logs it and replaces ErrorMessage with a failure message.
         /// </summary>
         private async void ChangePassword()
         {                            
@@ -279,6 +279,7 @@ namespace messenger_6.ViewModel
             catch (Exception ex)
             {
                 App.Current.LogHelper.WriteException(ex, messenger_6_logging.ErrorSeverity.Error);
+                ErrorMessage = Helper.GetLocalizeString("CouldNotChangePasswordErrorMSG");
             }
         }
 
