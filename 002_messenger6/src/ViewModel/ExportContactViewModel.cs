@@ -132,7 +132,7 @@ namespace messenger_6.ViewModel
                         }
                     }
                 }
-                else
+                else if (TotalRecords == 0)
                 {
                     ErrorMessage = Helper.GetLocalizeString("NoContactExistMsg");
                 }
@@ -211,6 +211,7 @@ namespace messenger_6.ViewModel
                         // so the user can quote them when checking the logs.
                         ErrorMessage = $"{Helper.GetLocalizeString("ErrorOccuredRetrieveData_Msg")} {Helper.GetLocalizeString("ErrorCode_Msg")} {result2.ContactList.Code} {Helper.GetLocalizeString("ErrorMessage_Msg")} {result2.ContactList.Message} {Helper.GetLocalizeString("ReviewLogs_Msg")}";
 
+                        IsContactsExist = false;
                         collectedData.Clear();
                         return collectedData;
                     }
@@ -253,7 +254,7 @@ namespace messenger_6.ViewModel
                 {
                     // Missing fields become empty text between the commas, so every row keeps
                     // exactly five columns.
-                    var cont = $"{(string.IsNullOrEmpty(item.firstName) ? (string?)null : item.firstName.ToString())},{(string.IsNullOrEmpty(item.lastName) ? (string?)null : item.lastName.ToString())},{(string.IsNullOrEmpty(item.fax) ? (string?)null : item.fax.ToString())},{(string.IsNullOrEmpty(item.company) ? string.Empty : item.company.ToString())},{(string.IsNullOrEmpty(item.email) ? string.Empty : item.email.ToString())}";
+                    var cont = $"{CsvField(item.firstName)},{CsvField(item.lastName)},{CsvField(item.fax)},{CsvField(item.company)},{CsvField(item.email)}";
                     lsContact.Add(cont);
                 }
 
@@ -267,6 +268,16 @@ namespace messenger_6.ViewModel
                 LogHelper.WriteException(ex);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Formats one CSV field, quoting it when it holds a comma, quote or line break
+        /// </summary>
+        private static string CsvField(string value)
+        {
+            if (string.IsNullOrEmpty(value)) return string.Empty;
+            if (value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0) return value;
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>
