@@ -99,8 +99,8 @@ namespace messenger_6.ViewModel
         {
             try
             {
-                // The progress bar is shown before the service call. It is not hidden here,
-                // including when the call fails.
+                // The progress bar is shown before the service call. It is not hidden here
+                // when the call succeeds; a failed call hides it below.
                 WeakReferenceMessenger.Default.Send(new ChangeVisibilityOfProgressbar(new ProgressBarInfo() { IsVisible = true, Message = Helper.GetLocalizeString("Deleting") }));
                 await _faxService.DeleteFolder(ServiceKey, Id);
                 // Other views are notified only after the service deletion succeeds, and an
@@ -110,6 +110,8 @@ namespace messenger_6.ViewModel
             catch (Exception ex)
             {
                 App.Current.LogHelper.WriteException(ex);
+                WeakReferenceMessenger.Default.Send(new ChangeVisibilityOfProgressbar(new ProgressBarInfo() { IsVisible = false }));
+                MessageBoxService.Show(ex.Message);
             }
         }
 
