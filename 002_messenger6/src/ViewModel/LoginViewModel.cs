@@ -207,8 +207,11 @@ namespace messenger_6.ViewModel
 
                     }
                     this.Settings.EntApi = Constants.EntAPIURl;
-                    this.Settings.Username = this.userName;
-                    this.Settings.Password = this.password;
+                    if (!this.Settings.AutoLoginEnable)
+                    {
+                        this.Settings.Username = this.userName;
+                        this.Settings.Password = this.password;
+                    }
 
                     Helper.SaveSettings(this.Settings);
                 }
@@ -325,12 +328,12 @@ public void Initialize()
                             UserCredentials.IsSSOLogin = IsSSOLogin;
                             UserCredentials.UserName = this.userName;
                             UserCredentials.Password = this.password;
-                            if (!string.IsNullOrEmpty(Settings.SendMail))
+                            if (!string.IsNullOrEmpty(Settings?.SendMail))
                             {
                                 User.Email = Settings.SendMail;
 
                             }
-                            if (!string.IsNullOrEmpty(Settings.FaxQuality))
+                            if (!string.IsNullOrEmpty(Settings?.FaxQuality))
                             {
                                 User.FaxQuality = Settings.FaxQuality;
 
