@@ -190,7 +190,7 @@ namespace messenger_6.ViewModel
 
             // SelectedCountryCode can be null if the saved code is not in CountryCodeList, because
             // FirstOrDefault returns null when nothing matches.
-            if (loadedSettings.CountryCode != SelectedCountryCode.Code)
+            if (SelectedCountryCode != null && loadedSettings.CountryCode != SelectedCountryCode.Code)
             {
                 return true;
             }
@@ -1133,7 +1133,7 @@ namespace messenger_6.ViewModel
                 }
 
                 //// Check whether country code has been changed
-                if (loadedSettings.CountryCode != selectedCountryCode.Code)
+                if (selectedCountryCode != null && loadedSettings.CountryCode != selectedCountryCode.Code)
                 {
                     // Update the setting value with selected country code
                     loadedSettings.CountryCode = SelectedCountryCode.Code;
@@ -1383,7 +1383,7 @@ namespace messenger_6.ViewModel
                 OpenFileDialog openFileDialog = new OpenFileDialog();
 
                 // Only the ".csv" and ".dbf" branches below do anything. The extension is compared
-                // case-sensitively, so for example ".CSV" imports nothing and shows nothing.
+                // ignoring case, so for example ".CSV" is treated as ".csv".
                 openFileDialog.Filter = "Import files |*.csv;*.dbf;";
                 openFileDialog.Multiselect = false;           
                 if (openFileDialog.ShowDialog().GetValueOrDefault())
@@ -1391,7 +1391,7 @@ namespace messenger_6.ViewModel
                     LogHelper.WriteDebug("selected file to import cost recovery data.");
                     ErrorMessage = string.Empty;
                     var filePath = openFileDialog.FileName;
-                    var extension = Path.GetExtension(filePath);
+                    var extension = Path.GetExtension(filePath).ToLowerInvariant();
 
                     if (extension == ".csv")
                     {
