@@ -86,22 +86,36 @@ namespace messenger_6.ViewModel
                 Stamps = new List<Stamp>();
 
                 // Only files whose names end in "_English.png" are listed.
-                foreach (var file in Directory.EnumerateFiles(Constants.StampsFolderName, "*_English.png"))
+                try
                 {
-                    var model = new Stamp();
-                    var uri = new Uri(file, UriKind.RelativeOrAbsolute);
-                    var source = new BitmapImage();
-                    source.BeginInit();
-                    // OnLoad reads the whole file during EndInit and releases it, so the png is
-                    // not kept locked.
-                    source.CacheOption = BitmapCacheOption.OnLoad;
-                    source.UriSource = uri;
-                    source.CreateOptions = BitmapCreateOptions.None;
-                    source.EndInit();
-                    model.Image = source;
-                    model.ImagePath = file;
-                    model.Type = StampType.Image;
-                    Stamps.Add(model);
+                    foreach (var file in Directory.EnumerateFiles(Constants.StampsFolderName, "*_English.png"))
+                    {
+                        try
+                        {
+                            var model = new Stamp();
+                            var uri = new Uri(file, UriKind.RelativeOrAbsolute);
+                            var source = new BitmapImage();
+                            source.BeginInit();
+                            // OnLoad reads the whole file during EndInit and releases it, so the png is
+                            // not kept locked.
+                            source.CacheOption = BitmapCacheOption.OnLoad;
+                            source.UriSource = uri;
+                            source.CreateOptions = BitmapCreateOptions.None;
+                            source.EndInit();
+                            model.Image = source;
+                            model.ImagePath = file;
+                            model.Type = StampType.Image;
+                            Stamps.Add(model);
+                        }
+                        catch (Exception ex)
+                        {
+                            App.Current.LogHelper.WriteException(ex);
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    App.Current.LogHelper.WriteException(ex);
                 }
 
                 // Generated stamps are appended after the image stamps in this fixed order, which
