@@ -175,13 +175,14 @@ namespace messenger_6.ViewModel
                         MessageBoxService.Show(response.faxTagList.Message);
                     }
                 }
-                // This is skipped when an exception is thrown, so the progress bar stays visible
-                // after a failure.
+                // This is skipped when an exception is thrown; the catch hides the progress bar
+                // instead.
                 HideProgressBar();
             }
             catch (Exception ex)
             {
                 App.Current.LogHelper.WriteException(ex);
+                HideProgressBar();
             }
         }
 
@@ -247,6 +248,8 @@ namespace messenger_6.ViewModel
             catch (Exception ex)
             {
                 App.Current.LogHelper.WriteException(ex);
+                HideProgressBar();
+                MessageBoxService.Show("AddTagFailedMessage");
             }
         }
 
@@ -271,6 +274,8 @@ namespace messenger_6.ViewModel
             catch (Exception ex)
             {
                 App.Current.LogHelper.WriteException(ex);
+                HideProgressBar();
+                MessageBoxService.Show("DeleteTagFailedMessage");
             }
         }
 
