@@ -617,7 +617,7 @@ namespace WebAlvetor.MineVio8
 				throw new ArgumentNullException("array");
 			if (index < 0 || index > array.Length)
 				throw new ArgumentOutOfRangeException("index");
-			if (index + mDictionary.Count > array.Length)
+			if (index + Count > array.Length)
 				throw new ArgumentException("Array is too small.");
 			if (mDictionary.Count <= 0)
 				return;
