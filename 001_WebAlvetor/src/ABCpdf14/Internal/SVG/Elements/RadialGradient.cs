@@ -26,6 +26,8 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
         private LengthAttribute lwp = new LengthAttribute(0);
         private LengthAttribute lwq = new LengthAttribute(0);
         private LengthAttribute lwv = new LengthAttribute(1);
+        // Which of cx, cy, fx, fy and r the element itself gave.
+        private bool hasCx, hasCy, hasFx, hasFy, hasR;
 
         public RadialGradient(string parentGradientId, SVGElement parentObject)
             :
@@ -71,25 +73,28 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
             RadialGradient parent_gradient = base.MergeWithParent() as RadialGradient;
             if (parent_gradient != null)
             {
-                // Only attributes still null take the parent's value. A fallback is created when
-                // the parent lacks one too.
-                if (this.lwn == null)
+                // Only attributes this element left out take the parent's value. A fallback is
+                // created when the parent lacks one too.
+                if (!this.hasCx)
                 {
                     this.lwn = parent_gradient.lwn != null ? parent_gradient.lwn : new LengthAttribute(0);
                 }
-                if (this.lwo == null)
+                if (!this.hasCy)
                 {
                     this.lwo = parent_gradient.lwo != null ? parent_gradient.lwo : new LengthAttribute(0);
                 }
-                if (this.lwp == null)
+                // A focus the chain never sets follows this gradient's centre.
+                if (!this.hasFx)
                 {
-                    this.lwp = parent_gradient.lwp != null ? parent_gradient.lwp : new LengthAttribute(1);
+                    this.hasFx = parent_gradient.hasFx;
+                    this.lwp = this.hasFx ? parent_gradient.lwp : this.lwn;
                 }
-                if (this.lwq == null)
+                if (!this.hasFy)
                 {
-                    this.lwq = parent_gradient.lwq != null ? parent_gradient.lwq : new LengthAttribute(0);
+                    this.hasFy = parent_gradient.hasFy;
+                    this.lwq = this.hasFy ? parent_gradient.lwq : this.lwo;
                 }
-                if (this.lwv == null)
+                if (!this.hasR)
                 {
                     this.lwv = parent_gradient.lwv != null ? parent_gradient.lwv : new LengthAttribute(0);
                 }
@@ -105,6 +110,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
             SVGOptions options = this.SVGDoc.SVGOptions;
 
 			string strCX = this.mReader.GetAttribute("cx");
+			this.hasCx = strCX != null;
 			if (strCX != null)
 			{				
 				this.lwn = LengthAttribute.Parse(strCX, options);
@@ -116,6 +122,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 			}
 
 			string strCY = this.mReader.GetAttribute("cy");
+			this.hasCy = strCY != null;
 			if (strCY != null)
 			{				
 				this.lwo = LengthAttribute.Parse(strCY, options);
@@ -126,6 +133,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 			}
 
 			string strFX = this.mReader.GetAttribute("fx");
+			this.hasFx = strFX != null;
 			if (strFX != null)
 			{				
 				this.lwp = LengthAttribute.Parse(strFX, options);
@@ -137,6 +145,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 			}
 
 			string strFY = this.mReader.GetAttribute("fy");
+			this.hasFy = strFY != null;
 			if (strFY != null)
 			{				
 				this.lwq = LengthAttribute.Parse(strFY, options);
@@ -147,6 +156,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 			}
 
 			string strR = this.mReader.GetAttribute("r");
+			this.hasR = strR != null;
 			if (strR != null)
 			{				
 				this.lwv = LengthAttribute.Parse(strR, options);
