@@ -55,7 +55,7 @@ namespace WebAlvetor.TaskGarden.Core
 						if (!File.Exists(path)) {
 							continue;
 						}
-						asm = LoadingStrategy == LoadingStrategy.LoadBytes ? Assembly.LoadFile(path) : Assembly.LoadFrom(path);
+						asm = LoadingStrategy == LoadingStrategy.LoadBytes ? Assembly.Load(File.ReadAllBytes(path)) : Assembly.LoadFrom(path);
 						_cache[args.Name] = asm;
 						return asm;
 					}
