@@ -192,5 +192,38 @@ namespace WebAlvetor.Tests
 			System.Threading.Thread.Sleep(200);
 			Assert.Equal(1, ran);
 		}
+
+		static object RoundTrip(object graph)
+		{
+			BasicFormatterCache cache = null;
+			BasicFormatterCache.SetNewCache(ref cache);
+			MemoryStream stream = new MemoryStream();
+			BasicFormatter writer = RpcWorker.NewFormatter(cache);
+			writer.Serialize(stream, graph);
+			writer.EndSerializedMessage();
+			stream.Position = 0;
+			return RpcWorker.NewFormatter(cache).Deserialize(stream);
+		}
+
+		[Serializable]
+		struct Size
+		{
+			public int Width, Height;
+		}
+
+		[Serializable]
+		sealed class Frame
+		{
+			public Size Size;
+			public Frame Inner;
+		}
+
+		[Fact]
+		public void FormatterReadsStructAndSealedClassMembers()
+		{
+			Frame frame = (Frame)RoundTrip(new Frame { Size = new Size { Width = 3, Height = 4 }, Inner = new Frame() });
+			Assert.Equal(4, frame.Size.Height);
+			Assert.NotNull(frame.Inner);
+		}
 	}
 }
