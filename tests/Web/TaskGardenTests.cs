@@ -225,5 +225,16 @@ namespace WebAlvetor.Tests
 			Assert.Equal(4, frame.Size.Height);
 			Assert.NotNull(frame.Inner);
 		}
+
+		[Fact]
+		public void FormatterKeepsEnumValuesAndLongEnumArrays()
+		{
+			// 3000 four-byte values take more than one 8 KB read.
+			RequestProtocol[] protocols = new RequestProtocol[3000];
+			protocols[2999] = RequestProtocol.Quit;
+			object[] args = (object[])RoundTrip(new object[] { RequestProtocol.EndCall, protocols });
+			Assert.Equal(RequestProtocol.EndCall, args[0]);
+			Assert.Equal(protocols, args[1]);
+		}
 	}
 }
