@@ -236,5 +236,20 @@ namespace WebAlvetor.Tests
 			Assert.Equal(RequestProtocol.EndCall, args[0]);
 			Assert.Equal(protocols, args[1]);
 		}
+
+		[Fact]
+		public void FormatterStartsAfreshAfterAFailedMessage()
+		{
+			BasicFormatterCache cache = null;
+			BasicFormatterCache.SetNewCache(ref cache);
+			BasicFormatter writer = RpcWorker.NewFormatter(cache);
+			RpcRequest request = new RpcRequest { TicketNumber = 3 };
+			Assert.ThrowsAny<SerializationException>(() => writer.Serialize(new MemoryStream(), new object[] { request, new PoolCalculator() }));
+			MemoryStream stream = new MemoryStream();
+			writer.Serialize(stream, new object[] { request });
+			writer.EndSerializedMessage();
+			stream.Position = 0;
+			Assert.Equal(3, ((RpcRequest)((object[])RpcWorker.NewFormatter(cache).Deserialize(stream))[0]).TicketNumber);
+		}
 	}
 }
