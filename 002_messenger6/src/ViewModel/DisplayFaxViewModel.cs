@@ -135,6 +135,8 @@ namespace messenger_6.ViewModel
             catch (Exception exc)
             {
                 App.Current.LogHelper.WriteException(exc, messenger_6_logging.ErrorSeverity.Low);
+                WeakReferenceMessenger.Default.Send(new ChangeVisibilityOfProgressbar(new ProgressBarInfo { IsVisible = false, Message = Helper.GetLocalizeString("DeleteFax") }));
+                MessageBoxService.Show(exc.Message);
             }
         }
         private void Print()
