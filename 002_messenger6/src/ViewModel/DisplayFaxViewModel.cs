@@ -377,11 +377,11 @@ namespace messenger_6.ViewModel
                 directoryPath = OpenSaveDialog();
                 if (!string.IsNullOrEmpty(directoryPath))
                 {
-                    extension = Path.GetExtension(directoryPath);
+                    extension = Path.GetExtension(directoryPath).ToLowerInvariant();
 
-                    // The extension comparison is case-sensitive and exact, so only ".pdf" and
-                    // ".tiff" as offered by the save dialog's filter are exported. The success
-                    // message is still shown for any other extension.
+                    // The extension is compared ignoring case, so only ".pdf" and ".tiff" as
+                    // offered by the save dialog's filter are exported. The success message is
+                    // still shown for any other extension.
                     // The page canvases first write the annotations into the page images.
                     foreach (Fax fax in Pages)
                     {
