@@ -1751,7 +1751,7 @@ namespace messenger_6.ViewModel
                 // The limit is fifty recipients in total, counting those already on the fax being
                 // composed. For example, 40 recipients already on the fax plus 11 selected here
                 // gives 51, which is refused before any contact details are fetched.
-                if (storeContactsSelectionState.GetSelectedConatcts().Count > 50 || (_composeFaxViewModel.GetRecipientsCount() + storeContactsSelectionState.GetSelectedConatcts().Count) > 50)
+                if (storeContactsSelectionState.GetSelectedConatcts().Count > ComposeFaxViewModel.MaximumRecipients || (_composeFaxViewModel.GetRecipientsCount() + storeContactsSelectionState.GetSelectedConatcts().Count) > ComposeFaxViewModel.MaximumRecipients)
                 {
                     ErrorMessage = messenger_6.Common.Helper.GetLocalizeString("RecipientMessage");
                     return;
@@ -1788,7 +1788,7 @@ namespace messenger_6.ViewModel
                 {
                     // This is the same fifty-recipient limit as for the user's own contacts,
                     // including recipients already on the fax.
-                    if (selectedSharedContacts.Count > 50 || (_composeFaxViewModel.GetRecipientsCount() + selectedSharedContacts.Count) > 50)
+                    if (selectedSharedContacts.Count > ComposeFaxViewModel.MaximumRecipients || (_composeFaxViewModel.GetRecipientsCount() + selectedSharedContacts.Count) > ComposeFaxViewModel.MaximumRecipients)
                     {
                         ErrorMessage = messenger_6.Common.Helper.GetLocalizeString("RecipientMessage");
                         return;

@@ -603,7 +603,7 @@ namespace messenger_6.ViewModel.Common
                 // The limit of 50 applies to the selection alone and to the selection plus the
                 // recipients already on the fax. For example, 45 existing recipients plus 6
                 // selected makes 51, so nothing is added and the localized message is shown.
-                if (Contacts.Where(x => x.IsSelected).Count() > 50 || (composeFaxViewModel.GetRecipientsCount() + Contacts.Where(x => x.IsSelected).Count()) > 50)
+                if (Contacts.Where(x => x.IsSelected).Count() > ComposeFaxViewModel.MaximumRecipients || (composeFaxViewModel.GetRecipientsCount() + Contacts.Where(x => x.IsSelected).Count()) > ComposeFaxViewModel.MaximumRecipients)
                 {
                     ErrorMessage = Helper.GetLocalizeString("RecipientMessage");
                     return;
@@ -632,7 +632,7 @@ namespace messenger_6.ViewModel.Common
 
                 // This is the same 50-recipient rule as for online contacts, counted over the
                 // selected shared contacts.
-                if (AllSharedContacts.Where(x => x.IsSelected).Count() > 50 || (composeFaxViewModel.GetRecipientsCount() + AllSharedContacts.Where(x => x.IsSelected).Count()) > 50)
+                if (AllSharedContacts.Where(x => x.IsSelected).Count() > ComposeFaxViewModel.MaximumRecipients || (composeFaxViewModel.GetRecipientsCount() + AllSharedContacts.Where(x => x.IsSelected).Count()) > ComposeFaxViewModel.MaximumRecipients)
                 {
                     ErrorMessage = Helper.GetLocalizeString("RecipientMessage");
                     return;
