@@ -1,5 +1,5 @@
-// Members of the script library's prototypes that the tables in SwfData.3.cs, SwfData.5.cs,
-// SwfData.Function.cs and GlobalObject.2.cs register but that were missing. Their names are hidden,
+// Members of the script library's prototypes that the tables in SwfData.DisplayProperties.cs, SwfData.GlobalConstructors.cs,
+// SwfData.Function.cs and GlobalObject.Functions.cs register but that were missing. Their names are hidden,
 // so what each one computes can't be told from its callers: each returns undefined.
 namespace WebAlvetor.FlashEngine;
 
