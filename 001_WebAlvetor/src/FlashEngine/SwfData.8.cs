@@ -1,3 +1,0 @@
-namespace WebAlvetor.FlashEngine;
-internal abstract partial class SwfData : SwfFreeData {
-}
