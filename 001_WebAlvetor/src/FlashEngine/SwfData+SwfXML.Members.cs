@@ -10,7 +10,7 @@ partial class SwfData
 		SwfData __onLoad = Undefined.Instance;
 		SwfData __onData = Undefined.Instance;
 
-		internal sealed partial class bao
+		internal sealed partial class SwfXMLPrototype
 		{
 			// The document members of the XML prototype; each works on the XML object it is called
 			// on, and reads as undefined on any other object.

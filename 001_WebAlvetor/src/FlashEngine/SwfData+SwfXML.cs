@@ -30,7 +30,7 @@ partial class SwfData {
 		}
 
 		public static SwfXML NewSwfXMLPrototype(ConstructInfoT info, Function funcPrototype, SwfXMLNode xmlNodePrototype) {
-			return new bao(info, funcPrototype, xmlNodePrototype);
+			return new SwfXMLPrototype(info, funcPrototype, xmlNodePrototype);
 		}
 
 		System.Xml.XmlNode aye.__nabe3f0eef90f5cc0e1ca6d93() {
@@ -110,12 +110,12 @@ partial class SwfData {
 			return context.PopDiscard() ?? error; // <- this.onLoad(Boolean.From(status == bap.Success))
 		}
 
-		internal sealed partial class bao : SwfXML { // -> protype of swfxml instanced by swf actionscript
+		internal sealed partial class SwfXMLPrototype : SwfXML { // -> protype of swfxml instanced by swf actionscript
 			/// <summary>
 			/// Builds the prototype shared by script-created XML objects and registers its
 			/// accessors and methods; it has no constructor of its own.
 			/// </summary>
-			public bao(ConstructInfoT info, Function funcPrototype, Object prototype) : base(info, prototype, null) {
+			public SwfXMLPrototype(ConstructInfoT info, Function funcPrototype, Object prototype) : base(info, prototype, null) {
 				AddProperty(am.bkj(1512678564), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_onData_Get), new Function.CallMethod(_onData_Set)), PropertyAttributes.ExternStatic);
 				AddProperty(am.bkj(1512678538), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_onLoad_Get), new Function.CallMethod(_onLoad_Set)), PropertyAttributes.ExternStatic);
 				AddProperty(am.bkj(1512678552), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_status_Get), null), PropertyAttributes.ExternGetter);

@@ -7,7 +7,7 @@ partial class SwfData
 {
 	public partial class SwfXMLNode
 	{
-		internal sealed partial class baq
+		internal sealed partial class SwfXMLNodePrototype
 		{
 			// The node members of the XMLNode prototype; each works on the System.Xml node behind
 			// the object it is called on, and reads as undefined on any other object.
@@ -144,7 +144,7 @@ partial class SwfData
 				XmlNode node = NodeOf(args.Object);
 				if (node == null || node.Attributes == null)
 					return context.PushUndefined();
-				return context.Push(new bar(context.GlobalObject, node));
+				return context.Push(new AttributesObject(context.GlobalObject, node));
 			}
 
 			/// <summary>

@@ -18,18 +18,18 @@ partial class SwfData {
 		}
 
 		public static SwfXMLNode NewSwfXMLNodePrototype(ConstructInfoT info, Function funcPrototype, Object objectPrototype) {
-			return new baq(info, funcPrototype, objectPrototype);
+			return new SwfXMLNodePrototype(info, funcPrototype, objectPrototype);
 		}
 
 		System.Xml.XmlNode aye.__nabe3f0eef90f5cc0e1ca6d93() {
 			return __xmlNode;
 		}
 
-		internal sealed partial class baq : SwfXMLNode { // -> prototype of swfxmlnode supplied to swf actionscript
+		internal sealed partial class SwfXMLNodePrototype : SwfXMLNode { // -> prototype of swfxmlnode supplied to swf actionscript
 			/// <summary>
 			/// Builds the prototype shared by XML nodes and registers node accessors and methods.
 			/// </summary>
-			public baq(ConstructInfoT info, Function funcPrototype, Object prototype) : base(info, prototype, null) {
+			public SwfXMLNodePrototype(ConstructInfoT info, Function funcPrototype, Object prototype) : base(info, prototype, null) {
 				AddProperty(am.bkj(1512678424), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_nodeType_Get), null), PropertyAttributes.ExternGetter);
 				AddProperty(am.bkj(1512678889), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_nodeName_Get), null), PropertyAttributes.ExternGetter);
 				AddProperty(am.bkj(1512678910), new SwfMemberData.Property(info, funcPrototype, new Function.CallMethod(_nodeValue_Get), null), PropertyAttributes.ExternGetter);
@@ -58,10 +58,10 @@ partial class SwfData {
 		/// Script object whose own properties are the attributes of an XML node, so reading or
 		/// writing a property reads or writes the attribute value.
 		/// </summary>
-		internal sealed class bar : Object {
+		internal sealed class AttributesObject : Object {
 			System.Xml.XmlNode __xmlNode = null;
 
-			public bar(GlobalObject global, System.Xml.XmlNode node) : base(global) {
+			public AttributesObject(GlobalObject global, System.Xml.XmlNode node) : base(global) {
 				__xmlNode = node;
 			}
 
@@ -117,8 +117,8 @@ partial class SwfData {
 			}
 
 			public override SwfData TryGet(SwfContext context, Object target, string name, out bool found, out SwfData value) {
-				// A target that is not bar uses the ordinary object lookup.
-				var @this = target as bar;
+				// A target that is not AttributesObject uses the ordinary object lookup.
+				var @this = target as AttributesObject;
 				if (@this == null)
 					return base.TryGet(context, target, name, out found, out value);
 
@@ -148,7 +148,7 @@ partial class SwfData {
 
 
 			public override SwfData Get(SwfContext context, Object target, string name, Object thisObject, out SwfData value, out Object valueThis) {
-				var @this = target as bar;
+				var @this = target as AttributesObject;
 				if (@this == null)
 					return base.Get(context, target, name, thisObject, out value, out valueThis);
 
@@ -177,7 +177,7 @@ partial class SwfData {
 			}
 
 			internal override SwfMemberData GetMember(Object target, string name, out Object memberOwner, out Object memberThis) {
-				var @this = target as bar;
+				var @this = target as AttributesObject;
 				if (@this == null)
 					return base.GetMember(target, name, out memberOwner, out memberThis);
 

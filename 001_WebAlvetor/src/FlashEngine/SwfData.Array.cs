@@ -124,7 +124,7 @@ namespace WebAlvetor.FlashEngine
 
 			public static SwfData.Array NewArrayPrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 			{
-				return new ayh( info, funcPrototype, objectPrototype );
+				return new ArrayPrototype( info, funcPrototype, objectPrototype );
 			}
 
 			public static SwfData NewInitializedArray( SwfContext context, out SwfData.Array outArr )
@@ -275,9 +275,9 @@ namespace WebAlvetor.FlashEngine
 				return null;
 			}
 
-			internal sealed partial class ayh : SwfData.Array
+			internal sealed partial class ArrayPrototype : SwfData.Array
 			{
-				public ayh( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
+				public ArrayPrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 					: base( info, objectPrototype, null )
 				{
 					// The length accessor is installed as a non-enumerable, non-deletable property
@@ -692,7 +692,7 @@ namespace WebAlvetor.FlashEngine
 
 			public static SwfData.BooleanObject NewBooleanPrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 			{
-				return new ayn( info, funcPrototype, objectPrototype );
+				return new BooleanPrototype( info, funcPrototype, objectPrototype );
 			}
 
 			public static SwfData.BooleanObject From( SwfData.GlobalObject global, bool v )
@@ -708,9 +708,9 @@ namespace WebAlvetor.FlashEngine
 				get { return "Boolean"; }
 			}
 
-			internal sealed partial class ayn : SwfData.BooleanObject
+			internal sealed partial class BooleanPrototype : SwfData.BooleanObject
 			{
-				public ayn( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
+				public BooleanPrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 					: base( info, objectPrototype, null )
 				{
 					this.AddProperty( "toString", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qle ), 0 ), PropertyAttributes.DontEnum );
@@ -861,7 +861,7 @@ namespace WebAlvetor.FlashEngine
 
 			public static SwfData.Date NewDatePrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 			{
-				return new ayr( info, funcPrototype, objectPrototype );
+				return new DatePrototype( info, funcPrototype, objectPrototype );
 			}
 
 			public override string Class

@@ -9,7 +9,7 @@ namespace WebAlvetor.FlashEngine
 	{
 		public partial class Array
 		{
-			internal sealed partial class ayh
+			internal sealed partial class ArrayPrototype
 			{
 				// The Array prototype's methods; each works on the array it is called on and gives
 				// undefined on any other object. Elements are the members "0" to Length - 1.

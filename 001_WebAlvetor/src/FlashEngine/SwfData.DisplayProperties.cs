@@ -15,8 +15,8 @@ namespace WebAlvetor.FlashEngine {
             /// than to instances, and the second argument to each DelegateFunction is its declared
             /// argument count.
             /// </summary>
-            internal sealed partial class ayr : Date {
-                public ayr(ConstructInfoT Info, Function FunctionPrototype, Object ObjectPrototype) : base(Info, ObjectPrototype, null) {
+            internal sealed partial class DatePrototype : Date {
+                public DatePrototype(ConstructInfoT Info, Function FunctionPrototype, Object ObjectPrototype) : base(Info, ObjectPrototype, null) {
                     // The first two entries are only DontEnum, so scripts may overwrite or delete
                     // them; every later entry is also ReadOnly and DontDelete.
                     AddProperty(am.bkj(1512682469), new Function.DelegateFunction(Info, FunctionPrototype, qli, 0), PropertyAttributes.DontEnum);

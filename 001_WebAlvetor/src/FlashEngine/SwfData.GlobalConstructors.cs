@@ -581,21 +581,21 @@ namespace WebAlvetor.FlashEngine
 			}
 			
 			public static SwfData.MovieClip NewMovieClipPrototype(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype) {
-				return new SwfData.MovieClip.bae(info, funcPrototype, objectPrototype);
+				return new SwfData.MovieClip.MovieClipPrototype(info, funcPrototype, objectPrototype);
 			}
 			
 			public static SwfData.MovieClip GetNativeObject(SwfData.Object obj) {
 				return WebAlvetor.FlashEngine.SwfData.Object.GetNativeObject<SwfData.MovieClip>(obj);
 			}
 			
-			internal sealed partial class bae : SwfData.MovieClip
+			internal sealed partial class MovieClipPrototype : SwfData.MovieClip
 			{
 				/// <summary>
 				/// The prototype clip has no constructor link. Display properties are added before
 				/// the methods, and each method is Fixed and DontEnum. The trailing number passed
 				/// to each DelegateFunction is its declared length.
 				/// </summary>
-				public bae(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype) : base(info, objectPrototype, null) {
+				public MovieClipPrototype(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype) : base(info, objectPrototype, null) {
 					SwfData.DisplayProperties.AddMovieClipPropertiesTo(info, funcPrototype, this);
 					AddProperty(am.bkj(1512680535), new SwfData.Function.DelegateFunction(info, funcPrototype, this.qyl, 0), WebAlvetor.FlashEngine.SwfData.Object.PropertyAttributes.Fixed | WebAlvetor.FlashEngine.SwfData.Object.PropertyAttributes.DontEnum);
 					AddProperty(am.bkj(1512680487), new SwfData.Function.DelegateFunction(info, funcPrototype, qym, 0), WebAlvetor.FlashEngine.SwfData.Object.PropertyAttributes.Fixed | WebAlvetor.FlashEngine.SwfData.Object.PropertyAttributes.DontEnum);
@@ -758,7 +758,7 @@ namespace WebAlvetor.FlashEngine
 			}
 			
 			public static SwfData.NumberObject NewNumberPrototype(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype) {
-				return new SwfData.NumberObject.bai(info, funcPrototype, objectPrototype);
+				return new SwfData.NumberObject.NumberPrototype(info, funcPrototype, objectPrototype);
 			}
 			
 			public override string Class {
@@ -767,13 +767,13 @@ namespace WebAlvetor.FlashEngine
 				}
 			}
 			
-			internal sealed partial class bai : SwfData.NumberObject
+			internal sealed partial class NumberPrototype : SwfData.NumberObject
 			{
 				/// <summary>
 				/// Prototype methods here are DontEnum but not Fixed, unlike the movie-clip
 				/// methods.
 				/// </summary>
-				public bai(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype) : base(info, objectPrototype, null) {
+				public NumberPrototype(SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype) : base(info, objectPrototype, null) {
 					AddProperty(am.bkj(1512682469), new SwfData.Function.DelegateFunction(info, funcPrototype, rad, 0), WebAlvetor.FlashEngine.SwfData.Object.PropertyAttributes.DontEnum);
 					AddProperty(am.bkj(1512682427), new SwfData.Function.DelegateFunction(info, funcPrototype, rae, 0), WebAlvetor.FlashEngine.SwfData.Object.PropertyAttributes.DontEnum);
 				}
@@ -812,7 +812,7 @@ namespace WebAlvetor.FlashEngine
 			}
 			
 			public static SwfData.Object NewObjectPrototype(SwfData.ConstructInfoT info) {
-				return new SwfData.Object.bak(info);
+				return new SwfData.Object.ObjectPrototype(info);
 			}
 			
 			/// <summary>
@@ -820,7 +820,7 @@ namespace WebAlvetor.FlashEngine
 			/// cast throw InvalidCastException.
 			/// </summary>
 			public void InitializeObjectPrototype(SwfData.ConstructInfoT info, SwfData.Function funcPrototype) {
-				((SwfData.Object.bak)this).rao(info, funcPrototype);
+				((SwfData.Object.ObjectPrototype)this).AddMethods(info, funcPrototype);
 			}
 			
 			public static SwfData.Object NewObjectWithPrototype(SwfData.ConstructInfoT info, SwfData.Object prototype, SwfData.Function constructor) {

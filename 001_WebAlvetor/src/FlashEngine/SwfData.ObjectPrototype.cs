@@ -7,16 +7,16 @@ namespace WebAlvetor.FlashEngine
 		public partial class Object
 		{
 			/// <summary>
-			/// Object.prototype, the end of every prototype chain. Its methods are added by rao
+			/// Object.prototype, the end of every prototype chain. Its methods are added by AddMethods
 			/// once Function.prototype exists.
 			/// </summary>
-			internal sealed partial class bak : Object
+			internal sealed partial class ObjectPrototype : Object
 			{
-				public bak(ConstructInfoT info) : base(info, null, null)
+				public ObjectPrototype(ConstructInfoT info) : base(info, null, null)
 				{
 				}
 
-				public void rao(ConstructInfoT info, Function funcPrototype)
+				public void AddMethods(ConstructInfoT info, Function funcPrototype)
 				{
 					AddProperty("toString", new Function.DelegateFunction(info, funcPrototype, ToStringMethod, 0), PropertyAttributes.DontEnum);
 					AddProperty("valueOf", new Function.DelegateFunction(info, funcPrototype, ValueOf, 0), PropertyAttributes.DontEnum);

@@ -8,7 +8,7 @@ namespace WebAlvetor.FlashEngine
 	{
 		public abstract partial class BooleanObject
 		{
-			internal sealed partial class ayn
+			internal sealed partial class BooleanPrototype
 			{
 				static SwfData qle(SwfContext context, ref CallArgs args)
 				{

@@ -9,7 +9,7 @@ internal abstract partial class SwfData
 {
 	public partial class Date
 	{
-		internal sealed partial class ayr
+		internal sealed partial class DatePrototype
 		{
 			SwfData qli(SwfContext context, ref CallArgs args) { return context.PushUndefined(); }
 			SwfData qlj(SwfContext context, ref CallArgs args) { return context.PushUndefined(); }
@@ -54,7 +54,7 @@ internal abstract partial class SwfData
 
 	public partial class MovieClip
 	{
-		internal sealed partial class bae
+		internal sealed partial class MovieClipPrototype
 		{
 			SwfData qyl(SwfContext context, ref CallArgs args) { return context.PushUndefined(); }
 			SwfData qym(SwfContext context, ref CallArgs args) { return context.PushUndefined(); }
@@ -89,7 +89,7 @@ internal abstract partial class SwfData
 
 	public partial class NumberObject
 	{
-		internal sealed partial class bai
+		internal sealed partial class NumberPrototype
 		{
 			SwfData rad(SwfContext context, ref CallArgs args) { return context.PushUndefined(); }
 			SwfData rae(SwfContext context, ref CallArgs args) { return context.PushUndefined(); }
