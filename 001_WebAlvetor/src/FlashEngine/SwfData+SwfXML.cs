@@ -3,7 +3,7 @@ using WebAlvetor.FlashEngine.Execution;
 
 namespace WebAlvetor.FlashEngine;
 partial class SwfData {
-	public partial class SwfXML : Object, aye {
+	public partial class SwfXML : Object, IXmlNodeSource {
 		/// <summary>
 		/// Script XML document object that wraps a System.Xml document and tracks load status, byte
 		/// count and whitespace handling.
@@ -14,7 +14,7 @@ partial class SwfData {
 		bool __ignoreWhite = false;
 		bool __loaded = false;
 		int __bytesLoaded = 0;
-		bap __status = bap.Success;
+		XmlStatus __status = XmlStatus.Success;
 
 		protected SwfXML(ConstructInfoT info, Object prototype, Function constructor) : base(info, prototype, constructor) {
 		}
@@ -33,7 +33,7 @@ partial class SwfData {
 			return new SwfXMLPrototype(info, funcPrototype, xmlNodePrototype);
 		}
 
-		System.Xml.XmlNode aye.__nabe3f0eef90f5cc0e1ca6d93() {
+		System.Xml.XmlNode IXmlNodeSource.GetXmlNode() {
 			return __xmlDocument;
 		}
 
@@ -53,7 +53,7 @@ partial class SwfData {
 				if (ignoreUndefined)
 					return null;
 
-				__status = bap.ParseFailed;
+				__status = XmlStatus.ParseFailed;
 				__bytesLoaded = 0;
 
 			} else {
@@ -75,11 +75,11 @@ partial class SwfData {
 				try {
 					__xmlDocument.PreserveWhitespace = !__ignoreWhite;
 					__xmlDocument.LoadXml(text);
-					__status = bap.Success;
+					__status = XmlStatus.Success;
 				} catch (System.OutOfMemoryException) {
-					__status = bap.OutOfMemory;
+					__status = XmlStatus.OutOfMemory;
 				} catch {
-					__status = bap.ParseFailed;
+					__status = XmlStatus.ParseFailed;
 				} finally {
 					__xmlDocument.PreserveWhitespace = preserveWhitespace;
 				}
@@ -100,14 +100,14 @@ partial class SwfData {
 			if (onLoad == null)
 				return null; // no OnLoad handler
 
-			var onLoadArgs = new CallArgs(new Invocation(onLoadThis.Prototype, this), new InternalArguments(new SwfData[] { Boolean.From(__status == bap.Success) }, 0));
+			var onLoadArgs = new CallArgs(new Invocation(onLoadThis.Prototype, this), new InternalArguments(new SwfData[] { Boolean.From(__status == XmlStatus.Success) }, 0));
 			error = onLoad.Call(context, ref onLoadArgs);
 			// Non-silent errors from onLoad are passed to the caller, and silent ones are
 			// absorbed.
 			if (!context.ErrorIsNullOrSilent(error))
 				return error;
 
-			return context.PopDiscard() ?? error; // <- this.onLoad(Boolean.From(status == bap.Success))
+			return context.PopDiscard() ?? error; // <- this.onLoad(Boolean.From(status == XmlStatus.Success))
 		}
 
 		internal sealed partial class SwfXMLPrototype : SwfXML { // -> protype of swfxml instanced by swf actionscript

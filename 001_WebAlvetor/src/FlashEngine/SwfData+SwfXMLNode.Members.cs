@@ -14,7 +14,7 @@ partial class SwfData
 
 			static XmlNode NodeOf(Object obj)
 			{
-				return (obj as aye)?.__nabe3f0eef90f5cc0e1ca6d93();
+				return (obj as IXmlNodeSource)?.GetXmlNode();
 			}
 
 			static SwfData PushNode(SwfContext context, XmlNode node)

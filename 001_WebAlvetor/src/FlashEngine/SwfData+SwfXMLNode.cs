@@ -7,7 +7,7 @@ partial class SwfData {
 	/// <summary>
 	/// Script XML node object that wraps a System.Xml node.
 	/// </summary>
-	public partial class SwfXMLNode : Object, aye {
+	public partial class SwfXMLNode : Object, IXmlNodeSource {
 		System.Xml.XmlNode __xmlNode = null;
 
 		protected SwfXMLNode(ConstructInfoT info, Object prototype, Function constructor) : base(info, prototype, constructor) {
@@ -21,7 +21,7 @@ partial class SwfData {
 			return new SwfXMLNodePrototype(info, funcPrototype, objectPrototype);
 		}
 
-		System.Xml.XmlNode aye.__nabe3f0eef90f5cc0e1ca6d93() {
+		System.Xml.XmlNode IXmlNodeSource.GetXmlNode() {
 			return __xmlNode;
 		}
 

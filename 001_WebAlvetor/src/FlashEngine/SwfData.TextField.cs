@@ -623,6 +623,9 @@ internal abstract partial class SwfData : SwfFreeData
 
 #region XML Helpers
 
+	/// <summary>
+	/// A script object that wraps a System.Xml node (XML documents and XML nodes).
+	/// </summary>
 	private interface IXmlNodeSource
 	{ System.Xml.XmlNode GetXmlNode(); }
 

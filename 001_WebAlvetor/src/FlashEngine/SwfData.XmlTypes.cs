@@ -3,18 +3,10 @@ using WebAlvetor.FlashEngine.Execution;
 namespace WebAlvetor.FlashEngine
 {
 	/// <summary>
-	/// A script object that wraps a System.Xml node (XML documents and XML nodes).
-	/// </summary>
-	internal interface aye
-	{
-		System.Xml.XmlNode __nabe3f0eef90f5cc0e1ca6d93();
-	}
-
-	/// <summary>
 	/// The XML.status codes of the SWF player: 0 when the last parse succeeded, a negative code
 	/// when it failed.
 	/// </summary>
-	internal enum bap
+	internal enum XmlStatus
 	{
 		Success = 0,
 		ParseFailed = -6,
