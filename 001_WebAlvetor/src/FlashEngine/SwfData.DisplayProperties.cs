@@ -68,39 +68,39 @@ namespace WebAlvetor.FlashEngine {
         public static partial class DisplayProperties {
 
             // getProperty, setProperty
-            private static readonly ays[] commonProperties = new ays[] {
-                new ays(am.bkj(1512683148), GetX, SetX),
-                new ays(am.bkj(1512683141), GetY, SetY),
-                new ays(am.bkj(1512683154), GetXScale, SetXScale),
-                new ays(am.bkj(1512683116), GetYScale, SetYScale),
-                new ays(am.bkj(1512683134), GetAlpha, SetAlpha),
-                new ays(am.bkj(1512683083), GetVisible, SetVisible),
-                new ays(am.bkj(1512683098), GetWidth, SetWidth),
-                new ays(am.bkj(1512683095), GetHeight, SetHeight),
-                new ays(am.bkj(1512683041), GetRotation, SetRotation),
-                new ays(am.bkj(1512683057), GetTarget, SetTarget),
-                new ays(am.bkj(1512683011), GetName, SetName),
-                new ays(am.bkj(1512683039), GetUrl, SetUrl),
-                new ays(am.bkj(1512683498), GetHighQuality, SetHighQuality),
-                new ays(am.bkj(1512683513), GetFocusRect, SetFocusRect),
-                new ays(am.bkj(1512683464), GetSoundBufTime, SetSoundBufTime),
-                new ays(am.bkj(1512683482), GetQuality, SetQuality),
+            private static readonly PropertyEntry[] commonProperties = new PropertyEntry[] {
+                new PropertyEntry(am.bkj(1512683148), GetX, SetX),
+                new PropertyEntry(am.bkj(1512683141), GetY, SetY),
+                new PropertyEntry(am.bkj(1512683154), GetXScale, SetXScale),
+                new PropertyEntry(am.bkj(1512683116), GetYScale, SetYScale),
+                new PropertyEntry(am.bkj(1512683134), GetAlpha, SetAlpha),
+                new PropertyEntry(am.bkj(1512683083), GetVisible, SetVisible),
+                new PropertyEntry(am.bkj(1512683098), GetWidth, SetWidth),
+                new PropertyEntry(am.bkj(1512683095), GetHeight, SetHeight),
+                new PropertyEntry(am.bkj(1512683041), GetRotation, SetRotation),
+                new PropertyEntry(am.bkj(1512683057), GetTarget, SetTarget),
+                new PropertyEntry(am.bkj(1512683011), GetName, SetName),
+                new PropertyEntry(am.bkj(1512683039), GetUrl, SetUrl),
+                new PropertyEntry(am.bkj(1512683498), GetHighQuality, SetHighQuality),
+                new PropertyEntry(am.bkj(1512683513), GetFocusRect, SetFocusRect),
+                new PropertyEntry(am.bkj(1512683464), GetSoundBufTime, SetSoundBufTime),
+                new PropertyEntry(am.bkj(1512683482), GetQuality, SetQuality),
             };
 
             // getProperty, setProperty
-            private static readonly ays[] containerProperties = new ays[] {
-                new ays(am.bkj(1512683476), GetXMouse, SetXMouse),
-                new ays(am.bkj(1512683429), GetYMouse, SetYMouse),
-                new ays(am.bkj(1512683401), GetBlendMode, SetBlendMode),
-                new ays(am.bkj(1512683417), GetFilters, SetFilters),
+            private static readonly PropertyEntry[] containerProperties = new PropertyEntry[] {
+                new PropertyEntry(am.bkj(1512683476), GetXMouse, SetXMouse),
+                new PropertyEntry(am.bkj(1512683429), GetYMouse, SetYMouse),
+                new PropertyEntry(am.bkj(1512683401), GetBlendMode, SetBlendMode),
+                new PropertyEntry(am.bkj(1512683417), GetFilters, SetFilters),
             };
 
             // getProperty, setProperty
-            private static readonly ays[] movieClipProperties = new ays[] {
-                new ays(am.bkj(1512683371), GetCurrentFrame, SetCurrentFrame),
-                new ays(am.bkj(1512683391), GetTotalFrames, SetTotalFrames),
-                new ays(am.bkj(1512683330), GetFramesLoaded, SetFramesLoaded),
-                new ays(am.bkj(1512683350), GetDropTarget, SetDropTarget),
+            private static readonly PropertyEntry[] movieClipProperties = new PropertyEntry[] {
+                new PropertyEntry(am.bkj(1512683371), GetCurrentFrame, SetCurrentFrame),
+                new PropertyEntry(am.bkj(1512683391), GetTotalFrames, SetTotalFrames),
+                new PropertyEntry(am.bkj(1512683330), GetFramesLoaded, SetFramesLoaded),
+                new PropertyEntry(am.bkj(1512683350), GetDropTarget, SetDropTarget),
             };
 
             /// <summary>
@@ -148,8 +148,8 @@ namespace WebAlvetor.FlashEngine {
             /// scripts cannot remove it or see it when enumerating, but it is not ReadOnly and
             /// assignment reaches the setter.
             /// </summary>
-            private static void _AddProperties(ConstructInfoT info, Function funcPrototype, Object obj, ays[] properties) {
-                for (int i = 0; i < properties.Length; ++i) obj.AddProperty(properties[i].qot, new SwfMemberData.Property(info, funcPrototype, properties[i].qou, properties[i].qov), Object.PropertyAttributes.DontDelete | Object.PropertyAttributes.DontEnum);
+            private static void _AddProperties(ConstructInfoT info, Function funcPrototype, Object obj, PropertyEntry[] properties) {
+                for (int i = 0; i < properties.Length; ++i) obj.AddProperty(properties[i].Name, new SwfMemberData.Property(info, funcPrototype, properties[i].Getter, properties[i].Setter), Object.PropertyAttributes.DontDelete | Object.PropertyAttributes.DontEnum);
             }
 
             /// <summary>

@@ -203,6 +203,8 @@ namespace WebAlvetor.FlashEngine
             }
 
             /// <summary>
+            /// One display property of the getProperty/setProperty tables: its name, getter and
+            /// setter.
             /// Auto layout lets the runtime order the fields. The struct is not meant for interop
             /// or a fixed memory layout.
             /// </summary>

@@ -74,24 +74,6 @@ namespace WebAlvetor.FlashEngine
 				}
 				return value.ToDouble(context, out doubleV);
 			}
-
-			/// <summary>
-			/// One display property of the getProperty/setProperty tables: its name, getter and
-			/// setter.
-			/// </summary>
-			private readonly struct ays
-			{
-				public readonly string qot;
-				public readonly Function.CallMethod qou;
-				public readonly Function.CallMethod qov;
-
-				public ays(string name, Function.CallMethod getter, Function.CallMethod setter)
-				{
-					qot = name;
-					qou = getter;
-					qov = setter;
-				}
-			}
 		}
 	}
 }
