@@ -8,39 +8,39 @@ namespace WebAlvetor.FlashEngine {
 		/// The definitions read so far, by character id; a later definition of an id replaces the
 		/// earlier one.
 		/// </summary>
-		private partial struct bda {
-			public void rtc() {
-				this.rtb = new SortedDictionary<UInt16, SwfDefinitionTag>();
+		private partial struct DefinitionMap {
+			public void Initialize() {
+				this.tags = new SortedDictionary<UInt16, SwfDefinitionTag>();
 			}
 
-			public void rtc(SwfDefinitionTag tag) {
-				this.rtb[tag.CharacterId] = tag;
+			public void Add(SwfDefinitionTag tag) {
+				this.tags[tag.CharacterId] = tag;
 			}
 
-			public SwfDefinitionTag rtc(UInt16 characterId) {
-				return this.rtb.TryGetValue(characterId, out SwfDefinitionTag tag) ? tag : null;
+			public SwfDefinitionTag Find(UInt16 characterId) {
+				return this.tags.TryGetValue(characterId, out SwfDefinitionTag tag) ? tag : null;
 			}
 
-			public void rtd() {
-				this.rtb.Clear();
+			public void Clear() {
+				this.tags.Clear();
 			}
 		}
 
 		/// <summary>
 		/// The export names read so far, by character id; the first name given to an id stays.
 		/// </summary>
-		private partial struct bdb {
-			public void rtg() {
-				this.rte = new SortedDictionary<UInt16, String>();
+		private partial struct ExportMap {
+			public void Initialize() {
+				this.names = new SortedDictionary<UInt16, String>();
 			}
 
-			public void rtg(SwfAsset[] assets) {
+			public void Add(SwfAsset[] assets) {
 				if (assets == null) {
 					return;
 				}
 				for (Int32 i = 0; i < assets.Length; i++) {
-					if (!this.rte.ContainsKey(assets[i].CharacterId)) {
-						this.rte.Add(assets[i].CharacterId, assets[i].Name);
+					if (!this.names.ContainsKey(assets[i].CharacterId)) {
+						this.names.Add(assets[i].CharacterId, assets[i].Name);
 					}
 				}
 			}
@@ -49,17 +49,17 @@ namespace WebAlvetor.FlashEngine {
 			/// Adds each exported definition under its export name; names of ids that were never
 			/// defined are left out.
 			/// </summary>
-			public void rtg(bda definitions, Dictionary<String, SwfDefinitionTag> outAssetDict) {
-				foreach (KeyValuePair<UInt16, String> export in this.rte) {
-					SwfDefinitionTag tag = definitions.rtc(export.Key);
+			public void AddDefinitionsTo(DefinitionMap definitions, Dictionary<String, SwfDefinitionTag> outAssetDict) {
+				foreach (KeyValuePair<UInt16, String> export in this.names) {
+					SwfDefinitionTag tag = definitions.Find(export.Key);
 					if (tag != null) {
 						outAssetDict[export.Value] = tag;
 					}
 				}
 			}
 
-			public void rth() {
-				this.rte.Clear();
+			public void Clear() {
+				this.names.Clear();
 			}
 		}
 	}

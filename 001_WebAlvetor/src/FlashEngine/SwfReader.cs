@@ -16,11 +16,11 @@ namespace WebAlvetor.FlashEngine {
 		SwfReader([NotNullAttribute] Stream stream, bool leaveOpen) {
 
 			this.stream = stream;
-			this.definitions.rtc();
-			this.exports.rtg();
+			this.definitions.Initialize();
+			this.exports.Initialize();
 
 			this.tagReader = new SwfTagReader(new BitStream(stream));
-			this.tagReader.MapDefinition = new SwfTagReader.MapDefinitionMethod(this.definitions.rtc);
+			this.tagReader.MapDefinition = new SwfTagReader.MapDefinitionMethod(this.definitions.Find);
 			this.tagReader.ReadControlTagList = new SwfTagReader.ReadControlTagListMethod(this.ReadControlTagList);
 			this.tagReader.RequestResolveFrameLabel = new SwfTagReader.RequestResolveFrameLabelMethod(this.ResolveFrameLabel);
 
@@ -121,7 +121,7 @@ namespace WebAlvetor.FlashEngine {
 
 
 			if (error == null) {
-				this.exports.rtg(this.definitions, outAssetDict);
+				this.exports.AddDefinitionsTo(this.definitions, outAssetDict);
 			}
 
 
@@ -129,8 +129,8 @@ namespace WebAlvetor.FlashEngine {
 
 			// The per-read state is reset whether or not the read failed, so the reader leaves no
 			// entries from this movie behind.
-			this.definitions.rtd();
-			this.exports.rth();
+			this.definitions.Clear();
+			this.exports.Clear();
 
 			return error;
 		}
@@ -201,7 +201,7 @@ namespace WebAlvetor.FlashEngine {
 				else if (tag != null) {
 					SwfDefinitionTag assetTag = tag as SwfDefinitionTag;
 					if (assetTag != null) {
-						this.definitions.rtc(assetTag);
+						this.definitions.Add(assetTag);
 					}
 					else if (Object.ReferenceEquals(tag, SwfShowFrameTag.Instance)) {
 
@@ -259,7 +259,7 @@ namespace WebAlvetor.FlashEngine {
 
 							case SwfTagType.ExportAssets:
 								SwfExportAssetsTag exportTag = (SwfExportAssetsTag)tag;
-								this.exports.rtg(exportTag.Assets);
+								this.exports.Add(exportTag.Assets);
 								break;
 						}
 					}
@@ -377,20 +377,20 @@ namespace WebAlvetor.FlashEngine {
 
 		[SuppressMessage("Performance", "CA1815:Override equals and operator equals on value types", Justification = "")]
 		private partial struct
-		bda {
-			[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]	private	SortedDictionary<UInt16,SwfDefinitionTag>	rtb;
+		DefinitionMap {
+			[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]	private	SortedDictionary<UInt16,SwfDefinitionTag>	tags;
 		}
 		[SuppressMessage("Performance", "CA1815:Override equals and operator equals on value types", Justification = "")]
 		private partial struct
-		bdb {
-			[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]	private	SortedDictionary<UInt16,String>	rte;
+		ExportMap {
+			[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]	private	SortedDictionary<UInt16,String>	names;
 		}
 
 
 		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] private		Stream						stream;
 		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] private		Boolean						leaveOpen;
-		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] private		bda							definitions;
-		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] private		bdb							exports;
+		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] private		DefinitionMap							definitions;
+		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] private		ExportMap							exports;
 		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] private		Dictionary<String,Int32>						frameLabelIndex;
 		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] private		Dictionary<String,List<SwfGoToLabelAction>>	pendingLabelActions;
 		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] private		SwfTagReader				tagReader;
