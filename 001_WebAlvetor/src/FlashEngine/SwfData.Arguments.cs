@@ -13,24 +13,24 @@ namespace WebAlvetor.FlashEngine
 			/// Enumerates the arguments object's own members: the slots shared with the activation,
 			/// then the remaining slots, then the ordinary properties.
 			/// </summary>
-			internal sealed partial class ayg
+			internal sealed partial class OwnMembersEnumerator
 			{
 				/// <summary>The state: 0 before the first move, 1 to 3 after a yield, -1 or -3 while moving, -2 at the end.</summary>
-				int qju;
-				KeyValuePair<string, SwfMemberSource> qjv;
-				readonly SwfData.Arguments qjx;
-				NumberFormatInfo qjy;
-				uint qjz;
-				IEnumerator<KeyValuePair<string, SwfMemberSource>> qka;
+				int _state;
+				KeyValuePair<string, SwfMemberSource> _current;
+				readonly SwfData.Arguments _arguments;
+				NumberFormatInfo _numberFormat;
+				uint _index;
+				IEnumerator<KeyValuePair<string, SwfMemberSource>> _propertiesEnumerator;
 
-				public ayg(SwfData.Arguments arguments)
+				public OwnMembersEnumerator(SwfData.Arguments arguments)
 				{
-					qjx = arguments;
+					_arguments = arguments;
 				}
 
-				KeyValuePair<string, SwfMemberSource> IEnumerator<KeyValuePair<string, SwfMemberSource>>.Current => qjv;
+				KeyValuePair<string, SwfMemberSource> IEnumerator<KeyValuePair<string, SwfMemberSource>>.Current => _current;
 
-				object IEnumerator.Current => qjv;
+				object IEnumerator.Current => _current;
 
 				void IEnumerator.Reset()
 				{
@@ -39,25 +39,25 @@ namespace WebAlvetor.FlashEngine
 
 				void IDisposable.Dispose()
 				{
-					qkb();
+					End();
 				}
 
 				/// <summary>
 				/// Ends the enumeration, releasing the properties' enumerator when it is open.
 				/// </summary>
-				void qkb()
+				void End()
 				{
-					qju = -2;
-					if (qka != null)
+					_state = -2;
+					if (_propertiesEnumerator != null)
 					{
-						qka.Dispose();
-						qka = null;
+						_propertiesEnumerator.Dispose();
+						_propertiesEnumerator = null;
 					}
 				}
 
 				IEnumerator<KeyValuePair<string, SwfMemberSource>> IEnumerable<KeyValuePair<string, SwfMemberSource>>.GetEnumerator()
 				{
-					return qju == 0 ? this : new ayg(qjx);
+					return _state == 0 ? this : new OwnMembersEnumerator(_arguments);
 				}
 
 				IEnumerator IEnumerable.GetEnumerator()

@@ -14,28 +14,28 @@ namespace WebAlvetor.FlashEngine
 	{
 		public sealed partial class Arguments : SwfData.Object
 		{
-			internal sealed partial class ayg : IEnumerable<KeyValuePair<string,SwfMemberSource>>, System.Collections.IEnumerable, IEnumerator<KeyValuePair<string,SwfMemberSource>>, System.Collections.IEnumerator, IDisposable
+			internal sealed partial class OwnMembersEnumerator : IEnumerable<KeyValuePair<string,SwfMemberSource>>, System.Collections.IEnumerable, IEnumerator<KeyValuePair<string,SwfMemberSource>>, System.Collections.IEnumerator, IDisposable
 			{
 				bool System.Collections.IEnumerator.MoveNext()
 				{
 					bool finished = false;
 					try
 					{
-						int state = qju;
-						SwfData.Arguments args = qjx;
+						int state = _state;
+						SwfData.Arguments args = _arguments;
 						// State 0 is the first call. States 1 and 2 resume after a yielded slot,
 						// so the index is advanced past it. State 3 resumes in the trailing
 						// enumerator, and any other state means the enumeration has already ended.
 						if ( state == 0 )
 						{
-							qju = -1;
-							qjy = NumberFormatInfo.InvariantInfo;
-							qjz = 0;
+							_state = -1;
+							_numberFormat = NumberFormatInfo.InvariantInfo;
+							_index = 0;
 						}
 						else if ( state == 1 || state == 2 )
 						{
-							qju = -1;
-							qjz++;
+							_state = -1;
+							_index++;
 						}
 						else if ( state != 3 )
 						{
@@ -45,57 +45,57 @@ namespace WebAlvetor.FlashEngine
 
 						if ( state == 0 || state == 1 )
 						{
-							// Stage one walks the shared slots below qjr. Each value comes through
+							// Stage one walks the shared slots below sharedLength. Each value comes through
 							// GetSharedMember, and a null result is reported as Undefined so that
 							// every yielded entry carries a value.
-							for ( ; qjz < args.sharedLength; qjz++ )
+							for ( ; _index < args.sharedLength; _index++ )
 							{
-								if ( args.args[ qjz ] != null )
+								if ( args.args[ _index ] != null )
 								{
-									SwfData member = args.activation.GetSharedMember( qjz, out SwfData.Object owner, out SwfData.Object source ) as SwfData;
-									qjv = new KeyValuePair<string,SwfMemberSource>( qjz.ToString( qjy ), new SwfMemberSource( source, member ?? SwfData.Undefined.Instance ) );
-									qju = 1;
+									SwfData member = args.activation.GetSharedMember( _index, out SwfData.Object owner, out SwfData.Object source ) as SwfData;
+									_current = new KeyValuePair<string,SwfMemberSource>( _index.ToString( _numberFormat ), new SwfMemberSource( source, member ?? SwfData.Undefined.Instance ) );
+									_state = 1;
 									finished = true;
 									return true;
 								}
 							}
-							// Moves the index to qjr so that stage two starts at the first slot
+							// Moves the index to sharedLength so that stage two starts at the first slot
 							// past the shared range, even when stage one ended early.
-							qjz = args.sharedLength;
+							_index = args.sharedLength;
 						}
 
 						if ( state != 3 )
 						{
-							// Stage two yields the remaining non-null slots directly from qjs,
+							// Stage two yields the remaining non-null slots directly from args,
 							// with the arguments object itself as the owner.
-							for ( ; qjz < args.args.Length; qjz++ )
+							for ( ; _index < args.args.Length; _index++ )
 							{
-								if ( args.args[ qjz ] != null )
+								if ( args.args[ _index ] != null )
 								{
-									qjv = new KeyValuePair<string,SwfMemberSource>( qjz.ToString( qjy ), new SwfMemberSource( args, args.args[ qjz ] ) );
-									qju = 2;
+									_current = new KeyValuePair<string,SwfMemberSource>( _index.ToString( _numberFormat ), new SwfMemberSource( args, args.args[ _index ] ) );
+									_state = 2;
 									finished = true;
 									return true;
 								}
 							}
 							// Once both slot stages are exhausted, the enumeration goes on to the
-							// entries of qjt(). State 3 re-enters straight here on the next call.
-							qka = args.BaseAllOwnProperties().GetEnumerator();
+							// entries of BaseAllOwnProperties(). State 3 re-enters straight here on the next call.
+							_propertiesEnumerator = args.BaseAllOwnProperties().GetEnumerator();
 						}
 
-						// State -3 marks that qka is in use while MoveNext runs on it. If the call
+						// State -3 marks that _propertiesEnumerator is in use while MoveNext runs on it. If the call
 						// throws, finished stays false and the finally block disposes this
 						// enumerator.
-						qju = -3;
-						if ( qka.MoveNext() )
+						_state = -3;
+						if ( _propertiesEnumerator.MoveNext() )
 						{
-							qjv = qka.Current;
-							qju = 3;
+							_current = _propertiesEnumerator.Current;
+							_state = 3;
 							finished = true;
 							return true;
 						}
-						qkb();
-						qka = null;
+						End();
+						_propertiesEnumerator = null;
 						finished = true;
 						return false;
 					}
