@@ -281,23 +281,23 @@ namespace WebAlvetor.FlashEngine
 					: base( info, objectPrototype, null )
 				{
 					// The length accessor is installed as a non-enumerable, non-deletable property
-					// on the prototype, with qkd and qke as its two call methods.
+					// on the prototype, with LengthGetMethod and LengthSetMethod as its two call methods.
 					this.AddProperty( "length", new SwfMemberData.Property( info, funcPrototype,
-						new SwfData.Function.CallMethod( this.qkd ),
-						new SwfData.Function.CallMethod( this.qke ) ),
+						new SwfData.Function.CallMethod( this.LengthGetMethod ),
+						new SwfData.Function.CallMethod( this.LengthSetMethod ) ),
 						PropertyAttributes.DontEnum | PropertyAttributes.DontDelete );
-					this.AddProperty( "toString", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkf ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "join", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkg ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "lastIndexOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkh ), 1 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "pop", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qki ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "push", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkj ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "reverse", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkk ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "shift", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkl ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "slice", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkm ), 2 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "sort", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkn ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "splice", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qko ), 1 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "unshift", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkp ), 2 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "indexOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkq ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "toString", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( ToStringMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "join", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( JoinMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "lastIndexOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( LastIndexOfMethod ), 1 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "pop", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( PopMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "push", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( PushMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "reverse", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( ReverseMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "shift", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( ShiftMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "slice", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( SliceMethod ), 2 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "sort", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( SortMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "splice", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( SpliceMethod ), 1 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "unshift", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( UnshiftMethod ), 2 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "indexOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( IndexOfMethod ), 0 ), PropertyAttributes.DontEnum );
 				}
 
 				internal sealed class ValueComparer : IComparer<SwfData>
@@ -713,8 +713,8 @@ namespace WebAlvetor.FlashEngine
 				public BooleanPrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 					: base( info, objectPrototype, null )
 				{
-					this.AddProperty( "toString", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qle ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "valueOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qlf ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "toString", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( ToStringMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "valueOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( ValueOfMethod ), 0 ), PropertyAttributes.DontEnum );
 				}
 				/// <summary>
 				/// The prototype object itself wraps the value false.

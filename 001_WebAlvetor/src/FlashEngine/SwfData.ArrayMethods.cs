@@ -93,7 +93,7 @@ namespace WebAlvetor.FlashEngine
 					return false;
 				}
 
-				SwfData qkd(SwfContext context, ref CallArgs args)
+				SwfData LengthGetMethod(SwfContext context, ref CallArgs args)
 				{
 					return args.Object is Array array ? context.Push(array.Length) : context.PushUndefined();
 				}
@@ -101,7 +101,7 @@ namespace WebAlvetor.FlashEngine
 				/// <summary>
 				/// Setting the length drops the elements at and past it.
 				/// </summary>
-				SwfData qke(SwfContext context, ref CallArgs args)
+				SwfData LengthSetMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array) || args.Length <= 0)
 						return context.PushUndefined();
@@ -135,12 +135,12 @@ namespace WebAlvetor.FlashEngine
 					return context.Push(text.ToString());
 				}
 
-				SwfData qkf(SwfContext context, ref CallArgs args)
+				SwfData ToStringMethod(SwfContext context, ref CallArgs args)
 				{
 					return args.Object is Array array ? Join(context, array, ",") : context.PushUndefined();
 				}
 
-				SwfData qkg(SwfContext context, ref CallArgs args)
+				SwfData JoinMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();
@@ -156,7 +156,7 @@ namespace WebAlvetor.FlashEngine
 					return Join(context, array, separator);
 				}
 
-				SwfData qkh(SwfContext context, ref CallArgs args)
+				SwfData LastIndexOfMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();
@@ -175,7 +175,7 @@ namespace WebAlvetor.FlashEngine
 					return context.Push(-1);
 				}
 
-				SwfData qkq(SwfContext context, ref CallArgs args)
+				SwfData IndexOfMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();
@@ -194,7 +194,7 @@ namespace WebAlvetor.FlashEngine
 					return context.Push(-1);
 				}
 
-				SwfData qki(SwfContext context, ref CallArgs args)
+				SwfData PopMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();
@@ -206,7 +206,7 @@ namespace WebAlvetor.FlashEngine
 					return context.Push(last);
 				}
 
-				SwfData qkj(SwfContext context, ref CallArgs args)
+				SwfData PushMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();
@@ -218,7 +218,7 @@ namespace WebAlvetor.FlashEngine
 					return context.Push(array.Length);
 				}
 
-				SwfData qkk(SwfContext context, ref CallArgs args)
+				SwfData ReverseMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();
@@ -228,7 +228,7 @@ namespace WebAlvetor.FlashEngine
 					return context.Push(array);
 				}
 
-				SwfData qkl(SwfContext context, ref CallArgs args)
+				SwfData ShiftMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();
@@ -241,7 +241,7 @@ namespace WebAlvetor.FlashEngine
 					return context.Push(first);
 				}
 
-				SwfData qkp(SwfContext context, ref CallArgs args)
+				SwfData UnshiftMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();
@@ -254,7 +254,7 @@ namespace WebAlvetor.FlashEngine
 					return context.Push(array.Length);
 				}
 
-				SwfData qkm(SwfContext context, ref CallArgs args)
+				SwfData SliceMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();
@@ -268,7 +268,7 @@ namespace WebAlvetor.FlashEngine
 					return context.Push(result);
 				}
 
-				SwfData qko(SwfContext context, ref CallArgs args)
+				SwfData SpliceMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();
@@ -292,7 +292,7 @@ namespace WebAlvetor.FlashEngine
 				/// sort([compare]) and sort(options): by a compare function, or by text, with the
 				/// option bits 1 (ignore case), 2 (descending) and 16 (numeric).
 				/// </summary>
-				SwfData qkn(SwfContext context, ref CallArgs args)
+				SwfData SortMethod(SwfContext context, ref CallArgs args)
 				{
 					if (!(args.Object is Array array))
 						return context.PushUndefined();

@@ -10,12 +10,12 @@ namespace WebAlvetor.FlashEngine
 		{
 			internal sealed partial class BooleanPrototype
 			{
-				static SwfData qle(SwfContext context, ref CallArgs args)
+				static SwfData ToStringMethod(SwfContext context, ref CallArgs args)
 				{
 					return args.Object is BooleanObject b ? context.Push(b.Value ? "true" : "false") : context.PushUndefined();
 				}
 
-				static SwfData qlf(SwfContext context, ref CallArgs args)
+				static SwfData ValueOfMethod(SwfContext context, ref CallArgs args)
 				{
 					return args.Object is BooleanObject b ? context.Push(b.Value) : context.PushUndefined();
 				}
@@ -72,7 +72,7 @@ namespace WebAlvetor.FlashEngine
 				return (int)(d < 0 ? Math.Max(0, length + d) : Math.Min(d, length));
 			}
 
-			static SwfData rbp(SwfContext context, ref CallArgs args)
+			static SwfData CharAtMethod(SwfContext context, ref CallArgs args)
 			{
 				double index = 0;
 				SwfData error = ThisString(context, ref args, out string s) ?? Number(context, ref args, 0, 0, out index);
@@ -81,7 +81,7 @@ namespace WebAlvetor.FlashEngine
 				return index >= 0 && index < s.Length ? context.Push(s[(int)index].ToString()) : context.PushEmptyString();
 			}
 
-			static SwfData rbq(SwfContext context, ref CallArgs args)
+			static SwfData CharCodeAtMethod(SwfContext context, ref CallArgs args)
 			{
 				double index = 0;
 				SwfData error = ThisString(context, ref args, out string s) ?? Number(context, ref args, 0, 0, out index);
@@ -90,7 +90,7 @@ namespace WebAlvetor.FlashEngine
 				return index >= 0 && index < s.Length ? context.Push((int)s[(int)index]) : context.PushNaN();
 			}
 
-			static SwfData rbx(SwfContext context, ref CallArgs args)
+			static SwfData IndexOfMethod(SwfContext context, ref CallArgs args)
 			{
 				string sub = null;
 				double from = 0;
@@ -102,7 +102,7 @@ namespace WebAlvetor.FlashEngine
 				return context.Push(s.IndexOf(sub, Clamp(from, s.Length), StringComparison.Ordinal));
 			}
 
-			static SwfData rbr(SwfContext context, ref CallArgs args)
+			static SwfData LastIndexOfMethod(SwfContext context, ref CallArgs args)
 			{
 				string sub = null;
 				double from = double.MaxValue;
@@ -120,33 +120,33 @@ namespace WebAlvetor.FlashEngine
 				return context.Push(-1);
 			}
 
-			static SwfData rbs(SwfContext context, ref CallArgs args)
+			static SwfData ToLowerCaseMethod(SwfContext context, ref CallArgs args)
 			{
 				SwfData error = ThisString(context, ref args, out string s);
 				return error != null ? context.PushEmptyStringIfSilent(error) : context.Push(s.ToLowerInvariant());
 			}
 
-			static SwfData rbz(SwfContext context, ref CallArgs args)
+			static SwfData ToUpperCaseMethod(SwfContext context, ref CallArgs args)
 			{
 				SwfData error = ThisString(context, ref args, out string s);
 				return error != null ? context.PushEmptyStringIfSilent(error) : context.Push(s.ToUpperInvariant());
 			}
 
-			static SwfData rbt(SwfContext context, ref CallArgs args)
+			static SwfData ToStringMethod(SwfContext context, ref CallArgs args)
 			{
 				SwfData error = ThisString(context, ref args, out string s);
 				return error != null ? context.PushEmptyStringIfSilent(error) : context.Push(s);
 			}
 
-			static SwfData rcb(SwfContext context, ref CallArgs args)
+			static SwfData ValueOfMethod(SwfContext context, ref CallArgs args)
 			{
-				return rbt(context, ref args);
+				return ToStringMethod(context, ref args);
 			}
 
 			/// <summary>
 			/// substring(a, b): the text between the two positions, in either order.
 			/// </summary>
-			static SwfData rbu(SwfContext context, ref CallArgs args)
+			static SwfData SubstringMethod(SwfContext context, ref CallArgs args)
 			{
 				double a = 0, b = double.MaxValue;
 				SwfData error = ThisString(context, ref args, out string s) ?? Number(context, ref args, 0, 0, out a) ?? Number(context, ref args, 1, double.MaxValue, out b);
@@ -165,7 +165,7 @@ namespace WebAlvetor.FlashEngine
 			/// <summary>
 			/// substr(start, length): a negative start counts from the end.
 			/// </summary>
-			static SwfData rbv(SwfContext context, ref CallArgs args)
+			static SwfData SubstrMethod(SwfContext context, ref CallArgs args)
 			{
 				double a = 0, n = double.MaxValue;
 				SwfData error = ThisString(context, ref args, out string s) ?? Number(context, ref args, 0, 0, out a) ?? Number(context, ref args, 1, double.MaxValue, out n);
@@ -179,7 +179,7 @@ namespace WebAlvetor.FlashEngine
 			/// <summary>
 			/// slice(a, b): negative positions count from the end.
 			/// </summary>
-			static SwfData rbw(SwfContext context, ref CallArgs args)
+			static SwfData SliceMethod(SwfContext context, ref CallArgs args)
 			{
 				double a = 0, b = double.MaxValue;
 				SwfData error = ThisString(context, ref args, out string s) ?? Number(context, ref args, 0, 0, out a) ?? Number(context, ref args, 1, double.MaxValue, out b);
@@ -193,7 +193,7 @@ namespace WebAlvetor.FlashEngine
 			/// split(separator, limit): the pieces of the text as an array; no separator gives the
 			/// whole text, an empty one each character.
 			/// </summary>
-			static SwfData rby(SwfContext context, ref CallArgs args)
+			static SwfData SplitMethod(SwfContext context, ref CallArgs args)
 			{
 				string separator = null;
 				double limit = double.MaxValue;
@@ -209,7 +209,7 @@ namespace WebAlvetor.FlashEngine
 				return context.Push(array);
 			}
 
-			static SwfData rca(SwfContext context, ref CallArgs args)
+			static SwfData ConcatMethod(SwfContext context, ref CallArgs args)
 			{
 				SwfData error = ThisString(context, ref args, out string s);
 				var text = new System.Text.StringBuilder(s);
@@ -228,7 +228,7 @@ namespace WebAlvetor.FlashEngine
 			/// <summary>
 			/// An error's text is its message property, or "Error" without one.
 			/// </summary>
-			static SwfData rch(SwfContext context, ref CallArgs args)
+			static SwfData ToStringMethod(SwfContext context, ref CallArgs args)
 			{
 				if (args.Object == null)
 					return context.PushUndefined();
@@ -254,7 +254,7 @@ namespace WebAlvetor.FlashEngine
 			/// <summary>
 			/// setRGB(0xRRGGBB): the placement shows that colour, keeping its alpha.
 			/// </summary>
-			static SwfData rcd(SwfContext context, ref CallArgs args)
+			static SwfData SetRGBMethod(SwfContext context, ref CallArgs args)
 			{
 				if (!(args.Object is SwfColor color) || color._placeTag == null || args.Length <= 0)
 					return context.PushUndefined();
@@ -274,7 +274,7 @@ namespace WebAlvetor.FlashEngine
 			/// <summary>
 			/// getRGB(): the colour offsets of the placement's transform as 0xRRGGBB.
 			/// </summary>
-			static SwfData rce(SwfContext context, ref CallArgs args)
+			static SwfData GetRGBMethod(SwfContext context, ref CallArgs args)
 			{
 				if (!(args.Object is SwfColor color) || color._placeTag == null)
 					return context.PushUndefined();
@@ -291,7 +291,7 @@ namespace WebAlvetor.FlashEngine
 			/// getTransform(): the multipliers (ra, ga, ba, aa, in percent) and offsets (rb, gb,
 			/// bb, ab, from -255 to 255) of the placement's transform.
 			/// </summary>
-			static SwfData rcf(SwfContext context, ref CallArgs args)
+			static SwfData GetTransformMethod(SwfContext context, ref CallArgs args)
 			{
 				if (!(args.Object is SwfColor color) || color._placeTag == null)
 					return context.PushUndefined();
@@ -309,7 +309,7 @@ namespace WebAlvetor.FlashEngine
 			/// setTransform(object): sets the multipliers and offsets that the object has; the
 			/// others keep their values.
 			/// </summary>
-			static SwfData rcg(SwfContext context, ref CallArgs args)
+			static SwfData SetTransformMethod(SwfContext context, ref CallArgs args)
 			{
 				if (!(args.Object is SwfColor color) || color._placeTag == null || args.Length <= 0)
 					return context.PushUndefined();

@@ -322,26 +322,26 @@ namespace WebAlvetor.FlashEngine
                 {
                     // The last argument of each DelegateFunction is the length the function
                     // reports to scripts, not a limit on how many arguments it takes.
-                    AddProperty("charAt", new Function.DelegateFunction(info, funcPrototype, rbp, 0), PropertyAttributes.DontEnum);
-                    AddProperty("charCodeAt", new Function.DelegateFunction(info, funcPrototype, rbq, 0), PropertyAttributes.DontEnum);
-                    AddProperty("lastIndexOf", new Function.DelegateFunction(info, funcPrototype, rbr, 0), PropertyAttributes.DontEnum);
-                    AddProperty("toLowerCase", new Function.DelegateFunction(info, funcPrototype, rbs, 0), PropertyAttributes.DontEnum);
-                    AddProperty("toString", new Function.DelegateFunction(info, funcPrototype, rbt, 0), PropertyAttributes.DontEnum);
-                    AddProperty("substring", new Function.DelegateFunction(info, funcPrototype, rbu, 2), PropertyAttributes.DontEnum);
-                    AddProperty("substr", new Function.DelegateFunction(info, funcPrototype, rbv, 2), PropertyAttributes.DontEnum);
-                    AddProperty("slice", new Function.DelegateFunction(info, funcPrototype, rbw, 2), PropertyAttributes.DontEnum);
-                    AddProperty("indexOf", new Function.DelegateFunction(info, funcPrototype, rbx, 2), PropertyAttributes.DontEnum);
-                    AddProperty("split", new Function.DelegateFunction(info, funcPrototype, rby, 2), PropertyAttributes.DontEnum);
+                    AddProperty("charAt", new Function.DelegateFunction(info, funcPrototype, CharAtMethod, 0), PropertyAttributes.DontEnum);
+                    AddProperty("charCodeAt", new Function.DelegateFunction(info, funcPrototype, CharCodeAtMethod, 0), PropertyAttributes.DontEnum);
+                    AddProperty("lastIndexOf", new Function.DelegateFunction(info, funcPrototype, LastIndexOfMethod, 0), PropertyAttributes.DontEnum);
+                    AddProperty("toLowerCase", new Function.DelegateFunction(info, funcPrototype, ToLowerCaseMethod, 0), PropertyAttributes.DontEnum);
+                    AddProperty("toString", new Function.DelegateFunction(info, funcPrototype, ToStringMethod, 0), PropertyAttributes.DontEnum);
+                    AddProperty("substring", new Function.DelegateFunction(info, funcPrototype, SubstringMethod, 2), PropertyAttributes.DontEnum);
+                    AddProperty("substr", new Function.DelegateFunction(info, funcPrototype, SubstrMethod, 2), PropertyAttributes.DontEnum);
+                    AddProperty("slice", new Function.DelegateFunction(info, funcPrototype, SliceMethod, 2), PropertyAttributes.DontEnum);
+                    AddProperty("indexOf", new Function.DelegateFunction(info, funcPrototype, IndexOfMethod, 2), PropertyAttributes.DontEnum);
+                    AddProperty("split", new Function.DelegateFunction(info, funcPrototype, SplitMethod, 2), PropertyAttributes.DontEnum);
                     // splice is an alias for the split delegate. It is added only when the
                     // identifier comparer treats the two names as different, so that one property
                     // does not replace the other.
                     if (!IdentifierComparer.Equals("split", "splice"))
                     {
-                        AddProperty("splice", new Function.DelegateFunction(info, funcPrototype, rby, 2), PropertyAttributes.DontEnum);
+                        AddProperty("splice", new Function.DelegateFunction(info, funcPrototype, SplitMethod, 2), PropertyAttributes.DontEnum);
                     }
-                    AddProperty("toUpperCase", new Function.DelegateFunction(info, funcPrototype, rbz, 2), PropertyAttributes.DontEnum);
-                    AddProperty("concat", new Function.DelegateFunction(info, funcPrototype, rca, 0), PropertyAttributes.DontEnum);
-                    AddProperty("valueOf", new Function.DelegateFunction(info, funcPrototype, rcb, 0), PropertyAttributes.DontEnum);
+                    AddProperty("toUpperCase", new Function.DelegateFunction(info, funcPrototype, ToUpperCaseMethod, 2), PropertyAttributes.DontEnum);
+                    AddProperty("concat", new Function.DelegateFunction(info, funcPrototype, ConcatMethod, 0), PropertyAttributes.DontEnum);
+                    AddProperty("valueOf", new Function.DelegateFunction(info, funcPrototype, ValueOfMethod, 0), PropertyAttributes.DontEnum);
                 }
             }
 
@@ -381,10 +381,10 @@ namespace WebAlvetor.FlashEngine
                 public NewSwfColorT(ConstructInfoT info, Function funcPrototype, Object objectPrototype)
                     : base(info, objectPrototype, null)
                 {
-                    AddProperty("setRGB", new Function.DelegateFunction(info, funcPrototype, rcd, 0), PropertyAttributes.DontEnum | PropertyAttributes.DontDelete | PropertyAttributes.ReadOnly);
-                    AddProperty("getRGB", new Function.DelegateFunction(info, funcPrototype, rce, 1), PropertyAttributes.DontEnum | PropertyAttributes.DontDelete | PropertyAttributes.ReadOnly);
-                    AddProperty("getTransform", new Function.DelegateFunction(info, funcPrototype, rcf, 0), PropertyAttributes.DontEnum | PropertyAttributes.DontDelete | PropertyAttributes.ReadOnly);
-                    AddProperty("setTransform", new Function.DelegateFunction(info, funcPrototype, rcg, 1), PropertyAttributes.DontEnum | PropertyAttributes.DontDelete | PropertyAttributes.ReadOnly);
+                    AddProperty("setRGB", new Function.DelegateFunction(info, funcPrototype, SetRGBMethod, 0), PropertyAttributes.DontEnum | PropertyAttributes.DontDelete | PropertyAttributes.ReadOnly);
+                    AddProperty("getRGB", new Function.DelegateFunction(info, funcPrototype, GetRGBMethod, 1), PropertyAttributes.DontEnum | PropertyAttributes.DontDelete | PropertyAttributes.ReadOnly);
+                    AddProperty("getTransform", new Function.DelegateFunction(info, funcPrototype, GetTransformMethod, 0), PropertyAttributes.DontEnum | PropertyAttributes.DontDelete | PropertyAttributes.ReadOnly);
+                    AddProperty("setTransform", new Function.DelegateFunction(info, funcPrototype, SetTransformMethod, 1), PropertyAttributes.DontEnum | PropertyAttributes.DontDelete | PropertyAttributes.ReadOnly);
                 }
             }
         }
@@ -416,7 +416,7 @@ namespace WebAlvetor.FlashEngine
                     // they set their own.
                     AddProperty("name", new String("Error"), PropertyAttributes.DontEnum);
                     AddProperty("message", new String("Error"), PropertyAttributes.DontEnum);
-                    AddProperty("toString", new Function.DelegateFunction(info, funcPrototype, rch, 0), PropertyAttributes.DontEnum | PropertyAttributes.DontDelete | PropertyAttributes.ReadOnly);
+                    AddProperty("toString", new Function.DelegateFunction(info, funcPrototype, ToStringMethod, 0), PropertyAttributes.DontEnum | PropertyAttributes.DontDelete | PropertyAttributes.ReadOnly);
                 }
             }
 
