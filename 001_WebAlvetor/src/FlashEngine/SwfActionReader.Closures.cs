@@ -10,7 +10,7 @@ namespace WebAlvetor.FlashEngine
     {
         private sealed partial class DefineFunction2Closure
         {
-            public Boolean qhy(UInt16 count)
+            public Boolean SetActionCount(UInt16 count)
             {
                 this.Action.ActionCount = count;
                 return true;
@@ -19,7 +19,7 @@ namespace WebAlvetor.FlashEngine
 
         private sealed partial class DefineFunctionClosure
         {
-            public Boolean qhw(UInt16 count)
+            public Boolean SetActionCount(UInt16 count)
             {
                 this.Action.ActionCount = count;
                 return true;
@@ -28,7 +28,7 @@ namespace WebAlvetor.FlashEngine
 
         private sealed partial class BranchClosure
         {
-            public Boolean qic(UInt16 count)
+            public Boolean SetActionCount(UInt16 count)
             {
                 this.Action.ActionCount = (Int16)count;
                 return true;
@@ -37,7 +37,7 @@ namespace WebAlvetor.FlashEngine
 
         private sealed partial class WithClosure
         {
-            public Boolean qie(UInt16 count)
+            public Boolean SetActionCount(UInt16 count)
             {
                 this.Action.ActionCount = count;
                 return true;
@@ -51,7 +51,7 @@ namespace WebAlvetor.FlashEngine
             /// non-empty block's end is a forward target, and its count is what is left after the
             /// blocks before it.
             /// </summary>
-            public Boolean qim()
+            public Boolean ResolveBlockEnds()
             {
                 UInt32 tryEnd = this.ActionEnd + this.TrySize;
                 UInt32 catchEnd = tryEnd + this.CatchSize;

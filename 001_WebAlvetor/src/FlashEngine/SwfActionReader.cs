@@ -820,7 +820,7 @@ namespace WebAlvetor.FlashEngine
             {
                 closure.Action.ActionCount = 0;
             }
-            else if (!reader.ResolveOffset((reader.byteCount + 3U + (UInt32)bodySize + (UInt32)actionCount), reader.GetActionIndex(), new RelativeOffsetResolver(closure.qhy)))
+            else if (!reader.ResolveOffset((reader.byteCount + 3U + (UInt32)bodySize + (UInt32)actionCount), reader.GetActionIndex(), new RelativeOffsetResolver(closure.SetActionCount)))
             {
                 return "an action misalignment occurred while reading defineFunction2 action";
             }
@@ -847,7 +847,7 @@ namespace WebAlvetor.FlashEngine
             closure.TrySize = BitStream.ToUInt16(buffer, 3);
             closure.CatchSize = BitStream.ToUInt16(buffer, 5);
             closure.FinallySize = BitStream.ToUInt16(buffer, 7);
-            if (!closure.qim())
+            if (!closure.ResolveBlockEnds())
             {
                 return "an action misalignment occurred while reading try action";
             }
@@ -892,7 +892,7 @@ namespace WebAlvetor.FlashEngine
             {
                 closure.Action.ActionCount = 0;
             }
-            else if (!reader.ResolveOffset((reader.byteCount + 3U + (UInt32)limit + (UInt32)blockSize), reader.GetActionIndex(), new RelativeOffsetResolver(closure.qie)))
+            else if (!reader.ResolveOffset((reader.byteCount + 3U + (UInt32)limit + (UInt32)blockSize), reader.GetActionIndex(), new RelativeOffsetResolver(closure.SetActionCount)))
             {
                 return "an action misalignment occurred while reading with action";
             }
@@ -1032,7 +1032,7 @@ namespace WebAlvetor.FlashEngine
                     }
                 }
             }
-            else if (!this.ResolveOffset((this.byteCount + 3U + (UInt32)limit + (UInt16)jump), this.GetActionIndex(), new RelativeOffsetResolver(closure.qic)))
+            else if (!this.ResolveOffset((this.byteCount + 3U + (UInt32)limit + (UInt16)jump), this.GetActionIndex(), new RelativeOffsetResolver(closure.SetActionCount)))
             {
                 return "unaligned branch target target";
             }
@@ -1097,7 +1097,7 @@ namespace WebAlvetor.FlashEngine
             {
                 closure.Action.ActionCount = 0;
             }
-            else if (!reader.ResolveOffset((reader.byteCount + 3U + (UInt32)bodySize + (UInt32)actionLength), reader.GetActionIndex(), new RelativeOffsetResolver(closure.qhw)))
+            else if (!reader.ResolveOffset((reader.byteCount + 3U + (UInt32)bodySize + (UInt32)actionLength), reader.GetActionIndex(), new RelativeOffsetResolver(closure.SetActionCount)))
             {
                 return "an action misalignment occurred while reading defineFunction action";
             }

@@ -60,12 +60,12 @@ namespace WebAlvetor.FlashEngine
 			/// built already exists and needs nothing more from these classes, so the call gives
 			/// undefined.
 			/// </summary>
-			public SwfData qjn(SwfContext context, ref Invocation invoke)
+			public SwfData CallAsSuper(SwfContext context, ref Invocation invoke)
 			{
 				return context.PushUndefined();
 			}
 
-			public SwfData qjn(SwfContext context, ref CallArgs args)
+			public SwfData CallAsSuper(SwfContext context, ref CallArgs args)
 			{
 				return context.PushUndefined();
 			}

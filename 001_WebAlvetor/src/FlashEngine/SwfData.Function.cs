@@ -541,7 +541,7 @@ namespace WebAlvetor.FlashEngine {
 					if(nativeConstructor == null) {
 						return this.Prototype.Constructor.Call(context, ref invocation);
 					}
-					return nativeConstructor.qjn(context, ref invocation);
+					return nativeConstructor.CallAsSuper(context, ref invocation);
 				}
 
 				public override SwfData New(SwfContext context, ref Invocation invoke) {
@@ -557,7 +557,7 @@ namespace WebAlvetor.FlashEngine {
 					if(nativeConstructor == null) {
 						return this.Prototype.Constructor.Call(context, ref args2);
 					}
-					return nativeConstructor.qjn(context, ref args2);
+					return nativeConstructor.CallAsSuper(context, ref args2);
 				}
 
 				public override SwfData New(SwfContext context, ref CallArgs args) {

@@ -29,7 +29,7 @@ namespace WebAlvetor.FlashEngine
         /// set, except in mask mode, where only coverage counts. Filters have no PDF form and are
         /// not drawn. Returns whether mask mode starts, which blending never asks for.
         /// </summary>
-        private static bool rru(ref SwfPdfGraphics graphics, SwfBlendMode blendMode, ISwfFilter[] filters, bool maskMode)
+        private static bool BeginBlendMode(ref SwfPdfGraphics graphics, SwfBlendMode blendMode, ISwfFilter[] filters, bool maskMode)
         {
             BlendMode? mode = ToPdfBlendMode(blendMode);
             if (!maskMode && mode != null)
@@ -44,7 +44,7 @@ namespace WebAlvetor.FlashEngine
         /// Ends what the call above started: the state saved for the blend mode is restored. The
         /// opaque colour is given in mask mode, where nothing was saved.
         /// </summary>
-        private static void rru(ref SwfPdfGraphics graphics, SwfBlendMode blendMode, ISwfFilter[] filters, PdfColor opaqueColor, bool unclipped)
+        private static void EndBlendMode(ref SwfPdfGraphics graphics, SwfBlendMode blendMode, ISwfFilter[] filters, PdfColor opaqueColor, bool unclipped)
         {
             if (opaqueColor == null && ToPdfBlendMode(blendMode) != null)
             {

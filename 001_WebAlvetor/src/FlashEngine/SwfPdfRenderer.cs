@@ -1530,7 +1530,7 @@ namespace WebAlvetor.FlashEngine
                 // The call made here with the blend mode and filters is matched by a second call
                 // in the finally block, which also receives the opaque colour in mask mode and the
                 // unclipped flag.
-                if (tag3 != null && rru(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode)) _maskMode = true;
+                if (tag3 != null && BeginBlendMode(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode)) _maskMode = true;
                 _FillColorDelegate fillColorFunction = delegate(ISwfFillStyle fillStyle)
                 {
                     return this._FillColor(fillStyle, tag.ColorTransform);
@@ -1545,7 +1545,7 @@ namespace WebAlvetor.FlashEngine
             }
             finally
             {
-                if (tag3 != null) rru(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode ? _cache.OpaqueColor : null, unclipped);
+                if (tag3 != null) EndBlendMode(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode ? _cache.OpaqueColor : null, unclipped);
                 if (unclipped) _graphics.Restore();
                 _maskMode = oldTransparent;
                 _graphics = oldGraphics;
@@ -1612,7 +1612,7 @@ namespace WebAlvetor.FlashEngine
                     _clipStack = new List<List<SwfPdfObjectManager.ClipIntersection>>();
                 }
                 tag3 = tag as SwfPlaceObject3Tag;
-                if (tag3 != null && rru(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode)) _maskMode = true;
+                if (tag3 != null && BeginBlendMode(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode)) _maskMode = true;
                 RenderList(container.Container);
                 if (!clipped) return;
                 var clip = new SwfPdfObjectManager.Clip(_graphics);
@@ -1620,7 +1620,7 @@ namespace WebAlvetor.FlashEngine
             }
             finally
             {
-                if (tag3 != null) rru(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode ? _cache.OpaqueColor : null, unclipped);
+                if (tag3 != null) EndBlendMode(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode ? _cache.OpaqueColor : null, unclipped);
                 if (pushed) _clipStack.RemoveAt(_clipStack.Count - 1);
                 _clipStack = oldClipStack;
                 if (unclipped) _graphics.Restore();
@@ -1919,7 +1919,7 @@ namespace WebAlvetor.FlashEngine
                 else if (!_graphics.TryConcatenateMatrix(new MatrixD(1, 0, 0, -1, x, y))) return;
 
                 tag3 = tag as SwfPlaceObject3Tag;
-                if (tag3 != null && rru(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode)) _maskMode = true;
+                if (tag3 != null && BeginBlendMode(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode)) _maskMode = true;
 
                 if (editText.HasBorder || editText.HasBackground)
                 {
@@ -1942,7 +1942,7 @@ namespace WebAlvetor.FlashEngine
                 // unclip2 is restored before the blend call and before unclip1, in the reverse
                 // order of the saves.
                 if (unclip2) _graphics.Restore();
-                if (tag3 != null) rru(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode ? _cache.OpaqueColor : null, unclip1);
+                if (tag3 != null) EndBlendMode(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode ? _cache.OpaqueColor : null, unclip1);
                 if (unclip1) _graphics.Restore();
                 _maskMode = oldMaskMode;
                 _graphics = oldGraphics;
@@ -2010,7 +2010,7 @@ namespace WebAlvetor.FlashEngine
                     _maskMode = true;
                 }
                 tag3 = tag as SwfPlaceObject3Tag;
-                if (tag3 != null && rru(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode)) _maskMode = true;
+                if (tag3 != null && BeginBlendMode(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode)) _maskMode = true;
 
                 var mtx = new MatrixD();
                 foreach (SwfTextRecord record in shape.Records)
@@ -2096,7 +2096,7 @@ namespace WebAlvetor.FlashEngine
             }
             finally
             {
-                if (tag3 != null) rru(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode ? _cache.OpaqueColor : null, unclipped1);
+                if (tag3 != null) EndBlendMode(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode ? _cache.OpaqueColor : null, unclipped1);
                 if (unclipped1) _graphics.Restore();
                 _maskMode = oldMaskMode;
                 _graphics = oldGraphics;
@@ -2142,7 +2142,7 @@ namespace WebAlvetor.FlashEngine
                     _maskMode = true;
                 }
                 tag3 = tag as SwfPlaceObject3Tag;
-                if (tag3 != null && rru(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode)) _maskMode = true;
+                if (tag3 != null && BeginBlendMode(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode)) _maskMode = true;
                 var ratio = tag.EffectiveRatio;
                 _FillColorDelegate fillColorFunction = delegate(ISwfFillStyle fillStyle)
                 {
@@ -2156,7 +2156,7 @@ namespace WebAlvetor.FlashEngine
             }
             finally
             {
-                if (tag3 != null) rru(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode ? _cache.OpaqueColor : null, unclipped);
+                if (tag3 != null) EndBlendMode(ref _graphics, tag3.BlendMode, tag3.Filters, _maskMode ? _cache.OpaqueColor : null, unclipped);
                 if (unclipped) _graphics.Restore();
                 _maskMode = oldMaskMode;
                 _graphics = oldGraphics;
