@@ -369,7 +369,7 @@ namespace WebAlvetor.FlashEngine
 			// This threshold is the double machine epsilon, so only near-degenerate matrices are
 			// rejected. IsVeryInvertible uses 1E-4 instead, which also rejects heavily squashed
 			// ones.
-			get { return IsInvertibleWork(2.2204460492503131E-16); }
+			get { return IsInvertibleWork(StaticMath.DoubleEpsilon); }
 		}
 
 		public bool IsVeryInvertible

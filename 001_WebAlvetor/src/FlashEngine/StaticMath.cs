@@ -12,7 +12,7 @@ internal static class StaticMath
 
   public static bool DoubleIsZeroRelativeToOne(double v)
   {
-    return v >= -2.220446049250313E-16 && v <= DoubleEpsilon;
+    return v >= -DoubleEpsilon && v <= DoubleEpsilon;
   }
 
   public static bool DoubleIsZeroRelativeTo255(double v)
