@@ -47,11 +47,11 @@ using System.Collections.Generic;namespace WebAlvetor.ABCpdf14.Internal
 			}
 			catch { }
 		}
-		private static void Write(string a, EventLogEntryType b)
+		private static void Write(string inMsg, EventLogEntryType inType)
 		{
 			try
 			{
-				GetLog().WriteEntry(a, b);
+				GetLog().WriteEntry(inMsg, inType);
 			}
 			catch { }
 		}
