@@ -17,7 +17,7 @@ namespace WebAlvetor.FlashEngine
 			/// </summary>
 			static public				Flash_Filters_BlurFilter NewBlurFilterPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype)
 			{
-				return new Flash_Filters_BlurFilter.C (info, funcPrototype, objectPrototype);
+				return new Flash_Filters_BlurFilter.BlurFilterPrototype (info, funcPrototype, objectPrototype);
 			}
 
 			/// <summary>
@@ -47,9 +47,9 @@ namespace WebAlvetor.FlashEngine
 			/// Prototype object for blur filters; accessors expose blurX, blurY and quality as blurX, blurY
 			/// and quality.
 			/// </summary>
-			internal class C : Flash_Filters_BlurFilter
+			internal class BlurFilterPrototype : Flash_Filters_BlurFilter
 			{
-				public				C (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
+				public				BlurFilterPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
 				{
 					AddProperty (2282682732/*blurX*/, new SwfMemberData.Property (info, funcPrototype,
 						delegate (Execution.SwfContext context)			{	return context.PushDouble (blurX);		},
@@ -133,7 +133,7 @@ namespace WebAlvetor.FlashEngine
 
 			static public				Flash_Filters_GlowFilter NewGlowFilterPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype)
 			{
-				return new Flash_Filters_GlowFilter.C (info, funcPrototype, objectPrototype);
+				return new Flash_Filters_GlowFilter.GlowFilterPrototype (info, funcPrototype, objectPrototype);
 			}
 			static public						Flash_Filters_GlowFilter GetNativeObject (SwfData.Object obj)
 			{
@@ -176,9 +176,9 @@ namespace WebAlvetor.FlashEngine
 			}
 
 #region "SwfGlowFilter"
-			internal class C : Flash_Filters_GlowFilter
+			internal class GlowFilterPrototype : Flash_Filters_GlowFilter
 			{
-				public				C (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
+				public				GlowFilterPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
 				{
 					AddProperty (2283065864/*color*/, new SwfMemberData.Property (info, funcPrototype,
 						delegate (Execution.SwfContext context)			{	return context.PushUInt32 (cc);		},
@@ -302,7 +302,7 @@ namespace WebAlvetor.FlashEngine
 
 			static public						Flash_Filters_DropShadowFilter NewDropShadowFilterPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype)
 			{
-				return new Flash_Filters_DropShadowFilter.C (info, funcPrototype, objectPrototype);
+				return new Flash_Filters_DropShadowFilter.DropShadowFilterPrototype (info, funcPrototype, objectPrototype);
 			}
 			static public						Flash_Filters_DropShadowFilter GetNativeObject (SwfData.Object obj)
 			{
@@ -352,9 +352,9 @@ namespace WebAlvetor.FlashEngine
 			}
 
 #region "SwfFlash_Filters_DropShadowFilter"
-			internal class C : Flash_Filters_DropShadowFilter
+			internal class DropShadowFilterPrototype : Flash_Filters_DropShadowFilter
 			{
-				public				C (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
+				public				DropShadowFilterPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
 				{
 					AddProperty (2283065864/*color*/, new SwfMemberData.Property (info, funcPrototype,
 						delegate (Execution.SwfContext context)			{	return context.PushUInt32 (ii);		},

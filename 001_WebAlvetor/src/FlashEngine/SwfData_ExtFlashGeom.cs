@@ -66,9 +66,9 @@ namespace WebAlvetor.FlashEngine
 			/// Prototype object for points. Its accessors read and write the X and Y fields of the
 			/// instance the prototype is built as.
 			/// </summary>
-			internal class C : SwfData.Flash_Geom_Point
+			internal class PointPrototype : SwfData.Flash_Geom_Point
 			{
-				public				C (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
+				public				PointPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
 				{
 					// The numeric keys are precomputed name hashes; the trailing comment gives the
 					// script-visible name, and each key must match that name's hash.
@@ -107,7 +107,7 @@ namespace WebAlvetor.FlashEngine
 			/// </summary>
 			public static Flash_Geom_Point NewPointPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype)
 			{
-				return new Flash_Geom_Point.C (info, funcPrototype, objectPrototype);
+				return new Flash_Geom_Point.PointPrototype (info, funcPrototype, objectPrototype);
 			}
 
 		}
@@ -240,9 +240,9 @@ namespace WebAlvetor.FlashEngine
 			/// Prototype object for matrices; each accessor reads or writes the six fields of this
 			/// instance directly.
 			/// </summary>
-			internal class C : SwfData.Flash_Geom_Matrix
+			internal class MatrixPrototype : SwfData.Flash_Geom_Matrix
 			{
-				public				C (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
+				public				MatrixPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
 				{
 					AddProperty (2283019912/*a*/, new SwfMemberData.Property (info, funcPrototype,
 						delegate (Execution.SwfContext context)			{	return context.PushDouble (aa);									},
@@ -561,7 +561,7 @@ namespace WebAlvetor.FlashEngine
 
 			public static Flash_Geom_Matrix NewMatrixPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype)
 			{
-				return new Flash_Geom_Matrix.C (info, funcPrototype, objectPrototype);
+				return new Flash_Geom_Matrix.MatrixPrototype (info, funcPrototype, objectPrototype);
 			}
 			
 		}
@@ -590,9 +590,9 @@ namespace WebAlvetor.FlashEngine
 			{
 			}
 
-			internal class C : SwfData.Flash_Geom_ColorTransform
+			internal class ColorTransformPrototype : SwfData.Flash_Geom_ColorTransform
 			{
-				public				C (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
+				public				ColorTransformPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
 				{
 					AddProperty (2282682892/*redMultiplier*/, new SwfMemberData.Property (info, funcPrototype,
 						delegate (Execution.SwfContext context)			{	return context.PushDouble (M00);								},
@@ -698,7 +698,7 @@ namespace WebAlvetor.FlashEngine
 
 			public static Flash_Geom_ColorTransform NewColorTransformPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype)
 			{
-				return new Flash_Geom_ColorTransform.C (info, funcPrototype, objectPrototype);
+				return new Flash_Geom_ColorTransform.ColorTransformPrototype (info, funcPrototype, objectPrototype);
 			}
 			
 		}		
