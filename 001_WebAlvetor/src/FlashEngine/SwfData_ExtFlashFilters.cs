@@ -86,14 +86,14 @@ namespace WebAlvetor.FlashEngine
 	{
 		public class Flash_Filters_GlowFilter : FilterBase<Flash_Filters_GlowFilter>, ISwfGlowFilter, ISwfColoredFilter, ISwfFilter
 		{
-			double			ax;
-			double			ay;
-			double			st;
-			int				zz;
-			bool			ko;
-			bool			in_;
-			uint			cc;
-			double			a2;
+			double			blurX;
+			double			blurY;
+			double			strength;
+			int				quality;
+			bool			knockout;
+			bool			inner;
+			uint			color;
+			double			alpha;
 
 			protected		Flash_Filters_GlowFilter (SwfData.ConstructInfoT info, SwfData.Object prototype, Function constructor) : base (info, prototype, constructor)
 			{}
@@ -104,12 +104,12 @@ namespace WebAlvetor.FlashEngine
 			/// </summary>
 			public			Flash_Filters_GlowFilter (SwfData.GlobalObject global) : base (global.ConstructInfo, global.Flash_Filters_GlowFilterPrototype, global.Flash_Filters_GlowFilterConstructor)
 			{
-				ax=6;
-				ay=6;
-				st=2;
-				zz=1;
-				cc=0xff0000;
-				a2=1;
+				blurX=6;
+				blurY=6;
+				strength=2;
+				quality=1;
+				color=0xff0000;
+				alpha=1;
 			}
 		
 			/// <summary>
@@ -119,16 +119,16 @@ namespace WebAlvetor.FlashEngine
 			public			Flash_Filters_GlowFilter (SwfData.GlobalObject global, SwfGlowFilter v) : base (global.ConstructInfo, global.Flash_Filters_GlowFilterPrototype, global.Flash_Filters_GlowFilterConstructor)
 			{
 				var gf=(ISwfGlowFilter)v;
-				ax=gf.BlurX;
-				ay=gf.BlurY;
-				st=gf.Strength;
-				zz=gf.Quality;
-				ko=gf.Knockout;
-				in_=gf.Inner;
+				blurX=gf.BlurX;
+				blurY=gf.BlurY;
+				strength=gf.Strength;
+				quality=gf.Quality;
+				knockout=gf.Knockout;
+				inner=gf.Inner;
 				// Masking with 0x00ffffff keeps only RGB. Example: ARGB 0x80FF8800 gives
-				// cc=0xFF8800 and a2≈0.502.
-				cc=(uint)(v.Color.ToArgb () & 0x00ffffff);
-				a2=v.Color.A/255.0;
+				// color=0xFF8800 and alpha≈0.502.
+				color=(uint)(v.Color.ToArgb () & 0x00ffffff);
+				alpha=v.Color.A/255.0;
 			}
 
 			static public				Flash_Filters_GlowFilter NewGlowFilterPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype)
@@ -142,37 +142,37 @@ namespace WebAlvetor.FlashEngine
 			
 		SwfFilterType ISwfFilter.FilterType		=>	SwfFilterType.Glow;
 		
-		public double	BlurX				{	get => ax;			set => ax=value;	}
-		public double	BlurY				{	get => ay;			set => ay=value;	}
-		public double	Strength			{	get => st;			set => st=value;	}
-		public int		Quality				{	get => zz;			set => zz=value;	}
-		public bool		Knockout			{	get => ko;			set => ko=value;	}
-		public bool		Inner				{	get => in_;			set => in_=value;	}
-		public uint		Color				{	get => cc;			set => cc=value;	}
+		public double	BlurX				{	get => blurX;			set => blurX=value;	}
+		public double	BlurY				{	get => blurY;			set => blurY=value;	}
+		public double	Strength			{	get => strength;			set => strength=value;	}
+		public int		Quality				{	get => quality;			set => quality=value;	}
+		public bool		Knockout			{	get => knockout;			set => knockout=value;	}
+		public bool		Inner				{	get => inner;			set => inner=value;	}
+		public uint		Color				{	get => color;			set => color=value;	}
 		/// <summary>
-		/// The native colour is rebuilt from cc alone; the top byte is zero, and alpha is supplied
+		/// The native colour is rebuilt from color alone; the top byte is zero, and alpha is supplied
 		/// separately through Alpha255.
 		/// </summary>
-		Argb ISwfGlowFilter.				Color => Argb.FromArgb ((int)cc);
-		public double	Alpha				{	get => a2;			set => a2=value;	}
+		Argb ISwfGlowFilter.				Color => Argb.FromArgb ((int)color);
+		public double	Alpha				{	get => alpha;			set => alpha=value;	}
 		/// <summary>
-		/// Native alpha is scaled 0..255; example: a2=0.5 gives 127.5.
+		/// Native alpha is scaled 0..255; example: alpha=0.5 gives 127.5.
 		/// </summary>
-		double ISwfGlowFilter.				Alpha255 => a2*255;
+		double ISwfGlowFilter.				Alpha255 => alpha*255;
 		
 			/// <summary>
 			/// Copies every glow field; must stay in step with the field list.
 			/// </summary>
 			protected override void				Assign (Flash_Filters_GlowFilter v)
 			{
-				ax=v.ax;
-				ay=v.ay;
-				st=v.st;
-				zz=v.zz;
-				ko=v.ko;
-				in_=v.in_;
-				cc=v.cc;
-				a2=v.a2;
+				blurX=v.blurX;
+				blurY=v.blurY;
+				strength=v.strength;
+				quality=v.quality;
+				knockout=v.knockout;
+				inner=v.inner;
+				color=v.color;
+				alpha=v.alpha;
 			}
 
 #region "SwfGlowFilter"
@@ -181,60 +181,60 @@ namespace WebAlvetor.FlashEngine
 				public				GlowFilterPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
 				{
 					AddProperty (2283065864/*color*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushUInt32 (cc);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToUInt32 (context, out cc));		}
+						delegate (Execution.SwfContext context)			{	return context.PushUInt32 (color);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToUInt32 (context, out color));		}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282682732/*blurX*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (ax);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out ax));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (blurX);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out blurX));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282682744/*blurY*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (ay);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out ay));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (blurY);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out blurY));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282583875/*strength*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (st);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out st));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (strength);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out strength));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282682548/*knockout*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushBool (ko);	},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToBool (context, out ko));		}
+						delegate (Execution.SwfContext context)			{	return context.PushBool (knockout);	},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToBool (context, out knockout));		}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 						
 					AddProperty (2282682685/*inner*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushBool (in_);	},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToBool (context, out in_));		}
+						delegate (Execution.SwfContext context)			{	return context.PushBool (inner);	},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToBool (context, out inner));		}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 						
 					AddProperty (2282682636/*quality*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (zz);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToInt32 (context, out zz));		}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (quality);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToInt32 (context, out quality));		}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 						
 					AddProperty (2282682610/*alpha*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (a2);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out a2));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (alpha);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out alpha));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 
 					AddProperty (2282683280/*toString*/, new Function.DelegateFunction (info, funcPrototype, delegate (Execution.SwfContext context)
 					{
 						var sb=new StringBuilder ("[GlowFilter alpha=");
-						sb.Append (SwfContext._ToString (a2));
+						sb.Append (SwfContext._ToString (alpha));
 						sb.Append (" blurX=");
-						sb.Append (SwfContext._ToString (ax));
+						sb.Append (SwfContext._ToString (blurX));
 						sb.Append (" blurY=");
-						sb.Append (SwfContext._ToString (ay));
+						sb.Append (SwfContext._ToString (blurY));
 						sb.Append (" color=0x");
 						// The colour is written as six hex digits, so 0xFF prints as 0x0000FF.
-						sb.AppendX (cc, 6);
+						sb.AppendX (color, 6);
 						sb.Append (" inner=");
-						sb.Append ((string)(in_ ? "true" : "false"));
+						sb.Append ((string)(inner ? "true" : "false"));
 						sb.Append (" knockout=");
-						sb.Append ((string)(ko ? "true" : "false"));
+						sb.Append ((string)(knockout ? "true" : "false"));
 						sb.Append (" quality=");
-						sb.Append (zz.ToString ());
+						sb.Append (quality.ToString ());
 						sb.Append (" strength=");
-						sb.Append (SwfContext._ToString (st));
+						sb.Append (SwfContext._ToString (strength));
 						sb.Append ("]");
 
 						return context.PushString (new string (sb.ToString ()));
@@ -250,17 +250,17 @@ namespace WebAlvetor.FlashEngine
 
 		public class Flash_Filters_DropShadowFilter : FilterBase<Flash_Filters_DropShadowFilter>, ISwfDropShadowFilter, ISwfBorderFilter, ISwfColoredFilter, ISwfFilter
 		{
-			double			aa;
-			double			bb;
-			double			cc;
-			int				dd;
-			bool			ee;
-			double			ff;
-			double			gg;
-			bool			hh;
-			uint			ii;
-			double			jj;
-			bool			kk;
+			double			blurX;
+			double			blurY;
+			double			strength;
+			int				quality;
+			bool			knockout;
+			double			angle;
+			double			distance;
+			bool			inner;
+			uint			color;
+			double			alpha;
+			bool			hideObject;
 		
 			protected		Flash_Filters_DropShadowFilter (SwfData.ConstructInfoT info, SwfData.Object prototype, Function constructor) : base (info, prototype, constructor)
 			{}
@@ -271,33 +271,33 @@ namespace WebAlvetor.FlashEngine
 			/// </summary>
 			public			Flash_Filters_DropShadowFilter (SwfData.GlobalObject global) : base (global.ConstructInfo, global.Flash_Filters_DropShadowFilterPrototype, global.Flash_Filters_DropShadowFilterConstructor)
 			{
-				aa=4;
-				bb=4;
-				cc=1;
-				dd=1;
-				ff=45;
-				gg=4;
-				jj=1;
+				blurX=4;
+				blurY=4;
+				strength=1;
+				quality=1;
+				angle=45;
+				distance=4;
+				alpha=1;
 			}
 		
 			public			Flash_Filters_DropShadowFilter (SwfData.GlobalObject global, SwfDropShadowFilter v) : base (global.ConstructInfo, global.Flash_Filters_DropShadowFilterPrototype, global.Flash_Filters_DropShadowFilterConstructor)
 			{
 				var dsf=(ISwfDropShadowFilter)v;
-				aa=dsf.BlurX;
-				bb=dsf.BlurY;
-				cc=dsf.Strength;
-				dd=dsf.Quality;
-				ee=dsf.Knockout;
+				blurX=dsf.BlurX;
+				blurY=dsf.BlurY;
+				strength=dsf.Strength;
+				quality=dsf.Quality;
+				knockout=dsf.Knockout;
 				// The native angle is fixed point; dividing the raw value by the raw value of one
 				// yields radians, which are then converted to degrees. Example: a raw value of pi
 				// times One gives 180.
-				ff=(v.Angle.RawInt32*180)/(Fixed32.One.RawInt32*System.Math.PI);
-				gg=dsf.Distance;
-				hh=dsf.Inner;
-				// Only RGB is kept in ii; the alpha byte becomes jj in the range 0 to 1.
-				ii=(uint)(v.Color.ToArgb () & 0x00ffffff);
-				jj=v.Color.A/255.0;
-				kk=dsf.HideObject;
+				angle=(v.Angle.RawInt32*180)/(Fixed32.One.RawInt32*System.Math.PI);
+				distance=dsf.Distance;
+				inner=dsf.Inner;
+				// Only RGB is kept in color; the alpha byte becomes alpha in the range 0 to 1.
+				color=(uint)(v.Color.ToArgb () & 0x00ffffff);
+				alpha=v.Color.A/255.0;
+				hideObject=dsf.HideObject;
 			}
 
 			static public						Flash_Filters_DropShadowFilter NewDropShadowFilterPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype)
@@ -311,44 +311,44 @@ namespace WebAlvetor.FlashEngine
 
 		SwfFilterType ISwfFilter.FilterType		=>	SwfFilterType.DropShadow;
 		
-		public double	BlurX				{	get => aa;						set => aa=value;	}
-		public double	BlurY				{	get => bb;						set => bb=value;	}
-		public double	Strength			{	get => cc;						set => cc=value;	}
-		public int		Quality				{	get => dd;						set => dd=value;	}
-		public bool		Knockout			{	get => ee;						set => ee=value;	}
-		public double	Angle				{	get => ff;						set => ff=value;	}
+		public double	BlurX				{	get => blurX;						set => blurX=value;	}
+		public double	BlurY				{	get => blurY;						set => blurY=value;	}
+		public double	Strength			{	get => strength;						set => strength=value;	}
+		public int		Quality				{	get => quality;						set => quality=value;	}
+		public bool		Knockout			{	get => knockout;						set => knockout=value;	}
+		public double	Angle				{	get => angle;						set => angle=value;	}
 		/// <summary>
 		/// Scripts set the angle in degrees; the renderer receives radians. Example: 45 becomes
 		/// about 0.785.
 		/// </summary>
-		double ISwfBorderFilter.			Angle => ff*System.Math.PI/180;
-		public double	Distance			{	get => gg;						set => gg=value;	}
-		public bool		Inner				{	get => hh;						set => hh=value;	}
-		public uint		Color				{	get => ii;						set => ii=value;	}
+		double ISwfBorderFilter.			Angle => angle*System.Math.PI/180;
+		public double	Distance			{	get => distance;						set => distance=value;	}
+		public bool		Inner				{	get => inner;						set => inner=value;	}
+		public uint		Color				{	get => color;						set => color=value;	}
 		/// <summary>
 		/// Native colour is rebuilt from the 24-bit value; alpha comes from Alpha255.
 		/// </summary>
-		Argb ISwfDropShadowFilter.			Color => Argb.FromArgb ((int)ii);
-		public double	Alpha				{	get => jj;						set => jj=value;	}
-		double ISwfDropShadowFilter.		Alpha255 => jj*255;
-		public bool		HideObject			{	get => kk;						set => kk=value;	}
+		Argb ISwfDropShadowFilter.			Color => Argb.FromArgb ((int)color);
+		public double	Alpha				{	get => alpha;						set => alpha=value;	}
+		double ISwfDropShadowFilter.		Alpha255 => alpha*255;
+		public bool		HideObject			{	get => hideObject;						set => hideObject=value;	}
 		
 			/// <summary>
 			/// Copies every drop shadow field; must stay in step with the field list.
 			/// </summary>
 			protected override void				Assign (Flash_Filters_DropShadowFilter v)
 			{
-				aa=v.aa;
-				bb=v.bb;
-				cc=v.cc;
-				dd=v.dd;
-				ee=v.ee;
-				ff=v.ff;
-				gg=v.gg;
-				hh=v.hh;
-				ii=v.ii;
-				jj=v.jj;
-				kk=v.kk;
+				blurX=v.blurX;
+				blurY=v.blurY;
+				strength=v.strength;
+				quality=v.quality;
+				knockout=v.knockout;
+				angle=v.angle;
+				distance=v.distance;
+				inner=v.inner;
+				color=v.color;
+				alpha=v.alpha;
+				hideObject=v.hideObject;
 			}
 
 #region "SwfFlash_Filters_DropShadowFilter"
@@ -357,75 +357,75 @@ namespace WebAlvetor.FlashEngine
 				public				DropShadowFilterPrototype (SwfData.ConstructInfoT info, Function funcPrototype, SwfData.Object objectPrototype) : base (info, objectPrototype, null)
 				{
 					AddProperty (2283065864/*color*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushUInt32 (ii);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToUInt32 (context, out ii));		}
+						delegate (Execution.SwfContext context)			{	return context.PushUInt32 (color);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToUInt32 (context, out color));		}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2283019291/*hideObject*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushBool (kk);	},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToBool (context, out kk));		}
+						delegate (Execution.SwfContext context)			{	return context.PushBool (hideObject);	},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToBool (context, out hideObject));		}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282682732/*blurX*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (aa);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out aa));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (blurX);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out blurX));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282682744/*blurY*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (bb);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out bb));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (blurY);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out blurY));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282583875/*strength*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (cc);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out cc));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (strength);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out strength));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					// angle is stored as set, in degrees, with no wrapping into 0..360.
 					AddProperty (2282682740/*angle*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (ff);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out ff));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (angle);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out angle));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282682993/*distance*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (gg);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out gg));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (distance);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out distance));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282682548/*knockout*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushBool (ee);	},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToBool (context, out ee));		}
+						delegate (Execution.SwfContext context)			{	return context.PushBool (knockout);	},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToBool (context, out knockout));		}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282682685/*inner*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushBool (hh);	},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToBool (context, out hh));		}
+						delegate (Execution.SwfContext context)			{	return context.PushBool (inner);	},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToBool (context, out inner));		}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282682636/*quality*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (dd);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToInt32 (context, out dd));		}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (quality);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToInt32 (context, out quality));		}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 					AddProperty (2282682610/*alpha*/, new SwfMemberData.Property (info, funcPrototype,
-						delegate (Execution.SwfContext context)			{	return context.PushDouble (jj);		},
-						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out jj));	}
+						delegate (Execution.SwfContext context)			{	return context.PushDouble (alpha);		},
+						delegate (Execution.SwfContext context)			{	return context.PushUndefinedIfSilent (context.Args.Get (context, 0).ToDoubleA (context, out alpha));	}
 						), SwfData.Object.PropertyAttributes.RawDataProperty);
 	    		
 					AddProperty (2282683280/*toString*/, new Function.DelegateFunction (info, funcPrototype, delegate (Execution.SwfContext context)
 					{
 						var sb=new StringBuilder ("[DropShadowFilter alpha=");
-						sb.Append (SwfContext._ToString (jj));
+						sb.Append (SwfContext._ToString (alpha));
 						sb.Append (" angle=");
-						sb.Append (SwfContext._ToString (ff));
+						sb.Append (SwfContext._ToString (angle));
 						sb.Append (" blurX=");
-						sb.Append (SwfContext._ToString (aa));
+						sb.Append (SwfContext._ToString (blurX));
 						sb.Append (" blurY=");
-						sb.Append (SwfContext._ToString (bb));
+						sb.Append (SwfContext._ToString (blurY));
 						sb.Append (" color=0x");
-						sb.AppendX (ii, 6);
+						sb.AppendX (color, 6);
 						sb.Append (" distance=");
-						sb.Append (SwfContext._ToString (gg));
+						sb.Append (SwfContext._ToString (distance));
 						sb.Append (" hideObject=");
-						sb.Append ((string)(kk ? "true" : "false"));
+						sb.Append ((string)(hideObject ? "true" : "false"));
 						sb.Append (" inner=");
-						sb.Append ((string)(hh ? "true" : "false"));
+						sb.Append ((string)(inner ? "true" : "false"));
 						sb.Append (" knockout=");
-						sb.Append ((string)(ee ? "true" : "false"));
+						sb.Append ((string)(knockout ? "true" : "false"));
 						sb.Append (" quality=");
-						sb.Append (dd.ToString ());
+						sb.Append (quality.ToString ());
 						sb.Append (" strength=");
-						sb.Append (SwfContext._ToString (cc));
+						sb.Append (SwfContext._ToString (strength));
 						sb.Append ("]");
 
 						return context.PushString (new string (sb.ToString ()));
