@@ -551,7 +551,7 @@ namespace WebAlvetor.FlashEngine
             }
             SwfParameterAction parameterAction = new SwfParameterAction(actionType);
             parameterAction.Parameters = parameters;
-            outV = (SwfAction)parameterAction;
+            outV = parameterAction;
             // 3 covers the opcode byte and the 16-bit length field.
             reader.byteCount = (reader.byteCount + 3U + (UInt32)limit);
             return null;
@@ -592,7 +592,7 @@ namespace WebAlvetor.FlashEngine
             UInt16 length = BitStream.ToUInt16(buffer, 0);
             SwfGoToFrameAction goToFrameAction = new SwfGoToFrameAction();
             goToFrameAction.FrameIndex = BitStream.ToUInt16(buffer, 2);
-            outV = (SwfAction)goToFrameAction;
+            outV = goToFrameAction;
             return reader.FinishAction(2, length);
         }
 
@@ -614,7 +614,7 @@ namespace WebAlvetor.FlashEngine
             {
                 return "error reading getUrl action target";
             }
-            outV = (SwfAction)getUrlAction;
+            outV = getUrlAction;
             return reader.FinishAction(bytesRead, limit);
         }
 
@@ -629,7 +629,7 @@ namespace WebAlvetor.FlashEngine
             UInt16 limit = BitStream.ToUInt16(buffer, 0);
             SwfStoreRegisterAction storeRegisterAction = new SwfStoreRegisterAction();
             storeRegisterAction.RegisterIndex = buffer[2];
-            outV = (SwfAction)storeRegisterAction;
+            outV = storeRegisterAction;
             return reader.FinishAction(1, limit);
         }
 
@@ -666,7 +666,7 @@ namespace WebAlvetor.FlashEngine
             // ConstantPool replaces it.
             reader.constantPool = (pool = constants);
             target.Constants = pool;
-            outV = (SwfAction)constantPoolAction;
+            outV = constantPoolAction;
             return reader.FinishAction(bytesRead, limit);
         }
 
@@ -681,7 +681,7 @@ namespace WebAlvetor.FlashEngine
             UInt16 limit = BitStream.ToUInt16(buffer, 0);
             SwfStrictModeAction strictModeAction = new SwfStrictModeAction();
             strictModeAction.Mode = buffer[2];
-            outV = (SwfAction)strictModeAction;
+            outV = strictModeAction;
             return reader.FinishAction(1, limit);
         }
 
@@ -697,7 +697,7 @@ namespace WebAlvetor.FlashEngine
             SwfWaitForFrameAction waitForFrameAction = new SwfWaitForFrameAction();
             waitForFrameAction.FrameIndex = BitStream.ToUInt16(buffer, 2);
             waitForFrameAction.SkippedActionCount = buffer[4];
-            outV = (SwfAction)waitForFrameAction;
+            outV = waitForFrameAction;
             return reader.FinishAction(3, limit);
         }
 
@@ -715,7 +715,7 @@ namespace WebAlvetor.FlashEngine
             {
                 return "error reading setTarget action targetPath";
             }
-            outV = (SwfAction)setTargetAction;
+            outV = setTargetAction;
             return reader.FinishAction(bytesRead, limit);
         }
 
@@ -737,7 +737,7 @@ namespace WebAlvetor.FlashEngine
             // Label-to-frame resolution is handed to the tag reader, with the action passed to it
             // for the result.
             tagReader.RequestResolveFrameLabel(label, goToLabelAction);
-            outV = (SwfAction)goToLabelAction;
+            outV = goToLabelAction;
             return reader.FinishAction(bytesRead, limit);
         }
 
@@ -752,7 +752,7 @@ namespace WebAlvetor.FlashEngine
             UInt16 limit = BitStream.ToUInt16(buffer, 0);
             SwfWaitForFrame2Action waitForFrame2Action = new SwfWaitForFrame2Action();
             waitForFrame2Action.SkippedActionCount = buffer[2];
-            outV = (SwfAction)waitForFrame2Action;
+            outV = waitForFrame2Action;
             return reader.FinishAction(1, limit);
         }
 
@@ -824,7 +824,7 @@ namespace WebAlvetor.FlashEngine
             {
                 return "an action misalignment occurred while reading defineFunction2 action";
             }
-            outV = (SwfAction)closure.Action;
+            outV = closure.Action;
             return reader.FinishAction(bytesRead, bodySize);
         }
 
@@ -870,7 +870,7 @@ namespace WebAlvetor.FlashEngine
                     return "error reading catch expression parameter for try action";
                 }
             }
-            outV = (SwfAction)tryAction;
+            outV = tryAction;
             return reader.FinishAction(current, limit);
         }
 
@@ -896,7 +896,7 @@ namespace WebAlvetor.FlashEngine
             {
                 return "an action misalignment occurred while reading with action";
             }
-            outV = (SwfAction)closure.Action;
+            outV = closure.Action;
             return reader.FinishAction(2, limit);
         }
 
@@ -934,13 +934,13 @@ namespace WebAlvetor.FlashEngine
                 {
                     SwfPushAction.UnknownOne unknownOne = new SwfPushAction.UnknownOne();
                     unknownOne.Data = unknownData;
-                    outV = (SwfAction)unknownOne;
+                    outV = unknownOne;
                 }
                 else
                 {
                     SwfPushAction.One one = new SwfPushAction.One();
                     one.Value = current;
-                    outV = (SwfAction)one;
+                    outV = one;
                 }
                 return reader.FinishAction(count, limit);
             }
@@ -966,7 +966,7 @@ namespace WebAlvetor.FlashEngine
                     dataList.TrimExcess();
                     SwfPushAction.UnknownMany unknownMany = new SwfPushAction.UnknownMany();
                     unknownMany.DataList = dataList;
-                    outV = (SwfAction)unknownMany;
+                    outV = unknownMany;
                     return reader.FinishAction(count, limit);
                 }
             }
@@ -974,7 +974,7 @@ namespace WebAlvetor.FlashEngine
             dataList.TrimExcess();
             SwfPushAction.Many many = new SwfPushAction.Many();
             many.ValueList = dataList;
-            outV = (SwfAction)many;
+            outV = many;
             return reader.FinishAction(count, limit);
         }
 
@@ -1036,7 +1036,7 @@ namespace WebAlvetor.FlashEngine
             {
                 return "unaligned branch target target";
             }
-            outV = (SwfAction)closure.Action;
+            outV = closure.Action;
             return this.FinishAction(2, limit);
         }
 
@@ -1051,7 +1051,7 @@ namespace WebAlvetor.FlashEngine
             UInt16 limit = BitStream.ToUInt16(buffer, 0);
             SwfGetUrl2Action getUrl2Action = new SwfGetUrl2Action();
             getUrl2Action.ActionFlags.RawByte = buffer[2];
-            outV = (SwfAction)getUrl2Action;
+            outV = getUrl2Action;
             return reader.FinishAction(1, limit);
         }
 
@@ -1101,7 +1101,7 @@ namespace WebAlvetor.FlashEngine
             {
                 return "an action misalignment occurred while reading defineFunction action";
             }
-            outV = (SwfAction)closure.Action;
+            outV = closure.Action;
             return reader.FinishAction(bytesRead, bodySize);
         }
 
@@ -1119,7 +1119,7 @@ namespace WebAlvetor.FlashEngine
             {
                 reader.callAction = new SwfCallAction();
             }
-            outV = (SwfAction)reader.callAction;
+            outV = reader.callAction;
             return reader.FinishAction(0, limit);
         }
 
@@ -1144,7 +1144,7 @@ namespace WebAlvetor.FlashEngine
                 }
                 bytesRead += 2;
             }
-            outV = (SwfAction)goToFrame2Action;
+            outV = goToFrame2Action;
             return reader.FinishAction(bytesRead, limit);
         }
 

@@ -228,9 +228,9 @@ namespace WebAlvetor.FlashEngine
 						// The colour is written as six hex digits, so 0xFF prints as 0x0000FF.
 						sb.AppendX (color, 6);
 						sb.Append (" inner=");
-						sb.Append ((string)(inner ? "true" : "false"));
+						sb.Append (inner ? "true" : "false");
 						sb.Append (" knockout=");
-						sb.Append ((string)(knockout ? "true" : "false"));
+						sb.Append (knockout ? "true" : "false");
 						sb.Append (" quality=");
 						sb.Append (quality.ToString ());
 						sb.Append (" strength=");
@@ -417,11 +417,11 @@ namespace WebAlvetor.FlashEngine
 						sb.Append (" distance=");
 						sb.Append (SwfContext._ToString (distance));
 						sb.Append (" hideObject=");
-						sb.Append ((string)(hideObject ? "true" : "false"));
+						sb.Append (hideObject ? "true" : "false");
 						sb.Append (" inner=");
-						sb.Append ((string)(inner ? "true" : "false"));
+						sb.Append (inner ? "true" : "false");
 						sb.Append (" knockout=");
-						sb.Append ((string)(knockout ? "true" : "false"));
+						sb.Append (knockout ? "true" : "false");
 						sb.Append (" quality=");
 						sb.Append (quality.ToString ());
 						sb.Append (" strength=");
