@@ -14,28 +14,28 @@ namespace WebAlvetor.FlashEngine
 	{
 		public sealed partial class Arguments : SwfData.Object
 		{
-			internal sealed partial class ayg : IEnumerable<KeyValuePair<string,SwfMemberSource>>, System.Collections.IEnumerable, IEnumerator<KeyValuePair<string,SwfMemberSource>>, System.Collections.IEnumerator, IDisposable
+			internal sealed partial class OwnMembersEnumerator : IEnumerable<KeyValuePair<string,SwfMemberSource>>, System.Collections.IEnumerable, IEnumerator<KeyValuePair<string,SwfMemberSource>>, System.Collections.IEnumerator, IDisposable
 			{
 				bool System.Collections.IEnumerator.MoveNext()
 				{
 					bool finished = false;
 					try
 					{
-						int state = qju;
-						SwfData.Arguments args = qjx;
+						int state = _state;
+						SwfData.Arguments args = _arguments;
 						// State 0 is the first call. States 1 and 2 resume after a yielded slot,
 						// so the index is advanced past it. State 3 resumes in the trailing
 						// enumerator, and any other state means the enumeration has already ended.
 						if ( state == 0 )
 						{
-							qju = -1;
-							qjy = NumberFormatInfo.InvariantInfo;
-							qjz = 0;
+							_state = -1;
+							_numberFormat = NumberFormatInfo.InvariantInfo;
+							_index = 0;
 						}
 						else if ( state == 1 || state == 2 )
 						{
-							qju = -1;
-							qjz++;
+							_state = -1;
+							_index++;
 						}
 						else if ( state != 3 )
 						{
@@ -45,57 +45,57 @@ namespace WebAlvetor.FlashEngine
 
 						if ( state == 0 || state == 1 )
 						{
-							// Stage one walks the shared slots below qjr. Each value comes through
+							// Stage one walks the shared slots below sharedLength. Each value comes through
 							// GetSharedMember, and a null result is reported as Undefined so that
 							// every yielded entry carries a value.
-							for ( ; qjz < args.sharedLength; qjz++ )
+							for ( ; _index < args.sharedLength; _index++ )
 							{
-								if ( args.args[ qjz ] != null )
+								if ( args.args[ _index ] != null )
 								{
-									SwfData member = args.activation.GetSharedMember( qjz, out SwfData.Object owner, out SwfData.Object source ) as SwfData;
-									qjv = new KeyValuePair<string,SwfMemberSource>( qjz.ToString( qjy ), new SwfMemberSource( source, member ?? SwfData.Undefined.Instance ) );
-									qju = 1;
+									SwfData member = args.activation.GetSharedMember( _index, out SwfData.Object owner, out SwfData.Object source ) as SwfData;
+									_current = new KeyValuePair<string,SwfMemberSource>( _index.ToString( _numberFormat ), new SwfMemberSource( source, member ?? SwfData.Undefined.Instance ) );
+									_state = 1;
 									finished = true;
 									return true;
 								}
 							}
-							// Moves the index to qjr so that stage two starts at the first slot
+							// Moves the index to sharedLength so that stage two starts at the first slot
 							// past the shared range, even when stage one ended early.
-							qjz = args.sharedLength;
+							_index = args.sharedLength;
 						}
 
 						if ( state != 3 )
 						{
-							// Stage two yields the remaining non-null slots directly from qjs,
+							// Stage two yields the remaining non-null slots directly from args,
 							// with the arguments object itself as the owner.
-							for ( ; qjz < args.args.Length; qjz++ )
+							for ( ; _index < args.args.Length; _index++ )
 							{
-								if ( args.args[ qjz ] != null )
+								if ( args.args[ _index ] != null )
 								{
-									qjv = new KeyValuePair<string,SwfMemberSource>( qjz.ToString( qjy ), new SwfMemberSource( args, args.args[ qjz ] ) );
-									qju = 2;
+									_current = new KeyValuePair<string,SwfMemberSource>( _index.ToString( _numberFormat ), new SwfMemberSource( args, args.args[ _index ] ) );
+									_state = 2;
 									finished = true;
 									return true;
 								}
 							}
 							// Once both slot stages are exhausted, the enumeration goes on to the
-							// entries of qjt(). State 3 re-enters straight here on the next call.
-							qka = args.BaseAllOwnProperties().GetEnumerator();
+							// entries of BaseAllOwnProperties(). State 3 re-enters straight here on the next call.
+							_propertiesEnumerator = args.BaseAllOwnProperties().GetEnumerator();
 						}
 
-						// State -3 marks that qka is in use while MoveNext runs on it. If the call
+						// State -3 marks that _propertiesEnumerator is in use while MoveNext runs on it. If the call
 						// throws, finished stays false and the finally block disposes this
 						// enumerator.
-						qju = -3;
-						if ( qka.MoveNext() )
+						_state = -3;
+						if ( _propertiesEnumerator.MoveNext() )
 						{
-							qjv = qka.Current;
-							qju = 3;
+							_current = _propertiesEnumerator.Current;
+							_state = 3;
 							finished = true;
 							return true;
 						}
-						qkb();
-						qka = null;
+						End();
+						_propertiesEnumerator = null;
 						finished = true;
 						return false;
 					}
@@ -124,7 +124,7 @@ namespace WebAlvetor.FlashEngine
 
 			public static SwfData.Array NewArrayPrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 			{
-				return new ayh( info, funcPrototype, objectPrototype );
+				return new ArrayPrototype( info, funcPrototype, objectPrototype );
 			}
 
 			public static SwfData NewInitializedArray( SwfContext context, out SwfData.Array outArr )
@@ -275,29 +275,29 @@ namespace WebAlvetor.FlashEngine
 				return null;
 			}
 
-			internal sealed partial class ayh : SwfData.Array
+			internal sealed partial class ArrayPrototype : SwfData.Array
 			{
-				public ayh( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
+				public ArrayPrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 					: base( info, objectPrototype, null )
 				{
 					// The length accessor is installed as a non-enumerable, non-deletable property
-					// on the prototype, with qkd and qke as its two call methods.
+					// on the prototype, with LengthGetMethod and LengthSetMethod as its two call methods.
 					this.AddProperty( "length", new SwfMemberData.Property( info, funcPrototype,
-						new SwfData.Function.CallMethod( this.qkd ),
-						new SwfData.Function.CallMethod( this.qke ) ),
+						new SwfData.Function.CallMethod( this.LengthGetMethod ),
+						new SwfData.Function.CallMethod( this.LengthSetMethod ) ),
 						PropertyAttributes.DontEnum | PropertyAttributes.DontDelete );
-					this.AddProperty( "toString", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkf ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "join", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkg ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "lastIndexOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkh ), 1 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "pop", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qki ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "push", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkj ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "reverse", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkk ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "shift", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkl ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "slice", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkm ), 2 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "sort", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkn ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "splice", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qko ), 1 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "unshift", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkp ), 2 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "indexOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qkq ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "toString", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( ToStringMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "join", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( JoinMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "lastIndexOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( LastIndexOfMethod ), 1 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "pop", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( PopMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "push", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( PushMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "reverse", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( ReverseMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "shift", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( ShiftMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "slice", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( SliceMethod ), 2 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "sort", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( SortMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "splice", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( SpliceMethod ), 1 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "unshift", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( UnshiftMethod ), 2 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "indexOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( IndexOfMethod ), 0 ), PropertyAttributes.DontEnum );
 				}
 
 				internal sealed class ValueComparer : IComparer<SwfData>
@@ -692,7 +692,7 @@ namespace WebAlvetor.FlashEngine
 
 			public static SwfData.BooleanObject NewBooleanPrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 			{
-				return new ayn( info, funcPrototype, objectPrototype );
+				return new BooleanPrototype( info, funcPrototype, objectPrototype );
 			}
 
 			public static SwfData.BooleanObject From( SwfData.GlobalObject global, bool v )
@@ -708,13 +708,13 @@ namespace WebAlvetor.FlashEngine
 				get { return "Boolean"; }
 			}
 
-			internal sealed partial class ayn : SwfData.BooleanObject
+			internal sealed partial class BooleanPrototype : SwfData.BooleanObject
 			{
-				public ayn( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
+				public BooleanPrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 					: base( info, objectPrototype, null )
 				{
-					this.AddProperty( "toString", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qle ), 0 ), PropertyAttributes.DontEnum );
-					this.AddProperty( "valueOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( qlf ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "toString", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( ToStringMethod ), 0 ), PropertyAttributes.DontEnum );
+					this.AddProperty( "valueOf", new SwfData.Function.DelegateFunction( info, funcPrototype, new SwfData.Function.CallMethod( ValueOfMethod ), 0 ), PropertyAttributes.DontEnum );
 				}
 				/// <summary>
 				/// The prototype object itself wraps the value false.
@@ -861,7 +861,7 @@ namespace WebAlvetor.FlashEngine
 
 			public static SwfData.Date NewDatePrototype( SwfData.ConstructInfoT info, SwfData.Function funcPrototype, SwfData.Object objectPrototype )
 			{
-				return new ayr( info, funcPrototype, objectPrototype );
+				return new DatePrototype( info, funcPrototype, objectPrototype );
 			}
 
 			public override string Class
