@@ -91,25 +91,25 @@ namespace WebAlvetor.ABCpdf14
 			/// <summary>
 			/// The only state of the handle; zero means no native object.
 			/// </summary>
-			[DebuggerBrowsable(DebuggerBrowsableState.Never)] private IntPtr kot;
+			[DebuggerBrowsable(DebuggerBrowsableState.Never)] private IntPtr ptr;
 			/// <summary>
 			/// Wrapping a raw pointer through this constructor registers one managed reference on
 			/// it; Delete releases that reference, so each instance built here needs exactly one
 			/// matching Delete.
 			/// </summary>
-			private NImage(IntPtr a) {kot=a; ManagedInvoke.AddRef(kot); }
+			private NImage(IntPtr a) {ptr=a; ManagedInvoke.AddRef(ptr); }
 			/// <summary>
 			/// Unlike the private constructor, this one takes no reference, so the caller keeps
 			/// whatever ownership it already holds; ownPtr is not consulted.
 			/// </summary>
-			internal NImage(bool ownPtr, IntPtr p) {kot=p;}
+			internal NImage(bool ownPtr, IntPtr p) {ptr=p;}
 			/// <summary>
 			/// True only when the handle wraps no native object; it says nothing about whether a
 			/// non-zero pointer has already been deleted.
 			/// </summary>
 			public bool IsNull
 			{
-				get { return kot==IntPtr.Zero; }
+				get { return ptr==IntPtr.Zero; }
 			}
 			/// <summary>
 			/// Exposes the raw pointer to other internal wrappers without touching the reference
@@ -117,7 +117,7 @@ namespace WebAlvetor.ABCpdf14
 			/// </summary>
 			internal IntPtr P
 			{
-				get { return kot; }
+				get { return ptr; }
 			}
 			/// <summary>
 			/// Uses the == operator, so two handles are equal exactly when they wrap the same
@@ -127,9 +127,9 @@ namespace WebAlvetor.ABCpdf14
 			/// <summary>
 			/// Hashing on the pointer keeps GetHashCode consistent with the equality operators.
 			/// </summary>
-			public override int GetHashCode() { return kot.GetHashCode(); }
-			public static bool operator==(NImage v0, NImage v1) { return (v0.kot==v1.kot); }
-			public static bool operator!=(NImage v0, NImage v1) { return (v0.kot!=v1.kot); }
+			public override int GetHashCode() { return ptr.GetHashCode(); }
+			public static bool operator==(NImage v0, NImage v1) { return (v0.ptr==v1.ptr); }
+			public static bool operator!=(NImage v0, NImage v1) { return (v0.ptr!=v1.ptr); }
 			public bool Equals(NImage v) { return this==v; }
 			/// <summary>
 			/// Frees the native object and then drops the managed reference, in that order. The
@@ -137,49 +137,49 @@ namespace WebAlvetor.ABCpdf14
 			/// pointer and must not be used or deleted again.
 			/// </summary>
 			public void Delete()
-			{	if (Product.Uses32Bit) UnsafeNativeMethods.NImage_Delete32(kot);
-				else UnsafeNativeMethods.NImage_Delete64(kot);
-				ManagedInvoke.DecRef(kot); }
+			{	if (Product.Uses32Bit) UnsafeNativeMethods.NImage_Delete32(ptr);
+				else UnsafeNativeMethods.NImage_Delete64(ptr);
+				ManagedInvoke.DecRef(ptr); }
 			/// <summary>
 			/// The path goes through XPath.DemandRead before any native work, and because it is
 			/// passed by ref the native call receives the string as that call leaves it.
 			/// </summary>
-			public void SetFile(string path,out String outErr){ XPath.DemandRead(ref path);  NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetFile32(kot,path,out outErr); else UnsafeNativeMethods.NImage_SetFile64(kot,path,out outErr); }
+			public void SetFile(string path,out String outErr){ XPath.DemandRead(ref path);  NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetFile32(ptr,path,out outErr); else UnsafeNativeMethods.NImage_SetFile64(ptr,path,out outErr); }
 			/// <summary>
 			/// len is passed separately from the array, so it decides how many bytes the native
 			/// call is told about; it is not checked against data.Length here.
 			/// </summary>
-			public void SetData(byte[] data,int len,out String outErr){ NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetData32(kot,data,len,out outErr); else UnsafeNativeMethods.NImage_SetData64(kot,data,len,out outErr); }
+			public void SetData(byte[] data,int len,out String outErr){ NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetData32(ptr,data,len,out outErr); else UnsafeNativeMethods.NImage_SetData64(ptr,data,len,out outErr); }
 			/// <summary>
 			/// data is passed by ref because the native side may change the pointer it receives;
 			/// pos and len are 64-bit so offsets and lengths past the int range reach the native
 			/// call unchanged.
 			/// </summary>
-			public void SetDataAdopt(ref IntPtr data,long pos,long len,bool adopt,out String outErr){ NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetDataAdopt32(kot,ref data,pos,len,adopt,out outErr); else UnsafeNativeMethods.NImage_SetDataAdopt64(kot,ref data,pos,len,adopt,out outErr); }
+			public void SetDataAdopt(ref IntPtr data,long pos,long len,bool adopt,out String outErr){ NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetDataAdopt32(ptr,ref data,pos,len,adopt,out outErr); else UnsafeNativeMethods.NImage_SetDataAdopt64(ptr,ref data,pos,len,adopt,out outErr); }
 			/// <summary>
 			/// Only the mask's pointer is passed; this call neither adds nor releases a reference
 			/// on msk.
 			/// </summary>
-			public void SetMask(NImage msk,bool invert,out String outErr){ NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetMask32(kot,msk.kot,invert,out outErr); else UnsafeNativeMethods.NImage_SetMask64(kot,msk.kot,invert,out outErr); }
+			public void SetMask(NImage msk,bool invert,out String outErr){ NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetMask32(ptr,msk.ptr,invert,out outErr); else UnsafeNativeMethods.NImage_SetMask64(ptr,msk.ptr,invert,out outErr); }
 			/// <summary>
 			/// Unlike the loading calls, the module, EPS and getter wrappers skip NativeInvoke.NI
 			/// before calling into the library.
 			/// </summary>
-			public void SetModule(int val){  if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetModule32(kot,val); else UnsafeNativeMethods.NImage_SetModule64(kot,val); }
-			public void SetEPSDefaults(int errorHandling){  if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetEPSDefaults32(kot,errorHandling); else UnsafeNativeMethods.NImage_SetEPSDefaults64(kot,errorHandling); }
+			public void SetModule(int val){  if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetModule32(ptr,val); else UnsafeNativeMethods.NImage_SetModule64(ptr,val); }
+			public void SetEPSDefaults(int errorHandling){  if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetEPSDefaults32(ptr,errorHandling); else UnsafeNativeMethods.NImage_SetEPSDefaults64(ptr,errorHandling); }
 			/// <summary>
 			/// A new native image; the private constructor takes the reference that Delete drops.
 			/// </summary>
 			public static NImage New() { IntPtr p = Product.Uses32Bit ? UnsafeNativeMethods.NImage_New32(ManagedInvoke.Data) : UnsafeNativeMethods.NImage_New64(ManagedInvoke.Data); return p == IntPtr.Zero ? new NImage() : new NImage(p); }
-			public string Type {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Type32(kot); else return UnsafeNativeMethods.NImage_get_Type64(kot);}}
-			public int FrameCount {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_FrameCount32(kot); else return UnsafeNativeMethods.NImage_get_FrameCount64(kot);}}
-			public int Width {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Width32(kot); else return UnsafeNativeMethods.NImage_get_Width64(kot);}}
-			public int Height {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Height32(kot); else return UnsafeNativeMethods.NImage_get_Height64(kot);}}
-			public bool HasRealRes {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_HasRealRes32(kot); else return UnsafeNativeMethods.NImage_get_HasRealRes64(kot);}}
-			public double HRes {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_HRes32(kot); else return UnsafeNativeMethods.NImage_get_HRes64(kot);}}
-			public double VRes {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_VRes32(kot); else return UnsafeNativeMethods.NImage_get_VRes64(kot);}}
-			public int Orientation {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Orientation32(kot); else return UnsafeNativeMethods.NImage_get_Orientation64(kot);}}
-			public string GetInfo(string what) { return Product.Uses32Bit ? UnsafeNativeMethods.NImage_GetInfo32(kot, what) : UnsafeNativeMethods.NImage_GetInfo64(kot, what); }
+			public string Type {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Type32(ptr); else return UnsafeNativeMethods.NImage_get_Type64(ptr);}}
+			public int FrameCount {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_FrameCount32(ptr); else return UnsafeNativeMethods.NImage_get_FrameCount64(ptr);}}
+			public int Width {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Width32(ptr); else return UnsafeNativeMethods.NImage_get_Width64(ptr);}}
+			public int Height {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Height32(ptr); else return UnsafeNativeMethods.NImage_get_Height64(ptr);}}
+			public bool HasRealRes {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_HasRealRes32(ptr); else return UnsafeNativeMethods.NImage_get_HasRealRes64(ptr);}}
+			public double HRes {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_HRes32(ptr); else return UnsafeNativeMethods.NImage_get_HRes64(ptr);}}
+			public double VRes {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_VRes32(ptr); else return UnsafeNativeMethods.NImage_get_VRes64(ptr);}}
+			public int Orientation {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Orientation32(ptr); else return UnsafeNativeMethods.NImage_get_Orientation64(ptr);}}
+			public string GetInfo(string what) { return Product.Uses32Bit ? UnsafeNativeMethods.NImage_GetInfo32(ptr, what) : UnsafeNativeMethods.NImage_GetInfo64(ptr, what); }
 			/// <summary>
 			/// The orientation applied to the current frame: read back through GetInfo and applied
 			/// through the engine's ApplyOrientation.
@@ -187,24 +187,24 @@ namespace WebAlvetor.ABCpdf14
 			public int AppliedOrientation
 			{
 				get { int v; int.TryParse(GetInfo("AppliedOrientation"), out v); return v; }
-				set { NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_ApplyOrientation32(kot, value); else UnsafeNativeMethods.NImage_ApplyOrientation64(kot, value); }
+				set { NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_ApplyOrientation32(ptr, value); else UnsafeNativeMethods.NImage_ApplyOrientation64(ptr, value); }
 			}
-			public double FrameRate {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_FrameRate32(kot); else return UnsafeNativeMethods.NImage_get_FrameRate64(kot);}}
-			public int Frame {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Frame32(kot); else return UnsafeNativeMethods.NImage_get_Frame64(kot);} set { NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_put_Frame32(kot,value); else UnsafeNativeMethods.NImage_put_Frame64(kot,value); } }
+			public double FrameRate {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_FrameRate32(ptr); else return UnsafeNativeMethods.NImage_get_FrameRate64(ptr);}}
+			public int Frame {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Frame32(ptr); else return UnsafeNativeMethods.NImage_get_Frame64(ptr);} set { NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_put_Frame32(ptr,value); else UnsafeNativeMethods.NImage_put_Frame64(ptr,value); } }
 			/// <summary>
 			/// The rectangle is wrapped with the non-adding constructor form, so no reference is
 			/// taken on the returned pointer here.
 			/// </summary>
-			public NRect Selection{get { if (Product.Uses32Bit) return new NRect(false,UnsafeNativeMethods.NImage_get_Selection32(kot)); else return new NRect(false,UnsafeNativeMethods.NImage_get_Selection64(kot)); } }
+			public NRect Selection{get { if (Product.Uses32Bit) return new NRect(false,UnsafeNativeMethods.NImage_get_Selection32(ptr)); else return new NRect(false,UnsafeNativeMethods.NImage_get_Selection64(ptr)); } }
 			/// <summary>
 			/// Wrapped the same way as Selection, with no reference taken on the returned pointer.
 			/// </summary>
-			public NRect BoundingBox{get { if (Product.Uses32Bit) return new NRect(false,UnsafeNativeMethods.NImage_get_BoundingBox32(kot)); else return new NRect(false,UnsafeNativeMethods.NImage_get_BoundingBox64(kot)); } }
-			public bool Indirect {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Indirect32(kot); else return UnsafeNativeMethods.NImage_get_Indirect64(kot);}}
+			public NRect BoundingBox{get { if (Product.Uses32Bit) return new NRect(false,UnsafeNativeMethods.NImage_get_BoundingBox32(ptr)); else return new NRect(false,UnsafeNativeMethods.NImage_get_BoundingBox64(ptr)); } }
+			public bool Indirect {get { if (Product.Uses32Bit) return UnsafeNativeMethods.NImage_get_Indirect32(ptr); else return UnsafeNativeMethods.NImage_get_Indirect64(ptr);}}
 			/// <summary>
 			/// Goes through NativeInvoke.NI like the other calls that change the image.
 			/// </summary>
-			public void Clear(){  NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_Clear32(kot); else UnsafeNativeMethods.NImage_Clear64(kot); }
+			public void Clear(){  NativeInvoke.NI(); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_Clear32(ptr); else UnsafeNativeMethods.NImage_Clear64(ptr); }
 
 
 		}

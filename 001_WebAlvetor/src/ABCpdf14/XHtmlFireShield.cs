@@ -19,12 +19,12 @@ namespace WebAlvetor.ABCpdf14
         /// This is the options object that backs Enabled, Policy and Log.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        XHtmlOptions ojo;
+        XHtmlOptions mOptions;
         /// <summary>
         /// The rule list starts out empty here and is then filled by the internal constructor.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        List<Rule> ojn = new List<Rule>();
+        List<Rule> mRules = new List<Rule>();
 
         /// <summary>
         /// The enforcement policy for the file access rules.
@@ -87,7 +87,7 @@ namespace WebAlvetor.ABCpdf14
         public sealed class RewriteRule : Rule
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            string ojv;
+            string mRegEx;
 
             /// <summary>
             /// Path rewrite rule constructor.
@@ -112,7 +112,7 @@ namespace WebAlvetor.ABCpdf14
             [Category("Settings"), Description("A case insensitive ECMAScript type RegEx used to process each file path.")]
             public string RegEx
             {
-                get { return ojv; }set { ojv = value; }
+                get { return mRegEx; }set { mRegEx = value; }
             }
             /// <summary>
             /// The expression is placed inside the attribute exactly as stored. A null RegEx gives
@@ -128,9 +128,9 @@ namespace WebAlvetor.ABCpdf14
         public class PathRule : Rule
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            string ojt;
+            string mPattern;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            AccessType oju;
+            AccessType mAccess;
 
             /// <summary>
             /// The type of access to allow to the resource.
@@ -184,8 +184,8 @@ namespace WebAlvetor.ABCpdf14
             [Category("Settings"), Description("A pattern specifying a path that that should be the target of control.")]
             public string Pattern
             {
-                get { return ojt; }
-                set { ojt = value; }
+                get { return mPattern; }
+                set { mPattern = value; }
             }
 
             /// <summary>
@@ -194,8 +194,8 @@ namespace WebAlvetor.ABCpdf14
             [Category("Settings"), Description("The type of control to exercise over the resource.")]
             public AccessType Access
             {
-                get { return oju; }
-                set { oju = value; }
+                get { return mAccess; }
+                set { mAccess = value; }
             }
 
             /// <summary>
@@ -211,11 +211,11 @@ namespace WebAlvetor.ABCpdf14
         public sealed class NetRule : Rule
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            IPAddress ojp;
+            IPAddress mLo;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            IPAddress ojq;
+            IPAddress mHi;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            AccessType ojr;
+            AccessType mAccess;
 
             /// <summary>
             /// The type of access to allow to the resource.
@@ -256,7 +256,7 @@ namespace WebAlvetor.ABCpdf14
                 // The range is checked as soon as the constructor has both ends. A reversed range
                 // throws before the object is returned. The parameterless constructor skips this
                 // check.
-                ojs();
+                CheckRange();
             }
 
             /// <summary>
@@ -265,8 +265,8 @@ namespace WebAlvetor.ABCpdf14
             [Category("Settings"), Description("The low address in a range specifying IP addresses to control.")]
             public IPAddress Lo
             {
-                get { return ojp; }
-                set { ojp = value; }
+                get { return mLo; }
+                set { mLo = value; }
             }
 
             /// <summary>
@@ -275,8 +275,8 @@ namespace WebAlvetor.ABCpdf14
             [Category("Settings"), Description("The low address in a range specifying IP addresses to control.")]
             public IPAddress Hi
             {
-                get { return ojq; }
-                set { ojq = value; }
+                get { return mHi; }
+                set { mHi = value; }
             }
 
             /// <summary>
@@ -285,11 +285,11 @@ namespace WebAlvetor.ABCpdf14
             [Category("Settings"), Description("The type of control to exercise over the resource.")]
             public AccessType Access
             {
-                get { return ojr; }
-                set { ojr = value; }
+                get { return mAccess; }
+                set { mAccess = value; }
             }
 
-            void ojs()
+            void CheckRange()
             {
                 int i = 0;
                 // A failing comparison leaves i at 0 and is treated like equal addresses. Any
@@ -307,7 +307,7 @@ namespace WebAlvetor.ABCpdf14
             /// again here. A rule changed after construction is rejected when it is serialized, not
             /// when it is edited.
             /// </summary>
-            private protected override string Serialize() { ojs(); return "<Rule IPLo=\"" + Utilities.Format(Lo) + "\" Do=\"" + Utilities.Format(Hi) + "\" Do=\"" + Access + "\" />"; }
+            private protected override string Serialize() { CheckRange(); return "<Rule IPLo=\"" + Utilities.Format(Lo) + "\" Do=\"" + Utilities.Format(Hi) + "\" Do=\"" + Access + "\" />"; }
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace WebAlvetor.ABCpdf14
         {
             // Enabled, Policy and Log all read and write through this options object. It must be
             // non-null before any of them is used.
-            ojo = options;
+            mOptions = options;
 
             //FireShield rule(s)
             Rules.Add(new PathRule(@"\*.ink", PathRule.AccessType.Allow));
@@ -429,8 +429,8 @@ namespace WebAlvetor.ABCpdf14
         {
             // The options store a disable flag, so the value is inverted in both directions.
             // Setting Enabled to true clears DisableFireShield.
-            get { return !ojo.DisableFireShield; }
-            set { ojo.DisableFireShield = !value; }
+            get { return !mOptions.DisableFireShield; }
+            set { mOptions.DisableFireShield = !value; }
         }
 
         /// <summary>
@@ -442,9 +442,9 @@ namespace WebAlvetor.ABCpdf14
             // Both enums are converted by their numeric values. The two Enforcement enums must
             // keep the same members in the same order, or a policy would change its meaning when
             // it passes through here.
-            get { return (Enforcement)ojo.FShield.Policy; }
+            get { return (Enforcement)mOptions.FShield.Policy; }
             // An out-of-range value is cast through without any check.
-            set { ojo.FShield.Policy = (HtmlFireShieldOptions.Enforcement)value; }
+            set { mOptions.FShield.Policy = (HtmlFireShieldOptions.Enforcement)value; }
         }
 
         /// <summary>
@@ -455,9 +455,9 @@ namespace WebAlvetor.ABCpdf14
         {
             // The same list instance is returned, so changes made by callers go straight into the
             // live rule set.
-            get { return ojn; }
+            get { return mRules; }
             // The setter replaces the whole list, defaults included, and it accepts null.
-            set { ojn = value; }
+            set { mRules = value; }
         }
 
         /// <summary>
@@ -468,8 +468,8 @@ namespace WebAlvetor.ABCpdf14
         {
             // The log text is held by the options object, not by this class, and Log reads and
             // writes it there.
-            get { return ojo.FShield.Log; }
-            set { ojo.FShield.Log = value; }
+            get { return mOptions.FShield.Log; }
+            set { mOptions.FShield.Log = value; }
         }
     }
 
@@ -480,7 +480,7 @@ namespace WebAlvetor.ABCpdf14
     public sealed class XHtmlFireShieldRule : XHtmlFireShield.PathRule
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        string ojw;
+        string mPath;
 
         /// <summary>
         /// Access rule constructor.
@@ -501,8 +501,8 @@ namespace WebAlvetor.ABCpdf14
         [Category("Settings"), Description("The path to the resource which should be controlled.")]
         public string Path
         {
-            get { return ojw; }
-            set { ojw = value; }
+            get { return mPath; }
+            set { mPath = value; }
         }
 
         private protected override string Serialize() { return "<Rule Verb=\"Pa\" Pattern=\"" + Path + "\" Do=\"" + Pattern + "\" Do=\"" + Access + "\" />"; }

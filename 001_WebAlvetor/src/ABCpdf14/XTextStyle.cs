@@ -30,12 +30,12 @@ namespace WebAlvetor.ABCpdf14
 		/// owned elsewhere, so Dispose will leave it alive; holding the owner here also keeps it
 		/// from being collected while this wrapper can still reach its style.
 		/// </summary>
-		internal XTextStyle(NTextStyle ts, object inOwner) { mStyle = ts; ooc = inOwner; }
+		internal XTextStyle(NTextStyle ts, object inOwner) { mStyle = ts; mOwner = inOwner; }
         /// <summary>
         /// XTextStyle constructor.
         /// </summary>
         [Category("Settings"), Description("XTextStyle constructor.")]
-        public XTextStyle() { mStyle = NTextStyle.New(); if (mStyle.IsNull) throw PDFException.Create(am.bkj(1512996739)); ooc = null; }
+        public XTextStyle() { mStyle = NTextStyle.New(); if (mStyle.IsNull) throw PDFException.Create(am.bkj(1512996739)); mOwner = null; }
 		/// <summary>
 		/// Gives COM clients the shared factory through the interface only, so it stays out of the
 		/// public .NET surface.
@@ -48,7 +48,7 @@ namespace WebAlvetor.ABCpdf14
         /// Non-null only for styles created through the internal constructor. It serves both as the
         /// ownership flag checked in Dispose and as a reference that keeps the owner alive.
         /// </summary>
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private object ooc;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private object mOwner;
         /// <summary>
         /// XTextStyle destructor.
         /// </summary>
@@ -68,12 +68,12 @@ namespace WebAlvetor.ABCpdf14
 			// an owner belongs to that owner and is just detached here. Replacing it with an empty
 			// handle makes a second Dispose, or the finalizer after an explicit Dispose, skip the
 			// delete, so the native style is never released twice.
-			if (!mStyle.IsNull) { if (ooc == null) mStyle.Delete(); mStyle = new NTextStyle(); }
+			if (!mStyle.IsNull) { if (mOwner == null) mStyle.Delete(); mStyle = new NTextStyle(); }
 			// Clearing the owner reference lets the owner be collected once this wrapper no longer
 			// needs it. KeepAlive stops the collector from treating this object as dead while the
 			// native call above is still running, which could otherwise let the finalizer run
 			// concurrently with Dispose.
-			ooc = null; System.GC.KeepAlive(this);
+			mOwner = null; System.GC.KeepAlive(this);
         }
 	#endregion
 
