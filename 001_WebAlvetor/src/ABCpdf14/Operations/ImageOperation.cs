@@ -70,12 +70,12 @@ namespace WebAlvetor.ABCpdf14.Operations {
                 // Annotation content is included only if the PageContents asks for it.
                 scanner.operation.IncludeAnnotations = this.PageContents.IncludeAnnotations;
                 foreach (var kvp in pageContents.PageLayers) {
-                    scanner.ntd(kvp.Key, kvp.Value);
+                    scanner.Scan(kvp.Key, kvp.Value);
                 }
             } else {
                 var scanner = new XmlScanner(this);
                 foreach (var kvp in pageContents.PageXml) {
-                    scanner.nth(kvp.Value);
+                    scanner.Scan(kvp.Value);
                 }
             }
             return new List<ImageProperties>(images.Values);
@@ -115,7 +115,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
             /// Scans the given layers of a page (all its content for null), with the page as the
             /// owner of their resources.
             /// </summary>
-            public void ntd(int pageNumber, Layer[] layers) {
+            public void Scan(int pageNumber, Layer[] layers) {
                 Doc doc = owner.pageContents.Doc;
                 operation.AddPages(pageNumber, layers);
                 page = (Page)doc.ObjectSoup[doc.Page];
@@ -189,7 +189,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
             /// stream and place of the operator, and the transform given with it. An element
             /// without a stream id is taken to be in the page's own content.
             /// </summary>
-            public void nth(PageContents.PageXmlData data) {
+            public void Scan(PageContents.PageXmlData data) {
                 Doc doc = owner.pageContents.Doc;
                 page = doc.ObjectSoup[data.PageId] as Page;
                 ids = new List<int>();

@@ -152,7 +152,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			Atom.RemoveItem( this._doc.ObjectSoup.Catalog.Atom, "StructTreeRoot" );
 			if ( this._root != null )
 			{
-				DetagScanner.ngl( this._doc, this._root );
+				DetagScanner.Detag( this._doc, this._root );
 			}
 			// After this, methods needing the structure throw until CreateAsRequired builds a new
 			// root.
@@ -274,7 +274,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			{
 				throw new Exception( "Structure is not initialized. Try tagging first." );
 			}
-			MarkupScanner.ngg( this._doc, this._root );
+			MarkupScanner.MarkupStructure( this._doc, this._root );
 		}
 		
 		public void UpdateActualText( bool erase, bool regenerate, string separator = "" )
@@ -286,7 +286,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			// With both flags false, nothing is changed beyond the initialisation check.
 			if (erase || regenerate)
 			{
-				ActualTextScanner.nfy( this._doc, this._root, erase, regenerate, separator );
+				ActualTextScanner.UpdateActualText( this._doc, this._root, erase, regenerate, separator );
 			}
 		}
 		
@@ -298,7 +298,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			}
 			// A null array gives a null set. Duplicate type names collapse.
 			var removeTagTypes = null == removeEmptyTagsOfType ? null : new HashSet<string>( removeEmptyTagsOfType );
-			PurgeScanner.nft( this._doc, this._root, removeTagTypes );
+			PurgeScanner.Purge( this._doc, this._root, removeTagTypes );
 		}
 
 		public void ReplaceImages( List<StructureElementElement> images, PixMap pm )
@@ -643,7 +643,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			/// Drops the references to content that is no longer there, and the emptied elements
 			/// of the given types. The root's flag goes into a list of its own.
 			/// </summary>
-			public static void nft( Doc doc, StructureElementElement root, HashSet<string> removeTypes )
+			public static void Purge( Doc doc, StructureElementElement root, HashSet<string> removeTypes )
 			{
 				PurgeScanner scanner = new PurgeScanner();
 				scanner._doc = doc;
@@ -655,7 +655,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			/// <summary>
 			/// The MCIDs marked in the owner's content; none without an owner.
 			/// </summary>
-			private HashSet<int> nft( StructParent owner )
+			private HashSet<int> GetMcids( StructParent owner )
 			{
 				return ( owner != null && owner.MCIDs != null ) ? new HashSet<int>( owner.MCIDs.Keys ) : new HashSet<int>();
 			}
@@ -670,7 +670,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 				StructParent owner = this.GetOwner( Extension.GetPage( item ) );
 				this._keep.Peek().Add( true );
 				this._keep.Push( new List<bool>() );
-				this._mcids.Push( this.nft( owner ) );
+				this._mcids.Push( this.GetMcids( owner ) );
 			}
 			
 			public override void PageItem( Page page, int mcid )
@@ -684,7 +684,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			public override void StreamItem( StreamObject stm, IndirectObject owner, int mcid, Page page )
 			{
 				StructParent structParent = this.GetOwner( stm, owner );
-				this._keep.Peek().Add( this.nft(structParent).Contains(mcid) );
+				this._keep.Peek().Add( this.GetMcids(structParent).Contains(mcid) );
 			}
 			
 			public override void Object( IndirectObject io )
@@ -735,7 +735,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			{
 			}
 
-			public static void nfy( Doc doc, StructureElementElement root, bool erase, bool regenerate, string separator )
+			public static void UpdateActualText( Doc doc, StructureElementElement root, bool erase, bool regenerate, string separator )
 			{
 				ActualTextScanner scanner = new ActualTextScanner();
 				scanner._erase = erase;
@@ -748,7 +748,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			/// Adds the text and bounds drawn by the operators of one marked content sequence to
 			/// the element being regenerated.
 			/// </summary>
-			private void nfy( StructParent owner, int mcid )
+			private void AddContent( StructParent owner, int mcid )
 			{
 				if ( owner == null || owner.MCIDs == null || !owner.MCIDs.TryGetValue( mcid, out Structure.StructParent.Range range ) )
 				{
@@ -761,7 +761,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			/// <summary>
 			/// Adds all the text and bounds of an object's content, as for an annotation.
 			/// </summary>
-			private void nfy( StructParent owner )
+			private void AddContent( StructParent owner )
 			{
 				if ( owner == null )
 				{
@@ -823,7 +823,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			{
 				if ( this._regenerate )
 				{
-					this.nfy( this.GetOwner( page ), mcid );
+					this.AddContent( this.GetOwner( page ), mcid );
 				}
 			}
 			
@@ -831,7 +831,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			{
 				if ( this._regenerate )
 				{
-					this.nfy( this.GetOwner( stm, owner ), mcid );
+					this.AddContent( this.GetOwner( stm, owner ), mcid );
 				}
 			}
 			
@@ -841,7 +841,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 				{
 					try
 					{
-						this.nfy( this.GetOwner( io ) );
+						this.AddContent( this.GetOwner( io ) );
 					}
 					catch ( Exception ex )
 					{
@@ -893,7 +893,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			/// Draws the structure on the pages: a frame round each element, labelled with its type,
 			/// and a line joining consecutive elements in reading order.
 			/// </summary>
-			public static void ngg( Doc doc, StructureElementElement root )
+			public static void MarkupStructure( Doc doc, StructureElementElement root )
 			{
 				BoundsScanner bounds = new BoundsScanner();
 				bounds.ForAll( root );
@@ -904,7 +904,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 				scanner.ForAll( root );
 			}
 
-			private void ngg( StructureElementElement item, XRect rect, int depth )
+			private void DrawFrame( StructureElementElement item, XRect rect, int depth )
 			{
 				this._index++;
 				this._doc.Rect.SetRect( rect );
@@ -912,7 +912,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 				this._doc.AddText( this._index + " " + item.EntryS );
 			}
 
-			private void ngg( MarkupItem from, MarkupItem to )
+			private void DrawLink( MarkupItem from, MarkupItem to )
 			{
 				// Only elements on the same page can be joined by a line.
 				if ( from.Page == null || to.Page == null || from.Page.ID != to.Page.ID )
@@ -932,13 +932,13 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 					if ( xRect != null )
 					{
 						this._doc.Page = page.ID;
-						this.ngg( item, xRect, depth );
+						this.DrawFrame( item, xRect, depth );
 						MarkupItem markupItem = new MarkupItem( page, xRect );
 						// Consecutive boxed elements are linked in reading order through
 						// _previous.
 						if ( this._previous != null )
 						{
-							this.ngg( this._previous, markupItem );
+							this.DrawLink( this._previous, markupItem );
 						}
 						this._previous = markupItem;
 					}
@@ -956,7 +956,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 							this._doc.Page = current.Key.ID;
 							XRect xRect2 = current.Value.Clone();
 							xRect2.Inset( depth - 10, depth - 10 );
-							this.ngg( item, xRect2, depth );
+							this.DrawFrame( item, xRect2, depth );
 						}
 					}
 				}
@@ -992,7 +992,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 			/// <summary>
 			/// Deletes the objects of every element of the old structure tree.
 			/// </summary>
-			public static void ngl( Doc doc, StructureElementElement root )
+			public static void Detag( Doc doc, StructureElementElement root )
 			{
 				DetagScanner scanner = new DetagScanner();
 				scanner._doc = doc;
@@ -1358,7 +1358,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 				}
 				this.LoadContents();
 				var scanner = new TextScanner();
-				scanner.nhd( this.Owner, this.Contents, true, true );
+				scanner.Scan( this.Owner, this.Contents, true, true );
 				this.SetTexts( new SortedDictionary<int, string>() );
 				foreach ( KeyValuePair<int, StringBuilder> keyValuePair in scanner.TextMap )
 				{
@@ -1396,7 +1396,7 @@ namespace WebAlvetor.ABCpdf14.Operations.Accessibility
 				/// Scans the contents, gathering the text and the bounds drawn by each operator, as
 				/// asked.
 				/// </summary>
-				public void nhd( IndirectObject owner, ArrayAtom contents, bool text, bool rects )
+				public void Scan( IndirectObject owner, ArrayAtom contents, bool text, bool rects )
 				{
 					this.TextMap = text ? new SortedDictionary<int, StringBuilder>() : null;
 					this.RectMap = rects ? new SortedDictionary<int, XRect>() : null;
