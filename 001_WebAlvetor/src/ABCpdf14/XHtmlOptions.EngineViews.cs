@@ -12,28 +12,28 @@ namespace WebAlvetor.ABCpdf14
 		/// One view object is created lazily and reused by ForMSHtml, ForGecko, ForChrome and
 		/// ForWebKit, so all four return the same instance.
 		/// </summary>
-		private for_XHtmlOptions forHtmlEngine;
+		private HtmlEngineView forHtmlEngine;
 
 		/// <summary>
 		/// An object that provides access to only the HTML options supported by the MSHTML engine.
 		/// </summary>
 		[Category("Settings"), Description("An object that provides access to only the HTML options supported by the MSHTML engine.")]
-		public virtual IHtmlMSHtmlOptions ForMSHtml { get { if (forHtmlEngine == null) forHtmlEngine = new for_XHtmlOptions(this); return (for_XHtmlOptions)forHtmlEngine; } }
+		public virtual IHtmlMSHtmlOptions ForMSHtml { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return (HtmlEngineView)forHtmlEngine; } }
 		/// <summary>
 		/// An object that provides access to only the HTML options supported by the Gecko HTML engine.
 		/// </summary>
 		[Category("Settings"), Description("An object that provides access to only the HTML options supported by the Gecko HTML engine.")]
-		public virtual IHtmlGeckoOptions ForGecko { get { if (forHtmlEngine == null) forHtmlEngine = new for_XHtmlOptions(this); return (for_XHtmlOptions)forHtmlEngine; } }
+		public virtual IHtmlGeckoOptions ForGecko { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return (HtmlEngineView)forHtmlEngine; } }
 		/// <summary>
 		/// An object that provides access to only the HTML options supported by the ABCChrome engine.
 		/// </summary>
 		[Category("Settings"), Description("An object that provides access to only the HTML options supported by the ABCChrome engine.")]
-		public virtual IHtmlChromeOptions ForChrome { get { if (forHtmlEngine == null) forHtmlEngine = new for_XHtmlOptions(this); return (for_XHtmlOptions)forHtmlEngine; } }
+		public virtual IHtmlChromeOptions ForChrome { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return (HtmlEngineView)forHtmlEngine; } }
 		/// <summary>
 		/// An object that provides access to only the HTML options supported by the WebKit engine.
 		/// </summary>
 		[Category("Settings"), Description("An object that provides access to only the HTML options supported by the WebKit engine.")]
-		public virtual IHtmlWebKitOptions ForWebKit { get { if (forHtmlEngine == null) forHtmlEngine = new for_XHtmlOptions(this); return (for_XHtmlOptions)forHtmlEngine; } }
+		public virtual IHtmlWebKitOptions ForWebKit { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return (HtmlEngineView)forHtmlEngine; } }
 		/// <summary>
 		/// A helper filter to give only the HtmlOptions supported by MSHTML HTML engine.
 		/// </summary>
@@ -47,13 +47,13 @@ namespace WebAlvetor.ABCpdf14
 		/// <summary>
 		/// The engine-specific view of the options, sharing the settings of the owning options.
 		/// </summary>
-		private sealed class for_XHtmlOptions : XHtmlOptions, IHtmlMSHtmlOptions, IHtmlGeckoOptions, IHtmlChromeOptions, IHtmlWebKitOptions
+		private sealed class HtmlEngineView : XHtmlOptions, IHtmlMSHtmlOptions, IHtmlGeckoOptions, IHtmlChromeOptions, IHtmlWebKitOptions
 		{
 			/// <summary>
 			/// Reuses the owner's Doc and native options, so a setting changed through a view also
 			/// changes on the owner.
 			/// </summary>
-			public for_XHtmlOptions(XHtmlOptions options) : base(options.mDoc, options.mOptions)
+			public HtmlEngineView(XHtmlOptions options) : base(options.mDoc, options.mOptions)
 			{
 				// Reading these properties forces the owner to create its managed, process and
 				// FireShield objects. The view then shares those instances instead of getting

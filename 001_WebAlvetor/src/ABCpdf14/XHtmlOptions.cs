@@ -228,7 +228,7 @@ namespace WebAlvetor.ABCpdf14
 		[Category("Operation"), Description("Clear all items from the page cache.")]
 		public virtual void PageCacheClear()
 		{
-			// This clears the cache of the native options object, which for_XHtmlOptions views
+			// This clears the cache of the native options object, which HtmlEngineView views
 			// also share.
 			mOptions.PageCacheClear();
 			GC.KeepAlive(mDoc);
@@ -679,7 +679,7 @@ namespace WebAlvetor.ABCpdf14
 		/// </summary>
 		internal virtual bool AllPages { get { return allPages; } set { allPages = value; } }
 		/// <summary>
-		/// Held only on this managed object. It is not copied into for_XHtmlOptions views, which
+		/// Held only on this managed object. It is not copied into HtmlEngineView views, which
 		/// start with their own value of false.
 		/// </summary>
 		private bool allPages = false;
@@ -699,7 +699,7 @@ namespace WebAlvetor.ABCpdf14
         }
 		#region Internal
 		/// <summary>
-		/// Shared constructor. for_XHtmlOptions uses it to wrap an existing native options object,
+		/// Shared constructor. HtmlEngineView uses it to wrap an existing native options object,
 		/// so both objects read and write the same settings.
 		/// </summary>
 		XHtmlOptions(Doc inDoc, NHtmlOptions options)
@@ -830,7 +830,7 @@ namespace WebAlvetor.ABCpdf14
 		/// </summary>
 		internal Doc mDoc;
 		/// <summary>
-		/// This native options object is shared by reference with any for_XHtmlOptions view made
+		/// This native options object is shared by reference with any HtmlEngineView view made
 		/// from this instance.
 		/// </summary>
 		internal NHtmlOptions mOptions;

@@ -27,13 +27,13 @@ namespace WebAlvetor.ABCpdf14.Operations
 		};
 
 		[DebuggerBrowsable( DebuggerBrowsableState.Never )]
-		Dictionary<att, AtomAndObject> tcache = new Dictionary<att, AtomAndObject>();
+		Dictionary<ResourceKey, AtomAndObject> tcache = new Dictionary<ResourceKey, AtomAndObject>();
 
 		/// <summary>
 		/// Cache key made of owner ID, resource type and name; it serves as its own equality
 		/// comparer.
 		/// </summary>
-		struct att: IEqualityComparer<att>
+		struct ResourceKey: IEqualityComparer<ResourceKey>
 		{
 			[DebuggerBrowsable( DebuggerBrowsableState.Never )]
 			public readonly int id;
@@ -42,19 +42,19 @@ namespace WebAlvetor.ABCpdf14.Operations
 			[DebuggerBrowsable( DebuggerBrowsableState.Never )]
 			public readonly string name;
 
-			public att( int id, ResourceType type, string name )
+			public ResourceKey( int id, ResourceType type, string name )
 			{
 				this.id = id;
 				this.type = type;
 				this.name = name;
 			}
 
-			public bool Equals( att x, att y )
+			public bool Equals( ResourceKey x, ResourceKey y )
 			{
 				return x.id == y.id && x.type == y.type && x.name == y.name;
 			}
 
-			public int GetHashCode( att z )
+			public int GetHashCode( ResourceKey z )
 			{
 				int h = 391;
 				h = (h + z.id.GetHashCode())*23;
@@ -66,13 +66,13 @@ namespace WebAlvetor.ABCpdf14.Operations
 
 			public override bool Equals( object obj )
 			{
-				if ( !(obj is att) )
+				if ( !(obj is ResourceKey) )
 				{
 					return false;
 				}
 				else
 				{
-					return this.Equals( this, (att)obj );
+					return this.Equals( this, (ResourceKey)obj );
 				}
 			}
 
@@ -135,7 +135,7 @@ namespace WebAlvetor.ABCpdf14.Operations
 
 		AtomAndObject rezGet( IndirectObject owner, ResourceType type, string name )
 		{
-			att key = new att( owner.ID, type, name );
+			ResourceKey key = new ResourceKey( owner.ID, type, name );
 
 			AtomAndObject res = null;
 
