@@ -18,22 +18,22 @@ namespace WebAlvetor.ABCpdf14
 		/// An object that provides access to only the HTML options supported by the MSHTML engine.
 		/// </summary>
 		[Category("Settings"), Description("An object that provides access to only the HTML options supported by the MSHTML engine.")]
-		public virtual IHtmlMSHtmlOptions ForMSHtml { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return (HtmlEngineView)forHtmlEngine; } }
+		public virtual IHtmlMSHtmlOptions ForMSHtml { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return forHtmlEngine; } }
 		/// <summary>
 		/// An object that provides access to only the HTML options supported by the Gecko HTML engine.
 		/// </summary>
 		[Category("Settings"), Description("An object that provides access to only the HTML options supported by the Gecko HTML engine.")]
-		public virtual IHtmlGeckoOptions ForGecko { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return (HtmlEngineView)forHtmlEngine; } }
+		public virtual IHtmlGeckoOptions ForGecko { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return forHtmlEngine; } }
 		/// <summary>
 		/// An object that provides access to only the HTML options supported by the ABCChrome engine.
 		/// </summary>
 		[Category("Settings"), Description("An object that provides access to only the HTML options supported by the ABCChrome engine.")]
-		public virtual IHtmlChromeOptions ForChrome { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return (HtmlEngineView)forHtmlEngine; } }
+		public virtual IHtmlChromeOptions ForChrome { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return forHtmlEngine; } }
 		/// <summary>
 		/// An object that provides access to only the HTML options supported by the WebKit engine.
 		/// </summary>
 		[Category("Settings"), Description("An object that provides access to only the HTML options supported by the WebKit engine.")]
-		public virtual IHtmlWebKitOptions ForWebKit { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return (HtmlEngineView)forHtmlEngine; } }
+		public virtual IHtmlWebKitOptions ForWebKit { get { if (forHtmlEngine == null) forHtmlEngine = new HtmlEngineView(this); return forHtmlEngine; } }
 		/// <summary>
 		/// A helper filter to give only the HtmlOptions supported by MSHTML HTML engine.
 		/// </summary>
