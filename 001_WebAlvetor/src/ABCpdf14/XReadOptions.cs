@@ -1549,55 +1549,55 @@ namespace WebAlvetor.ABCpdf14 {
     /// the file by its path.
     /// </summary>
     private XImage _ReadComplexImage(string path) {
-      XpsImportOperation spo = null;
-      Doc svd = null;
+      XpsImportOperation operation = null;
+      Doc scratchDoc = null;
 
-      // NOTE: Svh MUST NOT be disposed, it is returned.
-      XImage svh = null;
+      // NOTE: image MUST NOT be disposed, it is returned.
+      XImage image = null;
 
       try {
-        spo = new XpsImportOperation {
+        operation = new XpsImportOperation {
           AddAnnotations = addLinks ? XpsImportOperation.AnnotationFlags.Link | XpsImportOperation.AnnotationFlags.WidgetAnnotation : 0,
         };
 
-        // The handler fills in svh, which is assigned before Import starts, so the handler never
+        // The handler fills in image, which is assigned before Import starts, so the handler never
         // sees a null image.
-        spo.ProcessingObject += (sender, e) => {
+        operation.ProcessingObject += (sender, e) => {
           // Record the page count and size of the document on the image.
-          svh.mFrameCount = e.Info.PageCount.GetValueOrDefault();
-          svh.mWidth = e.Info.Width.GetValueOrDefault();
-          svh.mHeight = e.Info.Height.GetValueOrDefault();
-          svh.mHRes = 72;
-          svh.mVRes = 72;
+          image.mFrameCount = e.Info.PageCount.GetValueOrDefault();
+          image.mWidth = e.Info.Width.GetValueOrDefault();
+          image.mHeight = e.Info.Height.GetValueOrDefault();
+          image.mHRes = 72;
+          image.mVRes = 72;
         };
 
-        svd = new Doc();
+        scratchDoc = new Doc();
 
-        svh = new XImage();
-        spo.Import(svd, path);
+        image = new XImage();
+        operation.Import(scratchDoc, path);
       }
       catch {
         // On exception, dispose of the image.
-        if (svh != null) {
-          svh.Dispose();
+        if (image != null) {
+          image.Dispose();
         }
 
         throw;
       }
       finally {
-        if (spo != null) {
-          spo.Dispose();
+        if (operation != null) {
+          operation.Dispose();
         }
 
-        if (svd != null) {
-          svd.Dispose();
+        if (scratchDoc != null) {
+          scratchDoc.Dispose();
         }
       }
 
-      svh.mReadOptions = this;
-      svh.mReadPath = path;
+      image.mReadOptions = this;
+      image.mReadPath = path;
 
-      return svh;
+      return image;
     }
 
     private XImage _ReadConvertedImage(string path) {
@@ -1623,11 +1623,11 @@ namespace WebAlvetor.ABCpdf14 {
         XUtils.PrintToXps(into.mDoc, timeout, path, tempXps.Path, ".xps", password, enableMSOfficeMacros);
         GC.KeepAlive(into);
 
-        XImage svh = _ReadComplexImage(tempXps.Path);
-        svh.mReadPath = tempXps.Detach();
-        svh.mOwnPath = true;
+        XImage image = _ReadComplexImage(tempXps.Path);
+        image.mReadPath = tempXps.Detach();
+        image.mOwnPath = true;
 
-        return svh;
+        return image;
       }
       finally {
         // If successfully transferred, there will be nothing to delete.
