@@ -289,9 +289,9 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// are no longer reported as missing. All other checks are unchanged.
 		/// </summary>
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		bool idf = false;
+		bool mValidateAsType3Font = false;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		internal bool ValidateAsType3Font { get { return idf; } set { idf = value; } }
+		internal bool ValidateAsType3Font { get { return mValidateAsType3Font; } set { mValidateAsType3Font = value; } }
 
 		#endregion
 

@@ -376,8 +376,8 @@ namespace WebAlvetor.ABCpdf14.Operations {
       }
       _completed.Add(a.ID);
 
-      List<StreamObject> jps = new List<StreamObject>();
-      _pages2Aps[a] = jps;
+      List<StreamObject> appearanceStreams = new List<StreamObject>();
+      _pages2Aps[a] = appearanceStreams;
       Atom ap = a.Resolve(Atom.GetItem(a.Atom, "AP"));
       // If the annotation has no appearance, one is generated only when allowed, then looked up
       // again.
@@ -396,7 +396,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
         StreamObject apStream = a.ResolveObj(atomApTypeCand) as StreamObject;
         if (apStream != null) {
           _addAnnotationContent(apStream);
-          jps.Add(apStream);
+          appearanceStreams.Add(apStream);
         } else {
           DictAtom states = a.Resolve(atomApTypeCand) as DictAtom;
           if (states != null) {
@@ -406,7 +406,7 @@ namespace WebAlvetor.ABCpdf14.Operations {
                 _log(string.Format("Warning: AP {0} {1} missing.", a.ID, item.Key));
               } else {
                 _addAnnotationContent(apStream);
-                jps.Add(apStream);
+                appearanceStreams.Add(apStream);
               }
             }
           }
@@ -430,32 +430,32 @@ namespace WebAlvetor.ABCpdf14.Operations {
       _addIndirect(o, o, null);
     }
     void _addIndirect(IndirectObject owner, StreamObject contentHint, StreamObject[] layersHint) {
-      ArrayAtom jpa;
+      ArrayAtom contentArray;
       IList<int> offsetsData = null;
       try {
         if (contentHint != null) {
           // The offset-capturing overloads are used only when offsets are requested, so Offsets
           // stays null otherwise.
-          jpa = IncludeOffsets ? ArrayAtom.FromContentLayer(contentHint, out offsetsData) : ArrayAtom.FromContentLayer(contentHint);
+          contentArray = IncludeOffsets ? ArrayAtom.FromContentLayer(contentHint, out offsetsData) : ArrayAtom.FromContentLayer(contentHint);
         } else {
-          jpa = IncludeOffsets ? ArrayAtom.FromContentLayers(layersHint, out offsetsData) : ArrayAtom.FromContentLayers(layersHint);
+          contentArray = IncludeOffsets ? ArrayAtom.FromContentLayers(layersHint, out offsetsData) : ArrayAtom.FromContentLayers(layersHint);
         }
       } catch (Exception ex) {
         _log(ex.Message);
         return;
       }
       var sq = _getSequence(owner);
-      _arrayAtoms[owner] = jpa;
-      sq.Array = jpa;
+      _arrayAtoms[owner] = contentArray;
+      sq.Array = contentArray;
       sq.Offsets = offsetsData;
 
       if (IncludeFormXObjects) {
         var xobjects = new HashSet<string>();
         // Names come from Do operands and are resolved as XObject resources. Only form XObjects
         // among the results are followed.
-        var gsCmds = OpAtom.Find(jpa, "Do");
+        var gsCmds = OpAtom.Find(contentArray, "Do");
         for (int mi = 0; mi < gsCmds.Count; mi++) {
-          var gsparams = OpAtom.GetParameters(jpa, gsCmds[mi].Item2);
+          var gsparams = OpAtom.GetParameters(contentArray, gsCmds[mi].Item2);
           if (gsparams == null) {
             _log(string.Format("Warning: Do arguments {1} missing from stream {0}.", owner.ID, gsCmds[mi].Item2));
             continue;
@@ -486,11 +486,11 @@ namespace WebAlvetor.ABCpdf14.Operations {
       {
         if (IncludePatterns) {
           var pattern = new HashSet<string>();
-          var pCmds = OpAtom.Find(jpa, "scn", "SCN");
+          var pCmds = OpAtom.Find(contentArray, "scn", "SCN");
           for (int mi = 0; mi < pCmds.Count; mi++) {
             // The operand just before scn/SCN. A number means a plain colour, not a pattern, so it
             // is ignored. Anything other than a name is logged.
-            Atom pparam = pCmds[mi].Item2 > 0 ? jpa[pCmds[mi].Item2 - 1] : null;
+            Atom pparam = pCmds[mi].Item2 > 0 ? contentArray[pCmds[mi].Item2 - 1] : null;
             if (pparam is NumAtom) {
               continue;
             }
