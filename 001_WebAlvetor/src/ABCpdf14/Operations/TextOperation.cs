@@ -1,961 +1,820 @@
+namespace WebAlvetor.ABCpdf14.Operations {
+using WebAlvetor.ABCpdf14;
+using WebAlvetor.ABCpdf14.Objects;
+using WebAlvetor.ABCpdf14.Internal;
+using WebAlvetor.ABCpdf14.Internal.Drawing;
+using WebAlvetor.ABCpdf14.Atoms;
 using System;
-using System.Linq;
+using System.IO;
+using System.Xml;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
-using WebAlvetor.ABCpdf14.Atoms;
-using WebAlvetor.ABCpdf14.Internal;
-using WebAlvetor.ABCpdf14.Internal.Drawing;
-using WebAlvetor.ABCpdf14.Objects;
-using WebAlvetor.ABCpdf14.Operations;
-
-namespace WebAlvetor.ABCpdf14.Operations
-{
-	/// <summary>
-	/// A fragment of text as it appears in a document.
-	/// </summary>
-	[Category("Component"), Description("A fragment of text as it appears in a document.")]
-	[DebuggerDisplay("Text = {Text}")]
-	public sealed class TextFragment
-	{
-		#region Implementation
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private DrawTextOperator m_drawTextOp;
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private int m_subStringStartPos, m_subStringLength;
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private XRect m_textRect;
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private int m_startPos;
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private XTransform m_transform;
-		/// <summary>
-		/// -1 marks the rotation as not yet computed; real values are 0..359.
-		/// </summary>
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private int m_rotation = -1;
-
-		#endregion
-
-		#region Constructors
-		internal TextFragment()
-		{
-			m_drawTextOp = new DrawTextOperator();
-		}
-
-		internal TextFragment(TextFragment copy)
-		{
-			m_drawTextOp = copy.m_drawTextOp;
-			m_subStringStartPos = copy.m_subStringStartPos;
-			m_subStringLength = copy.m_subStringLength;
-			m_textRect = copy.m_textRect;
-			m_startPos = copy.m_startPos;
-		}
-
-		internal TextFragment(TextFragment copy, int startIndex, int length) : this(copy)
-		{
-			// The cached rectangle stays valid only when the substring is unchanged. The transform
-			// and rotation caches are never copied, so they are rebuilt lazily.
-			if (startIndex == m_subStringStartPos && length == m_subStringLength) return;
-			m_subStringStartPos = startIndex;
-			m_subStringLength = length;
-			m_textRect = null;
-		}
-
-		internal TextFragment(DrawTextOperator drawTextOp, int startIndex, int length)
-		{
-			m_drawTextOp = drawTextOp;
-			m_subStringStartPos = startIndex;
-			m_subStringLength = length;
-		}
-
-		internal TextFragment(DrawTextOperator drawTextOp)
-		{
-			m_drawTextOp = drawTextOp;
-			m_subStringStartPos = 0;
-			m_subStringLength = drawTextOp.RawText.Length;
-		}
-		#endregion
-
-		#region Public Members
-		/// <summary>
-		/// Gets the one-based page ID containing this text fragment.
-		/// </summary>
-		public int PageID { get { return m_drawTextOp.PageID; } }
-
-		/// <summary>
-		/// Gets the stream ID identifying the document stream containing this text fragment.
-		/// </summary>
-		public int StreamID { get { return DrawTextOperator.GetInt(m_drawTextOp.StreamID); } }
-
-		/// <summary>
-		/// Gets the byte offset into the document stream where this text fragment starts. Together with
-		/// StreamID, this can be used to identify exactly where in the document this text fragment is
-		/// located.
-		/// </summary>
-		public int StreamOffset { get { return DrawTextOperator.GetInt(m_drawTextOp.StreamOffset); } }
-
-		/// <summary>
-		/// Gets the byte length of the document stream text that this text fragment encapsulates.
-		/// </summary>
-		public int StreamLength { get { return DrawTextOperator.GetInt(m_drawTextOp.StreamLength); } }
-
-		/// <summary>
-		/// Gets the zero-based index of the container text span.
-		/// <para>
-		/// With some PDFs, it is possible that individual characters will span multiple draw commands. This can happen due
-		/// to complex kerning requirements or other multi-drawtext operator constructs. The raw document stream offsets,
-		/// however, are unique and non-overlapping. <c>TextFragment.TextSpanIndex</c> combined with <c>TextFragment.TextOffset</c>
-		/// combined with <c>TextFragment.Text.Length</c>
-		/// can be used to find the individual characters contained within the <c>TextFragment</c> that span multiple draw commands.
-		/// For example, if the first draw command is rendered as "Hell" and the second drawn command renders as "o", then
-		/// because the original text was none-the-less a single unicode sequence, three overlapping text fragments
-		/// will result when calling <c>GetTextFragmentsAt(PageID, new XRect(/* etc */))</c>.
-		/// </para>
-		/// <list type="number">
-		/// <item>Fragment one, the "H" character: <c>TextSpanIndex = 0, TextOffset = 0, Text.Length = 1.</c></item>
-		/// <item>Fragment two, the "ell" character: <c>TextSpanIndex = 0, TextOffset = 1, Text.Length = 3.</c></item>
-		/// <item>Fragment three, the "o" character: <c>TextSpanIndex = 1, TextOffset = 0, Text.Length = 1.</c></item>
-		/// </list>
-		/// <para>
-		/// The start and end position in the original document stream of each text fragment will, however, be unique.
-		/// For this reason, <c>TextFragment.TextSpanIndex</c> alone can often be ignored.
-		/// </para>
-		/// </summary>
-		public int TextSpanIndex { get { return m_drawTextOp.TextSpanIndex; } }
-
-		/// <summary>
-		/// Gets the zero-based start index of the <c>TextFragment.Text</c>
-		/// within the <c>TextFragment.RawText</c>.
-		/// <para>
-		/// See <c>TextFragment.TextSpanIndex</c> description for more details.
-		/// </para>
-		/// </summary>
-		public int TextOffset { get { return DrawTextStartPos; } }
-
-		/// <summary>
-		/// Gets the text for this fragment. Note that this may be a subset of <c>TextFragment.RawText</c>.
-		/// </summary>
-		public string Text { get { return m_drawTextOp.RawText.Substring(m_subStringStartPos, m_subStringLength); } }
-
-		/// <summary>
-		/// Gets the raw text for this fragment and all other fragments that were part of the same document stream text element.
-		/// </summary>
-		public string RawText { get { return m_drawTextOp.RawText; } }
-
-		/// <summary>
-		/// Gets the visual rectangle of this text fragment before any client text transforms and after any client page transforms are applied.
-		/// </summary>
-		public XRect Rect
-		{
-			get
-			{
-				// Cached. The substring constructor clears it so it is recomputed from the new
-				// range.
-				if (m_textRect == null)
-					m_textRect = GetRect(null);
-				return m_textRect;
-			}
-		}
-
-		/// <summary>
-		/// Moves the page to and focuses on, the text fragment.
-		/// </summary>
-		public void Focus()
-		{
-			// Same text-space box as GetRect. Setting the document transform to Trm lets the
-			// rectangle stay in text space.
-			var points = GetTextSpacePoints(-0.2, 0.8);
-			var r = new XRect();
-			r.SetRect(points[0].X, points[0].Y, points[1].X - points[0].X, points[1].Y - points[0].Y);
-			var doc = m_drawTextOp.PageContents.Doc;
-			doc.Page = PageID;
-			doc.Transform.String = m_drawTextOp.Trm;
-			doc.Rect.String = r.String;
-		}
-
-		#region Type Properties (Rotation, RenderingMode, Font?, ColorSpace?, ...)
-		/// <summary>
-		/// Gets the rotation in degrees, in the default transform space.
-		/// </summary>
-		public int Rotation
-		{
-			get
-			{
-				if (m_rotation < 0)
-				{
-					// When there is no Trm, rotation is taken as 0 without
-					// building a transform.
-					if (string.IsNullOrEmpty(m_drawTextOp.Trm)) //if no Trm
-						m_rotation = 0;
-					else
-					{
-						double dAngle;
-
-						const double x = 1.0; //pick any x and y that does not equate to zero
-						const double y = 0.0;
-
-						double dx, dy;
-						Transform.Map(x, y, out dx, out dy);
-
-						// Only the linear part of the mapping matters for direction, so the
-						// translation is removed from the mapped point.
-						dx -= Transform.OffsetX;
-						dy -= Transform.OffsetY;
-						double det = x * dy - dx * y;
-						double dot = x * dx + y * dy;
-
-						// With y = 0, det is dy and dot is dx, so this is the angle of the mapped
-						// x axis. A 90° rotation maps (1,0) to (0,1), giving det = 1, dot = 0 and
-						// 90.
-						dAngle = Math.Atan2(det, dot) * (180.0 / Math.PI); //angle between <x,y> and result = <x,y> * Transform
-						// Atan2 returns -180..180; this shifts the angle into 0..360.
-						if (dAngle < 0)
-							dAngle += 360.0;
-						var dRound = Math.Round(dAngle);
-						// Rounding can give 360 (for example 359.6), so the modulo keeps the
-						// cached value within 0..359.
-						m_rotation = ((int)dRound) % 360;
-					}
-				}
-
-				return m_rotation;
-			}
-		}
-
-		/// <summary>
-		/// Gets the rendering mode - fill, stroke, clip or invible, or combinations thereof.
-		/// </summary>
-		public TextRenderingMode RenderingMode
-		{
-			get
-			{
-				var tr = m_drawTextOp.Tr;
-				int trValue = 0;
-				// A missing or non-numeric Tr defaults to Fill. Numeric values are cast directly.
-				if (string.IsNullOrEmpty(tr) || !int.TryParse(tr, out trValue))
-					return TextRenderingMode.Fill;
-				return (TextRenderingMode)trValue;
-			}
-		}
-
-		/// <summary>
-		/// Gets the font object for this text fragment.
-		/// </summary>
-		public FontObject Font
-		{
-			get
-			{
-				var resourceInfo = m_drawTextOp.PageContents.GetResourceFromPage(PageID, StreamID, Constants.ResourcesFont, m_drawTextOp.Tf);
-				if (resourceInfo == null) return null;
-				return resourceInfo.Item1 as FontObject;
-			}
-		}
-
-		/// <summary>
-		/// Gets the approximate font size (relative to text space).
-		/// </summary>
-		public double FontSize
-		{
-			// The length covered by a one-unit vertical step in text space after the transform. A
-			// Trm scaling by 12 gives 12.
-			get { return Transform.MappedDistance(0.0, 1.0); }
-		}
-
-		/// <summary>
-		/// Gets the font color for this text fragment.
-		/// </summary>
-		public XColor FontColor
-		{
-			get
-			{
-				// Nonstroke operators take precedence, but only when they contain a No or NoStar
-				// operator. Otherwise the fill string is used.
-				if (m_drawTextOp.nonStroke != null && m_drawTextOp.nonStroke.Contains(Constants.No)) //nonStroke color
-				{
-					var array = ArrayAtom.FromContentStream(m_drawTextOp.nonStroke);
-					if (OpAtom.Find(array, Constants.No, Constants.NoStar).Count > 0)
-						return XColor.FromContentStream(array);
-				}
-
-				var color = new XColor();
-				if (m_drawTextOp.fill != null)
-				{
-					var sIndex = m_drawTextOp.fill.IndexOf('(');
-					// Text after the first '(' is used only when '(' is not the first character.
-					color.String = sIndex > 0 ? m_drawTextOp.fill.Substring(sIndex + 1) : m_drawTextOp.fill;
-				}
-
-				return color;
-			}
-		}
-
-		/// <summary>
-		/// Gets the color space for this text fragment.
-		/// </summary>
-		public ColorSpace FontColorSpace
-		{
-			get
-			{
-				if (m_drawTextOp.nonStroke != null && m_drawTextOp.nonStroke.Contains(Constants.Cs)) //nonStroke color
-				{
-					var array = ArrayAtom.FromContentStream(m_drawTextOp.nonStroke);
-					var matches = OpAtom.Find(array, Constants.Cs);
-					if (matches.Count > 0)
-					{
-						// The last Cs operator is used, since later operators override earlier
-						// ones.
-						var match = (NameAtom)OpAtom.GetParameter(array, matches[matches.Count - 1].Item2);
-						if (match != null)
-						{
-							var resourceInfo = m_drawTextOp.PageContents.GetResourceFromPage(PageID, StreamID, Constants.ResourcesColorspace, match.Text);
-							if (resourceInfo == null) return null;
-							var colorSpace = resourceInfo.Item1 as ColorSpace;
-							if (colorSpace != null)
-								return colorSpace;
-							// A resource that is not already a ColorSpace is reloaded from its
-							// object ID and transcoded.
-							var doc = m_drawTextOp.PageContents.Doc;
-							var io = new IndirectObject(resourceInfo.Item2.ToString(), doc.ObjectSoup);
-							return io.Transcode() as ColorSpace;
-						}
-					}
-				}
-				return null;
-			}
-		}
-
-		/// <summary>
-		/// Gets the obliqueness angle of this text.
-		/// </summary>
-		public double FontObliqueAngle
-		{
-			get
-			{
-				XTransform textTrans = Transform;
-				textTrans.Translate(-textTrans.Elements[4], -textTrans.Elements[5]);
-				double x1y0_x, x1y0_y, x0y1_x, x0y1_y;
-				textTrans.Map(1, 0, out x1y0_x, out x1y0_y);
-				textTrans.Map(0, 1, out x0y1_x, out x0y1_y);
-
-				double x1y0_angle = Math.Atan2(x1y0_y, x1y0_x);
-				// Skew is how far the mapped y axis departs from 90° to the mapped x axis. An
-				// unskewed transform gives 0.
-				double x0y1_angle = Math.Atan2(x0y1_y, x0y1_x) - x1y0_angle - (Math.PI / 2);
-				return (-x0y1_angle / Math.PI) * 180;
-			}
-		}
-		#endregion
-
-		#region Clip
-		internal bool IsInsideClipRegion(PointV pt)
-		{
-			if (m_drawTextOp.ClipState == null)
-				return true;
-			return m_drawTextOp.ClipState.IsVisible(pt);
-		}
-		#endregion
-		#region Text Space
-
-
-		/// <summary>
-		/// Gets the transform mapping text space points on to page space points.
-		/// </summary>
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		internal XTransform Transform
-		{
-			get
-			{
-				if (m_transform == null)
-				{
-					m_transform = new XTransform(m_drawTextOp.Trm);
-					// A substring that does not start at 0 is shifted along the text x axis by the
-					// width of the preceding characters. Widths are in thousandths of a text-space
-					// unit, so 1500 gives a shift of 1.5.
-					if (m_subStringStartPos > 0)
-					{
-						var distance = m_drawTextOp.GetTextWidth(0, m_subStringStartPos) / 1000;
-						XTransform tf = new XTransform(1, 0, 0, 1, distance, 0);
-						// PreCombine applies the shift in text space before Trm, so it scales and
-						// rotates with the text.
-						m_transform.PreCombine(tf);
-					}
-				}
-				return m_transform;
-			}
-		}
-		#endregion
-		#endregion
-
-		#region Internal Members
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		internal DrawTextOperator DrawTextOperator { get { return m_drawTextOp; } }
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		internal int DrawTextStartPos { get { return m_subStringStartPos; } }
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		internal int DrawTextLength { get { return m_subStringLength; } }
-
-		internal int StartPos { get { return m_startPos; } set { m_startPos = value; } }
-
-		/// <summary>
-		/// Geometric reading order: higher lines first, then along the line, left to right for a
-		/// positive paragraph direction and right to left for a negative one.
-		/// </summary>
-		internal int Compare(TextFragment other, double paraDir)
-		{
-			XRect a = Rect, b = other.Rect;
-			if (a.Top != b.Top) return a.Top > b.Top ? -1 : 1;
-			if (a.Left != b.Left) return (a.Left < b.Left ? -1 : 1) * Math.Sign(paraDir);
-			return 0;
-		}
-
-		/// <summary>
-		/// Whether the text runs against the reading direction: turned half round for left to
-		/// right reading, or not for right to left reading.
-		/// </summary>
-		internal bool IsRotated(bool leftToRight)
-		{
-			return (Rotation == 180) == leftToRight;
-		}
-
-		/// <summary>
-		/// The direction of the text's x axis on the page, and whether the transform mirrors.
-		/// </summary>
-		internal struct Axes
-		{
-			public Vector BxBy;
-			public bool Flip;
-		}
-
-		internal struct Vector
-		{
-			public double X, Y;
-			public Vector(double x, double y) { X = x; Y = y; }
-			public double Dot(Vector v) { return X * v.X + Y * v.Y; }
-		}
-
-		internal Axes CharacterTransform
-		{
-			get
-			{
-				double m11 = 1, m12 = 0, m21 = 0, m22 = 1, dx = 0, dy = 0;
-				Transform.mTrans.GetTransform(ref m11, ref m12, ref m21, ref m22, ref dx, ref dy);
-				GC.KeepAlive(m_transform);
-				return new Axes { BxBy = new Vector(m11, m12), Flip = m11 * m22 - m12 * m21 < 0 };
-			}
-		}
-
-		/// <summary>
-		/// The text matrix as far as the content stream gives it here: Trm, the same as the
-		/// character transform.
-		/// </summary>
-		internal Axes TextMatrix { get { return CharacterTransform; } }
-
-		internal XRect GetRect(XTransform xf)
-		{
-			// The box spans -0.2 to 0.8 text-space units around the baseline. With a scale of 10
-			// it is 10 units tall and starts 2 below the baseline.
-			var points = GetCornerPoints(xf, -0.2, 0.8);
-			var r = new XRect();
-			r.SetRect(points[0].X, points[0].Y, points[1].X - points[0].X, points[1].Y - points[0].Y);
-			return r;
-		}
-
-		internal PointV[] GetCornerPoints(XTransform xf, double yMin, double yMax)
-		{
-			PointV[] pts = GetTextSpacePoints(yMin, yMax);
-			XTransform cumulative = new XTransform(m_drawTextOp.Trm);
-			try
-			{
-				// xf is applied after Trm, so it acts in page space. Reversing the order would
-				// rotate about the wrong origin.
-				if (xf != null) cumulative.Multiply(xf);
-				TransformPoints(cumulative, pts);
-			}
-			finally
-			{
-				cumulative.Dispose();
-			}
-			return pts;
-		}
-
-		private PointV[] GetTextSpacePoints(double yMin, double yMax)
-		{
-			var x = m_drawTextOp.GetTextWidth(0, m_subStringStartPos) / 1000;
-			var x2 = m_drawTextOp.GetTextWidth(m_subStringStartPos, m_subStringLength) / 1000;
-			var points = new PointV[2];
-			// Point 0 is the start/bottom and point 1 the end/top in text space. After a rotating
-			// transform they need not be the lower-left and upper-right.
-			points[0].X = x;
-			points[0].Y = yMin;
-			points[1].X = x + x2;
-			points[1].Y = yMax;
-			return points;
-		}
-
-		internal PointV[] GetCharacterCenterPoints()
-		{
-			var w = 0.0;
-			var widths = m_drawTextOp.GetTextWidths();
-			var result = new PointV[m_subStringLength];
-			for (var n = 0; n < widths.Length; ++n)
-			{
-				var lastW = w;
-				w += widths[n] / 1000.0;
-				if ((n < m_subStringStartPos) || (n >= m_subStringStartPos + m_subStringLength)) continue;
-				result[n - m_subStringStartPos].X = (lastW + w) / 2;
-				// 0.3 is the midpoint of the -0.2..0.8 band used for rectangles.
-				result[n - m_subStringStartPos].Y = 0.3;
-			}
-
-			using (var xf = new XTransform(m_drawTextOp.Trm))
-			{
-				TransformPoints(xf, result);
-			}
-
-			return result;
-		}
-
-		internal PointV[] GetCharacterCenterAreas(double x1, double x2, double y1, double y2)
-		{
-			var w = 0.0;
-
-			PointV[] result;
-			{
-				var widths = m_drawTextOp.GetTextWidths();
-
-				result = new PointV[m_subStringLength * 4];
-				for (var i = 0; i < widths.Length; ++i)
-				{
-					double charWidth;
-					{
-						var lastW = w;
-						charWidth = widths[i] / 1000.0;
-						w += charWidth;
-						if ((i < m_subStringStartPos) || (i >= m_subStringStartPos + m_subStringLength)) continue;
-
-						var lastCharW = lastW;
-						{
-							var charX1 = charWidth * x1;
-							var charX2 = charWidth * x2;
-
-							// Four points per character in the order (x1,y1), (x2,y1), (x1,y2),
-							// (x2,y2). x1 and x2 are fractions of the character width: for a width
-							// of 600 with 0.25 and 0.75, the points sit 0.15 and 0.45 from the
-							// character start.
-							var n = (i - m_subStringStartPos) * 4;
-							result[n].X = lastCharW + charX1;
-							result[n].Y = y1;
-							++n;
-							result[n].X = lastCharW + charX2;
-							result[n].Y = y1;
-							++n;
-							result[n].X = lastCharW + charX1;
-							result[n].Y = y2;
-							++n;
-							result[n].X = lastCharW + charX2;
-							result[n].Y = y2;
-						}
-					}
-				}
-			}
-
-			using (XTransform xf = new XTransform(m_drawTextOp.Trm))
-			{
-				TransformPoints(xf, result);
-			}
-
-			return result;
-		}
-
-		/// <summary>
-		/// GetJoin compares these by numeric value and keeps the smallest, so the order None &lt;
-		/// Space &lt; Tab &lt; LineEnd must be preserved.
-		/// </summary>
-		internal enum JoinType
-		{
-			None = 0,
-			Space,
-			Tab,
-			LineEnd
-		}
-
-		/// <summary>
-		/// Determines whether two text fragments should be joined as one line, 
-		/// and what the resulting join should be (if any).
-		/// </summary>
-		/// <param name="previous">The first fragment.</param>
-		/// <param name="current">The second fragment.</param>
-		/// <param name="wordAffinity">The word affinity.</param>
-		/// <param name="tabChar">Character to use for tab or use null for auto</param>
-		/// <param name="bidirectional">if set to <c>true</c> [bidirectional].</param>
-		internal static JoinType GetJoin(CircularList<TextFragment> previous, TextFragment current, double wordAffinity, double tabAffinity, char tabChar, bool bidirectional)
-		{
-			// Against several previous fragments the weakest join wins. An empty list gives None,
-			// and the loop stops as soon as None is reached.
-			if (previous.Count == 0) return JoinType.None;
-			var result = JoinType.LineEnd;
-			for (int n = 0; n < previous.Count; ++n)
-			{
-				var join = GetJoin(previous[n], current, wordAffinity, tabAffinity, tabChar, bidirectional);
-				if (join < result) result = join;
-				if (result == JoinType.None) break;
-			}
-			return result;
-		}
-
-		internal static JoinType GetJoin(TextFragment m1, TextFragment m2, double wordAffinity, double tabAffinity, char tabChar, bool bidirectional)
-		{
-			if (m1 == null || m2 == null) return JoinType.None;
-			if (m1.m_drawTextOp.PageID != m2.m_drawTextOp.PageID) return JoinType.LineEnd;
-			// Empty raw text is treated as a line end. This also guards the first and last
-			// character indexing below.
-			if (m1.m_drawTextOp.RawText.Length == 0 || m2.m_drawTextOp.RawText.Length == 0) return JoinType.LineEnd;
-			var result = JoinType.None;
-			XTransform derotate = null;
-			// Both rectangles are derotated about m1's lower-left corner by m1's rotation, so the
-			// gap and baseline tests work along m1's baseline.
-			if (m1.Rotation != 0)
-			{
-				derotate = new XTransform();
-				derotate.Rotate(-m1.Rotation, m1.Rect.Left, m1.Rect.Bottom);
-			}
-
-			var r1 = derotate == null ? m1.Rect : m1.GetRect(derotate);
-			var r2 = derotate == null ? m2.Rect : m2.GetRect(derotate);
-
-			double right1 = r1.Right;
-			double right2 = r2.Right;
-			var bottom1 = r1.Bottom;
-
-			var height1 = r1.Height;
-			var height2 = r2.Height;
-			var bottom2 = r2.Bottom;
-
-			var left1 = r1.Left;
-			var left2 = r2.Left;
-
-			var h = Math.Max(height1, height2);
-			var v = Math.Abs(bottom1 - bottom2);
-			// h2 is the horizontal gap. In bidirectional mode, when m2 starts left of m1, the gap
-			// is measured from m2's right edge to m1's left edge.
-			var h2 = (bidirectional ? left2 > left1 : true) ? left2 - right1 : left1 - right2;
-
-			// Thresholds are multiples of the taller height. For example, with h = 10 and
-			// wordAffinity = 0.2, a gap over 2 gives a space, and a gap below -50 starts a new
-			// line.
-			if (h2 < -h * 5)
-				result = JoinType.LineEnd;
-			else if (v > h / 2 && h2 < 0)
-				result = JoinType.LineEnd;
-			else if (v > h / 2 && h2 > h)
-				result = JoinType.LineEnd;
-			else if (tabChar != ' ' && h2 > h * tabAffinity)
-				result = JoinType.Tab;
-			else if (h2 > h * wordAffinity)
-				result = JoinType.Space;
-
-			// A space glyph at the boundary wider than tabAffinity thousandths of a unit turns the
-			// join into a tab, overriding whatever the geometry gave, including LineEnd.
-			if (tabChar != ' ')
-			{
-				int lastIndex = m1.m_drawTextOp.RawText.Length - 1;
-				if (m1.m_drawTextOp.RawText[lastIndex] == ' ' && m1.m_drawTextOp.GetTextWidths()[lastIndex] > tabAffinity * 1000)
-					result = JoinType.Tab;
-				else if (m2.m_drawTextOp.RawText[0] == ' ' && m2.m_drawTextOp.GetTextWidths()[0] > tabAffinity * 1000)
-					result = JoinType.Tab;
-			}
-			// When the tab character is already present at the boundary, no extra separator is
-			// added.
-			if (result == JoinType.Tab)
-			{
-				if (m1.m_drawTextOp.RawText[m1.m_drawTextOp.RawText.Length - 1] == tabChar)
-					result = JoinType.None;
-				else if (m2.m_drawTextOp.RawText[0] == tabChar)
-					result = JoinType.None;
-			}
-			// Existing whitespace at either boundary already separates the words, so no space is
-			// added.
-			if (result == JoinType.Space)
-			{
-				if (char.IsWhiteSpace(m1.m_drawTextOp.RawText[m1.m_drawTextOp.RawText.Length - 1]))
-					result = JoinType.None;
-				else if (char.IsWhiteSpace(m2.m_drawTextOp.RawText[0]))
-					result = JoinType.None;
-			}
-			return result;
-		}
-
-		internal static string GetJoinString(JoinType join, char tabChar)
-		{
-			switch (join)
-			{
-				case JoinType.Space: return Constants.Space;
-				case JoinType.Tab: return new string(tabChar, 1);
-				case JoinType.LineEnd: return Constants.NewLine;
-				default: return string.Empty;
-			}
-		}
-
-		internal static void TransformPoints(XTransform xform, PointV[] points)
-		{
-			double elementA = 1.0, elementB = 0, elementC = 0, elementD = 1.0, elementE = 0, elementF = 0;
-			xform.mTrans.GetTransform(ref elementA, ref elementB, ref elementC, ref elementD, ref elementE, ref elementF);
-			// Keeps xform reachable until GetTransform has returned, so it cannot be collected or
-			// finalized while mTrans is in use.
-			GC.KeepAlive(xform);
-
-			int pointCount = points.Length;
-			for (int i = 0; i < pointCount; ++i)
-			{
-				double preX = points[i].X;
-				double preY = points[i].Y;
-				// Row-vector affine mapping: x' = a·x + c·y + e, y' = b·x + d·y + f.
-				points[i].X = elementA * preX + elementC * preY + elementE;
-				points[i].Y = elementB * preX + elementD * preY + elementF;
-			}
-		}
-
-		#endregion
-	}
-
-	/// <summary>
-	/// A group of text fragments that belong together.
-	/// </summary>
-	[Category("Component"), Description("A group of text fragments that belong together.")]
-	[DebuggerDisplay("Text = {Text}")]
-	public sealed class TextGroup
-	{
-		#region Implementation
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private List<TextFragment> m_textFragments = new List<TextFragment>();
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private string m_text = string.Empty;
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private XRect m_rect = new XRect();
-		#endregion
-
-		#region Constructors
-		internal TextGroup() { }
-		#endregion
-
-		#region Public Members
-		/// <summary>
-		/// Gets the one-based page ID containing all fragments of the group.
-		/// </summary>
-		public int PageID
-		{
-			// An empty group reports page 0.
-			get { return m_textFragments.Count > 0 ? m_textFragments[0].PageID : 0; }
-		}
-
-		/// <summary>
-		/// Gets the rectangle containing all fragments of this group.
-		/// </summary>
-		public XRect Rect { get { return m_rect; } }
-
-		/// <summary>
-		/// Gets the text for the fragments of this group.
-		/// </summary>
-		public string Text { get { return m_text; } }
-
-		/// <summary>
-		/// Gets the fragments of text that belong to this group.
-		/// </summary>
-		public IList<TextFragment> TextFragments { get { return m_textFragments; } }
-		#endregion
-
-		#region Internal Members
-		internal void AddTextFragment(TextFragment.JoinType joinWithPrevious, TextFragment fragment, char tabChar)
-		{
-			TextFragments.Add(fragment);
-			// The join string goes before the fragment's text, so the first fragment should be
-			// added with None.
-			m_text += TextFragment.GetJoinString(joinWithPrevious, tabChar) + fragment.Text;
-			Rect.Union(fragment.Rect);
-		}
-		#endregion
-	}
-
-	[DebuggerDisplay("{Text}")]
-	internal sealed class TextLine
-	{
-		public int LineNumber;
-		public string Text;
-		public int PageID;
-		public XRect Rect;
-		public IList<TextFragment> Fragments;
-		public PixMap PixMap;
-		public Annotation Annotation;
-		public int StreamID;
-		public int StreamOffset;
-		public int TabNumber;
-		public int TabCount;
-
-		//Content
-		public string FontName;
-		public double FontSize;
-		public string FontColor;
-		public string ListItemPrefix;
-		public TagUtils.ListType ListType;
-
-		//Styling
-		public string FontFamily;
-		public bool FontItalic;
-		public bool FontOblique;
-		public int FontWeight;
-
-		//Transform Info
-		public int Rotation;
-		public XRect RotatedRect;
-
-		public TextLine(int lineNumber, int pageID, int streamID, int offset, PixMap pixMap, XRect rect, string text)
-		{
-			LineNumber = lineNumber;
-			Text = text;
-			PageID = pageID;
-			Rect = rect;
-			PixMap = pixMap;
-			StreamID = streamID;
-			StreamOffset = offset;
-			FontName = "arial";
-			FontFamily = "Arial";
-			FontColor = "black";
-			FontSize = 12;
-			FontWeight = 400;
-			Rotation = 0;
-			RotatedRect = Rect;
-		}
-
-		public TextLine(int lineNumber, int pageID, Annotation annotation, string text)
-		{
-			LineNumber = lineNumber;
-			Text = text;
-			PageID = pageID;
-			Rect = annotation.Rect;
-			Annotation = annotation;
-			FontName = "helvetica";
-			FontFamily = "Helvetica";
-			FontColor = "black";
-			FontSize = 12;
-			FontWeight = 400;
-			Rotation = 0;
-			RotatedRect = Rect;
-		}
-
-		public TextLine(Dictionary<string, XFont[]> fontCache, TextOperation op, int lineNumber, int tabNumber, int tabCount, string text, int offset, bool trim)
-		{
-			LineNumber = lineNumber;
-			Text = text;
-			Fragments = op.Select(offset, Text.Length);
-			if (trim)
-			{
-				// Trimming drops whitespace-only fragments from both ends before the rectangle and
-				// dominant styles are computed.
-				while (Fragments.Count > 0)
-				{
-					if (string.IsNullOrWhiteSpace(Fragments[0].Text))
-						Fragments.RemoveAt(0);
-					else
-						break;
-				}
-				while (Fragments.Count > 0)
-				{
-					if (string.IsNullOrWhiteSpace(Fragments[Fragments.Count - 1].Text))
-						Fragments.RemoveAt(Fragments.Count - 1);
-					else
-						break;
-				}
-			}
-			// If every fragment was trimmed, PageID and StreamID are 0.
-			PageID = Fragments.Count > 0 ? Fragments[0].PageID : 0;
-			Rect = new XRect();
-			StreamID = Fragments.Count > 0 ? Fragments[0].StreamID : 0;
-			StreamOffset = offset;
-			TabNumber = tabNumber;
-			TabCount = tabCount;
-
-			// Fonts, sizes and colours are weighted by character count. The value covering the
-			// most characters wins, and a tie keeps the first reached because only a strictly
-			// greater count replaces it.
-			var fnts = new Dictionary<string, int>();
-			var sizs = new Dictionary<double, int>();
-			var cols = new Dictionary<string, int>();
-			foreach (var frg in Fragments)
-			{
-				Rect.Union(frg.Rect);
-				var fnt = frg.Font;
-				// Fragments without a font add nothing to the font tally. If none has one,
-				// FontName stays null and the family lookup is skipped.
-				if (fnt != null)
-				{
-					var n1 = fnt.BaseFont;
-					int ni = 0;
-					fnts.TryGetValue(n1, out ni);
-					fnts[n1] = ni + frg.Text.Length;
-				}
-				var n2 = frg.FontSize;
-				int nj = 0;
-				sizs.TryGetValue(n2, out nj);
-				sizs[n2] = nj + frg.Text.Length;
-				var n3 = frg.FontColor.String;
-				int nk = 0;
-				cols.TryGetValue(n3, out nk);
-				cols[n3] = nk + frg.Text.Length;
-			}
-			{
-				int nMax = 0;
-				foreach (var n in fnts)
-				{
-					if (n.Value > nMax)
-					{
-						nMax = n.Value;
-						FontName = n.Key;
-					}
-				}
-			}
-			{
-				int nMax = 0;
-				foreach (var n in sizs)
-				{
-					if (n.Value > nMax)
-					{
-						nMax = n.Value;
-						FontSize = n.Key;
-					}
-				}
-			}
-			{
-				int nMax = 0;
-				foreach (var n in cols)
-				{
-					if (n.Value > nMax)
-					{
-						nMax = n.Value;
-						FontColor = n.Key;
-					}
-				}
-			}
-			TagUtils.GetListSymbol(Text, ref ListItemPrefix, ref ListType);
-			if (!string.IsNullOrEmpty(FontName))
-				TagUtils.GetFontFamilyAndStyle(fontCache, FontName, out FontFamily, out FontItalic, out FontOblique, out FontWeight);
-			// The line's rotation comes from its first fragment only.
-			if (Fragments != null && Fragments.Count > 0)
-				Rotation = Fragments[0].Rotation;
-			// Rotation is rounded to the nearest multiple of 90: 80 gives 90, and 135 gives 180
-			// because Math.Round rounds 1.5 to even.
-			var rndRotation = (int)Math.Round(Rotation / 90.0) * 90;
-			RotatedRect = TagUtils.RotateRect(Rect, rndRotation);
-		}
-	}
-
-	/// <summary>
-	/// Represents a single text object in a pdf (which may generate a PixMap for a single TR/BT/ET block)
-	/// </summary>
-	sealed internal class TextObject
-	{
-		public string StreamID, StreamOffsetStart, StreamOffsetEnd;
-		public bool EndTextImplicit;
-		public List<DrawTextOperator> TextOperators = new List<DrawTextOperator>();
-	}
+using System.Text;
+using static WebAlvetor.ABCpdf14.Operations.PageContents;
+
+/// <summary>
+/// Operation to analyse and extract the text in a document.
+/// </summary>
+[Category("Component"), Description("Operation to analyse and extract the text in a document.")]
+public sealed class TextOperation {
+    private PageContents pageContents;
+    private IDictionary<char, string> substitutions = new SortedList<char, string>();
+    private SortedDictionary<int, List<DrawTextOperator>> textOperatorsByPage;
+    private List<TextFragment> textFragments;
+    private XRect[] selectedRects;
+    private int[] selectedPages;
+    private XTextStyle.DirectionType direction;
+    private double wordAffinity = .15;
+    private double tabAffinity = 1.0;
+    private char tabChar = ' ';
+    private bool hyphenation = true;
+    private bool showClippedText = true;
+    private double clippedTextTolerance;
+    private bool showArtifactText = true;
+    private bool showObscuredText = true;
+    private bool textObjects;
+    private bool nativeColors;
+    private char substituteMin;
+    private char substituteMax;
+    /// <summary>
+    /// TextOperation constructor.
+    /// </summary>
+    [Category("Settings"), Description("TextOperation constructor.")]
+    public TextOperation(Doc doc) {
+        pageContents = new PageContents(doc);
+        pageContents.ExternalizeImages = false;
+        pageContents.IncludeImages = false;
+        pageContents.ExcludeInlineImageOperators = true;
+        pageContents.ExcludeNonClippingPathOperators = true;
+
+        substitutions.Add('\u2018', "'");
+        substitutions.Add('\u2019', "'");
+        substitutions.Add('\u201A', "'");
+        substitutions.Add('\u201B', "'");
+        substitutions.Add('\u2032', "'");
+        substitutions.Add('\u2035', "'");
+        substitutions.Add('\u201C', "\"");
+        substitutions.Add('\u201D', "\"");
+        substitutions.Add('\u201E', "\"");
+        substitutions.Add('\u201F', "\"");
+        substitutions.Add('\u2033', "\"");
+        substitutions.Add('\u2036', "\"");
+        substitutions.Add('\u2010', "-");
+        substitutions.Add('\u2011', "-");
+        substitutions.Add('\u2012', "-");
+        substitutions.Add('\u2013', "-");
+        substitutions.Add('\u2014', "-");
+        substitutions.Add('\u2015', "-");
+        substitutions.Add('\uFB00', "ff");
+        substitutions.Add('\uFB01', "fi");
+        substitutions.Add('\uFB02', "fl");
+        substitutions.Add('\uFB03', "ffi");
+        substitutions.Add('\uFB04', "ffl");
+        substitutions.Add('\uFB05', "st");
+        substitutions.Add('\uFB06', "st");
+    }
+    /// <summary>
+    /// This is the PageContents object associated with this text operation. The contents are set/reset when an Add or Remove method is called. <see cref="WebAlvetor.ABCpdf14.Operations.PageContents"/>
+    /// </summary>
+    public PageContents PageContents {
+        get { return pageContents; }
+        set { pageContents = value; }
+    }
+    internal static string GetPageText(Doc doc, bool includeAnnotations) {
+        TextOperation to = new TextOperation(doc) {
+            PageContents = { Flatten = false, IncludeAnnotations = includeAnnotations },
+            ShowObscuredText = false
+        };
+        to.PageContents.AddPages(doc.PageNumber);
+        return to.GetText();
+    }
+    /// <summary>
+    /// Tells whether clipped text should be included in the analysis. Later calls to GetText and Select will reflect this setting.
+    /// </summary>
+    public bool ShowClippedText {
+        get { return showClippedText; }
+        set {
+            if (showClippedText != value)
+                textFragments = null;
+            showClippedText = value;
+        }
+    }
+    /// <summary>
+    /// Controls what proportions of character geometry should be used to assess clipping. Lower values will increase the volume of observed clipped text. Higher values will decrease it. Later the call to GetText or Select will reflect this setting.
+    /// </summary>
+    public double ClippedTextTolerance {
+        get { return clippedTextTolerance; }
+        set { clippedTextTolerance = value; }
+    }
+    /// <summary>
+    /// Tells whether text deemed to be Artifacts should be included in the analysis. Later calls to GetText and Select will reflect this setting.
+    /// </summary>
+    public bool ShowArtifactText {
+        get { return showArtifactText; }
+        set { showArtifactText = value; }
+    }
+    /// <summary>
+    /// Tells whether text deemed to be hidden by other significant content on the page should be included in the analysis. Later calls to GetText and Select will reflect this setting.
+    /// </summary>
+    public bool ShowObscuredText {
+        get { return showObscuredText; }
+        set { showObscuredText = value; }
+    }
+    /// <summary>
+    /// Sets the word affinity. If the position of successive characters is within the proportion of their average width specified by the word affinity value, they are considered to be part of the same word. Otherwise, a space is inserted.
+    /// </summary>
+    public double WordAffinity {
+        get { return wordAffinity; }
+        set { wordAffinity = value; }
+    }
+    /// <summary>
+    /// Sets the tab affinity. If the position of successive characters is within the proportion of their average width specified by the tab affinity value, they are considered to be part of the same field (cell or table column for example). Otherwise, a tab character is inserted.
+    /// </summary>
+    public double TabAffinity {
+        get { return tabAffinity; }
+        set {
+            if (tabAffinity != value)
+                textFragments = null;
+            tabAffinity = value;
+        }
+    }
+    /// <summary>
+    /// Controls the insertion of tabs in the text when successive characters are beyond the tab-space range and are not within the word affinity range of each other.
+    /// </summary>
+    public char TabChar {
+        get { return tabChar; }
+        set {
+            if (tabChar != value)
+                textFragments = null;
+            tabChar = value;
+        }
+    }
+    /// <summary>
+    /// Tells whether text which contains an artificial hyphenation should have that removed.
+    /// </summary>
+    public bool Hyphenation {
+        get { return hyphenation; }
+        set { hyphenation = value; }
+    }
+    /// <summary>
+    /// Controls the text direction used when calling GetText.
+    /// </summary>
+    public XTextStyle.DirectionType Direction {
+        get { return direction; }
+        set { direction = value; }
+    }
+    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+    internal bool TextObjects {
+        get { return textObjects; }
+        set {
+            if (textObjects != value)
+                textFragments = null;
+            textObjects = value;
+        }
+    }
+    /// <summary>
+    /// Renders a page's text, optionally limiting the text retrieved to an array of supplied areas.
+    /// </summary>
+    public string GetText() {
+        return GetText(null, null);
+    }
+    /// <summary>
+    /// Renders a page's text, optionally limiting the text retrieved to the specified area of the specified page.
+    /// </summary>
+    public string GetText(XRect rect, int pageNumber) {
+        return GetText(rect == null ? null : new XRect[] { rect }, new int[] { pageNumber });
+    }
+    /// <summary>
+    /// Renders a page's text, optionally limiting the text retrieved to the specified areas of the specified pages.
+    /// </summary>
+    public string GetText(XRect[] rects, int[] pageNumbers) {
+        int i;
+        bool rectsSame = true;
+        bool pagesSame = true;
+        // The selection is compared with the previous call so that cached fragments are kept when
+        // neither the areas nor the pages have changed. An empty array is treated the same as
+        // null.
+        if (rects != null || selectedRects != null) {
+            int rectInLength = this.selectedRects == null ? 0 : this.selectedRects.Length;
+            int rectOutLength = rects == null ? 0 : rects.Length;
+            rectsSame = (rectInLength == rectOutLength);
+            if (rectsSame) {
+                for (i = 0; i < rectInLength; i++) {
+                    rectsSame = (ReferenceEquals(this.selectedRects[i], rects[i]) || this.selectedRects[i].Equals(rects[i]));
+                    if (!rectsSame) break;
+                }
+            }
+            if (rectsSame && rectOutLength == 0) rects = null;
+        }
+        if (pageNumbers != null || this.selectedPages != null) {
+            int pageInLength = this.selectedPages == null ? 0 : this.selectedPages.Length;
+            int pageOutLength = pageNumbers == null ? 0 : pageNumbers.Length;
+            pagesSame = (pageInLength == pageOutLength);
+            if (pagesSame) {
+                for (i = 0; i < pageInLength; i++) {
+                    pagesSame = (this.selectedPages[i] == pageNumbers[i]);
+                    if (!pagesSame) break;
+                }
+            }
+            if (pagesSame && pageOutLength == 0) pageNumbers = null;
+        }
+        // A changed selection discards the fragments and resets the substitution range, so the
+        // next build starts from scratch.
+        if (!rectsSame || !pagesSame) {
+            this.selectedRects = rects;
+            this.selectedPages = pageNumbers;
+            this.textFragments = null;
+            this.substituteMin = '\x0';
+            this.substituteMax = '\x0';
+        }
+        return GetTextFromContents();
+    }
+    /// <summary>
+    /// Toggles whether native color information on colored text should be included.
+    /// </summary>
+    public bool NativeColors {
+        get { return nativeColors; }
+        set { nativeColors = value; }
+    }
+    /// <summary>
+    /// Selects a collection of TextFragments, where each fragment represents a geometrically aligned, contiguous selection of text from the original source document containg the selected characters.
+    /// </summary>
+    public IList<TextFragment> Select(int startIndex, int length) {
+        // Select works on the fragments built by the last GetText call, so GetText must run first.
+        if (this.textFragments == null) throw PDFException.Create(am.bkj(1512984075));
+        TextFragment key = new TextFragment();
+        key.StartPos = startIndex;
+        // Binary search by StartPos finds the insertion point for startIndex; fragments must
+        // already be ordered by StartPos, which Concatenate assigns in output order.
+        int i = this.textFragments.BinarySearch(key, new FragmentStartPosComparer());
+        if (i < 0) i = ~i;
+        if (i >= this.textFragments.Count) i = this.textFragments.Count - 1;
+        // Step back to the last fragment that starts before startIndex, since a selection can
+        // begin in the middle of that fragment.
+        while (i > 0) {
+            if (this.textFragments[i].StartPos < startIndex) break;
+            i--;
+        }
+        List<TextFragment> resultList = new List<TextFragment>();
+        if (i >= 0) {
+            for (int j = i; j < this.textFragments.Count; j++) {
+                // Only a fragment whose successor starts at or after startIndex can overlap the
+                // requested range; earlier fragments are skipped.
+                if (j + 1 >= this.textFragments.Count || this.textFragments[j + 1].StartPos >= startIndex) {
+                    TextFragment frag = this.textFragments[j];
+                    int fragStartPos = frag.StartPos;
+                    if (fragStartPos > startIndex + length) break;
+                    int reqStartOffset = startIndex - fragStartPos;
+                    // This evaluates to length; the offset terms cancel.
+                    int reqLength = (reqStartOffset + length) - reqStartOffset;
+                    // When the fragment starts after startIndex, the part of the request before it
+                    // is dropped. For example, startIndex 10, length 8 and a fragment starting at
+                    // 14 give offset -4, so 4 characters are taken from offset 0.
+                    if (reqStartOffset < 0) {
+                        reqLength += reqStartOffset;
+                        reqStartOffset = 0;
+                    }
+                    int fragAvailableLength = frag.DrawTextLength - reqStartOffset;
+                    int useLength = Math.Min(reqLength, fragAvailableLength);
+                    int useStart = reqStartOffset + frag.DrawTextStartPos;
+                    if (useLength > 0) {
+                        // A sub-fragment is created only when part of the fragment is wanted; a
+                        // fragment taken whole is returned as it stands.
+                        if (useStart != frag.DrawTextStartPos || useLength != frag.DrawTextLength) {
+                            frag = new TextFragment(frag, useStart, useLength);
+                        }
+                        resultList.Add(frag);
+                    }
+                }
+            }
+        }
+        return resultList;
+    }
+    /// <summary>
+    /// Generates a collection of TextGroups from the supplied collection of TextFragments.
+    /// </summary>
+    public IList<TextGroup> Group(IList<TextFragment> fragments) {
+        List<TextGroup> textGroupList = new List<TextGroup>();
+        CircularList<TextFragment> previous = new CircularList<TextFragment>(2);
+        bool bidi = (this.direction != 0);
+        foreach (TextFragment tf in fragments) {
+            // The first fragment always starts a new group; any later LineEnd join starts another.
+            TextFragment.JoinType join = (previous.Count == 0) ? TextFragment.JoinType.LineEnd : TextFragment.GetJoin(previous, tf, this.wordAffinity, this.tabAffinity, this.tabChar, bidi);
+            if (join != TextFragment.JoinType.LineEnd) {
+                textGroupList[textGroupList.Count - 1].AddTextFragment(join, tf, this.tabChar);
+            } else {
+                TextGroup textGroup = new TextGroup();
+                textGroup.AddTextFragment(TextFragment.JoinType.None, tf, this.tabChar);
+                textGroupList.Add(textGroup);
+                previous.Clear();
+            }
+            AddToPrevious(previous, tf);
+        }
+        return textGroupList;
+    }
+    internal string GetTextFromContents() {
+        if (this.pageContents == null) throw PDFException.Transcode(new NullReferenceException(am.bkj(1512972541)), true);
+        // Operators are parsed from the page XML once and then reused. Later changes to
+        // PageContents are not picked up here.
+        if (textOperatorsByPage == null) {
+            textOperatorsByPage = new SortedDictionary<int, List<DrawTextOperator>>();
+            foreach (KeyValuePair<int, PageContents.PageXmlData> kvp in pageContents.PageXml)
+                MakeXmlList(kvp.Key, kvp.Value);
+        }
+        if (this.textFragments == null) {
+            var pageNumbers = (selectedPages != null ? new HashSet<int>(selectedPages) : null);
+            this.textFragments = new List<TextFragment>();
+            bool wantAll = (selectedRects == null || selectedRects.Length == 0);
+            // Fast path: with no areas and clipped text shown, every operator becomes a whole
+            // fragment. No per-character tests are made, and empty operators are not skipped here.
+            if (wantAll && ShowClippedText) {
+                foreach (var item in textOperatorsByPage) {
+                    if (pageNumbers == null || pageNumbers.Contains(item.Key)) {
+                        foreach (DrawTextOperator to in item.Value) {
+                            TextFragment tf2 = new TextFragment(to);
+                            this.textFragments.Add(tf2);
+                        }
+                    }
+                }
+            } else {
+                // A non-zero tolerance tests each character as an area whose size depends on the
+                // tolerance, rather than at a single centre point. For example, a tolerance of 0.2
+                // gives bounds 0.2/0.4 and 0.4/0.6.
+                bool bandOn = Math.Abs(this.clippedTextTolerance) > .0001;
+                double cx0t = 0d, cx1t = 1d, cx0r = 0d, cx1r = 0d;
+                if (bandOn) {
+                    double band = this.clippedTextTolerance * .5;
+                    cx1t = .3f - band;
+                    cx1r = .3f + band;
+                    cx0t = .50 - band;
+                    cx0r = .50 + band;
+                }
+                foreach (var item in textOperatorsByPage) {
+                    if (pageNumbers == null || pageNumbers.Contains(item.Key)) {
+                        foreach (DrawTextOperator to in item.Value) {
+                            // Empty operators are skipped because the points-per-character
+                            // division below needs a non-zero length.
+                            if (to.RawText.Length == 0) continue;
+                            bool wantClipped = (ShowClippedText || to.ClipState == null);
+                            TextFragment tf = new TextFragment(to);
+                            bool anyRectInside = wantAll;
+                            bool toInside = wantAll;
+                            if (!wantAll) {
+                                foreach (XRect rect in selectedRects) {
+                                    if (rect != null && rect.IntersectsWith(tf.Rect)) {
+                                        anyRectInside = true;
+                                        toInside = rect.Contains(tf.Rect);
+                                        if (toInside) break;
+                                    }
+                                }
+                            }
+                            if (!anyRectInside) continue;
+                            // An operator wholly inside one area, with clipping not in question,
+                            // is kept whole without any per-character tests.
+                            if (toInside && wantClipped) {
+                                this.textFragments.Add(tf);
+                                continue;
+                            }
+                            PointV[] points = (bandOn ? tf.GetCharacterCenterAreas(cx0t, cx0r, cx1t, cx1r) : tf.GetCharacterCenterPoints());
+                            // Character geometry comes back as a flat array with the same number
+                            // of points for each character. Point i*ptsPerChar+k is the k-th point
+                            // of character i.
+                            int ptsPerChar = points.Length / to.RawText.Length;
+                            bool[] mask = new bool[to.RawText.Length];
+                            if (wantAll) {
+                                for (int i3 = 0; i3 < mask.Length; i3++)
+                                    mask[i3] = true;
+                            } else {
+                                foreach (XRect or in selectedRects) {
+                                    if (or == null) continue;
+                                    for (int i1 = 0; i1 < mask.Length; i1++) {
+                                        bool insideAll = true;
+                                        for (int i2 = 0; i2 < ptsPerChar; i2++) {
+                                            PointV pt = points[i1 * ptsPerChar + i2];
+                                            insideAll = insideAll && or.Contains(pt.X, pt.Y);
+                                            if (!insideAll) break;
+                                        }
+                                        // A character is selected if all of its points fall inside
+                                        // any one area; the results from the areas are OR-ed
+                                        // together.
+                                        mask[i1] = mask[i1] | insideAll;
+                                    }
+                                }
+                            }
+                            // When clipped text is hidden, a character is also dropped if any of
+                            // its points lies outside the clip region.
+                            if (!wantClipped) {
+                                for (int i4 = 0; i4 < mask.Length; i4++) {
+                                    if (mask[i4]) {
+                                        for (int i2 = 0; i2 < ptsPerChar; i2++) {
+                                            mask[i4] = mask[i4] && tf.IsInsideClipRegion(points[i4 * ptsPerChar + i2]);
+                                            if (!mask[i4]) break;
+                                        }
+                                    }
+                                }
+                            }
+                            bool maskHasTrue = false;
+                            for (int i5 = 0; i5 < mask.Length; i5++)
+                                maskHasTrue = maskHasTrue || mask[i5];
+                            if (!maskHasTrue) continue;
+                            int reqStart = 0;
+                            int last = mask.Length - 1;
+                            int loEnd;
+                            // Each contiguous run of selected characters becomes one fragment. For
+                            // example, the mask TTFTT gives two fragments of 2 characters, at 0
+                            // and at 3.
+                            do {
+                                while (reqStart < last && !mask[reqStart])
+                                    reqStart++;
+                                loEnd = reqStart;
+                                while (loEnd < last && mask[loEnd])
+                                    loEnd++;
+                                // Step back off the first unselected character so that the run
+                                // ends on a selected one.
+                                if (!mask[loEnd] && loEnd > reqStart)
+                                    loEnd--;
+                                if (mask[reqStart])
+                                    this.textFragments.Add(new TextFragment(to, reqStart, loEnd - reqStart + 1));
+                                reqStart = loEnd + 1;
+                            }
+                            while (reqStart < last);
+                        }
+                    }
+                }
+            }
+            // For bidirectional output, fragments are sorted geometrically before they are joined.
+            if (direction != 0)
+                Reorder(this.textFragments, 1.0, direction != XTextStyle.DirectionType.LeftToRight);
+        }
+        return Concatenate(this.textFragments);
+    }
+    private static void Reorder(List<TextFragment> fragments, double paraDir, bool dirLeftToRight) {
+        fragments.Sort(delegate (TextFragment tf1, TextFragment tf2) {
+            int result = tf1.Compare(tf2, paraDir);
+            if (result == 0) {
+                // Ties at the same left edge are broken using the dot product of the glyph
+                // direction vectors, with the sign set by rotation, reading direction and a
+                // flipped matrix.
+                if (tf1.Rect.Left == tf2.Rect.Left) {
+                    double rotateMove = (tf1.IsRotated(dirLeftToRight) ? 1.0 : -1.0) * (dirLeftToRight ? 1.0 : -1.0);
+                    if (tf1.TextMatrix.Flip) rotateMove = -rotateMove;
+                    result = (tf1.CharacterTransform.BxBy.Dot(tf2.CharacterTransform.BxBy) * rotateMove) > 0 ? 1 : -1;
+                } else {
+                    result = tf1.Rect.Left < tf2.Rect.Left ? -1 : 1;
+                }
+            }
+            return result;
+        });
+    }
+    private void MakeXmlList(int pageNumber, PageContents.PageXmlData pageData) {
+        TextReader tr = null;
+        XmlReader xr = null;
+        try {
+            tr = pageData.Svg.NewTextReader();
+            XmlReaderSettings xrs = new XmlReaderSettings();
+            xrs.ConformanceLevel = ConformanceLevel.Fragment;
+            xrs.IgnoreWhitespace = true;
+            xrs.IgnoreComments = true;
+            xr = XmlReader.Create(tr, xrs);
+            List<DrawTextOperator> textOperatorList = new List<DrawTextOperator>();
+            this.textOperatorsByPage[pageNumber] = textOperatorList;
+            Dictionary<string, ClipPath> clipPathsById = new Dictionary<string, ClipPath>();
+            ClipState parentClipState = null;
+            XTransform invSvgMTx = null;
+            TextObject currentTextObject = null;
+            Stack<TextObject> textObjStack = new Stack<TextObject>();
+            // When tracking text objects, only these text-showing commands continue a text object;
+            // any other operator inside one ends it implicitly.
+            var filter = (this.textObjects ? new HashSet<string>("EndText,ShowSpaceText,ShowText,ShowTextLine,ShowTextLineSpacing".Split(',')) : null);
+            Stack<(bool btop,bool bmc)> stack = null;
+            // The marked-content stack is needed only when artifact or obscured text is hidden. It
+            // stays null otherwise, which keeps the op branch below from running.
+            if (!(this.showArtifactText && this.showObscuredText))
+                stack = new Stack<(bool,bool)>();
+            int nArtifact = 0, nObscured = 0;
+            bool bArtifact, bObscured;
+            while (xr.Read()) {
+                if (xr.Name.Equals("svg", StringComparison.InvariantCultureIgnoreCase)) {
+                    if (xr.NodeType == XmlNodeType.Element) {
+                        // The svg transform is inverted so that clip paths can be mapped from SVG
+                        // space back to PDF space.
+                        invSvgMTx = new XTransform(xr.GetAttribute("transform"));
+                        invSvgMTx.Invert();
+                        continue;
+                    }
+                    if (xr.NodeType == XmlNodeType.EndElement)
+                        if (this.textObjects)
+                            continue;
+                }
+                if (xr.Name.Equals("ToUnicode", StringComparison.InvariantCultureIgnoreCase)) {
+                    // A non-zero counter means the text lies inside an artifact or obscured
+                    // section that is currently hidden.
+                    if (!this.showArtifactText && nArtifact > 0)
+                        continue;
+                    if (!this.showObscuredText && nObscured > 0)
+                        continue;
+                    if (xr.NodeType != XmlNodeType.Element)
+                        continue;
+                    DrawTextOperator to = new DrawTextOperator() {
+                        PageContents = pageContents,
+                        PageID = pageData.PageId,
+                        Trm = xr.GetAttribute("trm"),
+                        Tf = xr.GetAttribute("Tf"),
+                        Tr = xr.GetAttribute("Tr"),
+                        fill = xr.GetAttribute("fill")
+                    };
+                    if (this.nativeColors)
+                        to.nonStroke = xr.GetAttribute("nonStroke");
+                    to.widths1000 = xr.GetAttribute("widths1000");
+                    to.StreamID = xr.GetAttribute("objid");
+                    to.StreamOffset = xr.GetAttribute("n");
+                    to.StreamLength = xr.GetAttribute("l");
+                    to.ClipState = parentClipState;
+                    to.TextObject = currentTextObject;
+                    if (!xr.Read()) continue;
+                    // A span sequence produces one operator per span. These share a TextSpan list
+                    // and each records its own index and geometry.
+                    if (xr.Name.Equals("span", StringComparison.InvariantCultureIgnoreCase)) {
+                        to.TextSpan = new List<DrawTextOperator>();
+                        do {
+                            to.Trm = xr.GetAttribute("trm");
+                            to.widths1000 = xr.GetAttribute("widths1000");
+                            to.textLength = xr.GetAttribute("textLength");
+                            to.TextSpanIndex = to.TextSpan.Count;
+                            to.RawText = xr.ReadString();
+                            // Each span is copied from the shared template, whose fields are
+                            // overwritten on the next pass.
+                            DrawTextOperator to2 = new DrawTextOperator(to);
+                            to2.TextSpan.Add(to2);
+                            textOperatorList.Add(to2);
+                            if (currentTextObject != null)
+                                currentTextObject.TextOperators.Add(to2);
+                        } while (xr.ReadToNextSibling("span"));
+                        continue;
+                    }
+                    to.RawText = xr.Value;
+                    textOperatorList.Add(to);
+                    if (currentTextObject != null)
+                        currentTextObject.TextOperators.Add(to);
+                    continue;
+                }
+                if (xr.Name.Equals("clipPath", StringComparison.InvariantCultureIgnoreCase)) {
+                    if (xr.NodeType == XmlNodeType.Element) {
+                        ClipPath cp = new ClipPath() {
+                            PageContents = pageContents,
+                            PageID = pageData.PageId,
+                            SvgToPdfTransform = invSvgMTx,
+                            ID = xr.GetAttribute("id")
+                        };
+                        xr.Read();
+                        // Nested g groups inside a clipPath are skipped so that the reader lands
+                        // on the path element that carries d and transform.
+                        while (xr.Name.Equals("g", StringComparison.InvariantCultureIgnoreCase)) {
+                            xr.Read();
+                            while (!xr.Name.Equals("g", StringComparison.InvariantCultureIgnoreCase))
+                                xr.Read();
+                            xr.Read();
+                        }
+                        cp.Path = xr.GetAttribute("d");
+                        cp.Transform = xr.GetAttribute("transform");
+                        xr.Read();
+                        // Clip paths are keyed in the url(#id) form, so lookup works directly with
+                        // the value of a clip-path attribute.
+                        clipPathsById["url(#" + cp.ID + ")"] = cp;
+                    }
+                    continue;
+                }
+                if (xr.Name.Equals("g", StringComparison.InvariantCultureIgnoreCase)) {
+                    if (xr.NodeType == XmlNodeType.Element) {
+                        string id = xr.GetAttribute("clip-path");
+                        ClipPath cp = null;
+                        if (id != null)
+                            clipPathsById.TryGetValue(id, out cp);
+                        if (cp == null)
+                            cp = new ClipPath();
+                        // Every g element pushes a ClipState, with or without a clip path, so that
+                        // each end tag pops exactly one level.
+                        parentClipState = new ClipState(parentClipState) {
+                            ClipPath = cp
+                        };
+                    } else if (xr.NodeType == XmlNodeType.EndElement) {
+                        if (parentClipState != null)
+                            parentClipState = parentClipState.Parent;
+                    }
+                    continue;
+                }
+                if (this.textObjects || stack != null) {
+                    if (xr.Name.Equals("op", StringComparison.InvariantCultureIgnoreCase)) {
+                        if (xr.NodeType == XmlNodeType.Element) {
+                            string type = xr.GetAttribute("n");
+                            if (type != null) {
+                                if (this.textObjects) {
+                                    bool beginText = (type == "BT"), endText = (type == "ET");
+                                    bool endTextImplicit = false;
+                                    if (!beginText && !endText && currentTextObject != null && !filter.Contains(PageContents.GetCommand(type))) {
+                                        endText = true;
+                                        endTextImplicit = true;
+                                    }
+                                    if (!beginText && !endText)
+                                        continue;
+                                    string sid = xr.GetAttribute("objid");
+                                    string n = xr.GetAttribute("n");
+                                    if (beginText) {
+                                        // A BT that arrives while a text object is open keeps the
+                                        // outer object on a stack.
+                                        if (currentTextObject != null)
+                                            textObjStack.Push(currentTextObject);
+                                        currentTextObject = new TextObject();
+                                        currentTextObject.StreamID = sid;
+                                        currentTextObject.StreamOffsetStart = n;
+                                    } else {
+                                        // An ET with no open object closes the most recently
+                                        // stacked one, if there is any.
+                                        if (currentTextObject == null) {
+                                            if (textObjStack.Count <= 0)
+                                                continue;
+                                            currentTextObject = textObjStack.Pop();
+                                        }
+                                        currentTextObject.StreamOffsetEnd = n;
+                                        currentTextObject.EndTextImplicit = endTextImplicit;
+                                        currentTextObject = null;
+                                    }
+                                }
+                                if (stack != null) {
+                                    // Marked-content starts push an entry and EMC pops one,
+                                    // keeping the artifact and obscured counters balanced with
+                                    // nesting. Obscured is counted only for artifacts.
+                                    bool topStart = type.EndsWith("TopStart");
+                                    bool topEnd = type.EndsWith("TopEnd");
+                                    bool mcEnd = type.EndsWith("EMC");
+                                    if (topStart || topEnd) {
+                                        bArtifact = type.StartsWith("ArtifactTop");
+                                        bObscured = bArtifact && type.Contains("Obscured");
+                                        stack.Push((bArtifact, bObscured));
+                                        if (bArtifact)
+                                            nArtifact++;
+                                        if (bObscured)
+                                            nObscured++;
+                                    } else if (mcEnd && stack.Count > 0) {
+                                        var si = stack.Pop();
+                                        if (si.btop)
+                                            nArtifact--;
+                                        if (si.bmc)
+                                            nObscured--;
+                                    }
+                                }
+                                continue;
+                            }
+                        }
+                    }
+                }
+            }
+        } finally {
+            if (xr != null) xr.Close();
+            if (tr != null) tr.Dispose();
+        }
+    }
+    public IDictionary<char, string> Substitutions {
+        get { return substitutions; }
+        set { substitutions = value;  }
+    }
+    /// <summary>
+    /// The scan against the min/max key range avoids running every Replace on text that has no
+    /// character in that range.
+    /// </summary>
+    internal string Substitute(string text) {
+        if (substitutions == null) return text;
+        int i = 0;
+        bool flag = false;
+        string textStr = text;
+        while (i < textStr.Length) {
+            char c = textStr[i];
+            // Before SubstituteInit runs, both bounds are zero, so only the NUL character falls in
+            // range.
+            flag = (c >= substituteMin && c <= substituteMax);
+            if (flag) break;
+            i++;
+        }
+        if (flag) {
+            foreach (var kvp in substitutions) {
+                // Single-character values use the cheaper char overload of Replace.
+                if (kvp.Value.Length == 1)
+                    text = text.Replace(kvp.Key, kvp.Value[0]);
+                else
+                    text = text.Replace(kvp.Key.ToString(), kvp.Value);
+            }
+        }
+        return text;
+    }
+    internal void SubstituteInit() {
+        if (substitutions == null) return;
+        // The range starts inverted so that the first key sets both bounds. With no keys, the
+        // range stays empty and nothing matches.
+        substituteMin = '\xFFFF';
+        substituteMax = '\x0';
+        foreach (KeyValuePair<char, string> kvp in substitutions) {
+            if (kvp.Key < substituteMin) substituteMin = kvp.Key;
+            if (kvp.Key > substituteMax) substituteMax = kvp.Key;
+        }
+    }
+    internal string Concatenate(List<TextFragment> matches) {
+        SubstituteInit();
+        Bidi bidi = null;
+        StringBuilder builder = new StringBuilder();
+        bidi = null;
+        if (this.direction != 0) {
+            bidi = new Bidi(Bidi.ConversionType.GlyphsToChars, (this.direction == XTextStyle.DirectionType.LeftToRight) ? Bidi.Direction.LeftToRight : Bidi.Direction.RightToLeft);
+            bidi.Text = builder;
+            bidi.StartPositions = new List<int>();
+        }
+        string text;
+        TextFragment.JoinType join;
+        int j;
+        bool brokeLeftOver = false;
+        CircularList<TextFragment> previous = new CircularList<TextFragment>(2);
+        brokeLeftOver = false;
+        foreach (TextFragment tf in matches) {
+            text = Substitute(tf.Text);
+            join = TextFragment.GetJoin(previous, tf, this.wordAffinity, this.tabAffinity, this.tabChar, (bidi != null));
+            bool dehyphenate = false;
+            // Dehyphenation applies only to left-to-right output, at a line end, when the previous
+            // fragment ends in a hyphen that follows a letter or stands alone.
+            if (bidi == null && hyphenation && join == TextFragment.JoinType.LineEnd && previous.Count > 0) {
+                string prev = previous[0].RawText.Normalize();
+                if (prev.EndsWith("-", StringComparison.Ordinal) && (prev.Length <= 1 || Char.IsLetter(prev[prev.Length - 2])))
+                    dehyphenate = true;
+            }
+            if (dehyphenate) {
+                // This drops the trailing hyphen that was already written, and the line break is
+                // suppressed.
+                builder.Length--;
+                join = TextFragment.JoinType.None;
+            }
+            // After a dehyphenated join, the rest of the word is joined up to its first
+            // whitespace, and the line break is put back there. If the next join is not None, the
+            // break is restored at once.
+            if (brokeLeftOver) {
+                if (brokeLeftOver && join != TextFragment.JoinType.None) {
+                    join = TextFragment.JoinType.LineEnd;
+                    brokeLeftOver = false;
+                }
+                if (brokeLeftOver) {
+                    for (j = 0; j < text.Length; j++)
+                        if (Char.IsWhiteSpace(text[j])) {
+                            builder.Append(text, 0, j);
+                            text = text.Substring(j + 1, text.Length - j - 1);
+                            join = TextFragment.JoinType.LineEnd;
+                            brokeLeftOver = false;
+                            break;
+                        }
+                }
+            }
+            builder.Append(TextFragment.GetJoinString(join, this.tabChar));
+            // StartPos records where each fragment begins in the output, and Select depends on
+            // this. With bidi, it is replaced after Flush.
+            tf.StartPos = builder.Length;
+            // Line breaks inside fragment text become U+2028, so that only join strings produce
+            // real line ends.
+            string newText = text.Replace('\r', '\u2028').Replace('\n', '\u2028');
+            if (bidi != null)
+                bidi.Append(newText);
+            else
+                builder.Append(newText);
+            if (dehyphenate)
+                brokeLeftOver = true;
+            if (join == TextFragment.JoinType.LineEnd)
+                previous.Clear();
+            AddToPrevious(previous, tf);
+        }
+        if (bidi != null && matches.Count > 0) {
+            bidi.Flush();
+            // Bidi start positions are assumed to follow the order of the matches, and the list is
+            // then re-sorted geometrically.
+            for (j = 0; j < bidi.StartPositions.Count; j++)
+                matches[j].StartPos = bidi.StartPositions[j];
+            matches.Sort((tf1, tf2) => { return tf1.Compare(tf2, 1.0); });
+        }
+        return builder.ToString();
+    }
+    /// <summary>
+    /// The history keeps at most two fragments. It is reset to just the new fragment when an
+    /// earlier one has a font size of at least 90% of the new one. For example, a previous size of
+    /// 9 or more against a new size of 10 triggers a reset.
+    /// </summary>
+    internal static void AddToPrevious(CircularList<TextFragment> previous, TextFragment frag) {
+        previous.Add(frag);
+        if (previous.Count > 1) {
+            int i = previous.Count - 1;
+            double min = previous[i].FontSize * .9;
+            for (int j = 0; j < i; j++) {
+                if (previous[j].FontSize >= min) {
+                    previous.Clear();
+                    previous.Add(frag);
+                    break;
+                }
+            }
+        }
+    }
+}
 }
