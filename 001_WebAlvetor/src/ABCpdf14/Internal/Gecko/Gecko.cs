@@ -41,7 +41,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Gecko {
 		private GetFunctionProc getFunction;
 		private IntPtr context;
 		[UnmanagedFunctionPointer(CallingConvention.Winapi)]
-		private delegate IntPtr GetFunctionProc(IntPtr p0, ald p1, int p2, GeckoWorker.ReturnString p3, IntPtr p4, [MarshalAs(UnmanagedType.BStr)]out string p5);
+		private delegate IntPtr GetFunctionProc(IntPtr p0, GetFunctionRequest p1, int p2, GeckoWorker.ReturnString p3, IntPtr p4, [MarshalAs(UnmanagedType.BStr)]out string p5);
 
 
 		public ABCGeckoExe(string arg, ref ErrorHandler errHandler) {
@@ -95,7 +95,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Gecko {
 
 		private void GetFunction<T>(out T func, int index) where T : class {
 			string err;
-			IntPtr ret = this.getFunction(this.context, ald.GetFunction, index, null, IntPtr.Zero, out err);
+			IntPtr ret = this.getFunction(this.context, GetFunctionRequest.GetFunction, index, null, IntPtr.Zero, out err);
 			if (err != null)
 				throw NoLogOptions().Create(err);
 			if (ret == IntPtr.Zero)
@@ -108,14 +108,14 @@ namespace WebAlvetor.ABCpdf14.Internal.Gecko {
 			// With index -1 the returned value is the number of arguments. Each argument is then
 			// fetched by index through the string callback. An error ends the loop and is thrown
 			// after it.
-			IntPtr result = getFunction(context, ald.GetArguments, -1, null, IntPtr.Zero, out err);
+			IntPtr result = getFunction(context, GetFunctionRequest.GetArguments, -1, null, IntPtr.Zero, out err);
 			string[] res = null;
 			if (err == null) {
 				var returnString = new GeckoWorker.ReturnStr();
 				// On a 64-bit process ToInt32 throws if the count does not fit in 32 bits.
 				res = new string[result.ToInt32()];
 				for (int i = 0; i < res.Length; i++) {
-					result = getFunction(context, ald.GetArguments, i, returnString.GetDelegate(), IntPtr.Zero, out err);
+					result = getFunction(context, GetFunctionRequest.GetArguments, i, returnString.GetDelegate(), IntPtr.Zero, out err);
 					if (err != null) break;
 					if (returnString.V == null) throw new ArgumentNullException(am.bkj(1512876464));
 					res[i] = returnString.V;
