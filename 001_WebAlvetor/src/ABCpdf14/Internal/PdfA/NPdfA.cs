@@ -552,11 +552,11 @@ private sealed partial class FormatItemState
 
     private WebAlvetor.ABCpdf14.Internal.PdfValidation.ItemFlags flags;
 
-    private PdfAValidator.apq state;
+    private PdfAValidator.SignalResult state;
 
     private System.Collections.Generic.List<WebAlvetor.ABCpdf14.Internal.PdfValidation.SignalConstraint> constraints;
 
-    public FormatItemState(PdfAValidator validator, ref FormatItemDef formatItem, WebAlvetor.ABCpdf14.Internal.PdfValidation.ItemDef itemDef, WebAlvetor.ABCpdf14.Atoms.Atom item, WebAlvetor.ABCpdf14.Atoms.Atom entry, ValidationObject vobj, WebAlvetor.ABCpdf14.Internal.PdfValidation.ItemFlags flags, PdfAValidator.apq state, System.Collections.Generic.List<WebAlvetor.ABCpdf14.Internal.PdfValidation.SignalConstraint> constraints)
+    public FormatItemState(PdfAValidator validator, ref FormatItemDef formatItem, WebAlvetor.ABCpdf14.Internal.PdfValidation.ItemDef itemDef, WebAlvetor.ABCpdf14.Atoms.Atom item, WebAlvetor.ABCpdf14.Atoms.Atom entry, ValidationObject vobj, WebAlvetor.ABCpdf14.Internal.PdfValidation.ItemFlags flags, PdfAValidator.SignalResult state, System.Collections.Generic.List<WebAlvetor.ABCpdf14.Internal.PdfValidation.SignalConstraint> constraints)
     {
         this.validator = validator;
         this.formatItem = formatItem;

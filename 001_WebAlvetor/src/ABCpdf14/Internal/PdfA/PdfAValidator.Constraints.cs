@@ -16,16 +16,16 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// Applies every constraint of itemDef to one atom. Signal constraints update flags and add
         /// triggered signals to the signaled list, which is created only when the first signal
         /// appears. Array constraints compare this atom with values stored in the def scope from
-        /// earlier elements. The returned apq bits are ORed together across constraints; an ignored
+        /// earlier elements. The returned SignalResult bits are ORed together across constraints; an ignored
         /// signal ends the loop early with CantValidateStream.
         /// </summary>
-        private apq ValidateConstraints(ref FormatItemDef itemFormat, ItemDef itemDef, Atom atom, ref ItemFlags flags, ref List<SignalConstraint> signaled) {
+        private SignalResult ValidateConstraints(ref FormatItemDef itemFormat, ItemDef itemDef, Atom atom, ref ItemFlags flags, ref List<SignalConstraint> signaled) {
             var constraints = itemDef.Constraints;
             if(constraints == null) {
-                return apq.None;
+                return SignalResult.None;
             }
             DefScope scope = (itemFormat.Context.DefScope);
-            apq result = apq.None;
+            SignalResult result = SignalResult.None;
             AtomType atomType = (AtomType.Null);
             string text = null;
             for(int index = 0; index < constraints.Length; index++) {
@@ -37,7 +37,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                         // A plain signal that refers forward cannot be resolved at this point, so
                         // it only marks the result Invalid and is not evaluated.
                         if(type == ConstraintType.Signal && (((SignalConstraint)constraint).Flags & ConstraintFlags.ForwardSignalReference) != 0) {
-                            result |= (apq.Invalid);
+                            result |= (SignalResult.Invalid);
                             continue;
                         }
                         SignalConstraint signal;
@@ -47,11 +47,11 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                             atomType = atom.mAtom.Type;
                             System.GC.KeepAlive(atom);
                         }
-                        apq status = this.EvaluateSignal(itemFormat.Context, ((SignalConstraintBase)constraint), atom, atomType, ref text, ref flags, out signal);
+                        SignalResult status = this.EvaluateSignal(itemFormat.Context, ((SignalConstraintBase)constraint), atom, atomType, ref text, ref flags, out signal);
                         // An ignored item stops all remaining constraints, including array ones,
                         // so no array state is updated for it.
-                        if((status & apq.Valid) == (apq.CantValidateStream)) {
-                            return apq.CantValidateStream;
+                        if((status & SignalResult.Valid) == (SignalResult.CantValidateStream)) {
+                            return SignalResult.CantValidateStream;
                         }
                         result |= status;
                         if(signal != null) {
@@ -124,7 +124,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                                 // An error also sets CantValidate; a warning only
                                                 // adds a message.
                                                 itemFormat.AddErrorEntryFormat(this, PdfAClause.None, message);
-                                                result |= (apq.CantValidate);
+                                                result |= (SignalResult.CantValidate);
                                             }
                                         }
                                     }
@@ -176,7 +176,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                             }
                                             else {
                                                 itemFormat.AddErrorEntryFormat(this, PdfAClause.None, message);
-                                                result |= (apq.CantValidate);
+                                                result |= (SignalResult.CantValidate);
                                             }
                                         }
                                         break;
@@ -192,7 +192,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                             }
                                             else {
                                                 itemFormat.AddErrorEntryFormat(this, PdfAClause.None, message);
-                                                result |= (apq.CantValidate);
+                                                result |= (SignalResult.CantValidate);
                                             }
                                         }
                                         break;
@@ -208,7 +208,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                             }
                                             else {
                                                 itemFormat.AddErrorEntryFormat(this, PdfAClause.None, message);
-                                                result |= (apq.CantValidate);
+                                                result |= (SignalResult.CantValidate);
                                             }
                                         }
                                         break;
@@ -224,7 +224,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                             }
                                             else {
                                                 itemFormat.AddErrorEntryFormat(this, PdfAClause.None, message);
-                                                result |= (apq.CantValidate);
+                                                result |= (SignalResult.CantValidate);
                                             }
                                         }
                                         break;
@@ -248,14 +248,14 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// atom. Apart from ending early with CantValidateStream when an item is ignored, it always
         /// returns None. itemDef.Constraints must not be null here.
         /// </summary>
-        private apq CheckSignalConstraints(ref FormatItemDef itemFormat, ItemDef itemDef, ref ItemFlags flags, ref List<SignalConstraint> signaled) {
+        private SignalResult CheckSignalConstraints(ref FormatItemDef itemFormat, ItemDef itemDef, ref ItemFlags flags, ref List<SignalConstraint> signaled) {
             foreach (Constraint constraint in itemDef.Constraints) {
                 if (constraint.Type == ConstraintType.Signal) {
                     SignalConstraint signal;
                     string text = null;
-                    apq status = EvaluateSignalConstraint<AtomValue>(itemFormat.Context, (SignalConstraint)(constraint), new AtomValue(null), ref text, ref flags, out signal);
-                    if ((status & apq.Valid) == (apq.CantValidateStream)) {
-                        return apq.CantValidateStream;
+                    SignalResult status = EvaluateSignalConstraint<AtomValue>(itemFormat.Context, (SignalConstraint)(constraint), new AtomValue(null), ref text, ref flags, out signal);
+                    if ((status & SignalResult.Valid) == (SignalResult.CantValidateStream)) {
+                        return SignalResult.CantValidateStream;
                     }
                     if(signal != null) {
                         if (signaled == null) {
@@ -265,7 +265,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     }
                 }
             }
-            return apq.None;
+            return SignalResult.None;
         }
 
         /// <summary>
@@ -275,12 +275,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         private bool ReportDisallowedSignal<DefT, AtomAccessorT>(FormatObjectDef<DefT> objectFormat, PdfAClause clause, AtomAccessorT accessor, ref string text, SignalConstraint[] constraints, bool stopIfIgnored) where DefT : ObjectDef where AtomAccessorT : IValue {
             ItemFlags flags = ItemFlags.None;
             for(int index = 0; index < constraints.Length; index++) {
-                apq status;
+                SignalResult status;
                 SignalConstraint signal;
                 status = EvaluateSignalConstraint<AtomAccessorT>(objectFormat.Context, (constraints[index]), accessor, ref text, ref flags, out signal);
                 // The flags accumulate across constraints, so once Disallowed is set by any
                 // constraint, the error uses the constraint evaluated at that point.
-                if(stopIfIgnored && (status & apq.Valid) == (apq.CantValidateStream)) {
+                if(stopIfIgnored && (status & SignalResult.Valid) == (SignalResult.CantValidateStream)) {
                     return true;
                 }
                 if((flags & ItemFlags.Disallowed) != 0) {
@@ -305,7 +305,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// Array, dictionary and stream atoms get an empty accessor. Strings and names get typed
         /// accessors, and all other atoms are wrapped as they are.
         /// </summary>
-        private apq EvaluateSignal(ValidationContext context, SignalConstraintBase constraint, Atom atom, AtomType atomType, ref string text, ref ItemFlags flags, out SignalConstraint signal) {
+        private SignalResult EvaluateSignal(ValidationContext context, SignalConstraintBase constraint, Atom atom, AtomType atomType, ref string text, ref ItemFlags flags, out SignalConstraint signal) {
             switch(atomType) {
                 case AtomType.String: return (this.EvaluateSignalBase(context, (constraint), new StringValue((StringAtom)atom), ref text, ref flags, out signal));
                 case AtomType.Name: return (this.EvaluateSignalBase(context, (constraint), new NameValue(((NameAtom)atom), null), ref text, ref flags, out signal));
@@ -321,7 +321,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// child by child and only its combined result is returned. Any other constraint type
         /// yields CantValidate with no signal.
         /// </summary>
-        private apq EvaluateSignalBase<AtomAccessorT>(ValidationContext context, SignalConstraintBase constraint, AtomAccessorT accessor, ref string text, ref ItemFlags flags, out SignalConstraint signal) where AtomAccessorT : IValue {
+        private SignalResult EvaluateSignalBase<AtomAccessorT>(ValidationContext context, SignalConstraintBase constraint, AtomAccessorT accessor, ref string text, ref ItemFlags flags, out SignalConstraint signal) where AtomAccessorT : IValue {
             switch(constraint.Type) {
                 case ConstraintType.Signal: return (this.EvaluateSignalConstraint<AtomAccessorT>(context, (SignalConstraint)(constraint), accessor, ref text, ref flags, out signal));
                 case ConstraintType.AllSignal:
@@ -329,7 +329,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     signal = null;
                     SignalConstraintBase[] children = ((AllSignalConstraint)constraint).Constraints;
                     if(children == null || children.Length == 0) {
-                        return apq.CantValidate;
+                        return SignalResult.CantValidate;
                     }
                     // Starts with both Required and Disallowed set and ANDs in each child's flags,
                     // so a flag survives only if every evaluated child set it.
@@ -337,9 +337,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     // CantValidateStream starts set and is cleared as soon as one child is not
                     // ignored. The AllSignal is reported as ignored only when every child was
                     // ignored.
-                    apq result = apq.CantValidateStream;
+                    SignalResult result = SignalResult.CantValidateStream;
                     for(int index = 0; index < children.Length; index++) {
-                        apq status;
+                        SignalResult status;
                         ItemFlags childFlags = ItemFlags.None;
                         SignalConstraint childSignal;
                         // Each child gets a fresh flag set so that one child's Required or
@@ -352,25 +352,25 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                         }
                         // A child that cannot be validated ends the whole group at once and passes
                         // its status through unchanged.
-                        if((status & apq.Valid) == (apq.CantValidate)) {
+                        if((status & SignalResult.Valid) == (SignalResult.CantValidate)) {
                             return status;
                         }
-                        if((status & apq.Valid) != (apq.CantValidateStream)) {
-                            result &= ~apq.CantValidateStream;
+                        if((status & SignalResult.Valid) != (SignalResult.CantValidateStream)) {
+                            result &= ~SignalResult.CantValidateStream;
                         }
                         else {
                             // While every child so far was ignored, IgnoreItem bits are still
                             // gathered. They are dropped again at the end if the group stays
                             // ignored.
-                            result |= (status & apq.IgnoreItem);
+                            result |= (status & SignalResult.IgnoreItem);
                         }
                         common &= (childFlags);
                         // Returns early once a child counted, no flag is still common to all
                         // children, and a signal was captured. Further children cannot change the
                         // flags, because the AND is already empty.
-                        if( (result & apq.CantValidateStream) == 0 && (common == ItemFlags.None) ) {
+                        if( (result & SignalResult.CantValidateStream) == 0 && (common == ItemFlags.None) ) {
                             if(signal != null) {
-                                return apq.None;
+                                return SignalResult.None;
                             }
                         }
                     }
@@ -379,8 +379,8 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     // Disallowed only.
                     flags = flags | (common);
                     flags = flags & ( (common) | ~(ItemFlags.Required) );
-                    if((result & apq.CantValidateStream) != 0) {
-                        return result & ( ~apq.IgnoreItem );
+                    if((result & SignalResult.CantValidateStream) != 0) {
+                        return result & ( ~SignalResult.IgnoreItem );
                     }
                     else {
                         return result;
@@ -388,7 +388,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 }
                 default: {
                     signal = null;
-                    return apq.CantValidate;
+                    return SignalResult.CantValidate;
                 }
             }
         }
@@ -399,7 +399,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         /// signal is set only when the constraint made the item required, disallowed,
         /// unique-indirect, or is an ignore-if-not-signaled PDF/A constraint.
         /// </summary>
-        private apq EvaluateSignalConstraint<AtomAccessorT>(ValidationContext context, SignalConstraint constraint, AtomAccessorT accessor, ref string text, ref ItemFlags flags, out SignalConstraint signal) where AtomAccessorT : IValue {
+        private SignalResult EvaluateSignalConstraint<AtomAccessorT>(ValidationContext context, SignalConstraint constraint, AtomAccessorT accessor, ref string text, ref ItemFlags flags, out SignalConstraint signal) where AtomAccessorT : IValue {
             signal = null;
             bool signaled = this.IsConstraintSignaled(context, constraint);
             // Only a signaled PDF/A constraint gets the extra Text or Defined check below. Any
@@ -443,15 +443,15 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     break;
                 }
             }
-            apq result;
+            SignalResult result;
             ConstraintFlags constraintFlags;
-            result = apq.None;
+            result = SignalResult.None;
             constraintFlags = constraint.Flags;
             // In the not-signaled branch, Optional takes precedence over Required because of the
             // else-if. Disallowed and unique-indirect can be added on top of either.
             if(!signaled) {
                 if( (constraintFlags & ConstraintFlags.IgnoredIfNotSignaled) != 0 ) {
-                    return apq.CantValidateStream;
+                    return SignalResult.CantValidateStream;
                 }
                 if( (constraintFlags & ConstraintFlags.OptionalIfNotSignaled) != 0 ) {
                     flags = flags & ~(ItemFlags.Required);
@@ -465,21 +465,21 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     flags = flags | (ItemFlags.Disallowed);
                 }
                 if( (constraintFlags & ConstraintFlags.UniqueIndirectObjIfNotSignaled) != 0 ) {
-                    result |= (apq.Indirect);
+                    result |= (SignalResult.Indirect);
                 }
             }
             else {
                 // Ignored-if-signaled returns before any flag change, so the caller's flags stay
                 // as they were.
                 if( (constraintFlags & ConstraintFlags.IgnoredIfSignaled) != 0 ) {
-                    return apq.CantValidateStream;
+                    return SignalResult.CantValidateStream;
                 }
                 // A signaled constraint of the ignore-if-not-signaled kind is still reported as
                 // the signal. For PDF/A constraints the item is also marked IgnoreItem.
                 if( (constraintFlags & ConstraintFlags.IgnoredIfNotSignaled) != 0 ) {
                     signal = constraint;
                     if( signal is PdfAConstraint ) {
-                        result |= (apq.IgnoreItem);
+                        result |= (SignalResult.IgnoreItem);
                     }
                 }
                 if( (constraintFlags & ConstraintFlags.OptionalIfSignaled) != 0 ) {
@@ -495,7 +495,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 }
                 if( (constraintFlags & ConstraintFlags.UniqueIndirectObjIfSignaled) != 0 ) {
                     signal = (constraint);
-                    result |= (apq.Indirect);
+                    result |= (SignalResult.Indirect);
                 }
             }
             return result;

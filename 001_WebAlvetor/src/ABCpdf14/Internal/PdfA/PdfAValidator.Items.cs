@@ -39,19 +39,19 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// Required entry off or skip the entry entirely.
 			if (PdfValidator.IsNullResolved(resolved, ignoreFlags ? ItemFlags.None : flags))
 			{
-				PdfAValidator.apq nullResult = ValidateConstraints(ref format, def, null, ref flags, ref constraints);
-				switch (nullResult & PdfAValidator.apq.StateMask)
+				PdfAValidator.SignalResult nullResult = ValidateConstraints(ref format, def, null, ref flags, ref constraints);
+				switch (nullResult & PdfAValidator.SignalResult.StateMask)
 				{
-					case PdfAValidator.apq.Skip:
+					case PdfAValidator.SignalResult.Skip:
 						return true;
-					case PdfAValidator.apq.Failed:
-					case PdfAValidator.apq.DeferredFailed:
+					case PdfAValidator.SignalResult.Failed:
+					case PdfAValidator.SignalResult.DeferredFailed:
 						ok = false;
 						break;
 				}
 				// When the outcome depends on signals not yet raised in this scope, the Required
 				// check is postponed until the scope completes instead of being decided now.
-				if ((nullResult & PdfAValidator.apq.StateMask) == PdfAValidator.apq.Deferred || (nullResult & PdfAValidator.apq.StateMask) == PdfAValidator.apq.DeferredFailed)
+				if ((nullResult & PdfAValidator.SignalResult.StateMask) == PdfAValidator.SignalResult.Deferred || (nullResult & PdfAValidator.SignalResult.StateMask) == PdfAValidator.SignalResult.DeferredFailed)
 				{
 					scope.Completed += new DefScope.CompleteMethod(new FormatItemCheck(this, ref format, def, flags, constraints).lfu);
 				}
@@ -64,7 +64,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			PdfSpec spec = def.PdfSpec;
 			Atom scopeAtom = scope == null ? null : scope.Atom;
 			IResolver resolver = NewResolver(context);
-			PdfAValidator.apq results = 0;
+			PdfAValidator.SignalResult results = 0;
 			List<ItemDef> defs = _cache.DefList;
 			defs.Clear();
 			ItemDef.CachedDef cached = default(ItemDef.CachedDef);
@@ -103,13 +103,13 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				// The constraints of every definition in the chain are evaluated and their outcome
 				// bits are ORed into results. A Skip from any of them ends validation of this
 				// entry as passing.
-				PdfAValidator.apq result = ValidateConstraints(ref format, def, resolved, ref flags, ref constraints);
-				switch (result & PdfAValidator.apq.StateMask)
+				PdfAValidator.SignalResult result = ValidateConstraints(ref format, def, resolved, ref flags, ref constraints);
+				switch (result & PdfAValidator.SignalResult.StateMask)
 				{
-					case PdfAValidator.apq.Skip:
+					case PdfAValidator.SignalResult.Skip:
 						return true;
-					case PdfAValidator.apq.Failed:
-					case PdfAValidator.apq.DeferredFailed:
+					case PdfAValidator.SignalResult.Failed:
+					case PdfAValidator.SignalResult.DeferredFailed:
 						ok = false;
 						break;
 				}
@@ -120,12 +120,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				{
 					i--;
 					result = ValidateConstraints(ref format, defs[i], resolved, ref flags, ref constraints);
-					switch (result & PdfAValidator.apq.StateMask)
+					switch (result & PdfAValidator.SignalResult.StateMask)
 					{
-						case PdfAValidator.apq.Skip:
+						case PdfAValidator.SignalResult.Skip:
 							return true;
-						case PdfAValidator.apq.Failed:
-						case PdfAValidator.apq.DeferredFailed:
+						case PdfAValidator.SignalResult.Failed:
+						case PdfAValidator.SignalResult.DeferredFailed:
 							ok = false;
 							break;
 					}
@@ -135,12 +135,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				if (!object.ReferenceEquals(actual, def))
 				{
 					result = ValidateConstraints(ref format, actual, resolved, ref flags, ref constraints);
-					switch (result & PdfAValidator.apq.StateMask)
+					switch (result & PdfAValidator.SignalResult.StateMask)
 					{
-						case PdfAValidator.apq.Skip:
+						case PdfAValidator.SignalResult.Skip:
 							return true;
-						case PdfAValidator.apq.Failed:
-						case PdfAValidator.apq.DeferredFailed:
+						case PdfAValidator.SignalResult.Failed:
+						case PdfAValidator.SignalResult.DeferredFailed:
 							ok = false;
 							break;
 					}
@@ -165,7 +165,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			}
 			// As with the Required check, the Disallowed and reference checks wait for the scope
 			// to complete while the result is still deferred.
-			if ((results & PdfAValidator.apq.StateMask) == PdfAValidator.apq.Deferred || (results & PdfAValidator.apq.StateMask) == PdfAValidator.apq.DeferredFailed)
+			if ((results & PdfAValidator.SignalResult.StateMask) == PdfAValidator.SignalResult.Deferred || (results & PdfAValidator.SignalResult.StateMask) == PdfAValidator.SignalResult.DeferredFailed)
 			{
 				scope.Completed += new DefScope.CompleteMethod(new FormatItemState(this, ref format, def, atom, resolved, vobj, flags, results, constraints).lgv);
 			}
@@ -227,7 +227,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 					// The first IgnoredIfNotSignaled constraint supplies the clause under which
 					// errors in the nested object are reported.
 					SignalConstraint ignoredConstraint = null;
-					if ((results & PdfAValidator.apq.IgnoredIfNotSignaled) != 0 && constraints != null)
+					if ((results & PdfAValidator.SignalResult.IgnoredIfNotSignaled) != 0 && constraints != null)
 					{
 						for (int i = 0; i < constraints.Count; i++)
 						{
@@ -321,9 +321,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		/// and wrong direct or indirect use. Returns false only for the reference checks;
 		/// prohibition and uniqueness errors are recorded without changing the return value.
 		/// </summary>
-		bool CheckDisallowed(ref FormatItemDef format, ItemFlags flags, PdfAValidator.apq results, List<SignalConstraint> constraints, Atom atom, Atom resolved, ValidationObject vobj)
+		bool CheckDisallowed(ref FormatItemDef format, ItemFlags flags, PdfAValidator.SignalResult results, List<SignalConstraint> constraints, Atom atom, Atom resolved, ValidationObject vobj)
 		{
-			if ((flags & ItemFlags.Disallowed) != ItemFlags.None || (results & PdfAValidator.apq.disallowed) != PdfAValidator.apq.Empty)
+			if ((flags & ItemFlags.Disallowed) != ItemFlags.None || (results & PdfAValidator.SignalResult.disallowed) != PdfAValidator.SignalResult.Empty)
 			{
 				bool reported = false;
 				if (constraints != null)
@@ -544,7 +544,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						SignalConstraint signalConstraint;
 						// Any constraint that resolves to Skip means the definition does not
 						// apply, so the signal is not raised.
-						if ((EvaluateSignal(context, signalConstraintBase, atom, type, ref text, ref itemFlags, out signalConstraint) & PdfAValidator.apq.StateMask) == PdfAValidator.apq.Skip)
+						if ((EvaluateSignal(context, signalConstraintBase, atom, type, ref text, ref itemFlags, out signalConstraint) & PdfAValidator.SignalResult.StateMask) == PdfAValidator.SignalResult.Skip)
 						{
 							return false;
 						}

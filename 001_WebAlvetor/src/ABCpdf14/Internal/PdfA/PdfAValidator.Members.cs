@@ -18,7 +18,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		/// ignored item (CantValidateStream) from a failed one (CantValidate).
 		/// </summary>
 		[Flags]
-		private enum apq
+		private enum SignalResult
 		{
 			None = 0,
 			Empty = None,
