@@ -16,7 +16,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
     /// GetDef.
     /// </summary>
     [StructLayout(LayoutKind.Auto)]
-    private struct api
+    private struct MessageGroupEntry
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public int GroupId;
@@ -27,7 +27,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public ObjectDef Definition;
 
-      public api(int groupId, int order, PdfObjectType type)
+      public MessageGroupEntry(int groupId, int order, PdfObjectType type)
       {
         GroupId = groupId;
         Order = order;

@@ -32,7 +32,7 @@ internal static partial class PdfAObjectDefinitions
     /// </summary>
     public const int GlobalSignalCount = 5;
     private static readonly ObjectDef[] objectDefs;
-    private static readonly api[] entries;
+    private static readonly MessageGroupEntry[] entries;
     /// <summary>
     /// Unlike the other tables, this one is not readonly, so it can be reassigned after
     /// initialization.
