@@ -22,7 +22,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// to see it. Equality, hashing and every native call go through this one field.
 		/// </summary>
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private IntPtr knw;
+		private IntPtr ptr;
 
 		/// <summary>
 		/// This constructor raises the managed reference count for the pointer. Each instance built
@@ -31,8 +31,8 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		private NColor(IntPtr psp)
 		{
-			knw = psp;
-			ManagedInvoke.AddRef(knw);
+			ptr = psp;
+			ManagedInvoke.AddRef(ptr);
 		}
 
 		/// <summary>
@@ -42,7 +42,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		internal NColor(bool ownPtr, IntPtr p)
 		{
-			knw = p;
+			ptr = p;
 		}
 
 		public static NColor New()
@@ -54,7 +54,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		public NColor Clone()
 		{
 			NativeInvoke.NI();
-			return new NColor(Product.Uses32Bit ? NativeMethods.NColor_New32(ManagedInvoke.Data, knw) : NativeMethods.NColor_New64(ManagedInvoke.Data, knw));
+			return new NColor(Product.Uses32Bit ? NativeMethods.NColor_New32(ManagedInvoke.Data, ptr) : NativeMethods.NColor_New64(ManagedInvoke.Data, ptr));
 		}
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		public bool IsNull
 		{
-			get { return knw == IntPtr.Zero; }
+			get { return ptr == IntPtr.Zero; }
 		}
 
 		/// <summary>
@@ -73,7 +73,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		public string AddressString
 		{
-			get { return Utilities.GetAddressString(knw); }
+			get { return Utilities.GetAddressString(ptr); }
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		internal IntPtr P
 		{
-			get { return knw; }
+			get { return ptr; }
 		}
 
 		/// <summary>
@@ -102,7 +102,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return knw.GetHashCode();
+			return ptr.GetHashCode();
 		}
 
 		/// <summary>
@@ -111,7 +111,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		public static bool operator ==(NColor v0, NColor v1)
 		{
-			return v0.knw == v1.knw;
+			return v0.ptr == v1.ptr;
 		}
 		public static bool operator !=(NColor v0, NColor v1) { return !(v0 == v1); }
 		/// <summary>
@@ -123,13 +123,13 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
             if (Product.Uses32Bit)
             {
-                NativeMethods.NColor_Delete32(knw);
+                NativeMethods.NColor_Delete32(ptr);
             }
             else
             {
-                NativeMethods.NColor_Delete64(knw);
+                NativeMethods.NColor_Delete64(ptr);
             }
-            ManagedInvoke.DecRef(knw);
+            ManagedInvoke.DecRef(ptr);
 		}
 		/// <summary>
 		/// This passes 1 as the mode to the native compare and treats any nonzero result as equal.
@@ -138,7 +138,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		public bool ValueEquals(NColor other)
 		{
-            return (Product.Uses32Bit ? NativeMethods.NColor_Compare32(knw, other.knw, 1) : NativeMethods.NColor_Compare64(knw, other.knw, 1)) != 0;
+            return (Product.Uses32Bit ? NativeMethods.NColor_Compare32(ptr, other.ptr, 1) : NativeMethods.NColor_Compare64(ptr, other.ptr, 1)) != 0;
 		}
 		/// <summary>
 		/// With mode 0, the raw native result is returned unchanged as an ordering value. Its sign
@@ -148,11 +148,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
             if (Product.Uses32Bit)
             {
-                return NativeMethods.NColor_Compare32(knw, other.knw, 0);
+                return NativeMethods.NColor_Compare32(ptr, other.ptr, 0);
             }
             else
             {
-                return NativeMethods.NColor_Compare64(knw, other.knw, 0);
+                return NativeMethods.NColor_Compare64(ptr, other.ptr, 0);
             }
 		}
 		/// <summary>
@@ -163,11 +163,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
             if (Product.Uses32Bit)
             {
-                return NativeMethods.NColor_GetValueHash32(knw);
+                return NativeMethods.NColor_GetValueHash32(ptr);
             }
             else
             {
-                return NativeMethods.NColor_GetValueHash64(knw);
+                return NativeMethods.NColor_GetValueHash64(ptr);
             }
 		}
 		/// <summary>
@@ -176,7 +176,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		public string String
 		{
-			get { return Product.Uses32Bit ? NativeMethods.NColor_get_String32(knw) : NativeMethods.NColor_get_String64(knw); }
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_String32(ptr) : NativeMethods.NColor_get_String64(ptr); }
 			set
 			{
 				// Each setter that changes colour content calls NativeInvoke.NI before the native
@@ -189,11 +189,11 @@ namespace WebAlvetor.ABCpdf14.Internal
                 // load fails.
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_String32(knw, value);
+                    NativeMethods.NColor_put_String32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_String64(knw, value);
+                    NativeMethods.NColor_put_String64(ptr, value);
                 }
 			}
 		}
@@ -204,137 +204,137 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		public int Red
 		{
-			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Red32(knw) : NativeMethods.NColor_get_Red64(knw); }
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Red32(ptr) : NativeMethods.NColor_get_Red64(ptr); }
 			set
 			{
 				NativeInvoke.NI();
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_Red32(knw, value);
+                    NativeMethods.NColor_put_Red32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_Red64(knw, value);
+                    NativeMethods.NColor_put_Red64(ptr, value);
                 }
 			}
 		}
 		public int Green
 		{
-			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Green32(knw) : NativeMethods.NColor_get_Green64(knw); }
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Green32(ptr) : NativeMethods.NColor_get_Green64(ptr); }
 			set
 			{
 				NativeInvoke.NI();
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_Green32(knw, value);
+                    NativeMethods.NColor_put_Green32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_Green64(knw, value);
+                    NativeMethods.NColor_put_Green64(ptr, value);
                 }
 			}
 		}
 		public int Blue
 		{
-			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Blue32(knw) : NativeMethods.NColor_get_Blue64(knw); }
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Blue32(ptr) : NativeMethods.NColor_get_Blue64(ptr); }
 			set
 			{
 				NativeInvoke.NI();
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_Blue32(knw, value);
+                    NativeMethods.NColor_put_Blue32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_Blue64(knw, value);
+                    NativeMethods.NColor_put_Blue64(ptr, value);
                 }
 			}
 		}
 		public int Gray
 		{
-			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Gray32(knw) : NativeMethods.NColor_get_Gray64(knw); }
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Gray32(ptr) : NativeMethods.NColor_get_Gray64(ptr); }
 			set
 			{
 				NativeInvoke.NI();
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_Gray32(knw, value);
+                    NativeMethods.NColor_put_Gray32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_Gray64(knw, value);
+                    NativeMethods.NColor_put_Gray64(ptr, value);
                 }
 			}
 		}
 		public int Cyan
 		{
-			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Cyan32(knw) : NativeMethods.NColor_get_Cyan64(knw); }
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Cyan32(ptr) : NativeMethods.NColor_get_Cyan64(ptr); }
 			set
 			{
 				NativeInvoke.NI();
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_Cyan32(knw, value);
+                    NativeMethods.NColor_put_Cyan32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_Cyan64(knw, value);
+                    NativeMethods.NColor_put_Cyan64(ptr, value);
                 }
 			}
 		}
 		public int Magenta
 		{
-			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Magenta32(knw) : NativeMethods.NColor_get_Magenta64(knw); }
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Magenta32(ptr) : NativeMethods.NColor_get_Magenta64(ptr); }
 			set
 			{
 				NativeInvoke.NI();
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_Magenta32(knw, value);
+                    NativeMethods.NColor_put_Magenta32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_Magenta64(knw, value);
+                    NativeMethods.NColor_put_Magenta64(ptr, value);
                 }
 			}
 		}
 		public int Yellow
 		{
-			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Yellow32(knw) : NativeMethods.NColor_get_Yellow64(knw); }
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Yellow32(ptr) : NativeMethods.NColor_get_Yellow64(ptr); }
 			set
 			{
 				NativeInvoke.NI();
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_Yellow32(knw, value);
+                    NativeMethods.NColor_put_Yellow32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_Yellow64(knw, value);
+                    NativeMethods.NColor_put_Yellow64(ptr, value);
                 }
 			}
 		}
 		public int Black
 		{
-			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Black32(knw) : NativeMethods.NColor_get_Black64(knw); }
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Black32(ptr) : NativeMethods.NColor_get_Black64(ptr); }
 			set
 			{
 				NativeInvoke.NI();
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_Black32(knw, value);
+                    NativeMethods.NColor_put_Black32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_Black64(knw, value);
+                    NativeMethods.NColor_put_Black64(ptr, value);
                 }
 			}
 		}
@@ -348,22 +348,22 @@ namespace WebAlvetor.ABCpdf14.Internal
 			{
                 if (Product.Uses32Bit)
                 {
-                    return NativeMethods.NColor_get_Alpha32(knw);
+                    return NativeMethods.NColor_get_Alpha32(ptr);
                 }
                 else
                 {
-                    return NativeMethods.NColor_get_Alpha64(knw);
+                    return NativeMethods.NColor_get_Alpha64(ptr);
                 }
 			}
 			set
 			{
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_Alpha32(knw, value);
+                    NativeMethods.NColor_put_Alpha32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_Alpha64(knw, value);
+                    NativeMethods.NColor_put_Alpha64(ptr, value);
                 }
 			}
 		}
@@ -373,22 +373,22 @@ namespace WebAlvetor.ABCpdf14.Internal
 			{
                 if (Product.Uses32Bit)
                 {
-                    return NativeMethods.NColor_get_AlphaD32(knw);
+                    return NativeMethods.NColor_get_AlphaD32(ptr);
                 }
                 else
                 {
-                    return NativeMethods.NColor_get_AlphaD64(knw);
+                    return NativeMethods.NColor_get_AlphaD64(ptr);
                 }
 			}
 			set
 			{
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_AlphaD32(knw, value);
+                    NativeMethods.NColor_put_AlphaD32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_AlphaD64(knw, value);
+                    NativeMethods.NColor_put_AlphaD64(ptr, value);
                 }
 			}
 		}
@@ -397,18 +397,18 @@ namespace WebAlvetor.ABCpdf14.Internal
 		/// </summary>
 		public string Name
 		{
-			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Name32(knw) : NativeMethods.NColor_get_Name64(knw); }
+			get { return Product.Uses32Bit ? NativeMethods.NColor_get_Name32(ptr) : NativeMethods.NColor_get_Name64(ptr); }
 			set
 			{
 				NativeInvoke.NI();
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_Name32(knw, value);
+                    NativeMethods.NColor_put_Name32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_Name64(knw, value);
+                    NativeMethods.NColor_put_Name64(ptr, value);
                 }
 			}
 		}
@@ -422,11 +422,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 			{
                 if (Product.Uses32Bit)
                 {
-                    return NativeMethods.NColor_get_ComponentCount32(knw);
+                    return NativeMethods.NColor_get_ComponentCount32(ptr);
                 }
                 else
                 {
-                    return NativeMethods.NColor_get_ComponentCount64(knw);
+                    return NativeMethods.NColor_get_ComponentCount64(ptr);
                 }
 			}
 			set
@@ -435,11 +435,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_ComponentCount32(knw, value);
+                    NativeMethods.NColor_put_ComponentCount32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_ComponentCount64(knw, value);
+                    NativeMethods.NColor_put_ComponentCount64(ptr, value);
                 }
 			}
 		}
@@ -451,11 +451,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
             if (Product.Uses32Bit)
             {
-                return NativeMethods.NColor_get_Component32(knw, index);
+                return NativeMethods.NColor_get_Component32(ptr, index);
             }
             else
             {
-                return NativeMethods.NColor_get_Component64(knw, index);
+                return NativeMethods.NColor_get_Component64(ptr, index);
             }
 		}
 		/// <summary>
@@ -466,11 +466,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
             if (Product.Uses32Bit)
             {
-                NativeMethods.NColor_put_Component32(knw, index, value);
+                NativeMethods.NColor_put_Component32(ptr, index, value);
             }
             else
             {
-                NativeMethods.NColor_put_Component64(knw, index, value);
+                NativeMethods.NColor_put_Component64(ptr, index, value);
             }
 		}
 		/// <summary>
@@ -482,11 +482,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 			{
                 if (Product.Uses32Bit)
                 {
-                    return NativeMethods.NColor_get_ColorSpace32(knw);
+                    return NativeMethods.NColor_get_ColorSpace32(ptr);
                 }
                 else
                 {
-                    return NativeMethods.NColor_get_ColorSpace64(knw);
+                    return NativeMethods.NColor_get_ColorSpace64(ptr);
                 }
 			}
 			set
@@ -495,11 +495,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 
                 if (Product.Uses32Bit)
                 {
-                    NativeMethods.NColor_put_ColorSpace32(knw, value);
+                    NativeMethods.NColor_put_ColorSpace32(ptr, value);
                 }
                 else
                 {
-                    NativeMethods.NColor_put_ColorSpace64(knw, value);
+                    NativeMethods.NColor_put_ColorSpace64(ptr, value);
                 }
 			}
 		}
@@ -512,11 +512,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 		{
             if (Product.Uses32Bit)
             {
-                NativeMethods.NColor_CopyColor32(color.knw, other.knw);
+                NativeMethods.NColor_CopyColor32(color.ptr, other.ptr);
             }
             else
             {
-                NativeMethods.NColor_CopyColor64(color.knw, other.knw);
+                NativeMethods.NColor_CopyColor64(color.ptr, other.ptr);
             }
 		}
         /// <summary>

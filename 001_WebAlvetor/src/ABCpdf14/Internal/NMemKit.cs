@@ -14,18 +14,18 @@ namespace WebAlvetor.ABCpdf14.Internal
   internal partial struct NMem : INOwnedPtr, INPtr
   {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private IntPtr kov;
+    private IntPtr ptr;
     /// <summary>
     /// Taking a reference here pairs with the DecRef in Delete, so every NMem built this way must
     /// be deleted exactly once or the native count stays unbalanced.
     /// </summary>
-    internal NMem(IntPtr p) { kov = p; ManagedInvoke.AddRef(kov);}
+    internal NMem(IntPtr p) { ptr = p; ManagedInvoke.AddRef(ptr);}
     //NPtr
-    public Boolean IsNull { get { return kov == IntPtr.Zero; } }
+    public Boolean IsNull { get { return ptr == IntPtr.Zero; } }
     /// <summary>
     /// Setting adopts an address handed back by the engine, with no reference taken for it.
     /// </summary>
-    public IntPtr P { get { return kov; } set { kov = value; } }
+    public IntPtr P { get { return ptr; } set { ptr = value; } }
     /// <summary>
     /// The handle is built even if allocation fails; callers check error.
     /// </summary>
@@ -40,16 +40,16 @@ namespace WebAlvetor.ABCpdf14.Internal
     public void Resize(long size, out String error)
     {
       NativeInvoke.NI();
-      kov = Product.Uses32Bit ? NPInvoke.Resize32(ManagedInvoke.Data, kov, size, out error) : NPInvoke.Resize64(ManagedInvoke.Data, kov, size, out error);
+      ptr = Product.Uses32Bit ? NPInvoke.Resize32(ManagedInvoke.Data, ptr, size, out error) : NPInvoke.Resize64(ManagedInvoke.Data, ptr, size, out error);
     }
     //object
     public override Boolean Equals(Object obj) { return obj is NMem && (this == (NMem)obj); }
-    public override Int32 GetHashCode() { return kov.GetHashCode(); }
+    public override Int32 GetHashCode() { return ptr.GetHashCode(); }
     /// <summary>
     /// Equality compares addresses only, so two blocks with the same contents but different
     /// pointers are unequal.
     /// </summary>
-    public static Boolean operator==(NMem v0, NMem v1) { return v0.kov == v1.kov; }
+    public static Boolean operator==(NMem v0, NMem v1) { return v0.ptr == v1.ptr; }
     public static bool operator !=(NMem v0, NMem v1) { return !(v0 == v1); }
     public static void MemCpy(Span<Byte> dest, IntPtr src, int len)
     {
@@ -86,9 +86,9 @@ namespace WebAlvetor.ABCpdf14.Internal
     public void Delete()
     {
       NativeInvoke.NI();
-      if (Product.Uses32Bit) NPInvoke.Delete32(ManagedInvoke.Data, kov);
-      else NPInvoke.Delete64(ManagedInvoke.Data, kov);
-      ManagedInvoke.DecRef(kov);
+      if (Product.Uses32Bit) NPInvoke.Delete32(ManagedInvoke.Data, ptr);
+      else NPInvoke.Delete64(ManagedInvoke.Data, ptr);
+      ManagedInvoke.DecRef(ptr);
     }
     [SuppressUnmanagedCodeSecurity]
     private static class NPInvoke

@@ -15,33 +15,33 @@ internal partial struct NRect : INOwnedPtr, INPtr
 {
 #pragma warning disable 0169
 		/// <summary>
-		/// NRect is a copyable value handle. Every copy holds the same native pointer in koy, so a
+		/// NRect is a copyable value handle. Every copy holds the same native pointer in ptr, so a
 		/// change made through one copy shows through all of them. A zero pointer, as in
 		/// default(NRect), is the null handle.
 		/// </summary>
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)] private IntPtr koy;
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)] private IntPtr ptr;
 #pragma warning restore 0169
 		/// <summary>
 		/// This constructor passes the new pointer to ManagedInvoke.AddRef before any other use.
 		/// The public (bool, IntPtr) overload below makes no such call.
 		/// </summary>
-		private NRect(IntPtr a) { this.koy = a; ManagedInvoke.AddRef(this.koy); }
+		private NRect(IntPtr a) { this.ptr = a; ManagedInvoke.AddRef(this.ptr); }
 		/// <summary>
 		/// This overload stores p exactly as given, with no AddRef call and no null check. Whether
 		/// to use it or the private constructor decides whether ManagedInvoke has seen the pointer.
 		/// </summary>
-		internal NRect(bool ownPtr,IntPtr p) { this.koy = p; }
+		internal NRect(bool ownPtr,IntPtr p) { this.ptr = p; }
 		/// <summary>
 		/// This checks only for a zero pointer. It stays false after Delete, because Delete does
-		/// not clear koy.
+		/// not clear ptr.
 		/// </summary>
-		public bool IsNull { get { return this.koy == IntPtr.Zero; } }
-		public string AddressString { get { return Utilities.GetAddressString(this.koy); } }
+		public bool IsNull { get { return this.ptr == IntPtr.Zero; } }
+		public string AddressString { get { return Utilities.GetAddressString(this.ptr); } }
 		/// <summary>
 		/// This exposes the raw pointer for other wrappers to pass to native calls. The NRect keeps
 		/// its pointer and ownership does not move.
 		/// </summary>
-		internal IntPtr P { get { return this.koy; } }
+		internal IntPtr P { get { return this.ptr; } }
 		/// <summary>
 		/// Equality here is identity: two handles are equal only when they hold the same pointer.
 		/// Two native rectangles with equal sides are still unequal here, so use ValueEquals to
@@ -52,15 +52,15 @@ internal partial struct NRect : INOwnedPtr, INPtr
 		/// The hash comes from the pointer alone, which keeps it consistent with == and Equals. It
 		/// does not change when the rectangle's sides change.
 		/// </summary>
-		public override int GetHashCode() { return this.koy.GetHashCode(); }
-		public static bool operator ==(NRect v0,NRect v1) { return v0.koy == v1.koy; }
+		public override int GetHashCode() { return this.ptr.GetHashCode(); }
+		public static bool operator ==(NRect v0,NRect v1) { return v0.ptr == v1.ptr; }
 		public static bool operator !=(NRect v0, NRect v1) { return !(v0 == v1); }
 		/// <summary>
 		/// New gives an empty native rectangle; Clone copies this one's values into a new one.
 		/// </summary>
 		public static NRect New() { NativeInvoke.NI(); return new NRect(Product.Uses32Bit ? Delegates.New32(ManagedInvoke.Data, IntPtr.Zero) : Delegates.New64(ManagedInvoke.Data, IntPtr.Zero)); }
-		public NRect Clone() { NativeInvoke.NI(); return new NRect(Product.Uses32Bit ? Delegates.New32(ManagedInvoke.Data, this.koy) : Delegates.New64(ManagedInvoke.Data, this.koy)); }
-		public int GetValueHash() { return Product.Uses32Bit ? Delegates.GetValueHash32(this.koy) : Delegates.GetValueHash64(this.koy); }
+		public NRect Clone() { NativeInvoke.NI(); return new NRect(Product.Uses32Bit ? Delegates.New32(ManagedInvoke.Data, this.ptr) : Delegates.New64(ManagedInvoke.Data, this.ptr)); }
+		public int GetValueHash() { return Product.Uses32Bit ? Delegates.GetValueHash32(this.ptr) : Delegates.GetValueHash64(this.ptr); }
 		/// <summary>
 		/// Every native entry point is declared twice, once against the 32-bit library and once
 		/// against the 64-bit one. Callers pick one on each call from Product.Uses32Bit. P/Invoke
@@ -170,23 +170,23 @@ internal partial struct NRect : INOwnedPtr, INPtr
 			/// can only be made from an NRect.
 			/// </summary>
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-			private IntPtr koz;
+			private IntPtr ptr;
 #pragma warning restore 0169
 			/// <summary>
 			/// D copies the NRect's pointer and does not call ManagedInvoke.AddRef. It therefore
 			/// holds the pointer only as long as the NRect it came from, and after that NRect's
 			/// Delete it points at the same object Delete was called on.
 			/// </summary>
-			public D(NRect rect) { this.koz = rect.koy; }
+			public D(NRect rect) { this.ptr = rect.ptr; }
 			
-			public bool IsNull { get { return this.koz == IntPtr.Zero; } }
+			public bool IsNull { get { return this.ptr == IntPtr.Zero; } }
 			/// <summary>
 			/// The type test comes first, so an NRect and a D that hold the same pointer are never
 			/// Equal.
 			/// </summary>
 			public override bool Equals(object? obj) { return obj is NRect.D && this == (NRect.D)obj; }
-			public override int GetHashCode() { return this.koz.GetHashCode(); }
-			public static bool operator ==(NRect.D v0,NRect.D v1) { return v0.koz == v1.koz; }
+			public override int GetHashCode() { return this.ptr.GetHashCode(); }
+			public static bool operator ==(NRect.D v0,NRect.D v1) { return v0.ptr == v1.ptr; }
 			public static bool operator !=(D v0, D v1) { return !(v0 == v1); }
 			/// <summary>
 			/// The same 32/64 pairing rule as in NRect.Delegates applies here. This list has no
@@ -246,100 +246,100 @@ internal partial struct NRect : INOwnedPtr, INPtr
 			/// Within D, only the String setter calls NativeInvoke.NI() before the native call.
 			/// Every other member of D goes straight to the library.
 			/// </summary>
-			public string String { get { return Product.Uses32Bit ? Delegates.GetString32(this.koz) : Delegates.GetString64(this.koz); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutString32(this.koz,value); else Delegates.PutString64(this.koz,value); } }
+			public string String { get { return Product.Uses32Bit ? Delegates.GetString32(this.ptr) : Delegates.GetString64(this.ptr); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutString32(this.ptr,value); else Delegates.PutString64(this.ptr,value); } }
 			/// <summary>
 			/// The bitness check runs on every get and every set. The getter and setter can only
 			/// reach different libraries if Product.Uses32Bit changes between calls.
 			/// </summary>
-			public double Top { get { if (Product.Uses32Bit) return Delegates.GetTop32(this.koz); else return Delegates.GetTop64(this.koz); } set { if (Product.Uses32Bit) Delegates.PutTop32(this.koz,value); else Delegates.PutTop64(this.koz,value); } }
-			public double Left { get { if (Product.Uses32Bit) return Delegates.GetLeft32(this.koz); else return Delegates.GetLeft64(this.koz); } set { if (Product.Uses32Bit) Delegates.PutLeft32(this.koz,value); else Delegates.PutLeft64(this.koz,value); } }
-			public double Bottom { get { if (Product.Uses32Bit) return Delegates.GetBottom32(this.koz); else return Delegates.GetBottom64(this.koz); } set { if (Product.Uses32Bit) Delegates.PutBottom32(this.koz,value); else Delegates.PutBottom64(this.koz,value); } }
-			public double Right { get { if (Product.Uses32Bit) return Delegates.GetRight32(this.koz); else return Delegates.GetRight64(this.koz); } set { if (Product.Uses32Bit) Delegates.PutRight32(this.koz,value); else Delegates.PutRight64(this.koz,value); } }
-			public double Width { get { if (Product.Uses32Bit) return Delegates.GetWidth32(this.koz); else return Delegates.GetWidth64(this.koz); } set { if (Product.Uses32Bit) Delegates.PutWidth32(this.koz,value); else Delegates.PutWidth64(this.koz,value); } }
-			public double Height { get { if (Product.Uses32Bit) return Delegates.GetHeight32(this.koz); else return Delegates.GetHeight64(this.koz); } set { if (Product.Uses32Bit) Delegates.PutHeight32(this.koz,value); else Delegates.PutHeight64(this.koz,value); } }
+			public double Top { get { if (Product.Uses32Bit) return Delegates.GetTop32(this.ptr); else return Delegates.GetTop64(this.ptr); } set { if (Product.Uses32Bit) Delegates.PutTop32(this.ptr,value); else Delegates.PutTop64(this.ptr,value); } }
+			public double Left { get { if (Product.Uses32Bit) return Delegates.GetLeft32(this.ptr); else return Delegates.GetLeft64(this.ptr); } set { if (Product.Uses32Bit) Delegates.PutLeft32(this.ptr,value); else Delegates.PutLeft64(this.ptr,value); } }
+			public double Bottom { get { if (Product.Uses32Bit) return Delegates.GetBottom32(this.ptr); else return Delegates.GetBottom64(this.ptr); } set { if (Product.Uses32Bit) Delegates.PutBottom32(this.ptr,value); else Delegates.PutBottom64(this.ptr,value); } }
+			public double Right { get { if (Product.Uses32Bit) return Delegates.GetRight32(this.ptr); else return Delegates.GetRight64(this.ptr); } set { if (Product.Uses32Bit) Delegates.PutRight32(this.ptr,value); else Delegates.PutRight64(this.ptr,value); } }
+			public double Width { get { if (Product.Uses32Bit) return Delegates.GetWidth32(this.ptr); else return Delegates.GetWidth64(this.ptr); } set { if (Product.Uses32Bit) Delegates.PutWidth32(this.ptr,value); else Delegates.PutWidth64(this.ptr,value); } }
+			public double Height { get { if (Product.Uses32Bit) return Delegates.GetHeight32(this.ptr); else return Delegates.GetHeight64(this.ptr); } set { if (Product.Uses32Bit) Delegates.PutHeight32(this.ptr,value); else Delegates.PutHeight64(this.ptr,value); } }
 			/// <summary>
 			/// The caller's variables are overwritten in place. They must be definitely assigned
 			/// before the call, because they are ref rather than out parameters.
 			/// </summary>
-			public void GetSides(ref double outX1,ref double outY1,ref double outX2,ref double outY2) { if (Product.Uses32Bit) Delegates.GetSides32(this.koz,ref outX1,ref outY1,ref outX2,ref outY2); else Delegates.GetSides64(this.koz,ref outX1,ref outY1,ref outX2,ref outY2); }
-			public void SetSides(double x1,double y1,double x2,double y2) { if (Product.Uses32Bit) Delegates.SetSides32(this.koz,x1,y1,x2,y2); else Delegates.SetSides64(this.koz,x1,y1,x2,y2); }
-			public void Move(double x,double y) { if (Product.Uses32Bit) Delegates.Move32(this.koz,x,y); else Delegates.Move64(this.koz,x,y); }
-			public void Magnify(double x,double y) { if (Product.Uses32Bit) Delegates.Magnify32(this.koz,x,y); else Delegates.Magnify64(this.koz,x,y); }
-			public void Position(double x,double y) { if (Product.Uses32Bit) Delegates.Position32(this.koz,x,y); else Delegates.Position64(this.koz,x,y); }
-			public void Inset(double x,double y) { if (Product.Uses32Bit) Delegates.Inset32(this.koz,x,y); else Delegates.Inset64(this.koz,x,y); }
-			public void Resize(double w,double h) { if (Product.Uses32Bit) Delegates.Resize32(this.koz,w,h); else Delegates.Resize64(this.koz,w,h); }
+			public void GetSides(ref double outX1,ref double outY1,ref double outX2,ref double outY2) { if (Product.Uses32Bit) Delegates.GetSides32(this.ptr,ref outX1,ref outY1,ref outX2,ref outY2); else Delegates.GetSides64(this.ptr,ref outX1,ref outY1,ref outX2,ref outY2); }
+			public void SetSides(double x1,double y1,double x2,double y2) { if (Product.Uses32Bit) Delegates.SetSides32(this.ptr,x1,y1,x2,y2); else Delegates.SetSides64(this.ptr,x1,y1,x2,y2); }
+			public void Move(double x,double y) { if (Product.Uses32Bit) Delegates.Move32(this.ptr,x,y); else Delegates.Move64(this.ptr,x,y); }
+			public void Magnify(double x,double y) { if (Product.Uses32Bit) Delegates.Magnify32(this.ptr,x,y); else Delegates.Magnify64(this.ptr,x,y); }
+			public void Position(double x,double y) { if (Product.Uses32Bit) Delegates.Position32(this.ptr,x,y); else Delegates.Position64(this.ptr,x,y); }
+			public void Inset(double x,double y) { if (Product.Uses32Bit) Delegates.Inset32(this.ptr,x,y); else Delegates.Inset64(this.ptr,x,y); }
+			public void Resize(double w,double h) { if (Product.Uses32Bit) Delegates.Resize32(this.ptr,w,h); else Delegates.Resize64(this.ptr,w,h); }
 			/// <summary>
 			/// D declares no Intersect import of its own, so this call goes through NRect's
 			/// NRect_Intersect entry point with the two D pointers.
 			/// </summary>
-			public static void Intersect(NRect.D rect,NRect.D other) { if (Product.Uses32Bit) NRect.Delegates.Intersect32(rect.koz,other.koz); else NRect.Delegates.Intersect64(rect.koz,other.koz); }
+			public static void Intersect(NRect.D rect,NRect.D other) { if (Product.Uses32Bit) NRect.Delegates.Intersect32(rect.ptr,other.ptr); else NRect.Delegates.Intersect64(rect.ptr,other.ptr); }
 		}
 
 		/// <summary>
-		/// The native delete comes first and the DecRef second, both with the same pointer. koy is
+		/// The native delete comes first and the DecRef second, both with the same pointer. ptr is
 		/// not cleared, so IsNull stays false, and any copy of this struct, or any D made from it,
 		/// still holds the same pointer afterwards.
 		/// </summary>
-		public void Delete() { if (Product.Uses32Bit) Delegates.Delete32(this.koy); else Delegates.Delete64(this.koy); ManagedInvoke.DecRef(this.koy); }
+		public void Delete() { if (Product.Uses32Bit) Delegates.Delete32(this.ptr); else Delegates.Delete64(this.ptr); ManagedInvoke.DecRef(this.ptr); }
 		/// <summary>
 		/// String and the six side and size properties read and write the native rectangle.
 		/// </summary>
-		public string String { get { return Product.Uses32Bit ? Delegates.GetString32(this.koy) : Delegates.GetString64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutString32(this.koy,value); else Delegates.PutString64(this.koy,value); } }
+		public string String { get { return Product.Uses32Bit ? Delegates.GetString32(this.ptr) : Delegates.GetString64(this.ptr); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutString32(this.ptr,value); else Delegates.PutString64(this.ptr,value); } }
 		/// <summary>
 		/// Each NRect mutator calls NativeInvoke.NI() first and then the native setter, always in
 		/// that order.
 		/// </summary>
-		public double Top { get { return Product.Uses32Bit ? Delegates.GetTop32(this.koy) : Delegates.GetTop64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutTop32(this.koy,value); else Delegates.PutTop64(this.koy,value); } }
-		public double Left { get { return Product.Uses32Bit ? Delegates.GetLeft32(this.koy) : Delegates.GetLeft64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutLeft32(this.koy,value); else Delegates.PutLeft64(this.koy,value); } }
-		public double Bottom { get { return Product.Uses32Bit ? Delegates.GetBottom32(this.koy) : Delegates.GetBottom64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutBottom32(this.koy,value); else Delegates.PutBottom64(this.koy,value); } }
-		public double Right { get { return Product.Uses32Bit ? Delegates.GetRight32(this.koy) : Delegates.GetRight64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutRight32(this.koy,value); else Delegates.PutRight64(this.koy,value); } }
-		public double Width { get { return Product.Uses32Bit ? Delegates.GetWidth32(this.koy) : Delegates.GetWidth64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutWidth32(this.koy,value); else Delegates.PutWidth64(this.koy,value); } }
-		public double Height { get { return Product.Uses32Bit ? Delegates.GetHeight32(this.koy) : Delegates.GetHeight64(this.koy); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutHeight32(this.koy,value); else Delegates.PutHeight64(this.koy,value); } }
+		public double Top { get { return Product.Uses32Bit ? Delegates.GetTop32(this.ptr) : Delegates.GetTop64(this.ptr); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutTop32(this.ptr,value); else Delegates.PutTop64(this.ptr,value); } }
+		public double Left { get { return Product.Uses32Bit ? Delegates.GetLeft32(this.ptr) : Delegates.GetLeft64(this.ptr); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutLeft32(this.ptr,value); else Delegates.PutLeft64(this.ptr,value); } }
+		public double Bottom { get { return Product.Uses32Bit ? Delegates.GetBottom32(this.ptr) : Delegates.GetBottom64(this.ptr); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutBottom32(this.ptr,value); else Delegates.PutBottom64(this.ptr,value); } }
+		public double Right { get { return Product.Uses32Bit ? Delegates.GetRight32(this.ptr) : Delegates.GetRight64(this.ptr); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutRight32(this.ptr,value); else Delegates.PutRight64(this.ptr,value); } }
+		public double Width { get { return Product.Uses32Bit ? Delegates.GetWidth32(this.ptr) : Delegates.GetWidth64(this.ptr); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutWidth32(this.ptr,value); else Delegates.PutWidth64(this.ptr,value); } }
+		public double Height { get { return Product.Uses32Bit ? Delegates.GetHeight32(this.ptr) : Delegates.GetHeight64(this.ptr); } set {NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.PutHeight32(this.ptr,value); else Delegates.PutHeight64(this.ptr,value); } }
 		/// <summary>
 		/// The four values go to the native side in the order x1, y1, x2, y2, the same order
 		/// D.GetSides returns them.
 		/// </summary>
-		public void SetSides(double x1,double y1,double x2,double y2) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.SetSides32(this.koy,x1,y1,x2,y2); else Delegates.SetSides64(this.koy,x1,y1,x2,y2); }
-		public void Move(double x,double y) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Move32(this.koy,x,y); else Delegates.Move64(this.koy,x,y); }
-		public void Magnify(double x,double y) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Magnify32(this.koy,x,y); else Delegates.Magnify64(this.koy,x,y); }
-		public void Position(double x,double y) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Position32(this.koy,x,y); else Delegates.Position64(this.koy,x,y); }
-		public void Inset(double x,double y) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Inset32(this.koy,x,y); else Delegates.Inset64(this.koy,x,y); }
+		public void SetSides(double x1,double y1,double x2,double y2) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.SetSides32(this.ptr,x1,y1,x2,y2); else Delegates.SetSides64(this.ptr,x1,y1,x2,y2); }
+		public void Move(double x,double y) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Move32(this.ptr,x,y); else Delegates.Move64(this.ptr,x,y); }
+		public void Magnify(double x,double y) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Magnify32(this.ptr,x,y); else Delegates.Magnify64(this.ptr,x,y); }
+		public void Position(double x,double y) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Position32(this.ptr,x,y); else Delegates.Position64(this.ptr,x,y); }
+		public void Inset(double x,double y) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Inset32(this.ptr,x,y); else Delegates.Inset64(this.ptr,x,y); }
 		/// <summary>
 		/// Unlike the other NRect members, Pin is readable and writable here, and neither direction
 		/// calls NativeInvoke.NI(). Any int is passed through unchecked.
 		/// </summary>
-		public int Pin { get { if (Product.Uses32Bit) return Delegates.GetPin32(this.koy); else return Delegates.GetPin64(this.koy); } set { if (Product.Uses32Bit) Delegates.PutPin32(this.koy,value); else Delegates.PutPin64(this.koy,value); } }
-		public void Resize(double w,double h) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Resize32(this.koy,w,h); else Delegates.Resize64(this.koy,w,h); }
+		public int Pin { get { if (Product.Uses32Bit) return Delegates.GetPin32(this.ptr); else return Delegates.GetPin64(this.ptr); } set { if (Product.Uses32Bit) Delegates.PutPin32(this.ptr,value); else Delegates.PutPin64(this.ptr,value); } }
+		public void Resize(double w,double h) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Resize32(this.ptr,w,h); else Delegates.Resize64(this.ptr,w,h); }
 		/// <summary>
 		/// This is a single native call taking x, y, w and h. It is not a Position call followed by
 		/// a Resize call, so pinning and rounding happen on the native side only.
 		/// </summary>
-		public void ResizeAndPosition(double x,double y,double w,double h) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.ResizeAndPosition32(this.koy,x,y,w,h); else Delegates.ResizeAndPosition64(this.koy,x,y,w,h); }
+		public void ResizeAndPosition(double x,double y,double w,double h) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.ResizeAndPosition32(this.ptr,x,y,w,h); else Delegates.ResizeAndPosition64(this.ptr,x,y,w,h); }
 		/// <summary>
 		/// Static, taking both handles as arguments. Neither handle is checked for IsNull before
 		/// the pointers reach native code.
 		/// </summary>
-		public static void Intersect(NRect rect,NRect other) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Intersect32(rect.koy,other.koy); else Delegates.Intersect64(rect.koy,other.koy); }
+		public static void Intersect(NRect rect,NRect other) { NativeInvoke.NI(); if (Product.Uses32Bit) Delegates.Intersect32(rect.ptr,other.ptr); else Delegates.Intersect64(rect.ptr,other.ptr); }
 		
 		/// <summary>
 		/// Mode 1 makes the native compare test contents. Any nonzero result counts as equal. For
 		/// example, two separate native rectangles with identical sides give true here but false
 		/// with ==.
 		/// </summary>
-		public bool ValueEquals(NRect other) {return ((Product.Uses32Bit)?Delegates.Compare32(koy,other.koy,1):Delegates.Compare64(koy,other.koy,1))!=0;}
+		public bool ValueEquals(NRect other) {return ((Product.Uses32Bit)?Delegates.Compare32(ptr,other.ptr,1):Delegates.Compare64(ptr,other.ptr,1))!=0;}
 		/// <summary>
 		/// Mode 0 returns the native result unchanged, with no mapping to -1, 0 or 1.
 		/// </summary>
-		public int Compare(NRect other) {return (Product.Uses32Bit)?Delegates.Compare32(koy,other.koy,0):Delegates.Compare64(koy,other.koy,0);}
+		public int Compare(NRect other) {return (Product.Uses32Bit)?Delegates.Compare32(ptr,other.ptr,0):Delegates.Compare64(ptr,other.ptr,0);}
 		/// <summary>
 		/// This does not call NativeInvoke.NI(). units is sent as a temporary UTF-16 pointer. A
 		/// zero containerRect or pos is passed through unchanged.
 		/// </summary>
-		public void SetContext(string units,bool topDown,IntPtr containerRect,bool updateCoordinates,IntPtr pos) { if (Product.Uses32Bit) Delegates.SetContext32(this.koy,units,topDown,containerRect,updateCoordinates,pos); else Delegates.SetContext64(this.koy,units,topDown,containerRect,updateCoordinates,pos); }
+		public void SetContext(string units,bool topDown,IntPtr containerRect,bool updateCoordinates,IntPtr pos) { if (Product.Uses32Bit) Delegates.SetContext32(this.ptr,units,topDown,containerRect,updateCoordinates,pos); else Delegates.SetContext64(this.ptr,units,topDown,containerRect,updateCoordinates,pos); }
 		/// <summary>
 		/// arg1 starts as a freshly constructed XRectContext. Any field the native side does not
 		/// write keeps its constructed value in the result.
 		/// </summary>
-		public XRectContext GetContext() {XRectContext arg1=new XRectContext(); if (Product.Uses32Bit) Delegates.GetContext32(this.koy,ref arg1); else Delegates.GetContext64(this.koy,ref arg1); return arg1;}
+		public XRectContext GetContext() {XRectContext arg1=new XRectContext(); if (Product.Uses32Bit) Delegates.GetContext32(this.ptr,ref arg1); else Delegates.GetContext64(this.ptr,ref arg1); return arg1;}
 	}
 }
