@@ -15,21 +15,21 @@ namespace WebAlvetor.ABCpdf14.Internal
   internal struct NPixMap : INOwnedPtr, INPtr
   {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    NStreamObject kow;
+    NStreamObject streamObject;
     //NPtr
-    public Boolean IsNull { get { return kow.IsNull; } }
+    public Boolean IsNull { get { return streamObject.IsNull; } }
     //NOwnedPtr
     internal NPixMap(NIndirectObject obj) : this(new NStreamObject(obj)) { }
     //NObject
-    public NIndirectObject Obj { get { return kow.Obj; } }
-    public NStreamObject StreamObj { get { return kow; } }
+    public NIndirectObject Obj { get { return streamObject.Obj; } }
+    public NStreamObject StreamObj { get { return streamObject; } }
     //object
     public override Boolean Equals(Object obj) { return obj is NPixMap && (this == (NPixMap)obj); }
-    public override Int32 GetHashCode() { return kow.GetHashCode(); }
-    public static Boolean operator==(NPixMap v0, NPixMap v1) { return v0.kow == v1.kow; }
-    public static Boolean operator!=(NPixMap v0, NPixMap v1) { return v0.kow != v1.kow; }
-    internal NPixMap(NStreamObject streamObj) { kow = streamObj; }
-    public void Delete() { kow.Delete(); }
+    public override Int32 GetHashCode() { return streamObject.GetHashCode(); }
+    public static Boolean operator==(NPixMap v0, NPixMap v1) { return v0.streamObject == v1.streamObject; }
+    public static Boolean operator!=(NPixMap v0, NPixMap v1) { return v0.streamObject != v1.streamObject; }
+    internal NPixMap(NStreamObject streamObj) { streamObject = streamObj; }
+    public void Delete() { streamObject.Delete(); }
 
     public NPixMap Clone()
     {
@@ -41,36 +41,36 @@ namespace WebAlvetor.ABCpdf14.Internal
       return new NPixMap(clone);
     }
 
-    public Int32 ID { get { return kow.ID; } }
-    public Int32 Gen { get { return kow.Gen; } }
+    public Int32 ID { get { return streamObject.ID; } }
+    public Int32 Gen { get { return streamObject.Gen; } }
 
     /// <summary>
     /// Each property is read live from the stream object, so values reflect the latest resize or
     /// recompression rather than a cached copy.
     /// </summary>
-    public Int32 Width { get { return kow.get_PropInt32(ObjectMethod.Width, 0); } }
-    public Int32 Height { get { return kow.get_PropInt32(ObjectMethod.Height, 0); } }
-    public Int32 Components { get { return kow.get_PropInt32(ObjectMethod.Components, 0); } }
-    public Int32 BitsPerComponent { get { return kow.get_PropInt32(ObjectMethod.BitsPerComponent, 0); } }
-    public Int32 ColorSpaceType { get { return kow.get_PropInt32(ObjectMethod.ColorSpaceType, 0); } }
-    public Int32 ColorSpaceID { get { return kow.get_PropInt32(ObjectMethod.ColorSpace, 0); } }
-    public void SetColorSpaceID(Int32 value) { kow.set_PropInt32(ObjectMethod.ColorSpace, 0, value); }
-    public Boolean AutoFix { get { return kow.get_PropBool(ObjectMethod.AutoFix, 0); } }
-    public void SetAutoFix(Boolean value) { kow.set_PropBool(ObjectMethod.AutoFix, 0, value); }
-    public Boolean ImageMask { get { return kow.get_PropBool(ObjectMethod.ImageMask, 0); } }
+    public Int32 Width { get { return streamObject.get_PropInt32(ObjectMethod.Width, 0); } }
+    public Int32 Height { get { return streamObject.get_PropInt32(ObjectMethod.Height, 0); } }
+    public Int32 Components { get { return streamObject.get_PropInt32(ObjectMethod.Components, 0); } }
+    public Int32 BitsPerComponent { get { return streamObject.get_PropInt32(ObjectMethod.BitsPerComponent, 0); } }
+    public Int32 ColorSpaceType { get { return streamObject.get_PropInt32(ObjectMethod.ColorSpaceType, 0); } }
+    public Int32 ColorSpaceID { get { return streamObject.get_PropInt32(ObjectMethod.ColorSpace, 0); } }
+    public void SetColorSpaceID(Int32 value) { streamObject.set_PropInt32(ObjectMethod.ColorSpace, 0, value); }
+    public Boolean AutoFix { get { return streamObject.get_PropBool(ObjectMethod.AutoFix, 0); } }
+    public void SetAutoFix(Boolean value) { streamObject.set_PropBool(ObjectMethod.AutoFix, 0, value); }
+    public Boolean ImageMask { get { return streamObject.get_PropBool(ObjectMethod.ImageMask, 0); } }
     /// <summary>
     /// Tolerance is scaled to the 0 to 65535 range and rounded, so 0.5 becomes 32768; values at or
     /// above the threshold are clamped to Int32.MaxValue to avoid overflow in the cast.
     /// </summary>
-    public Boolean RgbIsReallyGrayscale(double tolerance) { return kow.get_PropBool(ObjectMethod.RgbIsReallyGrayscale, tolerance >= 32768.49998474098 ? Int32.MaxValue : (Int32)(tolerance * (Int32)UInt16.MaxValue + .5D)); }
-    public Boolean GrayscaleOrRgbIsReallyBlackAndWhite(double tolerance) { return kow.get_PropBool(ObjectMethod.GrayscaleOrRgbIsReallyBlackAndWhite, tolerance >= 32768.49998474098 ? Int32.MaxValue : (Int32)(tolerance * (Int32)UInt16.MaxValue + .5D)); }
+    public Boolean RgbIsReallyGrayscale(double tolerance) { return streamObject.get_PropBool(ObjectMethod.RgbIsReallyGrayscale, tolerance >= 32768.49998474098 ? Int32.MaxValue : (Int32)(tolerance * (Int32)UInt16.MaxValue + .5D)); }
+    public Boolean GrayscaleOrRgbIsReallyBlackAndWhite(double tolerance) { return streamObject.get_PropBool(ObjectMethod.GrayscaleOrRgbIsReallyBlackAndWhite, tolerance >= 32768.49998474098 ? Int32.MaxValue : (Int32)(tolerance * (Int32)UInt16.MaxValue + .5D)); }
     /// <summary>
     /// Convert.ToInt32 rounds to the nearest integer with halves going to even, so 2.5 becomes 2
     /// and 3.5 becomes 4.
     /// </summary>
-    public void SetAlpha(double alpha) { kow.set_PropInt32(ObjectMethod.Alpha, 0, Convert.ToInt32(alpha)); }
-    public void SetChromakey(string chromakey) { kow.set_PropString(ObjectMethod.Chromakey, 0, chromakey); }
-    public void ToGrayscale() { kow.set_PropInt32(ObjectMethod.Grayscale, 0, 0); }
+    public void SetAlpha(double alpha) { streamObject.set_PropInt32(ObjectMethod.Alpha, 0, Convert.ToInt32(alpha)); }
+    public void SetChromakey(string chromakey) { streamObject.set_PropString(ObjectMethod.Chromakey, 0, chromakey); }
+    public void ToGrayscale() { streamObject.set_PropInt32(ObjectMethod.Grayscale, 0, 0); }
 
     /// <summary>
     /// The engine signals failure by returning a non-empty info string, which is turned into an
@@ -92,7 +92,7 @@ namespace WebAlvetor.ABCpdf14.Internal
       // Unlike the other selector calls, the returned info is ignored here, and the result comes
       // from the stream decompression alone.
       doc.GetInfo(ID, selector, null);
-      return kow.Decompress();
+      return streamObject.Decompress();
     }
 
     public void Realize(NDoc doc) { InvokeSelector(doc, ";rz"); }
@@ -138,23 +138,23 @@ namespace WebAlvetor.ABCpdf14.Internal
     {
       // For compression the quality value travels in the property's index slot, and a non-empty
       // returned string reports failure.
-      var info = kow.get_PropString(ObjectMethod.CompressJPEG, quality);
+      var info = streamObject.get_PropString(ObjectMethod.CompressJPEG, quality);
       if (!String.IsNullOrEmpty(info))
         throw PDFException.Create(info);
     }
     public void CompressCcitt()
     {
-      var info = kow.get_PropString(ObjectMethod.CompressCCITT, 0);
+      var info = streamObject.get_PropString(ObjectMethod.CompressCCITT, 0);
       if (!String.IsNullOrEmpty(info))
         throw PDFException.Create(info);
     }
     public void CompressJpx(int quality)
     {
-      var info = kow.get_PropString(ObjectMethod.CompressJPEG2000, quality);
+      var info = streamObject.get_PropString(ObjectMethod.CompressJPEG2000, quality);
       if (!String.IsNullOrEmpty(info))
         throw PDFException.Create(info);
     }
-    public void CompressJbig2() { var info = kow.get_PropString(ObjectMethod.CompressJBIG2, 0); if (!String.IsNullOrEmpty(info)) throw PDFException.Create(info); }
+    public void CompressJbig2() { var info = streamObject.get_PropString(ObjectMethod.CompressJBIG2, 0); if (!String.IsNullOrEmpty(info)) throw PDFException.Create(info); }
     public void Rotate90(NDoc doc) { InvokeSelector(doc, ";r9"); }
     public void Rotate270(NDoc doc) { InvokeSelector(doc, ";rt"); }
     public void FlipX(NDoc doc) { InvokeSelector(doc, ";fx"); }
