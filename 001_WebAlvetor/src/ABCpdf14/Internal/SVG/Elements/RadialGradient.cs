@@ -12,20 +12,20 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
     /// </summary>
     internal sealed class RadialGradient : Gradient
     {
-        private double lwr = 0; //cx;
-        private double lws = 0; //cy;
-        private double lwt = 0; //fx;
-        private double lwu = 0; //fy;
-        private double lww = 1; //r;
+        private double mcx = 0; //cx;
+        private double mcy = 0; //cy;
+        private double mfx = 0; //fx;
+        private double mfy = 0; //fy;
+        private double mr = 1; //r;
         /// <summary>
         /// Unresolved forms of centre, focus and radius. They are resolved against the bounding box
         /// or the document rect in GetUpdatedStops.
         /// </summary>
-        private LengthAttribute lwn = new LengthAttribute(0);
-        private LengthAttribute lwo = new LengthAttribute(0);
-        private LengthAttribute lwp = new LengthAttribute(0);
-        private LengthAttribute lwq = new LengthAttribute(0);
-        private LengthAttribute lwv = new LengthAttribute(1);
+        private LengthAttribute dcx = new LengthAttribute(0);
+        private LengthAttribute dcy = new LengthAttribute(0);
+        private LengthAttribute dfx = new LengthAttribute(0);
+        private LengthAttribute dfy = new LengthAttribute(0);
+        private LengthAttribute dr = new LengthAttribute(1);
         // Which of cx, cy, fx, fy and r the element itself gave.
         private bool hasCx, hasCy, hasFx, hasFy, hasR;
 
@@ -39,27 +39,27 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 
         public double cx
         {
-            get { return this.lwr; }
+            get { return this.mcx; }
         }
 
         public double cy
         {
-            get { return this.lws; }
+            get { return this.mcy; }
         }
 
         public double fx
         {
-            get { return this.lwt; }
+            get { return this.mfx; }
         }
 
         public double fy
         {
-            get { return this.lwu; }
+            get { return this.mfy; }
         }
 
         public double r
         {
-            get { return this.lww; }
+            get { return this.mr; }
         }
 
         protected override Gradient MergeWithParent()
@@ -77,26 +77,26 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
                 // created when the parent lacks one too.
                 if (!this.hasCx)
                 {
-                    this.lwn = parent_gradient.lwn != null ? parent_gradient.lwn : new LengthAttribute(0);
+                    this.dcx = parent_gradient.dcx != null ? parent_gradient.dcx : new LengthAttribute(0);
                 }
                 if (!this.hasCy)
                 {
-                    this.lwo = parent_gradient.lwo != null ? parent_gradient.lwo : new LengthAttribute(0);
+                    this.dcy = parent_gradient.dcy != null ? parent_gradient.dcy : new LengthAttribute(0);
                 }
                 // A focus the chain never sets follows this gradient's centre.
                 if (!this.hasFx)
                 {
                     this.hasFx = parent_gradient.hasFx;
-                    this.lwp = this.hasFx ? parent_gradient.lwp : this.lwn;
+                    this.dfx = this.hasFx ? parent_gradient.dfx : this.dcx;
                 }
                 if (!this.hasFy)
                 {
                     this.hasFy = parent_gradient.hasFy;
-                    this.lwq = this.hasFy ? parent_gradient.lwq : this.lwo;
+                    this.dfy = this.hasFy ? parent_gradient.dfy : this.dcy;
                 }
                 if (!this.hasR)
                 {
-                    this.lwv = parent_gradient.lwv != null ? parent_gradient.lwv : new LengthAttribute(0);
+                    this.dr = parent_gradient.dr != null ? parent_gradient.dr : new LengthAttribute(0);
                 }
             }
 
@@ -113,57 +113,57 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 			this.hasCx = strCX != null;
 			if (strCX != null)
 			{				
-				this.lwn = LengthAttribute.Parse(strCX, options);
+				this.dcx = LengthAttribute.Parse(strCX, options);
 			}
 			else
 			{
 				// With no cx, the centre defaults to half of the reference length.
-				this.lwn = new LengthAttribute("50%", options);
+				this.dcx = new LengthAttribute("50%", options);
 			}
 
 			string strCY = this.mReader.GetAttribute("cy");
 			this.hasCy = strCY != null;
 			if (strCY != null)
 			{				
-				this.lwo = LengthAttribute.Parse(strCY, options);
+				this.dcy = LengthAttribute.Parse(strCY, options);
 			}
 			else
 			{
-				this.lwo = new LengthAttribute("50%", options);
+				this.dcy = new LengthAttribute("50%", options);
 			}
 
 			string strFX = this.mReader.GetAttribute("fx");
 			this.hasFx = strFX != null;
 			if (strFX != null)
 			{				
-				this.lwp = LengthAttribute.Parse(strFX, options);
+				this.dfx = LengthAttribute.Parse(strFX, options);
 			}
 			else
 			{
 				// A missing focus shares the centre's attribute object, so fx follows cx.
-				this.lwp = this.lwn;
+				this.dfx = this.dcx;
 			}
 
 			string strFY = this.mReader.GetAttribute("fy");
 			this.hasFy = strFY != null;
 			if (strFY != null)
 			{				
-				this.lwq = LengthAttribute.Parse(strFY, options);
+				this.dfy = LengthAttribute.Parse(strFY, options);
 			}
 			else
 			{
-				this.lwq = this.lwo;
+				this.dfy = this.dcy;
 			}
 
 			string strR = this.mReader.GetAttribute("r");
 			this.hasR = strR != null;
 			if (strR != null)
 			{				
-				this.lwv = LengthAttribute.Parse(strR, options);
+				this.dr = LengthAttribute.Parse(strR, options);
 			}
 			else
 			{
-				this.lwv = new LengthAttribute("50%", options);
+				this.dr = new LengthAttribute("50%", options);
 			}
 
             // The base read runs last, after the local attributes are set.
@@ -190,34 +190,34 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
             {
                 // In bounding-box units lengths resolve against 1. For example, r "50%" gives 0.5,
                 // so shrinkage = 2 / 0.5 = 4.
-                this.lww = this.lwv.ToPixels(1);
+                this.mr = this.dr.ToPixels(1);
 
-                this.lwr = this.lwn.ToPixels(1);
-                this.lws = this.lwo.ToPixels(1);
-                this.lwt = this.lwp.ToPixels(1);
-                this.lwu = this.lwq.ToPixels(1);
+                this.mcx = this.dcx.ToPixels(1);
+                this.mcy = this.dcy.ToPixels(1);
+                this.mfx = this.dfx.ToPixels(1);
+                this.mfy = this.dfy.ToPixels(1);
 
-                shrinkage = 2 / this.lww;
+                shrinkage = 2 / this.mr;
             }
             else
             {
 
                 // User-space radius percentages resolve against the diagonal divided by sqrt 2.
                 // For a 300x400 rect that is 500 / 1.414 ≈ 353.6.
-                this.lww = this.lwv.ToPixels(Math.Sqrt(this.mDoc.DocRect.Width * this.mDoc.DocRect.Width + this.mDoc.DocRect.Height * this.mDoc.DocRect.Height) / Math.Sqrt(2.0));
+                this.mr = this.dr.ToPixels(Math.Sqrt(this.mDoc.DocRect.Width * this.mDoc.DocRect.Width + this.mDoc.DocRect.Height * this.mDoc.DocRect.Height) / Math.Sqrt(2.0));
 
-                this.lwr = this.lwn.ToPixels(this.mDoc.DocRect.Width);
-                this.lws = this.lwo.ToPixels(this.mDoc.DocRect.Height);
-                this.lwt = this.lwp.ToPixels(this.mDoc.DocRect.Width);
-                this.lwu = this.lwq.ToPixels(this.mDoc.DocRect.Height);
+                this.mcx = this.dcx.ToPixels(this.mDoc.DocRect.Width);
+                this.mcy = this.dcy.ToPixels(this.mDoc.DocRect.Height);
+                this.mfx = this.dfx.ToPixels(this.mDoc.DocRect.Width);
+                this.mfy = this.dfy.ToPixels(this.mDoc.DocRect.Height);
 
                 XRect doc_rect = this.mDoc.DocRect;
                 // This finds the farthest document corner from the centre, so the gradient circle
                 // can be grown to cover the whole rect.
-                double max1 = Math.Max(Distance(this.lwr, this.lws, doc_rect.Left, doc_rect.Bottom), Distance(this.lwr, this.lws, doc_rect.Left, doc_rect.Top));
-                double max2 = Math.Max(Distance(this.lwr, this.lws, doc_rect.Right, doc_rect.Bottom), Distance(this.lwr, this.lws, doc_rect.Right, doc_rect.Top));
+                double max1 = Math.Max(Distance(this.mcx, this.mcy, doc_rect.Left, doc_rect.Bottom), Distance(this.mcx, this.mcy, doc_rect.Left, doc_rect.Top));
+                double max2 = Math.Max(Distance(this.mcx, this.mcy, doc_rect.Right, doc_rect.Bottom), Distance(this.mcx, this.mcy, doc_rect.Right, doc_rect.Top));
 
-                shrinkage = Math.Max(max1, max2) / this.lww;
+                shrinkage = Math.Max(max1, max2) / this.mr;
 
             }
 
@@ -225,7 +225,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
             // unscaled.
             if (shrinkage > 1)
             {
-                this.lww *= shrinkage;
+                this.mr *= shrinkage;
             }
             else
             {

@@ -9,15 +9,15 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
     /// </summary>
     internal sealed class Rect : Graphics
     {
-        private LengthAttribute lwx = new LengthAttribute(0);// x;
-        private LengthAttribute lwy = new LengthAttribute(0);// y;
-        private LengthAttribute lwz = new LengthAttribute(0);// width;
-        private LengthAttribute lxa = new LengthAttribute(0);// height;
+        private LengthAttribute mX = new LengthAttribute(0);// x;
+        private LengthAttribute mY = new LengthAttribute(0);// y;
+        private LengthAttribute mWidth = new LengthAttribute(0);// width;
+        private LengthAttribute mHeight = new LengthAttribute(0);// height;
         /// <summary>
         /// Null means the corner radius was not given. This differs from an explicit 0.
         /// </summary>
-        private LengthAttribute lxb = null; // rx 
-        private LengthAttribute lxc = null; // ry
+        private LengthAttribute mRx = null; // rx 
+        private LengthAttribute mRy = null; // ry
 
         public Rect(SVGElement parent)
             :
@@ -43,22 +43,22 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
                     switch (this.mReader.Name)
                     {
                         case "x":
-                            this.lwx = LengthAttribute.Parse(strValue, options);
+                            this.mX = LengthAttribute.Parse(strValue, options);
                             break;
                         case "y":
-                            this.lwy = LengthAttribute.Parse(strValue, options);
+                            this.mY = LengthAttribute.Parse(strValue, options);
                             break;
                         case "width":
-                            this.lwz = LengthAttribute.Parse(strValue, options);
+                            this.mWidth = LengthAttribute.Parse(strValue, options);
                             break;
                         case "height":
-                            this.lxa = LengthAttribute.Parse(strValue, options);
+                            this.mHeight = LengthAttribute.Parse(strValue, options);
                             break;
                         case "rx":
-                            this.lxb = LengthAttribute.Parse(strValue, options);
+                            this.mRx = LengthAttribute.Parse(strValue, options);
                             break;
                         case "ry":
-                            this.lxc = LengthAttribute.Parse(strValue, options);
+                            this.mRy = LengthAttribute.Parse(strValue, options);
                             break;
                     }
                 }
@@ -78,10 +78,10 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
             // The box is stored as the element's BBox for use by the fill and stroke set up in
             // SetStyle. Percentages resolve against the parent box.
             this.mBBox = new XRect();
-            this.mBBox.Left = this.lwx.ToPixels(p.BBox.Width);
-            this.mBBox.Bottom = this.lwy.ToPixels(p.BBox.Height);
-            this.mBBox.Width = this.lwz.ToPixels(p.BBox.Width);
-            this.mBBox.Height = this.lxa.ToPixels(p.BBox.Height);
+            this.mBBox.Left = this.mX.ToPixels(p.BBox.Width);
+            this.mBBox.Bottom = this.mY.ToPixels(p.BBox.Height);
+            this.mBBox.Width = this.mWidth.ToPixels(p.BBox.Width);
+            this.mBBox.Height = this.mHeight.ToPixels(p.BBox.Height);
 
             PaintOperation po = base.SetStyle(content);
             if (po != PaintOperation.None)
@@ -97,20 +97,20 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 
                 // If only one radius is given, it is used for both corners, resolved against its
                 // own axis.
-                if (this.lxb != null || this.lxc != null)
+                if (this.mRx != null || this.mRy != null)
                 {
-                    if (this.lxb == null)
+                    if (this.mRx == null)
                     {
-                        rx = ry = this.lxc.ToPixels(p.BBox.Height);
+                        rx = ry = this.mRy.ToPixels(p.BBox.Height);
                     }
-                    else if (this.lxc == null)
+                    else if (this.mRy == null)
                     {
-                        rx = ry = this.lxb.ToPixels(p.BBox.Width);
+                        rx = ry = this.mRx.ToPixels(p.BBox.Width);
                     }
                     else
                     {
-                        rx = this.lxb.ToPixels(p.BBox.Width);
-                        ry = this.lxc.ToPixels(p.BBox.Height);
+                        rx = this.mRx.ToPixels(p.BBox.Width);
+                        ry = this.mRy.ToPixels(p.BBox.Height);
                     }
 
                     // Radii are capped at half the side. For example, rx 30 on a width of 40

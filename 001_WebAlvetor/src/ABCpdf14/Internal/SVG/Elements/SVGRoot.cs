@@ -12,16 +12,16 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
     /// </summary>
     internal sealed class SVGRoot : Container
     {
-        private AttributesLevel lxd = null;
-        private PreserveAspectRatioAttribute lxh = new PreserveAspectRatioAttribute();
-        private LengthAttribute lxe;
-        private LengthAttribute lxf;
-        private XRect lxg;
-        private ColorAttribute lxi; //background color
+        private AttributesLevel mLevel = null;
+        private PreserveAspectRatioAttribute mPreserveAspectRatio = new PreserveAspectRatioAttribute();
+        private LengthAttribute mWidth;
+        private LengthAttribute mHeight;
+        private XRect mViewBox;
+        private ColorAttribute mBackgroundColor; //background color
         /// <summary>
         /// Background opacity. -1 means no alpha is set.
         /// </summary>
-        private double lxj = -1;
+        private double mBackgroundOpacity = -1;
 
         public SVGRoot(SVGElement parent)
             :
@@ -39,17 +39,17 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 
         public LengthAttribute Width
         {
-            get { return this.lxe; }
+            get { return this.mWidth; }
         }
 
         public LengthAttribute Height
         {
-            get { return this.lxf; }
+            get { return this.mHeight; }
         }
 
         public XRect ViewBox
         {
-            get { return this.lxg; }
+            get { return this.mViewBox; }
         }
 
         private void ParseOwnAttributes(double defaultWidth, double defaultHeight)
@@ -59,17 +59,17 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
             string strPAR = this.mReader.GetAttribute("preserveAspectRatio");
             if (strPAR != null)
             {
-                this.lxh.ParseValue(strPAR);
+                this.mPreserveAspectRatio.ParseValue(strPAR);
             }
             string strWidth = this.mReader.GetAttribute("width");
             if (strWidth != null)
             {
-                this.lxe = LengthAttribute.Parse(strWidth, options);
+                this.mWidth = LengthAttribute.Parse(strWidth, options);
             }
             string strHeight = this.mReader.GetAttribute("height");
             if (strHeight != null)
             {
-                this.lxf = LengthAttribute.Parse(strHeight, options);
+                this.mHeight = LengthAttribute.Parse(strHeight, options);
             }
 
             bool found = false;
@@ -77,13 +77,13 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
             if (strViewBox != null)
             {
                 LengthAttribute[] arrViewBox = SVGUtils.ReadLengthArray(strViewBox, options);
-                this.lxg = new XRect();
+                this.mViewBox = new XRect();
 
                 // A viewBox whose count is not exactly 4 is treated as absent, and the fallback
                 // below is used.
                 if (arrViewBox.Length == 4)
                 {
-                    this.lxg.SetRect(
+                    this.mViewBox.SetRect(
                       arrViewBox[0].ToPixels(defaultWidth),
                       arrViewBox[1].ToPixels(defaultHeight),
                       arrViewBox[2].ToPixels(defaultWidth),
@@ -94,32 +94,32 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 
             if (!found)
             {
-                this.lxg = new XRect();
+                this.mViewBox = new XRect();
                 // The fallback view box spans the width and height, or the default document size
                 // where they are missing.
-                this.lxg.SetRect(
+                this.mViewBox.SetRect(
                     0,
                     0,
-                    (strWidth != null) ? this.lxe.ToPixels(defaultWidth) : defaultWidth,
-                    (strHeight != null) ? this.lxf.ToPixels(defaultHeight) : defaultHeight);
+                    (strWidth != null) ? this.mWidth.ToPixels(defaultWidth) : defaultWidth,
+                    (strHeight != null) ? this.mHeight.ToPixels(defaultHeight) : defaultHeight);
             }
 
             string strBG = this.mReader.GetAttribute("color");
             if (strBG != null)
             {
-                this.lxi = new ColorAttribute(this, null, strBG, "color");
+                this.mBackgroundColor = new ColorAttribute(this, null, strBG, "color");
             }
             
             string strOpacity = this.mReader.GetAttribute("opacity");
             if (strOpacity != null)
             {
-                this.lxj = SVGUtils.ReadOpacityValue(strOpacity);
+                this.mBackgroundOpacity = SVGUtils.ReadOpacityValue(strOpacity);
             }
         }
 
         public override void Read()
         {
-            this.lxd = this.mDoc.Attributes.ReadLevel(this.mReader);
+            this.mLevel = this.mDoc.Attributes.ReadLevel(this.mReader);
 
             double defaultWidth = this.mDoc.SVGOptions.DefaultDocumentRect.Width;
             double defaultHeight = this.mDoc.SVGOptions.DefaultDocumentRect.Height;
@@ -148,12 +148,12 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
 
         protected override void ReparseStyleInternal(InheritedAttributes inherited, SVGElement.ReparsedStyles oldStyles)
         {
-            if (this.lxd != null)
-                inherited.AddLevel(this.lxd);
+            if (this.mLevel != null)
+                inherited.AddLevel(this.mLevel);
 
             base.ReparseStyleInternal(inherited, oldStyles, false);
 
-            if (this.lxd != null)
+            if (this.mLevel != null)
                 inherited.ReleaseLevel();
         }
 
@@ -166,31 +166,31 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
         {
             // Own inherited attributes are pushed for the children and popped at the end. Push and
             // pop must stay paired.
-            if (attributes != null && this.lxd != null)
-                attributes.AddLevel(this.lxd);
+            if (attributes != null && this.mLevel != null)
+                attributes.AddLevel(this.mLevel);
 
             SVGElement.ReparsedStyles rp_styles = attributes == null ? null : this.ReparseStyle(attributes);
 
             // A missing size means the full parent box.
-            if (this.lxe == null)
-                this.lxe = new LengthAttribute(p.BBox.Width);
+            if (this.mWidth == null)
+                this.mWidth = new LengthAttribute(p.BBox.Width);
 
-            if (this.lxf == null)
-                this.lxf = new LengthAttribute(p.BBox.Height);
+            if (this.mHeight == null)
+                this.mHeight = new LengthAttribute(p.BBox.Height);
 
             SVGParams svg_p = new SVGParams();
-            svg_p.BBox.Width = this.lxe.ToPixels(this.lxg != null ? this.lxg.Width : p.BBox.Width);
-            svg_p.BBox.Height = this.lxf.ToPixels(this.lxg != null ? this.lxg.Height : p.BBox.Height);
+            svg_p.BBox.Width = this.mWidth.ToPixels(this.mViewBox != null ? this.mViewBox.Width : p.BBox.Width);
+            svg_p.BBox.Height = this.mHeight.ToPixels(this.mViewBox != null ? this.mViewBox.Height : p.BBox.Height);
 
-            if (this.lxi != null)
+            if (this.mBackgroundColor != null)
             {
                 // The background is drawn under its own saved state, so its colour and alpha do
                 // not reach the children.
                 content.SaveState();
-                content.SetNonStrokeColor(this.lxi.Components);
-                if (this.lxj >= 0)
+                content.SetNonStrokeColor(this.mBackgroundColor.Components);
+                if (this.mBackgroundOpacity >= 0)
                 {
-                    content.SetNonStrokeAlpha(this.lxj);
+                    content.SetNonStrokeAlpha(this.mBackgroundOpacity);
                 }
                 content.Rect(0, 0, svg_p.BBox.Width, svg_p.BBox.Height);
                 content.Fill();
@@ -219,9 +219,9 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
                     content.Rect(0, 0, svg_p.BBox.Width, svg_p.BBox.Height);
                     content.Clip();
 
-                    if (this.lxg != null)
+                    if (this.mViewBox != null)
                     {
-                        MatrixD par_matrix = this.lxh.GetTransform(svg_p.BBox, this.lxg);
+                        MatrixD par_matrix = this.mPreserveAspectRatio.GetTransform(svg_p.BBox, this.mViewBox);
                         content.Transform(par_matrix);
                     }
                     if (this.mParent == null)
@@ -240,7 +240,7 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
             if (rp_styles != null)
                 this.UndoReparseStyle(rp_styles);
 
-            if (attributes != null && this.lxd != null)
+            if (attributes != null && this.mLevel != null)
                 attributes.ReleaseLevel();
         }
     }
