@@ -17,7 +17,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
         /// </summary>
         public ColorV(BasicColorSpace cs)
         {
-            jot = cs;
+            colorSpace = cs;
             ScA = 1;
             ScR = ScG = ScB = ScK = 0;
             if (cs != BasicColorSpace.DeviceGray)
@@ -26,7 +26,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 
         public ColorV(double scA, double scR, double scG, double scB)
         {
-            jot = BasicColorSpace.DeviceRgb;
+            colorSpace = BasicColorSpace.DeviceRgb;
             ScA = scA;
             ScR = scR;
             ScG = scG;
@@ -36,7 +36,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 
         public ColorV(double scA, double scGy)
         {
-            jot = BasicColorSpace.DeviceGray;
+            colorSpace = BasicColorSpace.DeviceGray;
             ScA = scA;
             ScR = ScG = ScB = 0;
             ScK = scGy;            
@@ -44,7 +44,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
 
         public ColorV(double scA, double scC, double scM, double scY, double scK)
         {
-            jot = BasicColorSpace.DeviceCmyk;
+            colorSpace = BasicColorSpace.DeviceCmyk;
             ScA = scA;
             ScR = scC;
             ScG = scM;
@@ -68,7 +68,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private BasicColorSpace jot;
+        private BasicColorSpace colorSpace;
 
         /// <summary>
         /// Changing the space resets the channels that the new space reads. Gray and CMYK default
@@ -79,11 +79,11 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
         {
             get
             {
-                return jot;
+                return colorSpace;
             }
             set
             {
-                if (value == jot)
+                if (value == colorSpace)
                     return;
 
                 switch (value)
@@ -102,7 +102,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
                         throw new InvalidEnumArgumentException();
                 }
 
-                jot = value;
+                colorSpace = value;
             }
         }
 
@@ -201,10 +201,10 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
         {
             int result = 17;
 
-            NumAlgorithm.CombineHash(ref result, jot.GetHashCode());
+            NumAlgorithm.CombineHash(ref result, colorSpace.GetHashCode());
             NumAlgorithm.CombineHash(ref result, ScA.GetHashCode());
 
-            switch(jot)
+            switch(colorSpace)
             {
                 case BasicColorSpace.DeviceRgb:
                     NumAlgorithm.CombineHash(ref result, ScR.GetHashCode());
@@ -233,11 +233,11 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
         /// </summary>
         public bool ValueEquals(in ColorV v)
         {
-            if (jot != v.jot)
+            if (colorSpace != v.colorSpace)
                 return false;
             if (ScA != v.ScA)
                 return false;
-            switch (jot)
+            switch (colorSpace)
             {
                 case BasicColorSpace.DeviceRgb:
                     return (ScR == v.ScR && ScG == v.ScG && ScB == v.ScB);
@@ -257,7 +257,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
         public void QuantizeWithBlackDefault(IColorSystem csystem)
         {
             ScA = csystem.QuantizeAlpha(ScA);
-            switch (jot)
+            switch (colorSpace)
             {
                 case BasicColorSpace.DeviceRgb:
                     ScR = csystem.QuantizeColorComp(ScR);
@@ -274,7 +274,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
                     ScK = csystem.QuantizeColorComp(ScK);
                     break;
                 default:
-                    jot = BasicColorSpace.DeviceGray; // Default colour space.
+                    colorSpace = BasicColorSpace.DeviceGray; // Default colour space.
                     ScK = 0; // Black.
                     break;
             }
@@ -287,7 +287,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Drawing
         public void Clamp()
         {
             ExMath.ClampToUnit(ref ScA);
-            switch (jot)
+            switch (colorSpace)
             {
                 case BasicColorSpace.DeviceRgb:
                     ExMath.ClampToUnit(ref ScR);
