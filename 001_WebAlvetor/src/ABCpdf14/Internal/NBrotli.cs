@@ -45,14 +45,14 @@ namespace WebAlvetor.ABCpdf14.Internal
             /// <summary>
             /// Grows the input buffer to hold at least size bytes; it never shrinks.
             /// </summary>
-            internal void kns(int size)
+            internal void EnsureInputCapacity(int size)
             {
                 if (InputBuffer.Length < size) InputBuffer = new byte[size];
             }
             /// <summary>
             /// Grows the output buffer to hold at least size bytes; it never shrinks.
             /// </summary>
-            internal void knt(int size)
+            internal void EnsureOutputCapacity(int size)
             {
                 if (OutputBuffer.Length < size) OutputBuffer = new byte[size];
             }
@@ -151,8 +151,8 @@ namespace WebAlvetor.ABCpdf14.Internal
                 /* perform compression */
                 lock (i.SyncRoot)
                 {
-                    i.kns(d);
-                    i.knt(f);
+                    i.EnsureInputCapacity(d);
+                    i.EnsureOutputCapacity(f);
                     Marshal.Copy(b, i.InputBuffer, 0, d);
                     // Passing false keeps the stream open; only Finish writes the final block.
                     var o = i.Compressor.Compress(i.InputBuffer.AsSpan(0, d), i.OutputBuffer.AsSpan(0, f), out var j, out var l, false);
@@ -200,8 +200,8 @@ namespace WebAlvetor.ABCpdf14.Internal
                 /* perform decompression */
                 lock (i.SyncRoot)
                 {
-                    i.kns(d);
-                    i.knt(f);
+                    i.EnsureInputCapacity(d);
+                    i.EnsureOutputCapacity(f);
                     Marshal.Copy(b, i.InputBuffer, 0, d);
                     // The decoder is a struct field, so it is called in place and keeps its stream
                     // state between calls.
@@ -248,7 +248,7 @@ namespace WebAlvetor.ABCpdf14.Internal
                 /* perform finalization */
                 lock (f.SyncRoot)
                 {
-                    f.knt(d);
+                    f.EnsureOutputCapacity(d);
                     // Empty input with isFinalBlock true only drains what the encoder still holds.
                     var m = f.Compressor.Compress(ReadOnlySpan<byte>.Empty, f.OutputBuffer.AsSpan(0, d), out _, out var i, true);
                     if (i > 0)
