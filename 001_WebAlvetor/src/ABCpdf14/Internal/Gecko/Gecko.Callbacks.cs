@@ -5,7 +5,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Gecko {
 	// here, and the layout of the blocks it passes is not in this code, so they take nothing from it.
 	internal sealed partial class DocAddGecko {
 		private sealed partial class PageInfo {
-			public void jrr(IntPtr data, IntPtr parameters) {
+			public void ReadData(IntPtr data, IntPtr parameters) {
 			}
 		}
 	}

@@ -254,7 +254,7 @@ namespace WebAlvetor.ABCpdf14.Internal.Gecko {
 				// This first call only measures: its callback fills data with the page size and
 				// options, and no image is placed yet. The widths and options it reports feed both
 				// the proxy target and the real call below.
-				result.AddImageUrlGecko(width, 0, null, -201504, new ManagedDelegate(data.jrr), IntPtr.Zero, out err);
+				result.AddImageUrlGecko(width, 0, null, -201504, new ManagedDelegate(data.ReadData), IntPtr.Zero, out err);
 
 				int itemIndex = 0;
 				if (err == null) {
