@@ -403,7 +403,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             signal = null;
             bool signaled = this.IsConstraintSignaled(context, constraint);
             // Only a signaled PDF/A constraint gets the extra Text or Defined check below. Any
-            // other constraint keeps the result of lez.
+            // other constraint keeps the result of IsConstraintSignaled.
             PdfAConstraint pdfAConstraint = signaled ? constraint as PdfAConstraint : null;
             switch(pdfAConstraint == null ? PdfAConstraintType.None : pdfAConstraint.PdfAType) {
                 case PdfAConstraintType.Text: {
@@ -653,8 +653,8 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
         public override WebAlvetor.ABCpdf14.Internal.ManagedResource.ManagedResourceManager.InvokeDelegate InvokeDelegate {
             get {
-                // lfa runs before _cache is read on every access.
-                lfa();
+                // EnsureCache runs before _cache is read on every access.
+                EnsureCache();
                 return _cache.Invoke;
             }
         }

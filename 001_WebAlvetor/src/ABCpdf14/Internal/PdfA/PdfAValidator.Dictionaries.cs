@@ -248,7 +248,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                         else
                                         {
                                             io = fd.Object;
-                                            path = lfa(ref fd, key);
+                                            path = FormatEntryName(ref fd, key);
                                         }
                                         // A value found directly on this node is recorded in the
                                         // cloned scope so that descendants inherit it. A missing
@@ -283,7 +283,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                         io = fd.Object;
                                         if (resolved != null)
                                         {
-                                            path = lfa(ref fd, key);
+                                            path = FormatEntryName(ref fd, key);
                                             found = true;
                                         }
                                     }
@@ -378,7 +378,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                     if (!found)
                                     {
                                         found = true;
-                                        path = lfa(ref fd, key);
+                                        path = FormatEntryName(ref fd, key);
                                     }
                                     fd.Context.SetPageResources(io, path, resolved);
 
@@ -429,7 +429,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                     if (!found)
                                     {
                                         found = true;
-                                        path = lfa(ref fd, key);
+                                        path = FormatEntryName(ref fd, key);
                                     }
                                     // Glyph description streams of this Type 3 font are validated
                                     // with these resources, as the Type3GlyphDescription case
@@ -485,7 +485,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                             {
                                 ObjectAndAtom keyAtom = new ObjectAndAtom(null, e.Value);
                                 ValidationContext keyContext = dictFormat.Context.GetChild(kd, def.KeyDef.Flags, in keyAtom, false);
-                                if (!lez(new FormatObjectDef<NameDef>(kd,
+                                if (!ValidateName(new FormatObjectDef<NameDef>(kd,
                                     dictFormat.Object,
                                     keyContext,
                                     dictFormat.EntryFormat, "Key '" + e.Key),
@@ -635,7 +635,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             if (widthsCount < lastChar - state.FirstChar + 1)
                 return false;
             AtomOrObject fff = c == null ?
-                new AtomOrObject(dict, format.Object.ID, lez(ref format)) :
+                new AtomOrObject(dict, format.Object.ID, FormatObjectName(ref format)) :
                 new AtomOrObject(c.Object);
             state.IntSize = Marshal.SizeOf(typeof(int));
             int matchCount = lastChar - state.FirstChar + 1;
@@ -774,7 +774,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                 if (numAtom != null)
                 {
                     AtomOrObject ngx = c == null ?
-                        new AtomOrObject(dict, format.Object.ID, lez(ref format)) :
+                        new AtomOrObject(dict, format.Object.ID, FormatObjectName(ref format)) :
                         new AtomOrObject(c.Object);
                     state.IntSize = Marshal.SizeOf(typeof(int));
                     state.PointerSize = Marshal.SizeOf(typeof(IntPtr));

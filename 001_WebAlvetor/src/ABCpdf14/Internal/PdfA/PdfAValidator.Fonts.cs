@@ -79,7 +79,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                             }
                             if (enc != null)
                             {
-                                var atomOrObject = check == null ? new AtomOrObject(dict, fd.Object.ID, lez(ref fd)) : new AtomOrObject(check.Object);
+                                var atomOrObject = check == null ? new AtomOrObject(dict, fd.Object.ID, FormatObjectName(ref fd)) : new AtomOrObject(check.Object);
                                 int intVal;
                                 if (contentStreamValidator.Page.GetFontPropInt32(contentStreamValidator.FontDecoder, atomOrObject.FullNameBytes, atomOrObject.Object, atomOrObject.Atom, XMethod.EmbeddedCMapCount, 0, 0, out intVal))
                                 {
@@ -191,7 +191,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
             if (differencesCount > 0)
             {
-                var atomOrObject = check == null ? new AtomOrObject(dict, fd.Object.ID, lez(ref fd)) : new AtomOrObject(check.Object);
+                var atomOrObject = check == null ? new AtomOrObject(dict, fd.Object.ID, FormatObjectName(ref fd)) : new AtomOrObject(check.Object);
                 var ptrSize = Marshal.SizeOf(typeof(int));
                 var iptrSize = Marshal.SizeOf(typeof(IntPtr));
                 int loopCount = lastNum - firstNum + 1;

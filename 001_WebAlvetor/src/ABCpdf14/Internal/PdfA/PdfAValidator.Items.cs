@@ -53,7 +53,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				// check is postponed until the scope completes instead of being decided now.
 				if ((nullResult & PdfAValidator.SignalResult.StateMask) == PdfAValidator.SignalResult.Deferred || (nullResult & PdfAValidator.SignalResult.StateMask) == PdfAValidator.SignalResult.DeferredFailed)
 				{
-					scope.Completed += new DefScope.CompleteMethod(new FormatItemCheck(this, ref format, def, flags, constraints).lfu);
+					scope.Completed += new DefScope.CompleteMethod(new FormatItemCheck(this, ref format, def, flags, constraints).CheckRequired);
 				}
 				else if (!CheckRequired(ref format, def, flags, constraints))
 				{
@@ -167,7 +167,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// to complete while the result is still deferred.
 			if ((results & PdfAValidator.SignalResult.StateMask) == PdfAValidator.SignalResult.Deferred || (results & PdfAValidator.SignalResult.StateMask) == PdfAValidator.SignalResult.DeferredFailed)
 			{
-				scope.Completed += new DefScope.CompleteMethod(new FormatItemState(this, ref format, def, atom, resolved, vobj, flags, results, constraints).lgv);
+				scope.Completed += new DefScope.CompleteMethod(new FormatItemState(this, ref format, def, atom, resolved, vobj, flags, results, constraints).CheckDisallowed);
 			}
 			else if (!CheckDisallowed(ref format, flags, results, constraints, atom, resolved, vobj))
 			{

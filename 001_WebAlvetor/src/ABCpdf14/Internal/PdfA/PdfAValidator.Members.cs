@@ -214,7 +214,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		private Atom Resolve(Atom atom) { return Resolve(atom, null); }
 
 		/// <summary>The cache holds the delegates handed to the engine; it is made once.</summary>
-		private void lfa()
+		private void EnsureCache()
 		{
 			if (_cache.Invoke == null)
 				_cache = new Cache(this);
@@ -223,7 +223,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		/// <summary>Validates everything queued, with a new list of the streams it decompresses.</summary>
 		private void ValidatePending()
 		{
-			lez(new List<StreamEntry>());
+			ValidatePending(new List<StreamEntry>());
 		}
 
 		/// <summary>Hands the object to the check of its kind of definition.</summary>
@@ -231,12 +231,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		{
 			switch (formatDef.Def)
 			{
-				case NullDef _: return lez(formatDef.ToDef<NullDef>(), clause, atom as NullAtom, vobj, vobjContainer);
-				case BoolDef _: return lez(formatDef.ToDef<BoolDef>(), clause, atom as BoolAtom, vobj, vobjContainer);
-				case NumberDef _: return lez(formatDef.ToDef<NumberDef>(), clause, atom as NumAtom, false, 0, vobj, vobjContainer);
-				case StringDef _: return lez(formatDef.ToDef<StringDef>(), clause, atom as StringAtom, vobj, vobjContainer);
-				case NameDef _: return lez(formatDef.ToDef<NameDef>(), clause, atom as NameAtom, null, vobj, vobjContainer);
-				case ArrayDef _: return lez(formatDef.ToDef<ArrayDef>(), clause, atom as ArrayAtom, vobj, vobjContainer);
+				case NullDef _: return ValidateNull(formatDef.ToDef<NullDef>(), clause, atom as NullAtom, vobj, vobjContainer);
+				case BoolDef _: return ValidateBool(formatDef.ToDef<BoolDef>(), clause, atom as BoolAtom, vobj, vobjContainer);
+				case NumberDef _: return ValidateNumber(formatDef.ToDef<NumberDef>(), clause, atom as NumAtom, false, 0, vobj, vobjContainer);
+				case StringDef _: return ValidateString(formatDef.ToDef<StringDef>(), clause, atom as StringAtom, vobj, vobjContainer);
+				case NameDef _: return ValidateName(formatDef.ToDef<NameDef>(), clause, atom as NameAtom, null, vobj, vobjContainer);
+				case ArrayDef _: return ValidateArray(formatDef.ToDef<ArrayDef>(), clause, atom as ArrayAtom, vobj, vobjContainer);
 				case DictDef _: return ValidateDict(formatDef.ToDef<DictDef>(), clause, atom as DictAtom, vobj, vobjContainer);
 				default: return true;
 			}

@@ -14,7 +14,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		/// fixed tables, so repeated calls with the same name always give the same result and keep
 		/// no state between calls.
 		/// </summary>
-		private static bool lfb( string name )
+		private static bool IsInNameSet( string name )
 		{
 			// Receives the argument for am.bkj, chosen by the matching hash case. It is assigned
 			// on every path that reaches the final comparison, because the default branch returns

@@ -12,7 +12,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 	{
         #region FormatObjectDef & FormatItemDef
 
-        private string lez<DefT>(ref FormatObjectDef<DefT> formatDef) where DefT : ObjectDef
+        private string FormatObjectName<DefT>(ref FormatObjectDef<DefT> formatDef) where DefT : ObjectDef
         {
             string format = formatDef.Format;
             int index = format.IndexOf(am.bkj(1513025720), System.StringComparison.Ordinal);
@@ -29,7 +29,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             return FormatString(format, new object[] {formatDef.Object.ID, formatDef.FormatArg, String.Empty});
         }
 
-        private string lfa<DefT>(ref FormatObjectDef<DefT> formatDef, string str) where DefT : ObjectDef
+        private string FormatEntryName<DefT>(ref FormatObjectDef<DefT> formatDef, string str) where DefT : ObjectDef
         {
             string format = formatDef.EntryFormat;
             int index = format.IndexOf(am.bkj(1513025720), System.StringComparison.Ordinal);
@@ -62,7 +62,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             return result;
         }
 
-        private bool lez(FormatObjectDef<NullDef> formatDef, PdfAClause clause, NullAtom atom, ValidationObject vobj, ValidationObject vobjContainer)
+        private bool ValidateNull(FormatObjectDef<NullDef> formatDef, PdfAClause clause, NullAtom atom, ValidationObject vobj, ValidationObject vobjContainer)
         {
             if (atom == null)
             {
@@ -81,7 +81,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             return true;
         }
 
-        private bool lez(FormatObjectDef<BoolDef> formatDef, PdfAClause clause, BoolAtom atom, ValidationObject vobj, ValidationObject vobjContainer)
+        private bool ValidateBool(FormatObjectDef<BoolDef> formatDef, PdfAClause clause, BoolAtom atom, ValidationObject vobj, ValidationObject vobjContainer)
         {
             if (atom == null)
             {
@@ -109,7 +109,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
         }
 
 		#pragma warning disable CS0675 // Bitwise-or operator used on a sign-extended operand; consider casting to a smaller unsigned type first
-        private bool lez(FormatObjectDef<NumberDef> formatDef, PdfAClause clause, NumAtom atom, bool hasValue, double value, ValidationObject vobj, ValidationObject vobjContainer)
+        private bool ValidateNumber(FormatObjectDef<NumberDef> formatDef, PdfAClause clause, NumAtom atom, bool hasValue, double value, ValidationObject vobj, ValidationObject vobjContainer)
         {
             if ((atom == null) && (hasValue == false))
             {
@@ -319,7 +319,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
 		#pragma warning restore CS0675 // Bitwise-or operator used on a sign-extended operand; consider casting to a smaller unsigned type first
 
-        private bool lez(FormatObjectDef<StringDef> formatDef, PdfAClause clause, StringAtom atom, ValidationObject vobj, ValidationObject vobjContainer )
+        private bool ValidateString(FormatObjectDef<StringDef> formatDef, PdfAClause clause, StringAtom atom, ValidationObject vobj, ValidationObject vobjContainer )
         {
             if (atom == null)
             {
@@ -350,7 +350,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             return true;
         }
 
-        private bool lez(FormatObjectDef<NameDef> formatDef, PdfAClause clause, NameAtom atom, string text, ValidationObject vobj, ValidationObject vobjContainer)
+        private bool ValidateName(FormatObjectDef<NameDef> formatDef, PdfAClause clause, NameAtom atom, string text, ValidationObject vobj, ValidationObject vobjContainer)
         {
             if (atom == null && text == null)
             {
@@ -442,7 +442,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             return checked_def;
         }
 
-        private bool lez(FormatObjectDef<ArrayDef> formatDef, PdfAClause clause, ArrayAtom array, ValidationObject vobj, ValidationObject vobjContainer)
+        private bool ValidateArray(FormatObjectDef<ArrayDef> formatDef, PdfAClause clause, ArrayAtom array, ValidationObject vobj, ValidationObject vobjContainer)
         {
             if (array == null)
             {
@@ -466,7 +466,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             var countDef = (NumberDef)defItemDef.ObjectDef;
             var context = formatDef.Context.GetChild(countDef, defItemDef.Flags, ObjectAndAtom.FromValidationObject(array, vobj), false);
             var count = array.Count;
-            var checked_def = this.lez(new FormatObjectDef<NumberDef>(countDef, formatDef.Object, context, formatDef.EntryFormat, am.bkj(1512827047)), clause, null, true, count, null, vobj ?? vobjContainer);
+            var checked_def = this.ValidateNumber(new FormatObjectDef<NumberDef>(countDef, formatDef.Object, context, formatDef.EntryFormat, am.bkj(1512827047)), clause, null, true, count, null, vobj ?? vobjContainer);
             context.Complete();
 
             if (count <= 0)

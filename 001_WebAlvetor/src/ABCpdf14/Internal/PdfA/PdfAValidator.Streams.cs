@@ -19,7 +19,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		/// Runs one full validation pass over the loaded document; pendingItems holds stream items
 		/// kept between calls, and on exit unreferenced ones are released.
 		/// </summary>
-		private void lez(List<StreamEntry> pendingItems)
+		private void ValidatePending(List<StreamEntry> pendingItems)
 		{
 			apr scope=new apr();
 			scope.lgb=pendingItems;

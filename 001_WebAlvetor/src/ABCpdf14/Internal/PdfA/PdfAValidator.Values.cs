@@ -56,12 +56,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		// The checks that ValidateItem defers until the definition scope completes.
 		private sealed partial class FormatItemCheck
 		{
-			public void lfu() { validator.CheckRequired(ref formatItem, itemDef, flags, constraints); }
+			public void CheckRequired() { validator.CheckRequired(ref formatItem, itemDef, flags, constraints); }
 		}
 
 		private sealed partial class FormatItemState
 		{
-			public void lgv() { validator.CheckDisallowed(ref formatItem, flags, state, constraints, item, entry, vobj); }
+			public void CheckDisallowed() { validator.CheckDisallowed(ref formatItem, flags, state, constraints, item, entry, vobj); }
 		}
 	}
 }

@@ -115,17 +115,17 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
         #endregion xPdfALevelCheckAllRequirements
 
-        #region aEq()
+        #region IsWidthOrBBoxKey()
 
         /// <summary>
         /// True only for the W, Width and BBox keys, compared exactly.
         /// </summary>
-        private static bool aEq(string str)
+        private static bool IsWidthOrBBoxKey(string str)
         {
             return (str == PdfKeys.W || str == PdfKeys.Width || str == PdfKeys.BBox);
         }
 
-        #endregion aEq()
+        #endregion IsWidthOrBBoxKey()
 
         #endregion Support functions and objects
         #endregion Private
