@@ -345,62 +345,62 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		}
 
 		/// <summary>The glyph widths callback of the used-glyphs check, made once.</summary>
-		private sealed class apn
+		private sealed class GlyphWidthsCallback
 		{
-			public static readonly apn lfv = new apn();
-			public static ManagedDelegate lfw;
+			public static readonly GlyphWidthsCallback Instance = new GlyphWidthsCallback();
+			public static ManagedDelegate Callback;
 
-			public void lfx(IntPtr data, IntPtr parameters) { }
+			public void OnGlyphWidths(IntPtr data, IntPtr parameters) { }
 		}
 
 		/// <summary>Finds the stream entry of one object.</summary>
-		private sealed class apy
+		private sealed class StreamEntryFinder
 		{
 			public int ID;
 
-			public bool lhh(StreamEntry entry) { return entry.Obj.ID == ID; }
+			public bool Matches(StreamEntry entry) { return entry.Obj.ID == ID; }
 		}
 
 		/// <summary>
-		/// State of one validation pass: the decompressed streams (lgb, lge of them still to
-		/// release), the count of uses of each stream object (lgd), and the stream getter (lgf).
+		/// State of one validation pass: the decompressed streams (Streams, ToRelease of them still to
+		/// release), the count of uses of each stream object (UseCounts), and the stream getter (GetStream).
 		/// </summary>
-		private sealed class apr
+		private sealed class ValidationPassState
 		{
-			public apy lga;
-			public List<StreamEntry> lgb;
-			public Predicate<StreamEntry> lgc;
-			public KeyValueList<int, int> lgd;
-			public int lge;
+			public StreamEntryFinder Finder;
+			public List<StreamEntry> Streams;
+			public Predicate<StreamEntry> FindStream;
+			public KeyValueList<int, int> UseCounts;
+			public int ToRelease;
 
 			/// <summary>
 			/// Gives the decompressed data of the stream, decompressing it on first use and keeping
 			/// it for later calls; null when the data can't be read.
 			/// </summary>
-			public DecompressedStream lgf(bool? release, IndirectObject obj, DecompressedStream data)
+			public DecompressedStream GetStream(bool? release, IndirectObject obj, DecompressedStream data)
 			{
-				lga.ID = obj.ID;
-				int index = lgb.FindIndex(lgc);
+				Finder.ID = obj.ID;
+				int index = Streams.FindIndex(FindStream);
 				if (index >= 0)
-					return lgb[index].Data;
+					return Streams[index].Data;
 				if (data == null)
 					data = obj.GetStreamRawData(release == true);
 				if (data == null || data.Data == IntPtr.Zero)
 					return null;
-				lgb.Add(new StreamEntry(obj, data));
-				lge++;
+				Streams.Add(new StreamEntry(obj, data));
+				ToRelease++;
 				return data;
 			}
 		}
 
 		/// <summary>Links form XObjects to the pages (or forms) that use them.</summary>
-		private struct aqa
+		private struct FormLinker
 		{
 			/// <summary>
 			/// Adds the page, or each page of pageIds, to the users of each form; entry 0 of a
 			/// form's array holds its flags.
 			/// </summary>
-			public void lhj(ref SortedDictionary<int, int[]> formPages, List<int> formIds, int pageId, List<int> pageIds)
+			public void Link(ref SortedDictionary<int, int[]> formPages, List<int> formIds, int pageId, List<int> pageIds)
 			{
 				if (formPages == null)
 					formPages = new SortedDictionary<int, int[]>();

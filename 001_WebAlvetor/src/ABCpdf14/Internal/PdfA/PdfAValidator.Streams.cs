@@ -21,8 +21,8 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		/// </summary>
 		private void ValidatePending(List<StreamEntry> pendingItems)
 		{
-			apr scope=new apr();
-			scope.lgb=pendingItems;
+			ValidationPassState scope=new ValidationPassState();
+			scope.Streams=pendingItems;
 			// Contexts left from an earlier run must be dropped before anything is queued, or
 			// objects would be validated against stale definitions.
 			ClearValidation();
@@ -148,28 +148,28 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// Builds a per-object counter table from every font, metadata stream, page contents,
 			// content stream and embedded file, so stream data still needed is known before
 			// cleanup.
-			scope.lgd=new KeyValueList<int,int>(streamInfos_.Count);
-			scope.lge=0;
+			scope.UseCounts=new KeyValueList<int,int>(streamInfos_.Count);
+			scope.ToRelease=0;
 			for(int fontIndex=0;fontIndex<streamInfos_.Count;fontIndex++)
-				AddCount(scope.lgd,streamInfos_[fontIndex].VObj.Object.ID,false);
+				AddCount(scope.UseCounts,streamInfos_[fontIndex].VObj.Object.ID,false);
 			for(int metadataIndex=0;metadataIndex<metadataInfos_.Count;metadataIndex++)
-				AddCount(scope.lgd,metadataInfos_[metadataIndex].VObj.Object.ID,true);
+				AddCount(scope.UseCounts,metadataInfos_[metadataIndex].VObj.Object.ID,true);
 			for(int contentsIndex=0,contentsCount=contentsInfos==null?0:contentsInfos.Count;contentsIndex<contentsCount;contentsIndex++)
 			{
 				ContentsData pageContents=contentsInfos[contentsIndex];
 				for(int objectIndex=0;objectIndex<pageContents.Objects.Length;objectIndex++)
-					AddCount(scope.lgd,pageContents.Objects[objectIndex].ID,true);
+					AddCount(scope.UseCounts,pageContents.Objects[objectIndex].ID,true);
 			}
 			for(int streamIndex=0,streamCount=contentStreamData==null?0:contentStreamData.Count;streamIndex<streamCount;streamIndex++)
-				AddCount(scope.lgd,contentStreamData[streamIndex].VObj.Object.ID,true);
+				AddCount(scope.UseCounts,contentStreamData[streamIndex].VObj.Object.ID,true);
 			for(int fileIndex=0,fileCount=embeddedPdfAData==null?0:embeddedPdfAData.Count;fileIndex<fileCount;fileIndex++)
-				AddCount(scope.lgd,embeddedPdfAData[fileIndex].VObj.Object.ID,true);
+				AddCount(scope.UseCounts,embeddedPdfAData[fileIndex].VObj.Object.ID,true);
 			
-			scope.lga=new apy();
+			scope.Finder=new StreamEntryFinder();
 			// The predicate and stream getter share the scope state, so cached decompressed
 			// streams are tracked across the metadata, content and embedded-file stages.
-			scope.lgc=new Predicate<StreamEntry>(scope.lga.lhh);
-			Func<bool?,IndirectObject,DecompressedStream,DecompressedStream> getStream=new Func<bool?,IndirectObject,DecompressedStream,DecompressedStream>(scope.lgf);
+			scope.FindStream=new Predicate<StreamEntry>(scope.Finder.Matches);
+			Func<bool?,IndirectObject,DecompressedStream,DecompressedStream> getStream=new Func<bool?,IndirectObject,DecompressedStream,DecompressedStream>(scope.GetStream);
 			if(IsPdfAPart2Or3||IsPdfAPart1)
 			{
 				if(metadataInfos_.Count>0)
@@ -180,7 +180,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 					{
 						// Called before each item so pending stream items can be trimmed as work
 						// goes on.
-						ReleaseUnusedStreams(scope.lgb,scope.lgd,ref scope.lge);
+						ReleaseUnusedStreams(scope.Streams,scope.UseCounts,ref scope.ToRelease);
 						MetadataData metadata=metadataInfos_[metadataIndex];
 						// For part 1 the document-level metadata is compared with the Info
 						// dictionary; the trailer and Info are looked up only once, on the first
@@ -280,13 +280,13 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// the page defines a group entry.
 			SortedDictionary<int,int> pageTransparency=IsPdfAPart2Or3&&!hasOutputIntent?new SortedDictionary<int,int>():null;
 			SortedDictionary<int,int[]> formXObjectPages=null;
-			aqa linker=default(aqa);
+			FormLinker linker=default(FormLinker);
 			contentStreamBalance=1;
 			objectDef=null;
 			if(contentsInfos!=null)
 				for(int contentsIndex=0;contentsIndex<contentsInfos.Count;contentsIndex++)
 				{
-					ReleaseUnusedStreams(scope.lgb,scope.lgd,ref scope.lge);
+					ReleaseUnusedStreams(scope.Streams,scope.UseCounts,ref scope.ToRelease);
 					imageBalance=contentsIndex;
 					ContentsData contents=contentsInfos[contentsIndex];
 					// Each page contents stream is validated once; imageBalance and contentStreamBalance record which list
@@ -347,7 +347,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 								{
 									pageTransparency.Add(contents.PageId,0);
 									if(formIds!=null&&formIds.Count>0)
-										linker.lhj(ref formXObjectPages,formIds,contents.PageId,contents.PageIdList);
+										linker.Link(ref formXObjectPages,formIds,contents.PageId,contents.PageIdList);
 								}
 								else
 								{
@@ -355,7 +355,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 									{
 										pageTransparency.Add(contents.PageIdList[pageIndex],0);
 										if(formIds!=null&&formIds.Count>0)
-											linker.lhj(ref formXObjectPages,formIds,contents.PageId,contents.PageIdList);
+											linker.Link(ref formXObjectPages,formIds,contents.PageId,contents.PageIdList);
 									}
 								}
 							}
@@ -405,7 +405,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				bool repeatPass=false;
 				for(int streamIndex=0;streamIndex<contentStreamData.Count;streamIndex++)
 				{
-					ReleaseUnusedStreams(scope.lgb,scope.lgd,ref scope.lge);
+					ReleaseUnusedStreams(scope.Streams,scope.UseCounts,ref scope.ToRelease);
 					ContentStreamData streamData=contentStreamData[streamIndex];
 					int[] formEntry=null;
 					bool transparent=false;
@@ -604,7 +604,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							if(streamData.PageId!=0)
 								pageTransparency.Add(streamData.PageId,!contentStreamValidator.CheckTransparency?4:0);
 							if(usedForms!=null&&usedForms.Count>0)
-								linker.lhj(ref formXObjectPages,usedForms,streamData.PageId==0?streamData.VObj.Object.ID:streamData.PageId,streamData.PageIdList);
+								linker.Link(ref formXObjectPages,usedForms,streamData.PageId==0?streamData.VObj.Object.ID:streamData.PageId,streamData.PageIdList);
 						}
 						else
 						{
@@ -612,7 +612,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							{
 								pageTransparency.Add(streamData.PageIdList[pageIndex],!contentStreamValidator.CheckTransparency?4:0);
 								if(usedForms!=null&&usedForms.Count>0)
-									linker.lhj(ref formXObjectPages,usedForms,streamData.PageId,streamData.PageIdList);
+									linker.Link(ref formXObjectPages,usedForms,streamData.PageId,streamData.PageIdList);
 							}
 						}
 						// New form links may settle forms left open, so pass 1 is repeated until
@@ -660,7 +660,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 					embeddedDoc=new Doc();
 					for(int fileIndex=0;fileIndex<embeddedPdfAData.Count;fileIndex++)
 					{
-						ReleaseUnusedStreams(scope.lgb,scope.lgd,ref scope.lge);
+						ReleaseUnusedStreams(scope.Streams,scope.UseCounts,ref scope.ToRelease);
 						EmbeddedPdfAData embedded=embeddedPdfAData[fileIndex];
 						DecompressedStream data=getStream.Invoke(false,embedded.VObj.Object,null);
 						if(data==null)
@@ -789,7 +789,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 						embeddedDoc.Dispose();
 				}
 			}
-			ReleaseUnusedStreams(scope.lgb,scope.lgd,ref scope.lge);
+			ReleaseUnusedStreams(scope.Streams,scope.UseCounts,ref scope.ToRelease);
 			if(fontMap!=null)
 			{
 				AtomOrObject font;
@@ -817,7 +817,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							for(int intervalIndex=0;intervalIndex<intervalCount;intervalIndex++)
 								intervals[2*intervalIndex]=fontData.FontCharSet.GetInterval(intervalIndex,out intervals[2*intervalIndex+1]);
 							font=fontData.Font;
-							intervalCount=contentStreamValidator.Page.GetEmbeddedGlyphWidths(contentStreamValidator.FontDecoder,font.FullNameBytes,font.Object,font.Atom,1,intervals,intervalCount,apn.lfw??(apn.lfw=new ManagedDelegate(apn.lfv.lfx)));
+							intervalCount=contentStreamValidator.Page.GetEmbeddedGlyphWidths(contentStreamValidator.FontDecoder,font.FullNameBytes,font.Object,font.Atom,1,intervals,intervalCount,GlyphWidthsCallback.Callback??(GlyphWidthsCallback.Callback=new ManagedDelegate(GlyphWidthsCallback.Instance.OnGlyphWidths)));
 							// A returned count below the number of characters used means some used
 							// glyphs are missing from the embedded font program.
 							if(intervalCount<fontData.FontCharSet.Count)
@@ -839,26 +839,26 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			// Releases pending items whose objects have no entry left in the counter table,
 			// scanning from the end so RemoveAt keeps the lower indices valid, and stops once the
 			// tracked count reaches zero.
-			if(scope.lge>0)
+			if(scope.ToRelease>0)
 			{
-				int itemIndex=scope.lgb.Count;
+				int itemIndex=scope.Streams.Count;
 				while(itemIndex>0)
 				{
-					StreamEntry item=scope.lgb[itemIndex-=1];
-					if(item.Data!=null&&scope.lgd.BinarySearchForKey(item.Obj.ID)<0)
+					StreamEntry item=scope.Streams[itemIndex-=1];
+					if(item.Data!=null&&scope.UseCounts.BinarySearchForKey(item.Obj.ID)<0)
 					{
 						item.Data.Release=true;
 						item.Data.Dispose();
-						scope.lgb.RemoveAt(itemIndex);
-						if(--scope.lge<=0)
+						scope.Streams.RemoveAt(itemIndex);
+						if(--scope.ToRelease<=0)
 							break;
 					}
 				}
 			}
 			// Objects with a positive count have their raw stream data tested, and then freed.
-			for(int countIndex=0;countIndex<scope.lgd.Count;countIndex++)
+			for(int countIndex=0;countIndex<scope.UseCounts.Count;countIndex++)
 			{
-				KeyValuePair<int,int> counted=scope.lgd[countIndex];
+				KeyValuePair<int,int> counted=scope.UseCounts[countIndex];
 				if(counted.Value>0)
 				{
 					resolved=ResolveObj(counted.Key,null);
