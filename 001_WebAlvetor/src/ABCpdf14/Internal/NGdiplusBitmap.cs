@@ -12,7 +12,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 internal struct NGdiplusBitmap : INOwnedPtr, INPtr
 {
 	[SuppressUnmanagedCodeSecurity]
-	private static class IL
+	private static class NativeMethods
 	{
 		[DllImport("libABCpdf14-32.so", ExactSpelling = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode, SetLastError = true)]
 		public static extern IntPtr NGdiplus_Bitmap_New(IntPtr in_instance, int in_width, int in_height, PixelFormat in_format, [MarshalAs(UnmanagedType.LPWStr)] out string? out_err);
@@ -80,7 +80,7 @@ internal struct NGdiplusBitmap : INOwnedPtr, INPtr
 	public static NGdiplusBitmap New(int width, int height, PixelFormat format, out string? outErr)
 	{
 		NativeInvoke.NI();
-		return new NGdiplusBitmap(Product.Uses32Bit ? IL.NGdiplus_Bitmap_New(ManagedInvoke.Data, width, height, format, out outErr) : IL.NGdiplus_Bitmap_64_New(ManagedInvoke.Data, width, height, format, out outErr));
+		return new NGdiplusBitmap(Product.Uses32Bit ? NativeMethods.NGdiplus_Bitmap_New(ManagedInvoke.Data, width, height, format, out outErr) : NativeMethods.NGdiplus_Bitmap_64_New(ManagedInvoke.Data, width, height, format, out outErr));
 	}
 
 	public bool IsNull => mBitmap == IntPtr.Zero;
@@ -107,11 +107,11 @@ internal struct NGdiplusBitmap : INOwnedPtr, INPtr
 	{
 		if (Product.Uses32Bit)
 		{
-			IL.NGdiplus_Bitmap_Delete(mBitmap);
+			NativeMethods.NGdiplus_Bitmap_Delete(mBitmap);
 		}
 		else
 		{
-			IL.NGdiplus_Bitmap_64_Delete(mBitmap);
+			NativeMethods.NGdiplus_Bitmap_64_Delete(mBitmap);
 		}
 		ManagedInvoke.DecRef(mBitmap);
 	}
@@ -119,7 +119,7 @@ internal struct NGdiplusBitmap : INOwnedPtr, INPtr
 	public BitmapData.Struct LockBits(ref Rectangle rect, ImageLockMode flags, PixelFormat format, out string? outErr)
 	{
 		NativeInvoke nativeInvoke = NativeInvoke.NI();
-		BitmapData.Struct result = (Product.Uses32Bit ? IL.NGdiplus_Bitmap_LockBits(mBitmap, ref rect, flags, format, out outErr) : IL.NGdiplus_Bitmap_64_LockBits(mBitmap, ref rect, flags, format, out outErr));
+		BitmapData.Struct result = (Product.Uses32Bit ? NativeMethods.NGdiplus_Bitmap_LockBits(mBitmap, ref rect, flags, format, out outErr) : NativeMethods.NGdiplus_Bitmap_64_LockBits(mBitmap, ref rect, flags, format, out outErr));
 		nativeInvoke.End(NativeInvoke.Logging.Log);
 		return result;
 	}
@@ -128,11 +128,11 @@ internal struct NGdiplusBitmap : INOwnedPtr, INPtr
 	{
 		if (Product.Uses32Bit)
 		{
-			IL.NGdiplus_Bitmap_UnlockBits(mBitmap, bitmapData.P);
+			NativeMethods.NGdiplus_Bitmap_UnlockBits(mBitmap, bitmapData.P);
 		}
 		else
 		{
-			IL.NGdiplus_Bitmap_64_UnlockBits(mBitmap, bitmapData.P);
+			NativeMethods.NGdiplus_Bitmap_64_UnlockBits(mBitmap, bitmapData.P);
 		}
 	}
 
@@ -141,11 +141,11 @@ internal struct NGdiplusBitmap : INOwnedPtr, INPtr
 		NativeInvoke nativeInvoke = NativeInvoke.NI();
 		if (Product.Uses32Bit)
 		{
-			IL.NGdiplus_Bitmap_SaveFile(mBitmap, filename, encoder, ref encoderParams, out outErr);
+			NativeMethods.NGdiplus_Bitmap_SaveFile(mBitmap, filename, encoder, ref encoderParams, out outErr);
 		}
 		else
 		{
-			IL.NGdiplus_Bitmap_64_SaveFile(mBitmap, filename, encoder, ref encoderParams, out outErr);
+			NativeMethods.NGdiplus_Bitmap_64_SaveFile(mBitmap, filename, encoder, ref encoderParams, out outErr);
 		}
 		nativeInvoke.End(NativeInvoke.Logging.Log);
 	}
@@ -155,11 +155,11 @@ internal struct NGdiplusBitmap : INOwnedPtr, INPtr
 		NativeInvoke nativeInvoke = NativeInvoke.NI();
 		if (Product.Uses32Bit)
 		{
-			IL.NGdiplus_Bitmap_SaveStream(mBitmap, writeStream, ref writeContext, encoder, ref encoderParams, out outErr);
+			NativeMethods.NGdiplus_Bitmap_SaveStream(mBitmap, writeStream, ref writeContext, encoder, ref encoderParams, out outErr);
 		}
 		else
 		{
-			IL.NGdiplus_Bitmap_64_SaveStream(mBitmap, writeStream, ref writeContext, encoder, ref encoderParams, out outErr);
+			NativeMethods.NGdiplus_Bitmap_64_SaveStream(mBitmap, writeStream, ref writeContext, encoder, ref encoderParams, out outErr);
 		}
 		nativeInvoke.End(NativeInvoke.Logging.Log);
 	}
@@ -168,9 +168,9 @@ internal struct NGdiplusBitmap : INOwnedPtr, INPtr
 	{
 		if (!Product.Uses32Bit)
 		{
-			return IL.NGdiplus_ImageCodecInfo_64_GetImageEncoder(ManagedInvoke.Data, ref format);
+			return NativeMethods.NGdiplus_ImageCodecInfo_64_GetImageEncoder(ManagedInvoke.Data, ref format);
 		}
-		return IL.NGdiplus_ImageCodecInfo_GetImageEncoder(ManagedInvoke.Data, ref format);
+		return NativeMethods.NGdiplus_ImageCodecInfo_GetImageEncoder(ManagedInvoke.Data, ref format);
 	}
 }
 

@@ -10,7 +10,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 internal struct NGdiplusBitmapData : INOwnedPtr, INPtr
 {
 	[SuppressUnmanagedCodeSecurity]
-	private static class IL
+	private static class NativeMethods
 	{
 		[DllImport("libABCpdf14-32.so", ExactSpelling = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode, SetLastError = true)]
 		public static extern void NGdiplus_BitmapData_Delete(IntPtr in_bitmapData);
@@ -52,11 +52,11 @@ internal struct NGdiplusBitmapData : INOwnedPtr, INPtr
 	{
 		if (Product.Uses32Bit)
 		{
-			IL.NGdiplus_BitmapData_Delete(mBitmapData);
+			NativeMethods.NGdiplus_BitmapData_Delete(mBitmapData);
 		}
 		else
 		{
-			IL.NGdiplus_BitmapData_64_Delete(mBitmapData);
+			NativeMethods.NGdiplus_BitmapData_64_Delete(mBitmapData);
 		}
 		ManagedInvoke.DecRef(mBitmapData);
 	}

@@ -25,7 +25,7 @@ internal static class NSkia
 	}
 
 	[SuppressUnmanagedCodeSecurity]
-	private static class IL
+	private static class NativeMethods
 	{
 		[DllImport("libABCpdf14-32.so", ExactSpelling = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode, SetLastError = true)]
 		public static extern IntPtr NSkia_PathOperate(IntPtr in_instance, IntPtr in_path0, IntPtr in_path1, PathOp in_op);
@@ -41,7 +41,7 @@ internal static class NSkia
 	public static NSkiaPath PathOperate(NSkiaPath path0, NSkiaPath path1, PathOp op)
 	{
 		if (path0.IsNull || path1.IsNull) return default;
-		IntPtr p = Product.Uses32Bit ? IL.NSkia_PathOperate(ManagedInvoke.Data, path0.P, path1.P, op) : IL.NSkia_64_PathOperate(ManagedInvoke.Data, path0.P, path1.P, op);
+		IntPtr p = Product.Uses32Bit ? NativeMethods.NSkia_PathOperate(ManagedInvoke.Data, path0.P, path1.P, op) : NativeMethods.NSkia_64_PathOperate(ManagedInvoke.Data, path0.P, path1.P, op);
 		return p == IntPtr.Zero ? default : new NSkiaPath(p);
 	}
 }
@@ -72,7 +72,7 @@ internal partial struct NSkiaPath
 	public static NSkiaPath FromMediaPath(MediaPath path)
 	{
 		var source = new MediaPathSource(path);
-		IntPtr p = Product.Uses32Bit ? IL.NSkia_SkPathFromMediaPath(ManagedInvoke.Data, source.Emit, source.Ctx) : IL.NSkia_64_SkPathFromMediaPath(ManagedInvoke.Data, source.Emit, source.Ctx);
+		IntPtr p = Product.Uses32Bit ? NativeMethods.NSkia_SkPathFromMediaPath(ManagedInvoke.Data, source.Emit, source.Ctx) : NativeMethods.NSkia_64_SkPathFromMediaPath(ManagedInvoke.Data, source.Emit, source.Ctx);
 		GC.KeepAlive(source);
 		return p == IntPtr.Zero ? default : new NSkiaPath(p);
 	}
@@ -83,7 +83,7 @@ internal partial struct NSkiaPath
 	public bool AppendToMediaPath(MediaPath path, bool leaveOpen)
 	{
 		var sink = new MediaPathSink(path) { LeaveOpen = leaveOpen };
-		bool done = Product.Uses32Bit ? IL.NSkia_AppendSkPathToMediaPath(ManagedInvoke.Data, mPath, sink.Emit, sink.Ctx) : IL.NSkia_64_AppendSkPathToMediaPath(ManagedInvoke.Data, mPath, sink.Emit, sink.Ctx);
+		bool done = Product.Uses32Bit ? NativeMethods.NSkia_AppendSkPathToMediaPath(ManagedInvoke.Data, mPath, sink.Emit, sink.Ctx) : NativeMethods.NSkia_64_AppendSkPathToMediaPath(ManagedInvoke.Data, mPath, sink.Emit, sink.Ctx);
 		GC.KeepAlive(sink);
 		return done;
 	}
@@ -176,7 +176,7 @@ internal partial struct NSkiaPath
 			mElementIndex = i;
 			if (element.Verb == Verb.Conic)
 			{
-				return Product.Uses32Bit ? IL.NSkia_AppendConicAsQuadsToMediaPath(ManagedInvoke.Data, Emit, Ctx) : IL.NSkia_64_AppendConicAsQuadsToMediaPath(ManagedInvoke.Data, Emit, Ctx);
+				return Product.Uses32Bit ? NativeMethods.NSkia_AppendConicAsQuadsToMediaPath(ManagedInvoke.Data, Emit, Ctx) : NativeMethods.NSkia_64_AppendConicAsQuadsToMediaPath(ManagedInvoke.Data, Emit, Ctx);
 			}
 			PointD p0 = new PointD(Ctx[0], Ctx[1]), p1 = new PointD(Ctx[2], Ctx[3]), p2 = new PointD(Ctx[4], Ctx[5]);
 			if (element.Verb == Verb.Move || mFigure == null)

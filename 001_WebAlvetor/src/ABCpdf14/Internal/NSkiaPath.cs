@@ -12,7 +12,7 @@ internal partial struct NSkiaPath : INOwnedPtr, INPtr
 	private delegate bool EmitElement(ref Element element, int i, IntPtr ctx);
 
 	[SuppressUnmanagedCodeSecurity]
-	private static class IL
+	private static class NativeMethods
 	{
 		[DllImport("libABCpdf14-32.so", ExactSpelling = true, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode, SetLastError = true)]
 		public static extern void NSkia_DeleteSkPath(IntPtr in_instance, IntPtr in_path);
@@ -72,11 +72,11 @@ internal partial struct NSkiaPath : INOwnedPtr, INPtr
 	{
 		if (Product.Uses32Bit)
 		{
-			IL.NSkia_DeleteSkPath(ManagedInvoke.Data, mPath);
+			NativeMethods.NSkia_DeleteSkPath(ManagedInvoke.Data, mPath);
 		}
 		else
 		{
-			IL.NSkia_64_DeleteSkPath(ManagedInvoke.Data, mPath);
+			NativeMethods.NSkia_64_DeleteSkPath(ManagedInvoke.Data, mPath);
 		}
 		ManagedInvoke.DecRef(mPath);
 	}
