@@ -10,11 +10,11 @@ namespace WebAlvetor.ABCpdf14.Internal {
 	internal partial struct NIndirectObject : INOwnedPtr, INPtr {
 		/// <summary>
 		/// Holds the entry points in the 32-bit native library; the method list mirrors
-		/// ProductI64133 one for one, so a signature changed in one class must be changed in the
+		/// NativeMethods64 one for one, so a signature changed in one class must be changed in the
 		/// other.
 		/// </summary>
 		[SuppressUnmanagedCodeSecurityAttribute()]
-		private static class ProductI32133 {
+		private static class NativeMethods32 {
 			[DllImport("ABCpdf14-32.dll",CallingConvention=CallingConvention.Cdecl,EntryPoint="NThing_FreeData",ExactSpelling=true,CharSet=CharSet.Unicode,SetLastError=true)]
 			public static extern void NThing_FreeData(IntPtr This,IntPtr data);
 			[DllImport("ABCpdf14-32.dll",CallingConvention=CallingConvention.Cdecl,EntryPoint="NThing_NewFromString",ExactSpelling=true,CharSet=CharSet.Unicode,SetLastError=true)]
@@ -133,10 +133,10 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			public static extern bool NThing_get_Vertical(IntPtr This);
 		}
 		/// <summary>
-		/// Holds the entry points in the 64-bit native library, matching ProductI32133 one for one.
+		/// Holds the entry points in the 64-bit native library, matching NativeMethods32 one for one.
 		/// </summary>
 		[SuppressUnmanagedCodeSecurityAttribute()]
-		private static class ProductI64133 {
+		private static class NativeMethods64 {
 			[DllImport("ABCpdf14-64.dll",CallingConvention=CallingConvention.Cdecl,EntryPoint="NThing_FreeData",ExactSpelling=true,CharSet=CharSet.Unicode,SetLastError=true)]
 			public static extern void NThing_FreeData(IntPtr This,IntPtr data);
 			[DllImport("ABCpdf14-64.dll",CallingConvention=CallingConvention.Cdecl,EntryPoint="NThing_NewFromString",ExactSpelling=true,CharSet=CharSet.Unicode,SetLastError=true)]
@@ -257,7 +257,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			// Each native entry point comes in a 32-bit and a 64-bit library; the choice is made
 			// on every call from Product.Uses32Bit, so the matching library must be loadable in
 			// the current process.
-			if(Product.Uses32Bit)ProductI32133.NThing_FreeData(ManagedInvoke.Data,data);else ProductI64133.NThing_FreeData(ManagedInvoke.Data,data);
+			if(Product.Uses32Bit)NativeMethods32.NThing_FreeData(ManagedInvoke.Data,data);else NativeMethods64.NThing_FreeData(ManagedInvoke.Data,data);
 		}
 
 		/// <summary>
@@ -319,47 +319,47 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// order; after this call the handle must not be used again, and any other copy of the
 		/// struct now holds a pointer whose target may be gone.
 		/// </summary>
-		public void Delete(){if(Product.Uses32Bit)ProductI32133.NThing_Delete(ptr);else ProductI64133.NThing_Delete(ptr);ManagedInvoke.DecRef(ptr);}
+		public void Delete(){if(Product.Uses32Bit)NativeMethods32.NThing_Delete(ptr);else NativeMethods64.NThing_Delete(ptr);ManagedInvoke.DecRef(ptr);}
 		/// <summary>
 		/// Every property read crosses into native code, so values are never cached on the managed
 		/// side.
 		/// </summary>
-		public IntPtr UnwrappedObject { get {return Product.Uses32Bit?ProductI32133.NThing_get_UnwrappedObject(ptr):ProductI64133.NThing_get_UnwrappedObject(ptr);}}
-		public int ID { get {return Product.Uses32Bit?ProductI32133.NThing_get_ID(ptr):ProductI64133.NThing_get_ID(ptr);}}
-		public int Gen { get {return Product.Uses32Bit?ProductI32133.NThing_get_Gen(ptr):ProductI64133.NThing_get_Gen(ptr);}}
+		public IntPtr UnwrappedObject { get {return Product.Uses32Bit?NativeMethods32.NThing_get_UnwrappedObject(ptr):NativeMethods64.NThing_get_UnwrappedObject(ptr);}}
+		public int ID { get {return Product.Uses32Bit?NativeMethods32.NThing_get_ID(ptr):NativeMethods64.NThing_get_ID(ptr);}}
+		public int Gen { get {return Product.Uses32Bit?NativeMethods32.NThing_get_Gen(ptr):NativeMethods64.NThing_get_Gen(ptr);}}
 		/// <summary>
 		/// Reading and writing both go straight to the native object; nothing is stored in the
 		/// struct.
 		/// </summary>
-		public int Version { get {return Product.Uses32Bit?ProductI32133.NThing_get_Version(ptr):ProductI64133.NThing_get_Version(ptr);} set {if(Product.Uses32Bit)ProductI32133.NThing_set_Version(ptr,value);else ProductI64133.NThing_set_Version(ptr,value);}}
+		public int Version { get {return Product.Uses32Bit?NativeMethods32.NThing_get_Version(ptr):NativeMethods64.NThing_get_Version(ptr);} set {if(Product.Uses32Bit)NativeMethods32.NThing_set_Version(ptr,value);else NativeMethods64.NThing_set_Version(ptr,value);}}
 		/// <summary>
 		/// Both ref values are written by the native call; the boolean result tells whether the
 		/// level could be read, so callers should check it before using the values.
 		/// </summary>
-		public bool get_AdbeExtLevel(ref int outBaseVers,ref int outExtLevel) {return Product.Uses32Bit?ProductI32133.NThing_get_AdbeExtLevel(ptr,ref outBaseVers,ref outExtLevel):ProductI64133.NThing_get_AdbeExtLevel(ptr,ref outBaseVers,ref outExtLevel);}
-		public void set_AdbeExtLevel(int baseVers,int extLevel) {if(Product.Uses32Bit)ProductI32133.NThing_set_AdbeExtLevel(ptr,baseVers,extLevel);else ProductI64133.NThing_set_AdbeExtLevel(ptr,baseVers,extLevel);}
-		public int Alive { get {return Product.Uses32Bit?ProductI32133.NThing_get_Alive(ptr):ProductI64133.NThing_get_Alive(ptr);}}
+		public bool get_AdbeExtLevel(ref int outBaseVers,ref int outExtLevel) {return Product.Uses32Bit?NativeMethods32.NThing_get_AdbeExtLevel(ptr,ref outBaseVers,ref outExtLevel):NativeMethods64.NThing_get_AdbeExtLevel(ptr,ref outBaseVers,ref outExtLevel);}
+		public void set_AdbeExtLevel(int baseVers,int extLevel) {if(Product.Uses32Bit)NativeMethods32.NThing_set_AdbeExtLevel(ptr,baseVers,extLevel);else NativeMethods64.NThing_set_AdbeExtLevel(ptr,baseVers,extLevel);}
+		public int Alive { get {return Product.Uses32Bit?NativeMethods32.NThing_get_Alive(ptr):NativeMethods64.NThing_get_Alive(ptr);}}
 		/// <summary>
 		/// The native type arrives as a 64-bit code and is wrapped as an ObjectTypeEx on every
 		/// read, so repeated reads each make a native call.
 		/// </summary>
-		public ObjectTypeEx TypeEx { get {return new ObjectTypeEx(Product.Uses32Bit?ProductI32133.NThing_get_Type(ptr):ProductI64133.NThing_get_Type(ptr));}}
-		public int Hash { get {return Product.Uses32Bit?ProductI32133.NThing_get_Hash(ptr):ProductI64133.NThing_get_Hash(ptr);}}
+		public ObjectTypeEx TypeEx { get {return new ObjectTypeEx(Product.Uses32Bit?NativeMethods32.NThing_get_Type(ptr):NativeMethods64.NThing_get_Type(ptr));}}
+		public int Hash { get {return Product.Uses32Bit?NativeMethods32.NThing_get_Hash(ptr):NativeMethods64.NThing_get_Hash(ptr);}}
 		/// <summary>
 		/// Only the atom's pointer is passed, so the atom must be valid for the duration of the
 		/// call.
 		/// </summary>
-		public void set_Atom(NAtom atom) {NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_set_Atom(ptr,atom.P);else ProductI64133.NThing_set_Atom(ptr,atom.P);}
+		public void set_Atom(NAtom atom) {NativeInvoke.NI();if(Product.Uses32Bit)NativeMethods32.NThing_set_Atom(ptr,atom.P);else NativeMethods64.NThing_set_Atom(ptr,atom.P);}
 
 		/// <summary>
 		/// Both strings are marshalled as Unicode to the native engine.
 		/// </summary>
-		public void SetInfo(string type,string value){NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_SetInfo(ptr,type,value);else ProductI64133.NThing_SetInfo(ptr,type,value);}
+		public void SetInfo(string type,string value){NativeInvoke.NI();if(Product.Uses32Bit)NativeMethods32.NThing_SetInfo(ptr,type,value);else NativeMethods64.NThing_SetInfo(ptr,type,value);}
 	
 		/// <summary>
 		/// Calls NativeInvoke.NI first, as the other setters do, before reaching native code.
 		/// </summary>
-		public void set_PropInt32(int type,int index,int val) {NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_set_PropInt32(ptr,type,index,val);else ProductI64133.NThing_set_PropInt32(ptr,type,index,val);}
+		public void set_PropInt32(int type,int index,int val) {NativeInvoke.NI();if(Product.Uses32Bit)NativeMethods32.NThing_set_PropInt32(ptr,type,index,val);else NativeMethods64.NThing_set_PropInt32(ptr,type,index,val);}
 		/// <summary>
 		/// Any nonzero stored value reads as true, so a value written as 2 through set_PropInt32
 		/// also reads back as true.
@@ -383,87 +383,87 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				// using block around it; it must not be stored by the native side beyond the call,
 				// and the writer must not be disposed before the call returns. The returned string
 				// is discarded because the text arrives through the writer callback instead.
-				if(Product.Uses32Bit)ProductI32133.NThing_get_PropString(ptr,type,index,id,new WriteStreamDelegate(writer.Write),IntPtr.Zero);else ProductI64133.NThing_get_PropString(ptr,type,index,id,new WriteStreamDelegate(writer.Write),IntPtr.Zero);
+				if(Product.Uses32Bit)NativeMethods32.NThing_get_PropString(ptr,type,index,id,new WriteStreamDelegate(writer.Write),IntPtr.Zero);else NativeMethods64.NThing_get_PropString(ptr,type,index,id,new WriteStreamDelegate(writer.Write),IntPtr.Zero);
 				// Flush has to come before NewCompressibleString so that any data still buffered
 				// in the writer is included in the result.
 				writer.Flush();
 				return writer.NewCompressibleString();
 			}
 		}
-		public void set_PropString(int type,int index,string val) {NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_set_PropString(ptr,type,index,val);else ProductI64133.NThing_set_PropString(ptr,type,index,val);}
+		public void set_PropString(int type,int index,string val) {NativeInvoke.NI();if(Product.Uses32Bit)NativeMethods32.NThing_set_PropString(ptr,type,index,val);else NativeMethods64.NThing_set_PropString(ptr,type,index,val);}
 		/// <summary>
 		/// The extra id argument is always passed as zero here. The returned buffer is owned by
 		/// native code, so the caller is expected to release it with FreeData once the bytes have
 		/// been copied.
 		/// </summary>
-		public void get_PropData(int type,int index,out IntPtr outData,out int outLen) {NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_get_PropData(ptr,type,index,0,out outData,out outLen);else ProductI64133.NThing_get_PropData(ptr,type,index,0,out outData,out outLen);}
+		public void get_PropData(int type,int index,out IntPtr outData,out int outLen) {NativeInvoke.NI();if(Product.Uses32Bit)NativeMethods32.NThing_get_PropData(ptr,type,index,0,out outData,out outLen);else NativeMethods64.NThing_get_PropData(ptr,type,index,0,out outData,out outLen);}
 		/// <summary>
 		/// len is passed separately from the array, so it should not exceed data.Length; the native
 		/// side reads len bytes from the array's start.
 		/// </summary>
-		public void set_PropData(int type,int index,byte[] data,int len) {NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_set_PropData(ptr,type,index,data,len);else ProductI64133.NThing_set_PropData(ptr,type,index,data,len);}
+		public void set_PropData(int type,int index,byte[] data,int len) {NativeInvoke.NI();if(Product.Uses32Bit)NativeMethods32.NThing_set_PropData(ptr,type,index,data,len);else NativeMethods64.NThing_set_PropData(ptr,type,index,data,len);}
 		/// <summary>
 		/// Same as the array form but reads len bytes from unmanaged memory, which must stay valid
 		/// for the whole call.
 		/// </summary>
-		public void set_PropData(int type,int index,IntPtr data,int len) {NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_set_PropData(ptr,type,index,data,len);else ProductI64133.NThing_set_PropData(ptr,type,index,data,len);}
+		public void set_PropData(int type,int index,IntPtr data,int len) {NativeInvoke.NI();if(Product.Uses32Bit)NativeMethods32.NThing_set_PropData(ptr,type,index,data,len);else NativeMethods64.NThing_set_PropData(ptr,type,index,data,len);}
 
-		public static NIndirectObject NewFromString(string val){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?ProductI32133.NThing_NewFromString(ManagedInvoke.Data,val):ProductI64133.NThing_NewFromString(ManagedInvoke.Data,val));}
-		public static NIndirectObject NewFromTypeCode(ObjectType type){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?ProductI32133.NThing_NewFromTypeCode(ManagedInvoke.Data,(int)type):ProductI64133.NThing_NewFromTypeCode(ManagedInvoke.Data,(int)type));}
-		public NIndirectObject Clone(){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?ProductI32133.NThing_Clone(ptr):ProductI64133.NThing_Clone(ptr));}
-		public NIndirectObject Transcode(){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?ProductI32133.NThing_Transcode(ptr):ProductI64133.NThing_Transcode(ptr));}
+		public static NIndirectObject NewFromString(string val){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?NativeMethods32.NThing_NewFromString(ManagedInvoke.Data,val):NativeMethods64.NThing_NewFromString(ManagedInvoke.Data,val));}
+		public static NIndirectObject NewFromTypeCode(ObjectType type){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?NativeMethods32.NThing_NewFromTypeCode(ManagedInvoke.Data,(int)type):NativeMethods64.NThing_NewFromTypeCode(ManagedInvoke.Data,(int)type));}
+		public NIndirectObject Clone(){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?NativeMethods32.NThing_Clone(ptr):NativeMethods64.NThing_Clone(ptr));}
+		public NIndirectObject Transcode(){NativeInvoke.NI();return new NIndirectObject(Product.Uses32Bit?NativeMethods32.NThing_Transcode(ptr):NativeMethods64.NThing_Transcode(ptr));}
 		/// <summary>
 		/// Compares the data of the two objects, not their handles.
 		/// </summary>
-		public bool DataEquals(NIndirectObject other){return (Product.Uses32Bit?ProductI32133.NThing_Compare(ptr,other.ptr,1):ProductI64133.NThing_Compare(ptr,other.ptr,1))!=0;}
-		public NAtom get_Atom(){return new NAtom(Product.Uses32Bit?ProductI32133.NThing_get_Atom(ptr):ProductI64133.NThing_get_Atom(ptr));}
+		public bool DataEquals(NIndirectObject other){return (Product.Uses32Bit?NativeMethods32.NThing_Compare(ptr,other.ptr,1):NativeMethods64.NThing_Compare(ptr,other.ptr,1))!=0;}
+		public NAtom get_Atom(){return new NAtom(Product.Uses32Bit?NativeMethods32.NThing_get_Atom(ptr):NativeMethods64.NThing_get_Atom(ptr));}
 		/// <summary>
 		/// Copies the data of other into this object; the engine answers 0 on success.
 		/// </summary>
-		public bool CopyData(NIndirectObject other){NativeInvoke.NI();return (Product.Uses32Bit?ProductI32133.NThing_CopyData(ptr,other.ptr):ProductI64133.NThing_CopyData(ptr,other.ptr))==0;}
-		public string GetInfo(string type,ManagedResource.ManagedResourceManager.InvokeDelegate invokeDel){return Product.Uses32Bit?ProductI32133.NThing_GetInfo(ptr,type,invokeDel):ProductI64133.NThing_GetInfo(ptr,type,invokeDel);}
-		public int get_PropInt32(int type,int index){return Product.Uses32Bit?ProductI32133.NThing_get_PropInt32(ptr,type,index):ProductI64133.NThing_get_PropInt32(ptr,type,index);}
+		public bool CopyData(NIndirectObject other){NativeInvoke.NI();return (Product.Uses32Bit?NativeMethods32.NThing_CopyData(ptr,other.ptr):NativeMethods64.NThing_CopyData(ptr,other.ptr))==0;}
+		public string GetInfo(string type,ManagedResource.ManagedResourceManager.InvokeDelegate invokeDel){return Product.Uses32Bit?NativeMethods32.NThing_GetInfo(ptr,type,invokeDel):NativeMethods64.NThing_GetInfo(ptr,type,invokeDel);}
+		public int get_PropInt32(int type,int index){return Product.Uses32Bit?NativeMethods32.NThing_get_PropInt32(ptr,type,index):NativeMethods64.NThing_get_PropInt32(ptr,type,index);}
 		/// <summary>
 		/// With no writer the engine answers the whole value as one string.
 		/// </summary>
-		public string get_PropString(int type,int index){return Product.Uses32Bit?ProductI32133.NThing_get_PropString(ptr,type,index,0,null,IntPtr.Zero):ProductI64133.NThing_get_PropString(ptr,type,index,0,null,IntPtr.Zero);}
-		public string InvokeMethod(int id,int arrayType,int arrayIndex,string opt){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_InvokeMethod(ptr,id,arrayType,arrayIndex,opt):ProductI64133.NThing_InvokeMethod(ptr,id,arrayType,arrayIndex,opt);}
-		public string EnumeratePageContent(ManagedDelegate del,IntPtr marshal,NRender result,int compressLen){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_EnumeratePageContent(ptr,del,marshal,result.P,compressLen):ProductI64133.NThing_EnumeratePageContent(ptr,del,marshal,result.P,compressLen);}
+		public string get_PropString(int type,int index){return Product.Uses32Bit?NativeMethods32.NThing_get_PropString(ptr,type,index,0,null,IntPtr.Zero):NativeMethods64.NThing_get_PropString(ptr,type,index,0,null,IntPtr.Zero);}
+		public string InvokeMethod(int id,int arrayType,int arrayIndex,string opt){NativeInvoke.NI();return Product.Uses32Bit?NativeMethods32.NThing_InvokeMethod(ptr,id,arrayType,arrayIndex,opt):NativeMethods64.NThing_InvokeMethod(ptr,id,arrayType,arrayIndex,opt);}
+		public string EnumeratePageContent(ManagedDelegate del,IntPtr marshal,NRender result,int compressLen){NativeInvoke.NI();return Product.Uses32Bit?NativeMethods32.NThing_EnumeratePageContent(ptr,del,marshal,result.P,compressLen):NativeMethods64.NThing_EnumeratePageContent(ptr,del,marshal,result.P,compressLen);}
 		/// <summary>
 		/// The engine answers the size and hands out the bytes with the filter that owns them; the
 		/// DecompressedStream gives both back when it is disposed.
 		/// </summary>
-		public DecompressedStream GetStreamRawData(bool release){NativeInvoke.NI();IntPtr data,owner;uint size=Product.Uses32Bit?ProductI32133.NThing_GetStreamRawData(ptr,out data,out owner):ProductI64133.NThing_GetStreamRawData(ptr,out data,out owner);return new DecompressedStream(new NAtom(owner),data,size,release);}
+		public DecompressedStream GetStreamRawData(bool release){NativeInvoke.NI();IntPtr data,owner;uint size=Product.Uses32Bit?NativeMethods32.NThing_GetStreamRawData(ptr,out data,out owner):NativeMethods64.NThing_GetStreamRawData(ptr,out data,out owner);return new DecompressedStream(new NAtom(owner),data,size,release);}
 		/// <summary>
 		/// Asks only whether the raw data can be had, without writing it anywhere.
 		/// </summary>
-		public bool TestStreamRawData(){return (Product.Uses32Bit?ProductI32133.NThing_GetStreamRawData(ptr,IntPtr.Zero,IntPtr.Zero):ProductI64133.NThing_GetStreamRawData(ptr,IntPtr.Zero,IntPtr.Zero))!=0;}
-		public bool get_MediaBox(NRect outRect){return Product.Uses32Bit?ProductI32133.NThing_get_MediaBox(ptr,outRect.P):ProductI64133.NThing_get_MediaBox(ptr,outRect.P);}
-		public bool get_CropBox(NRect outRect){return Product.Uses32Bit?ProductI32133.NThing_get_CropBox(ptr,outRect.P):ProductI64133.NThing_get_CropBox(ptr,outRect.P);}
-		public bool get_TrimBox(NRect outRect){return Product.Uses32Bit?ProductI32133.NThing_get_TrimBox(ptr,outRect.P):ProductI64133.NThing_get_TrimBox(ptr,outRect.P);}
-		public bool get_ArtBox(NRect outRect){return Product.Uses32Bit?ProductI32133.NThing_get_ArtBox(ptr,outRect.P):ProductI64133.NThing_get_ArtBox(ptr,outRect.P);}
-		public bool get_BleedBox(NRect outRect){return Product.Uses32Bit?ProductI32133.NThing_get_BleedBox(ptr,outRect.P):ProductI64133.NThing_get_BleedBox(ptr,outRect.P);}
-		public bool CompressFlate(bool brute,int level){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_CompressFlate(ptr,brute,level):ProductI64133.NThing_CompressFlate(ptr,brute,level);}
-		public double UserUnit { get {return Product.Uses32Bit?ProductI32133.NThing_get_UserUnit(ptr):ProductI64133.NThing_get_UserUnit(ptr);}}
-		public NRenderOpts RenderInit(){NativeInvoke.NI();return new NRenderOpts(Product.Uses32Bit?ProductI32133.NThing_RenderInit(ptr):ProductI64133.NThing_RenderInit(ptr));}
-		public string RenderData(string ext,NRenderOpts context,out int outLen,out IntPtr outData,out IntPtr outHandle){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_RenderData(ptr,ext,context.P,out outLen,out outData,out outHandle):ProductI64133.NThing_RenderData(ptr,ext,context.P,out outLen,out outData,out outHandle);}
-		public string RenderSave(string fileName,NRenderOpts context){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_RenderSave(ptr,fileName,context.P):ProductI64133.NThing_RenderSave(ptr,fileName,context.P);}
-		public string GetRenderBitmapInfo(NRenderOpts context,out int outWidth,out int outHeight,out int outDepth){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_GetRenderBitmapInfo(ptr,context.P,out outWidth,out outHeight,out outDepth):ProductI64133.NThing_GetRenderBitmapInfo(ptr,context.P,out outWidth,out outHeight,out outDepth);}
-		public string RenderBitmap(string explicitRenderConfig,NRenderOpts context,int gsHandle,int width,int depth,int flags,IntPtr outData){NativeInvoke.NI();return Product.Uses32Bit?ProductI32133.NThing_RenderBitmap(ptr,explicitRenderConfig,context.P,gsHandle,width,depth,flags,outData):ProductI64133.NThing_RenderBitmap(ptr,explicitRenderConfig,context.P,gsHandle,width,depth,flags,outData);}
-		public NFont BaseFont { get {return new NFont(Product.Uses32Bit?ProductI32133.NThing_get_BaseFont(ptr):ProductI64133.NThing_get_BaseFont(ptr));}}
-		public bool Vertical { get {return Product.Uses32Bit?ProductI32133.NThing_get_Vertical(ptr):ProductI64133.NThing_get_Vertical(ptr);}}
+		public bool TestStreamRawData(){return (Product.Uses32Bit?NativeMethods32.NThing_GetStreamRawData(ptr,IntPtr.Zero,IntPtr.Zero):NativeMethods64.NThing_GetStreamRawData(ptr,IntPtr.Zero,IntPtr.Zero))!=0;}
+		public bool get_MediaBox(NRect outRect){return Product.Uses32Bit?NativeMethods32.NThing_get_MediaBox(ptr,outRect.P):NativeMethods64.NThing_get_MediaBox(ptr,outRect.P);}
+		public bool get_CropBox(NRect outRect){return Product.Uses32Bit?NativeMethods32.NThing_get_CropBox(ptr,outRect.P):NativeMethods64.NThing_get_CropBox(ptr,outRect.P);}
+		public bool get_TrimBox(NRect outRect){return Product.Uses32Bit?NativeMethods32.NThing_get_TrimBox(ptr,outRect.P):NativeMethods64.NThing_get_TrimBox(ptr,outRect.P);}
+		public bool get_ArtBox(NRect outRect){return Product.Uses32Bit?NativeMethods32.NThing_get_ArtBox(ptr,outRect.P):NativeMethods64.NThing_get_ArtBox(ptr,outRect.P);}
+		public bool get_BleedBox(NRect outRect){return Product.Uses32Bit?NativeMethods32.NThing_get_BleedBox(ptr,outRect.P):NativeMethods64.NThing_get_BleedBox(ptr,outRect.P);}
+		public bool CompressFlate(bool brute,int level){NativeInvoke.NI();return Product.Uses32Bit?NativeMethods32.NThing_CompressFlate(ptr,brute,level):NativeMethods64.NThing_CompressFlate(ptr,brute,level);}
+		public double UserUnit { get {return Product.Uses32Bit?NativeMethods32.NThing_get_UserUnit(ptr):NativeMethods64.NThing_get_UserUnit(ptr);}}
+		public NRenderOpts RenderInit(){NativeInvoke.NI();return new NRenderOpts(Product.Uses32Bit?NativeMethods32.NThing_RenderInit(ptr):NativeMethods64.NThing_RenderInit(ptr));}
+		public string RenderData(string ext,NRenderOpts context,out int outLen,out IntPtr outData,out IntPtr outHandle){NativeInvoke.NI();return Product.Uses32Bit?NativeMethods32.NThing_RenderData(ptr,ext,context.P,out outLen,out outData,out outHandle):NativeMethods64.NThing_RenderData(ptr,ext,context.P,out outLen,out outData,out outHandle);}
+		public string RenderSave(string fileName,NRenderOpts context){NativeInvoke.NI();return Product.Uses32Bit?NativeMethods32.NThing_RenderSave(ptr,fileName,context.P):NativeMethods64.NThing_RenderSave(ptr,fileName,context.P);}
+		public string GetRenderBitmapInfo(NRenderOpts context,out int outWidth,out int outHeight,out int outDepth){NativeInvoke.NI();return Product.Uses32Bit?NativeMethods32.NThing_GetRenderBitmapInfo(ptr,context.P,out outWidth,out outHeight,out outDepth):NativeMethods64.NThing_GetRenderBitmapInfo(ptr,context.P,out outWidth,out outHeight,out outDepth);}
+		public string RenderBitmap(string explicitRenderConfig,NRenderOpts context,int gsHandle,int width,int depth,int flags,IntPtr outData){NativeInvoke.NI();return Product.Uses32Bit?NativeMethods32.NThing_RenderBitmap(ptr,explicitRenderConfig,context.P,gsHandle,width,depth,flags,outData):NativeMethods64.NThing_RenderBitmap(ptr,explicitRenderConfig,context.P,gsHandle,width,depth,flags,outData);}
+		public NFont BaseFont { get {return new NFont(Product.Uses32Bit?NativeMethods32.NThing_get_BaseFont(ptr):NativeMethods64.NThing_get_BaseFont(ptr));}}
+		public bool Vertical { get {return Product.Uses32Bit?NativeMethods32.NThing_get_Vertical(ptr):NativeMethods64.NThing_get_Vertical(ptr);}}
 
 		/// <summary>
 		/// Static because it works on a stream atom rather than on this object; release is passed
 		/// straight through to the native engine.
 		/// </summary>
-		public static void ClearDecompressedStreamAndDelete(NAtom stream,bool release){NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_ClearDecompressedStreamAndDelete(stream.P,release);else ProductI64133.NThing_ClearDecompressedStreamAndDelete(stream.P,release);}
-		public void ClearStreamRawData(){NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_ClearStreamRawData(ptr);else ProductI64133.NThing_ClearStreamRawData(ptr);}
+		public static void ClearDecompressedStreamAndDelete(NAtom stream,bool release){NativeInvoke.NI();if(Product.Uses32Bit)NativeMethods32.NThing_ClearDecompressedStreamAndDelete(stream.P,release);else NativeMethods64.NThing_ClearDecompressedStreamAndDelete(stream.P,release);}
+		public void ClearStreamRawData(){NativeInvoke.NI();if(Product.Uses32Bit)NativeMethods32.NThing_ClearStreamRawData(ptr);else NativeMethods64.NThing_ClearStreamRawData(ptr);}
 
 		/// <summary>
 		/// fontObj is passed by its raw pointer, so a null fontObj reaches native code as a zero
 		/// pointer. The three outputs are filled by the native engine.
 		/// </summary>
-		public void GetFontInfo(NIndirectObject fontObj,NAtom fontAtom,int flags,out int outFlags,out int outWeight,out string outName) {NativeInvoke.NI();if(Product.Uses32Bit)ProductI32133.NThing_GetFontInfo(ptr,fontObj.ptr,fontAtom.P,flags,out outFlags,out outWeight,out outName);else ProductI64133.NThing_GetFontInfo(ptr,fontObj.ptr,fontAtom.P,flags,out outFlags,out outWeight,out outName);}
+		public void GetFontInfo(NIndirectObject fontObj,NAtom fontAtom,int flags,out int outFlags,out int outWeight,out string outName) {NativeInvoke.NI();if(Product.Uses32Bit)NativeMethods32.NThing_GetFontInfo(ptr,fontObj.ptr,fontAtom.P,flags,out outFlags,out outWeight,out outName);else NativeMethods64.NThing_GetFontInfo(ptr,fontObj.ptr,fontAtom.P,flags,out outFlags,out outWeight,out outName);}
 	}
 }
