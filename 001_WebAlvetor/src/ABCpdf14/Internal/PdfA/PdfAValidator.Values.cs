@@ -2,7 +2,7 @@ using WebAlvetor.ABCpdf14.Internal.PdfValidation;
 
 namespace WebAlvetor.ABCpdf14.Internal.PdfA
 {
-	// The IValue members of the value accessors declared in NPdfA.cs, as the constraint checks of
+	// The IValue members of the value accessors declared in PdfAValidator.Support.cs, as the constraint checks of
 	// PdfAValidator.Constraints.cs call them: Describe() reads the value's text, Describe(text) names it in a
 	// message, IsDeprecated() tells whether a Text constraint can read it, IsDefined() whether a
 	// Defined constraint can look it up, and IsSupported() whether the listed value is defined by
