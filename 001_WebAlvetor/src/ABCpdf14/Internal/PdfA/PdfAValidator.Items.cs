@@ -604,7 +604,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		{
 			if (fontsSignals == null)
 			{
-				fontsSignals = new Signal[5];
+				fontsSignals = new Signal[PdfAObjectDefinitions.GlobalSignalCount];
 			}
 			fontsSignals[signal.Index] = signal;
 			if (vobj != null && ValidationObject.IsResourceSignal(signal))

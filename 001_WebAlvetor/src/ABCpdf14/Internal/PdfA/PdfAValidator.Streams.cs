@@ -72,14 +72,14 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 							string signature=profile.ColorSpaceSignature;
 							if(signature==am.bkj(1512810690))
 							{
-								SignalGlobal(resolved,ExistenceSignal.NewGlobal(3));
+								SignalGlobal(resolved,ExistenceSignal.NewGlobal(PdfAObjectDefinitions.RGBOutputIntentGlobalIndex));
 								// Setting index to intentCount ends the loop, so only the first
 								// matching profile signals; a later intent never overrides it.
 								index=intentCount;
 							}
 							else if(signature==am.bkj(1512810712))
 							{
-								SignalGlobal(resolved,ExistenceSignal.NewGlobal(4));
+								SignalGlobal(resolved,ExistenceSignal.NewGlobal(PdfAObjectDefinitions.CMYKOutputIntentGlobalIndex));
 								index=intentCount;
 							}
 						}
@@ -270,9 +270,9 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			{
 				fontMap=new Dictionary<string,PdfAContentStreamValidator.FontData>();
 				contentStreamValidator.FontMap=fontMap;
-				contentStreamValidator.DeviceGraySignal=ExistenceSignal.NewGlobal(0);
-				contentStreamValidator.DeviceRGBSignal=ExistenceSignal.NewGlobal(1);
-				contentStreamValidator.DeviceCMYKSignal=ExistenceSignal.NewGlobal(2);
+				contentStreamValidator.DeviceGraySignal=ExistenceSignal.NewGlobal(PdfAObjectDefinitions.DeviceGrayGlobalIndex);
+				contentStreamValidator.DeviceRGBSignal=ExistenceSignal.NewGlobal(PdfAObjectDefinitions.DeviceRGBGlobalIndex);
+				contentStreamValidator.DeviceCMYKSignal=ExistenceSignal.NewGlobal(PdfAObjectDefinitions.DeviceCMYKGlobalIndex);
 				contentStreamValidator.UseColor=PdfColorProcessing.Color;
 			}
 			// Page transparency is only tracked for parts 2 and 3 when no output intent was found.
@@ -878,7 +878,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 				// Part 1: if device colour was signalled, the resources are searched to see
 				// whether device colours were used directly rather than through a default colour
 				// space.
-				bool usesRgb=IsGlobalSignaled(1),usesCmyk=IsGlobalSignaled(2),usesGray=IsGlobalSignaled(0);
+				bool usesRgb=IsGlobalSignaled(PdfAObjectDefinitions.DeviceRGBGlobalIndex),usesCmyk=IsGlobalSignaled(PdfAObjectDefinitions.DeviceCMYKGlobalIndex),usesGray=IsGlobalSignaled(PdfAObjectDefinitions.DeviceGrayGlobalIndex);
 				if(usesRgb|usesCmyk|usesGray)
 				{
 					usesRgb=false;usesCmyk=false;usesGray=false;
