@@ -586,7 +586,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 			{
 				// isHighLevel_ is set while the object is validated only to test the signal and is restored
 				// afterwards, even though the result is used only as a yes or no answer.
-				bool savedLdq = this.isHighLevel_;
+				bool savedIsHighLevel = this.isHighLevel_;
 				this.isHighLevel_ = true;
 
 				ObjectDef objectDef = signal.Def.ObjectDef;
@@ -596,7 +596,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
 				bool flag2 = ValidateObject(new FormatObjectDef(signal.Def.ObjectDef, (vobj == null) ? obj : vobj.Object, validationContext), PdfAClause.None, atom, vobj, owner);
 				validationContext.Complete();
-				this.isHighLevel_ = savedLdq;
+				this.isHighLevel_ = savedIsHighLevel;
 				return signal.Operate(flag2);
 			}
 		}
