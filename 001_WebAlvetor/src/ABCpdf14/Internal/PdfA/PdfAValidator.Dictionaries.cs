@@ -634,12 +634,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             // that is 95 entries.
             if (widthsCount < lastChar - state.FirstChar + 1)
                 return false;
-            AtomOrObject fff = c == null ?
+            AtomOrObject atomOrObject = c == null ?
                 new AtomOrObject(dict, format.Object.ID, FormatObjectName(ref format)) :
                 new AtomOrObject(c.Object);
             state.IntSize = Marshal.SizeOf(typeof(int));
             int matchCount = lastChar - state.FirstChar + 1;
-            state.FontWidths = _doc.mDoc.GetInfo(fff.AtomObjectId, "WIDTHS", _cache.Invoke);
+            state.FontWidths = _doc.mDoc.GetInfo(atomOrObject.AtomObjectId, "WIDTHS", _cache.Invoke);
             // The document is kept alive until its info string has been read.
             GC.KeepAlive(_doc);
             // A trailing character whose lowest bit is set marks the width info as carrying a set
@@ -648,7 +648,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             state.GoodCids = string.IsNullOrEmpty(state.FontWidths) || ((state.FontWidths[state.FontWidths.Length - 1] & 1) == 0) ?
                     null :
                     new HashSet<char>(state.FontWidths.Take(state.FontWidths.Length - 1));
-            int realCount = contentStreamValidator.Page.GetEmbeddedGlyphWidths(contentStreamValidator.FontDecoder, fff.FullNameBytes, fff.Object, fff.Atom, 1,
+            int realCount = contentStreamValidator.Page.GetEmbeddedGlyphWidths(contentStreamValidator.FontDecoder, atomOrObject.FullNameBytes, atomOrObject.Object, atomOrObject.Atom, 1,
                 new uint[] { (uint)state.FirstChar, (uint)lastChar }, 1, new ManagedDelegate(state.OnGlyphWidth));
             // The check passes only if the font program reported a width for every code in the
             // range, for example at least 95 for 32..126.
@@ -773,7 +773,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
                 if (numAtom != null)
                 {
-                    AtomOrObject ngx = c == null ?
+                    AtomOrObject atomOrObject = c == null ?
                         new AtomOrObject(dict, format.Object.ID, FormatObjectName(ref format)) :
                         new AtomOrObject(c.Object);
                     state.IntSize = Marshal.SizeOf(typeof(int));
@@ -781,8 +781,8 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                     int matchCount = lastChar - firstChar + 1;
                     // Every code from FirstChar to LastChar must have a glyph name. For 0..255
                     // that is 256 names.
-                    if (contentStreamValidator.Page.GetGlyphNames(contentStreamValidator.FontDecoder, ngx.FullNameBytes, ngx.Object,
-                        ngx.Atom, (uint)firstChar, (uint)lastChar, new ManagedDelegate(state.OnGlyphName)) < matchCount)
+                    if (contentStreamValidator.Page.GetGlyphNames(contentStreamValidator.FontDecoder, atomOrObject.FullNameBytes, atomOrObject.Object,
+                        atomOrObject.Atom, (uint)firstChar, (uint)lastChar, new ManagedDelegate(state.OnGlyphName)) < matchCount)
                         result = false;
                 }
             }
