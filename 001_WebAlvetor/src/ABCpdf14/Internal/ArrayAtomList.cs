@@ -32,7 +32,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			}
 			NAtom res = a.mAtom.get_PropAtom( AtomMethod.Copy, 0 );
 			// Keeps the wrapper alive until the native copy has been made from its handle.
-			GC.KeepAlive( (object)a );
+			GC.KeepAlive( a );
 			return new WTuple<Atom, NAtom>( null, res );
 		}
 
@@ -225,8 +225,8 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				arrayCache.InsertNullIntoCache( index, num );
 				try {
 					arrayCache.Arr.mAtom.InsertRange( index, arr.mAtom, 0, num );
-					GC.KeepAlive( (object)arrayCache.Arr );
-					GC.KeepAlive( (object)arr );
+					GC.KeepAlive( arrayCache.Arr );
+					GC.KeepAlive( arr );
 					state = 1;
 				} finally {
 					// State stays 0 if the native insert throws, so the null cache entries added
@@ -252,7 +252,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 						// only a native copy was stored.
 						if ((object)newItem.Item1 != (object)oldItem) cache[index] = newItem.Item1;
 						arrayCache.Arr.mAtom.set_PropAtom( AtomMethod.Insert, index, newItem.Item2 );
-						GC.KeepAlive( (object)newItem.Item1 );
+						GC.KeepAlive( newItem.Item1 );
 						// The temporary native atom is deleted at once and cleared so the finally
 						// block does not delete it again.
 						if (newItem.Item1 == null) { newItem.Item2.Delete(); newItem.Item2 = new NAtom(); }
@@ -267,7 +267,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 								newItem = PrepareForStorage( oldItem );
 								if ((object)newItem.Item1 != (object)oldItem) cache[index + j] = newItem.Item1;
 								arrayCache.Arr.mAtom.set_PropAtom( AtomMethod.Item, index + j, newItem.Item2 );
-								GC.KeepAlive( (object)newItem.Item1 );
+								GC.KeepAlive( newItem.Item1 );
 								if (newItem.Item1 == null) { newItem.Item2.Delete(); newItem.Item2 = new NAtom(); }
 							}
 							state = 2;
@@ -283,7 +283,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 						cache.RemoveRange( index, num );
 					}
 				}
-				GC.KeepAlive( (object)arrayCache.Arr );
+				GC.KeepAlive( arrayCache.Arr );
 				// A failed reservation leaves no exception behind, so out of memory is reported
 				// here.
 				if (state < 2) throw new OutOfMemoryException();
