@@ -205,11 +205,11 @@ namespace WebAlvetor.ABCpdf14.Internal {
 
 			#region Pkcs7Data
 			/// <summary>
-			/// isBug71220 stays true until all four ByteRange numbers have been read, so the caller
+			/// isByteRangeError stays true until all four ByteRange numbers have been read, so the caller
 			/// can tell a ByteRange read error apart from other failures.
 			/// </summary>
-			byte[] Pkcs7Data(ref bool isBug71220) {
-				isBug71220 = true;
+			byte[] Pkcs7Data(ref bool isByteRangeError) {
+				isByteRangeError = true;
 				// Versions below 4 are rejected before any ByteRange value is read.
 				if(inDoc.GetInfoInt(SignatureID, "Version") < 4) {
 					throw PDFException.Create("ByteRange contains items that aren't int64s");
@@ -228,7 +228,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 					var length64_2 = inDoc.GetInfoInt64(SignatureID, "^t");
 					length2 = length64_2;
 				}
-				isBug71220 = false;
+				isByteRangeError = false;
 				if (code < 0 || code2 < 0 || length < 0 || length2 < 0) throw PDFException.Create("Couldn't get underlying stream data");
 				// Both lengths must fit one CLR array, because the two ranges are copied into a
 				// single byte[] of len + len2.
@@ -357,9 +357,9 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				SignedCms cms = null;
 				int i;
 				string moreMessages;
-				bool isBug71220 = false;
+				bool isByteRangeError = false;
 				try {
-					var contentInfo = new ContentInfo(Pkcs7Data(ref isBug71220));
+					var contentInfo = new ContentInfo(Pkcs7Data(ref isByteRangeError));
 					// adbe.pkcs7.sha1 uses the constructor without the detached flag. Other
 					// subfilters pass IsDetached through.
 					cms = properties.SubFilter == "adbe.pkcs7.sha1" ? new SignedCms(contentInfo) : new SignedCms(contentInfo, properties.IsDetached);
@@ -367,7 +367,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 					if (val.Length == 0) {
 						// Reuses the ByteRange flag so an empty Contents is reported with the
 						// ByteRange prefix.
-						isBug71220 = true; // just a marker...
+						isByteRangeError = true; // just a marker...
 						throw PDFException.Create("Signature has no Contents");
 					}
 					cms.Decode(X509.GetBinaryDataFromPdfString(val));
@@ -389,7 +389,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 						// Only PDFException messages are passed on to the caller. Other exceptions
 						// just get the generic text, with the original kept as the inner
 						// exception.
-						moreMessages = (isBug71220 ? "Unable to read signature ByteRange: " : moreMessages + " Signature data is invalid: ") + da.Message;
+						moreMessages = (isByteRangeError ? "Unable to read signature ByteRange: " : moreMessages + " Signature data is invalid: ") + da.Message;
 					}
 					throw PDFException.Create(moreMessages, da);
 				}
