@@ -18,7 +18,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		/// ignored item (CantValidateStream) from a failed one (CantValidate).
 		/// </summary>
 		[Flags]
-		private enum apq
+		private enum SignalResult
 		{
 			None = 0,
 			Empty = None,
@@ -214,7 +214,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		private Atom Resolve(Atom atom) { return Resolve(atom, null); }
 
 		/// <summary>The cache holds the delegates handed to the engine; it is made once.</summary>
-		private void lfa()
+		private void EnsureCache()
 		{
 			if (_cache.Invoke == null)
 				_cache = new Cache(this);
@@ -223,7 +223,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		/// <summary>Validates everything queued, with a new list of the streams it decompresses.</summary>
 		private void ValidatePending()
 		{
-			lez(new List<StreamEntry>());
+			ValidatePending(new List<StreamEntry>());
 		}
 
 		/// <summary>Hands the object to the check of its kind of definition.</summary>
@@ -231,12 +231,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		{
 			switch (formatDef.Def)
 			{
-				case NullDef _: return lez(formatDef.ToDef<NullDef>(), clause, atom as NullAtom, vobj, vobjContainer);
-				case BoolDef _: return lez(formatDef.ToDef<BoolDef>(), clause, atom as BoolAtom, vobj, vobjContainer);
-				case NumberDef _: return lez(formatDef.ToDef<NumberDef>(), clause, atom as NumAtom, false, 0, vobj, vobjContainer);
-				case StringDef _: return lez(formatDef.ToDef<StringDef>(), clause, atom as StringAtom, vobj, vobjContainer);
-				case NameDef _: return lez(formatDef.ToDef<NameDef>(), clause, atom as NameAtom, null, vobj, vobjContainer);
-				case ArrayDef _: return lez(formatDef.ToDef<ArrayDef>(), clause, atom as ArrayAtom, vobj, vobjContainer);
+				case NullDef _: return ValidateNull(formatDef.ToDef<NullDef>(), clause, atom as NullAtom, vobj, vobjContainer);
+				case BoolDef _: return ValidateBool(formatDef.ToDef<BoolDef>(), clause, atom as BoolAtom, vobj, vobjContainer);
+				case NumberDef _: return ValidateNumber(formatDef.ToDef<NumberDef>(), clause, atom as NumAtom, false, 0, vobj, vobjContainer);
+				case StringDef _: return ValidateString(formatDef.ToDef<StringDef>(), clause, atom as StringAtom, vobj, vobjContainer);
+				case NameDef _: return ValidateName(formatDef.ToDef<NameDef>(), clause, atom as NameAtom, null, vobj, vobjContainer);
+				case ArrayDef _: return ValidateArray(formatDef.ToDef<ArrayDef>(), clause, atom as ArrayAtom, vobj, vobjContainer);
 				case DictDef _: return ValidateDict(formatDef.ToDef<DictDef>(), clause, atom as DictAtom, vobj, vobjContainer);
 				default: return true;
 			}
@@ -345,62 +345,62 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		}
 
 		/// <summary>The glyph widths callback of the used-glyphs check, made once.</summary>
-		private sealed class apn
+		private sealed class GlyphWidthsCallback
 		{
-			public static readonly apn lfv = new apn();
-			public static ManagedDelegate lfw;
+			public static readonly GlyphWidthsCallback Instance = new GlyphWidthsCallback();
+			public static ManagedDelegate Callback;
 
-			public void lfx(IntPtr data, IntPtr parameters) { }
+			public void OnGlyphWidths(IntPtr data, IntPtr parameters) { }
 		}
 
 		/// <summary>Finds the stream entry of one object.</summary>
-		private sealed class apy
+		private sealed class StreamEntryFinder
 		{
 			public int ID;
 
-			public bool lhh(StreamEntry entry) { return entry.Obj.ID == ID; }
+			public bool Matches(StreamEntry entry) { return entry.Obj.ID == ID; }
 		}
 
 		/// <summary>
-		/// State of one validation pass: the decompressed streams (lgb, lge of them still to
-		/// release), the count of uses of each stream object (lgd), and the stream getter (lgf).
+		/// State of one validation pass: the decompressed streams (Streams, ToRelease of them still to
+		/// release), the count of uses of each stream object (UseCounts), and the stream getter (GetStream).
 		/// </summary>
-		private sealed class apr
+		private sealed class ValidationPassState
 		{
-			public apy lga;
-			public List<StreamEntry> lgb;
-			public Predicate<StreamEntry> lgc;
-			public KeyValueList<int, int> lgd;
-			public int lge;
+			public StreamEntryFinder Finder;
+			public List<StreamEntry> Streams;
+			public Predicate<StreamEntry> FindStream;
+			public KeyValueList<int, int> UseCounts;
+			public int ToRelease;
 
 			/// <summary>
 			/// Gives the decompressed data of the stream, decompressing it on first use and keeping
 			/// it for later calls; null when the data can't be read.
 			/// </summary>
-			public DecompressedStream lgf(bool? release, IndirectObject obj, DecompressedStream data)
+			public DecompressedStream GetStream(bool? release, IndirectObject obj, DecompressedStream data)
 			{
-				lga.ID = obj.ID;
-				int index = lgb.FindIndex(lgc);
+				Finder.ID = obj.ID;
+				int index = Streams.FindIndex(FindStream);
 				if (index >= 0)
-					return lgb[index].Data;
+					return Streams[index].Data;
 				if (data == null)
 					data = obj.GetStreamRawData(release == true);
 				if (data == null || data.Data == IntPtr.Zero)
 					return null;
-				lgb.Add(new StreamEntry(obj, data));
-				lge++;
+				Streams.Add(new StreamEntry(obj, data));
+				ToRelease++;
 				return data;
 			}
 		}
 
 		/// <summary>Links form XObjects to the pages (or forms) that use them.</summary>
-		private struct aqa
+		private struct FormLinker
 		{
 			/// <summary>
 			/// Adds the page, or each page of pageIds, to the users of each form; entry 0 of a
 			/// form's array holds its flags.
 			/// </summary>
-			public void lhj(ref SortedDictionary<int, int[]> formPages, List<int> formIds, int pageId, List<int> pageIds)
+			public void Link(ref SortedDictionary<int, int[]> formPages, List<int> formIds, int pageId, List<int> pageIds)
 			{
 				if (formPages == null)
 					formPages = new SortedDictionary<int, int[]>();

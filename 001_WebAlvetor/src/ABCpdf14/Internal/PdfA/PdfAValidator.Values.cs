@@ -2,8 +2,8 @@ using WebAlvetor.ABCpdf14.Internal.PdfValidation;
 
 namespace WebAlvetor.ABCpdf14.Internal.PdfA
 {
-	// The IValue members of the value accessors declared in NPdfA.cs, as the constraint checks of
-	// PdfAValidator.7.cs call them: Describe() reads the value's text, Describe(text) names it in a
+	// The IValue members of the value accessors declared in PdfAValidator.Support.cs, as the constraint checks of
+	// PdfAValidator.Constraints.cs call them: Describe() reads the value's text, Describe(text) names it in a
 	// message, IsDeprecated() tells whether a Text constraint can read it, IsDefined() whether a
 	// Defined constraint can look it up, and IsSupported() whether the listed value is defined by
 	// the constraint's spec.
@@ -56,12 +56,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 		// The checks that ValidateItem defers until the definition scope completes.
 		private sealed partial class FormatItemCheck
 		{
-			public void lfu() { validator.CheckRequired(ref formatItem, itemDef, flags, constraints); }
+			public void CheckRequired() { validator.CheckRequired(ref formatItem, itemDef, flags, constraints); }
 		}
 
 		private sealed partial class FormatItemState
 		{
-			public void lgv() { validator.CheckDisallowed(ref formatItem, flags, state, constraints, item, entry, vobj); }
+			public void CheckDisallowed() { validator.CheckDisallowed(ref formatItem, flags, state, constraints, item, entry, vobj); }
 		}
 	}
 }

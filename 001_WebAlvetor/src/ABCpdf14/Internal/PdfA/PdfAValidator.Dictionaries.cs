@@ -248,7 +248,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                         else
                                         {
                                             io = fd.Object;
-                                            path = lfa(ref fd, key);
+                                            path = FormatEntryName(ref fd, key);
                                         }
                                         // A value found directly on this node is recorded in the
                                         // cloned scope so that descendants inherit it. A missing
@@ -283,7 +283,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                         io = fd.Object;
                                         if (resolved != null)
                                         {
-                                            path = lfa(ref fd, key);
+                                            path = FormatEntryName(ref fd, key);
                                             found = true;
                                         }
                                     }
@@ -378,7 +378,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                     if (!found)
                                     {
                                         found = true;
-                                        path = lfa(ref fd, key);
+                                        path = FormatEntryName(ref fd, key);
                                     }
                                     fd.Context.SetPageResources(io, path, resolved);
 
@@ -429,7 +429,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                                     if (!found)
                                     {
                                         found = true;
-                                        path = lfa(ref fd, key);
+                                        path = FormatEntryName(ref fd, key);
                                     }
                                     // Glyph description streams of this Type 3 font are validated
                                     // with these resources, as the Type3GlyphDescription case
@@ -485,7 +485,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
                             {
                                 ObjectAndAtom keyAtom = new ObjectAndAtom(null, e.Value);
                                 ValidationContext keyContext = dictFormat.Context.GetChild(kd, def.KeyDef.Flags, in keyAtom, false);
-                                if (!lez(new FormatObjectDef<NameDef>(kd,
+                                if (!ValidateName(new FormatObjectDef<NameDef>(kd,
                                     dictFormat.Object,
                                     keyContext,
                                     dictFormat.EntryFormat, "Key '" + e.Key),
@@ -634,12 +634,12 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             // that is 95 entries.
             if (widthsCount < lastChar - state.FirstChar + 1)
                 return false;
-            AtomOrObject fff = c == null ?
-                new AtomOrObject(dict, format.Object.ID, lez(ref format)) :
+            AtomOrObject atomOrObject = c == null ?
+                new AtomOrObject(dict, format.Object.ID, FormatObjectName(ref format)) :
                 new AtomOrObject(c.Object);
             state.IntSize = Marshal.SizeOf(typeof(int));
             int matchCount = lastChar - state.FirstChar + 1;
-            state.FontWidths = _doc.mDoc.GetInfo(fff.AtomObjectId, "WIDTHS", _cache.Invoke);
+            state.FontWidths = _doc.mDoc.GetInfo(atomOrObject.AtomObjectId, "WIDTHS", _cache.Invoke);
             // The document is kept alive until its info string has been read.
             GC.KeepAlive(_doc);
             // A trailing character whose lowest bit is set marks the width info as carrying a set
@@ -648,7 +648,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
             state.GoodCids = string.IsNullOrEmpty(state.FontWidths) || ((state.FontWidths[state.FontWidths.Length - 1] & 1) == 0) ?
                     null :
                     new HashSet<char>(state.FontWidths.Take(state.FontWidths.Length - 1));
-            int realCount = contentStreamValidator.Page.GetEmbeddedGlyphWidths(contentStreamValidator.FontDecoder, fff.FullNameBytes, fff.Object, fff.Atom, 1,
+            int realCount = contentStreamValidator.Page.GetEmbeddedGlyphWidths(contentStreamValidator.FontDecoder, atomOrObject.FullNameBytes, atomOrObject.Object, atomOrObject.Atom, 1,
                 new uint[] { (uint)state.FirstChar, (uint)lastChar }, 1, new ManagedDelegate(state.OnGlyphWidth));
             // The check passes only if the font program reported a width for every code in the
             // range, for example at least 95 for 32..126.
@@ -773,16 +773,16 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 
                 if (numAtom != null)
                 {
-                    AtomOrObject ngx = c == null ?
-                        new AtomOrObject(dict, format.Object.ID, lez(ref format)) :
+                    AtomOrObject atomOrObject = c == null ?
+                        new AtomOrObject(dict, format.Object.ID, FormatObjectName(ref format)) :
                         new AtomOrObject(c.Object);
                     state.IntSize = Marshal.SizeOf(typeof(int));
                     state.PointerSize = Marshal.SizeOf(typeof(IntPtr));
                     int matchCount = lastChar - firstChar + 1;
                     // Every code from FirstChar to LastChar must have a glyph name. For 0..255
                     // that is 256 names.
-                    if (contentStreamValidator.Page.GetGlyphNames(contentStreamValidator.FontDecoder, ngx.FullNameBytes, ngx.Object,
-                        ngx.Atom, (uint)firstChar, (uint)lastChar, new ManagedDelegate(state.OnGlyphName)) < matchCount)
+                    if (contentStreamValidator.Page.GetGlyphNames(contentStreamValidator.FontDecoder, atomOrObject.FullNameBytes, atomOrObject.Object,
+                        atomOrObject.Atom, (uint)firstChar, (uint)lastChar, new ManagedDelegate(state.OnGlyphName)) < matchCount)
                         result = false;
                 }
             }
