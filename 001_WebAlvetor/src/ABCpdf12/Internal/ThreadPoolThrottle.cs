@@ -150,7 +150,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 		public void QueueUserWorkItem(WaitCallback callback, object parm, int priority) {
 			if (callback == null) throw new ArgumentNullException("callback");
 
-			//	issue14468 verify valid semaphore
+			//	verify valid semaphore
 			CheckSemaphoreStatus();
 
 			QueuedThreadInfo info2 = new QueuedThreadInfo();
@@ -177,35 +177,34 @@ namespace WebAlvetor.ABCpdf12.Internal {
 		/// of 1, so with nothing queued the handle is set at once.
 		/// </summary>
 		public bool WaitOne(int timeoutMilliseconds, bool exitContext) {
-			//	issue14468 verify valid semaphore
+			//	verify valid semaphore
 			CheckSemaphoreStatus();
 
 			IfEqualZeroSet();
 
-			bool bRet = m_waitHandle.WaitOne(timeoutMilliseconds, exitContext); //issue14468 - can throw ObjectDisposedException, e.g. if Dispose occurs called just before, but should probably not use a try-catch or may be a pain when looking for ObjectDisposedExceptions that are really a problem
+			bool bRet = m_waitHandle.WaitOne(timeoutMilliseconds, exitContext); //can throw ObjectDisposedException, e.g. if Dispose occurs called just before, but should probably not use a try-catch or may be a pain when looking for ObjectDisposedExceptions that are really a problem
 
 			if (bRet) {
-				//	issue14240 the wait count may have been left above 1, e.g. during shutdown if/when external processes are aborted, so allow it
+				//	the wait count may have been left above 1, e.g. during shutdown if/when external processes are aborted, so allow it
 
 				//restore the base count decremented on entry, keeping any count added meanwhile, and reset the handle for next time (else the next call could fall through without actually waiting)
 				Interlocked.Increment(ref m_waitCount);
 				m_waitHandle.Reset();
 			} else {
-				//	issue14386 on timeout restore the wait count decremented on entry, otherwise a thread could later get stuck waiting forever!
+				//	on timeout restore the wait count decremented on entry, otherwise a thread could later get stuck waiting forever!
 				Interlocked.Increment(ref m_waitCount);
 			}
 
 			return bRet;
 		}
 
-		//	issue14468
 		private void CheckSemaphoreStatus() {
 			// Dispose nulls both handles, so either being null means the pool is disposed.
 			if (m_waitHandle == null) throw new ObjectDisposedException(GetType().FullName);
 			if (m_semaphore == null) throw new ObjectDisposedException(GetType().FullName);
 		}
 
-		//	issue14261 - threads are getting left behind and the issue is the overall call pattern and timeout management (not wait result exit reason)
+		//	threads are getting left behind and the issue is the overall call pattern and timeout management (not wait result exit reason)
 		private void WorkerThread() {
 			QueuedThreadInfo info;
 
@@ -272,12 +271,11 @@ namespace WebAlvetor.ABCpdf12.Internal {
 					}
 				}
 
-				//	give other threads a chance without wasting cpu cycles - more importantly issue14261 was having this wait occur inside the lock, shoot.
+				//	give other threads a chance without wasting cpu cycles - more importantly this wait must not occur inside the lock.
 				if (info == null) Thread.Sleep(10);
 			}
 		}
 
-		//	issue14240
 		private void IfEqualZeroSet() {
 			// Only the decrement that reaches exactly 0 sets the handle; a count left above 0
 			// leaves WaitOne waiting.
