@@ -61,9 +61,9 @@ internal struct NEncryption : INOwnedPtr, INPtr {
 	/// </summary>
 	public void Delete() {
 		if ( Product.Uses32Bit ) {
-			NNI.Delete32( ptr );
+			Native.Delete32( ptr );
 		} else {
-			NNI.Delete64( ptr );
+			Native.Delete64( ptr );
 		}
 		ManagedInvoke.DecRef( ptr );
 	}
@@ -73,33 +73,33 @@ internal struct NEncryption : INOwnedPtr, INPtr {
 	/// library. The meaning of the int values is defined on the native side.
 	/// </summary>
 	public int Type { get {
-				if ( !Product.Uses32Bit ) return NNI.GetType64( ptr );
-			return NNI.GetType32( ptr ); } set {
+				if ( !Product.Uses32Bit ) return Native.GetType64( ptr );
+			return Native.GetType32( ptr ); } set {
 					NativeInvoke.NI();
-				if ( Product.Uses32Bit ) NNI.SetType32( ptr, value );
-			else NNI.SetType64( ptr, value ); } }
+				if ( Product.Uses32Bit ) Native.SetType32( ptr, value );
+			else Native.SetType64( ptr, value ); } }
 	/// <summary>
 	/// Write-only. CharSet.Unicode sends the string as UTF-16, and a null string arrives as a null
 	/// pointer.
 	/// </summary>
 	public String Password { set {
 					NativeInvoke.NI();
-				if ( Product.Uses32Bit ) NNI.SetPassword32( ptr, value );
-			else NNI.SetPassword64( ptr, value ); } }
+				if ( Product.Uses32Bit ) Native.SetPassword32( ptr, value );
+			else Native.SetPassword64( ptr, value ); } }
 	/// <summary>
 	/// Same marshaling as Password: UTF-16, null passed as a null pointer, and NI runs before the
 	/// call.
 	/// </summary>
 	public String OwnerPassword { set {
 					NativeInvoke.NI();
-				if ( Product.Uses32Bit ) NNI.SetOwnerPassword32( ptr, value );
-			else NNI.SetOwnerPassword64( ptr, value ); } }
+				if ( Product.Uses32Bit ) Native.SetOwnerPassword32( ptr, value );
+			else Native.SetOwnerPassword64( ptr, value ); } }
 	/// <summary>
 	/// index is passed through unchecked, and its valid range is decided by the native side.
 	/// </summary>
 	public int GetCryptMethod( int index ) {
-		if ( !Product.Uses32Bit ) return NNI.GetCryptMethod64( ptr, index );
-		return NNI.GetCryptMethod32( ptr, index );
+		if ( !Product.Uses32Bit ) return Native.GetCryptMethod64( ptr, index );
+		return Native.GetCryptMethod32( ptr, index );
 	}
 	/// <summary>
 	/// The count comes from the array length, so the native call reads exactly that many ints, and
@@ -109,8 +109,8 @@ internal struct NEncryption : INOwnedPtr, INPtr {
 	/// </summary>
 	public void SetCryptMethods( int[] methodList ) {
 				NativeInvoke.NI();
-			if ( Product.Uses32Bit ) NNI.SetCryptMethods32( ptr, methodList, methodList.Length );
-		else NNI.SetCryptMethods64( ptr, methodList, methodList.Length );
+			if ( Product.Uses32Bit ) Native.SetCryptMethods32( ptr, methodList, methodList.Length );
+		else Native.SetCryptMethods64( ptr, methodList, methodList.Length );
 	}
 	/// <summary>
 	/// Unlike the Type, password and crypt-method setters, this setter and the permission setters
@@ -118,57 +118,57 @@ internal struct NEncryption : INOwnedPtr, INPtr {
 	/// where any nonzero value reads as true.
 	/// </summary>
 	public bool EncryptMetadata { get {
-				if ( !Product.Uses32Bit ) return NNI.GetEncryptMetadata64( ptr );
-			return NNI.GetEncryptMetadata32( ptr ); } set {
-				if ( Product.Uses32Bit ) NNI.SetEncryptMetadata32( ptr, value );
-			else NNI.SetEncryptMetadata64( ptr, value ); } }
+				if ( !Product.Uses32Bit ) return Native.GetEncryptMetadata64( ptr );
+			return Native.GetEncryptMetadata32( ptr ); } set {
+				if ( Product.Uses32Bit ) Native.SetEncryptMetadata32( ptr, value );
+			else Native.SetEncryptMetadata64( ptr, value ); } }
 	/// <summary>
 	/// Each permission flag is its own get/put pair on the native side. Setting one here never
 	/// touches another.
 	/// </summary>
 	public bool CanPrint { get {
-				if ( !Product.Uses32Bit ) return NNI.GetCanPrint64( ptr );
-			return NNI.GetCanPrint32( ptr ); } set {
-				if ( Product.Uses32Bit ) NNI.SetCanPrint32( ptr, value );
-			else NNI.SetCanPrint64( ptr, value ); } }
+				if ( !Product.Uses32Bit ) return Native.GetCanPrint64( ptr );
+			return Native.GetCanPrint32( ptr ); } set {
+				if ( Product.Uses32Bit ) Native.SetCanPrint32( ptr, value );
+			else Native.SetCanPrint64( ptr, value ); } }
 	public bool CanChange { get {
-				if ( !Product.Uses32Bit ) return NNI.GetCanChange64( ptr );
-			return NNI.GetCanChange32( ptr ); } set {
-				if ( Product.Uses32Bit ) NNI.SetCanChange32( ptr, value );
-			else NNI.SetCanChange64( ptr, value ); } }
+				if ( !Product.Uses32Bit ) return Native.GetCanChange64( ptr );
+			return Native.GetCanChange32( ptr ); } set {
+				if ( Product.Uses32Bit ) Native.SetCanChange32( ptr, value );
+			else Native.SetCanChange64( ptr, value ); } }
 	public bool CanCopy { get {
-				if ( !Product.Uses32Bit ) return NNI.GetCanCopy64( ptr );
-			return NNI.GetCanCopy32( ptr ); } set {
-				if ( Product.Uses32Bit ) NNI.SetCanCopy32( ptr, value );
-			else NNI.SetCanCopy64( ptr, value ); } }
+				if ( !Product.Uses32Bit ) return Native.GetCanCopy64( ptr );
+			return Native.GetCanCopy32( ptr ); } set {
+				if ( Product.Uses32Bit ) Native.SetCanCopy32( ptr, value );
+			else Native.SetCanCopy64( ptr, value ); } }
 	public bool CanEdit { get {
-				if ( !Product.Uses32Bit ) return NNI.GetCanEdit64( ptr );
-			return NNI.GetCanEdit32( ptr ); } set {
-				if ( Product.Uses32Bit ) NNI.SetCanEdit32( ptr, value );
-			else NNI.SetCanEdit64( ptr, value ); } }
+				if ( !Product.Uses32Bit ) return Native.GetCanEdit64( ptr );
+			return Native.GetCanEdit32( ptr ); } set {
+				if ( Product.Uses32Bit ) Native.SetCanEdit32( ptr, value );
+			else Native.SetCanEdit64( ptr, value ); } }
 	public bool CanFillForms { get {
-				if ( !Product.Uses32Bit ) return NNI.GetCanFillForms64( ptr );
-			return NNI.GetCanFillForms32( ptr ); } set {
-				if ( Product.Uses32Bit ) NNI.SetCanFillForms32( ptr, value );
-			else NNI.SetCanFillForms64( ptr, value ); } }
+				if ( !Product.Uses32Bit ) return Native.GetCanFillForms64( ptr );
+			return Native.GetCanFillForms32( ptr ); } set {
+				if ( Product.Uses32Bit ) Native.SetCanFillForms32( ptr, value );
+			else Native.SetCanFillForms64( ptr, value ); } }
 	public bool CanExtract { get {
-				if ( !Product.Uses32Bit ) return NNI.GetCanExtract64( ptr );
-			return NNI.GetCanExtract32( ptr ); } set {
-				if ( Product.Uses32Bit ) NNI.SetCanExtract32( ptr, value );
-			else NNI.SetCanExtract64( ptr, value ); } }
+				if ( !Product.Uses32Bit ) return Native.GetCanExtract64( ptr );
+			return Native.GetCanExtract32( ptr ); } set {
+				if ( Product.Uses32Bit ) Native.SetCanExtract32( ptr, value );
+			else Native.SetCanExtract64( ptr, value ); } }
 	public bool CanAssemble { get {
-				if ( !Product.Uses32Bit ) return NNI.GetCanAssemble64( ptr );
-			return NNI.GetCanAssemble32( ptr ); } set {
-				if ( Product.Uses32Bit ) NNI.SetCanAssemble32( ptr, value );
-			else NNI.SetCanAssemble64( ptr, value ); } }
+				if ( !Product.Uses32Bit ) return Native.GetCanAssemble64( ptr );
+			return Native.GetCanAssemble32( ptr ); } set {
+				if ( Product.Uses32Bit ) Native.SetCanAssemble32( ptr, value );
+			else Native.SetCanAssemble64( ptr, value ); } }
 	/// <summary>
 	/// A separate native flag from CanPrint. This wrapper sets the two independently.
 	/// </summary>
 	public bool CanPrintHi { get {
-				if ( !Product.Uses32Bit ) return NNI.GetCanPrintHi64( ptr );
-			return NNI.GetCanPrintHi32( ptr ); } set {
-				if ( Product.Uses32Bit ) NNI.SetCanPrintHi32( ptr, value );
-			else NNI.SetCanPrintHi64( ptr, value ); } }
+				if ( !Product.Uses32Bit ) return Native.GetCanPrintHi64( ptr );
+			return Native.GetCanPrintHi32( ptr ); } set {
+				if ( Product.Uses32Bit ) Native.SetCanPrintHi32( ptr, value );
+			else Native.SetCanPrintHi64( ptr, value ); } }
 	/// <summary>
 	/// Every entry point is declared once per library under the same EntryPoint name. DllImport
 	/// resolves on the first call, so only the library picked by Uses32Bit is ever loaded.
@@ -177,7 +177,7 @@ internal struct NEncryption : INOwnedPtr, INPtr {
 	/// match how the native exports were built, or the stack is unbalanced on 32-bit.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	private static class NNI {
+	private static class Native {
 		[DllImport( "ABCpdf13-32.dll", EntryPoint = "NEncryption_New", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true, CallingConvention = CallingConvention.Cdecl )]public static extern IntPtr New32( IntPtr p );
 		[DllImport( "ABCpdf13-64.dll", EntryPoint = "NEncryption_New", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true, CallingConvention = CallingConvention.Cdecl )]public static extern IntPtr New64( IntPtr p );
 		[DllImport( "ABCpdf13-32.dll", EntryPoint = "NEncryption_Delete", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true, CallingConvention = CallingConvention.Cdecl )]public static extern void Delete32( IntPtr p );
