@@ -147,12 +147,12 @@ namespace WebAlvetor.ABCpdf14.Internal {
 			for (int i = 0; i < input.Length; i++) {
 				// A surrogate pair takes two table entries of the same class, one for each half
 				// stored in mRuns, which keeps mRuns the same length as the table minus its first slot.
-				bool flag = char.IsSurrogatePair(input, i);
+				bool isSurrogatePair = char.IsSurrogatePair(input, i);
 				uint charCode = (uint)char.ConvertToUtf32(input, i);
 				UnicodeBidiClass unicodeBidiClass = NDoc.GetUnicodeBidiClass(charCode);
 				this.mTypeTable.Add(unicodeBidiClass);
 				this.mRuns.Add(input[i]);
-				if (flag) {
+				if (isSurrogatePair) {
 					i++;
 					this.mTypeTable.Add(unicodeBidiClass);
 					this.mRuns.Add(input[i]);
@@ -280,26 +280,26 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// logical character: after reversal, for a run of 5 added at offset 10, that is offset 14.
 		/// </summary>
 		public void Flush() {
-			int num = this.Text.Length;
+			int startPosition = this.Text.Length;
 			if (this.CurrentDirection != Bidi.Direction.LeftToRight) {
 				Bidi.Reverse(this.mTextRun);
-				num += this.mTextRun.Length - 1;
+				startPosition += this.mTextRun.Length - 1;
 			}
 			this.Text.Append(this.mTextRun);
 			this.mTextRun.Clear();
 			if (this.StartPositions != null) {
-				this.StartPositions[this.StartPositions.Count - 1] = num;
+				this.StartPositions[this.StartPositions.Count - 1] = startPosition;
 			}
 			while (this.mStack.Count > 0) {
 				Tuple<StringBuilder, int> tuple = this.mStack.Pop();
-				int num2 = this.Text.Length;
+				int stackedStartPosition = this.Text.Length;
 				if (this.CurrentDirection != Bidi.Direction.LeftToRight) {
 					Bidi.Reverse(tuple.Item1);
-					num2 += tuple.Item1.Length - 1;
+					stackedStartPosition += tuple.Item1.Length - 1;
 				}
 				this.Text.Append(tuple.Item1);
 				if (this.StartPositions != null) {
-					this.StartPositions[tuple.Item2] = num2;
+					this.StartPositions[tuple.Item2] = stackedStartPosition;
 				}
 			}
 		}
@@ -401,11 +401,11 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		/// different order usually hash differently. A null array throws.
 		/// </summary>
 		public int GetHashCode(byte[] data) {
-			int num = data.Length;
+			int hash = data.Length;
 			for (int i = 0; i < data.Length; i++) {
-				num = (num << 5) + num + (int)data[i] + i;
+				hash = (hash << 5) + hash + (int)data[i] + i;
 			}
-			return num;
+			return hash;
 		}
 	}
 }
