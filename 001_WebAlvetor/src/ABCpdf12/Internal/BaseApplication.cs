@@ -104,7 +104,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 				return defaultValue;
 			}
 			try {
-				defaultValue = (T)((object)Enum.Parse(typeof(T), parameter));
+				defaultValue = (T)Enum.Parse(typeof(T), parameter);
 			} catch (Exception innerException) {
 				throw new FormatException(ae.amy(-1439009392) + name + ae.amy(-1439009340), innerException);
 			}

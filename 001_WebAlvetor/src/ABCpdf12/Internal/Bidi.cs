@@ -403,7 +403,7 @@ namespace WebAlvetor.ABCpdf14.Internal {
 		public int GetHashCode(byte[] data) {
 			int hash = data.Length;
 			for (int i = 0; i < data.Length; i++) {
-				hash = (hash << 5) + hash + (int)data[i] + i;
+				hash = (hash << 5) + hash + data[i] + i;
 			}
 			return hash;
 		}
