@@ -19,7 +19,7 @@ internal class TypeLibVar : System.Attribute {
 
 	#region TypeLibVar (constructors)
 	public TypeLibVar(int value) {
-		_DO_NOT_USE = (int)value;
+		_DO_NOT_USE = value;
 	}
 	#endregion TypeLibVar (constructors)
 
