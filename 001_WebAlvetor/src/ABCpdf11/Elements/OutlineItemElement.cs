@@ -182,7 +182,7 @@ namespace WebAlvetor.ABCpdf11.Elements {
 						// reading its items are reported against C; the finally block detaches it
 						// even if a read throws.
 						mEntryC.ValidationContext = ValidationContext; //copy list's context
-						for (int e = 0; e < _entryC_count; ++e) { //explicit count loop (not foreach) to also report array errors #54488
+						for (int e = 0; e < _entryC_count; ++e) { //explicit count loop (not foreach) to also report array errors
 							var m10__Item = m10[e];
 							// Each colour component must lie in 0 to 1; for example 1.5 and -0.2
 							// are each reported as incorrect values.
