@@ -16,16 +16,16 @@ namespace WebAlvetor.ABCpdf10.Operations
 		/// <summary>
 		/// Set only by the constructor and never changed afterwards; Object returns it.
 		/// </summary>
-		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private WebAlvetor.ABCpdf10.Objects.IndirectObject cbs;
+		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private WebAlvetor.ABCpdf10.Objects.IndirectObject _object;
 		/// <summary>
 		/// Never read by this class. It holds whatever a handler stores and is null until Tag is
 		/// set.
 		/// </summary>
-		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private object cbt;
+		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private object _tag;
 		/// <summary>
 		/// This stays null when the single-argument constructor is used, so Info can return null.
 		/// </summary>
-		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private ProcessingInfo cbu;
+		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private ProcessingInfo _info;
 		/// <summary>
 		///		<p>
 		///			Constructs a ProcessingObjectEventArgs instance.
@@ -57,8 +57,8 @@ namespace WebAlvetor.ABCpdf10.Operations
 		[Description("ProcessingObjectEventArgs constructor.")]
   	public ProcessingObjectEventArgs( WebAlvetor.ABCpdf10.Objects.IndirectObject obj, ProcessingInfo info ) {
           	// Neither argument is checked, so a null object or info is stored as given.
-          	cbs = obj;
-          	cbu = info;
+          	_object = obj;
+          	_info = info;
 		}
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 
    		[Category("Settings")]
 		[Description("Gets the IndirectObject to be processed.")]
-		public WebAlvetor.ABCpdf10.Objects.IndirectObject Object { get { return cbs; } }
+		public WebAlvetor.ABCpdf10.Objects.IndirectObject Object { get { return _object; } }
 		/// <summary>
 		///		<p>
 		///			Gets or sets an object which can be used to save data about the event.
@@ -78,7 +78,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 
   		[Category("Settings")]
 		[Description("Gets or sets an object which can be used to save data about the event.")]
-  		public object Tag { get { return cbt; } set { cbt = value; } }
+  		public object Tag { get { return _tag; } set { _tag = value; } }
 		/// <summary>
 		///		<p>
 		///			Gets the info relative to the operation.
@@ -87,7 +87,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 
   		[Category("Settings")]
 		[Description("Gets the info relative to the operation.")]
-	 	public ProcessingInfo Info { get { return cbu; } }
+	 	public ProcessingInfo Info { get { return _info; } }
 
 
 

@@ -16,15 +16,15 @@ namespace WebAlvetor.ABCpdf10.Operations
 	[Category("Component")]
 	[Description("Operation to recolor pages in a document.")]
 	public sealed class RecolorOperation : Operation {
-		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private ColorSpace cbv;
+		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private ColorSpace _destinationColorSpace;
 		/// <summary>
 		/// These defaults apply until a setter is called: annotations are converted, 64 samples are
 		/// used, the intent is relative colorimetric, and content may override that intent.
 		/// </summary>
-		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private bool cbw = true;
-		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private int cbx = 64;
-		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private RenderingIntent cby = RenderingIntent.RelativeColorimetric;
-		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private bool cbz = true;
+		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private bool _convertAnnotations = true;
+		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private int _type0SampleCount = 64;
+		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private RenderingIntent _renderingIntent = RenderingIntent.RelativeColorimetric;
+		[DebuggerBrowsable( DebuggerBrowsableState.Never )] private bool _allowIntentChanges = true;
 
 		/// <summary>
 		///		<p>
@@ -41,8 +41,8 @@ namespace WebAlvetor.ABCpdf10.Operations
 		[Category("Settings")]
 		[Description("Gets or sets a value indicating whether annotations are to be recolored.")]
 		public bool ConvertAnnotations {
-			 get { return cbw; }
-			 set { cbw = value; }
+			 get { return _convertAnnotations; }
+			 set { _convertAnnotations = value; }
 		}
 
 		/// <summary>
@@ -51,10 +51,10 @@ namespace WebAlvetor.ABCpdf10.Operations
 		[Category("Settings")]
 		[Description("Gets or sets the number of type0 function samples to generate (between 64 and 1000).")]
 		public int Type0SampleCount {
-			 get { return cbx; }
+			 get { return _type0SampleCount; }
 			 // The value is clamped rather than rejected. For example, 20 becomes 64, 5000 becomes
 			 // 1000, and 500 is kept.
-			 set { cbx = Math.Max( 64, Math.Min( value, 1000 ) ); }
+			 set { _type0SampleCount = Math.Max( 64, Math.Min( value, 1000 ) ); }
 		}
 		/// <summary>
 		///		<p>
@@ -65,8 +65,8 @@ namespace WebAlvetor.ABCpdf10.Operations
    		[Category("Settings")]
 		[Description("Gets or sets the destination ColorSpace.")]
 		public ColorSpace DestinationColorSpace {
-			 get { return cbv; }
-			 set { cbv = value; }
+			 get { return _destinationColorSpace; }
+			 set { _destinationColorSpace = value; }
 		}
 		/// <summary>
 		/// <p>Gets or sets the default rendering intent.</p>
@@ -74,8 +74,8 @@ namespace WebAlvetor.ABCpdf10.Operations
 		[Category("Settings")]
 		[Description("Gets or sets the default rendering intent.")]
 		public RenderingIntent RenderingIntent {
-			 get { return cby; }
-			 set { cby = value; }
+			 get { return _renderingIntent; }
+			 set { _renderingIntent = value; }
 		}
 		/// <summary>
 		/// <p>Gets or sets a value which determines if content in the PDF is allowed to override the default rendering intent.</p>
@@ -83,8 +83,8 @@ namespace WebAlvetor.ABCpdf10.Operations
 		[Category("Settings")]
 		[Description("Gets or sets a value which determines if content in the PDF is allowed to override the default rendering intent.")]
 		public bool AllowIntentChanges {
-			 get { return cbz; }
-			 set { cbz = value; }
+			 get { return _allowIntentChanges; }
+			 set { _allowIntentChanges = value; }
 		}
 
 		/// <summary>
@@ -115,7 +115,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 		public void Recolor( Page page ) {
 			// The destination color space must be set before any recoloring. This check runs
 			// before the page's soup is examined.
-			if( cbv == null ) {
+			if( _destinationColorSpace == null ) {
 				throw WebAlvetor.ABCpdf14.PDFException.Create(53946);
 			}
 			ObjectSoup objectSoup=page.mObjects;
@@ -125,18 +125,18 @@ namespace WebAlvetor.ABCpdf10.Operations
 			int dstCSObjID;
 			// The destination color space is added to the page's soup only if it is absent.
 			// Otherwise its existing ID is reused, so it is never added twice.
-			if( !objectSoup.Contains( cbv ) ) {
-				dstCSObjID = objectSoup.Add( cbv );
+			if( !objectSoup.Contains( _destinationColorSpace ) ) {
+				dstCSObjID = objectSoup.Add( _destinationColorSpace );
 			} else {
-				dstCSObjID = cbv.ID;
+				dstCSObjID = _destinationColorSpace.ID;
 			}
-			int flags=cca();
+			int flags=GetOperationFlags();
 			Operation.CallbackData cc_do_data=new Operation.CallbackData(this,objectSoup);
 			OperationSentry myOperationSentry=new OperationSentry(new OperationCallbackDelegate(cc_do_data.Callback));
 			string op;
 			// Parameters are encoded on each call, so they pick up the current settings together
 			// with the callback data string.
-			op=cca(myOperationSentry.GetCallbackDataString());
+			op=GetParameters(myOperationSentry.GetCallbackDataString());
 			page.mIndirectObject.InvokeMethod(XMethod.RecolorPage,dstCSObjID,flags,op);
 			// These keep the sentry, the callback data and the page reachable until after the page
 			// recolor call returns. Without them the delegate could be collected while it is still
@@ -156,7 +156,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 		[Category("Operation")]
 		[Description("Recolors the pages referenced by a Pages IndirectObjects.")]
 		public void Recolor( Pages pages ) {
-			if( cbv == null ) {
+			if( _destinationColorSpace == null ) {
 				throw WebAlvetor.ABCpdf14.PDFException.Create(53946);
 			}
 			int dstCSObjID;
@@ -173,7 +173,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 					throw WebAlvetor.ABCpdf14.PDFException.Create(53936);
 				}
 			}
-			int flags=cca();
+			int flags=GetOperationFlags();
 			Operation.CallbackData cc_do_data=new Operation.CallbackData(this);
 			OperationSentry myOperationSentry=new OperationSentry(new OperationCallbackDelegate(cc_do_data.Callback));
 			string cbdata=myOperationSentry.GetCallbackDataString();
@@ -183,10 +183,10 @@ namespace WebAlvetor.ABCpdf10.Operations
 				// The destination ID is resolved once, from the first page's soup. Every later
 				// page is passed that same ID.
 				if( dstCSObjID == 0 ) {
-					if( !objectSoup.Contains( cbv ) ) {
-						dstCSObjID=objectSoup.Add( cbv );
+					if( !objectSoup.Contains( _destinationColorSpace ) ) {
+						dstCSObjID=objectSoup.Add( _destinationColorSpace );
 					} else {
-						dstCSObjID=cbv.ID;
+						dstCSObjID=_destinationColorSpace.ID;
 					}
 				}
 				// The shared callback data is re-pointed at each page's soup before that page is
@@ -195,7 +195,7 @@ namespace WebAlvetor.ABCpdf10.Operations
 				string op;
 				// The callback data string is built once and reused, while the parameters are
 				// re-encoded for each page.
-				op=cca(cbdata);
+				op=GetParameters(cbdata);
 				page.mIndirectObject.InvokeMethod(XMethod.RecolorPage,dstCSObjID,flags,op);
 				GC.KeepAlive(page);
 			}
@@ -203,16 +203,16 @@ namespace WebAlvetor.ABCpdf10.Operations
 			cc_do_data.KeepAlive();
 		}
 
-		private string cca(string data) {
+		private string GetParameters(string data) {
 			return WebAlvetor.ABCpdf14.Operations.RecolorOperation.EncodeParameters(null,null,null,null,
-			(int)cby,0,
+			(int)_renderingIntent,0,
 			data,
-			cbx,
+			_type0SampleCount,
 			0,
-			cbw,
-			cbz);
+			_convertAnnotations,
+			_allowIntentChanges);
 		}
-		private int cca() {
+		private int GetOperationFlags() {
 			// The flags always come from GetFlags with false, whatever the settings are.
 			return WebAlvetor.ABCpdf14.Operations.RecolorOperation.GetFlags(false);
 		}
