@@ -21,10 +21,10 @@ namespace WebAlvetor.ABCpdf11 {
         internal NPoint mPoint;
             
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private Object dwc = null;
+        private Object mOwner = null;
 
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private XRect dwd = null;
+        private XRect mContainer = null;
 
         /// <summary>
         /// Used for points tied to an owner and container; the owner then controls the native
@@ -32,8 +32,8 @@ namespace WebAlvetor.ABCpdf11 {
         /// </summary>
         internal XPoint(NPoint point, XRect inContainer, Object inOwner) {
             mPoint = point;
-            dwc = inOwner;
-            dwd = inContainer;
+            mOwner = inOwner;
+            mContainer = inContainer;
         }
 
         // creating
@@ -86,12 +86,12 @@ namespace WebAlvetor.ABCpdf11 {
                 // A non-null owner means the native point belongs to someone else, so it is only
                 // released here when this object created it. Freeing an owned point would leave
                 // the owner with a dangling handle.
-                if (dwc == null) mPoint.Delete();
+                if (mOwner == null) mPoint.Delete();
                 // An empty handle makes a second Dispose, or the finalizer after Dispose, skip the
                 // delete instead of freeing twice.
                 mPoint = new NPoint();
             }
-            dwc = null;
+            mOwner = null;
             GC.KeepAlive(this);
         }
 
@@ -131,14 +131,14 @@ namespace WebAlvetor.ABCpdf11 {
                 // screen point counts down from the top. For a container 792 high, Y = 700 gives a
                 // screen Y of 92. Without a container Y passes through, and Convert.ToInt32 rounds
                 // halves to even, so 2.5 becomes 2.
-                double yy = (dwd != null) ? dwd.Height - Y : Y;
+                double yy = (mContainer != null) ? mContainer.Height - Y : Y;
                 return new System.Drawing.Point(Convert.ToInt32(X), Convert.ToInt32(yy));
             }
             set {
                 X = value.X;
                 // The inverse of the getter's flip, so setting a screen point and reading it back
                 // returns the same integers.
-                Y = (dwd != null) ? dwd.Height - value.Y : value.Y;
+                Y = (mContainer != null) ? mContainer.Height - value.Y : value.Y;
             }
         }
 
