@@ -189,11 +189,11 @@ internal sealed class ReduceSizeInternal
 		}
 	}
 
-	private ReduceSizeOperation prx;
+	private ReduceSizeOperation operation;
 
 	public ReduceSizeInternal(ReduceSizeOperation op)
 	{
-		prx = op;
+		operation = op;
 	}
 
 	/// <summary>
@@ -204,23 +204,23 @@ internal sealed class ReduceSizeInternal
 	public void Compact()
 	{
 		SortedDictionary<int, bool> sortedDictionary = new SortedDictionary<int, bool>();
-		if (prx.CompressImages)
+		if (operation.CompressImages)
 		{
 			CompactImages();
 		}
-		if (prx.UnembedSimpleFonts || prx.UnembedComplexFonts)
+		if (operation.UnembedSimpleFonts || operation.UnembedComplexFonts)
 		{
-			FontObject[] fonts = prx.PageContents.Doc.ObjectSoup.Catalog.GetFonts();
-			if (prx.UnembedSimpleFonts)
+			FontObject[] fonts = operation.PageContents.Doc.ObjectSoup.Catalog.GetFonts();
+			if (operation.UnembedSimpleFonts)
 			{
 				CompactSimpleFonts(fonts);
 			}
-			if (prx.UnembedComplexFonts)
+			if (operation.UnembedComplexFonts)
 			{
 				CompactComplexFonts(fonts, sortedDictionary);
 			}
 		}
-		if (prx.CompressStreams)
+		if (operation.CompressStreams)
 		{
 			CompactStreams();
 		}
@@ -229,8 +229,8 @@ internal sealed class ReduceSizeInternal
 
 	private void CompactImages()
 	{
-		ImageOperation imageOperation = new ImageOperation(prx.PageContents.Doc);
-		imageOperation.PageContents = prx.PageContents;
+		ImageOperation imageOperation = new ImageOperation(operation.PageContents.Doc);
+		imageOperation.PageContents = operation.PageContents;
 		ICollection<ImageProperties> imageProperties = imageOperation.GetImageProperties();
 		IDictionary<int, ProcessingObjectEventArgs> accepted = OnProcessingObject(imageOperation, imageProperties);
 		IDictionary<int, ImageCompressionTask> tasks = OnCompress(imageOperation, imageProperties, accepted);
@@ -247,7 +247,7 @@ internal sealed class ReduceSizeInternal
 		foreach (ImageProperties image in images)
 		{
 			ProcessingObjectEventArgs processingObjectEventArgs = new ProcessingObjectEventArgs(image.PixMap, new ProcessingInfo(ProcessingSourceType.Image));
-			prx.OnProcessingObject(processingObjectEventArgs);
+			operation.OnProcessingObject(processingObjectEventArgs);
 			sortedDictionary[image.PixMap.ID] = (processingObjectEventArgs.Cancel ? null : processingObjectEventArgs);
 		}
 		return sortedDictionary;
@@ -292,7 +292,7 @@ internal sealed class ReduceSizeInternal
 			// count.
 			if (image.PixMap.ImageMask)
 			{
-				imageCompressionTask = new ImageCompressionTask(image.PixMap, num, num2, prx.MonochromeImageDpi, prx.MonochromeImageCompression, prx.MonochromeImageQuality, 1);
+				imageCompressionTask = new ImageCompressionTask(image.PixMap, num, num2, operation.MonochromeImageDpi, operation.MonochromeImageCompression, operation.MonochromeImageQuality, 1);
 			}
 			else if (flag)
 			{
@@ -300,15 +300,15 @@ internal sealed class ReduceSizeInternal
 			}
 			else if (num3)
 			{
-				imageCompressionTask = new ImageCompressionTask(image.PixMap, num, num2, prx.ColorImageDpi, prx.ColorImageCompression, prx.ColorImageQuality, 0);
+				imageCompressionTask = new ImageCompressionTask(image.PixMap, num, num2, operation.ColorImageDpi, operation.ColorImageCompression, operation.ColorImageQuality, 0);
 			}
 			else if (flag2)
 			{
-				imageCompressionTask = new ImageCompressionTask(image.PixMap, num, num2, prx.GrayImageDpi, prx.GrayImageCompression, prx.GrayImageQuality, 0);
+				imageCompressionTask = new ImageCompressionTask(image.PixMap, num, num2, operation.GrayImageDpi, operation.GrayImageCompression, operation.GrayImageQuality, 0);
 			}
 			else if (flag3)
 			{
-				imageCompressionTask = new ImageCompressionTask(image.PixMap, num, num2, prx.MonochromeImageDpi, prx.MonochromeImageCompression, prx.MonochromeImageQuality, 1);
+				imageCompressionTask = new ImageCompressionTask(image.PixMap, num, num2, operation.MonochromeImageDpi, operation.MonochromeImageCompression, operation.MonochromeImageQuality, 1);
 			}
 			if (imageCompressionTask != null)
 			{
@@ -324,7 +324,7 @@ internal sealed class ReduceSizeInternal
 				{
 					// A soft mask takes the grey settings and is sized to the largest image that
 					// uses it, so that it still covers every parent image.
-					value = new ImageCompressionTask(smask, imageCompressionTask.Width, imageCompressionTask.Height, prx.GrayImageCompression, prx.GrayImageQuality, 0);
+					value = new ImageCompressionTask(smask, imageCompressionTask.Width, imageCompressionTask.Height, operation.GrayImageCompression, operation.GrayImageQuality, 0);
 					sortedDictionary[smask.ID] = value;
 				}
 				value.Width = Math.Max(value.Width, imageCompressionTask.Width);
@@ -352,7 +352,7 @@ internal sealed class ReduceSizeInternal
 				sortedDictionary.TryGetValue(smask.ID, out value3);
 				if (value3 == null)
 				{
-					value3 = new ImageCompressionTask(smask, imageCompressionTask.Width, imageCompressionTask.Height, prx.MonochromeImageCompression, prx.MonochromeImageQuality, 1);
+					value3 = new ImageCompressionTask(smask, imageCompressionTask.Width, imageCompressionTask.Height, operation.MonochromeImageCompression, operation.MonochromeImageQuality, 1);
 					sortedDictionary[smask.ID] = value3;
 				}
 				value3.Width = Math.Max(value3.Width, imageCompressionTask.Width);
@@ -417,7 +417,7 @@ internal sealed class ReduceSizeInternal
 				{
 					ProcessedObjectEventArgs processedObjectEventArgs = new ProcessedObjectEventArgs(item.Value.PixMap, flag);
 					processedObjectEventArgs.Tag = value.Tag;
-					prx.OnProcessedObject(processedObjectEventArgs);
+					operation.OnProcessedObject(processedObjectEventArgs);
 				}
 			}
 		}
@@ -429,7 +429,7 @@ internal sealed class ReduceSizeInternal
 	/// </summary>
 	private void CompactSimpleFonts(FontObject[] fonts)
 	{
-		Doc doc = prx.PageContents.Doc;
+		Doc doc = operation.PageContents.Doc;
 		FontObject[] array = fonts;
 		foreach (FontObject fontObject in array)
 		{
@@ -438,14 +438,14 @@ internal sealed class ReduceSizeInternal
 				continue;
 			}
 			ProcessingObjectEventArgs processingObjectEventArgs = new ProcessingObjectEventArgs(fontObject, new ProcessingInfo(ProcessingSourceType.Font));
-			prx.OnProcessingObject(processingObjectEventArgs);
+			operation.OnProcessingObject(processingObjectEventArgs);
 			if (processingObjectEventArgs.Cancel)
 			{
 				continue;
 			}
 			if ((fontObject.Flags & FontObject.FontFlags.Symbolic) == 0)
 			{
-				string text = FindSubstituteFont(fontObject.BaseFont, prx.UnembedUnusualFonts, null);
+				string text = FindSubstituteFont(fontObject.BaseFont, operation.UnembedUnusualFonts, null);
 				if (text != null)
 				{
 					// Renames the font only when the substitute name differs, then drops the
@@ -459,15 +459,15 @@ internal sealed class ReduceSizeInternal
 			}
 			ProcessedObjectEventArgs processedObjectEventArgs = new ProcessedObjectEventArgs(fontObject, true);
 			processedObjectEventArgs.Tag = processingObjectEventArgs.Tag;
-			prx.OnProcessedObject(processedObjectEventArgs);
+			operation.OnProcessedObject(processedObjectEventArgs);
 		}
 	}
 
 	private void CompactComplexFonts(FontObject[] fonts, IDictionary<int, bool> cached)
 	{
 		// The complex-font pass needs every page in PageContents, whatever wholeDocument was.
-		prx.PageContents.AddPages();
-		UnembedComplexFonts unembedComplexFonts = new UnembedComplexFonts(prx, fonts, cached);
+		operation.PageContents.AddPages();
+		UnembedComplexFonts unembedComplexFonts = new UnembedComplexFonts(operation, fonts, cached);
 		unembedComplexFonts.Unembed();
 	}
 
@@ -478,7 +478,7 @@ internal sealed class ReduceSizeInternal
 	/// </summary>
 	private void CompactStreams()
 	{
-		ObjectSoup objectSoup = prx.PageContents.Doc.ObjectSoup;
+		ObjectSoup objectSoup = operation.PageContents.Doc.ObjectSoup;
 		List<StreamObject> list = new List<StreamObject>();
 		int i = 0;
 		for (int count = objectSoup.Count; i < count; i++)
@@ -503,7 +503,7 @@ internal sealed class ReduceSizeInternal
 	{
 		foreach (KeyValuePair<int, bool> item in cached)
 		{
-			prx.PageContents.InvalidatePage(item.Key);
+			operation.PageContents.InvalidatePage(item.Key);
 		}
 	}
 

@@ -12,52 +12,52 @@ namespace WebAlvetor.ABCpdf9.Operations;
 public sealed class ReduceSizeOperation : Operation
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private PageContents psa;
+	private PageContents mPageContents;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private bool psd;
+	private bool mUnembedUnusualFonts;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private bool psb = true;
+	private bool mUnembedSimpleFonts = true;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private bool psc = true;
+	private bool mUnembedComplexFonts = true;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private bool pse = true;
+	private bool mUnembedCorruptFonts = true;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private bool psf = true;
+	private bool mCompressImages = true;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private bool psg = true;
+	private bool mCompressStreams = true;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private double psh = 72.0;
+	private double mColorImageDpi = 72.0;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private CompressionType psi = CompressionType.Jpeg;
+	private CompressionType mColorImageCompression = CompressionType.Jpeg;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private int psj = 50;
+	private int mColorImageQuality = 50;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private double psk = 150.0;
+	private double mGrayImageDpi = 150.0;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private CompressionType psl = CompressionType.Jpeg;
+	private CompressionType mGrayImageCompression = CompressionType.Jpeg;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private int psm = 50;
+	private int mGrayImageQuality = 50;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private double psn = 150.0;
+	private double mMonochromeImageDpi = 150.0;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private CompressionType pso = CompressionType.Ccitt;
+	private CompressionType mMonochromeImageCompression = CompressionType.Ccitt;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private int psp = 50;
+	private int mMonochromeImageQuality = 50;
 
 	/// <summary>
 	/// Preflight is on and non-clipping path operators are excluded from the page contents this
@@ -67,20 +67,20 @@ public sealed class ReduceSizeOperation : Operation
 	[Description("ReduceSizeOperation constructor.")]
 	public ReduceSizeOperation(Doc doc)
 	{
-		psa = new PageContents(doc);
-		psa.ExcludeNonClippingPathOperators = true;
-		psa.Preflight = true;
+		mPageContents = new PageContents(doc);
+		mPageContents.ExcludeNonClippingPathOperators = true;
+		mPageContents.Preflight = true;
 	}
 
 	public PageContents PageContents
 	{
 		get
 		{
-			return psa;
+			return mPageContents;
 		}
 		set
 		{
-			psa = value;
+			mPageContents = value;
 		}
 	}
 
@@ -88,11 +88,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psb;
+			return mUnembedSimpleFonts;
 		}
 		set
 		{
-			psb = value;
+			mUnembedSimpleFonts = value;
 		}
 	}
 
@@ -100,11 +100,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psc;
+			return mUnembedComplexFonts;
 		}
 		set
 		{
-			psc = value;
+			mUnembedComplexFonts = value;
 		}
 	}
 
@@ -112,11 +112,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psd;
+			return mUnembedUnusualFonts;
 		}
 		set
 		{
-			psd = value;
+			mUnembedUnusualFonts = value;
 		}
 	}
 
@@ -127,11 +127,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return pse;
+			return mUnembedCorruptFonts;
 		}
 		set
 		{
-			pse = value;
+			mUnembedCorruptFonts = value;
 		}
 	}
 
@@ -139,11 +139,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psf;
+			return mCompressImages;
 		}
 		set
 		{
-			psf = value;
+			mCompressImages = value;
 		}
 	}
 
@@ -151,11 +151,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psg;
+			return mCompressStreams;
 		}
 		set
 		{
-			psg = value;
+			mCompressStreams = value;
 		}
 	}
 
@@ -163,11 +163,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psh;
+			return mColorImageDpi;
 		}
 		set
 		{
-			psh = value;
+			mColorImageDpi = value;
 		}
 	}
 
@@ -175,11 +175,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psi;
+			return mColorImageCompression;
 		}
 		set
 		{
-			psi = value;
+			mColorImageCompression = value;
 		}
 	}
 
@@ -187,11 +187,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psj;
+			return mColorImageQuality;
 		}
 		set
 		{
-			psj = value;
+			mColorImageQuality = value;
 		}
 	}
 
@@ -199,11 +199,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psk;
+			return mGrayImageDpi;
 		}
 		set
 		{
-			psk = value;
+			mGrayImageDpi = value;
 		}
 	}
 
@@ -211,11 +211,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psl;
+			return mGrayImageCompression;
 		}
 		set
 		{
-			psl = value;
+			mGrayImageCompression = value;
 		}
 	}
 
@@ -223,11 +223,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psm;
+			return mGrayImageQuality;
 		}
 		set
 		{
-			psm = value;
+			mGrayImageQuality = value;
 		}
 	}
 
@@ -235,11 +235,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psn;
+			return mMonochromeImageDpi;
 		}
 		set
 		{
-			psn = value;
+			mMonochromeImageDpi = value;
 		}
 	}
 
@@ -247,11 +247,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return pso;
+			return mMonochromeImageCompression;
 		}
 		set
 		{
-			pso = value;
+			mMonochromeImageCompression = value;
 		}
 	}
 
@@ -259,11 +259,11 @@ public sealed class ReduceSizeOperation : Operation
 	{
 		get
 		{
-			return psp;
+			return mMonochromeImageQuality;
 		}
 		set
 		{
-			psp = value;
+			mMonochromeImageQuality = value;
 		}
 	}
 
