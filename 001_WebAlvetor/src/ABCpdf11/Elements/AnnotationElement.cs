@@ -105,7 +105,7 @@ namespace WebAlvetor.ABCpdf11.Elements
                 case "F": return PDFVersion.PDF11;
                 // "AP" is the only entry whose version depends on the dictionary's contents, so
                 // its answer can change when AP, Subtype or Rect is edited.
-                case "AP": return chk(PDFVersion.PDF12);
+                case "AP": return GetAppearanceVersion(PDFVersion.PDF12);
                 case "AS": return PDFVersion.PDF12;
                 case "Border": return PDFVersion.PDF10;
                 case "C": return PDFVersion.PDF11;
@@ -366,7 +366,7 @@ namespace WebAlvetor.ABCpdf11.Elements
         /// such as 0 and 0.0 that encode the same count as a zero-size rectangle. A missing Rect
         /// returns the plain version, with no deprecation flag.
         /// </summary>
-        private PDFVersion chk(PDFVersion version)
+        private PDFVersion GetAppearanceVersion(PDFVersion version)
         {
             if ( EntryAP != null) return version;
             string subtype = EntrySubtype;

@@ -344,14 +344,14 @@ namespace WebAlvetor.ABCpdf7.Objects
 		{
 			// A new adapter is created on each call. It holds only the Doc reference and keeps no
 			// state of its own.
-			return new aux(doc);
+			return new SignatureDoc(doc);
 		}
 
-		private sealed partial class aux : IAbstractDoc
+		private sealed partial class SignatureDoc : IAbstractDoc
 		{
 			private Doc mDoc;
 
-			public aux(Doc doc)
+			public SignatureDoc(Doc doc)
 			{
 				mDoc = doc;
 			}

@@ -172,12 +172,12 @@ namespace WebAlvetor.ABCpdf9.Objects
 		internal void LoadMetrics()
 		{
 			// Widths are loaded once and cached; later calls reuse the same list.
-			if (pms != null)
+			if (mWidths != null)
 				return;
 
 			Doc doc = Doc;
 			// Identity mapping: every char is treated as its own rune.
-			pms = FontObjMetricsSimple<char>.GetFontWidths(new IdentityRuneFromChar(), doc.mDoc, ID);
+			mWidths = FontObjMetricsSimple<char>.GetFontWidths(new IdentityRuneFromChar(), doc.mDoc, ID);
 			GC.KeepAlive(doc);
 		}
 
@@ -190,12 +190,12 @@ namespace WebAlvetor.ABCpdf9.Objects
 				LoadMetrics();
 				// The cached list itself is returned, so changes made by a caller show in later
 				// reads.
-				return pms;
+				return mWidths;
 			}
 		}
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private SortedList<char, int> pms;
+		private SortedList<char, int> mWidths;
 
 		/// <summary>Whether the font is a complex composite font.</summary>
 		[Category("Settings"),Description("Whether the font is a complex composite font.")]
