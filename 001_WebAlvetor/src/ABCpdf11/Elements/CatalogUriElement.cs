@@ -89,7 +89,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 #pragma warning disable CS0219
                 // Reading the property runs its getter, so a malformed entry throws inside the try
                 // and is reported through ReportException. The value itself is not checked.
-                string _E512992467 = EntryBase; 
+                string entryBase = EntryBase; 
 #pragma warning restore CS0219
 			}
 			catch(Exception ex) {validation.ReportException(this,ex);}

@@ -86,31 +86,31 @@ namespace WebAlvetor.ABCpdf11.Elements
 #pragma warning disable CS0219
                 // Only the getter is run here, so a read failure is reported. Negative, zero or
                 // missing values of EntryK are all accepted.
-                int? _E512981740 = EntryK; 
+                int? entryK = EntryK; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992430));
 #pragma warning disable CS0219
-                bool? _E512992430 = EntryEndOfLine; 
+                bool? entryEndOfLine = EntryEndOfLine; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992446));
 #pragma warning disable CS0219
-                bool? _E512992446 = EntryEncodedByteAlign; 
+                bool? entryEncodedByteAlign = EntryEncodedByteAlign; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992385));
 #pragma warning disable CS0219
-                int? _E512992385 = EntryColumns; 
+                int? entryColumns = EntryColumns; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992403));
 #pragma warning disable CS0219
-                int? _E512992403 = EntryRows; 
+                int? entryRows = EntryRows; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992366));
 #pragma warning disable CS0219
-                bool? _E512992366 = EntryEndOfBlock; 
+                bool? entryEndOfBlock = EntryEndOfBlock; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992383));
 #pragma warning disable CS0219
-                bool? _E512992383 = EntryBlackIs1; 
+                bool? entryBlackIs1 = EntryBlackIs1; 
 #pragma warning restore CS0219
 				// Of all the entries here, only EntryDamagedRowsBeforeError gets a range check.
 				validation.Start(am.bkj(1512992334));

@@ -125,29 +125,29 @@ namespace WebAlvetor.ABCpdf11.Elements
 				base.Validate(validation);
 				ValidationContext = validation;
 				validation.Start(am.bkj(1512978064));
-				string _E512978064 = EntryType; 
+				string entryType = EntryType; 
 				// A missing type is accepted. Any other present value is reported as incorrect.
-				if(_E512978064 != am.bkj(1512992591) && _E512978064 != null){validation.ReportIncorrectEntryValue(_E512978064);}
+				if(entryType != am.bkj(1512992591) && entryType != null){validation.ReportIncorrectEntryValue(entryType);}
 				validation.Start(am.bkj(1512992682));
 #pragma warning disable CS0219
-                int? _E512992682 = EntryFf; 
+                int? entryFf = EntryFf; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992675));
 				{
 					// Reading EntrySubject runs its getter, which fills mEntrySubject. That is why
 					// mEntrySubject can be given the context below without a null check.
-					IList<string> _E512992675 = EntrySubject;
-					if (_E512992675 != null)
+					IList<string> entrySubject = EntrySubject;
+					if (entrySubject != null)
 					{			
-						int _E512992675_Count = _E512992675.Count;
+						int entrySubjectCount = entrySubject.Count;
 						try
 						{
 							// The list wrapper receives the context only while its items are read,
 							// and the finally block clears it again, even if an item read throws.
 							mEntrySubject.ValidationContext = ValidationContext;
-							for(int _E512992675_I = 0; _E512992675_I < _E512992675_Count; _E512992675_I++)
+							for(int entrySubjectIndex = 0; entrySubjectIndex < entrySubjectCount; entrySubjectIndex++)
 							{
-								string _E512992675_V =_E512992675[_E512992675_I];
+								string entrySubjectItem =entrySubject[entrySubjectIndex];
 							}
 						}
 						finally	{mEntrySubject.ValidationContext = null;}
@@ -176,16 +176,16 @@ namespace WebAlvetor.ABCpdf11.Elements
 				}
 				validation.Start(am.bkj(1512992671));
 				{
-					IList<string> _E512992671 = EntryKeyUsage;
-					if (_E512992671 != null)
+					IList<string> entryKeyUsage = EntryKeyUsage;
+					if (entryKeyUsage != null)
 					{			
-						int _E512992671_Count = _E512992671.Count;
+						int entryKeyUsageCount = entryKeyUsage.Count;
 						try
 						{
 							mEntryKeyUsage.ValidationContext = ValidationContext;
-							for(int _E512992671_I = 0; _E512992671_I < _E512992671_Count; _E512992671_I++)
+							for(int entryKeyUsageIndex = 0; entryKeyUsageIndex < entryKeyUsageCount; entryKeyUsageIndex++)
 							{
-								string _E512992671_V =_E512992671[_E512992671_I];
+								string entryKeyUsageItem =entryKeyUsage[entryKeyUsageIndex];
 							}
 						}
 						finally	{mEntryKeyUsage.ValidationContext = null;}
@@ -193,16 +193,16 @@ namespace WebAlvetor.ABCpdf11.Elements
 				}
 				validation.Start(am.bkj(1512992622));
 				{
-					IList<string> _E512992622 = EntryIssuer;
-					if (_E512992622 != null)
+					IList<string> entryIssuer = EntryIssuer;
+					if (entryIssuer != null)
 					{			
-						int _E512992622_Count = _E512992622.Count;
+						int entryIssuerCount = entryIssuer.Count;
 						try
 						{
 							mEntryIssuer.ValidationContext = ValidationContext;
-							for(int _E512992622_I = 0; _E512992622_I < _E512992622_Count; _E512992622_I++)
+							for(int entryIssuerIndex = 0; entryIssuerIndex < entryIssuerCount; entryIssuerIndex++)
 							{
-								string _E512992622_V =_E512992622[_E512992622_I];
+								string entryIssuerItem =entryIssuer[entryIssuerIndex];
 							}
 						}
 						finally	{mEntryIssuer.ValidationContext = null;}
@@ -210,16 +210,16 @@ namespace WebAlvetor.ABCpdf11.Elements
 				}
 				validation.Start(am.bkj(1512992635));
 				{
-					IList<string> _E512992635 = EntryOID;
-					if (_E512992635 != null)
+					IList<string> entryOID = EntryOID;
+					if (entryOID != null)
 					{			
-						int _E512992635_Count = _E512992635.Count;
+						int entryOIDCount = entryOID.Count;
 						try
 						{
 							mEntryOID.ValidationContext = ValidationContext;
-							for(int _E512992635_I = 0; _E512992635_I < _E512992635_Count; _E512992635_I++)
+							for(int entryOIDIndex = 0; entryOIDIndex < entryOIDCount; entryOIDIndex++)
 							{
-								string _E512992635_V =_E512992635[_E512992635_I];
+								string entryOIDItem =entryOID[entryOIDIndex];
 							}
 						}
 						finally	{mEntryOID.ValidationContext = null;}
@@ -227,38 +227,38 @@ namespace WebAlvetor.ABCpdf11.Elements
 				}
 				validation.Start(am.bkj(1512992625));
 #pragma warning disable CS0219
-                string _E512992625 = EntryURL; 
+                string entryURL = EntryURL; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992701));
 #pragma warning disable CS0219
-                string _E512992701 = EntryURLType; 
+                string entryURLType = EntryURLType; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992299));
 #pragma warning disable CS0219
-                string _E512992299 = EntrySignaturePolicyOID; 
+                string entrySignaturePolicyOID = EntrySignaturePolicyOID; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992304));
 #pragma warning disable CS0219
-                string _E512992304 = EntrySignaturePolicyHashValue; 
+                string entrySignaturePolicyHashValue = EntrySignaturePolicyHashValue; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992275));
 #pragma warning disable CS0219
-                string _E512992275 = EntrySignaturePolicyHashAlgorithm; 
+                string entrySignaturePolicyHashAlgorithm = EntrySignaturePolicyHashAlgorithm; 
 #pragma warning restore CS0219
 				validation.Start(am.bkj(1512992758));
 				{
 					// The same pattern as EntrySubject applies here: the getter fills the cache
 					// field before the context is set on it.
-					IList<string> _E512992758 = EntrySignaturePolicyCommitmentType;
-					if (_E512992758 != null)
+					IList<string> entrySignaturePolicyCommitmentType = EntrySignaturePolicyCommitmentType;
+					if (entrySignaturePolicyCommitmentType != null)
 					{			
-						int _E512992758_Count = _E512992758.Count;
+						int entrySignaturePolicyCommitmentTypeCount = entrySignaturePolicyCommitmentType.Count;
 						try
 						{
 							mEntrySignaturePolicyCommitmentType.ValidationContext = ValidationContext;
-							for(int _E512992758_I = 0; _E512992758_I < _E512992758_Count; _E512992758_I++)
+							for(int entrySignaturePolicyCommitmentTypeIndex = 0; entrySignaturePolicyCommitmentTypeIndex < entrySignaturePolicyCommitmentTypeCount; entrySignaturePolicyCommitmentTypeIndex++)
 							{
-								string _E512992758_V =_E512992758[_E512992758_I];
+								string entrySignaturePolicyCommitmentTypeItem =entrySignaturePolicyCommitmentType[entrySignaturePolicyCommitmentTypeIndex];
 							}
 						}
 						finally	{mEntrySignaturePolicyCommitmentType.ValidationContext = null;}

@@ -110,19 +110,19 @@ namespace WebAlvetor.ABCpdf11.Elements
 				base.Validate(validation);
 				ValidationContext = validation;
 				validation.Start(am.bkj(1512964490));
-				string _E512964490 = EntrySubtype; 
+				string entrySubtype = EntrySubtype; 
 				// A missing subtype is a required-entry failure. The check below then skips the
 				// null, so no second report is made.
-				if(_E512964490 == null){validation.ReportMissingRequiredEntry();}
+				if(entrySubtype == null){validation.ReportMissingRequiredEntry();}
 				// Only one subtype value is accepted, and any other present value is reported.
-				if(_E512964490 != am.bkj(1512992551) && _E512964490 != null)
+				if(entrySubtype != am.bkj(1512992551) && entrySubtype != null)
 				{							
-					validation.ReportIncorrectEntryValue(_E512964490);
+					validation.ReportIncorrectEntryValue(entrySubtype);
 				}
 				validation.Start(am.bkj(1512992600));
 				{			
-					BorderStyleElement _E512992600 = EntryBS;
-					if (_E512992600 != null) _E512992600.Validate(validation);
+					BorderStyleElement entryBS = EntryBS;
+					if (entryBS != null) entryBS.Validate(validation);
 				}
 				validation.Start(am.bkj(1512992593));
 				{			
@@ -150,17 +150,17 @@ namespace WebAlvetor.ABCpdf11.Elements
 				}
 				validation.Start(am.bkj(1512992558));
 				{			
-					BorderEffectElement _E512992558 = EntryBE;
-					if (_E512992558 != null) _E512992558.Validate(validation);
+					BorderEffectElement entryBE = EntryBE;
+					if (entryBE != null) entryBE.Validate(validation);
 				}
 				validation.Start(am.bkj(1512991640));
 				{			
-					RectangleElement _E512991640 = EntryRD;
-					if (_E512991640 != null) _E512991640.Validate(validation);
+					RectangleElement entryRD = EntryRD;
+					if (entryRD != null) entryRD.Validate(validation);
 				}
 				validation.Start(am.bkj(1512991598));
 #pragma warning disable CS0219
-                string _E512991598 = EntryIT; 
+                string entryIT = EntryIT; 
 #pragma warning restore CS0219
 			}
 			catch(Exception ex) {validation.ReportException(this,ex);}
