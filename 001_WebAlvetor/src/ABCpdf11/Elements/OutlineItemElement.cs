@@ -118,61 +118,61 @@ namespace WebAlvetor.ABCpdf11.Elements {
 				validation.Start("Parent");
 				// Parent is validated without an indirect check, because the getter can resolve it
 				// either to the outline root or to another item.
-				var m1 = EntryParent; 
-				if (m1 != null) { m1.Validate(validation); }
+				var entryParent = EntryParent; 
+				if (entryParent != null) { entryParent.Validate(validation); }
 				
 				
 				validation.Start("Prev");
-				var m2 = EntryPrev;
+				var entryPrev = EntryPrev;
 				// A Prev item held directly rather than by reference is reported but still
 				// validated.
-				if (m2 != null) { if (m2.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); m2.Validate(validation); }
+				if (entryPrev != null) { if (entryPrev.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); entryPrev.Validate(validation); }
 				
 				
 				validation.Start("Next");
-				var m3 = EntryNext;
-				if (m3 != null) { if (m3.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); m3.Validate(validation); }
+				var entryNext = EntryNext;
+				if (entryNext != null) { if (entryNext.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); entryNext.Validate(validation); }
 				
 				
 				validation.Start("First");
-				var m4 = EntryFirst;
-				if (m4 != null) { if (m4.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); m4.Validate(validation); }
+				var entryFirst = EntryFirst;
+				if (entryFirst != null) { if (entryFirst.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); entryFirst.Validate(validation); }
 				
 				
 				validation.Start("Last");
-				var m5 = EntryLast;
-				if (m5 != null) { if (m5.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); m5.Validate(validation); }
+				var entryLast = EntryLast;
+				if (entryLast != null) { if (entryLast.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); entryLast.Validate(validation); }
 				
 				
 				// Count and F are only read here; no range or value check is made on them.
 				validation.Start("Count");
 				// type integer
-				var m6 = EntryCount;
+				var entryCount = EntryCount;
 				
 				
 				validation.Start("Dest");
-				Element m7 = EntryDest;
+				Element entryDest = EntryDest;
 				// A named or string destination is only read as text; its content is not checked.
-				if (m7 != null && m7.Atom is NameAtom element) { string v1 = element.Text; }
-				if (m7 != null && m7.Atom is StringAtom element1) { string v2 = element1.Text; }
-				if (m7 != null) m7.Validate(validation);
+				if (entryDest != null && entryDest.Atom is NameAtom element) { string v1 = element.Text; }
+				if (entryDest != null && entryDest.Atom is StringAtom element1) { string v2 = element1.Text; }
+				if (entryDest != null) entryDest.Validate(validation);
 				
 				
 				validation.Start("A");
-				var m8 = EntryA;
-				if (m8 != null) { m8.Validate(validation); }
+				var entryA = EntryA;
+				if (entryA != null) { entryA.Validate(validation); }
 				
 				
 				validation.Start("SE");
-				var m9 = EntrySE;
-				if (m9 != null) { if (m9.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); m9.Validate(validation); }
+				var entrySE = EntrySE;
+				if (entrySE != null) { if (entrySE.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); entrySE.Validate(validation); }
 				
 				
 				validation.Start("C");
-				var m10 = EntryC;
-				if (m10 != null) {
+				var entryC = EntryC;
+				if (entryC != null) {
 					// Taken once because the loop bound and the length check both use it.
-					var _entryC_count = m10.Count; //array length - avoid calling multiple times
+					var _entryC_count = entryC.Count; //array length - avoid calling multiple times
 					// A wrong length is reported, but the loop still checks whichever components
 					// are present.
 					if (_entryC_count != 3)
@@ -183,11 +183,11 @@ namespace WebAlvetor.ABCpdf11.Elements {
 						// even if a read throws.
 						mEntryC.ValidationContext = ValidationContext; //copy list's context
 						for (int e = 0; e < _entryC_count; ++e) { //explicit count loop (not foreach) to also report array errors
-							var m10__Item = m10[e];
+							var entryCItem = entryC[e];
 							// Each colour component must lie in 0 to 1; for example 1.5 and -0.2
 							// are each reported as incorrect values.
-							if (m10__Item < 0) validation.ReportIncorrectEntryValue(m10__Item.ToString());
-							if (m10__Item > 1) validation.ReportIncorrectEntryValue(m10__Item.ToString());
+							if (entryCItem < 0) validation.ReportIncorrectEntryValue(entryCItem.ToString());
+							if (entryCItem > 1) validation.ReportIncorrectEntryValue(entryCItem.ToString());
 						}
 					} finally {
 						mEntryC.ValidationContext = null;
@@ -198,7 +198,7 @@ namespace WebAlvetor.ABCpdf11.Elements {
 				validation.Start("F");
 				// type integer
 				// flags
-				var m11 = EntryF;
+				var entryF = EntryF;
 				
 			} catch (Exception e) {
 				// Any exception is turned into a validation report, so one bad entry never aborts

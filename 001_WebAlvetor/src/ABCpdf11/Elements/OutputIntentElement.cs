@@ -114,7 +114,7 @@ namespace WebAlvetor.ABCpdf11.Elements {
 				// OutputCondition, RegistryName and Info are read without any checks.
 				validation.Start("OutputCondition");
 				// type Text
-				var m3 = EntryOutputCondition;
+				var entryOutputCondition = EntryOutputCondition;
 				
 				
 				validation.Start("OutputConditionIdentifier");
@@ -124,29 +124,29 @@ namespace WebAlvetor.ABCpdf11.Elements {
 
 				validation.Start("RegistryName");
 				// type Text
-				var m5 = EntryRegistryName;
+				var entryRegistryName = EntryRegistryName;
 				
 				
 				validation.Start("Info");
 				// type Text
-				var m6 = EntryInfo;
+				var entryInfo = EntryInfo;
 				
 				
 				validation.Start("DestOutputProfile");
-				var m61 = EntryDestOutputProfile; 
+				var entryDestOutputProfile = EntryDestOutputProfile; 
 				// The profile stream must be referenced indirectly; a direct one is reported but
 				// still validated.
-				if (m61 != null) { if (m61.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); m61.Validate(validation); }
+				if (entryDestOutputProfile != null) { if (entryDestOutputProfile.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); entryDestOutputProfile.Validate(validation); }
 				
 				
 				validation.Start("DestOutputProfileRef");
-				var m7 = EntryDestOutputProfileRef;
-				if (m7 != null) { m7.Validate(validation); }
+				var entryDestOutputProfileRef = EntryDestOutputProfileRef;
+				if (entryDestOutputProfileRef != null) { entryDestOutputProfileRef.Validate(validation); }
 				
 				
 				validation.Start("MixingHints");
-				var m8 = EntryMixingHints;
-				if (m8 != null) { m8.Validate(validation); }
+				var entryMixingHints = EntryMixingHints;
+				if (entryMixingHints != null) { entryMixingHints.Validate(validation); }
 				
 				
 				validation.Start("SpectralData");
