@@ -194,11 +194,11 @@ namespace WebAlvetor.ABCpdf10.Operations {
 			// The first kid is accepted without checks, because there are no edges yet to compare
 			// against.
 			if (ok && this.Kids.Count > 0) {
-				bool issue1 = UpdateHorizontalAlignment(kid);
-				bool issue2 = UpdateVerticalAlignment(kid);
+				bool alignedHorizontally = UpdateHorizontalAlignment(kid);
+				bool alignedVertically = UpdateVerticalAlignment(kid);
 				// A column needs its kids to share a horizontal alignment, and a row needs them to
 				// share a vertical one. The other axis is updated but does not decide the result.
-				ok = this.IsColumn ? issue1 : issue2;
+				ok = this.IsColumn ? alignedHorizontally : alignedVertically;
 			}
 			if (ok) {
 				XRectStruct preRectangle = this.Rect;
