@@ -57,7 +57,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 		/// </summary>
 		[System.Security.SuppressUnmanagedCodeSecurity]
 
-		private static class VG {
+		private static class UnsafeNativeMethods {
 			[DllImport("ABCpdf12-32", EntryPoint="NImage_New", ExactSpelling=true, CharSet=CharSet.Unicode, CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
 			public static extern IntPtr NImage_New32(IntPtr me);
 
@@ -220,17 +220,17 @@ namespace WebAlvetor.ABCpdf12.Internal {
 		/// Product.Uses32Bit picks the native library once per call. Every member here must branch
 		/// the same way, or a pointer from one library would reach the other.
 		/// </summary>
-		public static NImage New() => new NImage(Product.Uses32Bit ? VG.NImage_New32(ManagedInvoke.Data) : VG.NImage_New64(ManagedInvoke.Data));
+		public static NImage New() => new NImage(Product.Uses32Bit ? UnsafeNativeMethods.NImage_New32(ManagedInvoke.Data) : UnsafeNativeMethods.NImage_New64(ManagedInvoke.Data));
 		/// <summary>
 		/// Only the copy this is called on is released. Other copies of the struct hold the same
 		/// pointer and must not call Delete again.
 		/// </summary>
 		public void Delete() {
 			if (Product.Uses32Bit) {
-				VG.NImage_Delete32(_P);
+				UnsafeNativeMethods.NImage_Delete32(_P);
 			}
 			else {
-				VG.NImage_Delete64(_P);
+				UnsafeNativeMethods.NImage_Delete64(_P);
 			}
 			// DecRef runs after the native delete, so _P is still registered while the native
 			// object is torn down. The struct keeps the old pointer afterwards and its copies keep
@@ -241,51 +241,51 @@ namespace WebAlvetor.ABCpdf12.Internal {
 		/// DemandRead runs before the native call and may rewrite the file name through its ref
 		/// argument. The native side therefore only ever sees the checked name.
 		/// </summary>
-		public void SetFile(String fileNameEncoded, out String error) { XPath.DemandRead(ref fileNameEncoded); if (Product.Uses32Bit) VG.NImage_SetFile32(_P,fileNameEncoded, out error); else VG.NImage_SetFile64(_P,fileNameEncoded, out error); }
+		public void SetFile(String fileNameEncoded, out String error) { XPath.DemandRead(ref fileNameEncoded); if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetFile32(_P,fileNameEncoded, out error); else UnsafeNativeMethods.NImage_SetFile64(_P,fileNameEncoded, out error); }
 		/// <summary>
 		/// byteCount is passed separately from the array. It tells the native side how many leading
 		/// bytes to read and must not exceed data.Length.
 		/// </summary>
-		public void SetData(byte[] data, int byteCount, out String error) { if (Product.Uses32Bit) VG.NImage_SetData32(_P,data, byteCount, out error); else VG.NImage_SetData64(_P,data, byteCount, out error); }
+		public void SetData(byte[] data, int byteCount, out String error) { if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetData32(_P,data, byteCount, out error); else UnsafeNativeMethods.NImage_SetData64(_P,data, byteCount, out error); }
 		/// <summary>
 		/// The data pointer is passed by ref, so the native side can replace or clear it. Whether
 		/// it takes ownership depends on incData. Callers should use data as it stands after the
 		/// call, not the value they passed in.
 		/// </summary>
-		public void SetDataAdopt(ref IntPtr data, long width, long height, bool incData, out String error) { if (Product.Uses32Bit) VG.NImage_SetDataAdopt32(_P,ref data, width, height, incData, out error); else VG.NImage_SetDataAdopt64(_P,ref data, width, height, incData, out error); }
+		public void SetDataAdopt(ref IntPtr data, long width, long height, bool incData, out String error) { if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetDataAdopt32(_P,ref data, width, height, incData, out error); else UnsafeNativeMethods.NImage_SetDataAdopt64(_P,ref data, width, height, incData, out error); }
 		/// <summary>
 		/// Only the mask's raw pointer is passed, with no reference added. The caller must keep the
 		/// mask alive for the duration of the call.
 		/// </summary>
-		public void SetMask(NImage mask, bool asBlack, out String error) { if (Product.Uses32Bit) VG.NImage_SetMask32(_P,mask._P, asBlack, out error); else VG.NImage_SetMask64(_P,mask._P, asBlack, out error); }
-		public String Type => Product.Uses32Bit ? VG.NImage_get_Type32(_P) : VG.NImage_get_Type64(_P);
-		public void SetModule(int module) { if (Product.Uses32Bit) VG.NImage_SetModule32(_P,module); else VG.NImage_SetModule64(_P,module); }
-		public void SetEPSDefaults(int flags) { if (Product.Uses32Bit) VG.NImage_SetEPSDefaults32(_P,flags); else VG.NImage_SetEPSDefaults64(_P,flags); }
-		public int FrameCount => Product.Uses32Bit ? VG.NImage_get_FrameCount32(_P) : VG.NImage_get_FrameCount64(_P);
-		public double FrameRate => Product.Uses32Bit ? VG.NImage_get_FrameRate32(_P) : VG.NImage_get_FrameRate64(_P);
+		public void SetMask(NImage mask, bool asBlack, out String error) { if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetMask32(_P,mask._P, asBlack, out error); else UnsafeNativeMethods.NImage_SetMask64(_P,mask._P, asBlack, out error); }
+		public String Type => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_Type32(_P) : UnsafeNativeMethods.NImage_get_Type64(_P);
+		public void SetModule(int module) { if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetModule32(_P,module); else UnsafeNativeMethods.NImage_SetModule64(_P,module); }
+		public void SetEPSDefaults(int flags) { if (Product.Uses32Bit) UnsafeNativeMethods.NImage_SetEPSDefaults32(_P,flags); else UnsafeNativeMethods.NImage_SetEPSDefaults64(_P,flags); }
+		public int FrameCount => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_FrameCount32(_P) : UnsafeNativeMethods.NImage_get_FrameCount64(_P);
+		public double FrameRate => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_FrameRate32(_P) : UnsafeNativeMethods.NImage_get_FrameRate64(_P);
 		/// <summary>
 		/// The setter passes the frame index straight to the native side. Range checks against
 		/// FrameCount, if any, happen there.
 		/// </summary>
 		public int Frame {
-			get => Product.Uses32Bit ? VG.NImage_get_Frame32(_P) : VG.NImage_get_Frame64(_P);
-			set { if (Product.Uses32Bit) VG.NImage_put_Frame32(_P,value); else VG.NImage_put_Frame64(_P,value); }
+			get => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_Frame32(_P) : UnsafeNativeMethods.NImage_get_Frame64(_P);
+			set { if (Product.Uses32Bit) UnsafeNativeMethods.NImage_put_Frame32(_P,value); else UnsafeNativeMethods.NImage_put_Frame64(_P,value); }
 		}
-		public int Width => Product.Uses32Bit ? VG.NImage_get_Width32(_P) : VG.NImage_get_Width64(_P);
-		public int Height => Product.Uses32Bit ? VG.NImage_get_Height32(_P) : VG.NImage_get_Height64(_P);
+		public int Width => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_Width32(_P) : UnsafeNativeMethods.NImage_get_Width64(_P);
+		public int Height => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_Height32(_P) : UnsafeNativeMethods.NImage_get_Height64(_P);
 		/// <summary>
 		/// Tells whether HRes and VRes come from the image itself. When false, the resolution
 		/// values should be treated as defaults.
 		/// </summary>
-		public bool HasRealRes => Product.Uses32Bit ? VG.NImage_get_HasRealRes32(_P) : VG.NImage_get_HasRealRes64(_P);
-		public double HRes => Product.Uses32Bit ? VG.NImage_get_HRes32(_P) : VG.NImage_get_HRes64(_P);
-		public double VRes => Product.Uses32Bit ? VG.NImage_get_VRes32(_P) : VG.NImage_get_VRes64(_P);
-		public int Orientation => Product.Uses32Bit ? VG.NImage_get_Orientation32(_P) : VG.NImage_get_Orientation64(_P);
+		public bool HasRealRes => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_HasRealRes32(_P) : UnsafeNativeMethods.NImage_get_HasRealRes64(_P);
+		public double HRes => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_HRes32(_P) : UnsafeNativeMethods.NImage_get_HRes64(_P);
+		public double VRes => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_VRes32(_P) : UnsafeNativeMethods.NImage_get_VRes64(_P);
+		public int Orientation => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_Orientation32(_P) : UnsafeNativeMethods.NImage_get_Orientation64(_P);
 		public int AppliedOrientation {
 			// Reads the applied orientation by asking the native side to apply zero degrees. The
 			// getter therefore goes through the same entry point as the setter and must keep
 			// passing 0.
-			get => Product.Uses32Bit ? VG.NImage_ApplyOrientation32(_P,0) : VG.NImage_ApplyOrientation64(_P,0);
+			get => Product.Uses32Bit ? UnsafeNativeMethods.NImage_ApplyOrientation32(_P,0) : UnsafeNativeMethods.NImage_ApplyOrientation64(_P,0);
 			set {
 				// Accepts only these eight angles, one positive and one negative spelling of each
 				// quarter turn. Any other value throws before the native object is touched.
@@ -295,7 +295,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 				// Passes value-360 so every accepted angle reaches the native call as a nonzero
 				// amount: 0 becomes -360, 90 becomes -270, -90 becomes -450. Passing 0 is reserved
 				// for reading, as the getter does.
-				int oldValue = Product.Uses32Bit ? VG.NImage_ApplyOrientation32(_P,value-360) : VG.NImage_ApplyOrientation64(_P,value-360);
+				int oldValue = Product.Uses32Bit ? UnsafeNativeMethods.NImage_ApplyOrientation32(_P,value-360) : UnsafeNativeMethods.NImage_ApplyOrientation64(_P,value-360);
 				// A nonzero result means an orientation was already applied. Setting the same
 				// angle again is accepted and only a different angle throws, so the check compares
 				// against Orientation rather than failing at once.
@@ -311,23 +311,23 @@ namespace WebAlvetor.ABCpdf12.Internal {
 		/// Both the item name and the result are marshalled as strings. The result comes back as a
 		/// BSTR, so the marshaller frees the native string.
 		/// </summary>
-		public String GetInfo(String item) => Product.Uses32Bit ? VG.NImage_GetInfo32(_P,item) : VG.NImage_GetInfo64(_P,item);
+		public String GetInfo(String item) => Product.Uses32Bit ? UnsafeNativeMethods.NImage_GetInfo32(_P,item) : UnsafeNativeMethods.NImage_GetInfo64(_P,item);
 		/// <summary>
 		/// The false overload of NRect wraps the returned pointer without adding a reference. The
 		/// rectangle is owned by the image and is only valid while the image lives.
 		/// </summary>
-		public NRect Selection => new NRect(false, Product.Uses32Bit ? VG.NImage_get_Selection32(_P) : VG.NImage_get_Selection64(_P));
+		public NRect Selection => new NRect(false, Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_Selection32(_P) : UnsafeNativeMethods.NImage_get_Selection64(_P));
 		/// <summary>
 		/// Like Selection, this wraps the native rectangle without taking a reference, so it must
 		/// not outlive this image.
 		/// </summary>
-		public NRect BoundingBox => new NRect(false, Product.Uses32Bit ? VG.NImage_get_BoundingBox32(_P) : VG.NImage_get_BoundingBox64(_P));
-		public bool Indirect => Product.Uses32Bit ? VG.NImage_get_Indirect32(_P) : VG.NImage_get_Indirect64(_P);
+		public NRect BoundingBox => new NRect(false, Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_BoundingBox32(_P) : UnsafeNativeMethods.NImage_get_BoundingBox64(_P));
+		public bool Indirect => Product.Uses32Bit ? UnsafeNativeMethods.NImage_get_Indirect32(_P) : UnsafeNativeMethods.NImage_get_Indirect64(_P);
 		/// <summary>
 		/// Clear resets the native image contents only. It does not release the reference; Delete
 		/// is still required.
 		/// </summary>
-		public void Clear() { if (Product.Uses32Bit) VG.NImage_Clear32(_P); else VG.NImage_Clear64(_P); }
+		public void Clear() { if (Product.Uses32Bit) UnsafeNativeMethods.NImage_Clear32(_P); else UnsafeNativeMethods.NImage_Clear64(_P); }
 
 		#endregion
 	}

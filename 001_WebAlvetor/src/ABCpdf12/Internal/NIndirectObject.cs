@@ -51,7 +51,7 @@ namespace WebAlvetor.ABCpdf12.Internal
       // Every native call in this type is sent to the 32-bit or 64-bit library according to
       // Product.Uses32Bit. The two bindings take the same arguments and differ only in the DLL
       // they load.
-      if (Product.Uses32Bit) vh.a(ManagedInvoke.Data, data); else vh.b(ManagedInvoke.Data, data);
+      if (Product.Uses32Bit) NativeMethods.a(ManagedInvoke.Data, data); else NativeMethods.b(ManagedInvoke.Data, data);
     }
 
     /// <summary>
@@ -118,7 +118,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public static NIndirectObject NewFromString(string v)
     {
-      return new NIndirectObject(Product.Uses32Bit ? vh.a(ManagedInvoke.Data, v) : vh.b(ManagedInvoke.Data, v));
+      return new NIndirectObject(Product.Uses32Bit ? NativeMethods.a(ManagedInvoke.Data, v) : NativeMethods.b(ManagedInvoke.Data, v));
     }
 
 
@@ -129,7 +129,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public static NIndirectObject NewFromTypeCode(ObjectType v)
     {
-      return new NIndirectObject(Product.Uses32Bit ? vh.a(ManagedInvoke.Data, (int)v) : vh.b(ManagedInvoke.Data, (int)v));
+      return new NIndirectObject(Product.Uses32Bit ? NativeMethods.a(ManagedInvoke.Data, (int)v) : NativeMethods.b(ManagedInvoke.Data, (int)v));
     }
 
 
@@ -141,7 +141,7 @@ namespace WebAlvetor.ABCpdf12.Internal
       // The native delete runs before the reference is dropped, so the handle is still held while
       // the native object is torn down. The field is not cleared afterwards, so the struct and any
       // copies of it still hold the old address.
-      if (Product.Uses32Bit) vh.a(fjt); else vh.b(fjt);
+      if (Product.Uses32Bit) NativeMethods.a(fjt); else NativeMethods.b(fjt);
       ManagedInvoke.DecRef(fjt);
 
     }
@@ -156,7 +156,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     {
       // The native compare returns 0 when the data matches, so any nonzero result means the
       // objects differ. The third argument is always 0 here.
-      return (Product.Uses32Bit ? vh.a(fjt, r.fjt, 0) : vh.b(fjt, r.fjt, 0)) == 0;
+      return (Product.Uses32Bit ? NativeMethods.a(fjt, r.fjt, 0) : NativeMethods.b(fjt, r.fjt, 0)) == 0;
     }
 
 
@@ -165,7 +165,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public System.IntPtr UnwrappedObject
     {
-      get => Product.Uses32Bit ? vh.e(fjt) : vh.f(fjt);
+      get => Product.Uses32Bit ? NativeMethods.e(fjt) : NativeMethods.f(fjt);
     }
 
 
@@ -174,7 +174,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public NIndirectObject Clone()
     {
-      return new NIndirectObject(Product.Uses32Bit ? vh.g(fjt) : vh.h(fjt));
+      return new NIndirectObject(Product.Uses32Bit ? NativeMethods.g(fjt) : NativeMethods.h(fjt));
 
     }
 
@@ -184,7 +184,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public NIndirectObject Transcode()
     {
-      return new NIndirectObject(Product.Uses32Bit ? vh.i(fjt) : vh.j(fjt));
+      return new NIndirectObject(Product.Uses32Bit ? NativeMethods.i(fjt) : NativeMethods.j(fjt));
 
     }
 
@@ -194,7 +194,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public int ID
     {
-      get => Product.Uses32Bit ? vh.o(fjt) : vh.p(fjt);
+      get => Product.Uses32Bit ? NativeMethods.o(fjt) : NativeMethods.p(fjt);
     }
 
 
@@ -203,7 +203,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public int Gen
     {
-      get => Product.Uses32Bit ? vh.q(fjt) : vh.r(fjt);
+      get => Product.Uses32Bit ? NativeMethods.q(fjt) : NativeMethods.r(fjt);
     }
 
 
@@ -212,11 +212,11 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public int Version
     {
-      get => Product.Uses32Bit ? vh.s(fjt) : vh.t(fjt);
+      get => Product.Uses32Bit ? NativeMethods.s(fjt) : NativeMethods.t(fjt);
 
       set
       {
-        if (Product.Uses32Bit) vh.c(fjt, value); else vh.d(fjt, value);
+        if (Product.Uses32Bit) NativeMethods.c(fjt, value); else NativeMethods.d(fjt, value);
       }
     }
 
@@ -228,13 +228,13 @@ namespace WebAlvetor.ABCpdf12.Internal
     {
       // The level and revision are in-out references. The native call may leave them unchanged
       // when it returns false.
-      return Product.Uses32Bit ? vh.a(fjt, ref outLevel, ref outRevision) : vh.b(fjt, ref outLevel, ref outRevision);
+      return Product.Uses32Bit ? NativeMethods.a(fjt, ref outLevel, ref outRevision) : NativeMethods.b(fjt, ref outLevel, ref outRevision);
 
     }
 
     public void set_AdbeExtLevel(int inLevel, int inRevision)
     {
-      if (Product.Uses32Bit) vh.a(fjt, inLevel, inRevision); else vh.b(fjt, inLevel, inRevision);
+      if (Product.Uses32Bit) NativeMethods.a(fjt, inLevel, inRevision); else NativeMethods.b(fjt, inLevel, inRevision);
 
     }
 
@@ -244,7 +244,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public int Alive
     {
-      get => Product.Uses32Bit ? vh.u(fjt) : vh.v(fjt);
+      get => Product.Uses32Bit ? NativeMethods.u(fjt) : NativeMethods.v(fjt);
     }
 
 
@@ -254,7 +254,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     public ObjectType Type
     {
       // The native int is cast straight to ObjectType without a range check.
-      get => (ObjectType)(Product.Uses32Bit ? vh.w(fjt) : vh.x(fjt));
+      get => (ObjectType)(Product.Uses32Bit ? NativeMethods.w(fjt) : NativeMethods.x(fjt));
     }
 
 
@@ -263,7 +263,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public int Hash
     {
-      get => Product.Uses32Bit ? vh.y(fjt) : vh.z(fjt);
+      get => Product.Uses32Bit ? NativeMethods.y(fjt) : NativeMethods.z(fjt);
     }
 
 
@@ -272,12 +272,12 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public NAtom get_Atom()
     {
-      return new NAtom(Product.Uses32Bit ? vh.k(fjt) : vh.l(fjt));
+      return new NAtom(Product.Uses32Bit ? NativeMethods.k(fjt) : NativeMethods.l(fjt));
     }
 
     public void set_Atom(NAtom i)
     {
-      if (Product.Uses32Bit) vh.c(fjt, i.P); else vh.d(fjt, i.P);
+      if (Product.Uses32Bit) NativeMethods.c(fjt, i.P); else NativeMethods.d(fjt, i.P);
     }
 
 
@@ -290,7 +290,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     {
       // Success is reported as true only when the native copy returns 0. The data is copied from r
       // into this object.
-      return (Product.Uses32Bit ? vh.e(fjt, r.fjt) : vh.f(fjt, r.fjt)) == 0;
+      return (Product.Uses32Bit ? NativeMethods.e(fjt, r.fjt) : NativeMethods.f(fjt, r.fjt)) == 0;
     }
 
 
@@ -301,7 +301,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public string GetInfo(string key)
     {
-      return Product.Uses32Bit ? vh.c(fjt, key) : vh.d(fjt, key);
+      return Product.Uses32Bit ? NativeMethods.c(fjt, key) : NativeMethods.d(fjt, key);
 
     }
 
@@ -315,7 +315,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public void SetInfo(string key, string val)
     {
-      if (Product.Uses32Bit) vh.a(fjt, key, val); else vh.b(fjt, key, val);
+      if (Product.Uses32Bit) NativeMethods.a(fjt, key, val); else NativeMethods.b(fjt, key, val);
 
     }
 
@@ -329,7 +329,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public int get_PropInt32(int sel, int pid)
     {
-      return Product.Uses32Bit ? vh.c(fjt, sel, pid) : vh.d(fjt, sel, pid);
+      return Product.Uses32Bit ? NativeMethods.c(fjt, sel, pid) : NativeMethods.d(fjt, sel, pid);
     }
 
 
@@ -344,7 +344,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public void set_PropInt32(int sel, int pid, int v)
     {
-      if (Product.Uses32Bit) vh.a(fjt, sel, pid, v); else vh.b(fjt, sel, pid, v);
+      if (Product.Uses32Bit) NativeMethods.a(fjt, sel, pid, v); else NativeMethods.b(fjt, sel, pid, v);
     }
 
 
@@ -391,7 +391,7 @@ namespace WebAlvetor.ABCpdf12.Internal
       System.IntPtr wo = System.IntPtr.Zero;
       WriteStreamDelegate wf = null;
       int wsProp = 0;
-      return Product.Uses32Bit ? vh.a(fjt, sel, pid, wsProp, wf, wo) : vh.b(fjt, sel, pid, wsProp, wf, wo);
+      return Product.Uses32Bit ? NativeMethods.a(fjt, sel, pid, wsProp, wf, wo) : NativeMethods.b(fjt, sel, pid, wsProp, wf, wo);
 
     }
 
@@ -409,9 +409,9 @@ namespace WebAlvetor.ABCpdf12.Internal
           // call. The native side must not keep the callback once the call returns, or it would
           // call a delegate that may already have been collected.
           if (Product.Uses32Bit)
-            vh.a(fjt, sel, pid, wsProp, new WriteStreamDelegate(crw.Write), System.IntPtr.Zero);
+            NativeMethods.a(fjt, sel, pid, wsProp, new WriteStreamDelegate(crw.Write), System.IntPtr.Zero);
           else
-            vh.b(fjt, sel, pid, wsProp, new WriteStreamDelegate(crw.Write), System.IntPtr.Zero);
+            NativeMethods.b(fjt, sel, pid, wsProp, new WriteStreamDelegate(crw.Write), System.IntPtr.Zero);
           crw.Flush();
           return crw.NewCompressibleString();
         }
@@ -428,7 +428,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public void set_PropString(int sel, int pid, string v)
     {
-      if (Product.Uses32Bit) vh.a(fjt, sel, pid, v); else vh.b(fjt, sel, pid, v);
+      if (Product.Uses32Bit) NativeMethods.a(fjt, sel, pid, v); else NativeMethods.b(fjt, sel, pid, v);
     }
 
 
@@ -448,7 +448,7 @@ namespace WebAlvetor.ABCpdf12.Internal
       // A switch value of 0 asks for the plain form of the data. The native library owns the
       // returned buffer, and FreeData is the only release for it shown here.
       int nSwitch = 0;
-      if (Product.Uses32Bit) vh.a(fjt, sel, pid, nSwitch, out outData, out inSize); else vh.b(fjt, sel, pid, nSwitch, out outData, out inSize);
+      if (Product.Uses32Bit) NativeMethods.a(fjt, sel, pid, nSwitch, out outData, out inSize); else NativeMethods.b(fjt, sel, pid, nSwitch, out outData, out inSize);
 
     }
 
@@ -466,7 +466,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public void set_PropData(int sel, int pid, byte[] inData, int inSize)
     {
-      if (Product.Uses32Bit) vh.a(fjt, sel, pid, inData, inSize); else vh.b(fjt, sel, pid, inData, inSize);
+      if (Product.Uses32Bit) NativeMethods.a(fjt, sel, pid, inData, inSize); else NativeMethods.b(fjt, sel, pid, inData, inSize);
 
     }
 
@@ -475,7 +475,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public void set_PropData(int sel, int pid, System.IntPtr inData, int inSize)
     {
-      if (Product.Uses32Bit) vh.a(fjt, sel, pid, inData, inSize); else vh.b(fjt, sel, pid, inData, inSize);
+      if (Product.Uses32Bit) NativeMethods.a(fjt, sel, pid, inData, inSize); else NativeMethods.b(fjt, sel, pid, inData, inSize);
 
     }
 
@@ -493,7 +493,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public string InvokeMethod(int nMethod, int nSwitch, int nContinuation, string pIn)
     {
-      return Product.Uses32Bit ? vh.a(fjt, nMethod, nSwitch, nContinuation, pIn) : vh.b(fjt, nMethod, nSwitch, nContinuation, pIn);
+      return Product.Uses32Bit ? NativeMethods.a(fjt, nMethod, nSwitch, nContinuation, pIn) : NativeMethods.b(fjt, nMethod, nSwitch, nContinuation, pIn);
     }
 
 
@@ -504,7 +504,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     {
       // The exporter reference is passed straight through, and page content is expected to come
       // back through CallExporter. rd must hold a valid render handle.
-      return Product.Uses32Bit ? vh.a(fjt, iex, rd.P, pag) : vh.b(fjt, iex, rd.P, pag);
+      return Product.Uses32Bit ? NativeMethods.a(fjt, iex, rd.P, pag) : NativeMethods.b(fjt, iex, rd.P, pag);
     }
 
 
@@ -517,7 +517,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public bool GetStreamRawData(out System.IntPtr data, out uint size)
     {
-      return Product.Uses32Bit ? vh.a(fjt, out data, out size) : vh.b(fjt, out data, out size);
+      return Product.Uses32Bit ? NativeMethods.a(fjt, out data, out size) : NativeMethods.b(fjt, out data, out size);
     }
 
     /// <summary>
@@ -526,12 +526,12 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool TestStreamRawData()
     {
-      return Product.Uses32Bit ? vh.a(fjt, System.IntPtr.Zero, System.IntPtr.Zero) : vh.b(fjt, System.IntPtr.Zero, System.IntPtr.Zero);
+      return Product.Uses32Bit ? NativeMethods.a(fjt, System.IntPtr.Zero, System.IntPtr.Zero) : NativeMethods.b(fjt, System.IntPtr.Zero, System.IntPtr.Zero);
     }
 
     public void ClearStreamRawData()
     {
-      if (Product.Uses32Bit) vh.c(fjt); else vh.d(fjt);
+      if (Product.Uses32Bit) NativeMethods.c(fjt); else NativeMethods.d(fjt);
 
     }
 
@@ -554,7 +554,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     public void GetFontInfo(NIndirectObject dic, NAtom at, int cod, out int wid, out int dft, out string vecs)
     {
 
-      if (Product.Uses32Bit) vh.a(fjt, dic.fjt, at.P, cod, out wid, out dft, out vecs); else vh.b(fjt, dic.fjt, at.P, cod, out wid, out dft, out vecs);
+      if (Product.Uses32Bit) NativeMethods.a(fjt, dic.fjt, at.P, cod, out wid, out dft, out vecs); else NativeMethods.b(fjt, dic.fjt, at.P, cod, out wid, out dft, out vecs);
 
     }
 
@@ -564,7 +564,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool get_MediaBox(NRect outRct)
     {
-      return Product.Uses32Bit ? vh.g(fjt, outRct.P) : vh.h(fjt, outRct.P);
+      return Product.Uses32Bit ? NativeMethods.g(fjt, outRct.P) : NativeMethods.h(fjt, outRct.P);
     }
 
 
@@ -573,7 +573,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool get_CropBox(NRect outRct)
     {
-      return Product.Uses32Bit ? vh.i(fjt, outRct.P) : vh.j(fjt, outRct.P);
+      return Product.Uses32Bit ? NativeMethods.i(fjt, outRct.P) : NativeMethods.j(fjt, outRct.P);
     }
 
 
@@ -582,7 +582,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool get_TrimBox(NRect outRct)
     {
-      return Product.Uses32Bit ? vh.k(fjt, outRct.P) : vh.l(fjt, outRct.P);
+      return Product.Uses32Bit ? NativeMethods.k(fjt, outRct.P) : NativeMethods.l(fjt, outRct.P);
     }
 
 
@@ -591,7 +591,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool get_ArtBox(NRect outRct)
     {
-      return Product.Uses32Bit ? vh.m(fjt, outRct.P) : vh.n(fjt, outRct.P);
+      return Product.Uses32Bit ? NativeMethods.m(fjt, outRct.P) : NativeMethods.n(fjt, outRct.P);
     }
 
 
@@ -600,7 +600,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool get_BleedBox(NRect outRct)
     {
-      return Product.Uses32Bit ? vh.o(fjt, outRct.P) : vh.p(fjt, outRct.P);
+      return Product.Uses32Bit ? NativeMethods.o(fjt, outRct.P) : NativeMethods.p(fjt, outRct.P);
     }
 
 
@@ -609,7 +609,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public double UserUnit
     {
-      get => Product.Uses32Bit ? vh.A(fjt) : vh.B(fjt);
+      get => Product.Uses32Bit ? NativeMethods.A(fjt) : NativeMethods.B(fjt);
     }
 
 
@@ -618,7 +618,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public NRenderOpts RenderInit()
     {
-      return new NRenderOpts(Product.Uses32Bit ? vh.m(fjt) : vh.n(fjt));
+      return new NRenderOpts(Product.Uses32Bit ? NativeMethods.m(fjt) : NativeMethods.n(fjt));
 
     }
 
@@ -632,7 +632,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public string RenderSave(string fileName, NRenderOpts render)
     {
-      return Product.Uses32Bit ? vh.a(fjt, fileName, render.P) : vh.b(fjt, fileName, render.P);
+      return Product.Uses32Bit ? NativeMethods.a(fjt, fileName, render.P) : NativeMethods.b(fjt, fileName, render.P);
 
     }
 
@@ -650,7 +650,7 @@ namespace WebAlvetor.ABCpdf12.Internal
       // NRenderRef so that the caller controls when the data buffer is released. Until that
       // happens, data and size stay valid only as long as the native side keeps them.
       System.IntPtr disposer = System.IntPtr.Zero;
-      string s = Product.Uses32Bit ? vh.a(fjt, mimeKey, render.P, out size, out data, out disposer) : vh.b(fjt, mimeKey, render.P, out size, out data, out disposer);
+      string s = Product.Uses32Bit ? NativeMethods.a(fjt, mimeKey, render.P, out size, out data, out disposer) : NativeMethods.b(fjt, mimeKey, render.P, out size, out data, out disposer);
       // The disposer is wrapped even when it is zero.
       rr = new NRenderRef(disposer);
       return s;
@@ -669,7 +669,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public string GetRenderBitmapInfo(NRenderOpts render, out int width, out int height, out int bpp)
     {
-      return Product.Uses32Bit ? vh.a(fjt, render.P, out width, out height, out bpp) : vh.b(fjt, render.P, out width, out height, out bpp);
+      return Product.Uses32Bit ? NativeMethods.a(fjt, render.P, out width, out height, out bpp) : NativeMethods.b(fjt, render.P, out width, out height, out bpp);
 
     }
 
@@ -679,7 +679,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public string RenderBitmap(string clid, NRenderOpts render, int cols, int rows, int bpp, int stride, IntPtr pixels)
     {
-      return Product.Uses32Bit ? vh.a(fjt, clid, render.P, cols, rows, bpp, stride, pixels) : vh.b(fjt, clid, render.P, cols, rows, bpp, stride, pixels);
+      return Product.Uses32Bit ? NativeMethods.a(fjt, clid, render.P, cols, rows, bpp, stride, pixels) : NativeMethods.b(fjt, clid, render.P, cols, rows, bpp, stride, pixels);
 
     }
 
@@ -689,7 +689,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool Vertical
     {
-      get => Product.Uses32Bit ? vh.E(fjt) : vh.F(fjt);
+      get => Product.Uses32Bit ? NativeMethods.E(fjt) : NativeMethods.F(fjt);
     }
 
 
@@ -767,7 +767,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// Unmanaged methods from the native ABCpdf12 libraries.
     /// </summary>
     [System.Security.SuppressUnmanagedCodeSecurity]
-    static class vh
+    static class NativeMethods
     {
       [DllImport("ABCpdf12-32.dll",EntryPoint="NThing_FreeData",CallingConvention=CallingConvention.Cdecl,CharSet=CharSet.Unicode,ExactSpelling=true,SetLastError=true)]
       internal extern static void a(System.IntPtr p1, System.IntPtr p2);

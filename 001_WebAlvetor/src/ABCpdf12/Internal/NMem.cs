@@ -24,7 +24,7 @@ namespace WebAlvetor.ABCpdf12.Internal
  internal struct NMem : INOwnedPtr, INPtr
  {
   [SuppressUnmanagedCodeSecurity]
-  private static class vi
+  private static class NPInvoke
   {
    /// <summary>
    /// Each entry point is declared twice, once per native build; every caller picks the pair member
@@ -122,14 +122,14 @@ namespace WebAlvetor.ABCpdf12.Internal
    )
   {
    // The handle is built even if allocation fails; callers check pstrErr and IsNull.
-   return new NMem(Product.Uses32Bit ? vi.a(ManagedInvoke.Data, dwSize, out pstrErr) : vi.b(ManagedInvoke.Data, dwSize, out pstrErr));
+   return new NMem(Product.Uses32Bit ? NPInvoke.a(ManagedInvoke.Data, dwSize, out pstrErr) : NPInvoke.b(ManagedInvoke.Data, dwSize, out pstrErr));
   }
 
   public
   void Delete()
   {
-   if (Product.Uses32Bit) vi.a(ManagedInvoke.Data, m_p);
-   else vi.b(ManagedInvoke.Data, m_p);
+   if (Product.Uses32Bit) NPInvoke.a(ManagedInvoke.Data, m_p);
+   else NPInvoke.b(ManagedInvoke.Data, m_p);
    // The native block is freed before the reference is dropped. This handle and any copies still
    // hold the old address afterwards, so none of them may be used again.
    ManagedInvoke.DecRef(m_p);
@@ -143,7 +143,7 @@ namespace WebAlvetor.ABCpdf12.Internal
   {
    // The native resize may return a different address, so m_p is replaced. Other copies of this
    // struct keep the old pointer, and no AddRef or DecRef is made for the new address.
-   m_p = Product.Uses32Bit ? vi.a(ManagedInvoke.Data, m_p, dwSize, out pstrErr) : vi.b(ManagedInvoke.Data, m_p, dwSize, out pstrErr);
+   m_p = Product.Uses32Bit ? NPInvoke.a(ManagedInvoke.Data, m_p, dwSize, out pstrErr) : NPInvoke.b(ManagedInvoke.Data, m_p, dwSize, out pstrErr);
   }
 
  }

@@ -22,7 +22,7 @@ namespace WebAlvetor.ABCpdf12.Internal
  internal struct NPoint : INOwnedPtr, INPtr
  {
   [SuppressUnmanagedCodeSecurity]
-  private static class vj
+  private static class NPInvoke
   {
    [DllImport("ABCpdf12-32.dll", CharSet = CharSet.Unicode, ExactSpelling = true, EntryPoint = "NPoint_New", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
    public static extern IntPtr a(IntPtr _a0, IntPtr _a1);
@@ -178,22 +178,22 @@ namespace WebAlvetor.ABCpdf12.Internal
   {
    // Passing a zero source creates a fresh point; passing an existing pointer, as Clone does,
    // copies that point into a new native object.
-   return new NPoint(Product.Uses32Bit ? vj.a(ManagedInvoke.Data, IntPtr.Zero) : vj.b(ManagedInvoke.Data, IntPtr.Zero));
+   return new NPoint(Product.Uses32Bit ? NPInvoke.a(ManagedInvoke.Data, IntPtr.Zero) : NPInvoke.b(ManagedInvoke.Data, IntPtr.Zero));
   }
 
   public
   NPoint Clone(
    )
   {
-   return new NPoint(Product.Uses32Bit ? vj.a(ManagedInvoke.Data, m_p) : vj.b(ManagedInvoke.Data, m_p));
+   return new NPoint(Product.Uses32Bit ? NPInvoke.a(ManagedInvoke.Data, m_p) : NPInvoke.b(ManagedInvoke.Data, m_p));
   }
 
   public
   void Delete()
   {
    // Unlike NMem, the delete entry points take no ManagedInvoke.Data argument.
-   if (Product.Uses32Bit) vj.a(m_p);
-   else vj.b(m_p);
+   if (Product.Uses32Bit) NPInvoke.a(m_p);
+   else NPInvoke.b(m_p);
    ManagedInvoke.DecRef(m_p);
   }
 
@@ -204,7 +204,7 @@ namespace WebAlvetor.ABCpdf12.Internal
   {
    // The third argument selects the mode: 1 asks for equality, with non-zero meaning equal, and 0
    // asks for an ordering result.
-   return (Product.Uses32Bit ? vj.a(m_p, b.m_p, 1) : vj.b(m_p, b.m_p, 1)) != 0;
+   return (Product.Uses32Bit ? NPInvoke.a(m_p, b.m_p, 1) : NPInvoke.b(m_p, b.m_p, 1)) != 0;
   }
 
   public
@@ -212,7 +212,7 @@ namespace WebAlvetor.ABCpdf12.Internal
    NPoint b
    )
   {
-   return Product.Uses32Bit ? vj.a(m_p, b.m_p, 0) : vj.b(m_p, b.m_p, 0);
+   return Product.Uses32Bit ? NPInvoke.a(m_p, b.m_p, 0) : NPInvoke.b(m_p, b.m_p, 0);
   }
 
   public
@@ -220,7 +220,7 @@ namespace WebAlvetor.ABCpdf12.Internal
   {
    // This hash follows the stored value, unlike GetHashCode, which follows the address. Use it
    // together with ValueEquals, not with ==.
-   return Product.Uses32Bit ? vj.c(m_p) : vj.d(m_p);
+   return Product.Uses32Bit ? NPInvoke.c(m_p) : NPInvoke.d(m_p);
   }
 
   public
@@ -228,12 +228,12 @@ namespace WebAlvetor.ABCpdf12.Internal
   {
    get
    {
-    return Product.Uses32Bit ? vj.e(m_p) : vj.f(m_p);
+    return Product.Uses32Bit ? NPInvoke.e(m_p) : NPInvoke.f(m_p);
    }
    set
    {
-    if (Product.Uses32Bit) vj.a(m_p, value);
-    else vj.b(m_p, value);
+    if (Product.Uses32Bit) NPInvoke.a(m_p, value);
+    else NPInvoke.b(m_p, value);
    }
   }
 
@@ -242,12 +242,12 @@ namespace WebAlvetor.ABCpdf12.Internal
   {
    get
    {
-    return Product.Uses32Bit ? vj.g(m_p) : vj.h(m_p);
+    return Product.Uses32Bit ? NPInvoke.g(m_p) : NPInvoke.h(m_p);
    }
    set
    {
-    if (Product.Uses32Bit) vj.a(m_p, value);
-    else vj.b(m_p, value);
+    if (Product.Uses32Bit) NPInvoke.a(m_p, value);
+    else NPInvoke.b(m_p, value);
    }
   }
 
@@ -256,12 +256,12 @@ namespace WebAlvetor.ABCpdf12.Internal
   {
    get
    {
-    return Product.Uses32Bit ? vj.i(m_p) : vj.j(m_p);
+    return Product.Uses32Bit ? NPInvoke.i(m_p) : NPInvoke.j(m_p);
    }
    set
    {
-    if (Product.Uses32Bit) vj.c(m_p, value);
-    else vj.d(m_p, value);
+    if (Product.Uses32Bit) NPInvoke.c(m_p, value);
+    else NPInvoke.d(m_p, value);
    }
   }
 
@@ -274,8 +274,8 @@ namespace WebAlvetor.ABCpdf12.Internal
     NPoint src
    )
   {
-   if (Product.Uses32Bit) vj.c(dst.m_p, src.m_p);
-   else vj.d(dst.m_p, src.m_p);
+   if (Product.Uses32Bit) NPInvoke.c(dst.m_p, src.m_p);
+   else NPInvoke.d(dst.m_p, src.m_p);
   }
 
  }

@@ -22,7 +22,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 		#region PInvokes        
         [System.Runtime.Versioning.ResourceExposure(System.Runtime.Versioning.ResourceScope.Machine)]
         [SuppressUnmanagedCodeSecurity]
-        private static class afu
+        private static class NativeMethods
         {
             //
             // Methods
@@ -384,11 +384,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 				// Static, so data can be freed without a live wrapper. ManagedInvoke.Data is
 				// always passed along with the buffer. CopyRawData releases its raw stream buffer
 				// through this method.
-				afu.w(ManagedInvoke.Data, data);
+				NativeMethods.w(ManagedInvoke.Data, data);
 			}
 			else
 			{
-				afu.Q(ManagedInvoke.Data, data);
+				NativeMethods.Q(ManagedInvoke.Data, data);
 			}
 		}
 		
@@ -477,11 +477,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 		{
 			if (Product.Uses32Bit)
 			{
-				afu.w(hzk);
+				NativeMethods.w(hzk);
 			}
 			else
 			{
-				afu.Q(hzk);
+				NativeMethods.Q(hzk);
 			}
 
 			// DecRef runs after the native delete and uses the same pointer value. The struct is
@@ -496,11 +496,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return afu.c(hzk);
+					return NativeMethods.c(hzk);
 				}
 				else
 				{
-					return afu.p(hzk);
+					return NativeMethods.p(hzk);
 				}
 			}
         }
@@ -511,11 +511,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return afu.k(hzk);
+					return NativeMethods.k(hzk);
 				}
 				else
 				{
-					return afu.W(hzk);
+					return NativeMethods.W(hzk);
 				}
 			}
         }
@@ -526,11 +526,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return afu.A(hzk);
+					return NativeMethods.A(hzk);
 				}
 				else
 				{
-					return afu.H(hzk);
+					return NativeMethods.H(hzk);
 				}
 			}
         }
@@ -541,22 +541,22 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return afu.y(hzk);
+					return NativeMethods.y(hzk);
 				}
 				else
 				{
-					return afu.P(hzk);
+					return NativeMethods.P(hzk);
 				}
 			}
 			set
 			{
 				if (Product.Uses32Bit)
 				{
-					afu.q(hzk, value);
+					NativeMethods.q(hzk, value);
 				}
 				else
 				{
-					afu.D(hzk, value);
+					NativeMethods.D(hzk, value);
 				}
 			}
         }
@@ -567,11 +567,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// Both values are passed in and written back by the native call. The bool result
 				// is returned unchanged.
-				return afu.w(hzk, ref outBaseVers, ref outExtLevel);
+				return NativeMethods.w(hzk, ref outBaseVers, ref outExtLevel);
 			}
 			else
 			{
-				return afu.Q(hzk, ref outBaseVers, ref outExtLevel);
+				return NativeMethods.Q(hzk, ref outBaseVers, ref outExtLevel);
 			}
         }
         
@@ -579,11 +579,11 @@ namespace WebAlvetor.ABCpdf13.Internal
         {
 			if (Product.Uses32Bit)
 			{
-				afu.w(hzk, baseVers, extLevel);
+				NativeMethods.w(hzk, baseVers, extLevel);
 			}
 			else
 			{
-				afu.Q(hzk, baseVers, extLevel);
+				NativeMethods.Q(hzk, baseVers, extLevel);
 			}
         }
         
@@ -593,11 +593,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return afu.z(hzk);
+					return NativeMethods.z(hzk);
 				}
 				else
 				{
-					return afu.O(hzk);
+					return NativeMethods.O(hzk);
 				}
 			}
         }
@@ -608,7 +608,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// The native type comes back as an Int64 and is wrapped in ObjectTypeEx without
 				// any conversion.
-				return new ObjectTypeEx(Product.Uses32Bit ? afu.h(hzk) : afu.e(hzk));
+				return new ObjectTypeEx(Product.Uses32Bit ? NativeMethods.h(hzk) : NativeMethods.e(hzk));
 			}
         }
         
@@ -618,11 +618,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return afu.X(hzk);
+					return NativeMethods.X(hzk);
 				}
 				else
 				{
-					return afu.m(hzk);
+					return NativeMethods.m(hzk);
 				}
 			}
         }
@@ -635,11 +635,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// Only the atom's raw pointer is passed, so this call does not tie the atom's
 				// lifetime to this object.
-				afu.q(hzk, atom.P);
+				NativeMethods.q(hzk, atom.P);
 			}
 			else
 			{
-				afu.D(hzk, atom.P);
+				NativeMethods.D(hzk, atom.P);
 			}
         }
         
@@ -649,11 +649,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				afu.w(hzk, type, value);
+				NativeMethods.w(hzk, type, value);
 			}
 			else
 			{
-				afu.Q(hzk, type, value);
+				NativeMethods.Q(hzk, type, value);
 			}
 		}
 
@@ -663,11 +663,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				afu.w(hzk, type, index, val);
+				NativeMethods.w(hzk, type, index, val);
 			}
 			else
 			{
-				afu.Q(hzk, type, index, val);
+				NativeMethods.Q(hzk, type, index, val);
 			}
 		}
 		
@@ -696,11 +696,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 					// The delegate passed here is referenced only for the length of this call. The
 					// native side must not keep it and call it after the call returns. The context
 					// argument is always zero here.
-					afu.w(hzk, type, index, id, new NIndirectObject.WriteStreamDelegate(writer.Write), IntPtr.Zero);
+					NativeMethods.w(hzk, type, index, id, new NIndirectObject.WriteStreamDelegate(writer.Write), IntPtr.Zero);
 				}
 				else
 				{
-					afu.Q(hzk, type, index, id, new NIndirectObject.WriteStreamDelegate(writer.Write), IntPtr.Zero);
+					NativeMethods.Q(hzk, type, index, id, new NIndirectObject.WriteStreamDelegate(writer.Write), IntPtr.Zero);
 				}
 				
 				// Flush must come before NewCompressibleString so that data still held in the
@@ -716,11 +716,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				afu.w(hzk, type, index, val);
+				NativeMethods.w(hzk, type, index, val);
 			}
 			else
 			{
-				afu.Q(hzk, type, index, val);
+				NativeMethods.Q(hzk, type, index, val);
 			}
 		}
 
@@ -732,11 +732,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// The third native argument is always 0 in this wrapper. outData points into
 				// native memory, and outLen gives its size in bytes.
-				afu.w(hzk, type, index, 0, out outData, out outLen);
+				NativeMethods.w(hzk, type, index, 0, out outData, out outLen);
 			}
 			else
 			{
-				afu.Q(hzk, type, index, 0, out outData, out outLen);
+				NativeMethods.Q(hzk, type, index, 0, out outData, out outLen);
 			}
 		}
 
@@ -749,11 +749,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				afu.w(hzk, type, index, data, len);
+				NativeMethods.w(hzk, type, index, data, len);
 			}
 			else
 			{
-				afu.Q(hzk, type, index, data, len);
+				NativeMethods.Q(hzk, type, index, data, len);
 			}
 		}
 
@@ -767,11 +767,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				afu.w(hzk, type, index, data, len);
+				NativeMethods.w(hzk, type, index, data, len);
 			}
 			else
 			{
-				afu.Q(hzk, type, index, data, len);
+				NativeMethods.Q(hzk, type, index, data, len);
 			}
 		}
 
@@ -782,7 +782,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 				NativeInvoke.NI();
 				// The pointer returned by the native call is wrapped with the constructor that
 				// adds a reference.
-				return new NIndirectObject(Product.Uses32Bit ? afu.s(hzk) : afu.E(hzk));
+				return new NIndirectObject(Product.Uses32Bit ? NativeMethods.s(hzk) : NativeMethods.E(hzk));
 			}
 		}
 
@@ -791,7 +791,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 			get
 			{
 				NativeInvoke.NI();
-				return new NIndirectObject(Product.Uses32Bit ? afu.T(hzk) : afu.o(hzk));
+				return new NIndirectObject(Product.Uses32Bit ? NativeMethods.T(hzk) : NativeMethods.o(hzk));
 			}
 		}
 
@@ -802,11 +802,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			if (Product.Uses32Bit)
 			{
 				// The entry point takes an Int32 flag, so the bool is sent as 1 or 0.
-				return afu.w(hzk, managedDelegate, batch, outer.P, optimse ? 1 : 0);
+				return NativeMethods.w(hzk, managedDelegate, batch, outer.P, optimse ? 1 : 0);
 			}
 			else
 			{
-				return afu.Q(hzk, managedDelegate, batch, outer.P, optimse ? 1 : 0);
+				return NativeMethods.Q(hzk, managedDelegate, batch, outer.P, optimse ? 1 : 0);
 			}
 		}
 
@@ -822,11 +822,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 				// is only released, and the length written to the out argument is not used here.
 				if (Product.Uses32Bit)
 				{
-					result = afu.w(hzk, out p, out length);
+					result = NativeMethods.w(hzk, out p, out length);
 				}
 				else
 				{
-					result = afu.Q(hzk, out p, out length);
+					result = NativeMethods.Q(hzk, out p, out length);
 				}
 				NIndirectObject.FreeData(p);
 				return result;
@@ -842,11 +842,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				afu.w(hzk, out p, out length);
+				NativeMethods.w(hzk, out p, out length);
 			}
 			else
 			{
-				afu.Q(hzk, out p, out length);
+				NativeMethods.Q(hzk, out p, out length);
 			}
 
 			// The native buffer is freed in the finally block, so it is released even when
@@ -876,11 +876,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// Acts on the atom's pointer rather than on any wrapper, which is why this method
 				// is static.
-				afu.w(stream.P, release);
+				NativeMethods.w(stream.P, release);
 			}
 			else
 			{
-				afu.Q(stream.P, release);
+				NativeMethods.Q(stream.P, release);
 			}
 		}
 
@@ -890,11 +890,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				afu.q(hzk);
+				NativeMethods.q(hzk);
 			}
 			else
 			{
-				afu.D(hzk);
+				NativeMethods.D(hzk);
 			}
 		}
 
@@ -907,32 +907,32 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// Passes fontObj's and fontAtom's raw pointers without taking references. Both
 				// must stay alive for the whole call.
-				afu.w(hzk, fontObj.hzk, fontAtom.P, flags, out outFlags, out outWeight, out outName);
+				NativeMethods.w(hzk, fontObj.hzk, fontAtom.P, flags, out outFlags, out outWeight, out outName);
 			}
 			else
 			{
-				afu.Q(hzk, fontObj.hzk, fontAtom.P, flags, out outFlags, out outWeight, out outName);
+				NativeMethods.Q(hzk, fontObj.hzk, fontAtom.P, flags, out outFlags, out outWeight, out outName);
 			}
 		}
 
 		public bool CompressFlate(bool b, Int32 level)
 		{
 			NativeInvoke.NI();
-			return Product.Uses32Bit ? afu.w(hzk, b, level) : afu.Q(hzk, b, level);
+			return Product.Uses32Bit ? NativeMethods.w(hzk, b, level) : NativeMethods.Q(hzk, b, level);
 		}
 
 		public double UserUnit
 		{
 			get
 			{
-				return Product.Uses32Bit ? afu.V(hzk) : afu.n(hzk);
+				return Product.Uses32Bit ? NativeMethods.V(hzk) : NativeMethods.n(hzk);
 			}
 		}
 
 		public IntPtr RenderInit()
 		{
 			NativeInvoke.NI();
-			return Product.Uses32Bit ? afu.l(hzk) : afu.t(hzk);
+			return Product.Uses32Bit ? NativeMethods.l(hzk) : NativeMethods.t(hzk);
 		}
 		
 		public string RenderSave(string fName, IntPtr data)
@@ -941,11 +941,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return afu.w(hzk, fName, data);
+				return NativeMethods.w(hzk, fName, data);
 			}
 			else
 			{
-				return afu.Q(hzk, fName, data);
+				return NativeMethods.Q(hzk, fName, data);
 			}
 		}
 
@@ -957,11 +957,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// dataBuf and customFont come back as native pointers. size is returned alongside
 				// them.
-				return afu.w(hzk, type, data, out size, out dataBuf, out customFont);
+				return NativeMethods.w(hzk, type, data, out size, out dataBuf, out customFont);
 			}
 			else
 			{
-				return afu.Q(hzk, type, data, out size, out dataBuf, out customFont);
+				return NativeMethods.Q(hzk, type, data, out size, out dataBuf, out customFont);
 			}
 		}
 
@@ -971,11 +971,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return afu.w(hzk, format, out width, out height, out bitDepth);
+				return NativeMethods.w(hzk, format, out width, out height, out bitDepth);
 			}
 			else
 			{
-				return afu.Q(hzk, format, out width, out height, out bitDepth);
+				return NativeMethods.Q(hzk, format, out width, out height, out bitDepth);
 			}
 		}
 
@@ -985,11 +985,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return afu.w(hzk, type, format, width, height, bytesPerLine, palette, buffer);
+				return NativeMethods.w(hzk, type, format, width, height, bytesPerLine, palette, buffer);
 			}
 			else
 			{
-				return afu.Q(hzk, type, format, width, height, bytesPerLine, palette, buffer);
+				return NativeMethods.Q(hzk, type, format, width, height, bytesPerLine, palette, buffer);
 			}
 		}
 
@@ -999,11 +999,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return afu.w(hzk, dl, format, out width, out height, out step);
+				return NativeMethods.w(hzk, dl, format, out width, out height, out step);
 			}
 			else
 			{
-				return afu.Q(hzk, dl, format, out width, out height, out step);
+				return NativeMethods.Q(hzk, dl, format, out width, out height, out step);
 			}
 		}
 
@@ -1013,11 +1013,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return afu.R(hzk);
+				return NativeMethods.R(hzk);
 			}
 			else
 			{
-				return afu.Y(hzk);
+				return NativeMethods.Y(hzk);
 			}
 		}
 
@@ -1027,11 +1027,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return afu.w(hzk, type, format, dl, width, height, step, palette, buffer);
+				return NativeMethods.w(hzk, type, format, dl, width, height, step, palette, buffer);
 			}
 			else
 			{
-				return afu.Q(hzk, type, format, dl, width, height, step, palette, buffer);
+				return NativeMethods.Q(hzk, type, format, dl, width, height, step, palette, buffer);
 			}
 		}
 
@@ -1041,7 +1041,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				NativeInvoke.NI();
 				// The returned pointer is wrapped in an NAtom directly.
-				return new NAtom(Product.Uses32Bit ? afu.F(hzk) : afu.j(hzk));
+				return new NAtom(Product.Uses32Bit ? NativeMethods.F(hzk) : NativeMethods.j(hzk));
 			}
 		}
 
@@ -1053,7 +1053,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 			get
 			{
 				NativeInvoke.NI();
-				return Product.Uses32Bit ? afu.r(hzk) : afu.a(hzk);
+				return Product.Uses32Bit ? NativeMethods.r(hzk) : NativeMethods.a(hzk);
 			}
 		}
 	}

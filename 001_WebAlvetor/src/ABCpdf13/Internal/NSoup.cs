@@ -32,12 +32,12 @@ internal partial struct NSoup: INOwnedPtr, INPtr
 	/// Frees the native soup first, then drops the reference taken in the private constructor. Both
 	/// steps go through the same handle value.
 	/// </summary>
-	public void Delete() { if (Product.Uses32Bit) { agg.q(ial); } else { agg.D(ial); } ManagedInvoke.DecRef(ial); }
+	public void Delete() { if (Product.Uses32Bit) { NativeMethods.q(ial); } else { NativeMethods.D(ial); } ManagedInvoke.DecRef(ial); }
 	/// <summary>
 	/// Every native call has a 32-bit and a 64-bit entry point. Product.Uses32Bit picks the library
 	/// to call.
 	/// </summary>
-	public int Count { get { if (Product.Uses32Bit) { return agg.c(ial); } else return agg.p(ial); } }
+	public int Count { get { if (Product.Uses32Bit) { return NativeMethods.c(ial); } else return NativeMethods.p(ial); } }
 	/// <summary>
 	/// Only the revision count is wanted, so the end-of-file position written back is discarded.
 	/// </summary>
@@ -59,7 +59,7 @@ internal partial struct NSoup: INOwnedPtr, INPtr
 	/// lambda inside a struct cannot capture this.
 	/// </summary>
 	public string GetUnderlyingStreamDataAsString(long pos, int size)
-	{ if ((size <= 0)) return string.Empty; return string.Create(size, this, (span,input) => { ref char c = ref MemoryMarshal.GetReference(span); if (Product.Uses32Bit) agg.w(input.ial, pos, size, null, ref c); else agg.Q(input.ial, pos, size, null, ref c); }); }
+	{ if ((size <= 0)) return string.Empty; return string.Create(size, this, (span,input) => { ref char c = ref MemoryMarshal.GetReference(span); if (Product.Uses32Bit) NativeMethods.w(input.ial, pos, size, null, ref c); else NativeMethods.Q(input.ial, pos, size, null, ref c); }); }
 	/// <summary>
 	/// A null object is never contained. Otherwise the object with the same ID is fetched from this
 	/// soup and compared by native identity. So an object with that ID from another soup does not
@@ -105,7 +105,7 @@ internal partial struct NSoup: INOwnedPtr, INPtr
 	/// method name.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	private static class agg
+	private static class NativeMethods
 	{
 		[DllImport("ABCpdf13-32.dll", EntryPoint = "NSoup_New", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		public static extern nint w(nint w);

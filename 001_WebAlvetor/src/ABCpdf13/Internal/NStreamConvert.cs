@@ -30,20 +30,20 @@ internal partial struct NStreamConvert: INOwnedPtr, INPtr
 	public override bool Equals(object obj) { return obj is NStreamConvert && this == (NStreamConvert)obj; }
 	public override int GetHashCode() { return iap.GetHashCode(); }
 	public static bool operator ==(NStreamConvert v0, NStreamConvert v1) { return v0.iap == v1.iap; }
-	public void Delete() { if (Product.Uses32Bit) { agh.w(iap); } else { agh.Q(iap); } ManagedInvoke.DecRef(iap); }
+	public void Delete() { if (Product.Uses32Bit) { NativeMethods.w(iap); } else { NativeMethods.Q(iap); } ManagedInvoke.DecRef(iap); }
 	/// <summary>
 	/// Reads len bytes from data at index and writes at most outSize bytes into outData at
 	/// outIndex. outLen gets the count actually written, and the return value comes straight from
 	/// the native call.
 	/// </summary>
-	public int Convert(int flags, byte[] data, int index, int len, byte[] outData, int outIndex, int outSize, out int outLen) { if (Product.Uses32Bit) return agh.w(iap, flags, data, index, len, outData, outIndex, outSize, out outLen); else return agh.Q(iap, flags, data, index, len, outData, outIndex, outSize, out outLen); }
+	public int Convert(int flags, byte[] data, int index, int len, byte[] outData, int outIndex, int outSize, out int outLen) { if (Product.Uses32Bit) return NativeMethods.w(iap, flags, data, index, len, outData, outIndex, outSize, out outLen); else return NativeMethods.Q(iap, flags, data, index, len, outData, outIndex, outSize, out outLen); }
 	/// <summary>
 	/// The spans are already positioned at their data, so both offsets are 0 and the lengths are
 	/// the span lengths. The marshaller pins the referenced bytes only for the length of the call.
 	/// </summary>
-	public int Convert(int flags, ReadOnlySpan<byte> data, Span<byte> outData, out int outLen) { ref byte v = ref MemoryMarshal.GetReference(data), vout = ref MemoryMarshal.GetReference(outData); if (Product.Uses32Bit) return agh.w(iap, flags, ref v, 0, data.Length, ref vout, 0, outData.Length, out outLen); else return agh.Q(iap, flags, ref v, 0, data.Length, ref vout, 0, outData.Length, out outLen); }
+	public int Convert(int flags, ReadOnlySpan<byte> data, Span<byte> outData, out int outLen) { ref byte v = ref MemoryMarshal.GetReference(data), vout = ref MemoryMarshal.GetReference(outData); if (Product.Uses32Bit) return NativeMethods.w(iap, flags, ref v, 0, data.Length, ref vout, 0, outData.Length, out outLen); else return NativeMethods.Q(iap, flags, ref v, 0, data.Length, ref vout, 0, outData.Length, out outLen); }
 	[SuppressUnmanagedCodeSecurity]
-	private static class agh
+	private static class NativeMethods
 	{
 		[DllImport("ABCpdf13-32.dll", EntryPoint = "NDoc_NewStreamConvert", ExactSpelling = true, CharSet = CharSet.Unicode, SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		public static extern nint w(nint w, int Q, int q, int D, string c);
