@@ -46,14 +46,14 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public static NSoup New()
 		{
 			return new NSoup( Product.Uses32Bit?
-				vt.A1( ManagedInvoke.Data ):
-				vt.A2( ManagedInvoke.Data ) );
+				NativeMethods.A1( ManagedInvoke.Data ):
+				NativeMethods.A2( ManagedInvoke.Data ) );
 		}
 		public static NSoup NewFromThing( NIndirectObject thing )
 		{
 			return new NSoup( Product.Uses32Bit?
-				vt.A1( ManagedInvoke.Data, thing.P ):
-				vt.A2( ManagedInvoke.Data, thing.P ));
+				NativeMethods.A1( ManagedInvoke.Data, thing.P ):
+				NativeMethods.A2( ManagedInvoke.Data, thing.P ));
 		}
 		/// <summary>
 		/// The native delete runs before the reference is dropped, so the handle is still valid for
@@ -62,48 +62,48 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public void Delete()
 		{
 			if ( Product.Uses32Bit )
-			{ vt.Delete32( fks ); }
+			{ NativeMethods.Delete32( fks ); }
 			else
-			{ vt.Delete64( fks ); }
+			{ NativeMethods.Delete64( fks ); }
 			ManagedInvoke.DecRef( fks );
 		}
 		public int Count { get {
 			if ( Product.Uses32Bit )
-			{ return vt.Count32( fks ); }
-			return vt.Count64( fks ); } }
+			{ return NativeMethods.Count32( fks ); }
+			return NativeMethods.Count64( fks ); } }
 		public int Revisions { get {
 			if ( Product.Uses32Bit )
-			{ return vt.Revisions32( fks ); }
-			return vt.Revisions64( fks ); } }
+			{ return NativeMethods.Revisions32( fks ); }
+			return NativeMethods.Revisions64( fks ); } }
 		public long GetRevisionEOF (int index) {
 			if ( Product.Uses32Bit )
-			{ return vt.A1( fks, index ); }
-			return vt.A2( fks, index ); }
+			{ return NativeMethods.A1( fks, index ); }
+			return NativeMethods.A2( fks, index ); }
 		public NIndirectObject get_Item( int id, ManagedResourceManager.InvokeDelegate pf )
 		{
 			return new NIndirectObject(
 				Product.Uses32Bit?
-				vt.A1( fks, id, pf ):
-				vt.A2( fks, id, pf ) );
+				NativeMethods.A1( fks, id, pf ):
+				NativeMethods.A2( fks, id, pf ) );
 		}
 		public int put_Item( int id, NIndirectObject thing )
 		{
 			if ( Product.Uses32Bit )
-			{ return vt.A1( fks, id, thing.P ); }
-			return vt.A2( fks, id, thing.P );
+			{ return NativeMethods.A1( fks, id, thing.P ); }
+			return NativeMethods.A2( fks, id, thing.P );
 		}
 		public NIndirectObject GetOfType( int id, bool bFollow, ObjectType[] aOt, int nOt )
 		{
 			return new NIndirectObject(
 				Product.Uses32Bit?
-				vt.A1( fks, id, bFollow, aOt, nOt ):
-				vt.A2( fks, id, bFollow, aOt, nOt ) );
+				NativeMethods.A1( fks, id, bFollow, aOt, nOt ):
+				NativeMethods.A2( fks, id, bFollow, aOt, nOt ) );
 		}
 		public int Remove( int id )
 		{
 			if ( Product.Uses32Bit )
-			{ return vt.Remove32( fks, id ); }
-			return vt.Remove64( fks, id );
+			{ return NativeMethods.Remove32( fks, id ); }
+			return NativeMethods.Remove64( fks, id );
 		}
 		/// <summary>
 		/// Identity is checked by fetching the object stored under match's ID and comparing the
@@ -144,9 +144,9 @@ namespace WebAlvetor.ABCpdf12.Internal
 			if ( !soup.IsNull )
 			{ obj.mObjects = new ObjectSoup( soup, null ); }
 		}
-		#region "vt"
+		#region "NativeMethods"
 		[SuppressUnmanagedCodeSecurity]
-		static class vt
+		static class NativeMethods
 		{
 			#region Imports
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_New",CharSet=CharSet.Unicode,SetLastError=true)]
@@ -220,15 +220,15 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public static NStreamConvert New( int method, int flags, int level, string data )
 		{
 			return new NStreamConvert( Product.Uses32Bit?
-				vu.A1( ManagedInvoke.Data, method, flags, level, data ):
-				vu.A2( ManagedInvoke.Data, method, flags, level, data ) );
+				NativeMethods.A1( ManagedInvoke.Data, method, flags, level, data ):
+				NativeMethods.A2( ManagedInvoke.Data, method, flags, level, data ) );
 		}
 		public void Delete()
 		{
 			if ( Product.Uses32Bit )
-			{ vu.A1( fkt ); }
+			{ NativeMethods.A1( fkt ); }
 			else
-			{ vu.A2( fkt ); }
+			{ NativeMethods.A2( fkt ); }
 			ManagedInvoke.DecRef( fkt );
 		}
 		/// <summary>
@@ -238,12 +238,12 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public int Convert( int flags, byte[] pbSrc, int ibSrc, int cbSrc, byte[] pbDest, int ibDest, int cbDest, out int pResult )
 		{
 			if ( Product.Uses32Bit )
-			{ return vu.A1( fkt, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult ); }
-			return vu.A2( fkt, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult );
+			{ return NativeMethods.A1( fkt, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult ); }
+			return NativeMethods.A2( fkt, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult );
 		}
-		#region "vu"
+		#region "NativeMethods"
 		[SuppressUnmanagedCodeSecurity]
-		static class vu
+		static class NativeMethods
 		{
 			#region Imports
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NDoc_NewStreamConvert",CharSet=CharSet.Unicode,SetLastError=true)]
