@@ -20,25 +20,25 @@ namespace WebAlvetor.ABCpdf12.Internal
 	[SecuritySafeCritical]
 	internal partial struct NSoup: INOwnedPtr
 	{
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)] nint fks;
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)] nint mPtr;
 		/// <summary>
 		/// This constructor takes its own reference on the native handle; Delete releases it with
 		/// DecRef.
 		/// </summary>
-		NSoup( nint fs ) { fks = fs; ManagedInvoke.AddRef( fks ); }
+		NSoup( nint fs ) { mPtr = fs; ManagedInvoke.AddRef( mPtr ); }
 		/// <summary>
 		/// This constructor adopts the handle without AddRef, so no extra reference is taken for
 		/// it.
 		/// </summary>
-		internal NSoup( bool dummy, nint fs ) { fks = fs; }
-		public bool IsNull { get { return fks == default(nint); } }
-		internal nint P { get { return fks; } }
+		internal NSoup( bool dummy, nint fs ) { mPtr = fs; }
+		public bool IsNull { get { return mPtr == default(nint); } }
+		internal nint P { get { return mPtr; } }
 		/// <summary>
 		/// Equality is by native handle, so two wrappers of the same pointer compare equal.
 		/// </summary>
 		public override bool Equals( object obj ) { return (obj is NSoup) && (this == (NSoup)obj); }
-		public override int GetHashCode() { return fks.GetHashCode(); }
-		public static bool operator==( NSoup fi, NSoup se ) { return fi.fks == se.fks; }
+		public override int GetHashCode() { return mPtr.GetHashCode(); }
+		public static bool operator==( NSoup fi, NSoup se ) { return fi.mPtr == se.mPtr; }
 		/// <summary>
 		/// The 32-bit or 64-bit native library is chosen at each call from Product.Uses32Bit; every
 		/// method here follows the same split.
@@ -62,48 +62,48 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public void Delete()
 		{
 			if ( Product.Uses32Bit )
-			{ NativeMethods.Delete32( fks ); }
+			{ NativeMethods.Delete32( mPtr ); }
 			else
-			{ NativeMethods.Delete64( fks ); }
-			ManagedInvoke.DecRef( fks );
+			{ NativeMethods.Delete64( mPtr ); }
+			ManagedInvoke.DecRef( mPtr );
 		}
 		public int Count { get {
 			if ( Product.Uses32Bit )
-			{ return NativeMethods.Count32( fks ); }
-			return NativeMethods.Count64( fks ); } }
+			{ return NativeMethods.Count32( mPtr ); }
+			return NativeMethods.Count64( mPtr ); } }
 		public int Revisions { get {
 			if ( Product.Uses32Bit )
-			{ return NativeMethods.Revisions32( fks ); }
-			return NativeMethods.Revisions64( fks ); } }
+			{ return NativeMethods.Revisions32( mPtr ); }
+			return NativeMethods.Revisions64( mPtr ); } }
 		public long GetRevisionEOF (int index) {
 			if ( Product.Uses32Bit )
-			{ return NativeMethods.A1( fks, index ); }
-			return NativeMethods.A2( fks, index ); }
+			{ return NativeMethods.A1( mPtr, index ); }
+			return NativeMethods.A2( mPtr, index ); }
 		public NIndirectObject get_Item( int id, ManagedResourceManager.InvokeDelegate pf )
 		{
 			return new NIndirectObject(
 				Product.Uses32Bit?
-				NativeMethods.A1( fks, id, pf ):
-				NativeMethods.A2( fks, id, pf ) );
+				NativeMethods.A1( mPtr, id, pf ):
+				NativeMethods.A2( mPtr, id, pf ) );
 		}
 		public int put_Item( int id, NIndirectObject thing )
 		{
 			if ( Product.Uses32Bit )
-			{ return NativeMethods.A1( fks, id, thing.P ); }
-			return NativeMethods.A2( fks, id, thing.P );
+			{ return NativeMethods.A1( mPtr, id, thing.P ); }
+			return NativeMethods.A2( mPtr, id, thing.P );
 		}
 		public NIndirectObject GetOfType( int id, bool bFollow, ObjectType[] aOt, int nOt )
 		{
 			return new NIndirectObject(
 				Product.Uses32Bit?
-				NativeMethods.A1( fks, id, bFollow, aOt, nOt ):
-				NativeMethods.A2( fks, id, bFollow, aOt, nOt ) );
+				NativeMethods.A1( mPtr, id, bFollow, aOt, nOt ):
+				NativeMethods.A2( mPtr, id, bFollow, aOt, nOt ) );
 		}
 		public int Remove( int id )
 		{
 			if ( Product.Uses32Bit )
-			{ return NativeMethods.Remove32( fks, id ); }
-			return NativeMethods.Remove64( fks, id );
+			{ return NativeMethods.Remove32( mPtr, id ); }
+			return NativeMethods.Remove64( mPtr, id );
 		}
 		/// <summary>
 		/// Identity is checked by fetching the object stored under match's ID and comparing the
@@ -207,16 +207,16 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public const int FlagCompress = (int)0;
 		public const int FlagDecompress = (int)1;
 		public const int FlagAdvanced = (int)2;
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)] nint fkt;
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)] nint mPtr;
 		/// <summary>
 		/// As with NSoup, construction takes a reference and Delete releases it after the native
 		/// delete.
 		/// </summary>
-		NStreamConvert( nint kt ) { fkt = kt; ManagedInvoke.AddRef( fkt ); }
-		public bool IsNull { get { return fkt == default(nint); } }
+		NStreamConvert( nint kt ) { mPtr = kt; ManagedInvoke.AddRef( mPtr ); }
+		public bool IsNull { get { return mPtr == default(nint); } }
 		public override bool Equals( object obj ) { return (obj is NStreamConvert) && (this == (NStreamConvert)obj); }
-		public override int GetHashCode() { return fkt.GetHashCode(); }
-		public static bool operator==( NStreamConvert fi, NStreamConvert se ) { return fi.fkt == se.fkt; }
+		public override int GetHashCode() { return mPtr.GetHashCode(); }
+		public static bool operator==( NStreamConvert fi, NStreamConvert se ) { return fi.mPtr == se.mPtr; }
 		public static NStreamConvert New( int method, int flags, int level, string data )
 		{
 			return new NStreamConvert( Product.Uses32Bit?
@@ -226,10 +226,10 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public void Delete()
 		{
 			if ( Product.Uses32Bit )
-			{ NativeMethods.A1( fkt ); }
+			{ NativeMethods.A1( mPtr ); }
 			else
-			{ NativeMethods.A2( fkt ); }
-			ManagedInvoke.DecRef( fkt );
+			{ NativeMethods.A2( mPtr ); }
+			ManagedInvoke.DecRef( mPtr );
 		}
 		/// <summary>
 		/// Source and destination are given as array, offset and count. The return value and
@@ -238,8 +238,8 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public int Convert( int flags, byte[] pbSrc, int ibSrc, int cbSrc, byte[] pbDest, int ibDest, int cbDest, out int pResult )
 		{
 			if ( Product.Uses32Bit )
-			{ return NativeMethods.A1( fkt, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult ); }
-			return NativeMethods.A2( fkt, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult );
+			{ return NativeMethods.A1( mPtr, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult ); }
+			return NativeMethods.A2( mPtr, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult );
 		}
 		#region "NativeMethods"
 		[SuppressUnmanagedCodeSecurity]
@@ -271,50 +271,50 @@ namespace WebAlvetor.ABCpdf12.Internal
 	[StructLayout( LayoutKind.Auto )]
 	internal struct NStreamObject: INOwnedPtr
 	{
-		[DebuggerBrowsable(DebuggerBrowsableState.Never)] NIndirectObject fku;
-		internal NStreamObject( NIndirectObject obj ) { fku = obj; }
-		public bool IsNull { get { return fku.IsNull; } }
-		public NIndirectObject Obj { get { return fku; } }
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)] NIndirectObject mObject;
+		internal NStreamObject( NIndirectObject obj ) { mObject = obj; }
+		public bool IsNull { get { return mObject.IsNull; } }
+		public NIndirectObject Obj { get { return mObject; } }
 		public override bool Equals( object obj ) { return (obj is NStreamObject) && (this == (NStreamObject)obj); }
-		public override int GetHashCode() { return fku.GetHashCode(); }
+		public override int GetHashCode() { return mObject.GetHashCode(); }
 		/// <summary>
 		/// Equality and hash forward to the wrapped object, so a stream wrapper matches another
 		/// wrapper of the same object.
 		/// </summary>
-		public static bool operator==( NStreamObject fi, NStreamObject se ) { return fi.fku == se.fku; }
-		public static bool operator!=( NStreamObject fi, NStreamObject se ) { return fi.fku != se.fku; }
-		public void Delete() { fku.Delete(); }
-		public int ID { get { return fku.ID; } }
-		public int Gen { get { return fku.Gen; } }
-		internal void set_PropInt32( int type, int id, int value ) { fku.set_PropInt32( type, id, value ); }
-		internal int get_PropInt32( int type, int id ) { return fku.get_PropInt32( type, id ); }
-		internal void set_PropBool( int type, int id, bool value ) { fku.set_PropBool( type, id, value ); }
-		internal bool get_PropBool( int type, int id ) { return fku.get_PropBool( type, id ); }
-		internal void set_PropString( int type, int id, string value ) { fku.set_PropString( type, id, value ); }
-		internal string get_PropString( int type, int id ) { return fku.get_PropString( type, id ); }
+		public static bool operator==( NStreamObject fi, NStreamObject se ) { return fi.mObject == se.mObject; }
+		public static bool operator!=( NStreamObject fi, NStreamObject se ) { return fi.mObject != se.mObject; }
+		public void Delete() { mObject.Delete(); }
+		public int ID { get { return mObject.ID; } }
+		public int Gen { get { return mObject.Gen; } }
+		internal void set_PropInt32( int type, int id, int value ) { mObject.set_PropInt32( type, id, value ); }
+		internal int get_PropInt32( int type, int id ) { return mObject.get_PropInt32( type, id ); }
+		internal void set_PropBool( int type, int id, bool value ) { mObject.set_PropBool( type, id, value ); }
+		internal bool get_PropBool( int type, int id ) { return mObject.get_PropBool( type, id ); }
+		internal void set_PropString( int type, int id, string value ) { mObject.set_PropString( type, id, value ); }
+		internal string get_PropString( int type, int id ) { return mObject.get_PropString( type, id ); }
 		#region "XStreamObject"
-		public int Length { get { return fku.get_PropInt32( ObjectMethod.Length, 0 ); } }
-		public bool Compressed { get { return fku.get_PropBool( ObjectMethod.Encoded, 0 ); } }
-		public int Compression { get { return fku.get_PropInt32( ObjectMethod.EncodingFormat, 0 ); } }
-		public byte[] Compressions { get { return ObjectUtils.GetPropData( fku, ObjectMethod.AllEncodingFormats, 0, null ); } }
+		public int Length { get { return mObject.get_PropInt32( ObjectMethod.Length, 0 ); } }
+		public bool Compressed { get { return mObject.get_PropBool( ObjectMethod.Encoded, 0 ); } }
+		public int Compression { get { return mObject.get_PropInt32( ObjectMethod.EncodingFormat, 0 ); } }
+		public byte[] Compressions { get { return ObjectUtils.GetPropData( mObject, ObjectMethod.AllEncodingFormats, 0, null ); } }
 
 		public byte[] GetData()
 		{
-			return ObjectUtils.GetPropData( fku, ObjectMethod.Data, 0, null );
+			return ObjectUtils.GetPropData( mObject, ObjectMethod.Data, 0, null );
 		}
-		public void CopyData( NStreamObject source ) { fku.CopyData( source.fku ); }
+		public void CopyData( NStreamObject source ) { mObject.CopyData( source.mObject ); }
 		/// <summary>
 		/// A null array is treated as zero bytes of data rather than rejected.
 		/// </summary>
 		public void SetData( byte[] pv ) { SetData( pv, 0, (pv == null? 0: pv.Length) ); }
-		public void SetData( byte[] pv, int ib, int cb ) { ObjectUtils.SetPropData( fku, ObjectMethod.Data, 0, pv, ib, cb ); }
-		public void SetData( nint pv, int cb ) { ObjectUtils.SetPropData( fku, ObjectMethod.Data, 0, pv, cb ); }
+		public void SetData( byte[] pv, int ib, int cb ) { ObjectUtils.SetPropData( mObject, ObjectMethod.Data, 0, pv, ib, cb ); }
+		public void SetData( nint pv, int cb ) { ObjectUtils.SetPropData( mObject, ObjectMethod.Data, 0, pv, cb ); }
 		/// <summary>
 		/// As with SetData, a null array appends nothing.
 		/// </summary>
 		public void AppendData( byte[] pv ) { AppendData( pv, 0, (pv == null? 0: pv.Length) ); }
-		public void AppendData( byte[] pv, int ib, int cb ) { ObjectUtils.SetPropData( fku, ObjectMethod.AppendData, 0, pv, ib, cb ); }
-		public void AppendData( nint pv, int cb ) { ObjectUtils.SetPropData( fku, ObjectMethod.AppendData, 0, pv, cb ); }
+		public void AppendData( byte[] pv, int ib, int cb ) { ObjectUtils.SetPropData( mObject, ObjectMethod.AppendData, 0, pv, ib, cb ); }
+		public void AppendData( nint pv, int cb ) { ObjectUtils.SetPropData( mObject, ObjectMethod.AppendData, 0, pv, cb ); }
 		public void InsertData( ref byte[] pkv, IList<string> vstr, IList<int> vloc, IList<int> veloc )
 		{
 			nint ikv;
@@ -379,7 +379,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 				}
 				// Only icb bytes are passed, even when a larger reused pkv has spare room at the
 				// end.
-				ObjectUtils.SetPropData( fku, ObjectMethod.InsertData, veloc.Count, ikv, icb );
+				ObjectUtils.SetPropData( mObject, ObjectMethod.InsertData, veloc.Count, ikv, icb );
 			}
 			finally
 			{
@@ -390,32 +390,32 @@ namespace WebAlvetor.ABCpdf12.Internal
 		/// <summary>
 		/// Negative values are clamped to zero before they reach the native side.
 		/// </summary>
-		public void ResetData( int saved ) { fku.set_PropInt32( ObjectMethod.ResetData, 0, Math.Max( 0, saved ) ); }
+		public void ResetData( int saved ) { mObject.set_PropInt32( ObjectMethod.ResetData, 0, Math.Max( 0, saved ) ); }
 		/// <summary>
 		/// A null array copies zero bytes at start.
 		/// </summary>
 		public void CopyData( int start, byte[] pv ) { CopyData( start, pv, 0, pv == null? 0: pv.Length ); }
-		public void CopyData( int start, byte[] pv, int ib, int cb ) { ObjectUtils.SetPropData( fku, ObjectMethod.CopyData, start, pv, ib, cb ); }
-		public void CopyData( int start, nint pv, int cb ) { ObjectUtils.SetPropData( fku, ObjectMethod.CopyData, start, pv, cb ); }
+		public void CopyData( int start, byte[] pv, int ib, int cb ) { ObjectUtils.SetPropData( mObject, ObjectMethod.CopyData, start, pv, ib, cb ); }
+		public void CopyData( int start, nint pv, int cb ) { ObjectUtils.SetPropData( mObject, ObjectMethod.CopyData, start, pv, cb ); }
 		// data must be at least cbData in length or we will crash
-		public void CopyDataTo( int ibData, byte[] data, int ibDest, int cbDest ) { ObjectUtils.GetPropData( fku, ObjectMethod.Data, ibData, data, ibDest, cbDest ); }
-		public string GetText() { return fku.get_PropString( ObjectMethod.Data, 0 ); }
-		public void SetText( string psData ) { fku.set_PropString( ObjectMethod.Data, 0, psData ); }
+		public void CopyDataTo( int ibData, byte[] data, int ibDest, int cbDest ) { ObjectUtils.GetPropData( mObject, ObjectMethod.Data, ibData, data, ibDest, cbDest ); }
+		public string GetText() { return mObject.get_PropString( ObjectMethod.Data, 0 ); }
+		public void SetText( string psData ) { mObject.set_PropString( ObjectMethod.Data, 0, psData ); }
 		/// <summary>
 		/// The call is made for its side effect on the stream; the int it returns is discarded.
 		/// ClearData works the same way.
 		/// </summary>
-		public void Compress() { fku.get_PropInt32( ObjectMethod.Compress, 0 ); }
+		public void Compress() { mObject.get_PropInt32( ObjectMethod.Compress, 0 ); }
 		/// <summary>
 		/// The bool argument is passed as 1 or 0 in the id slot of the property call. The same
 		/// holds for the other Compress variants.
 		/// </summary>
-		public bool CompressFlate( bool fp ) { return fku.get_PropBool( ObjectMethod.CompressFlate, fp? 1: 0 ); }
-		public bool CompressAsciiHex( bool fp ) { return fku.get_PropBool( ObjectMethod.CompressAsciiHex, fp? 1: 0 ); }
-		public bool CompressAscii85( bool fp ) { return fku.get_PropBool( ObjectMethod.CompressAscii85, fp? 1: 0 ); }
-		public bool CompressRunLength( bool fp ) { return fku.get_PropBool( ObjectMethod.CompressRunLength, fp? 1: 0 ); }
-		public bool Decompress() { return fku.get_PropBool( ObjectMethod.Decompress, 0 ); }
-		public void ClearData() { fku.get_PropInt32( ObjectMethod.ClearData, 0 ); }
+		public bool CompressFlate( bool fp ) { return mObject.get_PropBool( ObjectMethod.CompressFlate, fp? 1: 0 ); }
+		public bool CompressAsciiHex( bool fp ) { return mObject.get_PropBool( ObjectMethod.CompressAsciiHex, fp? 1: 0 ); }
+		public bool CompressAscii85( bool fp ) { return mObject.get_PropBool( ObjectMethod.CompressAscii85, fp? 1: 0 ); }
+		public bool CompressRunLength( bool fp ) { return mObject.get_PropBool( ObjectMethod.CompressRunLength, fp? 1: 0 ); }
+		public bool Decompress() { return mObject.get_PropBool( ObjectMethod.Decompress, 0 ); }
+		public void ClearData() { mObject.get_PropInt32( ObjectMethod.ClearData, 0 ); }
 		#endregion
 	}
 	#endregion
