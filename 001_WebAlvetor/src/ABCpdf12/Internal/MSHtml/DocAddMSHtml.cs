@@ -10,7 +10,7 @@ namespace WebAlvetor.ABCpdf12.Internal.MSHtml
 {
     sealed partial class DocAddMSHtml
     {
-        interface tn
+        interface IInteropAddMSHtml
         {
             void __nd655cd3b1e8e9b84a41803fc(
                 string url,
@@ -22,7 +22,7 @@ namespace WebAlvetor.ABCpdf12.Internal.MSHtml
                 Int32 mode,
                 string path);
         }
-        sealed partial class tp  : tn
+        sealed partial class NetToAspInterop  : IInteropAddMSHtml
         {
         }
 
@@ -33,7 +33,7 @@ namespace WebAlvetor.ABCpdf12.Internal.MSHtml
             [MarshalAs(UnmanagedType.LPWStr)] string url,
             [MarshalAs(UnmanagedType.LPWStr)] string path);
 
-        static tq controller;
+        static MethodPoolThreadSafe controller;
         NDoc doc;
         NHtmlOptions htmlOptions;
         HtmlManagedOptions options;
@@ -61,7 +61,7 @@ namespace WebAlvetor.ABCpdf12.Internal.MSHtml
         {
             get
             {
-                lock (typeof(tq))
+                lock (typeof(MethodPoolThreadSafe))
                 {
                     return controller == null ? 1 : controller.faj( ).Size;
                 }
@@ -76,7 +76,7 @@ namespace WebAlvetor.ABCpdf12.Internal.MSHtml
         {
             get
             {
-                lock (typeof(tq))
+                lock (typeof(MethodPoolThreadSafe))
                 {
                     return controller != null;
                 }
@@ -87,7 +87,7 @@ namespace WebAlvetor.ABCpdf12.Internal.MSHtml
         {
             get
             {
-                lock (typeof(tq))
+                lock (typeof(MethodPoolThreadSafe))
                 {
                     return controller == null ? 0 : controller.faj().CountStarted;
                 }
@@ -158,11 +158,11 @@ namespace WebAlvetor.ABCpdf12.Internal.MSHtml
             {
                 if (controller == null)
                 {
-                    lock (typeof(tq))
+                    lock (typeof(MethodPoolThreadSafe))
                     {
                         if (controller == null)
                         {
-                            tq created = new tq(options);
+                            MethodPoolThreadSafe created = new MethodPoolThreadSafe(options);
                             Thread.MemoryBarrier();
                             controller = created;
                         }
@@ -238,13 +238,13 @@ namespace WebAlvetor.ABCpdf12.Internal.MSHtml
 
         #region Control
 
-        sealed partial class tq
+        sealed partial class MethodPoolThreadSafe
         {
             static BasicFormatterCache formatterCache;
             TempDirectory tempDirectory;
-            Pool<tn> pool;
+            Pool<IInteropAddMSHtml> pool;
 
-            public tq(HtmlManagedOptions options)
+            public MethodPoolThreadSafe(HtmlManagedOptions options)
             {
                 tempDirectory = new TempDirectory((String) "YWJjY3RnLm1zaHRtbA==");
                 tempDirectory.AllowsDelay = true;
@@ -269,8 +269,8 @@ namespace WebAlvetor.ABCpdf12.Internal.MSHtml
                     BasicFormatterCache.SetNewCache(ref formatterCache);
                 }
 
-                pool = Pool<tn>.Create<tp>(formatterCache, startInfo, template, true, 1);
-                HtmlManagedOptions.SetUpPool<tn>(options, pool);
+                pool = Pool<IInteropAddMSHtml>.Create<NetToAspInterop>(formatterCache, startInfo, template, true, 1);
+                HtmlManagedOptions.SetUpPool<IInteropAddMSHtml>(options, pool);
             }
         }
 
