@@ -12,12 +12,12 @@ namespace WebAlvetor.ABCpdf12.Internal
 {
     sealed partial class MSOfficeApplicationPool : IDisposable
     {
-        sealed partial class ts : IDisposable, IEnumerable<IMSOfficeApplication>
+        sealed partial class JobObjectList : IDisposable, IEnumerable<IMSOfficeApplication>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             private List<KeyValuePair<IMSOfficeApplication, JobObject>> entries;
 
-            public ts(int capacity)
+            public JobObjectList(int capacity)
             {
                 this.entries = new List<KeyValuePair<IMSOfficeApplication, JobObject>>(capacity);
             }
@@ -40,7 +40,7 @@ namespace WebAlvetor.ABCpdf12.Internal
         }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        ts applications;
+        JobObjectList applications;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         WordApplication word;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -114,7 +114,7 @@ namespace WebAlvetor.ABCpdf12.Internal
             {
                 return;
             }
-            applications = new ts(poolSize);
+            applications = new JobObjectList(poolSize);
             PrepareFolders( );
         }
 
