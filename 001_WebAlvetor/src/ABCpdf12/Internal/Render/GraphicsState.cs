@@ -47,33 +47,33 @@ internal partial class GraphicsState
     private double pendingAlpha;
     private bool alphaIsShape;
     private bool textKnockout;
-    private xm extendedState;
+    private Extended extendedState;
     // Inner Types
-    private sealed partial class xm
+    private sealed partial class Extended
     {
-        private bool gil;
-        private bool gim;
-        private int gin;
-        private AtomOrObject gio;
-        private AtomOrObject gip;
-        private AtomOrObject giq;
-        private AtomOrObject gir;
-        private double gis = 1.0;
-        private Double? git = null;
-        public xm()
+        private bool strokeOverprint;
+        private bool fillOverprint;
+        private int overprintMode;
+        private AtomOrObject blackGenerationFunction;
+        private AtomOrObject undercolorRemovalFunction;
+        private AtomOrObject transferFunction;
+        private AtomOrObject halftone;
+        private double flatness = 1.0;
+        private Double? smoothness = null;
+        public Extended()
         {
         }
-        public xm(xm other)
+        public Extended(Extended other)
         {
-            gil = other.gil;
-            gim = other.gim;
-            gin = other.gin;
-            gio = other.gio;
-            gip = other.gip;
-            giq = other.giq;
-            gir = other.gir;
-            gis = other.gis;
-            git = other.git;
+            strokeOverprint = other.strokeOverprint;
+            fillOverprint = other.fillOverprint;
+            overprintMode = other.overprintMode;
+            blackGenerationFunction = other.blackGenerationFunction;
+            undercolorRemovalFunction = other.undercolorRemovalFunction;
+            transferFunction = other.transferFunction;
+            halftone = other.halftone;
+            flatness = other.flatness;
+            smoothness = other.smoothness;
         }
     }
     // Fields
@@ -143,7 +143,7 @@ internal partial class GraphicsState
         renderingIntent = other.renderingIntent;
         if (other.extendedState != null)
         {
-            extendedState = new xm(other.extendedState);
+            extendedState = new Extended(other.extendedState);
         }
         strokeAdjustment = other.strokeAdjustment;
         blendMode = other.blendMode;
@@ -587,7 +587,7 @@ internal partial class GraphicsState
             }
             else if (value)
             {
-                extendedState = new xm();
+                extendedState = new Extended();
                 extendedState.giu(value);
             }
         }
@@ -606,7 +606,7 @@ internal partial class GraphicsState
             }
             else if (value)
             {
-                extendedState = new xm();
+                extendedState = new Extended();
                 extendedState.giv(value);
             }
         }
@@ -625,7 +625,7 @@ internal partial class GraphicsState
             }
             else if (value != 0)
             {
-                extendedState = new xm();
+                extendedState = new Extended();
                 extendedState.giu(value);
             }
         }
@@ -644,7 +644,7 @@ internal partial class GraphicsState
             }
             else if (value != null)
             {
-                extendedState = new xm();
+                extendedState = new Extended();
                 extendedState.giu(value);
             }
         }
@@ -663,7 +663,7 @@ internal partial class GraphicsState
             }
             else if (value != null)
             {
-                extendedState = new xm();
+                extendedState = new Extended();
                 extendedState.giv(value);
             }
         }
@@ -682,7 +682,7 @@ internal partial class GraphicsState
             }
             else if (value != null)
             {
-                extendedState = new xm();
+                extendedState = new Extended();
                 extendedState.giw(value);
             }
         }
@@ -701,7 +701,7 @@ internal partial class GraphicsState
             }
             else if (value != null)
             {
-                extendedState = new xm();
+                extendedState = new Extended();
                 extendedState.gix(value);
             }
         }
@@ -722,7 +722,7 @@ internal partial class GraphicsState
             }
             else if (value != 1.0)
             {
-                extendedState = new xm();
+                extendedState = new Extended();
                 extendedState.giu(value);
             }
         }
@@ -741,7 +741,7 @@ internal partial class GraphicsState
             }
             else if (value != null)
             {
-                extendedState = new xm();
+                extendedState = new Extended();
                 extendedState.giu(value);
             }
         }
