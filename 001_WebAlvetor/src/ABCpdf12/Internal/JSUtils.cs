@@ -963,7 +963,7 @@ namespace WebAlvetor.ABCpdf12.Internal
             /// there is one.
             /// </summary>
             [StructLayout(LayoutKind.Auto)]
-            internal struct tk
+            internal struct invkDelg
             {
                 [DebuggerBrowsable(DebuggerBrowsableState.Never)] public int Ref;
                 [DebuggerBrowsable(DebuggerBrowsableState.Never)] public IntPtr Value;
@@ -973,7 +973,7 @@ namespace WebAlvetor.ABCpdf12.Internal
             public readonly IJSContext<ValueT> _context;
             private IJSOptions<CallT, ValueT> _options;
 
-            private KeyValueList<Func<CallT, object>, tk> _callbacks;
+            private KeyValueList<Func<CallT, object>, invkDelg> _callbacks;
             private JsEnhNativeFunc _funcCallback;
             private IntPtr _funcCallbackPtr;
 
@@ -1061,7 +1061,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                             // The reference is taken from the list storage, so the change to the
                             // count is written back into the entry. A copy would be changed and
                             // then lost.
-                            ref tk cb = ref _callbacks.GetValue(hasGet);
+                            ref invkDelg cb = ref _callbacks.GetValue(hasGet);
                             if (obj.ToInt32() != -1)
                             {
                                 // If the define failed, the reference from this attempt is
@@ -1080,7 +1080,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                         }
                         if (hasSet >= 0)
                         {
-                            ref tk cb = ref _callbacks.GetValue(hasSet);
+                            ref invkDelg cb = ref _callbacks.GetValue(hasSet);
                             if (obj.ToInt32() != -1)
                             {
                                 if (--cb.Ref == 0) _callbacks.GetKey(hasSet) = null;
@@ -1128,7 +1128,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                 var index = _callbacks != null ? _callbacks.IndexOfKeyPrioritized(cb, null) : int.MinValue;
                 if (index >= 0)
                 {
-                    ref tk cbVal = ref _callbacks.GetValue(index);
+                    ref invkDelg cbVal = ref _callbacks.GetValue(index);
                     // Once the native function object has been created, the cached value is reused
                     // and its reference count is raised. Returning the complement of the index
                     // tells the caller that nothing needs to be created.
@@ -1148,7 +1148,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                 else if (index > int.MinValue)
                 {
                     index = ~index;
-                    ref tk cbVal = ref _callbacks.GetValue(index);
+                    ref invkDelg cbVal = ref _callbacks.GetValue(index);
                     if (IntPtr.Size < 8)
                     {
                         // On 32-bit, the low 16 bits hold the slot index and the high bits are
@@ -1174,7 +1174,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                 }
                 else
                 {
-                    if (_callbacks == null) _callbacks = NewKeyValueList<Func<CallT, object>, tk>();
+                    if (_callbacks == null) _callbacks = NewKeyValueList<Func<CallT, object>, invkDelg>();
                     if (IntPtr.Size < 8)
                     {
                         // Above this count the slot index would spill out of the low 16 bits of a
@@ -1191,7 +1191,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                         cbAddr = new IntPtr(((uint)_callbacks.Count) | ((_callbacks.Count != 0) ? 0x00000000L : 0x100000000L));
                     }
                     index = _callbacks.Count;
-                    tk cbEntry = new tk
+                    invkDelg cbEntry = new invkDelg
                     {
                         Value = cbAddr,
                         Ref = 1,
@@ -1243,7 +1243,7 @@ namespace WebAlvetor.ABCpdf12.Internal
                 IntPtr func = Call(JSDispatch.CreateFunc);
                 // The reference is taken only after the Call, because the callback list is not
                 // touched between Callbacks_Add and this point.
-                ref tk cb2 = ref _callbacks.GetValue(index);
+                ref invkDelg cb2 = ref _callbacks.GetValue(index);
                 if (func == IntPtr.Zero)
                 {
                     // If the create fails, the reference this call added is released. Without
