@@ -372,7 +372,7 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA
 			public bool fxg;
 		}
 		[StructLayout(LayoutKind.Auto)]
-		private struct wh
+		private struct MessageGroupEntry
 		{
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 			public int GroupId;
@@ -385,7 +385,7 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA
 			/// <summary>
 			/// Definition stays null until Init resolves it from ObjectType.
 			/// </summary>
-			public wh(int groupId, int order, PdfObjectType objectType)
+			public MessageGroupEntry(int groupId, int order, PdfObjectType objectType)
 			{
 				GroupId = groupId;
 				Order = order;

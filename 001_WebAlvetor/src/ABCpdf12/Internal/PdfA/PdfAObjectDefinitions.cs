@@ -32,9 +32,9 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA
 		private static readonly KeyValuePair<string, ItemDef>[] seventhItemDefs;
 		private static readonly ObjectDef[] objectDefs;
 		/// <summary>
-		/// The element type wh is used as it stands.
+		/// The element type MessageGroupEntry is used as it stands.
 		/// </summary>
-		private static readonly wh[] colorSpaceEntries;
+		private static readonly MessageGroupEntry[] colorSpaceEntries;
 		private static PdfObjectType[] objectTypes;
 	}
 }
