@@ -280,58 +280,58 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA
 		/// </summary>
 		public static void RemoveDuplicates(List<MessageInfo> messages)
 		{
-			wg context = new wg();
-			context.fxe = messages;
-			if (context.fxe.Count <= 1)
+			RemoveDuplicatesState context = new RemoveDuplicatesState();
+			context.list = messages;
+			if (context.list.Count <= 1)
 			{
 				return;
 			}
-			List<int> order = new List<int>(context.fxe.Count);
-			for (int i = 0; i < context.fxe.Count; i++)
+			List<int> order = new List<int>(context.list.Count);
+			for (int i = 0; i < context.list.Count; i++)
 			{
 				order.Add(i);
 			}
-			// The comparer sets fxg while sorting; if it stays false, the sort found no pair worth
+			// The comparer sets hasDuplicates while sorting; if it stays false, the sort found no pair worth
 			// merging and the list is left unchanged.
-			context.fxg = false;
+			context.hasDuplicates = false;
 			order.Sort(context.fxh);
-			if (!context.fxg)
+			if (!context.hasDuplicates)
 			{
 				return;
 			}
 			List<int> duplicates = new List<int>(order.Count);
 			// Each message is compared only with its neighbour in sort order, so duplicates have
 			// to sort next to each other for this to find them.
-			context.fxd = context.fxe[order[0]];
+			context.previousMessage = context.list[order[0]];
 			for (int j = 1; j < order.Count; j++)
 			{
 				int index = order[j];
-				context.fxf = context.fxe[index];
+				context.currentMessage = context.list[index];
 				// Messages from different groups are never duplicates of each other.
-				if (context.fxd.GroupId != context.fxf.GroupId)
+				if (context.previousMessage.GroupId != context.currentMessage.GroupId)
 				{
 				}
-				else if (context.fxd.GroupId == 0)
+				else if (context.previousMessage.GroupId == 0)
 				{
-					if (context.fxd.Message == context.fxf.Message)
+					if (context.previousMessage.Message == context.currentMessage.Message)
 					{
 						duplicates.Add(index);
 					}
 				}
-				else if (context.fxd.TypeNameStart == context.fxf.TypeNameStart)
+				else if (context.previousMessage.TypeNameStart == context.currentMessage.TypeNameStart)
 				{
 					// Two grouped messages match when their text before the type name is equal and
 					// their text after it is equal, whatever type name sits between.
-					int previousTail = context.fxd.Message.Length - context.fxd.TypeNameEnd;
-					int currentTail = context.fxf.Message.Length - context.fxf.TypeNameEnd;
-					if (previousTail == currentTail && string.CompareOrdinal(context.fxd.Message, 0, context.fxf.Message, 0, context.fxd.TypeNameStart) == 0 && string.CompareOrdinal(context.fxd.Message, context.fxd.TypeNameEnd, context.fxf.Message, context.fxf.TypeNameEnd, previousTail) == 0)
+					int previousTail = context.previousMessage.Message.Length - context.previousMessage.TypeNameEnd;
+					int currentTail = context.currentMessage.Message.Length - context.currentMessage.TypeNameEnd;
+					if (previousTail == currentTail && string.CompareOrdinal(context.previousMessage.Message, 0, context.currentMessage.Message, 0, context.previousMessage.TypeNameStart) == 0 && string.CompareOrdinal(context.previousMessage.Message, context.previousMessage.TypeNameEnd, context.currentMessage.Message, context.currentMessage.TypeNameEnd, previousTail) == 0)
 					{
 						duplicates.Add(index);
 					}
 				}
 				// The previous message always moves forward, so a run of three equal messages
 				// drops the last two.
-				context.fxd = context.fxf;
+				context.previousMessage = context.currentMessage;
 			}
 			if (duplicates.Count <= 0)
 			{
@@ -340,7 +340,7 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA
 			// Each index appears at most once, because every message is visited once.
 			if (duplicates.Count == 1)
 			{
-				context.fxe.RemoveAt(duplicates[0]);
+				context.list.RemoveAt(duplicates[0]);
 				return;
 			}
 			// Runs of adjacent indices are removed highest-first, so earlier indices stay valid.
@@ -353,23 +353,23 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA
 				int previous = duplicates[position - 1];
 				if (previous + 1 < rangeStart)
 				{
-					context.fxe.RemoveRange(rangeStart, rangeEnd - rangeStart + 1);
+					context.list.RemoveRange(rangeStart, rangeEnd - rangeStart + 1);
 					rangeEnd = previous;
 				}
 				rangeStart = previous;
 			}
-			context.fxe.RemoveRange(rangeStart, rangeEnd - rangeStart + 1);
+			context.list.RemoveRange(rangeStart, rangeEnd - rangeStart + 1);
 		}
-		private sealed partial class wg
+		private sealed partial class RemoveDuplicatesState
 		{
 			/// <summary>
 			/// Shared state for the sort comparer: the previous message, the list itself, the
 			/// current message, and whether any possible duplicate was seen.
 			/// </summary>
-			public MessageInfo fxd;
-			public List<MessageInfo> fxe;
-			public MessageInfo fxf;
-			public bool fxg;
+			public MessageInfo previousMessage;
+			public List<MessageInfo> list;
+			public MessageInfo currentMessage;
+			public bool hasDuplicates;
 		}
 		[StructLayout(LayoutKind.Auto)]
 		private struct MessageGroupEntry
