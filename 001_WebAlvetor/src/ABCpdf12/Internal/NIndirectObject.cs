@@ -20,7 +20,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// count.
     /// </summary>
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private System.IntPtr fjt;
+    private System.IntPtr ptr;
 
     /// <summary>
     /// New proxy using initial address. 
@@ -29,8 +29,8 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     internal NIndirectObject(System.IntPtr a)
     {
-      fjt = a;
-      ManagedInvoke.AddRef(fjt);
+      ptr = a;
+      ManagedInvoke.AddRef(ptr);
     }
 
     /// <summary>
@@ -38,7 +38,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     internal NIndirectObject(bool raw, System.IntPtr initAddr)
     {
-      fjt = initAddr;
+      ptr = initAddr;
     }
 
     /// <summary>
@@ -57,19 +57,19 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// <summary>
     /// Does the proxy contain a valid reference.
     /// </summary>
-    public bool IsNull { get => fjt == System.IntPtr.Zero; }
+    public bool IsNull { get => ptr == System.IntPtr.Zero; }
 
     /// <summary>
     /// Does the proxy contain MinusOne?
     /// </summary>
-    public bool IsMinusOne { get => fjt == Utilities.MinusOnePtr; }
+    public bool IsMinusOne { get => ptr == Utilities.MinusOnePtr; }
 
-    public string AddressString => Utilities.GetAddressString(fjt);
+    public string AddressString => Utilities.GetAddressString(ptr);
 
     /// <summary>
     /// Readonly access to the underlying managed handle.
     /// </summary>
-    internal System.IntPtr P { get => fjt; }
+    internal System.IntPtr P { get => ptr; }
 
     /// <summary>
     /// Equality comparison.
@@ -83,7 +83,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     public override int GetHashCode() 
     { 
       // Hashes the handle address so that the hash agrees with == and Equals.
-      return fjt.GetHashCode(); 
+      return ptr.GetHashCode(); 
     }
 
 
@@ -94,7 +94,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     {
       // Compares handle addresses only, and this operator has no matching != shown in this file.
       // Use NativeSame to compare the wrapped native objects.
-      return a.fjt == b.fjt;
+      return a.ptr == b.ptr;
     }
 
 
@@ -141,8 +141,8 @@ namespace WebAlvetor.ABCpdf12.Internal
       // The native delete runs before the reference is dropped, so the handle is still held while
       // the native object is torn down. The field is not cleared afterwards, so the struct and any
       // copies of it still hold the old address.
-      if (Product.Uses32Bit) NativeMethods.a(fjt); else NativeMethods.b(fjt);
-      ManagedInvoke.DecRef(fjt);
+      if (Product.Uses32Bit) NativeMethods.a(ptr); else NativeMethods.b(ptr);
+      ManagedInvoke.DecRef(ptr);
 
     }
 
@@ -156,7 +156,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     {
       // The native compare returns 0 when the data matches, so any nonzero result means the
       // objects differ. The third argument is always 0 here.
-      return (Product.Uses32Bit ? NativeMethods.a(fjt, r.fjt, 0) : NativeMethods.b(fjt, r.fjt, 0)) == 0;
+      return (Product.Uses32Bit ? NativeMethods.a(ptr, r.ptr, 0) : NativeMethods.b(ptr, r.ptr, 0)) == 0;
     }
 
 
@@ -165,7 +165,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public System.IntPtr UnwrappedObject
     {
-      get => Product.Uses32Bit ? NativeMethods.e(fjt) : NativeMethods.f(fjt);
+      get => Product.Uses32Bit ? NativeMethods.e(ptr) : NativeMethods.f(ptr);
     }
 
 
@@ -174,7 +174,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public NIndirectObject Clone()
     {
-      return new NIndirectObject(Product.Uses32Bit ? NativeMethods.g(fjt) : NativeMethods.h(fjt));
+      return new NIndirectObject(Product.Uses32Bit ? NativeMethods.g(ptr) : NativeMethods.h(ptr));
 
     }
 
@@ -184,7 +184,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public NIndirectObject Transcode()
     {
-      return new NIndirectObject(Product.Uses32Bit ? NativeMethods.i(fjt) : NativeMethods.j(fjt));
+      return new NIndirectObject(Product.Uses32Bit ? NativeMethods.i(ptr) : NativeMethods.j(ptr));
 
     }
 
@@ -194,7 +194,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public int ID
     {
-      get => Product.Uses32Bit ? NativeMethods.o(fjt) : NativeMethods.p(fjt);
+      get => Product.Uses32Bit ? NativeMethods.o(ptr) : NativeMethods.p(ptr);
     }
 
 
@@ -203,7 +203,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public int Gen
     {
-      get => Product.Uses32Bit ? NativeMethods.q(fjt) : NativeMethods.r(fjt);
+      get => Product.Uses32Bit ? NativeMethods.q(ptr) : NativeMethods.r(ptr);
     }
 
 
@@ -212,11 +212,11 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public int Version
     {
-      get => Product.Uses32Bit ? NativeMethods.s(fjt) : NativeMethods.t(fjt);
+      get => Product.Uses32Bit ? NativeMethods.s(ptr) : NativeMethods.t(ptr);
 
       set
       {
-        if (Product.Uses32Bit) NativeMethods.c(fjt, value); else NativeMethods.d(fjt, value);
+        if (Product.Uses32Bit) NativeMethods.c(ptr, value); else NativeMethods.d(ptr, value);
       }
     }
 
@@ -228,13 +228,13 @@ namespace WebAlvetor.ABCpdf12.Internal
     {
       // The level and revision are in-out references. The native call may leave them unchanged
       // when it returns false.
-      return Product.Uses32Bit ? NativeMethods.a(fjt, ref outLevel, ref outRevision) : NativeMethods.b(fjt, ref outLevel, ref outRevision);
+      return Product.Uses32Bit ? NativeMethods.a(ptr, ref outLevel, ref outRevision) : NativeMethods.b(ptr, ref outLevel, ref outRevision);
 
     }
 
     public void set_AdbeExtLevel(int inLevel, int inRevision)
     {
-      if (Product.Uses32Bit) NativeMethods.a(fjt, inLevel, inRevision); else NativeMethods.b(fjt, inLevel, inRevision);
+      if (Product.Uses32Bit) NativeMethods.a(ptr, inLevel, inRevision); else NativeMethods.b(ptr, inLevel, inRevision);
 
     }
 
@@ -244,7 +244,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public int Alive
     {
-      get => Product.Uses32Bit ? NativeMethods.u(fjt) : NativeMethods.v(fjt);
+      get => Product.Uses32Bit ? NativeMethods.u(ptr) : NativeMethods.v(ptr);
     }
 
 
@@ -254,7 +254,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     public ObjectType Type
     {
       // The native int is cast straight to ObjectType without a range check.
-      get => (ObjectType)(Product.Uses32Bit ? NativeMethods.w(fjt) : NativeMethods.x(fjt));
+      get => (ObjectType)(Product.Uses32Bit ? NativeMethods.w(ptr) : NativeMethods.x(ptr));
     }
 
 
@@ -263,7 +263,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public int Hash
     {
-      get => Product.Uses32Bit ? NativeMethods.y(fjt) : NativeMethods.z(fjt);
+      get => Product.Uses32Bit ? NativeMethods.y(ptr) : NativeMethods.z(ptr);
     }
 
 
@@ -272,12 +272,12 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public NAtom get_Atom()
     {
-      return new NAtom(Product.Uses32Bit ? NativeMethods.k(fjt) : NativeMethods.l(fjt));
+      return new NAtom(Product.Uses32Bit ? NativeMethods.k(ptr) : NativeMethods.l(ptr));
     }
 
     public void set_Atom(NAtom i)
     {
-      if (Product.Uses32Bit) NativeMethods.c(fjt, i.P); else NativeMethods.d(fjt, i.P);
+      if (Product.Uses32Bit) NativeMethods.c(ptr, i.P); else NativeMethods.d(ptr, i.P);
     }
 
 
@@ -290,7 +290,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     {
       // Success is reported as true only when the native copy returns 0. The data is copied from r
       // into this object.
-      return (Product.Uses32Bit ? NativeMethods.e(fjt, r.fjt) : NativeMethods.f(fjt, r.fjt)) == 0;
+      return (Product.Uses32Bit ? NativeMethods.e(ptr, r.ptr) : NativeMethods.f(ptr, r.ptr)) == 0;
     }
 
 
@@ -301,7 +301,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public string GetInfo(string key)
     {
-      return Product.Uses32Bit ? NativeMethods.c(fjt, key) : NativeMethods.d(fjt, key);
+      return Product.Uses32Bit ? NativeMethods.c(ptr, key) : NativeMethods.d(ptr, key);
 
     }
 
@@ -315,7 +315,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public void SetInfo(string key, string val)
     {
-      if (Product.Uses32Bit) NativeMethods.a(fjt, key, val); else NativeMethods.b(fjt, key, val);
+      if (Product.Uses32Bit) NativeMethods.a(ptr, key, val); else NativeMethods.b(ptr, key, val);
 
     }
 
@@ -329,7 +329,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public int get_PropInt32(int sel, int pid)
     {
-      return Product.Uses32Bit ? NativeMethods.c(fjt, sel, pid) : NativeMethods.d(fjt, sel, pid);
+      return Product.Uses32Bit ? NativeMethods.c(ptr, sel, pid) : NativeMethods.d(ptr, sel, pid);
     }
 
 
@@ -344,7 +344,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public void set_PropInt32(int sel, int pid, int v)
     {
-      if (Product.Uses32Bit) NativeMethods.a(fjt, sel, pid, v); else NativeMethods.b(fjt, sel, pid, v);
+      if (Product.Uses32Bit) NativeMethods.a(ptr, sel, pid, v); else NativeMethods.b(ptr, sel, pid, v);
     }
 
 
@@ -391,7 +391,7 @@ namespace WebAlvetor.ABCpdf12.Internal
       System.IntPtr wo = System.IntPtr.Zero;
       WriteStreamDelegate wf = null;
       int wsProp = 0;
-      return Product.Uses32Bit ? NativeMethods.a(fjt, sel, pid, wsProp, wf, wo) : NativeMethods.b(fjt, sel, pid, wsProp, wf, wo);
+      return Product.Uses32Bit ? NativeMethods.a(ptr, sel, pid, wsProp, wf, wo) : NativeMethods.b(ptr, sel, pid, wsProp, wf, wo);
 
     }
 
@@ -409,9 +409,9 @@ namespace WebAlvetor.ABCpdf12.Internal
           // call. The native side must not keep the callback once the call returns, or it would
           // call a delegate that may already have been collected.
           if (Product.Uses32Bit)
-            NativeMethods.a(fjt, sel, pid, wsProp, new WriteStreamDelegate(crw.Write), System.IntPtr.Zero);
+            NativeMethods.a(ptr, sel, pid, wsProp, new WriteStreamDelegate(crw.Write), System.IntPtr.Zero);
           else
-            NativeMethods.b(fjt, sel, pid, wsProp, new WriteStreamDelegate(crw.Write), System.IntPtr.Zero);
+            NativeMethods.b(ptr, sel, pid, wsProp, new WriteStreamDelegate(crw.Write), System.IntPtr.Zero);
           crw.Flush();
           return crw.NewCompressibleString();
         }
@@ -428,7 +428,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public void set_PropString(int sel, int pid, string v)
     {
-      if (Product.Uses32Bit) NativeMethods.a(fjt, sel, pid, v); else NativeMethods.b(fjt, sel, pid, v);
+      if (Product.Uses32Bit) NativeMethods.a(ptr, sel, pid, v); else NativeMethods.b(ptr, sel, pid, v);
     }
 
 
@@ -448,7 +448,7 @@ namespace WebAlvetor.ABCpdf12.Internal
       // A switch value of 0 asks for the plain form of the data. The native library owns the
       // returned buffer, and FreeData is the only release for it shown here.
       int nSwitch = 0;
-      if (Product.Uses32Bit) NativeMethods.a(fjt, sel, pid, nSwitch, out outData, out inSize); else NativeMethods.b(fjt, sel, pid, nSwitch, out outData, out inSize);
+      if (Product.Uses32Bit) NativeMethods.a(ptr, sel, pid, nSwitch, out outData, out inSize); else NativeMethods.b(ptr, sel, pid, nSwitch, out outData, out inSize);
 
     }
 
@@ -466,7 +466,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public void set_PropData(int sel, int pid, byte[] inData, int inSize)
     {
-      if (Product.Uses32Bit) NativeMethods.a(fjt, sel, pid, inData, inSize); else NativeMethods.b(fjt, sel, pid, inData, inSize);
+      if (Product.Uses32Bit) NativeMethods.a(ptr, sel, pid, inData, inSize); else NativeMethods.b(ptr, sel, pid, inData, inSize);
 
     }
 
@@ -475,7 +475,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public void set_PropData(int sel, int pid, System.IntPtr inData, int inSize)
     {
-      if (Product.Uses32Bit) NativeMethods.a(fjt, sel, pid, inData, inSize); else NativeMethods.b(fjt, sel, pid, inData, inSize);
+      if (Product.Uses32Bit) NativeMethods.a(ptr, sel, pid, inData, inSize); else NativeMethods.b(ptr, sel, pid, inData, inSize);
 
     }
 
@@ -493,7 +493,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public string InvokeMethod(int nMethod, int nSwitch, int nContinuation, string pIn)
     {
-      return Product.Uses32Bit ? NativeMethods.a(fjt, nMethod, nSwitch, nContinuation, pIn) : NativeMethods.b(fjt, nMethod, nSwitch, nContinuation, pIn);
+      return Product.Uses32Bit ? NativeMethods.a(ptr, nMethod, nSwitch, nContinuation, pIn) : NativeMethods.b(ptr, nMethod, nSwitch, nContinuation, pIn);
     }
 
 
@@ -504,7 +504,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     {
       // The exporter reference is passed straight through, and page content is expected to come
       // back through CallExporter. rd must hold a valid render handle.
-      return Product.Uses32Bit ? NativeMethods.a(fjt, iex, rd.P, pag) : NativeMethods.b(fjt, iex, rd.P, pag);
+      return Product.Uses32Bit ? NativeMethods.a(ptr, iex, rd.P, pag) : NativeMethods.b(ptr, iex, rd.P, pag);
     }
 
 
@@ -517,7 +517,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public bool GetStreamRawData(out System.IntPtr data, out uint size)
     {
-      return Product.Uses32Bit ? NativeMethods.a(fjt, out data, out size) : NativeMethods.b(fjt, out data, out size);
+      return Product.Uses32Bit ? NativeMethods.a(ptr, out data, out size) : NativeMethods.b(ptr, out data, out size);
     }
 
     /// <summary>
@@ -526,12 +526,12 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool TestStreamRawData()
     {
-      return Product.Uses32Bit ? NativeMethods.a(fjt, System.IntPtr.Zero, System.IntPtr.Zero) : NativeMethods.b(fjt, System.IntPtr.Zero, System.IntPtr.Zero);
+      return Product.Uses32Bit ? NativeMethods.a(ptr, System.IntPtr.Zero, System.IntPtr.Zero) : NativeMethods.b(ptr, System.IntPtr.Zero, System.IntPtr.Zero);
     }
 
     public void ClearStreamRawData()
     {
-      if (Product.Uses32Bit) NativeMethods.c(fjt); else NativeMethods.d(fjt);
+      if (Product.Uses32Bit) NativeMethods.c(ptr); else NativeMethods.d(ptr);
 
     }
 
@@ -554,7 +554,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     public void GetFontInfo(NIndirectObject dic, NAtom at, int cod, out int wid, out int dft, out string vecs)
     {
 
-      if (Product.Uses32Bit) NativeMethods.a(fjt, dic.fjt, at.P, cod, out wid, out dft, out vecs); else NativeMethods.b(fjt, dic.fjt, at.P, cod, out wid, out dft, out vecs);
+      if (Product.Uses32Bit) NativeMethods.a(ptr, dic.ptr, at.P, cod, out wid, out dft, out vecs); else NativeMethods.b(ptr, dic.ptr, at.P, cod, out wid, out dft, out vecs);
 
     }
 
@@ -564,7 +564,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool get_MediaBox(NRect outRct)
     {
-      return Product.Uses32Bit ? NativeMethods.g(fjt, outRct.P) : NativeMethods.h(fjt, outRct.P);
+      return Product.Uses32Bit ? NativeMethods.g(ptr, outRct.P) : NativeMethods.h(ptr, outRct.P);
     }
 
 
@@ -573,7 +573,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool get_CropBox(NRect outRct)
     {
-      return Product.Uses32Bit ? NativeMethods.i(fjt, outRct.P) : NativeMethods.j(fjt, outRct.P);
+      return Product.Uses32Bit ? NativeMethods.i(ptr, outRct.P) : NativeMethods.j(ptr, outRct.P);
     }
 
 
@@ -582,7 +582,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool get_TrimBox(NRect outRct)
     {
-      return Product.Uses32Bit ? NativeMethods.k(fjt, outRct.P) : NativeMethods.l(fjt, outRct.P);
+      return Product.Uses32Bit ? NativeMethods.k(ptr, outRct.P) : NativeMethods.l(ptr, outRct.P);
     }
 
 
@@ -591,7 +591,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool get_ArtBox(NRect outRct)
     {
-      return Product.Uses32Bit ? NativeMethods.m(fjt, outRct.P) : NativeMethods.n(fjt, outRct.P);
+      return Product.Uses32Bit ? NativeMethods.m(ptr, outRct.P) : NativeMethods.n(ptr, outRct.P);
     }
 
 
@@ -600,7 +600,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool get_BleedBox(NRect outRct)
     {
-      return Product.Uses32Bit ? NativeMethods.o(fjt, outRct.P) : NativeMethods.p(fjt, outRct.P);
+      return Product.Uses32Bit ? NativeMethods.o(ptr, outRct.P) : NativeMethods.p(ptr, outRct.P);
     }
 
 
@@ -609,7 +609,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public double UserUnit
     {
-      get => Product.Uses32Bit ? NativeMethods.A(fjt) : NativeMethods.B(fjt);
+      get => Product.Uses32Bit ? NativeMethods.A(ptr) : NativeMethods.B(ptr);
     }
 
 
@@ -618,7 +618,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public NRenderOpts RenderInit()
     {
-      return new NRenderOpts(Product.Uses32Bit ? NativeMethods.m(fjt) : NativeMethods.n(fjt));
+      return new NRenderOpts(Product.Uses32Bit ? NativeMethods.m(ptr) : NativeMethods.n(ptr));
 
     }
 
@@ -632,7 +632,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public string RenderSave(string fileName, NRenderOpts render)
     {
-      return Product.Uses32Bit ? NativeMethods.a(fjt, fileName, render.P) : NativeMethods.b(fjt, fileName, render.P);
+      return Product.Uses32Bit ? NativeMethods.a(ptr, fileName, render.P) : NativeMethods.b(ptr, fileName, render.P);
 
     }
 
@@ -650,7 +650,7 @@ namespace WebAlvetor.ABCpdf12.Internal
       // NRenderRef so that the caller controls when the data buffer is released. Until that
       // happens, data and size stay valid only as long as the native side keeps them.
       System.IntPtr disposer = System.IntPtr.Zero;
-      string s = Product.Uses32Bit ? NativeMethods.a(fjt, mimeKey, render.P, out size, out data, out disposer) : NativeMethods.b(fjt, mimeKey, render.P, out size, out data, out disposer);
+      string s = Product.Uses32Bit ? NativeMethods.a(ptr, mimeKey, render.P, out size, out data, out disposer) : NativeMethods.b(ptr, mimeKey, render.P, out size, out data, out disposer);
       // The disposer is wrapped even when it is zero.
       rr = new NRenderRef(disposer);
       return s;
@@ -669,7 +669,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </param>
     public string GetRenderBitmapInfo(NRenderOpts render, out int width, out int height, out int bpp)
     {
-      return Product.Uses32Bit ? NativeMethods.a(fjt, render.P, out width, out height, out bpp) : NativeMethods.b(fjt, render.P, out width, out height, out bpp);
+      return Product.Uses32Bit ? NativeMethods.a(ptr, render.P, out width, out height, out bpp) : NativeMethods.b(ptr, render.P, out width, out height, out bpp);
 
     }
 
@@ -679,7 +679,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public string RenderBitmap(string clid, NRenderOpts render, int cols, int rows, int bpp, int stride, IntPtr pixels)
     {
-      return Product.Uses32Bit ? NativeMethods.a(fjt, clid, render.P, cols, rows, bpp, stride, pixels) : NativeMethods.b(fjt, clid, render.P, cols, rows, bpp, stride, pixels);
+      return Product.Uses32Bit ? NativeMethods.a(ptr, clid, render.P, cols, rows, bpp, stride, pixels) : NativeMethods.b(ptr, clid, render.P, cols, rows, bpp, stride, pixels);
 
     }
 
@@ -689,7 +689,7 @@ namespace WebAlvetor.ABCpdf12.Internal
     /// </summary>
     public bool Vertical
     {
-      get => Product.Uses32Bit ? NativeMethods.E(fjt) : NativeMethods.F(fjt);
+      get => Product.Uses32Bit ? NativeMethods.E(ptr) : NativeMethods.F(ptr);
     }
 
 
