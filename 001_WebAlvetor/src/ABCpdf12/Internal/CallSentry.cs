@@ -11,16 +11,16 @@ namespace WebAlvetor.ABCpdf12.Internal
 	internal struct CallSentry
 	{
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		private ManagedDelegate sfd; // keep alive for native as long as we're in this call	    
+		private ManagedDelegate mCallback; // keep alive for native as long as we're in this call	    
 
-	    public CallSentry(ManagedDelegate sfa)
+	    public CallSentry(ManagedDelegate callback)
 		{
-		    sfd = sfa;
+		    mCallback = callback;
 		}
 
 	    public string GetCallbackDataString()
 	    {
-	        return Utilities.GetFuncPtrString(sfd);
+	        return Utilities.GetFuncPtrString(mCallback);
 	    }
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace WebAlvetor.ABCpdf12.Internal
 		/// </summary>
 		public void KeepAlive()
 		{
-		    GC.KeepAlive(sfd);
+		    GC.KeepAlive(mCallback);
 		}
 	}
 

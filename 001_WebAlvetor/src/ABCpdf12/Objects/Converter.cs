@@ -36,7 +36,7 @@ namespace WebAlvetor.ABCpdf12.Objects {
 
 		#region Protected Fields
 		[System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-		private ObjectSoup epr;
+		private ObjectSoup _soup;
 		#endregion//Protected Fields
 
 		#region Private
@@ -66,10 +66,10 @@ namespace WebAlvetor.ABCpdf12.Objects {
 		/// </summary>
 		public ObjectSoup Soup {
 			get {
-				return epr;
+				return _soup;
 			}
 			set {
-				epr = value;
+				_soup = value;
 			}
 		}
 		#endregion//Public Properties

@@ -12,13 +12,13 @@ namespace WebAlvetor.ABCpdf12.Objects {
 		#region Private
 
 		[System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-		private D3DAnnotationElement eps;
+		private D3DAnnotationElement _d3dAnnotationElement;
 
 		/// <summary>
 		/// Sets the element backing D3DElement, which must be set before any Entry property is
 		/// assigned through it.
 		/// </summary>
-		private void ept(D3DAnnotationElement a) {eps=a;}
+		private void _SetD3DAnnotationElement(D3DAnnotationElement a) {_d3dAnnotationElement=a;}
 
 		#endregion
 
@@ -27,7 +27,7 @@ namespace WebAlvetor.ABCpdf12.Objects {
 		/// </summary>
 		public D3DAnnotation(Doc doc, XRect rect):base(doc, Annotation.D3DAtm) {
 			// The element must exist before the entries below are set on it through D3DElement.
-			ept(new D3DAnnotationElement(AnnotationElement.Object));
+			_SetD3DAnnotationElement(new D3DAnnotationElement(AnnotationElement.Object));
 			// Activation is given as the string "Page", stored as an atom by Atom.FromString.
 			D3DElement.Entry3DA = new D3DActivationElement(Atom.FromString("Page"), this);
 			D3DElement.EntryRect = new RectangleElement(ArrayAtom.FromXRect(rect), this);
@@ -38,7 +38,7 @@ namespace WebAlvetor.ABCpdf12.Objects {
 		/// </summary>
 		internal D3DAnnotation(WebAlvetor.ABCpdf14.Internal.NIndirectObject inIndirectObject, ObjectSoup objects) 
 			: base(inIndirectObject, objects) {
-			ept(new D3DAnnotationElement(this));
+			_SetD3DAnnotationElement(new D3DAnnotationElement(this));
 		}
 
 		/// <summary>
@@ -101,7 +101,7 @@ namespace WebAlvetor.ABCpdf12.Objects {
 		/// </summary>
 		public D3DAnnotationElement D3DElement {
 			get {
-				return eps;
+				return _d3dAnnotationElement;
 			}
 		}
 	}

@@ -21,7 +21,7 @@ namespace WebAlvetor.ABCpdf12.Internal.CMS
         X509Certificate _bcCert;
         public List<string> OCSPUrls;
         public List<string> CAIsserCertUrls;
-        private bool[] ees;
+        private bool[] KeyUsages;
         public List<string> CRLDistributionPointUrls;
 
         public X509Certificate Certificate
@@ -39,7 +39,7 @@ namespace WebAlvetor.ABCpdf12.Internal.CMS
             _bcCert = cert;
             // Key usage bits in the order of the X.509 KeyUsage extension. IsCA reads index 5, the
             // certificate signing bit.
-            ees = Certificate.GetKeyUsage(); // used to check cert usage
+            KeyUsages = Certificate.GetKeyUsage(); // used to check cert usage
             OCSPUrls = new List<string>();
             CAIsserCertUrls = new List<string>();
             CRLDistributionPointUrls = new List<string>();
@@ -228,7 +228,7 @@ namespace WebAlvetor.ABCpdf12.Internal.CMS
 
         public bool IsCA()
         {
-            return this.ees != null && this.ees.Length >= 6 && this.ees[5] == true;
+            return this.KeyUsages != null && this.KeyUsages.Length >= 6 && this.KeyUsages[5] == true;
         }
 
         /// <summary>
