@@ -20,20 +20,20 @@ namespace WebAlvetor.ABCpdf12.Internal.ManagedResource
             if (!PdfUniversalResource.CommonParametersAreValid(b, c)) return ErrInvalidArg;
             PdfConformer f = a.GetResource(ResourceType.PdfConformer, SafeUtils.Marshal_ReadIntPtr(b)) as PdfConformer;
             if (null == f) return ErrFail;
-            return fge(f, b, c, d, e);
+            return InvokeMethod(f, b, c, d, e);
         }
 
         public static int Invoke(PdfConformer a, nint b, MarshalType[] c, nint d, MarshalType[] e)
         {
             if (!PdfUniversalResource.CommonParametersAreValid(b, c)) return ErrInvalidArg;
-            return fge(a, b, c, d, e);
+            return InvokeMethod(a, b, c, d, e);
         }
 
         /// <summary>
         /// Runs one command on the conformer. The method number is the Int32 just after the handle.
         /// Returns 0 on success and E_INVALIDARG for an unknown method or a malformed frame.
         /// </summary>
-        private static int fge(PdfConformer a, nint b, MarshalType[] c, nint d, MarshalType[] e)
+        private static int InvokeMethod(PdfConformer a, nint b, MarshalType[] c, nint d, MarshalType[] e)
         {
             nint f;
             int g = Marshal.SizeOf(typeof(nint));

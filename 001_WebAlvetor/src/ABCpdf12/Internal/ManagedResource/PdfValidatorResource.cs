@@ -19,13 +19,13 @@ namespace WebAlvetor.ABCpdf12.Internal.ManagedResource
             if (!PdfUniversalResource.CommonParametersAreValid(b, c)) return ErrInvalidArg;
             PdfValidator f = a.GetResource(ResourceType.PdfValidator, SafeUtils.Marshal_ReadIntPtr(b)) as PdfValidator;
             if (null == f) return ErrFail;
-            return fgf(f, b, c, d, e);
+            return InvokeMethod(f, b, c, d, e);
         }
 
         public static int Invoke(PdfValidator a, nint b, MarshalType[] c, nint d, MarshalType[] e)
         {
             if (!PdfUniversalResource.CommonParametersAreValid(b, c)) return ErrInvalidArg;
-            return fgf(a, b, c, d, e);
+            return InvokeMethod(a, b, c, d, e);
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace WebAlvetor.ABCpdf12.Internal.ManagedResource
         /// reads the value arrays. Return codes: 0 for success, E_INVALIDARG for a bad frame,
         /// E_UNEXPECTED when method 64 has no target container.
         /// </summary>
-        private static int fgf(PdfValidator a, nint b, MarshalType[] c, nint d, MarshalType[] e)
+        private static int InvokeMethod(PdfValidator a, nint b, MarshalType[] c, nint d, MarshalType[] e)
         {
             nint f, g;
             int h = Marshal.SizeOf(typeof(long));

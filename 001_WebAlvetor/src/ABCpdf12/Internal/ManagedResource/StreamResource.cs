@@ -21,12 +21,12 @@ namespace WebAlvetor.ABCpdf12.Internal.ManagedResource
             if (!PdfUniversalResource.CommonParametersAreValid(b, c)) return ErrInvalidArg;
             ManagedStream f = a.GetResource(ResourceType.Stream, SafeUtils.Marshal_ReadIntPtr(b)) as ManagedStream;
             if (null == f) return ErrFail;
-            return fgg(f, b, c, d, e);
+            return InvokeMethod(f, b, c, d, e);
         }
         public static int Invoke(ManagedStream a, nint b, MarshalType[] c, nint d, MarshalType[] e)
         {
             if (!PdfUniversalResource.CommonParametersAreValid(b, c)) return ErrInvalidArg;
-            return fgg(a, b, c, d, e);
+            return InvokeMethod(a, b, c, d, e);
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace WebAlvetor.ABCpdf12.Internal.ManagedResource
         /// be the handle and the Int32 method. Any exception from the stream becomes E_FAIL, and
         /// success returns 0.
         /// </summary>
-        private static int fgg(ManagedStream a, nint b, MarshalType[] c, nint d, MarshalType[] e)
+        private static int InvokeMethod(ManagedStream a, nint b, MarshalType[] c, nint d, MarshalType[] e)
         {
             if (b == System.IntPtr.Zero || null == c || c.Length < 2 || c[0] != MarshalType.IntPtr || c[1] != MarshalType.Int32) return ErrInvalidArg;
             try
