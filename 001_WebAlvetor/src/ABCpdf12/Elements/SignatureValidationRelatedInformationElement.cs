@@ -30,19 +30,19 @@ namespace WebAlvetor.ABCpdf12.Elements
 		{
 			// Default leaves Indirect as the base class set it; only the explicit options override
 			// it.
-			if (options == CreationOptions.Indirect) Indirect = true; //CR-86
-			if (options == CreationOptions.Direct) Indirect = false; //CR-86
+			if (options == CreationOptions.Indirect) Indirect = true;
+			if (options == CreationOptions.Direct) Indirect = false;
 			Create(relation.Host);
 		}		
 		
-		public override bool Assign(Atom atom, IndirectObject host) //CR-59
+		public override bool Assign(Atom atom, IndirectObject host)
 		{
 			// Assignment fails unless the atom is a dictionary, which makes the atom and host
 			// constructors throw ArgumentException.
 			return base.Assign(atom, host) && Atom is DictAtom;
 		}	
 		
-		public override object Clone() //CR-58
+		public override object Clone()
 		{
 			return Clone<SignatureValidationRelatedInformationElement>(this, Indirect);
 		}
@@ -64,12 +64,12 @@ namespace WebAlvetor.ABCpdf12.Elements
 		
 			switch (entry)
 			{
-				case "Type": //CR-116
-				case "Cert": //CR-116
-				case "CRL": //CR-116
-				case "OCSP": //CR-116
-				case "TU": //CR-116
-				case "TS": //CR-116
+				case "Type":
+				case "Cert":
+				case "CRL":
+				case "OCSP":
+				case "TU":
+				case "TS":
 					return PDFVersion.PDF20;
 				default: 
 					return PDFVersion.Unknown;
@@ -86,7 +86,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				
 				// Set so that ReportNotIndirectObject below and the child arrays report against
 				// this validation; cleared in finally so no later call reuses it.
-				ValidationContext = validation; //CR-121				
+				ValidationContext = validation;
 				
 				//Type
 				
@@ -110,7 +110,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					{
 						// The array wrapper gets the same context only for the duration of the
 						// loop; the finally resets it even if an element throws.
-						mEntryCert.ValidationContext = ValidationContext; //CR-121
+						mEntryCert.ValidationContext = ValidationContext;
 				
 						for (int i = 0; i < count; ++i) 
 						{				
@@ -122,7 +122,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					}
 					finally
 					{
-						mEntryCert.ValidationContext = null; //CR-121
+						mEntryCert.ValidationContext = null;
 					}
 				}
 				
@@ -138,7 +138,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					
 					try
 					{
-						mEntryCRL.ValidationContext = ValidationContext; //CR-121
+						mEntryCRL.ValidationContext = ValidationContext;
 				
 						for (int i = 0; i < count; ++i) 
 						{				
@@ -149,7 +149,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					}
 					finally
 					{
-						mEntryCRL.ValidationContext = null; //CR-121
+						mEntryCRL.ValidationContext = null;
 					}
 				}
 				
@@ -165,7 +165,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					
 					try
 					{
-						mEntryOCSP.ValidationContext = ValidationContext; //CR-121
+						mEntryOCSP.ValidationContext = ValidationContext;
 				
 						for (int i = 0; i < count; ++i) 
 						{				
@@ -176,7 +176,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					}
 					finally
 					{
-						mEntryOCSP.ValidationContext = null; //CR-121
+						mEntryOCSP.ValidationContext = null;
 					}
 				}
 
@@ -197,7 +197,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				{
 					// TS must be an indirect reference; a direct stream is reported but still
 					// validated.
-					if (ts.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); //CR-115 //CR-121
+					if (ts.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject();
 				
 					ts.Validate(validation);
 				}
@@ -206,14 +206,14 @@ namespace WebAlvetor.ABCpdf12.Elements
 			finally
 			{
 				// Runs even when Start returned false, so Finish is always paired with Start.
-				ValidationContext = null; //CR-121
+				ValidationContext = null;
 				validation.Finish(this);
 			}
 		}		
 		/// <summary>
 		/// (Optional; PDF 2.0) The type of PDF object that this dictionary describes; if present, must be set to VRI for a Validation-Related Information (VRI) dictionary.
 		/// </summary>
-		public string EntryType //CR-116
+		public string EntryType
 		{ 
 			get { return GetName("Type"); } 
 			set { SetName("Type", value); } 
@@ -221,7 +221,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Optional) An array of stream objects comprising the DER-encoded X.509 certificates associated with this signature that exist in no other location in the PDF (including DSS, prior revisions, or cryptographic signature content).
 		/// </summary>
-		public ArrayElement<StreamElement> EntryCert //CR-116 //CR-118
+		public ArrayElement<StreamElement> EntryCert
 		{ 
 			get
 			{
@@ -236,7 +236,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Optional) An array of stream objects comprising of the DER-encoded CRLs associated with this signature that exist in no other location in the PDF (including DSS, prior revisions, or cryptographic signature content).
 		/// </summary>
-		public ArrayElement<StreamElement> EntryCRL //CR-116 //CR-118
+		public ArrayElement<StreamElement> EntryCRL
 		{ 
 			get
 			{
@@ -250,7 +250,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Optional) An array of stream objects comprising of the DER-encoded OCSP responses associated with this signature that exist in no other location in the PDF (including DSS, prior revisions, or cryptographic signature content).
 		/// </summary>
-		public ArrayElement<StreamElement> EntryOCSP //CR-116 //CR-118
+		public ArrayElement<StreamElement> EntryOCSP
 		{ 
 			get
 			{
@@ -264,7 +264,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Optional) Alternate name for user of this VRI dictionary.
 		/// </summary>
-		public string EntryTU //CR-116
+		public string EntryTU
 		{ 
 			get { return GetString("TU"); } 
 			set { SetString("TU", value); } 
@@ -272,7 +272,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Optional) A stream object comprising the DER-encoded RFC 3161 timestamp.
 		/// </summary>
-		public StreamElement EntryTS //CR-116 //CR-118
+		public StreamElement EntryTS
 		{ 
 			get
 			{
@@ -288,10 +288,10 @@ namespace WebAlvetor.ABCpdf12.Elements
 		{
 			base.ClearCache();
 			
-			mEntryCert = null; //CR-94
-			mEntryCRL = null; //CR-94
-			mEntryOCSP = null; //CR-94
-			mEntryTS = null; //CR-104
+			mEntryCert = null;
+			mEntryCRL = null;
+			mEntryOCSP = null;
+			mEntryTS = null;
 		}
 	}
 }

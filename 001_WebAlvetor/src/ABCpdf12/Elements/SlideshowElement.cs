@@ -27,17 +27,17 @@ namespace WebAlvetor.ABCpdf12.Elements
 		
 		public SlideshowElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
 		{
-			if (options == CreationOptions.Indirect) Indirect = true; //CR-86
-			if (options == CreationOptions.Direct) Indirect = false; //CR-86
+			if (options == CreationOptions.Indirect) Indirect = true;
+			if (options == CreationOptions.Direct) Indirect = false;
 			Create(relation.Host);
 		}		
 		
-		public override bool Assign(Atom atom, IndirectObject host) //CR-59
+		public override bool Assign(Atom atom, IndirectObject host)
 		{
 			return base.Assign(atom, host) && Atom is DictAtom;
 		}	
 		
-		public override object Clone() //CR-58
+		public override object Clone()
 		{
 			return Clone<SlideshowElement>(this, Indirect);
 		}
@@ -57,10 +57,10 @@ namespace WebAlvetor.ABCpdf12.Elements
 		
 			switch (entry)
 			{
-				case "Type": //CR-140
-				case "S": //CR-140
-				case "Resources": //CR-140
-				case "StartResource": //CR-140
+				case "Type":
+				case "S":
+				case "Resources":
+				case "StartResource":
 					return PDFVersion.PDF14;
 				default: 
 					return PDFVersion.Unknown;
@@ -75,7 +75,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				
 				base.Validate(validation);
 				
-				ValidationContext = validation; //CR-121				
+				ValidationContext = validation;
 				
 				//Type
 				
@@ -124,14 +124,14 @@ namespace WebAlvetor.ABCpdf12.Elements
 			catch (Exception ex) { validation.ReportException(this, ex); }
 			finally
 			{
-				ValidationContext = null; //CR-121
+				ValidationContext = null;
 				validation.Finish(this);
 			}
 		}
 		/// <summary>
 		/// (Required) The type of rendition that the dictionary represents, shall be Rendition for a rendition dictionary.
 		/// </summary>
-		public string EntryType //CR-140
+		public string EntryType
 		{ 
 			get { return GetName("Type"); } 
 			set { SetName("Type", value); } 
@@ -139,7 +139,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Required) A name identifying the rendition’s technique; shall be SLD for a slideshow dictionary.
 		/// </summary>
-		public string EntrySubtype //CR-140
+		public string EntrySubtype
 		{ 
 			get { return GetName("S"); } 
 			set { SetName("S", value); } 
@@ -147,7 +147,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Required) A dictionary defining the set of named resources, such as named destinations and named JavaScript actions, that the slideshow may reference.
 		/// </summary>
-		public NameTreeNodeElement<Element> EntryResources //CR-140 //CR-146
+		public NameTreeNodeElement<Element> EntryResources
 		{ 
 			get 
 			{ 
@@ -156,7 +156,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					mEntryResources = GetElement<NameTreeNodeElement<Element>>("Resources");
 					// The factory is cleared so that name tree values come back as plain Element
 					// wrappers instead of typed subclasses.
-					if (mEntryResources != null) mEntryResources.ElementFactory = null; //CR-146					
+					if (mEntryResources != null) mEntryResources.ElementFactory = null;
 				}
 				return mEntryResources;
 			}
@@ -167,7 +167,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Required) The name of the initial resource to render.
 		/// </summary>
-		public string EntryStartResource //CR-140
+		public string EntryStartResource
 		{ 
 			get { return GetString("StartResource"); } 
 			set { SetString("StartResource", value); } 
@@ -179,7 +179,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 			
 			// Without this reset, the getter would go on returning a wrapper for a Resources entry
 			// that had since been replaced.
-			mEntryResources = null; //CR-94		
+			mEntryResources = null;
 		}
 	}
 }

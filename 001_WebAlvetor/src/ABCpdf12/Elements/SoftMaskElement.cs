@@ -28,17 +28,17 @@ namespace WebAlvetor.ABCpdf12.Elements
 		
 		public SoftMaskElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
 		{
-			if (options == CreationOptions.Indirect) Indirect = true; //CR-86
-			if (options == CreationOptions.Direct) Indirect = false; //CR-86
+			if (options == CreationOptions.Indirect) Indirect = true;
+			if (options == CreationOptions.Direct) Indirect = false;
 			Create(relation.Host);
 		}		
 		
-		public override bool Assign(Atom atom, IndirectObject host) //CR-59
+		public override bool Assign(Atom atom, IndirectObject host)
 		{
 			return base.Assign(atom, host) && Atom is DictAtom;
 		}	
 		
-		public override object Clone() //CR-58
+		public override object Clone()
 		{
 			return Clone<SoftMaskElement>(this, Indirect);
 		}
@@ -57,11 +57,11 @@ namespace WebAlvetor.ABCpdf12.Elements
 		
 			switch (entry)
 			{
-				case "Type": //CR-116
-				case "S": //CR-116
-				case "G": //CR-116
-				case "BC": //CR-116
-    			case "TR": //CR-116
+				case "Type":
+				case "S":
+				case "G":
+				case "BC":
+    			case "TR":
 					return PDFVersion.PDF14;
 				default: 
 					return PDFVersion.Unknown;
@@ -76,7 +76,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				
 				base.Validate(validation);
 				
-				ValidationContext = validation; //CR-121				
+				ValidationContext = validation;
 				
 				//Type
 				
@@ -111,7 +111,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				{
 					// G is reported when it is held directly rather than by reference, yet it is
 					// still validated.
-					if (g.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject(); //CR-115 //CR-121
+					if (g.Ref == null && ValidationContext != null) ValidationContext.ReportNotIndirectObject();
 				
 					g.Validate(validation);
 				}	
@@ -128,7 +128,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					
 					try
 					{
-						mEntryBC.ValidationContext = ValidationContext; //CR-121
+						mEntryBC.ValidationContext = ValidationContext;
 				
 						// BC values are only read here; no range or count is checked against G's
 						// colour space.
@@ -139,7 +139,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					}
 					finally
 					{
-						mEntryBC.ValidationContext = null; //CR-121
+						mEntryBC.ValidationContext = null;
 					}
 				}
 				
@@ -165,14 +165,14 @@ namespace WebAlvetor.ABCpdf12.Elements
 			catch (Exception ex) { validation.ReportException(this, ex); }
 			finally
 			{
-				ValidationContext = null; //CR-121
+				ValidationContext = null;
 				validation.Finish(this);
 			}
 		}		
 		/// <summary>
 		/// (Optional) The type of PDF object that this dictionary describes; if present, must be Mask for a mask dictionary.
 		/// </summary>
-		public string EntryType //CR-116
+		public string EntryType
 		{ 
 			get { return GetName("Type"); } 
 			set { SetName("Type", value); } 
@@ -180,7 +180,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Required) The subtype of the soft mask. If it is Alpha, the alpha of the transparency group, also known as the shape of its results when it is used as a shape, is used as a soft mask. If it is Luminosity, the luminosity of the group results is used as a soft mask.
 		/// </summary>
-		public string EntryS //CR-116
+		public string EntryS
 		{ 
 			get { return GetName("S"); } 
 			set { SetName("S", value); } 
@@ -190,23 +190,23 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// 
 		/// The CTM shall be initialized to the matrix that is in effect at the time the soft mask dictionary is established in the graphics state. Any subsequent changes to the CTM (such as coordinate system transformations, rotations and scalings) shall not be reflected in the soft mask.
 		/// </summary>
-		public XObjectElement EntryG //CR-116
+		public XObjectElement EntryG
 		{ 
 			get
 			{
 				// AutodetectFactory lets the wrapper be chosen from the stream itself; the field
 				// is never assigned in this class, so it holds null unless set elsewhere.
-				if (mEntryG == null) mEntryG = GetElement<XObjectElement>("G", true, ElementFactories.AutodetectFactory); //CR-128
+				if (mEntryG == null) mEntryG = GetElement<XObjectElement>("G", true, ElementFactories.AutodetectFactory);
 				return mEntryG;
 			}
-			set { mEntryG = SetElement<XObjectElement>("G", true, ElementFactories.AutodetectFactory, value); } //CR-128
+			set { mEntryG = SetElement<XObjectElement>("G", true, ElementFactories.AutodetectFactory, value); }
 		}
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		protected XObjectElement mEntryG;
 		/// <summary>
 		/// (Optional; PDF 1.4) An array of component values in the transparency group's color space to be used as a backdrop against which to composite the group.
 		/// </summary>
-		public IList<double> EntryBC //CR-116
+		public IList<double> EntryBC
 		{ 
 			get
 			{ 
@@ -221,7 +221,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Optional; PDF 1.4) A function object specifying the transfer function to be used in deriving the mask. The input luminosity output value from the transfer function shall be multiplied by the transparency group's alpha to form the final mask alpha value. This function shall accept one input value in the range 0.0 to 1.0 and shall produce one output value, also in the range 0.0 to 1.0. Functions of any type may be used, except thatype 3 (stitching) functions are prohibited. The name Identity may be specified in place of a function object to designate the identity function. The default is Identity.
 		/// </summary>
-		public Element EntryTR //CR-116
+		public Element EntryTR
 		{ 
 			get
 			{
@@ -265,14 +265,14 @@ namespace WebAlvetor.ABCpdf12.Elements
 		{
 			base.ClearCache();
 			
-			mEntryG = null; //CR-94
-			mEntryBC = null; //CR-94
+			mEntryG = null;
+			mEntryBC = null;
 			// Must be reset along with the others, since TR is cached either as a name wrapper or
 			// as a function wrapper.
-			mEntryTR = null; //CR-104
+			mEntryTR = null;
 		}	
 		
-		private static class ElementFactories //CR-128
+		private static class ElementFactories
 		{
 			public static Element.Factory AutodetectFactory;
 		}

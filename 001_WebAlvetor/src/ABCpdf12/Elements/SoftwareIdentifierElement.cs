@@ -27,17 +27,17 @@ namespace WebAlvetor.ABCpdf12.Elements
 		
 		public SoftwareIdentifierElement(Element relation, CreationOptions options = CreationOptions.Default) : this()
 		{
-			if (options == CreationOptions.Indirect) Indirect = true; //CR-86
-			if (options == CreationOptions.Direct) Indirect = false; //CR-86
+			if (options == CreationOptions.Indirect) Indirect = true;
+			if (options == CreationOptions.Direct) Indirect = false;
 			Create(relation.Host);
 		}		
 		
-		public override bool Assign(Atom atom, IndirectObject host) //CR-59
+		public override bool Assign(Atom atom, IndirectObject host)
 		{
 			return base.Assign(atom, host) && Atom is DictAtom;
 		}	
 		
-		public override object Clone() //CR-58
+		public override object Clone()
 		{
 			return Clone<SoftwareIdentifierElement>(this, Indirect);
 		}
@@ -56,13 +56,13 @@ namespace WebAlvetor.ABCpdf12.Elements
 		
 			switch (entry)
 			{
-				case "Type": //CR-116
-				case "U": //CR-116
-				case "L": //CR-116
-				case "LI": //CR-116
-				case "H": //CR-116
-				case "HI": //CR-116
-				case "OS": //CR-116
+				case "Type":
+				case "U":
+				case "L":
+				case "LI":
+				case "H":
+				case "HI":
+				case "OS":
 					return PDFVersion.PDF10;
 				default: 
 					return PDFVersion.Unknown;
@@ -77,7 +77,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				
 				base.Validate(validation);
 				
-				ValidationContext = validation; //CR-121				
+				ValidationContext = validation;
 				
 				//Type
 				
@@ -108,7 +108,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				
 					try
 					{
-						mEntryL.ValidationContext = ValidationContext; //CR-121
+						mEntryL.ValidationContext = ValidationContext;
 						
 						// Every L value must be zero or more; for example, [0 -4] reports "-4".
 						// The count and ordering of the range are not checked.
@@ -123,7 +123,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					}
 					finally
 					{
-						mEntryL.ValidationContext = null; //CR-121
+						mEntryL.ValidationContext = null;
 					}
 				}
 				
@@ -147,7 +147,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				
 					try
 					{
-						mEntryH.ValidationContext = ValidationContext; //CR-121
+						mEntryH.ValidationContext = ValidationContext;
 								
 						// Same non-negative rule as L; for example, [3 7] passes.
 						for (int i = 0; i < count; ++i) 
@@ -161,7 +161,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 					}
 					finally
 					{
-						mEntryH.ValidationContext = null; //CR-121
+						mEntryH.ValidationContext = null;
 					}
 				}
 				
@@ -183,7 +183,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 				
 					try
 					{
-						mEntryOS.ValidationContext = ValidationContext; //CR-121
+						mEntryOS.ValidationContext = ValidationContext;
 						
 						// OS strings are only read; any text is accepted.
 						for (int i = 0; i < count; ++i) 
@@ -193,21 +193,21 @@ namespace WebAlvetor.ABCpdf12.Elements
 					}
 					finally
 					{
-						mEntryOS.ValidationContext = null; //CR-121
+						mEntryOS.ValidationContext = null;
 					}
 				}
 			}
 			catch (Exception ex) { validation.ReportException(this, ex); }
 			finally
 			{
-				ValidationContext = null; //CR-121
+				ValidationContext = null;
 				validation.Finish(this);
 			}
 		}		
 		/// <summary>
 		/// (Optional) The type of PDF object that this dictionary describes; shall be SftwrId for a software identifier artifact dictionary.
 		/// </summary>
-		public string EntryType //CR-116
+		public string EntryType
 		{ 
 			get { return GetName("Type"); } 
 			set { SetName("Type", value); } 
@@ -215,7 +215,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Required) The URI of the software or device used to produce the PDF document.
 		/// </summary>
-		public string EntryU //CR-116
+		public string EntryU
 		{ 
 			get { return GetString("U"); } 
 			set { SetString("U", value); } 
@@ -223,7 +223,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Optional) An array of non-negative integers specifying a byte range of the URI that shall be suitable to ascertaining the namespace of the URI, or all of the URI if no array entry is provided.
 		/// </summary>
-		public IList<int> EntryL //CR-116
+		public IList<int> EntryL
 		{ 
 			get
 			{ 
@@ -238,7 +238,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Optional) A boolean specifying whether the URI reflects the immediate producer of the PDF rather than a secondary tool. Default value: false.
 		/// </summary>
-		public bool? EntryLI //CR-116
+		public bool? EntryLI
 		{ 
 			get { return GetBool("LI"); } 
 			set { SetBool("LI", value); } 
@@ -246,7 +246,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Optional) An array of non-negative integers specifying a byte range of the URI that shall be suitable to ascertaining the host domain of the URI, or all of the URI if no array entry is provided.
 		/// </summary>
-		public IList<int> EntryH //CR-116
+		public IList<int> EntryH
 		{ 
 			get
 			{ 
@@ -261,7 +261,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// <summary>
 		/// (Optional) A boolean specifying whether the URI reflects the immediate producer of the PDF rather than a secondary tool. Default value: false.
 		/// </summary>
-		public bool? EntryHI //CR-116
+		public bool? EntryHI
 		{ 
 			get { return GetBool("HI"); } 
 			set { SetBool("HI", value); } 
@@ -270,7 +270,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		/// (Optional) An array of text strings specifying the operating systems the software is capable of running on. As specified by the associate URI.
 		/// If missing, then the software is capable of running on any operating system.
 		/// </summary>
-		public IList<string> EntryOS //CR-116
+		public IList<string> EntryOS
 		{ 
 			get
 			{ 
@@ -287,11 +287,11 @@ namespace WebAlvetor.ABCpdf12.Elements
 		{
 			base.ClearCache();
 			
-			mEntryL = null; //CR-94
+			mEntryL = null;
 			// Every cached array wrapper is dropped so that the next access rereads the
 			// dictionary.
-			mEntryH = null; //CR-103
-			mEntryOS = null; //CR-94
+			mEntryH = null;
+			mEntryOS = null;
 		}
 	}
 }
