@@ -46,14 +46,14 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public static NSoup New()
 		{
 			return new NSoup( Product.Uses32Bit?
-				NativeMethods.A1( ManagedInvoke.Data ):
-				NativeMethods.A2( ManagedInvoke.Data ) );
+				NativeMethods.New32( ManagedInvoke.Data ):
+				NativeMethods.New64( ManagedInvoke.Data ) );
 		}
 		public static NSoup NewFromThing( NIndirectObject thing )
 		{
 			return new NSoup( Product.Uses32Bit?
-				NativeMethods.A1( ManagedInvoke.Data, thing.P ):
-				NativeMethods.A2( ManagedInvoke.Data, thing.P ));
+				NativeMethods.NewFromThing32( ManagedInvoke.Data, thing.P ):
+				NativeMethods.NewFromThing64( ManagedInvoke.Data, thing.P ));
 		}
 		/// <summary>
 		/// The native delete runs before the reference is dropped, so the handle is still valid for
@@ -77,27 +77,27 @@ namespace WebAlvetor.ABCpdf12.Internal
 			return NativeMethods.Revisions64( mPtr ); } }
 		public long GetRevisionEOF (int index) {
 			if ( Product.Uses32Bit )
-			{ return NativeMethods.A1( mPtr, index ); }
-			return NativeMethods.A2( mPtr, index ); }
+			{ return NativeMethods.GetRevisionEOF32( mPtr, index ); }
+			return NativeMethods.GetRevisionEOF64( mPtr, index ); }
 		public NIndirectObject get_Item( int id, ManagedResourceManager.InvokeDelegate pf )
 		{
 			return new NIndirectObject(
 				Product.Uses32Bit?
-				NativeMethods.A1( mPtr, id, pf ):
-				NativeMethods.A2( mPtr, id, pf ) );
+				NativeMethods.GetItem32( mPtr, id, pf ):
+				NativeMethods.GetItem64( mPtr, id, pf ) );
 		}
 		public int put_Item( int id, NIndirectObject thing )
 		{
 			if ( Product.Uses32Bit )
-			{ return NativeMethods.A1( mPtr, id, thing.P ); }
-			return NativeMethods.A2( mPtr, id, thing.P );
+			{ return NativeMethods.PutItem32( mPtr, id, thing.P ); }
+			return NativeMethods.PutItem64( mPtr, id, thing.P );
 		}
 		public NIndirectObject GetOfType( int id, bool bFollow, ObjectType[] aOt, int nOt )
 		{
 			return new NIndirectObject(
 				Product.Uses32Bit?
-				NativeMethods.A1( mPtr, id, bFollow, aOt, nOt ):
-				NativeMethods.A2( mPtr, id, bFollow, aOt, nOt ) );
+				NativeMethods.GetOfType32( mPtr, id, bFollow, aOt, nOt ):
+				NativeMethods.GetOfType64( mPtr, id, bFollow, aOt, nOt ) );
 		}
 		public int Remove( int id )
 		{
@@ -150,13 +150,13 @@ namespace WebAlvetor.ABCpdf12.Internal
 		{
 			#region Imports
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_New",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern nint A1( nint pData );
+			public static extern nint New32( nint pData );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_New",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern nint A2( nint pData );
+			public static extern nint New64( nint pData );
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_NewFromThing",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern nint A1( nint pData, nint pi );
+			public static extern nint NewFromThing32( nint pData, nint pi );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_NewFromThing",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern nint A2( nint pData, nint pi );
+			public static extern nint NewFromThing64( nint pData, nint pi );
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_Delete",CharSet=CharSet.Unicode,SetLastError=true)]
 			public static extern void Delete32( nint pd );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_Delete",CharSet=CharSet.Unicode,SetLastError=true)]
@@ -170,21 +170,21 @@ namespace WebAlvetor.ABCpdf12.Internal
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_get_Revisions",CharSet=CharSet.Unicode,SetLastError=true)]
 			public static extern int Revisions64( nint ps );
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_GetRevisionEOF",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern long A1( nint ps, int i );
+			public static extern long GetRevisionEOF32( nint ps, int i );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_GetRevisionEOF",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern long A2( nint ps, int i );
+			public static extern long GetRevisionEOF64( nint ps, int i );
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_get_Item",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern nint A1( nint ps, int id, ManagedResourceManager.InvokeDelegate pf );
+			public static extern nint GetItem32( nint ps, int id, ManagedResourceManager.InvokeDelegate pf );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_get_Item",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern nint A2( nint ps, int id, ManagedResourceManager.InvokeDelegate pf );
+			public static extern nint GetItem64( nint ps, int id, ManagedResourceManager.InvokeDelegate pf );
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_put_Item",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern int A1( nint ps, int id, nint pi );
+			public static extern int PutItem32( nint ps, int id, nint pi );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_put_Item",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern int A2( nint ps, int id, nint pi );
+			public static extern int PutItem64( nint ps, int id, nint pi );
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_GetOfType",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern nint A1( nint ps, int id, bool bFollow, ObjectType[] aOt, int nOt );
+			public static extern nint GetOfType32( nint ps, int id, bool bFollow, ObjectType[] aOt, int nOt );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_GetOfType",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern nint A2( nint ps, int id, bool bFollow, ObjectType[] aOt, int nOt );
+			public static extern nint GetOfType64( nint ps, int id, bool bFollow, ObjectType[] aOt, int nOt );
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_Remove",CharSet=CharSet.Unicode,SetLastError=true)]
 			public static extern int Remove32( nint ps, int id );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NSoup_Remove",CharSet=CharSet.Unicode,SetLastError=true)]
@@ -220,15 +220,15 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public static NStreamConvert New( int method, int flags, int level, string data )
 		{
 			return new NStreamConvert( Product.Uses32Bit?
-				NativeMethods.A1( ManagedInvoke.Data, method, flags, level, data ):
-				NativeMethods.A2( ManagedInvoke.Data, method, flags, level, data ) );
+				NativeMethods.New32( ManagedInvoke.Data, method, flags, level, data ):
+				NativeMethods.New64( ManagedInvoke.Data, method, flags, level, data ) );
 		}
 		public void Delete()
 		{
 			if ( Product.Uses32Bit )
-			{ NativeMethods.A1( mPtr ); }
+			{ NativeMethods.Delete32( mPtr ); }
 			else
-			{ NativeMethods.A2( mPtr ); }
+			{ NativeMethods.Delete64( mPtr ); }
 			ManagedInvoke.DecRef( mPtr );
 		}
 		/// <summary>
@@ -238,8 +238,8 @@ namespace WebAlvetor.ABCpdf12.Internal
 		public int Convert( int flags, byte[] pbSrc, int ibSrc, int cbSrc, byte[] pbDest, int ibDest, int cbDest, out int pResult )
 		{
 			if ( Product.Uses32Bit )
-			{ return NativeMethods.A1( mPtr, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult ); }
-			return NativeMethods.A2( mPtr, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult );
+			{ return NativeMethods.ConvertStream32( mPtr, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult ); }
+			return NativeMethods.ConvertStream64( mPtr, flags, pbSrc, ibSrc, cbSrc, pbDest, ibDest, cbDest, out pResult );
 		}
 		#region "NativeMethods"
 		[SuppressUnmanagedCodeSecurity]
@@ -247,17 +247,17 @@ namespace WebAlvetor.ABCpdf12.Internal
 		{
 			#region Imports
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NDoc_NewStreamConvert",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern nint A1( nint pDoc, int method, int flags, int level, string data );
+			public static extern nint New32( nint pDoc, int method, int flags, int level, string data );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NDoc_NewStreamConvert",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern nint A2( nint pDoc, int method, int flags, int level, string data );
+			public static extern nint New64( nint pDoc, int method, int flags, int level, string data );
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NDoc_DeleteStreamConvert",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern void A1( nint pkt );
+			public static extern void Delete32( nint pkt );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NDoc_DeleteStreamConvert",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern void A2( nint pkt );
+			public static extern void Delete64( nint pkt );
 			[DllImport("ABCpdf12-32.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NDoc_ConvertStream",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern int A1( nint pkt, int flags, byte[] pbSrc, int ibSrc, int cbSrc, byte[] pbDest, int ibDest, int cbDest, out int pResult );
+			public static extern int ConvertStream32( nint pkt, int flags, byte[] pbSrc, int ibSrc, int cbSrc, byte[] pbDest, int ibDest, int cbDest, out int pResult );
 			[DllImport("ABCpdf12-64.dll",CallingConvention=CallingConvention.Cdecl,ExactSpelling=true,EntryPoint="NDoc_ConvertStream",CharSet=CharSet.Unicode,SetLastError=true)]
-			public static extern int A2( nint pkt, int flags, byte[] pbSrc, int ibSrc, int cbSrc, byte[] pbDest, int ibDest, int cbDest, out int pResult );
+			public static extern int ConvertStream64( nint pkt, int flags, byte[] pbSrc, int ibSrc, int cbSrc, byte[] pbDest, int ibDest, int cbDest, out int pResult );
 			#endregion
 		}
 		#endregion
