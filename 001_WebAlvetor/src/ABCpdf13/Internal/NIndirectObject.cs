@@ -13,7 +13,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 		//
 		
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-		private IntPtr hzk;
+		private IntPtr ptr;
 		
 		//
 		// Declarations
@@ -352,11 +352,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 
 		internal NIndirectObject(IntPtr p)
 		{
-			this.hzk = p;
+			this.ptr = p;
 			// Each wrapper built with this constructor holds its own reference on the native
 			// object, which only Delete gives back through DecRef. Transcode and Clone return
 			// wrappers built this way, so every result they hand out needs its own Delete.
-			ManagedInvoke.AddRef(hzk);
+			ManagedInvoke.AddRef(ptr);
 		}
 			
 		/// <summary>
@@ -365,7 +365,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 		/// </summary>
 		internal NIndirectObject(bool ownPtr, IntPtr p)
 		{
-			this.hzk = p;
+			this.ptr = p;
 		}
 			
 		//
@@ -400,7 +400,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 		{
 			get
 			{
-				return hzk == IntPtr.Zero;
+				return ptr == IntPtr.Zero;
 			}
 		}
 		
@@ -412,7 +412,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 		{
 			get
 			{
-				return hzk == Utilities.MinusOnePtr;
+				return ptr == Utilities.MinusOnePtr;
 			}
 		}
 		
@@ -420,7 +420,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 		{
 			get
 			{
-				return Utilities.GetAddressString(hzk);
+				return Utilities.GetAddressString(ptr);
 			}
 		}
 		
@@ -432,7 +432,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 		{
 			get
 			{
-				return hzk;
+				return ptr;
 			}
 		}
 		
@@ -450,14 +450,14 @@ namespace WebAlvetor.ABCpdf13.Internal
 			// Hashes the same pointer that operator == compares, so equal wrappers always hash
 			// alike. Wrappers that are only NativeSame may hash differently, so they must not
 			// share a hash key on that basis.
-			return hzk.GetHashCode();
+			return ptr.GetHashCode();
 		}
 
 		public static bool operator ==(NIndirectObject v0, NIndirectObject v1)
 		{
 			// Compares wrapper pointers only. Two different wrappers around the same native object
 			// compare unequal here, while NativeSame treats them as the same.
-			return v0.hzk == v1.hzk;
+			return v0.ptr == v1.ptr;
 		}
 
 		// Semantic comparator: handles null pointers and compares the underlying native objects
@@ -477,17 +477,17 @@ namespace WebAlvetor.ABCpdf13.Internal
 		{
 			if (Product.Uses32Bit)
 			{
-				NativeMethods.w(hzk);
+				NativeMethods.w(ptr);
 			}
 			else
 			{
-				NativeMethods.Q(hzk);
+				NativeMethods.Q(ptr);
 			}
 
 			// DecRef runs after the native delete and uses the same pointer value. The struct is
 			// copied by value, so every copy keeps the same pointer after Delete. None of those
 			// copies may call Delete again unless it holds a reference of its own.
-			ManagedInvoke.DecRef(hzk);
+			ManagedInvoke.DecRef(ptr);
 		}
 		
         public IntPtr UnwrappedObject
@@ -496,11 +496,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return NativeMethods.c(hzk);
+					return NativeMethods.c(ptr);
 				}
 				else
 				{
-					return NativeMethods.p(hzk);
+					return NativeMethods.p(ptr);
 				}
 			}
         }
@@ -511,11 +511,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return NativeMethods.k(hzk);
+					return NativeMethods.k(ptr);
 				}
 				else
 				{
-					return NativeMethods.W(hzk);
+					return NativeMethods.W(ptr);
 				}
 			}
         }
@@ -526,11 +526,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return NativeMethods.A(hzk);
+					return NativeMethods.A(ptr);
 				}
 				else
 				{
-					return NativeMethods.H(hzk);
+					return NativeMethods.H(ptr);
 				}
 			}
         }
@@ -541,22 +541,22 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return NativeMethods.y(hzk);
+					return NativeMethods.y(ptr);
 				}
 				else
 				{
-					return NativeMethods.P(hzk);
+					return NativeMethods.P(ptr);
 				}
 			}
 			set
 			{
 				if (Product.Uses32Bit)
 				{
-					NativeMethods.q(hzk, value);
+					NativeMethods.q(ptr, value);
 				}
 				else
 				{
-					NativeMethods.D(hzk, value);
+					NativeMethods.D(ptr, value);
 				}
 			}
         }
@@ -567,11 +567,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// Both values are passed in and written back by the native call. The bool result
 				// is returned unchanged.
-				return NativeMethods.w(hzk, ref outBaseVers, ref outExtLevel);
+				return NativeMethods.w(ptr, ref outBaseVers, ref outExtLevel);
 			}
 			else
 			{
-				return NativeMethods.Q(hzk, ref outBaseVers, ref outExtLevel);
+				return NativeMethods.Q(ptr, ref outBaseVers, ref outExtLevel);
 			}
         }
         
@@ -579,11 +579,11 @@ namespace WebAlvetor.ABCpdf13.Internal
         {
 			if (Product.Uses32Bit)
 			{
-				NativeMethods.w(hzk, baseVers, extLevel);
+				NativeMethods.w(ptr, baseVers, extLevel);
 			}
 			else
 			{
-				NativeMethods.Q(hzk, baseVers, extLevel);
+				NativeMethods.Q(ptr, baseVers, extLevel);
 			}
         }
         
@@ -593,11 +593,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return NativeMethods.z(hzk);
+					return NativeMethods.z(ptr);
 				}
 				else
 				{
-					return NativeMethods.O(hzk);
+					return NativeMethods.O(ptr);
 				}
 			}
         }
@@ -608,7 +608,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// The native type comes back as an Int64 and is wrapped in ObjectTypeEx without
 				// any conversion.
-				return new ObjectTypeEx(Product.Uses32Bit ? NativeMethods.h(hzk) : NativeMethods.e(hzk));
+				return new ObjectTypeEx(Product.Uses32Bit ? NativeMethods.h(ptr) : NativeMethods.e(ptr));
 			}
         }
         
@@ -618,11 +618,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				if (Product.Uses32Bit)
 				{
-					return NativeMethods.X(hzk);
+					return NativeMethods.X(ptr);
 				}
 				else
 				{
-					return NativeMethods.m(hzk);
+					return NativeMethods.m(ptr);
 				}
 			}
         }
@@ -635,11 +635,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// Only the atom's raw pointer is passed, so this call does not tie the atom's
 				// lifetime to this object.
-				NativeMethods.q(hzk, atom.P);
+				NativeMethods.q(ptr, atom.P);
 			}
 			else
 			{
-				NativeMethods.D(hzk, atom.P);
+				NativeMethods.D(ptr, atom.P);
 			}
         }
         
@@ -649,11 +649,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				NativeMethods.w(hzk, type, value);
+				NativeMethods.w(ptr, type, value);
 			}
 			else
 			{
-				NativeMethods.Q(hzk, type, value);
+				NativeMethods.Q(ptr, type, value);
 			}
 		}
 
@@ -663,11 +663,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				NativeMethods.w(hzk, type, index, val);
+				NativeMethods.w(ptr, type, index, val);
 			}
 			else
 			{
-				NativeMethods.Q(hzk, type, index, val);
+				NativeMethods.Q(ptr, type, index, val);
 			}
 		}
 		
@@ -696,11 +696,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 					// The delegate passed here is referenced only for the length of this call. The
 					// native side must not keep it and call it after the call returns. The context
 					// argument is always zero here.
-					NativeMethods.w(hzk, type, index, id, new NIndirectObject.WriteStreamDelegate(writer.Write), IntPtr.Zero);
+					NativeMethods.w(ptr, type, index, id, new NIndirectObject.WriteStreamDelegate(writer.Write), IntPtr.Zero);
 				}
 				else
 				{
-					NativeMethods.Q(hzk, type, index, id, new NIndirectObject.WriteStreamDelegate(writer.Write), IntPtr.Zero);
+					NativeMethods.Q(ptr, type, index, id, new NIndirectObject.WriteStreamDelegate(writer.Write), IntPtr.Zero);
 				}
 				
 				// Flush must come before NewCompressibleString so that data still held in the
@@ -716,11 +716,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				NativeMethods.w(hzk, type, index, val);
+				NativeMethods.w(ptr, type, index, val);
 			}
 			else
 			{
-				NativeMethods.Q(hzk, type, index, val);
+				NativeMethods.Q(ptr, type, index, val);
 			}
 		}
 
@@ -732,11 +732,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// The third native argument is always 0 in this wrapper. outData points into
 				// native memory, and outLen gives its size in bytes.
-				NativeMethods.w(hzk, type, index, 0, out outData, out outLen);
+				NativeMethods.w(ptr, type, index, 0, out outData, out outLen);
 			}
 			else
 			{
-				NativeMethods.Q(hzk, type, index, 0, out outData, out outLen);
+				NativeMethods.Q(ptr, type, index, 0, out outData, out outLen);
 			}
 		}
 
@@ -749,11 +749,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				NativeMethods.w(hzk, type, index, data, len);
+				NativeMethods.w(ptr, type, index, data, len);
 			}
 			else
 			{
-				NativeMethods.Q(hzk, type, index, data, len);
+				NativeMethods.Q(ptr, type, index, data, len);
 			}
 		}
 
@@ -767,11 +767,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				NativeMethods.w(hzk, type, index, data, len);
+				NativeMethods.w(ptr, type, index, data, len);
 			}
 			else
 			{
-				NativeMethods.Q(hzk, type, index, data, len);
+				NativeMethods.Q(ptr, type, index, data, len);
 			}
 		}
 
@@ -782,7 +782,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 				NativeInvoke.NI();
 				// The pointer returned by the native call is wrapped with the constructor that
 				// adds a reference.
-				return new NIndirectObject(Product.Uses32Bit ? NativeMethods.s(hzk) : NativeMethods.E(hzk));
+				return new NIndirectObject(Product.Uses32Bit ? NativeMethods.s(ptr) : NativeMethods.E(ptr));
 			}
 		}
 
@@ -791,7 +791,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 			get
 			{
 				NativeInvoke.NI();
-				return new NIndirectObject(Product.Uses32Bit ? NativeMethods.T(hzk) : NativeMethods.o(hzk));
+				return new NIndirectObject(Product.Uses32Bit ? NativeMethods.T(ptr) : NativeMethods.o(ptr));
 			}
 		}
 
@@ -802,11 +802,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			if (Product.Uses32Bit)
 			{
 				// The entry point takes an Int32 flag, so the bool is sent as 1 or 0.
-				return NativeMethods.w(hzk, managedDelegate, batch, outer.P, optimse ? 1 : 0);
+				return NativeMethods.w(ptr, managedDelegate, batch, outer.P, optimse ? 1 : 0);
 			}
 			else
 			{
-				return NativeMethods.Q(hzk, managedDelegate, batch, outer.P, optimse ? 1 : 0);
+				return NativeMethods.Q(ptr, managedDelegate, batch, outer.P, optimse ? 1 : 0);
 			}
 		}
 
@@ -822,11 +822,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 				// is only released, and the length written to the out argument is not used here.
 				if (Product.Uses32Bit)
 				{
-					result = NativeMethods.w(hzk, out p, out length);
+					result = NativeMethods.w(ptr, out p, out length);
 				}
 				else
 				{
-					result = NativeMethods.Q(hzk, out p, out length);
+					result = NativeMethods.Q(ptr, out p, out length);
 				}
 				NIndirectObject.FreeData(p);
 				return result;
@@ -842,11 +842,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				NativeMethods.w(hzk, out p, out length);
+				NativeMethods.w(ptr, out p, out length);
 			}
 			else
 			{
-				NativeMethods.Q(hzk, out p, out length);
+				NativeMethods.Q(ptr, out p, out length);
 			}
 
 			// The native buffer is freed in the finally block, so it is released even when
@@ -890,11 +890,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				NativeMethods.q(hzk);
+				NativeMethods.q(ptr);
 			}
 			else
 			{
-				NativeMethods.D(hzk);
+				NativeMethods.D(ptr);
 			}
 		}
 
@@ -907,32 +907,32 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// Passes fontObj's and fontAtom's raw pointers without taking references. Both
 				// must stay alive for the whole call.
-				NativeMethods.w(hzk, fontObj.hzk, fontAtom.P, flags, out outFlags, out outWeight, out outName);
+				NativeMethods.w(ptr, fontObj.ptr, fontAtom.P, flags, out outFlags, out outWeight, out outName);
 			}
 			else
 			{
-				NativeMethods.Q(hzk, fontObj.hzk, fontAtom.P, flags, out outFlags, out outWeight, out outName);
+				NativeMethods.Q(ptr, fontObj.ptr, fontAtom.P, flags, out outFlags, out outWeight, out outName);
 			}
 		}
 
 		public bool CompressFlate(bool b, Int32 level)
 		{
 			NativeInvoke.NI();
-			return Product.Uses32Bit ? NativeMethods.w(hzk, b, level) : NativeMethods.Q(hzk, b, level);
+			return Product.Uses32Bit ? NativeMethods.w(ptr, b, level) : NativeMethods.Q(ptr, b, level);
 		}
 
 		public double UserUnit
 		{
 			get
 			{
-				return Product.Uses32Bit ? NativeMethods.V(hzk) : NativeMethods.n(hzk);
+				return Product.Uses32Bit ? NativeMethods.V(ptr) : NativeMethods.n(ptr);
 			}
 		}
 
 		public IntPtr RenderInit()
 		{
 			NativeInvoke.NI();
-			return Product.Uses32Bit ? NativeMethods.l(hzk) : NativeMethods.t(hzk);
+			return Product.Uses32Bit ? NativeMethods.l(ptr) : NativeMethods.t(ptr);
 		}
 		
 		public string RenderSave(string fName, IntPtr data)
@@ -941,11 +941,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return NativeMethods.w(hzk, fName, data);
+				return NativeMethods.w(ptr, fName, data);
 			}
 			else
 			{
-				return NativeMethods.Q(hzk, fName, data);
+				return NativeMethods.Q(ptr, fName, data);
 			}
 		}
 
@@ -957,11 +957,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				// dataBuf and customFont come back as native pointers. size is returned alongside
 				// them.
-				return NativeMethods.w(hzk, type, data, out size, out dataBuf, out customFont);
+				return NativeMethods.w(ptr, type, data, out size, out dataBuf, out customFont);
 			}
 			else
 			{
-				return NativeMethods.Q(hzk, type, data, out size, out dataBuf, out customFont);
+				return NativeMethods.Q(ptr, type, data, out size, out dataBuf, out customFont);
 			}
 		}
 
@@ -971,11 +971,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return NativeMethods.w(hzk, format, out width, out height, out bitDepth);
+				return NativeMethods.w(ptr, format, out width, out height, out bitDepth);
 			}
 			else
 			{
-				return NativeMethods.Q(hzk, format, out width, out height, out bitDepth);
+				return NativeMethods.Q(ptr, format, out width, out height, out bitDepth);
 			}
 		}
 
@@ -985,11 +985,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return NativeMethods.w(hzk, type, format, width, height, bytesPerLine, palette, buffer);
+				return NativeMethods.w(ptr, type, format, width, height, bytesPerLine, palette, buffer);
 			}
 			else
 			{
-				return NativeMethods.Q(hzk, type, format, width, height, bytesPerLine, palette, buffer);
+				return NativeMethods.Q(ptr, type, format, width, height, bytesPerLine, palette, buffer);
 			}
 		}
 
@@ -999,11 +999,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return NativeMethods.w(hzk, dl, format, out width, out height, out step);
+				return NativeMethods.w(ptr, dl, format, out width, out height, out step);
 			}
 			else
 			{
-				return NativeMethods.Q(hzk, dl, format, out width, out height, out step);
+				return NativeMethods.Q(ptr, dl, format, out width, out height, out step);
 			}
 		}
 
@@ -1013,11 +1013,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return NativeMethods.R(hzk);
+				return NativeMethods.R(ptr);
 			}
 			else
 			{
-				return NativeMethods.Y(hzk);
+				return NativeMethods.Y(ptr);
 			}
 		}
 
@@ -1027,11 +1027,11 @@ namespace WebAlvetor.ABCpdf13.Internal
 			
 			if (Product.Uses32Bit)
 			{
-				return NativeMethods.w(hzk, type, format, dl, width, height, step, palette, buffer);
+				return NativeMethods.w(ptr, type, format, dl, width, height, step, palette, buffer);
 			}
 			else
 			{
-				return NativeMethods.Q(hzk, type, format, dl, width, height, step, palette, buffer);
+				return NativeMethods.Q(ptr, type, format, dl, width, height, step, palette, buffer);
 			}
 		}
 
@@ -1041,7 +1041,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 			{
 				NativeInvoke.NI();
 				// The returned pointer is wrapped in an NAtom directly.
-				return new NAtom(Product.Uses32Bit ? NativeMethods.F(hzk) : NativeMethods.j(hzk));
+				return new NAtom(Product.Uses32Bit ? NativeMethods.F(ptr) : NativeMethods.j(ptr));
 			}
 		}
 
@@ -1053,7 +1053,7 @@ namespace WebAlvetor.ABCpdf13.Internal
 			get
 			{
 				NativeInvoke.NI();
-				return Product.Uses32Bit ? NativeMethods.r(hzk) : NativeMethods.a(hzk);
+				return Product.Uses32Bit ? NativeMethods.r(ptr) : NativeMethods.a(ptr);
 			}
 		}
 	}

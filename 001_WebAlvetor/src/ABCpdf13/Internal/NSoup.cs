@@ -12,32 +12,32 @@ using WebAlvetor.ABCpdf13.Objects;
 internal partial struct NSoup: INOwnedPtr, INPtr
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private nint ial;
+	private nint mPtr;
 	/// <summary>
 	/// Takes a native reference on the handle. Delete releases it, so each instance made here needs
 	/// exactly one Delete.
 	/// </summary>
-	private NSoup(nint a) { ial = a; ManagedInvoke.AddRef(ial); }
+	private NSoup(nint a) { mPtr = a; ManagedInvoke.AddRef(mPtr); }
 	/// <summary>
 	/// Adopts the pointer without AddRef: the caller's reference moves to this instance. ownPtr is
 	/// never read.
 	/// </summary>
-	internal NSoup(bool ownPtr, nint p) { ial = p; }
-	public bool IsNull { get { return ial == IntPtr.Zero; } }
-	internal nint P { get { return ial; } }
+	internal NSoup(bool ownPtr, nint p) { mPtr = p; }
+	public bool IsNull { get { return mPtr == IntPtr.Zero; } }
+	internal nint P { get { return mPtr; } }
 	public override bool Equals(object obj) { return obj is NSoup && this == (NSoup)obj; }
-	public override int GetHashCode() { return ial.GetHashCode(); }
-	public static bool operator ==(NSoup v0, NSoup v1) { return v0.ial == v1.ial; }
+	public override int GetHashCode() { return mPtr.GetHashCode(); }
+	public static bool operator ==(NSoup v0, NSoup v1) { return v0.mPtr == v1.mPtr; }
 	/// <summary>
 	/// Frees the native soup first, then drops the reference taken in the private constructor. Both
 	/// steps go through the same handle value.
 	/// </summary>
-	public void Delete() { if (Product.Uses32Bit) { NativeMethods.q(ial); } else { NativeMethods.D(ial); } ManagedInvoke.DecRef(ial); }
+	public void Delete() { if (Product.Uses32Bit) { NativeMethods.q(mPtr); } else { NativeMethods.D(mPtr); } ManagedInvoke.DecRef(mPtr); }
 	/// <summary>
 	/// Every native call has a 32-bit and a 64-bit entry point. Product.Uses32Bit picks the library
 	/// to call.
 	/// </summary>
-	public int Count { get { if (Product.Uses32Bit) { return NativeMethods.c(ial); } else return NativeMethods.p(ial); } }
+	public int Count { get { if (Product.Uses32Bit) { return NativeMethods.c(mPtr); } else return NativeMethods.p(mPtr); } }
 	/// <summary>
 	/// Only the revision count is wanted, so the end-of-file position written back is discarded.
 	/// </summary>
@@ -59,7 +59,7 @@ internal partial struct NSoup: INOwnedPtr, INPtr
 	/// lambda inside a struct cannot capture this.
 	/// </summary>
 	public string GetUnderlyingStreamDataAsString(long pos, int size)
-	{ if ((size <= 0)) return string.Empty; return string.Create(size, this, (span,input) => { ref char c = ref MemoryMarshal.GetReference(span); if (Product.Uses32Bit) NativeMethods.w(input.ial, pos, size, null, ref c); else NativeMethods.Q(input.ial, pos, size, null, ref c); }); }
+	{ if ((size <= 0)) return string.Empty; return string.Create(size, this, (span,input) => { ref char c = ref MemoryMarshal.GetReference(span); if (Product.Uses32Bit) NativeMethods.w(input.mPtr, pos, size, null, ref c); else NativeMethods.Q(input.mPtr, pos, size, null, ref c); }); }
 	/// <summary>
 	/// A null object is never contained. Otherwise the object with the same ID is fetched from this
 	/// soup and compared by native identity. So an object with that ID from another soup does not

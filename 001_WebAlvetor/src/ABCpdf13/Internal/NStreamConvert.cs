@@ -21,27 +21,27 @@ internal partial struct NStreamConvert: INOwnedPtr, INPtr
 	/// </summary>
 	public const int FlagAdvanced = 2;
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private nint iap;
+	private nint mPtr;
 	/// <summary>
 	/// Takes a native reference. Delete frees the converter and then releases this reference.
 	/// </summary>
-	private NStreamConvert(nint a) { iap = a; ManagedInvoke.AddRef(iap); }
-	public bool IsNull { get { return iap == IntPtr.Zero; } }
+	private NStreamConvert(nint a) { mPtr = a; ManagedInvoke.AddRef(mPtr); }
+	public bool IsNull { get { return mPtr == IntPtr.Zero; } }
 	public override bool Equals(object obj) { return obj is NStreamConvert && this == (NStreamConvert)obj; }
-	public override int GetHashCode() { return iap.GetHashCode(); }
-	public static bool operator ==(NStreamConvert v0, NStreamConvert v1) { return v0.iap == v1.iap; }
-	public void Delete() { if (Product.Uses32Bit) { NativeMethods.w(iap); } else { NativeMethods.Q(iap); } ManagedInvoke.DecRef(iap); }
+	public override int GetHashCode() { return mPtr.GetHashCode(); }
+	public static bool operator ==(NStreamConvert v0, NStreamConvert v1) { return v0.mPtr == v1.mPtr; }
+	public void Delete() { if (Product.Uses32Bit) { NativeMethods.w(mPtr); } else { NativeMethods.Q(mPtr); } ManagedInvoke.DecRef(mPtr); }
 	/// <summary>
 	/// Reads len bytes from data at index and writes at most outSize bytes into outData at
 	/// outIndex. outLen gets the count actually written, and the return value comes straight from
 	/// the native call.
 	/// </summary>
-	public int Convert(int flags, byte[] data, int index, int len, byte[] outData, int outIndex, int outSize, out int outLen) { if (Product.Uses32Bit) return NativeMethods.w(iap, flags, data, index, len, outData, outIndex, outSize, out outLen); else return NativeMethods.Q(iap, flags, data, index, len, outData, outIndex, outSize, out outLen); }
+	public int Convert(int flags, byte[] data, int index, int len, byte[] outData, int outIndex, int outSize, out int outLen) { if (Product.Uses32Bit) return NativeMethods.w(mPtr, flags, data, index, len, outData, outIndex, outSize, out outLen); else return NativeMethods.Q(mPtr, flags, data, index, len, outData, outIndex, outSize, out outLen); }
 	/// <summary>
 	/// The spans are already positioned at their data, so both offsets are 0 and the lengths are
 	/// the span lengths. The marshaller pins the referenced bytes only for the length of the call.
 	/// </summary>
-	public int Convert(int flags, ReadOnlySpan<byte> data, Span<byte> outData, out int outLen) { ref byte v = ref MemoryMarshal.GetReference(data), vout = ref MemoryMarshal.GetReference(outData); if (Product.Uses32Bit) return NativeMethods.w(iap, flags, ref v, 0, data.Length, ref vout, 0, outData.Length, out outLen); else return NativeMethods.Q(iap, flags, ref v, 0, data.Length, ref vout, 0, outData.Length, out outLen); }
+	public int Convert(int flags, ReadOnlySpan<byte> data, Span<byte> outData, out int outLen) { ref byte v = ref MemoryMarshal.GetReference(data), vout = ref MemoryMarshal.GetReference(outData); if (Product.Uses32Bit) return NativeMethods.w(mPtr, flags, ref v, 0, data.Length, ref vout, 0, outData.Length, out outLen); else return NativeMethods.Q(mPtr, flags, ref v, 0, data.Length, ref vout, 0, outData.Length, out outLen); }
 	[SuppressUnmanagedCodeSecurity]
 	private static class NativeMethods
 	{

@@ -15,38 +15,38 @@ using System.Security.Cryptography;
 internal struct NStreamObject: INOwnedPtr, INPtr
 {
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private NIndirectObject iaq;
-	internal NStreamObject(NIndirectObject obj) { iaq = obj; }
-	public bool IsNull { get { return iaq.IsNull; } }
-	public NIndirectObject Obj { get { return iaq; } } 
+	private NIndirectObject mObject;
+	internal NStreamObject(NIndirectObject obj) { mObject = obj; }
+	public bool IsNull { get { return mObject.IsNull; } }
+	public NIndirectObject Obj { get { return mObject; } } 
 	public override bool Equals(object obj) { return obj is NStreamObject && this == (NStreamObject)obj; }
-	public override int GetHashCode() { return iaq.GetHashCode(); }
-	public static bool operator ==(NStreamObject v0, NStreamObject v1) { return v0.iaq == v1.iaq; }
-	public static bool operator !=(NStreamObject v0, NStreamObject v1) { return v0.iaq != v1.iaq; }
-	public void Delete() { iaq.Delete(); }
-	public int ID { get { return iaq.ID; } }
-	public int Gen { get { return iaq.Gen; } }
-	internal int get_PropInt32(int type, int index) { return iaq.get_PropInt32(type, index); }
-	internal void set_PropInt32(int type, int index, int val) { iaq.set_PropInt32(type, index, val); }
-	internal bool get_PropBool(int type, int index) { return iaq.get_PropBool(type, index); }
-	internal void set_PropBool(int type, int index, bool val) { iaq.set_PropBool(type, index, val); }
-	internal string get_PropString(int type, int index) { return iaq.get_PropString(type, index); }
-	internal void set_PropString(int type, int index, string val) { iaq.set_PropString(type, index, val); }
-	public int Length { get { return iaq.get_PropInt32(ObjectMethod.Length, 0); } }
-	public bool Compressed { get { return iaq.get_PropBool(ObjectMethod.Encoded, 0); } }
-	public int Compression { get { return iaq.get_PropInt32(ObjectMethod.EncodingFormat, 0); } }
-	public byte[] Compressions { get { return ObjectUtils.GetPropData(iaq, ObjectMethod.AllEncodingFormats, 0, null, 0, null); } }
-	public byte[] GetData() { return ObjectUtils.GetPropData(iaq, ObjectMethod.Data, 0, null, 0, null); }
-	public void CopyData(NStreamObject stream) { iaq.CopyData(stream.iaq); }
+	public override int GetHashCode() { return mObject.GetHashCode(); }
+	public static bool operator ==(NStreamObject v0, NStreamObject v1) { return v0.mObject == v1.mObject; }
+	public static bool operator !=(NStreamObject v0, NStreamObject v1) { return v0.mObject != v1.mObject; }
+	public void Delete() { mObject.Delete(); }
+	public int ID { get { return mObject.ID; } }
+	public int Gen { get { return mObject.Gen; } }
+	internal int get_PropInt32(int type, int index) { return mObject.get_PropInt32(type, index); }
+	internal void set_PropInt32(int type, int index, int val) { mObject.set_PropInt32(type, index, val); }
+	internal bool get_PropBool(int type, int index) { return mObject.get_PropBool(type, index); }
+	internal void set_PropBool(int type, int index, bool val) { mObject.set_PropBool(type, index, val); }
+	internal string get_PropString(int type, int index) { return mObject.get_PropString(type, index); }
+	internal void set_PropString(int type, int index, string val) { mObject.set_PropString(type, index, val); }
+	public int Length { get { return mObject.get_PropInt32(ObjectMethod.Length, 0); } }
+	public bool Compressed { get { return mObject.get_PropBool(ObjectMethod.Encoded, 0); } }
+	public int Compression { get { return mObject.get_PropInt32(ObjectMethod.EncodingFormat, 0); } }
+	public byte[] Compressions { get { return ObjectUtils.GetPropData(mObject, ObjectMethod.AllEncodingFormats, 0, null, 0, null); } }
+	public byte[] GetData() { return ObjectUtils.GetPropData(mObject, ObjectMethod.Data, 0, null, 0, null); }
+	public void CopyData(NStreamObject stream) { mObject.CopyData(stream.mObject); }
 	/// <summary>
 	/// A null array is passed on with count 0.
 	/// </summary>
 	public void SetData(byte[] data) { SetData(data, 0, data == null ? 0 : data.Length); }
-	public void SetData(byte[] data, int index, int count) { ObjectUtils.SetPropData(iaq, ObjectMethod.Data, 0, data, index, count); }
-	public void SetData(IntPtr data, int count) { ObjectUtils.SetPropData(iaq, ObjectMethod.Data, 0, data, count); }
+	public void SetData(byte[] data, int index, int count) { ObjectUtils.SetPropData(mObject, ObjectMethod.Data, 0, data, index, count); }
+	public void SetData(IntPtr data, int count) { ObjectUtils.SetPropData(mObject, ObjectMethod.Data, 0, data, count); }
 	public void AppendData(byte[] data) { AppendData(data, 0, (data == null ? 0 : data.Length)); }
-	public void AppendData(byte[] data, int index, int count) { ObjectUtils.SetPropData(iaq, ObjectMethod.AppendData, 0, data, index, count); }
-	public void AppendData(IntPtr data, int count) { ObjectUtils.SetPropData(iaq, ObjectMethod.AppendData, 0, data, count); }
+	public void AppendData(byte[] data, int index, int count) { ObjectUtils.SetPropData(mObject, ObjectMethod.AppendData, 0, data, index, count); }
+	public void AppendData(IntPtr data, int count) { ObjectUtils.SetPropData(mObject, ObjectMethod.AppendData, 0, data, count); }
 	/// <summary>
 	/// Packs one native request into buffer. First comes an int header: the remove count, then a
 	/// (position, value) pair for each posList entry. After it come the insert strings, one byte
@@ -113,7 +113,7 @@ internal struct NStreamObject: INOwnedPtr, INPtr
 			}
 			// posList.Count is passed as the index argument. The full length covers the header
 			// plus the string bytes.
-			ObjectUtils.SetPropData(iaq, ObjectMethod.InsertData, posList.Count, intPtr, length);
+			ObjectUtils.SetPropData(mObject, ObjectMethod.InsertData, posList.Count, intPtr, length);
 		}
 		finally
 		{
@@ -126,25 +126,25 @@ internal struct NStreamObject: INOwnedPtr, INPtr
 	/// <summary>
 	/// A negative count is clamped to 0 before it reaches native code.
 	/// </summary>
-	public void ResetData(int count) { iaq.set_PropInt32(ObjectMethod.ResetData, 0, Math.Max(0, count)); }
+	public void ResetData(int count) { mObject.set_PropInt32(ObjectMethod.ResetData, 0, Math.Max(0, count)); }
 	public void CopyData(int dataIndex, byte[] data) { CopyData(dataIndex, data, 0, (data == null ? 0 : data.Length)); }
-	public void CopyData(int dataIndex, byte[] data, int index, int count) { ObjectUtils.SetPropData(iaq, ObjectMethod.CopyData, dataIndex, data, index, count); }
-	public void CopyData(int dataIndex, IntPtr data, int count) { ObjectUtils.SetPropData(iaq, ObjectMethod.CopyData, dataIndex, data, count); }
-	public void CopyDataTo(int dataIndex, byte[] data, int index, int count) { ObjectUtils.GetPropData(iaq, ObjectMethod.Data, dataIndex, data, index, count); }
-	public string GetText() { return iaq.get_PropString(ObjectMethod.Data, 0); }
-	public void SetText(string value) { iaq.set_PropString(ObjectMethod.Data, 0, value); }
+	public void CopyData(int dataIndex, byte[] data, int index, int count) { ObjectUtils.SetPropData(mObject, ObjectMethod.CopyData, dataIndex, data, index, count); }
+	public void CopyData(int dataIndex, IntPtr data, int count) { ObjectUtils.SetPropData(mObject, ObjectMethod.CopyData, dataIndex, data, count); }
+	public void CopyDataTo(int dataIndex, byte[] data, int index, int count) { ObjectUtils.GetPropData(mObject, ObjectMethod.Data, dataIndex, data, index, count); }
+	public string GetText() { return mObject.get_PropString(ObjectMethod.Data, 0); }
+	public void SetText(string value) { mObject.set_PropString(ObjectMethod.Data, 0, value); }
 	/// <summary>
 	/// The property read is made for its side effect, and the returned value is discarded.
 	/// </summary>
-	public void Compress() { iaq.get_PropInt32(ObjectMethod.Compress, 0); }
-	public bool CompressFlate(bool force, int compressionLevelPercentage = -1) { return iaq.CompressFlate(force, compressionLevelPercentage); }
+	public void Compress() { mObject.get_PropInt32(ObjectMethod.Compress, 0); }
+	public bool CompressFlate(bool force, int compressionLevelPercentage = -1) { return mObject.CompressFlate(force, compressionLevelPercentage); }
 	/// <summary>
 	/// force goes through as the index, 1 or 0. The same holds for the other Compress methods
 	/// below.
 	/// </summary>
-	public bool CompressAsciiHex(bool force) { return iaq.get_PropBool(ObjectMethod.CompressAsciiHex, (force ? 1 : 0)); }
-	public bool CompressAscii85(bool force) { return iaq.get_PropBool(ObjectMethod.CompressAscii85, (force ? 1 : 0)); }
-	public bool CompressRunLength(bool force) { return iaq.get_PropBool(ObjectMethod.CompressRunLength, (force ? 1 : 0)); }
-	public bool Decompress() { return iaq.get_PropBool(ObjectMethod.Decompress, 0); }
-	public void ClearData() { iaq.get_PropInt32(ObjectMethod.ClearData, 0); }
+	public bool CompressAsciiHex(bool force) { return mObject.get_PropBool(ObjectMethod.CompressAsciiHex, (force ? 1 : 0)); }
+	public bool CompressAscii85(bool force) { return mObject.get_PropBool(ObjectMethod.CompressAscii85, (force ? 1 : 0)); }
+	public bool CompressRunLength(bool force) { return mObject.get_PropBool(ObjectMethod.CompressRunLength, (force ? 1 : 0)); }
+	public bool Decompress() { return mObject.get_PropBool(ObjectMethod.Decompress, 0); }
+	public void ClearData() { mObject.get_PropInt32(ObjectMethod.ClearData, 0); }
 }
