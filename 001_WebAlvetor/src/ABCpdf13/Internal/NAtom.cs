@@ -205,20 +205,20 @@ namespace WebAlvetor.ABCpdf13.Internal {
     public Dictionary<string, int> ToInt32Dict(NSoup soup, int type, int def) { 
       var a = new Int32DictBuilder();
 			NativeInvoke.NI();
-      if (Product.Uses32Bit) NativeMethods.EnumMappedInt32X86(ptr, soup.P, type, def, a.hyk); 
-      else NativeMethods.EnumMappedInt32X64(ptr, soup.P, type, def, a.hyk); 
+      if (Product.Uses32Bit) NativeMethods.EnumMappedInt32X86(ptr, soup.P, type, def, a.Set); 
+      else NativeMethods.EnumMappedInt32X64(ptr, soup.P, type, def, a.Set); 
       return a.Dict; }
     public Dictionary<string, double> ToDoubleDict(NSoup soup, int type, double def) { 
       var a = new DoubleDictBuilder();
 			NativeInvoke.NI();
-			if (Product.Uses32Bit) NativeMethods.EnumMappedDoubleX86(ptr, soup.P, type, def, a.hyg); 
-      else NativeMethods.EnumMappedDoubleX64(ptr, soup.P, type, def, a.hyg); 
+			if (Product.Uses32Bit) NativeMethods.EnumMappedDoubleX86(ptr, soup.P, type, def, a.Set); 
+      else NativeMethods.EnumMappedDoubleX64(ptr, soup.P, type, def, a.Set); 
       return a.Dict; }
     public Dictionary<string, string> ToStringDict(NSoup soup, int type) { 
       var a = new StringDictBuilder();
 			NativeInvoke.NI();
-			if (Product.Uses32Bit) NativeMethods.EnumMappedStringX86(ptr, soup.P, type, a.hyi); 
-      else NativeMethods.EnumMappedStringX64(ptr, soup.P, type, a.hyi); 
+			if (Product.Uses32Bit) NativeMethods.EnumMappedStringX86(ptr, soup.P, type, a.Set); 
+      else NativeMethods.EnumMappedStringX64(ptr, soup.P, type, a.Set); 
       return a.Dict; }
     /// <summary>
     /// Reads index 0 of the Type property and casts it. A value outside AtomType gives an undefined
