@@ -21,7 +21,7 @@ namespace WebAlvetor.ABCpdf10 {
         /// Keyed by parameter name. It holds live entries and also Unknown placeholders, which
         /// every public member treats as absent.
         /// </summary>
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] Dictionary<string, hPDO> dictionary;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] Dictionary<string, Meta> dictionary;
         /// <summary>
         /// Number of entries in the dictionary that are in the Unknown state, meaning emptied
         /// native slots kept as placeholders. Count subtracts this from the dictionary size, and
@@ -34,21 +34,21 @@ namespace WebAlvetor.ABCpdf10 {
         /// Initializes a new instance of the HtmlParameterDictionary class that is empty, has the default initial capacity, and uses the default equality comparer for the key type.
         /// </summary>
         [Category("Settings"), Description("Initializes a new instance that is empty, has the default initial capacity, and uses the default equality comparer for the key type.")]
-        public HtmlParameterDictionary() { dictionary = new Dictionary<string, hPDO>(); }
+        public HtmlParameterDictionary() { dictionary = new Dictionary<string, Meta>(); }
 
         /// <summary>
         /// Initializes a new instance of the HtmlParameterDictionary class that is empty, has the specified initial capacity, and uses the default equality comparer for the key type.
         /// </summary>
         /// <param name="capacity">The initial number of elements that the HtmlParameterDictionary can contain.</param>
         [Category("Settings"), Description("Initializes a new instance that is empty, has the specified initial capacity, and uses the default equality comparer for the key type.")]
-        public HtmlParameterDictionary(int capacity) { dictionary = new Dictionary<string, hPDO>(capacity); }
+        public HtmlParameterDictionary(int capacity) { dictionary = new Dictionary<string, Meta>(capacity); }
 
         /// <summary>
         /// Initializes a new instance of the HtmlParameterDictionary class that is empty, has the default initial capacity, and uses the specified System.Collections.Generic.IEqualityComparer.
         /// </summary>
         /// <param name="comparer">The System.Collections.Generic.IEqualityComparer implementation to use when comparing keys, or null to use the default System.Collections.Generic.EqualityComparer for the type of the key.</param>
         [Category("Settings"), Description("Initializes a new instance that is empty, has the default initial capacity, and uses the specified IEqualityComparer.")]
-        public HtmlParameterDictionary(IEqualityComparer<string> comparer) { dictionary = new Dictionary<string, hPDO>(comparer); }
+        public HtmlParameterDictionary(IEqualityComparer<string> comparer) { dictionary = new Dictionary<string, Meta>(comparer); }
 
         /// <summary>
         /// Initializes a new empty instance of the HtmlParameterDictionary class that has the specified initial capacity, and uses the specified System.Collections.Generic.IEqualityComparer.
@@ -56,7 +56,7 @@ namespace WebAlvetor.ABCpdf10 {
         /// <param name="capacity">The initial number of elements that the HtmlParameterDictionary can contain.</param>
         /// <param name="comparer">The System.Collections.Generic.IEqualityComparer implementation to use when comparing keys, or null to use the default System.Collections.Generic.EqualityComparer for the type of the key.</param>
         [Category("Settings"), Description("Initializes a new empty instance that has the specified initial capacity, and uses the specified IEqualityComparer.")]
-        public HtmlParameterDictionary(int capacity, IEqualityComparer<string> comparer) { dictionary = new Dictionary<string, hPDO>(capacity, comparer); }
+        public HtmlParameterDictionary(int capacity, IEqualityComparer<string> comparer) { dictionary = new Dictionary<string, Meta>(capacity, comparer); }
 
         /// <summary>
         /// Initializes a new instance of the HtmlParameterDictionary class that contains elements copied from the specified System.Collections.Generic.IDictionary and uses the default equality comparer for the key type.
@@ -76,7 +76,7 @@ namespace WebAlvetor.ABCpdf10 {
             if (dictionary == null) throw new ArgumentNullException(am.bkj(1512967508));
             // Capacity is preset to the source count. A null comparer falls back to the default
             // comparer.
-            this.dictionary = new Dictionary<string, hPDO>(dictionary.Count,comparer);
+            this.dictionary = new Dictionary<string, Meta>(dictionary.Count,comparer);
             // Each item goes through Add, so every copied entry is new, with Index -1 and the
             // Replace state. A repeated key in the source throws.
             foreach (System.Collections.Generic.KeyValuePair<string, HtmlParameter> item in dictionary) this.Add(item.Key, item.Value);
@@ -85,18 +85,18 @@ namespace WebAlvetor.ABCpdf10 {
         internal HtmlParameterDictionary(int size, IntPtr list, int count, bool caseSensitive) {
             // The native list decides whether names differ by case. Both choices compare
             // ordinally, so the comparison does not depend on culture.
-            this.dictionary = new Dictionary<string, hPDO>(caseSensitive ? StringComparer.Ordinal : StringComparer.OrdinalIgnoreCase);
+            this.dictionary = new Dictionary<string, Meta>(caseSensitive ? StringComparer.Ordinal : StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < count; i++) {
                 WebAlvetor.ABCpdf14.Internal.HtmlParameterStruct hp = WebAlvetor.ABCpdf14.Internal.HtmlParameterStruct.FromSourcePtr(size, list, i);
-                hPDO buf;
+                Meta buf;
                 if (!this.dictionary.TryGetValue(hp.Name, out buf)) {
                     // Elements whose state is Unknown become placeholders that keep only their
                     // position i, and each one is counted as empty. Elements in any other state
                     // copy their state and Index from the native element.
                     if (hp.State != (int)DataState.Unknown) {
-                        this.dictionary[hp.Name] = new hPDO(hp);
+                        this.dictionary[hp.Name] = new Meta(hp);
                     } else {
-                        this.dictionary[hp.Name] = new hPDO(i);
+                        this.dictionary[hp.Name] = new Meta(i);
                         this.emptyCount++;
                     }
                 } else {
@@ -139,7 +139,7 @@ namespace WebAlvetor.ABCpdf10 {
                 if (this.removeList != null) this.removeList.CopyTo(removeArray);
             }
             List<WebAlvetor.ABCpdf14.Internal.HtmlParameterStruct> modifyList = null;
-            foreach (System.Collections.Generic.KeyValuePair<string, hPDO> item in this.dictionary) {
+            foreach (System.Collections.Generic.KeyValuePair<string, Meta> item in this.dictionary) {
                 if (item.Value.dataState == DataState.Unknown) { // empty space
                     // This write stays in bounds only while emptyCount equals the number of
                     // Unknown entries, because the array was sized on that count. If the two drift
@@ -200,7 +200,7 @@ namespace WebAlvetor.ABCpdf10 {
             // Also false when only placeholders remain. Placeholders are skipped because their
             // value has been cleared.
             if (this.Count <= 0) return false;
-            foreach (hPDO item in this.dictionary.Values) {
+            foreach (Meta item in this.dictionary.Values) {
                 if (item.dataState == DataState.Unknown) continue;
                 if (value.Equals(item.par)) return true;
             }
@@ -224,18 +224,18 @@ namespace WebAlvetor.ABCpdf10 {
                     if (key == null) throw new ArgumentNullException(am.bkj(1512967459));
                     throw new System.Collections.Generic.KeyNotFoundException(am.bkj(1512966322));
                 }
-                hPDO buf;
+                Meta buf;
                 if (!this.dictionary.TryGetValue(key, out buf)) throw new System.Collections.Generic.KeyNotFoundException(am.bkj(1512966322));
                 // Placeholders read as missing keys.
                 if (buf.dataState == DataState.Unknown) throw new System.Collections.Generic.KeyNotFoundException(am.bkj(1512966322));
                 return buf.par;
             }
             set {
-                hPDO buf;
+                Meta buf;
                 if (!this.dictionary.TryGetValue(key, out buf)) {
                     // A key seen for the first time gets a new entry with Index -1. emptyCount is
                     // not touched because the entry is live.
-                    this.dictionary[key] = new hPDO(value);
+                    this.dictionary[key] = new Meta(value);
                     return;
                 }
                 buf.par = value;
@@ -260,7 +260,7 @@ namespace WebAlvetor.ABCpdf10 {
         [Category("Settings"), Description("Determines whether the HtmlParameterDictionary contains the specified key.")]
         public bool ContainsKey(string key) {
             if (this.Count <= 0) return false;
-            hPDO buf;
+            Meta buf;
             if (!this.dictionary.TryGetValue(key, out buf)) return false;
             return (buf.dataState != DataState.Unknown);
         }
@@ -276,7 +276,7 @@ namespace WebAlvetor.ABCpdf10 {
                 value = default(HtmlParameter);
                 return false;
             }
-            hPDO buf;
+            Meta buf;
             if (!this.dictionary.TryGetValue(key, out buf)) {
                 value = default(HtmlParameter);
                 return false;
@@ -297,12 +297,12 @@ namespace WebAlvetor.ABCpdf10 {
         [Category("Settings"), Description("Adds the specified key and value to the dictionary.")]
         public void Add(string key, HtmlParameter value) {
             if (this.dictionary.Count <= 0) {
-                this.dictionary.Add(key, new hPDO(value));
+                this.dictionary.Add(key, new Meta(value));
                 return;
             }
-            hPDO buf;
+            Meta buf;
             if (!this.dictionary.TryGetValue(key, out buf)) {
-                this.dictionary.Add(key, new hPDO(value));
+                this.dictionary.Add(key, new Meta(value));
                 return;
             }
             if (buf.dataState != DataState.Unknown) {
@@ -324,7 +324,7 @@ namespace WebAlvetor.ABCpdf10 {
         [Category("Settings"), Description("Removes the value with the specified key.")]
         public bool Remove(string key) {
             if (this.Count <= 0) return false;
-            hPDO buf;
+            Meta buf;
             if (!this.dictionary.TryGetValue(key, out buf)) return false;
             if (buf.dataState == DataState.Unknown) return false;
             // An entry with no native slot has nothing to report, so it is dropped outright.
@@ -348,7 +348,7 @@ namespace WebAlvetor.ABCpdf10 {
 
         bool System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<string, HtmlParameter>>.Contains(System.Collections.Generic.KeyValuePair<string, HtmlParameter> item) {
             if (this.Count <= 0) return false;
-            hPDO buf;
+            Meta buf;
             if (!this.dictionary.TryGetValue(item.Key, out buf)) return false;
             if (buf.dataState == DataState.Unknown) return false;
             return item.Value.Equals(buf.par);
@@ -365,7 +365,7 @@ namespace WebAlvetor.ABCpdf10 {
             if (this.Count <= 0) return;
             int removeCount = 0;
             string[] removeKeys = null;
-            foreach (System.Collections.Generic.KeyValuePair<string, hPDO> item in this.dictionary) {
+            foreach (System.Collections.Generic.KeyValuePair<string, Meta> item in this.dictionary) {
                 if (item.Value.dataState == DataState.Unknown) continue;
                 if (item.Value.Index < 0) {
                     // Sized on first use. Count has dropped only by the native entries already
@@ -386,7 +386,7 @@ namespace WebAlvetor.ABCpdf10 {
 
         bool System.Collections.Generic.ICollection<System.Collections.Generic.KeyValuePair<string, HtmlParameter>>.Remove(System.Collections.Generic.KeyValuePair<string, HtmlParameter> item) {
             if (this.Count <= 0) return false;
-            hPDO buf;
+            Meta buf;
             if (!this.dictionary.TryGetValue(item.Key, out buf)) return false;
             if (buf.dataState == DataState.Unknown) return false;
             if (!item.Value.Equals(buf.par)) return false;
@@ -407,7 +407,7 @@ namespace WebAlvetor.ABCpdf10 {
             // Comes after the argument checks, so bad arguments are still rejected when the
             // dictionary is empty.
             if (this.Count <= 0) return;
-            foreach (System.Collections.Generic.KeyValuePair<string, hPDO> item in this.dictionary) {
+            foreach (System.Collections.Generic.KeyValuePair<string, Meta> item in this.dictionary) {
                 if (item.Value.dataState == DataState.Unknown) continue;
                 array[arrayIndex] = new System.Collections.Generic.KeyValuePair<string, HtmlParameter>(item.Key,item.Value.par);
                 arrayIndex++;
@@ -431,7 +431,7 @@ namespace WebAlvetor.ABCpdf10 {
                     if (key == null) throw new ArgumentNullException(am.bkj(1512964807));
                     return null;
                 }
-                hPDO buf;
+                Meta buf;
                 if (!this.dictionary.TryGetValue(skey, out buf)) return null;
                 if (buf.dataState == DataState.Unknown) return null;
                 return buf.par;
@@ -488,7 +488,7 @@ namespace WebAlvetor.ABCpdf10 {
             if (index + this.Count > array.Length) throw new ArgumentException(am.bkj(1512966684));
             // Checks the underlying dictionary, which includes placeholders. The loop skips those.
             if (this.dictionary.Count <= 0) return;
-            foreach (System.Collections.Generic.KeyValuePair<string, hPDO> item in this.dictionary) {
+            foreach (System.Collections.Generic.KeyValuePair<string, Meta> item in this.dictionary) {
                 if (item.Value.dataState == DataState.Unknown) continue;
                 array.SetValue(new System.Collections.Generic.KeyValuePair<string, HtmlParameter>(item.Key,item.Value.par), index);
                 index++;
@@ -507,8 +507,8 @@ namespace WebAlvetor.ABCpdf10 {
         /// Runs lazily, on each MoveNext. Placeholders are skipped, so only live entries are
         /// yielded.
         /// </summary>
-        static IEnumerator<System.Collections.Generic.KeyValuePair<string, HtmlParameter>> GetEnum(Dictionary<string, hPDO> dictionary) {
-            foreach (System.Collections.Generic.KeyValuePair<string, hPDO> item in dictionary) {
+        static IEnumerator<System.Collections.Generic.KeyValuePair<string, HtmlParameter>> GetEnum(Dictionary<string, Meta> dictionary) {
+            foreach (System.Collections.Generic.KeyValuePair<string, Meta> item in dictionary) {
                 if (item.Value.dataState == DataState.Unknown) continue;
                 yield return new System.Collections.Generic.KeyValuePair<string, HtmlParameter>(item.Key, item.Value.par);
             }
@@ -607,7 +607,7 @@ namespace WebAlvetor.ABCpdf10 {
                 if (this.dictionary.Count <= 0) return;
                 // The nested class reads the parent's private dictionary directly and filters out
                 // placeholders itself.
-                foreach (System.Collections.Generic.KeyValuePair<string, hPDO> item in this.dictionary.dictionary) {
+                foreach (System.Collections.Generic.KeyValuePair<string, Meta> item in this.dictionary.dictionary) {
                     if (item.Value.dataState == DataState.Unknown) continue;
                     array[arrayIndex] = item.Key;
                     arrayIndex++;
@@ -619,7 +619,7 @@ namespace WebAlvetor.ABCpdf10 {
                 if (index < 0 || index > array.Length) throw new ArgumentOutOfRangeException(am.bkj(1512967533));
                 if (index + this.dictionary.Count > array.Length) throw new ArgumentException(am.bkj(1512966684));
                 if (this.dictionary.Count <= 0) return;
-                foreach (System.Collections.Generic.KeyValuePair<string, hPDO> item in this.dictionary.dictionary) {
+                foreach (System.Collections.Generic.KeyValuePair<string, Meta> item in this.dictionary.dictionary) {
                     if (item.Value.dataState == DataState.Unknown) continue;
                     array.SetValue(item.Key, index);
                     index++;
@@ -632,8 +632,8 @@ namespace WebAlvetor.ABCpdf10 {
             [Category("Settings"), Description("Returns an enumerator that iterates through the HtmlParameterDictionary.KeyCollection.")]
             public Enumerator GetEnumerator() { return new Enumerator(GetEnum(this.dictionary.dictionary)); }
 
-            static IEnumerator<string> GetEnum(Dictionary<string, hPDO> dictionary) {
-                foreach (System.Collections.Generic.KeyValuePair<string, hPDO> buf in dictionary) {
+            static IEnumerator<string> GetEnum(Dictionary<string, Meta> dictionary) {
+                foreach (System.Collections.Generic.KeyValuePair<string, Meta> buf in dictionary) {
                     if (buf.Value.dataState == DataState.Unknown) continue;
                     yield return buf.Key;
                 }
@@ -718,7 +718,7 @@ namespace WebAlvetor.ABCpdf10 {
                 if (this.dictionary.Count <= 0) return;
                 // Values come out in the same order as the keys in KeyCollection, since both walk
                 // the same dictionary.
-                foreach (hPDO item in this.dictionary.dictionary.Values) {
+                foreach (Meta item in this.dictionary.dictionary.Values) {
                     if (item.dataState == DataState.Unknown) continue;
                     array[arrayIndex] = item.par;
                     arrayIndex++;
@@ -730,7 +730,7 @@ namespace WebAlvetor.ABCpdf10 {
                 if (index < 0 || index > array.Length) throw new ArgumentOutOfRangeException(am.bkj(1512967513));
                 if (index + this.dictionary.Count > array.Length) throw new ArgumentException(am.bkj(1512966684));
                 if (this.dictionary.Count <= 0) return;
-                foreach (hPDO item in this.dictionary.dictionary.Values) {
+                foreach (Meta item in this.dictionary.dictionary.Values) {
                     if (item.dataState == DataState.Unknown) continue;
                     array.SetValue(item.par, index);
                     index++;
@@ -743,8 +743,8 @@ namespace WebAlvetor.ABCpdf10 {
             [Category("Settings"), Description("Returns an enumerator that iterates through the HtmlParameterDictionary.ValueCollection.")]
             public Enumerator GetEnumerator() { return new Enumerator(GetEnum(this.dictionary.dictionary)); }
 
-            static IEnumerator<HtmlParameter> GetEnum(Dictionary<string, hPDO> dictionary) {
-                foreach (hPDO item in dictionary.Values) {
+            static IEnumerator<HtmlParameter> GetEnum(Dictionary<string, Meta> dictionary) {
+                foreach (Meta item in dictionary.Values) {
                     if (item.dataState == DataState.Unknown) continue;
                     yield return item.par;
                 }
@@ -789,7 +789,7 @@ namespace WebAlvetor.ABCpdf10 {
             Changed,
         }
 
-        sealed partial class hPDO {
+        sealed partial class Meta {
             public DataState dataState;
             /// <summary>
             /// Slot index in the native list, or -1 for an entry created here that has no native
@@ -801,13 +801,13 @@ namespace WebAlvetor.ABCpdf10 {
             /// Placeholder for an empty native slot. It carries no value and is hidden from every
             /// view.
             /// </summary>
-            public hPDO(int index) { this.dataState = DataState.Unknown; this.Index = index; }
-            public hPDO(WebAlvetor.ABCpdf14.Internal.HtmlParameterStruct par) { this.dataState = (DataState)par.State; this.Index = par.Index; this.par = new HtmlParameter(par); }
+            public Meta(int index) { this.dataState = DataState.Unknown; this.Index = index; }
+            public Meta(WebAlvetor.ABCpdf14.Internal.HtmlParameterStruct par) { this.dataState = (DataState)par.State; this.Index = par.Index; this.par = new HtmlParameter(par); }
             /// <summary>
             /// Entry added through the public API. It has Index -1 and the Replace state, so it is
             /// always handed back as a modification and never as a removal.
             /// </summary>
-            public hPDO(HtmlParameter par) { this.dataState = DataState.Replace; this.Index = -1; this.par = par; }
+            public Meta(HtmlParameter par) { this.dataState = DataState.Replace; this.Index = -1; this.par = par; }
         }
     }
 }
