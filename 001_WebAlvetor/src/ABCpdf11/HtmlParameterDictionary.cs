@@ -112,7 +112,7 @@ namespace WebAlvetor.ABCpdf11
                     // The earlier occurrence was counted as removed. That count is undone here so
                     // that the increment below, or its absence, leaves removedCount equal to the
                     // number of Removed entries.
-                    if (existing.State == la.Removed)
+                    if (existing.State == ItemState.Removed)
                     {
                         this.removedCount--;
                     }
@@ -158,7 +158,7 @@ namespace WebAlvetor.ABCpdf11
             global::System.Collections.Generic.List<WebAlvetor.ABCpdf14.Internal.HtmlParameterStruct> modifyList = null;
             foreach (global::System.Collections.Generic.KeyValuePair<string, Entry> current in this.entries)
             {
-                if (current.Value.State == la.Removed)
+                if (current.Value.State == ItemState.Removed)
                 {
                     // removeList was sized from removedCount. This write therefore depends on
                     // removedCount matching the number of Removed entries exactly. One more
@@ -170,7 +170,7 @@ namespace WebAlvetor.ABCpdf11
                 else
                 {
                     // Unchanged entries are sent in neither list.
-                    if (current.Value.State != la.Unchanged)
+                    if (current.Value.State != ItemState.Unchanged)
                     {
                         if (modifyList == null)
                         {
@@ -241,7 +241,7 @@ namespace WebAlvetor.ABCpdf11
             foreach (Entry current in this.entries.Values)
             {
                 // This is a linear scan over all entries, and Removed placeholders are skipped.
-                if (current.State != la.Removed && value.Equals(current.Parameter))
+                if (current.State != ItemState.Removed && value.Equals(current.Parameter))
                 {
                     return true;
                 }
@@ -287,7 +287,7 @@ namespace WebAlvetor.ABCpdf11
                         throw new global::System.Collections.Generic.KeyNotFoundException(am.bkj(1512966322));
                     }
                     // A Removed placeholder is reported as a missing key.
-                    if (entry.State == la.Removed)
+                    if (entry.State == ItemState.Removed)
                     {
                         throw new global::System.Collections.Generic.KeyNotFoundException(am.bkj(1512966322));
                     }
@@ -308,17 +308,17 @@ namespace WebAlvetor.ABCpdf11
                 // Setting a removed key brings it back as Added and takes it off removedCount. The
                 // entry keeps its native Index, so it is sent as a modification rather than
                 // removed.
-                if (entry.State == la.Removed)
+                if (entry.State == ItemState.Removed)
                 {
-                    entry.State = la.Added;
+                    entry.State = ItemState.Added;
                     this.removedCount--;
                     return;
                 }
                 // An entry that is still Added stays Added. Only an entry that came from the
                 // native list becomes Modified.
-                if (entry.State != la.Added)
+                if (entry.State != ItemState.Added)
                 {
-                    entry.State = la.Modified;
+                    entry.State = ItemState.Modified;
                 }
             }
         }
@@ -337,7 +337,7 @@ namespace WebAlvetor.ABCpdf11
             {
                 return false;
             }
-            return entry.State != la.Removed;
+            return entry.State != ItemState.Removed;
         }
         [global::System.ComponentModel.Category("Settings")]
         [global::System.ComponentModel.Description("Gets the value associated with the specified key.")]
@@ -355,7 +355,7 @@ namespace WebAlvetor.ABCpdf11
                 return false;
             }
             // Removed placeholders count as absent, and value is set to default.
-            if (entry.State == la.Removed)
+            if (entry.State == ItemState.Removed)
             {
                 value = default(HtmlParameter);
                 return false;
@@ -380,11 +380,11 @@ namespace WebAlvetor.ABCpdf11
             }
             // A live entry under this key is a duplicate. A Removed placeholder is reused instead,
             // and it comes back as Added.
-            if (entry.State != la.Removed)
+            if (entry.State != ItemState.Removed)
             {
                 throw new global::System.ArgumentException(am.bkj(1512967486), am.bkj(1513014187));
             }
-            entry.State = la.Added;
+            entry.State = ItemState.Added;
             entry.Parameter = value;
             this.removedCount--;
         }
@@ -401,7 +401,7 @@ namespace WebAlvetor.ABCpdf11
             {
                 return false;
             }
-            if (entry.State == la.Removed)
+            if (entry.State == ItemState.Removed)
             {
                 return false;
             }
@@ -414,7 +414,7 @@ namespace WebAlvetor.ABCpdf11
             }
             // A native-backed entry is kept as a Removed placeholder so GetModifications can
             // report its Index. Its Parameter is cleared to default.
-            entry.State = la.Removed;
+            entry.State = ItemState.Removed;
             entry.Parameter = default(HtmlParameter);
             this.removedCount++;
             return true;
@@ -448,7 +448,7 @@ namespace WebAlvetor.ABCpdf11
             {
                 return false;
             }
-            if (entry.State == la.Removed)
+            if (entry.State == ItemState.Removed)
             {
                 return false;
             }
@@ -472,13 +472,13 @@ namespace WebAlvetor.ABCpdf11
             string[] keysToRemove = null;
             foreach (global::System.Collections.Generic.KeyValuePair<string, Entry> current in this.entries)
             {
-                if (current.Value.State != la.Removed)
+                if (current.Value.State != ItemState.Removed)
                 {
                     // Native-backed entries become Removed placeholders. Locally added ones, with
                     // Index < 0, are collected and deleted only after the loop over entries ends.
                     if (current.Value.Index >= 0)
                     {
-                        current.Value.State = la.Removed;
+                        current.Value.State = ItemState.Removed;
                         this.removedCount++;
                     }
                     else
@@ -511,7 +511,7 @@ namespace WebAlvetor.ABCpdf11
             {
                 return false;
             }
-            if (entry.State == la.Removed)
+            if (entry.State == ItemState.Removed)
             {
                 return false;
             }
@@ -525,7 +525,7 @@ namespace WebAlvetor.ABCpdf11
             {
                 return this.entries.Remove(item.Key);
             }
-            entry.State = la.Removed;
+            entry.State = ItemState.Removed;
             entry.Parameter = default(HtmlParameter);
             this.removedCount++;
             return true;
@@ -552,7 +552,7 @@ namespace WebAlvetor.ABCpdf11
             }
             foreach (global::System.Collections.Generic.KeyValuePair<string, Entry> current in this.entries)
             {
-                if (current.Value.State != la.Removed)
+                if (current.Value.State != ItemState.Removed)
                 {
                     array[arrayIndex] = new global::System.Collections.Generic.KeyValuePair<System.String, HtmlParameter>(current.Key, current.Value.Parameter);
                     arrayIndex++;
@@ -609,7 +609,7 @@ namespace WebAlvetor.ABCpdf11
                     {
                         return null;
                     }
-                    if (entry.State == la.Removed)
+                    if (entry.State == ItemState.Removed)
                     {
                         return null;
                     }
@@ -732,7 +732,7 @@ namespace WebAlvetor.ABCpdf11
             }
             foreach (global::System.Collections.Generic.KeyValuePair<string, Entry> current in this.entries)
             {
-                if (current.Value.State != la.Removed)
+                if (current.Value.State != ItemState.Removed)
                 {
                     array.SetValue(new global::System.Collections.Generic.KeyValuePair<System.String, HtmlParameter>(current.Key, current.Value.Parameter), index);
                     index++;
@@ -750,7 +750,7 @@ namespace WebAlvetor.ABCpdf11
         {
             foreach (global::System.Collections.Generic.KeyValuePair<string, Entry> current in entries)
             {
-                if (current.Value.State != la.Removed)
+                if (current.Value.State != ItemState.Removed)
                 {
                     yield return new global::System.Collections.Generic.KeyValuePair<System.String, HtmlParameter>(current.Key, current.Value.Parameter);
                 }
@@ -776,27 +776,27 @@ namespace WebAlvetor.ABCpdf11
             /// from the native list. A Removed entry keeps its key and Index, so its native slot
             /// can still be reported.
             /// </summary>
-            public la State;
+            public ItemState State;
             public int Index;
             public HtmlParameter Parameter;
             public Entry(int pos)
             {
                 // A placeholder for a name the native list marked with State 1. It stores no
                 // Parameter.
-                this.State = la.Removed;
+                this.State = ItemState.Removed;
                 this.Index = pos;
             }
             public Entry(WebAlvetor.ABCpdf14.Internal.HtmlParameterStruct parm)
             {
                 // The native state is cast directly to the entry state, and the Index comes from
                 // the struct rather than from the list position.
-                this.State = (la)parm.State;
+                this.State = (ItemState)parm.State;
                 this.Index = parm.Index;
                 this.Parameter = new HtmlParameter(parm);
             }
             public Entry(HtmlParameter param)
             {
-                this.State = la.Added;
+                this.State = ItemState.Added;
                 // Index -1 is what Remove and Clear test, via Index < 0, to delete the entry
                 // outright rather than leave a placeholder.
                 this.Index = -1;
@@ -972,7 +972,7 @@ namespace WebAlvetor.ABCpdf11
                 }
                 foreach (global::System.Collections.Generic.KeyValuePair<string, HtmlParameterDictionary.Entry> current in this.dictionary.entries)
                 {
-                    if (current.Value.State != la.Removed)
+                    if (current.Value.State != ItemState.Removed)
                     {
                         array[arrayIndex] = current.Key;
                         arrayIndex++;
@@ -999,7 +999,7 @@ namespace WebAlvetor.ABCpdf11
                 }
                 foreach (global::System.Collections.Generic.KeyValuePair<string, HtmlParameterDictionary.Entry> current in this.dictionary.entries)
                 {
-                    if (current.Value.State != la.Removed)
+                    if (current.Value.State != ItemState.Removed)
                     {
                         array.SetValue(current.Key, index);
                         index++;
@@ -1016,7 +1016,7 @@ namespace WebAlvetor.ABCpdf11
             {
                 foreach (global::System.Collections.Generic.KeyValuePair<string, HtmlParameterDictionary.Entry> current in entries)
                 {
-                    if (current.Value.State != la.Removed)
+                    if (current.Value.State != ItemState.Removed)
                     {
                         yield return current.Key;
                     }
@@ -1163,7 +1163,7 @@ namespace WebAlvetor.ABCpdf11
                 }
                 foreach (HtmlParameterDictionary.Entry current in this.dictionary.entries.Values)
                 {
-                    if (current.State != la.Removed)
+                    if (current.State != ItemState.Removed)
                     {
                         array[arrayIndex] = current.Parameter;
                         arrayIndex++;
@@ -1190,7 +1190,7 @@ namespace WebAlvetor.ABCpdf11
                 }
                 foreach (HtmlParameterDictionary.Entry current in this.dictionary.entries.Values)
                 {
-                    if (current.State != la.Removed)
+                    if (current.State != ItemState.Removed)
                     {
                         array.SetValue(current.Parameter, index);
                         index++;
@@ -1209,7 +1209,7 @@ namespace WebAlvetor.ABCpdf11
                 // same unchanged dictionary.
                 foreach (HtmlParameterDictionary.Entry current in entries.Values)
                 {
-                    if (current.State != la.Removed)
+                    if (current.State != ItemState.Removed)
                     {
                         yield return current.Parameter;
                     }

@@ -23,12 +23,12 @@ namespace WebAlvetor.ABCpdf9
         private List<int> supersededIndexes;
         /// <summary>
         /// Holds live entries and tombstones alike. Every read must skip entries whose State is
-        /// awa.remove.
+        /// ItemState.remove.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Dictionary<string, Entry> entries;
         /// <summary>
-        /// Number of entries whose State is awa.remove. Those tombstones stay in entries, so every
+        /// Number of entries whose State is ItemState.remove. Those tombstones stay in entries, so every
         /// change of an entry into or out of the remove state must adjust this count. Otherwise
         /// Count goes wrong, and so does the size of the remove list in GetModifications.
         /// </summary>
@@ -138,9 +138,9 @@ namespace WebAlvetor.ABCpdf9
                     // The earlier entry was a tombstone counted in removedCount, so it leaves the
                     // count here. The branch below counts it again only if the new record is also
                     // a removal. This keeps removedCount equal to the number of tombstones.
-                    if (item.State == awa.remove)
+                    if (item.State == ItemState.remove)
                         removedCount--;
-                    if (mod.State != (int)awa.remove)
+                    if (mod.State != (int)ItemState.remove)
                         item.plq(mod);
                     else
                     {
@@ -152,7 +152,7 @@ namespace WebAlvetor.ABCpdf9
                 }
                 else // we don't know about this at all...
                 {
-                    if (mod.State != (int)awa.remove)
+                    if (mod.State != (int)ItemState.remove)
                         entries[mod.Name] = new Entry(mod);
                     else
                     {
@@ -198,12 +198,12 @@ namespace WebAlvetor.ABCpdf9
                 // ptr cannot be null here, because each tombstone is counted in removedCount and
                 // so ptrCount was at least 1. Writing starts at i, just after the superseded
                 // indexes.
-                if (item.Value.State == awa.remove)
+                if (item.Value.State == ItemState.remove)
                 {
                     ptr[i] = item.Value.Index;
                     ++i;
                 }
-                else if (item.Value.State != awa.clean)
+                else if (item.Value.State != ItemState.clean)
                 {
                     if (mList == null)
                         mList = new List<HtmlParameterStruct>();
@@ -276,7 +276,7 @@ namespace WebAlvetor.ABCpdf9
             if (Count <= 0)
                 return false;
             foreach (Entry item in entries.Values)
-                if (item.State != awa.remove && value.Equals(item.Parameter))
+                if (item.State != ItemState.remove && value.Equals(item.Parameter))
                     return true;
             return false;
         }
@@ -319,7 +319,7 @@ namespace WebAlvetor.ABCpdf9
                 if (!entries.TryGetValue(key, out val))
                     throw new KeyNotFoundException(am.bkj(1512966322));
                 // A tombstoned key reads as missing.
-                if (val.State == awa.remove)
+                if (val.State == ItemState.remove)
                     throw new KeyNotFoundException(am.bkj(1512966322));
                 return val.Parameter;
             }
@@ -334,15 +334,15 @@ namespace WebAlvetor.ABCpdf9
                     // struct, the copy from TryGetValue would take the changes and the dictionary
                     // would keep the old state.
                     val.Parameter = value;
-                    if (val.State == awa.remove)
+                    if (val.State == ItemState.remove)
                     {
                         // Setting a removed key revives its tombstone with its native Index kept,
                         // and takes it out of removedCount.
-                        val.State = awa.newValue;
+                        val.State = ItemState.newValue;
                         removedCount--;
                     }
-                    else if (val.State != awa.newValue)
-                        val.State = awa.update;
+                    else if (val.State != ItemState.newValue)
+                        val.State = ItemState.update;
                 }
             }
         }
@@ -361,7 +361,7 @@ namespace WebAlvetor.ABCpdf9
             Entry val;
             if (!entries.TryGetValue(key, out val))
                 return false;
-            return val.State != awa.remove;
+            return val.State != ItemState.remove;
         }
 
         /// <summary>
@@ -385,7 +385,7 @@ namespace WebAlvetor.ABCpdf9
                 value = default(HtmlParameter);
                 return false;
             }
-            if (val.State == awa.remove)
+            if (val.State == ItemState.remove)
             {
                 value = default(HtmlParameter);
                 return false;
@@ -410,13 +410,13 @@ namespace WebAlvetor.ABCpdf9
                 Entry val;
                 if (!entries.TryGetValue(key, out val))
                     entries.Add(key, new Entry(value));
-                else if (val.State != awa.remove)
+                else if (val.State != ItemState.remove)
                     throw new ArgumentException(am.bkj(1512967486), am.bkj(1512671100));
                 else
                 {
                     // Adding over a tombstone revives it instead of throwing as a duplicate, the
                     // same revival the indexer setter performs.
-                    val.State = awa.newValue;
+                    val.State = ItemState.newValue;
                     val.Parameter = value;
                     removedCount--;
                 }
@@ -437,13 +437,13 @@ namespace WebAlvetor.ABCpdf9
             Entry val;
             if (!entries.TryGetValue(key, out val))
                 return false;
-            if (val.State == awa.remove)
+            if (val.State == ItemState.remove)
                 return false;
             // An entry with Index below zero was added here and the native list does not know it.
             // It is deleted instead of tombstoned, and nothing is reported for it.
             if (val.Index < 0)
                 return entries.Remove(key);
-            val.State = awa.remove;
+            val.State = ItemState.remove;
             // A tombstone keeps only its Index, and its value is dropped.
             val.Parameter = default(HtmlParameter);
             removedCount++;
@@ -479,7 +479,7 @@ namespace WebAlvetor.ABCpdf9
             Entry val;
             if (!entries.TryGetValue(item.Key, out val))
                 return false;
-            if (val.State == awa.remove)
+            if (val.State == ItemState.remove)
                 return false;
             return item.Value.Equals(val.Parameter);
         }
@@ -502,7 +502,7 @@ namespace WebAlvetor.ABCpdf9
             int removePtr = 0;
             string[] removeArray = null;
             foreach (KeyValuePair<string, Entry> item in entries)
-                if (item.Value.State != awa.remove)
+                if (item.Value.State != ItemState.remove)
                 {
                     if (item.Value.Index < 0)
                     {
@@ -518,7 +518,7 @@ namespace WebAlvetor.ABCpdf9
                     }
                     else
                     {
-                        item.Value.State = awa.remove;
+                        item.Value.State = ItemState.remove;
                         removedCount++;
                     }
                 }
@@ -534,11 +534,11 @@ namespace WebAlvetor.ABCpdf9
                 return false;
             // The pair is removed only when the key is live and its stored value Equals
             // item.Value.
-            if (value.State == awa.remove || !item.Value.Equals(value.Parameter))
+            if (value.State == ItemState.remove || !item.Value.Equals(value.Parameter))
                 return false;
             if (value.Index < 0)
                 return entries.Remove(item.Key);
-            value.State = awa.remove;
+            value.State = ItemState.remove;
             value.Parameter = default(HtmlParameter);
             removedCount++;
             return true;
@@ -557,7 +557,7 @@ namespace WebAlvetor.ABCpdf9
             if (Count <= 0)
                 return;
             foreach (KeyValuePair<string, Entry> item in entries)
-                if (item.Value.State != awa.remove)
+                if (item.Value.State != ItemState.remove)
                 {
                     array[arrayIndex] = new KeyValuePair<string, HtmlParameter>(item.Key, item.Value.Parameter);
                     arrayIndex++;
@@ -608,7 +608,7 @@ namespace WebAlvetor.ABCpdf9
                 Entry val;
                 if (!entries.TryGetValue(s, out val))
                     return null;
-                if (val.State == awa.remove)
+                if (val.State == ItemState.remove)
                     return null;
                 return val.Parameter;
             }
@@ -694,7 +694,7 @@ namespace WebAlvetor.ABCpdf9
             if (Count <= 0)
                 return;
             foreach (KeyValuePair<string, Entry> item in entries)
-                if (item.Value.State != awa.remove)
+                if (item.Value.State != ItemState.remove)
                 {
                     array.SetValue(new KeyValuePair<string, HtmlParameter>(item.Key, item.Value.Parameter), index);
                     index++;
@@ -719,7 +719,7 @@ namespace WebAlvetor.ABCpdf9
         private static IEnumerator<KeyValuePair<string, HtmlParameter>> EnumeratePairs(Dictionary<string, Entry> a)
         {
             foreach (KeyValuePair<string, Entry> item in a)
-                if (item.Value.State != awa.remove)
+                if (item.Value.State != ItemState.remove)
                     yield return new KeyValuePair<string, HtmlParameter>(item.Key, item.Value.Parameter);
         }
 
@@ -742,7 +742,7 @@ namespace WebAlvetor.ABCpdf9
             /// Index is the record's position in the native list, or -1 for an entry added in this
             /// instance that the list never held.
             /// </summary>
-            public awa State;
+            public ItemState State;
             public int Index;
             public HtmlParameter Parameter;
 
@@ -751,7 +751,7 @@ namespace WebAlvetor.ABCpdf9
             /// </summary>
             public Entry(int i)
             {
-                State = awa.remove;
+                State = ItemState.remove;
                 Index = i;
             }
 
@@ -760,7 +760,7 @@ namespace WebAlvetor.ABCpdf9
             /// </summary>
             public Entry(HtmlParameterStruct mod)
             {
-                State = (awa)mod.State;
+                State = (ItemState)mod.State;
                 Index = mod.Index;
                 Parameter = new HtmlParameter(mod);
             }
@@ -771,7 +771,7 @@ namespace WebAlvetor.ABCpdf9
             /// </summary>
             public Entry(HtmlParameter value)
             {
-                State = awa.newValue;
+                State = ItemState.newValue;
                 Index = -1;
                 Parameter = value;
             }
@@ -966,7 +966,7 @@ namespace WebAlvetor.ABCpdf9
                 if (dictionary.Count <= 0)
                     return;
                 foreach (KeyValuePair<string, Entry> item in dictionary.entries)
-                    if (item.Value.State != awa.remove)
+                    if (item.Value.State != ItemState.remove)
                     {
                         array[arrayIndex] = item.Key;
                         arrayIndex++;
@@ -984,7 +984,7 @@ namespace WebAlvetor.ABCpdf9
                 if (dictionary.Count <= 0)
                     return;
                 foreach (KeyValuePair<string, Entry> item in dictionary.entries)
-                    if (item.Value.State != awa.remove)
+                    if (item.Value.State != ItemState.remove)
                     {
                         array.SetValue(item.Key, index);
                         index++;
@@ -1005,7 +1005,7 @@ namespace WebAlvetor.ABCpdf9
             private static IEnumerator<String> EnumerateKeys(Dictionary<string, Entry> a)
             {
                 foreach (KeyValuePair<string, Entry> item in a)
-                    if (item.Value.State != awa.remove)
+                    if (item.Value.State != ItemState.remove)
                         yield return item.Key;
             }
 
@@ -1173,7 +1173,7 @@ namespace WebAlvetor.ABCpdf9
                 if (dictionary.Count <= 0)
                     return;
                 foreach (Entry item in dictionary.entries.Values)
-                    if (item.State != awa.remove)
+                    if (item.State != ItemState.remove)
                     {
                         array[arrayIndex] = item.Parameter;
                         arrayIndex++;
@@ -1191,7 +1191,7 @@ namespace WebAlvetor.ABCpdf9
                 if (dictionary.Count <= 0)
                     return;
                 foreach (Entry item in dictionary.entries.Values)
-                    if (item.State != awa.remove)
+                    if (item.State != ItemState.remove)
                     {
                         array.SetValue(item.Parameter, index);
                         index++;
@@ -1212,7 +1212,7 @@ namespace WebAlvetor.ABCpdf9
             private static IEnumerator<HtmlParameter> EnumerateValues(Dictionary<string, Entry> a)
             {
                 foreach (Entry item in a.Values)
-                    if (item.State != awa.remove)
+                    if (item.State != ItemState.remove)
                         yield return item.Parameter;
             }
 
