@@ -141,12 +141,12 @@ namespace WebAlvetor.ABCpdf9
                     if (item.State == ItemState.remove)
                         removedCount--;
                     if (mod.State != (int)ItemState.remove)
-                        item.plq(mod);
+                        item.Update(mod);
                     else
                     {
                         // A removal record makes the entry a tombstone at loop position i, not at
                         // the record's own Index.
-                        item.plq(i);
+                        item.Update(i);
                         removedCount++;
                     }
                 }
@@ -207,7 +207,7 @@ namespace WebAlvetor.ABCpdf9
                 {
                     if (mList == null)
                         mList = new List<HtmlParameterStruct>();
-                    mList.Add(item.Value.plq(item.Key));
+                    mList.Add(item.Value.ToStruct(item.Key));
                 }
             }
 
