@@ -226,7 +226,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
                 private System.Text.StringBuilder _builder;
 
                 public PathSink(double height,System.Text.StringBuilder builder){
-                    _format=MediaProxyFactory.MediaDrawing.hqh();
+                    _format=MediaProxyFactory.MediaDrawing.GetNumberFormat();
                     _height=height;
                     _builder=builder;
                 }
@@ -277,7 +277,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
             /// The image is taken as a shared reference, not a copy. Dispose releases it.
             /// </summary>
             public MediaDrawing(RectD bounds,MediaImageInput image):base(bounds,image.PixelWidth,image.PixelHeight){
-                MediaProxyFactory.MediaImageInput.hqv(ref _image,image);
+                MediaProxyFactory.MediaImageInput.Assign(ref _image,image);
                 _flags=image.Flags;
             }
 
@@ -286,7 +286,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
             /// clip.
             /// </summary>
             public MediaDrawing(RectD bounds,MediaRenderImage rendered,MediaImageInputFlags flags) : base(bounds,rendered.PixelWidth,rendered.PixelHeight){
-                MediaProxyFactory.MediaRenderImage.hrn(ref _rendered,rendered);
+                MediaProxyFactory.MediaRenderImage.Assign(ref _rendered,rendered);
                 _flags=flags;
             }
 
@@ -295,8 +295,8 @@ namespace WebAlvetor.ABCpdf13.Internal {
             /// go.
             /// </summary>
             public override void Dispose(){
-                MediaProxyFactory.MediaImageInput.hqv(ref _image);
-                MediaProxyFactory.MediaRenderImage.hrn(ref _rendered);
+                MediaProxyFactory.MediaImageInput.Release(ref _image);
+                MediaProxyFactory.MediaRenderImage.Release(ref _rendered);
             }
 
             public override PointD Offset => new PointD(_offsetX,_offsetY);
@@ -317,7 +317,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
                     combined=ApplyMatrices<MediaProxyFactory,MediaPath>(returnBounds,ref width,ref height,ref path);
                     if(combined==null && _rendered!=null){
                         if(_rendered.InputFlags!=_flags){ return new MediaRenderImage(_rendered,_flags); }
-                        return _rendered.hrn();
+                        return _rendered.AddRef();
                     }
                 } else {
                     combined=_matrix;
@@ -327,7 +327,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
                 if(pixelWidth!=0 && pixelHeight!=0){ width=pixelWidth; height=pixelHeight; }
                 // Re-rendering an existing result reuses its Doc, so the new page and its object
                 // ids stay valid for that Doc.
-                MediaProxyFactory.DocHolder doct=(_rendered!=null)?_rendered.Document:((MediaProxyOptions)options).hra();
+                MediaProxyFactory.DocHolder doct=(_rendered!=null)?_rendered.Document:((MediaProxyOptions)options).GetDocHolder();
                 Doc doc=doct.Value;
                 // Example: 300 pixels at 150 dpi give a 144-point page.
                 doc.MediaBox.SetRect(0,0,width*72.0/dpi,height*72.0/dpi);
@@ -335,18 +335,18 @@ namespace WebAlvetor.ABCpdf13.Internal {
                 doc.Page=doci;
                 Int32 pao=doc.AddObject(am.ayj(2018584536));
                 if(pao==0){ throw PDFException.Create(am.ayj(2018584251)); }
-                NumberFormatInfo cultureInfo=hqh();
+                NumberFormatInfo cultureInfo=GetNumberFormat();
                 StringBuilder stream=new StringBuilder();
                 MatrixD matrixC,matrixB;
                 matrixB=new MatrixD(0.75,0.0,0.0,0.75,0.0,0.0);
                 // A rendered source is already in points, so it skips the 96-to-72 scale.
                 if(_rendered==null){
-                    hqh(stream,matrixB);
+                    WriteMatrix(stream,matrixB);
                 }
                 // The clip height in 96-per-inch units, used to flip Y. Example: 300 pixels at 150
                 // dpi give 192.
                 Double clipMax=(height*96.0/dpi);
-                if(path!=null && hqh(clipMax,stream,path,false)){ stream.Append((path.FillRule==MediaFillRule.Nonzero)?am.ayj(2018929530):am.ayj(2018929478)); }
+                if(path!=null && WritePath(clipMax,stream,path,false)){ stream.Append((path.FillRule==MediaFillRule.Nonzero)?am.ayj(2018929530):am.ayj(2018929478)); }
                 matrixC=matrixB;
                 // Picks a transform for the content: combined when there is no offset, a pure
                 // translation when there is no combined matrix, and otherwise combined followed by
@@ -360,12 +360,12 @@ namespace WebAlvetor.ABCpdf13.Internal {
                     matrixC.Translate(_offsetX,_offsetY);
                 }
                 if(matrixC!=null){
-                    hqh(stream,matrixC);
+                    WriteMatrix(stream,matrixC);
                 }
                 String ss;
                 RectD result;
                 if(_rendered!=null){
-                    ss=hqi(doc,pao,_rendered.ObjectId);
+                    ss=AddXObjectResource(doc,pao,_rendered.ObjectId);
                     stream.Append(ss+am.ayj(2018928049));
                     result.X=doc.GetInfoDouble(_rendered.ObjectId,am.ayj(2018584290));
                     result.Y=doc.GetInfoDouble(_rendered.ObjectId,am.ayj(2018584311));
@@ -374,7 +374,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
                 } else if(_image!=null){
                     Double imageWidth,imageHeight;
                     Int32 imageId;
-                    XImage image=_image.hqw();
+                    XImage image=_image.GetImage();
                     if(image!=null){
                         imageId=doc.AddImageObject(image,(_image.Flags&MediaImageInputFlags.Transparent)!=0,true,true);
                         if(imageId==0){ throw PDFException.Create(am.ayj(2018582830)); }
@@ -388,11 +388,11 @@ namespace WebAlvetor.ABCpdf13.Internal {
                             imageHeight=image.Height;
                         }
                     } else {
-                        imageId=hqh(doc,_image.Param);
+                        imageId=AddImage(doc,_image.Param);
                         imageWidth=(_image.Param.Width*96.0/_image.Param.Dpi);
                         imageHeight=(_image.Param.Height*96.0/_image.Param.Dpi);
                     }
-                    ss=hqi(doc,pao,imageId);
+                    ss=AddXObjectResource(doc,pao,imageId);
                     stream.AppendFormat(cultureInfo,am.ayj(2018582800),imageWidth,imageHeight,ss);
                     result.X=0;
                     result.Y=0;
@@ -407,7 +407,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
                             if(FillColor.A<255){ fillOpacity=fillOpacity*FillColor.A/255.0; }
                             stream.AppendFormat(cultureInfo,am.ayj(2018928890),FillColor.R/255.0,FillColor.G/255.0,FillColor.B/255.0,am.ayj(2018778783));
                         } else if(FillKind==PaintKind.Pattern){
-                            ss=hqj(doc,pao,hqh(doc,matrixC,in FillPattern));
+                            ss=AddPatternResource(doc,pao,AddPattern(doc,matrixC,in FillPattern));
                             stream.AppendFormat(am.ayj(2018582850),ss);
                         } else {
                             // With no fill, the opacity is set to 1 so it does not trigger a
@@ -419,7 +419,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
                             if(StrokeColor.A<255){ strokeOpacity=strokeOpacity*StrokeColor.A/255.0; }
                             stream.AppendFormat(cultureInfo,am.ayj(2018928890),StrokeColor.R/255.0,StrokeColor.G/255.0,StrokeColor.B/255.0,am.ayj(2018778772));
                         } else if(StrokeKind==PaintKind.Pattern){
-                            ss=hqj(doc,pao,hqh(doc,matrixC,in StrokePattern));
+                            ss=AddPatternResource(doc,pao,AddPattern(doc,matrixC,in StrokePattern));
                             stream.AppendFormat(am.ayj(2018582878),ss);
                         } else {
                             strokeOpacity=1;
@@ -462,12 +462,12 @@ namespace WebAlvetor.ABCpdf13.Internal {
                             if(to==0){ throw PDFException.Create(am.ayj(2018582935)); }
                             if(fillOpacity<1.0){ doc.SetInfo(to,am.ayj(2018582999),fillOpacity); }
                             if(strokeOpacity<1.0){ doc.SetInfo(to,am.ayj(2018582565),strokeOpacity); }
-                            ss=hqh(doc,pao,to);
+                            ss=AddGraphicsStateResource(doc,pao,to);
                             stream.Append(ss+am.ayj(2018843695));
                         }
                         // If the path writes nothing, the result bounds stay empty, and the
                         // bounding box is skipped further down.
-                        if(hqh(clipMax,stream,_path,StrokeKind==PaintKind.None)){
+                        if(WritePath(clipMax,stream,_path,StrokeKind==PaintKind.None)){
                             stream.Append((StrokeKind==PaintKind.None)?((_path.FillRule==MediaFillRule.Nonzero)?am.ayj(2018929503):am.ayj(2018929577)):(FillKind==PaintKind.None)?am.ayj(2018929586):(_path.FillRule==MediaFillRule.Nonzero)?am.ayj(2018582588):am.ayj(2018582579));
                             // From here, Width and Height hold the right and bottom coordinates,
                             // not sizes. Y is flipped against clipMax.
@@ -514,7 +514,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
                 }
                 Int32 oid=doc.FillRect();
                 if(oid==0){ throw PDFException.Create(am.ayj(2018582607)); }
-                ss=hqi(doc,doci,pao);
+                ss=AddXObjectResource(doc,doci,pao);
                 doc.SetInfo(oid,am.ayj(2018838924),ss+am.ayj(2018928049));
                 // The result becomes Transparent, and loses Lossless, whenever parts of the area
                 // may stay uncovered. That happens with a clip, with a drawn path, or with a
@@ -524,7 +524,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
                 // The result is cached only for an image drawn with no transform, so the next
                 // plain Render can return it directly.
                 if(_image!=null && combined==null){
-                    MediaProxyFactory.MediaRenderImage.hrn(ref _rendered,bop);
+                    MediaProxyFactory.MediaRenderImage.Assign(ref _rendered,bop);
                 }
                 return bop;
             }
@@ -537,13 +537,13 @@ namespace WebAlvetor.ABCpdf13.Internal {
             public readonly MediaImageInputFlags Flags;
 
             public MediaImageInput(XImage image,MediaImageInputFlags inputFlags){
-                _lifetime.hqp();
+                _lifetime.Init();
                 _image=new MediaProxyFactory.SharedResource<XImage>(image);
                 Flags=inputFlags;
             }
 
             public MediaImageInput(in ProxyObjects.ImageInputParam param){
-                _lifetime.hqp();
+                _lifetime.Init();
                 Param=param;
                 ProxyObjects.ImageInputParam copy=param;
                 Flags=copy.InputFlags;
@@ -551,7 +551,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
 
             public override void Dispose(){
                 // Disposal runs only when the lifetime reports that the last reference is gone.
-                if(_lifetime.hqq()){ this.hqv(); }
+                if(_lifetime.Release()){ this.ReleaseResources(); }
             }
 
             public override System.Int32 PixelWidth{
@@ -662,7 +662,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
             public readonly System.Int32 PageId;
             public readonly System.Int32 ObjectId;
             public MediaRenderImage(Int32 w,Int32 h,Double d,DocHolder k,Int32 i,Int32 o,MediaImageInputFlags f):base(f){
-                _lifetime.hqp();
+                _lifetime.Init();
                 _pixelWidth=w;_pixelHeight=h;Dpi=d;
                 // Takes its own reference to the Doc, so the Doc lives as long as any image
                 // rendered into it.
@@ -672,7 +672,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
             }
 
             public MediaRenderImage(MediaRenderImage source,MediaImageInputFlags flags):base(flags){
-                _lifetime.hqp();
+                _lifetime.Init();
                 _pixelWidth=source._pixelWidth; _pixelHeight=source._pixelHeight;
                 MediaProxyFactory.SharedResource<Doc>.Assign<DocHolder>(ref Document,source.Document);
                 PageId=source.PageId; ObjectId=source.ObjectId;
@@ -680,7 +680,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
             }
 
             public override void Dispose(){
-                if(_lifetime.hqq()){ hro(); }
+                if(_lifetime.Release()){ ReleaseResources(); }
             }
 
             public override System.Int32 PixelWidth => _pixelWidth;
