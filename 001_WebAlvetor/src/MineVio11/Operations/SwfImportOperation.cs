@@ -384,7 +384,7 @@ public sealed partial class SwfImportOperation: Operation {
 				// Regions are reset from the machine's stage bounds before each frame's event
 				// fires, so handlers see and may overwrite the current stage-sized regions; with
 				// ResetRegions false, caller-set regions persist across frames.
-				FlashRefRectD r=state.dqa().StageBounds;
+				FlashRefRectD r=state.GetMachine().StageBounds;
 				backgroundRegion=ToXRect(r); // background
 				clipRegion=ToXRect(r); // clip
 			}
@@ -404,14 +404,14 @@ public sealed partial class SwfImportOperation: Operation {
 				if(!isMachineInitialized) {
 					isMachineInitialized=true;
 					if(Parameters!=null) {
-						Parameters.ApplyTo(state.dqa()); // once
+						Parameters.ApplyTo(state.GetMachine()); // once
 					}
 				}
 				IndirectObject destination=null;
 				// The frame is imported only when the state reports it can reach the requested
 				// frame; otherwise destination stays null and the processed event reports no
 				// replacement.
-				if(state.dpz(frameNumber.Value)) {
+				if(state.GotoFrame(frameNumber.Value)) {
 					destination=ImportFrame(ref state,info,
 						index,resultType,resource,indirectResource,
 						region,transform,importOptions);
@@ -433,10 +433,10 @@ public sealed partial class SwfImportOperation: Operation {
 		// Numbering starts at 1, so the first processing event offers frame one unless a handler
 		// changes it.
 		info.SetFrameNumber(1);
-		FlashSwfMovie swfMovie=state.dpz();
+		FlashSwfMovie swfMovie=state.GetMovie();
 		info.SetFrameCount(swfMovie.FrameCount);
 		info.SetFrameRate(swfMovie.FrameRate.Float);
-		FlashRefRectD r=state.dqa().StageBounds;
+		FlashRefRectD r=state.GetMachine().StageBounds;
 		info.SetX(r.X);
 		info.SetY(r.Y);
 		info.SetWidth(r.Width);
@@ -450,7 +450,7 @@ public sealed partial class SwfImportOperation: Operation {
 		// Regions are reset again here because the machine may now sit at a different frame, whose
 		// stage bounds can differ from those read before the outer event.
 		if(resetRegions) {
-			FlashRefRectD r=state.dqa().StageBounds;
+			FlashRefRectD r=state.GetMachine().StageBounds;
 			backgroundRegion=ToXRect(r); // background
 			clipRegion=ToXRect(r); // clip
 		}
@@ -460,7 +460,7 @@ public sealed partial class SwfImportOperation: Operation {
 		// Handled starts false for every frame so a value left from an earlier frame does not
 		// carry over.
 		info.SetHandled(false);
-		info.SetBackgroundColor(XUtils.ToXColorString(state.dqc()));
+		info.SetBackgroundColor(XUtils.ToXColorString(state.GetBackgroundColor()));
 		ProcessingObjectEventArgs processingEventArgs=new ProcessingObjectEventArgs(null,info);
 		OnProcessingObject(processingEventArgs);
 		if(!processingEventArgs.Cancel) {
@@ -473,7 +473,7 @@ public sealed partial class SwfImportOperation: Operation {
 			try {
 				// The per-frame info is bound to the state only for the duration of the render;
 				// the finally block unbinds it even when rendering throws.
-				state.dpz(info);
+				state.SetProcessingInfo(info);
 				// A null region inherits both the document's rect and transform together,
 				// replacing any transform the caller passed.
 				if(region==null) { // inherit from doc
@@ -528,7 +528,7 @@ public sealed partial class SwfImportOperation: Operation {
 						}
 					}
 				}
-				result=state.dpz(doc,ToFlashRect(backgroundRegion),ToFlashRect(clipRegion),
+				result=state.RenderSwf(doc,ToFlashRect(backgroundRegion),ToFlashRect(clipRegion),
 					index,resultType,resource,indirectResource,
 					region,transform,
 					importOptions,
@@ -547,7 +547,7 @@ public sealed partial class SwfImportOperation: Operation {
 				}
 			} finally {
 				// This runs even on exceptions so the state never keeps info from a failed frame.
-				state.dpz(null);
+				state.SetProcessingInfo(null);
 			}
 			// report success or failure
 			ProcessedObjectEventArgs processedEventArgs=new ProcessedObjectEventArgs(null,result!=null);
