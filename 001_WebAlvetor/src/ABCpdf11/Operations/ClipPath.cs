@@ -57,7 +57,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 		/// </summary>
 		public const double Scale = 100.0;
 
-		private enum ln { Right, Bottom, Left, Top }
+		private enum Direction { Right, Bottom, Left, Top }
 
 		private static GraphicsPath StringToGraphicsPath(string path, bool closeFigure, XTransform svgToPdfTransform, string transform)
 		{
@@ -167,7 +167,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 			int lineCount = 0;
 			double eps = PDFLimits.Epsilon, dx, dy;
 			bool isHoriz, isVert;
-			ln? prevDir = null, thisDir;
+			Direction? prevDir = null, thisDir;
 			bool? turnCw = null;
 			for (int i = 0; i < pts.Count; i++)
 			{
@@ -191,16 +191,16 @@ namespace WebAlvetor.ABCpdf11.Operations
 				if (isHoriz && isVert)
 					return null; //unsupported
 				if (isHoriz)
-					thisDir = p.X > prevPt.X ? ln.Right : ln.Left;
+					thisDir = p.X > prevPt.X ? Direction.Right : Direction.Left;
 				else
-					thisDir = p.Y < prevPt.Y ? ln.Top : ln.Bottom;
+					thisDir = p.Y < prevPt.Y ? Direction.Top : Direction.Bottom;
 
 				if (prevDir.HasValue)
 				{
 					// The enum is ordered Right, Bottom, Left, Top, so +1 is a clockwise turn when
 					// Y grows downward. Top wraps to Right and Right wraps back to Top.
-					ln nextDirExpected = prevDir.Value == ln.Top ? ln.Right : prevDir.Value + 1;
-					ln prevDirExpected = prevDir.Value == ln.Right ? ln.Top : prevDir.Value - 1;
+					Direction nextDirExpected = prevDir.Value == Direction.Top ? Direction.Right : prevDir.Value + 1;
+					Direction prevDirExpected = prevDir.Value == Direction.Right ? Direction.Top : prevDir.Value - 1;
 					// The first real turn decides the winding. A straight continuation leaves the
 					// winding undecided, and any other direction rejects the path.
 					if (!turnCw.HasValue)
@@ -211,7 +211,7 @@ namespace WebAlvetor.ABCpdf11.Operations
 					}
 					if (turnCw.HasValue)
 					{
-						ln nextDirExpected2 = turnCw.Value ? nextDirExpected : prevDirExpected;
+						Direction nextDirExpected2 = turnCw.Value ? nextDirExpected : prevDirExpected;
 						if (thisDir == nextDirExpected2)
 							lineCount++;
 						else if (thisDir != prevDir.Value)
