@@ -118,12 +118,12 @@ namespace WebAlvetor.ABCpdf11
                     }
                     if (htmlParameterStruct.State == 1)
                     {
-                        existing.dbk(i);
+                        existing.Update(i);
                         this.removedCount++;
                     }
                     else
                     {
-                        existing.dbk(htmlParameterStruct);
+                        existing.Update(htmlParameterStruct);
                     }
                 }
             }
@@ -178,7 +178,7 @@ namespace WebAlvetor.ABCpdf11
                         }
                         // Added entries with Index -1 are sent here too, as the struct built from
                         // the entry and its key.
-                        modifyList.Add(current.Value.dbk(current.Key));
+                        modifyList.Add(current.Value.ToStruct(current.Key));
                     }
                 }
             }
