@@ -214,7 +214,7 @@ namespace WebAlvetor.ABCpdf8.Operations {
 				// Reset before the event fires so that handlers see, and may change, the regions
 				// for this frame.
 				if (this.mResetRegions) {
-					RefRectD bounds = renderer.pgm().StageBounds;
+					RefRectD bounds = renderer.GetMachine().StageBounds;
 					this.mBackgroundRegion = SwfImportOperation.ToXRect(bounds);
 					this.mClipRegion = SwfImportOperation.ToXRect(bounds);
 				}
@@ -232,7 +232,7 @@ namespace WebAlvetor.ABCpdf8.Operations {
 					if (!parametersApplied) {
 						parametersApplied = true;
 						if (this.mParameters != null) {
-							this.mParameters.ApplyTo(renderer.pgm());
+							this.mParameters.ApplyTo(renderer.GetMachine());
 						}
 					}
 					IndirectObject result = null;
@@ -241,7 +241,7 @@ namespace WebAlvetor.ABCpdf8.Operations {
 					frameNumber = info.FrameNumber;
 					// When the movie cannot reach this frame, nothing is imported and the
 					// processed event reports failure with a null object.
-					if (renderer.pgl(frameNumber.Value)) {
+					if (renderer.GotoFrame(frameNumber.Value)) {
 						result = this.ImportFrame(ref renderer, info, id, objectType, streamObject, container, rect, transform, options);
 					}
 					ProcessedObjectEventArgs processedArgs = new ProcessedObjectEventArgs(result, result != null);
@@ -261,10 +261,10 @@ namespace WebAlvetor.ABCpdf8.Operations {
 		private ProcessingInfo CreateProcessingInfo(ref SwfImportOperation.MovieRenderer renderer) {
 			ProcessingInfo info = new ProcessingInfo(ProcessingSourceType.MultiFrameImage);
 			info.SetFrameNumber(1L);
-			SwfMovie movie = renderer.pgl();
+			SwfMovie movie = renderer.GetMovie();
 			info.SetFrameCount(movie.FrameCount);
 			info.SetFrameRate(movie.FrameRate.Float);
-			RefRectD bounds = renderer.pgm().StageBounds;
+			RefRectD bounds = renderer.GetMachine().StageBounds;
 			info.SetX(bounds.X);
 			info.SetY(bounds.Y);
 			info.SetWidth(bounds.Width);
@@ -276,14 +276,14 @@ namespace WebAlvetor.ABCpdf8.Operations {
 			// The regions are reset a second time here, which undoes any change a handler made in
 			// the movie-level event when ResetRegions is true.
 			if (this.mResetRegions) {
-				RefRectD bounds = renderer.pgm().StageBounds;
+				RefRectD bounds = renderer.GetMachine().StageBounds;
 				this.mBackgroundRegion = SwfImportOperation.ToXRect(bounds);
 				this.mClipRegion = SwfImportOperation.ToXRect(bounds);
 			}
 			IndirectObject result = null;
 			info = new ProcessingInfo(ProcessingSourceType.ImageFrame, info);
 			info.SetHandled(false);
-			info.SetBackgroundColor(WebAlvetor.ABCpdf14.Internal.XUtils.ToXColorString(renderer.pgo()));
+			info.SetBackgroundColor(WebAlvetor.ABCpdf14.Internal.XUtils.ToXColorString(renderer.GetBackgroundColor()));
 			ProcessingObjectEventArgs processingArgs = new ProcessingObjectEventArgs(null, info);
 			OnProcessingObject(processingArgs);
 			if (!processingArgs.Cancel) {
@@ -295,7 +295,7 @@ namespace WebAlvetor.ABCpdf8.Operations {
 				try {
 					// The frame's info is attached only for the duration of the render; the
 					// finally block always detaches it, even when rendering throws.
-					renderer.pgl(info);
+					renderer.SetProcessingInfo(info);
 					if (rect == null) {
 						rect = this.mDoc.Rect;
 						transform = this.mDoc.Transform;
@@ -346,7 +346,7 @@ namespace WebAlvetor.ABCpdf8.Operations {
 							}
 						}
 					}
-					result = renderer.pgl(this.mDoc, SwfImportOperation.ToRefRect(this.mBackgroundRegion), SwfImportOperation.ToRefRect(this.mClipRegion), id, objectType, streamObject, container, rect, transform, options, ref preRender);
+					result = renderer.RenderSwf(this.mDoc, SwfImportOperation.ToRefRect(this.mBackgroundRegion), SwfImportOperation.ToRefRect(this.mClipRegion), id, objectType, streamObject, container, rect, transform, options, ref preRender);
 					// The matrix is written only when the form was created and the shortcut was
 					// used; otherwise the geometry is already inside the content.
 					if (result != null && matrix != null) {
@@ -360,7 +360,7 @@ namespace WebAlvetor.ABCpdf8.Operations {
 						((DictAtom)result.Atom)[am.bkj(1512977176)] = matrixArray;
 					}
 				} finally {
-					renderer.pgl((ProcessingInfo)null);
+					renderer.SetProcessingInfo((ProcessingInfo)null);
 				}
 				// The frame-level processed event carries no object even on success; the object
 				// itself is reported by the movie-level event in ImportMovie.
