@@ -48,7 +48,7 @@ namespace WebAlvetor.ABCpdf11.Operations {
 			PageImageScanner scanner = new PageImageScanner(this);
 			// The scanner adds renditions to _images as it walks each page's content.
 			foreach (KeyValuePair<int, PageContents.PageXmlData> kvp in _pageContents.PageXml) {
-				scanner.dil(kvp.Value);
+				scanner.Scan(kvp.Value);
 			}
 			// The SortedDictionary orders the results by object ID.
 			return new List<ImageProperties>(_images.Values);
