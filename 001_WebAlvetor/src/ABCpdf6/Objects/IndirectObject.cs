@@ -73,12 +73,12 @@ namespace WebAlvetor.ABCpdf6.Objects
 				return false;
 			}
 
-			IndirectObject novj = (IndirectObject)obj;
+			IndirectObject obj2 = (IndirectObject)obj;
 			// Equality compares the native object identity, not the wrapper instances; the types
 			// must match exactly.
-			bool ret = NIndirectObject.NativeSame(mIndirectObject, novj.mIndirectObject);
+			bool ret = NIndirectObject.NativeSame(mIndirectObject, obj2.mIndirectObject);
 			GC.KeepAlive(this);
-			GC.KeepAlive(novj);
+			GC.KeepAlive(obj2);
 			return ret;
 		}
 
