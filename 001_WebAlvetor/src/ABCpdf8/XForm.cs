@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 
-using amg=WebAlvetor.ABCpdf8.Objects;
+using Objects=WebAlvetor.ABCpdf8.Objects;
 
 namespace WebAlvetor.ABCpdf8
 {
@@ -16,7 +16,7 @@ namespace WebAlvetor.ABCpdf8
 		/// Lazily filled by Fields and cleared by Stamp and Refresh. Null means it must be reloaded
 		/// from the object soup.
 		/// </summary>
-		internal amg.Fields mFields;
+		internal Objects.Fields mFields;
 
 		internal XForm(Doc inDoc) {
 			mDoc = inDoc;
@@ -26,12 +26,12 @@ namespace WebAlvetor.ABCpdf8
 		/// All top level fields in the form.
 		/// </summary>
 		[Category("Settings"), Description("All top level fields in the form.")]
-		public virtual amg.Fields Fields {
+		public virtual Objects.Fields Fields {
 			get {
 				// Built on first use and reused until Stamp or Refresh clears it. Changes made to
 				// the document by other means stay hidden until then.
 				if(mFields == null) {
-					mFields = amg.Field.GetKids(0, mDoc.ObjectSoup);
+					mFields = Objects.Field.GetKids(0, mDoc.ObjectSoup);
 				}
 				return mFields;
 			}
@@ -88,9 +88,9 @@ namespace WebAlvetor.ABCpdf8
 		/// Returns a particular field referenced by full name.
 		/// </summary>
 		[Category("Settings"), Description("Returns a particular field referenced by full name.")]
-		public amg.Field this[string name] {
+		public Objects.Field this[string name] {
 			get {
-				amg.Field field = null;
+				Objects.Field field = null;
 				// The name is a dotted full name, such as "a.b.c". The first part is looked up
 				// among the top-level fields and each later part among the previous field's Kids.
 				// A null name throws here.
@@ -116,7 +116,7 @@ namespace WebAlvetor.ABCpdf8
 			mDoc.GetInfo(mDoc.Root, am.bkj(1512981555));
 
 			// stamp all fields
-			foreach(amg.Field t_field in Fields) {
+			foreach(Objects.Field t_field in Fields) {
 				// Null entries in the collection are skipped.
 				if(t_field != null) {
 					t_field.Stamp();
