@@ -74,7 +74,7 @@ namespace WebAlvetor.ABCpdf13.Elements
                 ValidationContext = validation;
                 validation.Start(am.bkj(1512978064));
                 string tempStr;
-                int Aloe;
+                int i;
                 tempStr = EntryType;
                 if (tempStr != am.bkj(1513005701) && tempStr != null) validation.ReportIncorrectEntryValue(tempStr);
                 validation.Start(am.bkj(1512988249));
@@ -95,13 +95,13 @@ namespace WebAlvetor.ABCpdf13.Elements
                 validation.Start(am.bkj(1513005711));
                 IList<string> tempAlt = EntryAlt;
                 if (tempAlt != null) {
-                    int aloe = tempAlt.Count;
+                    int count = tempAlt.Count;
                     try {
                         // mEntryAlt is non-null here because EntryAlt just filled it. It gets the
                         // context only for the loop, and finally clears it even if reading an item
                         // throws.
                         mEntryAlt.ValidationContext = ValidationContext;
-                        for (Aloe = 0; Aloe < aloe; ++Aloe) { string val = tempAlt[Aloe]; }
+                        for (i = 0; i < count; ++i) { string val = tempAlt[i]; }
                     } finally {
                         mEntryAlt.ValidationContext = null;
                     }

@@ -53,7 +53,7 @@ namespace WebAlvetor.ABCpdf13.Elements
                 ValidationContext = validation;
                 validation.Start(am.bkj(1512978064));
                 string tempStr;
-                int Aloe;
+                int i;
                 tempStr = EntryType;
                 if (tempStr != am.bkj(1513005701) && tempStr != null) validation.ReportIncorrectEntryValue(tempStr);
                 validation.Start(am.bkj(1512988249));
@@ -72,12 +72,12 @@ namespace WebAlvetor.ABCpdf13.Elements
                 validation.Start(am.bkj(1513005711));
                 IList<string> tempAlt = EntryAlt;
                 if (tempAlt != null) {
-                    int aloe = tempAlt.Count;
+                    int count = tempAlt.Count;
                     try {
                         // The context is given to the Alt wrapper only for the loop, and finally
                         // clears it even when reading an item throws.
                         mEntryAlt.ValidationContext = ValidationContext;
-                        for (Aloe = 0; Aloe < aloe; ++Aloe) { string val = tempAlt[Aloe]; }
+                        for (i = 0; i < count; ++i) { string val = tempAlt[i]; }
                     } finally {
                         mEntryAlt.ValidationContext = null;
                     }
