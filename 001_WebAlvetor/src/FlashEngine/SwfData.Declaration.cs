@@ -1,0 +1,3 @@
+namespace WebAlvetor.FlashEngine;
+internal abstract partial class SwfData : SwfFreeData {
+}
