@@ -300,13 +300,16 @@ namespace WebAlvetor.TaskGarden.Core {
 				_pipeName = "TG_" + Guid.NewGuid().ToString();
 #pragma warning disable CA1416 // This call site is reachable on all platforms. 'PipeSecurity' is unsupported on: 'ios', 'maccatalyst', 'tvos'
 				// Access lists on pipes are Windows only; elsewhere the pipe keeps its owner's rights.
-				var security = OperatingSystem.IsWindows() ? new PipeSecurity() : null;
+				// A child run as this user gets a pipe only this user can open; one run as another
+				// user needs the access list.
+				var ownUser = !needsService && string.IsNullOrEmpty(_startInfo.UserName);
+				var security = OperatingSystem.IsWindows() && !ownUser ? new PipeSecurity() : null;
 				if (security != null) {
 					SetUpPipeSecurity(security);
 				}
 #pragma warning restore CA1416
 #pragma warning disable CA1416 // This call site is reachable on all platforms. 'NamedPipeServerStream.NamedPipeServerStream(string, PipeDirection, int, PipeTransmissionMode, PipeOptions, int, int, PipeSecurity?)' is unsupported on: 'ios', 'maccatalyst', 'tvos'
-				_pipeServer = NewNamedPipeServerStream(_pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0, security);
+				_pipeServer = NewNamedPipeServerStream(_pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, ownUser ? PipeOptions.Asynchronous | PipeOptions.CurrentUserOnly : PipeOptions.Asynchronous, 0, 0, security);
 #pragma warning restore CA1416
 				startParams = _pipeName;
 			} else {
