@@ -181,8 +181,8 @@ namespace WebAlvetor.ABCpdf13.Objects
         [ColModel.Description("The Macintosh file type - a four char code represented as an integer.")]
 		public int? MacType
 		{
-			get { return this.GetNullableInt(AtomResourceNames.kSubtype);}
-			set { this.SetNullableInt(AtomResourceNames.kSubtype,value);}
+			get { return this.GetNullableInt("Mac.Subtype");}
+			set { this.SetNullableInt("Mac.Subtype",value);}
 		}
 
 		/// <summary>
