@@ -98,9 +98,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			// A version already set by the base class for this key wins; this table is consulted
-			// only when the base reports PDF10.
+			// only when the base reports None.
 			PDFVersion r= base.GetEntryVersion(entry);
-			if (r != PDFVersion.PDF10) return(r);
+			if (r != PDFVersion.None) return(r);
 
 			// Every entry of this dictionary dates from PDF 2.0, so the result is never lower than
 			// PDF20 for a known key.
