@@ -111,9 +111,9 @@ namespace WebAlvetor.ABCpdf14.Elements
 				validation.Start("Type");
 				{
 					string type=EntryType;
-					// An absent Type is accepted; only a value present and other than DSS is
+					// An absent Type is accepted; only a value present and other than VRI is
 					// reported.
-					if(type!=null && type!="DSS")
+					if(type!=null && type!="VRI")
 						validation.ReportIncorrectEntryValue(type);
 				}
 				validation.Start("Cert");
@@ -221,7 +221,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			}
 		}
 		/// <summary>
-		///  (Optional) The name Type, which shall identify this dictionary as the DSS.
+		///  (Optional) The name Type, which shall identify this dictionary as a VRI.
 		///</summary>
 		public string EntryType
 		{
