@@ -514,6 +514,20 @@ namespace WebAlvetor.Tests
 			Assert.Equal(PDFVersion.PDF12, new Type0FontElement().GetEntryVersion("ToUnicode"));
 		}
 
+		[Fact]
+		public void ASignatureValidationDictionaryTypedVriIsValid()
+		{
+			using (Doc doc = new Doc())
+			{
+				SignatureValidationRelatedInformationElement vri = new SignatureValidationRelatedInformationElement(NewDictionaryObject(doc));
+				vri.EntryType = "VRI";
+				RecordingValidation validation = new RecordingValidation();
+				vri.Validate(validation);
+
+				Assert.Empty(validation.Reports);
+			}
+		}
+
 		/// <summary>
 		/// Keeps each value and missing-entry report as "entry: what", so a test can tell which
 		/// entry a check flagged.
