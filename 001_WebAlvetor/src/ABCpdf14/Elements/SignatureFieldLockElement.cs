@@ -77,9 +77,9 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion current = base.GetEntryVersion(entry);
-			// A base version other than PDF10 wins; the table below only refines entries the base
-			// leaves at PDF10.
-			if (current != PDFVersion.PDF10) return current;
+			// A version the base class knows wins; the table below only versions entries the base
+			// leaves at None.
+			if (current != PDFVersion.None) return current;
 
 			switch (entry)
 			{
