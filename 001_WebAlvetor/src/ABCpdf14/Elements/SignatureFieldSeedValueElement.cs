@@ -66,8 +66,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion current = base.GetEntryVersion(entry);
-			// Entries the base class already versions above PDF10 are returned unchanged.
-			if (current != PDFVersion.PDF10) return current;
+			// Entries the base class already versions are returned unchanged.
+			if (current != PDFVersion.None) return current;
 
 			// Dispatch by length and then by first character narrows each name to a single string
 			// comparison; a new key must go under the case matching its exact length.
