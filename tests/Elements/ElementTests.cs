@@ -528,6 +528,13 @@ namespace WebAlvetor.Tests
 			}
 		}
 
+		[Fact]
+		public void SignatureFieldLockEntriesHaveTheirVersions()
+		{
+			Assert.Equal(PDFVersion.PDF10, new SignatureFieldLockElement().GetEntryVersion(SignatureEntryNames.kAction));
+			Assert.Equal(PDFVersion.PDF17Extension3, new SignatureFieldLockElement().GetEntryVersion(SignatureEntryNames.kP));
+		}
+
 		/// <summary>
 		/// Keeps each value and missing-entry report as "entry: what", so a test can tell which
 		/// entry a check flagged.
