@@ -109,7 +109,6 @@ namespace WebAlvetor.ABCpdf11.Elements
             entries.AddRange(new string[]{
                 "Subtype",
                 "L",
-                "LL",
             });
         }
 
@@ -298,11 +297,8 @@ namespace WebAlvetor.ABCpdf11.Elements
 
                 //LL (Optional, Number)
                 validation.Start("LL");
+                // Zero and negative leader lengths are both valid, so LL is only read.
                 double? tmpEntryLL = EntryLL;
-                // Zero and negative leader lengths are reported here.
-                if (tmpEntryLL != null && tmpEntryLL.Value <= 0) {
-                    validation.ReportIncorrectEntryValue(tmpEntryLL.ToString());
-                }
 
                 //LLE (Optional, Number)
                 validation.Start("LLE");
@@ -357,19 +353,14 @@ namespace WebAlvetor.ABCpdf11.Elements
                 //CO (Optional, Array of 2 Numbers)
                 validation.Start("CO");
                 IList<double> tmpEntryCO = EntryCO;
-                // The count of CO is not checked here; each offset is only checked for sign.
+                // The count of CO is not checked here; offsets may be zero or negative, so each is
+                // only read.
                 if (tmpEntryCO != null) {
                     int tmpEntryCOCount = tmpEntryCO.Count;
                     try {
                         mEntryCO.ValidationContext = ValidationContext;
                         for (int i = 0; i < tmpEntryCOCount; i++) {
                             double tmp = tmpEntryCO[i];
-
-                            // Every CO value must be strictly positive, so an offset of 0 or -5 is
-                            // reported.
-                            if (tmp <= 0) {
-                                validation.ReportIncorrectEntryValue(tmp.ToString());
-                            }
                         }
                     }
                     finally {

@@ -74,12 +74,9 @@ namespace WebAlvetor.ABCpdf12.Elements {
 		internal override void GetRequiredEntries(List<string> entries) {
 			base.GetRequiredEntries(entries);
 
-			// LL is listed as required here, yet Validate only range-checks it when present and
-			// never reports it as missing.
 			entries.AddRange(new string[] {
 	SN.Subtype,
 	SN.L,
-	SN.LL,
 });
 		}
 
@@ -237,13 +234,9 @@ namespace WebAlvetor.ABCpdf12.Elements {
 
 				// If present...
 				validation.Start(SN.LL);
+				// LL may be zero or negative, so it is only read. LLE and LLO may be zero but not
+				// negative; lifted comparisons on double? are false for null.
 				double? entryLL = this.EntryLL;
-				// Lifted comparisons on double? are false for null, so the null test only guards
-				// the report. LL must be non-zero and positive. LLE and LLO may be zero but not
-				// negative.
-				if (entryLL <= 0)
-					if (entryLL != null)
-						validation.ReportIncorrectEntryValue(entryLL.ToString());
 
 				// If present...
 				validation.Start(SN.LLE);
@@ -294,11 +287,8 @@ namespace WebAlvetor.ABCpdf12.Elements {
 					try {
 						mEntryCO.ValidationContext = ValidationContext;
 						for (int i = 0; i < length; ++i) {
+							// CO offsets may be zero or negative, so each item is only read.
 							double item = entryCO[i];
-							// Every CO offset must be strictly positive, so an offset of 0 is
-							// reported.
-							if (item <= 0)
-								validation.ReportIncorrectEntryValue(item.ToString());
 						}
 					} finally {
 						mEntryCO.ValidationContext = null;

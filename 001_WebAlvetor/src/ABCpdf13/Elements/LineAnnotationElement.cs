@@ -33,8 +33,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 		#region Normalize
 		internal override void GetRequiredEntries(List<string> entries) {
 			base.GetRequiredEntries(entries);
-			// LL is listed as required here, but Validate only checks its value when present.
-			entries.AddRange(new string[] { am.Subtype, am.L, am.LL });
+			entries.AddRange(new string[] { am.Subtype, am.L });
 		}
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion version = base.GetEntryVersion(entry);
@@ -125,11 +124,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 					} finally { mEntryIC.ValidationContext = null; }
 				}
 				validation.Start(Names.LL);
+				// LL may be zero or negative, so it is only read.
 				double? vLL = EntryLL;
-				// Comparisons on a nullable double are false when the value is null, so an absent
-				// LL is not reported here even though it is listed as required; only zero or
-				// negative values are flagged.
-				if (vLL <= 0) { validation.ReportIncorrectEntryValue(vLL.ToString()); }
 				validation.Start(Names.LLE);
 				double? vLLE = EntryLLE;
 				// An absent LLE compares false and is skipped; zero is accepted, only negative
@@ -162,10 +158,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 					try {
 						mEntryCO.ValidationContext = ValidationContext;
 						for (int i = 0; i < countCO; i++) {
+							// Unlike IC, CO components have no range; they may be zero or negative.
 							double v = vCO[i];
-							// Unlike IC, CO components must be strictly positive, so 0 is
-							// reported.
-							if (v <= 0) { validation.ReportIncorrectEntryValue(v.ToString()); }
 						}
 					} finally { mEntryCO.ValidationContext = null; }
 				}

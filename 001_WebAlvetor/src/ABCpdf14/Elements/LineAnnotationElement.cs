@@ -147,8 +147,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         internal override void GetRequiredEntries(List<string> entries)
         {
             base.GetRequiredEntries(entries);
-            // LL is listed as required here, even though its property summary calls it optional.
-            entries.AddRange(new string[] { "Subtype", "L", "LL" });
+            entries.AddRange(new string[] { "Subtype", "L" });
         }
 
         /// <summary>
@@ -368,13 +367,8 @@ namespace WebAlvetor.ABCpdf14.Elements
                 }
 
                 validation.Start("LL");
+                // LL may be zero or negative, so it is only read.
                 double? lL = EntryLL;
-                // A lifted comparison on a null value is false, so an absent LL produces no report
-                // here. A present LL must be greater than zero, so 0 is flagged.
-                if (lL <= 0.0)
-                {
-                    validation.ReportIncorrectEntryValue(lL.ToString());
-                }
 
                 validation.Start("LLE");
                 double? lLE = EntryLLE;
@@ -430,13 +424,8 @@ namespace WebAlvetor.ABCpdf14.Elements
                         mEntryCO.ValidationContext = ValidationContext;
                         for (i = 0; i < m; i++)
                         {
+                            // CO offsets may be zero or negative, so each item is only read.
                             double co = cO[i];
-                            // Every CO item must be strictly greater than zero, so an offset of 0
-                            // is reported.
-                            if (co <= 0.0)
-                            {
-                                validation.ReportIncorrectEntryValue(co.ToString());
-                            }
                         }
                     }
                     finally
