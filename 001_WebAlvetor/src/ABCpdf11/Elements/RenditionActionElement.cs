@@ -62,15 +62,11 @@ namespace WebAlvetor.ABCpdf11.Elements {
 
     internal override void GetRequiredEntries(List<string> entries) {
       base.GetRequiredEntries(entries);
-      // Every entry this class handles is listed here, including optional ones such as AN, OP and
-      // JS, so the list covers more than the required R.
+      // R, AN, OP and JS are each required only with or without another entry, so only S is
+      // listed.
       entries.AddRange(
       new string[] {
-        kS,
-        kR,
-        kAN,
-        kOP,
-        kJS
+        kS
       }
       );
     }
@@ -142,7 +138,7 @@ namespace WebAlvetor.ABCpdf11.Elements {
     }
 
     /// <summary>
-    /// R entry (required)
+    /// R entry (required when OP is 0 or 4)
     /// </summary>
     public RenditionElement? EntryR {
       get {

@@ -64,9 +64,9 @@ namespace WebAlvetor.ABCpdf12.Elements {
 		///<summary>Internal.</summary>
 		internal override void GetRequiredEntries( List<string> entries ) {
 			base.GetRequiredEntries( entries );
-			// R, AN, OP and JS are listed with S, so this element reports all five as required
-			// entries.
-			entries.AddRange( new string[] { "S", "R", "AN", "OP", "JS" } );
+			// R, AN, OP and JS are each required only with or without another entry, so only S is
+			// listed.
+			entries.AddRange( new string[] { "S" } );
 		}
 		///<summary>Internal.</summary>
 		public override PDFVersion GetEntryVersion( string entry ) {

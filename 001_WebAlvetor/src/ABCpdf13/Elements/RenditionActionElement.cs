@@ -6,8 +6,8 @@ using WebAlvetor.ABCpdf13.Objects;
 
 namespace WebAlvetor.ABCpdf13.Elements {
 /// <summary>
-/// Typed view of a rendition action dictionary; S, R, AN, OP and JS are all listed as required
-/// entries for validation.
+/// Typed view of a rendition action dictionary; only S is listed as a required entry, since R, AN,
+/// OP and JS are each required only with or without another entry.
 /// </summary>
 public class RenditionActionElement: ActionElement {
 #region Constructors
@@ -55,10 +55,6 @@ internal override void GetRequiredEntries(List<string> entries){
 	base.GetRequiredEntries(entries);
 	entries.AddRange(new string[] 
 		{"S"
-		,"R"
-		,"AN"
-		,"OP"
-		,"JS"
 		});
 	}
 

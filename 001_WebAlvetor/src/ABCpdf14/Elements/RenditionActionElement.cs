@@ -27,7 +27,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
             set { mEntryR = SetElement("R", false, ElementFactories.AutodetectFactory, value); }
         }
         /// <summary>
-        /// Screen annotation to be associated with this action. In a conforming file, target elements should be indirect objects from a page's annotation array.<para/>Required = Yes.
+        /// Screen annotation to be associated with this action. In a conforming file, target elements should be indirect objects from a page's annotation array.<para/>Required if OP is present.
         /// </summary>
         public ScreenAnnotationElement EntryAN {
             get {
@@ -123,9 +123,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
         }
         internal override void GetRequiredEntries(List<String> entries) {
             base.GetRequiredEntries(entries);
-            // The list includes OP and JS even though both are optional in the dictionary. The
-            // validation below only reports S as missing.
-            entries.AddRange(new String[] { "S", "R", "AN", "OP", "JS", });
+            // R, AN, OP and JS are each required only with or without another entry, so only S
+            // is listed. The validation below only reports S as missing.
+            entries.AddRange(new String[] { "S", });
         }
         /// <summary>
         /// Gets the PDF version one or more entries was introduced.
