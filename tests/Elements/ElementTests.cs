@@ -671,6 +671,36 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
+		public void ARenditionStopIsGuessedAsItsKindAndALineNeedsNoLeaderLines()
+		{
+			using (Doc doc = new Doc())
+			{
+				// A stop action names its screen annotation but needs no rendition or script.
+				IndirectObject stop = IndirectObject.FromString("<</Type/Action/S/Rendition/OP 1/AN 4 0 R>>");
+				doc.ObjectSoup.Add(stop);
+				List<string> required = new List<string>();
+				new LineAnnotationElement().GetRequiredEntries(required);
+
+				Assert.IsType<RenditionActionElement>(ElementFactories.AutoguessFactory(stop.Atom, stop, null));
+				Assert.DoesNotContain("LL", required);
+			}
+		}
+
+		[Fact]
+		public void ALinesNegativeLeaderAndZeroCaptionOffsetAreValid()
+		{
+			using (Doc doc = new Doc())
+			{
+				IndirectObject obj = IndirectObject.FromString("<</Type/Annot/Subtype/Line/Rect [0 0 10 20]/L [0 0 10 20]/LL -5/CO [0 -2]>>");
+				doc.ObjectSoup.Add(obj);
+				RecordingValidation validation = new RecordingValidation();
+				new LineAnnotationElement(obj).Validate(validation);
+
+				Assert.DoesNotContain(validation.Reports, r => r.StartsWith("LL:") || r.StartsWith("CO:"));
+			}
+		}
+
+		[Fact]
 		public void A3DMarkupExternalDataWithoutItsAnnotationIsReported()
 		{
 			using (Doc doc = new Doc())
