@@ -9,14 +9,14 @@ namespace WebAlvetor.ABCpdf11.Elements
 	public class MediaScreenParametersElement : Element
 	{
 		/// <summary>
-		/// MH and BE are held as the plain Element type, so no type-specific rules apply to them
-		/// when they are read or validated.
+		/// MH and BE are held as their MH/BE element type, so its rules apply to them when they
+		/// are read or validated.
 		/// </summary>
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-		protected Element mEntryMH;
+		protected MediaScreenParametersMhBeElement mEntryMH;
 
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-		protected Element mEntryBE;
+		protected MediaScreenParametersMhBeElement mEntryBE;
 
 		/// <summary>Creates an empty element.</summary>
 		/// <remarks>The element will not be bound to any PDF and must be created using other methods. To create an element bound to
@@ -140,14 +140,14 @@ namespace WebAlvetor.ABCpdf11.Elements
 				validation.Start(Extensions.ReadableId(1513005750));
 				// MH and BE are each validated only when present, and absent entries produce no
 				// report.
-				Element entryMh = this.EntryMH;
+				MediaScreenParametersMhBeElement entryMh = this.EntryMH;
 				if (entryMh != null)
 				{
 					entryMh.Validate(validation);
 				}
 
 				validation.Start(Extensions.ReadableId(1512992558));
-				Element entryBe = this.EntryBE;
+				MediaScreenParametersMhBeElement entryBe = this.EntryBE;
 				if (entryBe != null)
 				{
 					entryBe.Validate(validation);
@@ -188,15 +188,15 @@ namespace WebAlvetor.ABCpdf11.Elements
 		/// <remarks>
 		/// <para>Usage: Optional. A dictionary of screen parameters.</para>
 		/// </remarks>
-		public Element EntryMH
+		public MediaScreenParametersMhBeElement EntryMH
 		{
 			get
 			{
 				if (this.mEntryMH == null)
 				{
-					// Elements are built without a factory, so the entry is exposed as a plain
-					// Element.
-					this.mEntryMH = base.GetElement<Element>(Extensions.ReadableId(1513005750), false, (Element.Factory)null);
+					// Elements are built without a factory, so the entry is exposed as its MH/BE
+					// element type.
+					this.mEntryMH = base.GetElement<MediaScreenParametersMhBeElement>(Extensions.ReadableId(1513005750), false, (Element.Factory)null);
 				}
 
 				return this.mEntryMH;
@@ -204,7 +204,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 
 			set
 			{
-				this.mEntryMH = base.SetElement<Element>(Extensions.ReadableId(1513005750), false, (Element.Factory)null, value);
+				this.mEntryMH = base.SetElement<MediaScreenParametersMhBeElement>(Extensions.ReadableId(1513005750), false, (Element.Factory)null, value);
 			}
 		}
 
@@ -212,13 +212,13 @@ namespace WebAlvetor.ABCpdf11.Elements
 		/// <remarks>
 		/// <para>Usage: Optional. A dictionary of screen parameters.</para>
 		/// </remarks>
-		public Element EntryBE
+		public MediaScreenParametersMhBeElement EntryBE
 		{
 			get
 			{
 				if (this.mEntryBE == null)
 				{
-					this.mEntryBE = base.GetElement<Element>(Extensions.ReadableId(1512992558), false, (Element.Factory)null);
+					this.mEntryBE = base.GetElement<MediaScreenParametersMhBeElement>(Extensions.ReadableId(1512992558), false, (Element.Factory)null);
 				}
 
 				return this.mEntryBE;
@@ -226,7 +226,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 
 			set
 			{
-				this.mEntryBE = base.SetElement<Element>(Extensions.ReadableId(1512992558), false, (Element.Factory)null, value);
+				this.mEntryBE = base.SetElement<MediaScreenParametersMhBeElement>(Extensions.ReadableId(1512992558), false, (Element.Factory)null, value);
 			}
 		}
 

@@ -6,15 +6,15 @@ using WebAlvetor.ABCpdf14.Objects;
 namespace WebAlvetor.ABCpdf14.Elements
 {
     /// <summary>
-    /// Typed wrapper for a screen-parameters dictionary. MH and BE are cached as plain Element
-    /// values.
+    /// Typed wrapper for a screen-parameters dictionary. MH and BE are cached as their own
+    /// MH/BE element type.
     /// </summary>
     public class MediaScreenParametersElement : Element
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        protected Element mEntryMH;
+        protected MediaScreenParametersMhBeElement mEntryMH;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        protected Element mEntryBE;
+        protected MediaScreenParametersMhBeElement mEntryBE;
 
         public MediaScreenParametersElement() : base() { }
 
@@ -74,8 +74,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 		}
 
         /// <summary>
-        /// All entries are optional. A type that is present must match. MH and BE get only a
-        /// generic Element check.
+        /// All entries are optional. A type that is present must match. MH and BE get the checks
+        /// of their MH/BE element type.
         /// </summary>
         public override void Validate(Validation validation)
         {
@@ -97,12 +97,12 @@ namespace WebAlvetor.ABCpdf14.Elements
                 }
                 validation.Start(am.bkj(1513005750));
                 {
-                    Element x = EntryMH;
+                    MediaScreenParametersMhBeElement x = EntryMH;
                     x?.Validate(validation);
                 }
                 validation.Start(am.bkj(1512992558));
                 {
-                    Element x = EntryBE;
+                    MediaScreenParametersMhBeElement x = EntryBE;
                     x?.Validate(validation);
                 }
             }
@@ -131,33 +131,33 @@ namespace WebAlvetor.ABCpdf14.Elements
         }
 
         /// <summary>
-        /// Read as a plain Element and cached. The setter writes the entry and the cache together.
+        /// Read as an MH/BE element and cached. The setter writes the entry and the cache together.
         /// </summary>
-        public Element EntryMH
+        public MediaScreenParametersMhBeElement EntryMH
         {
 			get
             {
 				if (mEntryMH == null)
-                    mEntryMH = GetElement<Element>(am.bkj(1513005750), false);
+                    mEntryMH = GetElement<MediaScreenParametersMhBeElement>(am.bkj(1513005750), false);
 				return mEntryMH;
             }
             set
 			{
-				mEntryMH = SetElement<Element>(am.bkj(1513005750), false, value);
+				mEntryMH = SetElement<MediaScreenParametersMhBeElement>(am.bkj(1513005750), false, value);
             }
         }
 
-        public Element EntryBE
+        public MediaScreenParametersMhBeElement EntryBE
         {
 			get
             {
 				if (mEntryBE == null)
-                    mEntryBE = GetElement<Element>(am.bkj(1512992558), false);
+                    mEntryBE = GetElement<MediaScreenParametersMhBeElement>(am.bkj(1512992558), false);
 				return mEntryBE;
             }
             set
 			{
-				mEntryBE = SetElement<Element>(am.bkj(1512992558), false, value);
+				mEntryBE = SetElement<MediaScreenParametersMhBeElement>(am.bkj(1512992558), false, value);
             }
         }
 
