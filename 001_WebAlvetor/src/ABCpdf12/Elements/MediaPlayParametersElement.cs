@@ -861,10 +861,10 @@ namespace WebAlvetor.ABCpdf12.Elements
 				if(v_type != am.bkj(1513012575) && v_type != null) 
 					validation.ReportIncorrectEntryValue(v_type);
 				validation.Start(am.bkj(1513005750)); // MH
-				Element v_mh = this.EntryMH;
+				MediaScreenParametersMhBeElement v_mh = this.EntryMH;
 				if(v_mh != null) v_mh.Validate(validation);
 				validation.Start(am.bkj(1512992558)); // BE
-				Element v_be = this.EntryBE;
+				MediaScreenParametersMhBeElement v_be = this.EntryBE;
 				if(v_be != null) v_be.Validate(validation);
 			#endregion
 
@@ -888,28 +888,28 @@ namespace WebAlvetor.ABCpdf12.Elements
 		#endregion
 		#region MH
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		protected Element mEntryMH;
-		public Element EntryMH
+		protected MediaScreenParametersMhBeElement mEntryMH;
+		public MediaScreenParametersMhBeElement EntryMH
 		{
 			get
 			{
-				if(this.mEntryMH == null) this.mEntryMH = this.GetElement<Element>(am.bkj(1513005750), false, null);
+				if(this.mEntryMH == null) this.mEntryMH = this.GetElement<MediaScreenParametersMhBeElement>(am.bkj(1513005750), false, null);
 				return this.mEntryMH;
 			}
-			set{ this.mEntryMH = this.SetElement<Element>(am.bkj(1513005750), false, null, value); }
+			set{ this.mEntryMH = this.SetElement<MediaScreenParametersMhBeElement>(am.bkj(1513005750), false, null, value); }
 		}
 		#endregion
 		#region BE
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		protected Element mEntryBE;
-		public Element EntryBE
+		protected MediaScreenParametersMhBeElement mEntryBE;
+		public MediaScreenParametersMhBeElement EntryBE
 		{
 			get
 			{
-				if(this.mEntryBE == null) this.mEntryBE = this.GetElement<Element>(am.bkj(1512992558), false, null);
+				if(this.mEntryBE == null) this.mEntryBE = this.GetElement<MediaScreenParametersMhBeElement>(am.bkj(1512992558), false, null);
 				return this.mEntryBE;
 			}
-			set{ this.mEntryBE = this.SetElement<Element>(am.bkj(1512992558), false, null, value); }
+			set{ this.mEntryBE = this.SetElement<MediaScreenParametersMhBeElement>(am.bkj(1512992558), false, null, value); }
 		}
 		#endregion
 		public override void ClearCache()

@@ -912,17 +912,17 @@ namespace WebAlvetor.ABCpdf13.Elements {
 			set => SetName("Type", value);
 		}
 
-		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] protected Element mEntryMH = null;
+		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] protected MediaScreenParametersMhBeElement mEntryMH = null;
 		/// <summary>Gets or sets the entry.</summary>
-		public Element EntryMH {
-			get => mEntryMH ?? (mEntryMH = GetElement<Element>("MH"));
+		public MediaScreenParametersMhBeElement EntryMH {
+			get => mEntryMH ?? (mEntryMH = GetElement<MediaScreenParametersMhBeElement>("MH"));
 			set => mEntryMH = SetElement("MH", false, null, value);
 		}
 
-		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] protected Element mEntryBE = null;
+		[DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)] protected MediaScreenParametersMhBeElement mEntryBE = null;
 		/// <summary>Gets or sets the entry.</summary>
-		public Element EntryBE {
-			get => mEntryBE ?? (mEntryBE = GetElement<Element>("BE"));
+		public MediaScreenParametersMhBeElement EntryBE {
+			get => mEntryBE ?? (mEntryBE = GetElement<MediaScreenParametersMhBeElement>("BE"));
 			set => mEntryBE = SetElement("BE", false, null, value);
 		}
 
