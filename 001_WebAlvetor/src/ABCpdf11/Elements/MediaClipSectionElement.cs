@@ -12,7 +12,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 		/// are rebuilt from the dictionary.
 		/// </summary>
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		protected MediaClipSectionElement mEntryD;
+		protected MediaClipElement mEntryD;
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		protected AtomicArrayElement<string>  mEntryAlt;
@@ -102,9 +102,10 @@ namespace WebAlvetor.ABCpdf11.Elements
 				if (x_s == null) { validation.ReportMissingRequiredEntry(); }
 				if (!(x_s == Encoding.Get_stringXYZ(1513009184)) && x_s != null) { validation.ReportIncorrectEntryValue(x_s); }
 				validation.Start(Encoding.Get_stringXYZ(1512994389));
-				// D is required and is itself typed as a clip section, so validation recurses into
-				// it. The validation.Start(this) guard is what stops it when it returns false.
-				MediaClipSectionElement x_D = EntryD;
+				// D is required and is itself typed as a clip section or clip data, so validation
+				// recurses into it. The validation.Start(this) guard is what stops it when it returns
+				// false.
+				MediaClipElement x_D = EntryD;
 				if (x_D == null) { validation.ReportMissingRequiredEntry(); }
 				if (x_D != null) x_D.Validate(validation);
 				validation.Start(Encoding.Get_stringXYZ(1513005711));
@@ -149,7 +150,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 		/// Getters cache the first wrapper they build. Setters replace the cache with whatever
 		/// SetElement returns, so the field and the dictionary stay in step.
 		/// </summary>
-		public MediaClipSectionElement EntryD { get { if (mEntryD== null) mEntryD= GetElement<MediaClipSectionElement>(Encoding.Get_stringXYZ(1512994389), false, null); return mEntryD; } set { mEntryD= SetElement<MediaClipSectionElement>(Encoding.Get_stringXYZ(1512994389), false, null, value); } }        
+		public MediaClipElement EntryD { get { if (mEntryD== null) mEntryD= GetElement<MediaClipElement>(Encoding.Get_stringXYZ(1512994389), false, ElementFactories.AutodetectFactory); return mEntryD; } set { mEntryD= SetElement<MediaClipElement>(Encoding.Get_stringXYZ(1512994389), false, ElementFactories.AutodetectFactory, value); } }        
 		public IList<string> EntryAlt      { get { if (mEntryAlt    == null) mEntryAlt    = GetAtomicArrayElement<string>(Encoding.Get_stringXYZ(1513005711), false, AtomicTypes.Strings); return mEntryAlt; } set { mEntryAlt = SetAtomicArrayElement<string>(Encoding.Get_stringXYZ(1513005711), AtomicTypes.Strings, mEntryAlt, value); } }
 
 		public Element EntryMH { get { if (mEntryMH== null) mEntryMH= GetElement<Element>(Encoding.Get_stringXYZ(1513005750), false, null); return mEntryMH; } set { mEntryMH= SetElement<Element>(Encoding.Get_stringXYZ(1513005750), false, null, value); } }

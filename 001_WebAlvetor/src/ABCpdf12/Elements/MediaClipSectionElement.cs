@@ -87,8 +87,8 @@ namespace WebAlvetor.ABCpdf12.Elements
 					// Entry D.
 					validation.Start(am.bkj(1512994389));
 					// D is required for a section, so its absence is reported, and when present it
-					// is validated as another section.
-					MediaClipSectionElement eD = EntryD;
+					// is validated as another section or as the clip data.
+					MediaClipElement eD = EntryD;
 					if(eD == null)
 						validation.ReportMissingRequiredEntry();
 					// Checked separately from the missing report so a present D is always
@@ -142,17 +142,17 @@ namespace WebAlvetor.ABCpdf12.Elements
 			}
 			
 			// Typed entries.
-			public MediaClipSectionElement EntryD
+			public MediaClipElement EntryD
 			{
 				get
 				{
 					if(mEntryD == null)
-						mEntryD = GetElement<MediaClipSectionElement>(am.bkj(1512994389), false);
+						mEntryD = GetElement<MediaClipElement>(am.bkj(1512994389), false, ElementFactories.AutodetectFactory);
 					return mEntryD;
 				}
 				set
 				{
-					mEntryD = SetElement<MediaClipSectionElement>(am.bkj(1512994389), false, null, value);
+					mEntryD = SetElement<MediaClipElement>(am.bkj(1512994389), false, ElementFactories.AutodetectFactory, value);
 				}
 			}
 			public IList<string> EntryAlt
@@ -193,7 +193,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 			}
 			
 			// Cached elements.
-			[DebuggerBrowsable(DebuggerBrowsableState.Never)] protected MediaClipSectionElement mEntryD;
+			[DebuggerBrowsable(DebuggerBrowsableState.Never)] protected MediaClipElement mEntryD;
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)] protected AtomicArrayElement<string> mEntryAlt;
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)] protected Element mEntryMH;
 			[DebuggerBrowsable(DebuggerBrowsableState.Never)] protected Element mEntryBE;

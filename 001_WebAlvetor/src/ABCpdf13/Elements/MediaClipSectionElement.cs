@@ -7,13 +7,13 @@ namespace WebAlvetor.ABCpdf13.Elements
     using WebAlvetor.ABCpdf13.Objects;
 
     /// <summary>
-    /// Clip section whose EntryD is another instance of this class, so validation recurses along
-    /// that chain.
+    /// Clip section whose EntryD is another instance of this class or the clip data, so validation
+    /// recurses along that chain.
     /// </summary>
     public class MediaClipSectionElement : MediaClipElement
     {
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-        protected MediaClipSectionElement mEntryD;
+        protected MediaClipElement mEntryD;
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
         protected AtomicArrayElement<string> mEntryAlt = null;
         [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
@@ -63,10 +63,10 @@ namespace WebAlvetor.ABCpdf13.Elements
                 // never accept the same EntryS.
                 if (tempStr != am.bkj(1513009184) && tempStr != null) validation.ReportIncorrectEntryValue(tempStr);
                 validation.Start(am.bkj(1512994389));
-                MediaClipSectionElement tempD = EntryD;
+                MediaClipElement tempD = EntryD;
                 // Unlike the data clip, a missing EntryD is reported here as a missing required
-                // entry. A present one is validated as a full section, so validation descends
-                // through every nested section.
+                // entry. A present one is validated as a full section or clip data, so validation
+                // descends through every nested section.
                 if (tempD != null) tempD.Validate(validation);
                 else validation.ReportMissingRequiredEntry();
                 validation.Start(am.bkj(1513005711));
@@ -91,11 +91,11 @@ namespace WebAlvetor.ABCpdf13.Elements
             } catch (Exception x) { validation.ReportException(this, x); } finally { ValidationContext = null; validation.Finish(this); }
         }
 
-        public MediaClipSectionElement EntryD {
-            // Read with no factory, only as this class. A missing entry is not cached and is
-            // looked up again on the next get.
-            get { if (mEntryD == null) mEntryD = GetElement<MediaClipSectionElement>(am.bkj(1512994389), false, null); return mEntryD; }
-            set { mEntryD = SetElement<MediaClipSectionElement>(am.bkj(1512994389), false, null, value); }
+        public MediaClipElement EntryD {
+            // Read through the factory, as a section or clip data. A missing entry is not cached and
+            // is looked up again on the next get.
+            get { if (mEntryD == null) mEntryD = GetElement<MediaClipElement>(am.bkj(1512994389), false, ElementFactories.AutodetectFactory); return mEntryD; }
+            set { mEntryD = SetElement<MediaClipElement>(am.bkj(1512994389), false, ElementFactories.AutodetectFactory, value); }
         }
 
         public IList<string> EntryAlt {

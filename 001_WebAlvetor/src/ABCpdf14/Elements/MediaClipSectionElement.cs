@@ -7,13 +7,13 @@ using WebAlvetor.ABCpdf14.Objects;
 namespace WebAlvetor.ABCpdf14.Elements
 {
 	/// <summary>
-	/// A section clip whose D entry is another section; both the section kind and the data kind
-	/// derive from the same base.
+	/// A section clip whose D entry is another section or the clip data; both the section kind and
+	/// the data kind derive from the same base.
 	/// </summary>
 	public class MediaClipSectionElement : MediaClipElement
 	{
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-		protected MediaClipSectionElement mEntryD;
+		protected MediaClipElement mEntryD;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		protected AtomicArrayElement<string> mEntryAlt;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -101,8 +101,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 					// D is required, so its absence is reported even though the getter returned
 					// null.
 					if (value == null) validation.ReportMissingRequiredEntry();
-					// The nested section validates its own D in turn, so the check walks the whole
-					// chain.
+					// The nested section or data validates its own D in turn, so the check walks the
+					// whole chain.
 					if (value != null) value.Validate(validation);
 				}
 
@@ -150,7 +150,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			}
 		}
 
-		public MediaClipSectionElement EntryD
+		public MediaClipElement EntryD
 		{
 			get
 			{
@@ -158,13 +158,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 				{
 					// The flag passed here is false, where the data clip's D passes true, so this
 					// lookup is set up differently.
-					mEntryD = GetElement<MediaClipSectionElement>(am.bkj(1512994389), false, null);
+					mEntryD = GetElement<MediaClipElement>(am.bkj(1512994389), false, ElementFactories.AutodetectFactory);
 				}
 				return mEntryD;
 			}
 			set
 			{
-				mEntryD = SetElement<MediaClipSectionElement>(am.bkj(1512994389), false, null, value);
+				mEntryD = SetElement<MediaClipElement>(am.bkj(1512994389), false, ElementFactories.AutodetectFactory, value);
 			}
 		}
 
