@@ -5,7 +5,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 {
 
 	/// <summary>
-	/// Wraps a usage dictionary whose required Subtype must be Screen, Print, View or Zoom.
+	/// Wraps a usage dictionary whose required Subtype must be one of the four page element kinds.
 	/// </summary>
 	public class OptionalContentUsagePageElement : Element
 	{
@@ -85,7 +85,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 				// null, so the same entry is never reported twice.
 				if (entrySubtype == null) validation.ReportMissingRequiredEntry();
 				// Null is excluded here because it was already reported as missing above.
-				if (entrySubtype != PDFName.SCREEN && entrySubtype != PDFName.PRINT && entrySubtype != PDFName.VIEW && entrySubtype != PDFName.ZOOM && entrySubtype != null) validation.ReportIncorrectEntryValue(entrySubtype);
+				if (entrySubtype != am.bkj(1513006465) && entrySubtype != am.bkj(1513006494) && entrySubtype != am.bkj(1512993865) && entrySubtype != am.bkj(1512998431) && entrySubtype != null) validation.ReportIncorrectEntryValue(entrySubtype);
 			}
 			catch (Exception exception)
 			{
