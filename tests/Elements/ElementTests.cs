@@ -811,5 +811,40 @@ namespace WebAlvetor.Tests
 				Assert.DoesNotContain(validation.Reports, r => r.Contains(": incorrect "));
 			}
 		}
+
+		[Fact]
+		public void AScreenParametersMhOpacityAboveOneIsReported()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				MediaScreenParametersElement parameters = new MediaScreenParametersElement(FirstPage(doc), CreationOptions.Direct);
+				DictAtom mh = new DictAtom();
+				mh[am.bkj(1512994265)] = new NumAtom(2.0);
+				parameters.DictAtom[am.bkj(1513005750)] = mh;
+				RecordingValidation validation = new RecordingValidation();
+				parameters.Validate(validation);
+
+				Assert.Contains(am.bkj(1512994265) + ": incorrect 2", validation.Reports);
+			}
+		}
+
+		[Fact]
+		public void AClipSectionOfClipDataHasNoIncorrectSubtype()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				MediaClipSectionElement section = new MediaClipSectionElement(FirstPage(doc), CreationOptions.Direct);
+				section.EntryS = am.bkj(1513009184);
+				DictAtom data = new DictAtom();
+				data[am.bkj(1512988249)] = new NameAtom(am.bkj(1513009194));
+				section.DictAtom[am.bkj(1512994389)] = data;
+				RecordingValidation validation = new RecordingValidation();
+				section.Validate(validation);
+
+				Assert.DoesNotContain(am.bkj(1512988249) + ": incorrect " + am.bkj(1513009194), validation.Reports);
+			}
+		}
 	}
 }
