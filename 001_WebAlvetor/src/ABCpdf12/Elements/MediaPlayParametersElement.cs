@@ -45,10 +45,9 @@ namespace WebAlvetor.ABCpdf12.Elements
 		override public PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion ret = base.GetEntryVersion(entry);
-			// Any answer other than PDF11 from the base is returned unchanged. Only entries the
-			// base leaves at its PDF11 default are narrowed here, and entries not listed keep
-			// PDF11.
-			if(ret != PDFVersion.PDF11)
+			// Any answer other than None from the base is returned unchanged. Only entries the
+			// base does not know are looked up here, and entries not listed keep None.
+			if(ret != PDFVersion.None)
 				return ret;
 
 			switch(entry)
@@ -212,7 +211,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		override public PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion ret = base.GetEntryVersion(entry);
-			if(ret != PDFVersion.PDF11)
+			if(ret != PDFVersion.None)
 				return ret;
 
 			switch(entry)
@@ -378,7 +377,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		override public PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion ret = base.GetEntryVersion(entry);
-			if(ret != PDFVersion.PDF11)
+			if(ret != PDFVersion.None)
 				return ret;
 
 			switch(entry)
@@ -523,7 +522,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		override public PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion ret = base.GetEntryVersion(entry);
-			if(ret != PDFVersion.PDF11)
+			if(ret != PDFVersion.None)
 				return ret;
 
 			switch(entry)
@@ -687,7 +686,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		override public PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion ret = base.GetEntryVersion(entry);
-			if(ret != PDFVersion.PDF11)
+			if(ret != PDFVersion.None)
 				return ret;
 
 			switch(entry)
@@ -832,7 +831,7 @@ namespace WebAlvetor.ABCpdf12.Elements
 		override public PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion ret = base.GetEntryVersion(entry);
-			if(ret != PDFVersion.PDF11)
+			if(ret != PDFVersion.None)
 				return ret;
 
 			switch(entry)
