@@ -181,7 +181,7 @@ internal sealed class Color : Element {
 
 	/// <summary>
 	/// Pulls channels outside 0 to 1 toward the luminosity while keeping it fixed. If neither bound
-	/// is crossed the RGB channels stay 0, so callers get only alpha back for in-gamut input.
+	/// is crossed the RGB channels are returned unchanged.
 	/// </summary>
 	private Color getColorInGamut(GetCmykToRgbPipeMethod getCmykToRgbPipeMethod) {
 		var channels = new double[4];
@@ -190,6 +190,10 @@ internal sealed class Color : Element {
 		double luminosity = this.GetLuminosity(getCmykToRgbPipeMethod);
 		double rgbMin = Math.Min(rgb[0], Math.Min(rgb[1], rgb[2]));
 		double rgbMax = Math.Max(rgb[0], Math.Max(rgb[1], rgb[2]));
+		for (int k = 1; k < channels.Length; k++) {
+			channels[k] = rgb[k - 1];
+		}
+
 		if (rgbMin  < 0.0) {
 			for (int i = 1; i < channels.Length; i++) {
 				channels[i] = luminosity + (rgb[i - 1] - luminosity) * luminosity / (luminosity - rgbMin);
