@@ -143,15 +143,15 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			// A version from the base class other than PDF 1.0 wins, then a version from the
-			// stream element. The per-entry table is consulted last.
-			if (version != PDFVersion.PDF10) return version;
+			// A version the base class knows wins, then one the stream element knows. The
+			// per-entry table is consulted last.
+			if (version != PDFVersion.None) return version;
 
 			StreamElement e0 = StreamElement;
 			if (e0 != null)
 			{
 				version = e0.GetEntryVersion(entry);
-				if (version != PDFVersion.PDF10) return version;
+				if (version != PDFVersion.None) return version;
 			}
 
 			switch (entry)

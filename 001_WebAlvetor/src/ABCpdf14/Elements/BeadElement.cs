@@ -146,9 +146,9 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			// The base version takes priority. Every entry listed below needs only PDF 1.0, so the
-			// switch never raises the version.
-			if (version != PDFVersion.PDF10) return version;
+			// A version the base class knows takes priority. Every entry listed below needs only
+			// PDF 1.0.
+			if (version != PDFVersion.None) return version;
 
 			switch (entry)
 			{

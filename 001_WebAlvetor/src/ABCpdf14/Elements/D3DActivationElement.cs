@@ -31,9 +31,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		public override object Clone() { return Clone<D3DActivationElement>(this, this.Indirect); }
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion entryVersion = base.GetEntryVersion(entry);
-			// A version above PDF 1.0 from the base class wins, so the switch below can only raise
-			// the requirement, never lower it.
-			if (entryVersion != PDFVersion.PDF10) { return entryVersion; }
+			// A version the base class knows wins; the switch below versions only the entries it
+			// leaves at None.
+			if (entryVersion != PDFVersion.None) { return entryVersion; }
 			switch (entry) {
 				case "A":
 				case "AIS":

@@ -43,8 +43,8 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion entryVersion = base.GetEntryVersion(entry);
 			// Every entry named below needs the Extension Level 3 version unless the base class
-			// already reports a higher one.
-			if (entryVersion != PDFVersion.PDF10) { return entryVersion; }
+			// already reports one.
+			if (entryVersion != PDFVersion.None) { return entryVersion; }
 			switch (entry) {
 				case "Type":
 				case "Subtype":

@@ -25,9 +25,9 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		public override object Clone() { return Clone<D3DAnimationStyleElement>(this, this.Indirect); }
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion entryVersion = base.GetEntryVersion(entry);
-			// A higher version from the base class is returned as is; all four known entries are
+			// A version the base class knows is returned as is; all four known entries are
 			// valid from PDF 1.0.
-			if (entryVersion != PDFVersion.PDF10) { return entryVersion; }
+			if (entryVersion != PDFVersion.None) { return entryVersion; }
 			switch (entry) {
 				case "Type":
 				case "Subtype":

@@ -93,16 +93,16 @@ namespace WebAlvetor.ABCpdf14.Elements
         }
 
         /// <summary>
-        /// The base answer comes first. Only an entry the base puts at PDF10, the lowest level, can
-        /// be raised here to PDF17Extension3. Any entry not listed here also keeps the base
+        /// The base answer comes first. Only an entry the base leaves at None can be given
+        /// PDF17Extension3 here. Any entry not listed here also keeps the base
         /// version.
         /// </summary>
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion version = base.GetEntryVersion(entry);
-            // A version above PDF10 from the base class already wins, so this class never lowers
+            // A version the base class knows already wins, so this class never lowers
             // an inherited requirement.
-            if (version != PDFVersion.PDF10) return version;
+            if (version != PDFVersion.None) return version;
             if (entry == am.bkj(1512978064) // Entry.Type
                 || entry == am.bkj(1512964490)) // Entry.Subtype
                 return PDFVersion.PDF17Extension3;

@@ -60,9 +60,9 @@ namespace WebAlvetor.ABCpdf14.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion version = base.GetEntryVersion(entry);
-            // Any level above PDF10 from the base class is kept. Type and 3DD themselves stay at
+            // Any level the base class knows is kept. Type and 3DD themselves are
             // PDF10.
-            if (version != PDFVersion.PDF10) return version;
+            if (version != PDFVersion.None) return version;
             if (entry == am.bkj(1512978064)) // Entry.Type
                 return PDFVersion.PDF10;
             if (entry == am.bkj(1512998666)) // D3DReferenceElement.Entry.3DD

@@ -68,9 +68,9 @@ public class DocumentSecurityStoreElement : Element
 	public override PDFVersion GetEntryVersion(string entry)
 	{
 		var result = base.GetEntryVersion(entry);
-		// Only a base answer of PDF14 counts as "no opinion". A higher base requirement is
+		// Only a base answer of None counts as "no opinion". A version the base knows is
 		// returned unchanged.
-		if (result != PDFVersion.PDF14)
+		if (result != PDFVersion.None)
 			return result;
 		if (entry == StringTable.Get(1512978064))
 			result = PDFVersion.PDF20;

@@ -90,10 +90,10 @@ namespace WebAlvetor.ABCpdf14.Elements
         // Methods
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // A base answer other than PDF10 is returned unchanged. Every key listed below also
-            // maps to PDF10, so the chain never changes the result.
+            // A base answer other than None is returned unchanged. Every key listed below
+            // maps to PDF10.
             PDFVersion v = base.GetEntryVersion(entry);
-            if (v != PDFVersion.PDF10) return v;
+            if (v != PDFVersion.None) return v;
             if (entry == am.bkj(1512978064)) v = PDFVersion.PDF10;
             else if (entry == am.bkj(1512998614)) v = PDFVersion.PDF10;
             else if (entry == am.bkj(1513008678)) v = PDFVersion.PDF10;

@@ -85,9 +85,9 @@ namespace WebAlvetor.ABCpdf14.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             // The key read by EntryVE reports PDF16, and the other keys report PDF10. For example,
-            // if the base returns PDF10 for that key, the result is PDF16.
+            // if the base returns None for that key, the result is PDF16.
             PDFVersion v = base.GetEntryVersion(entry);
-            if (v != PDFVersion.PDF10) return v;
+            if (v != PDFVersion.None) return v;
             if (entry == am.bkj(1512978064)) v = PDFVersion.PDF10;
             else if (entry == am.bkj(1513006201)) v = PDFVersion.PDF10;
             else if (entry == am.bkj(1512964928)) v = PDFVersion.PDF10;

@@ -84,10 +84,10 @@ namespace WebAlvetor.ABCpdf14.Elements
         // Methods
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // A base answer other than PDF10 is returned unchanged. All keys listed here map to
-            // PDF10, so the result stays PDF10.
+            // A base answer other than None is returned unchanged. All keys listed here map to
+            // PDF10.
             PDFVersion v = base.GetEntryVersion(entry);
-            if (v != PDFVersion.PDF10) return v;
+            if (v != PDFVersion.None) return v;
             if (entry == am.bkj(1513006201)) v = PDFVersion.PDF10;
             else if (entry == am.bkj(1512994389)) v = PDFVersion.PDF10;
             else if (entry == am.bkj(1513006131)) v = PDFVersion.PDF10;

@@ -86,10 +86,10 @@ namespace WebAlvetor.ABCpdf14.Elements
         // Methods
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // A base answer other than PDF10 is returned unchanged. Both keys listed here map to
+            // A base answer other than None is returned unchanged. Both keys listed here map to
             // PDF10.
             PDFVersion v = base.GetEntryVersion(entry);
-            if (v != PDFVersion.PDF10) return v;
+            if (v != PDFVersion.None) return v;
             if (entry == am.bkj(1513011538)) v = PDFVersion.PDF10;
             else if (entry == am.bkj(1512964490)) v = PDFVersion.PDF10;
             return v;

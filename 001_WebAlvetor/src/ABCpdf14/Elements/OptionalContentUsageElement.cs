@@ -68,12 +68,12 @@ namespace WebAlvetor.ABCpdf14.Elements
         // Methods
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // A base answer other than PDF10 is returned unchanged.
+            // A base answer other than None is returned unchanged.
             PDFVersion v = base.GetEntryVersion(entry);
-            if (v != PDFVersion.PDF10) return v;
+            if (v != PDFVersion.None) return v;
             // Keys are sorted by length and then by first character, so each key is compared with
             // at most one string. For example, a 4-character key starting with 'V' is compared
-            // only with the key read by EntryView. Every match yields PDF10, the same as v. A null
+            // only with the key read by EntryView. Every match yields PDF10. A null
             // key skips the switch and returns the base answer.
             if (entry != null) switch (entry.Length)
                 {

@@ -132,8 +132,8 @@ namespace WebAlvetor.ABCpdf14.Elements
         {
             PDFVersion baseVersion = base.GetEntryVersion(entry);
             // A version reported by the base class for an inherited entry takes precedence. The
-            // table below is consulted only when the base class reports PDF10.
-            if (baseVersion != PDFVersion.PDF10) return baseVersion;
+            // table below is consulted only when the base class reports None.
+            if (baseVersion != PDFVersion.None) return baseVersion;
             switch (entry)
 			{
 			    case Singletons.S_Title:
@@ -161,8 +161,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 			    case Singletons.S_F:
 			        return PDFVersion.PDF14;
             }
-            // Entries not listed here, including unknown names, count as PDF 1.0.
-            return PDFVersion.PDF10;
+            // Entries not listed here keep the base answer, None.
+            return baseVersion;
         }
         #endregion
 

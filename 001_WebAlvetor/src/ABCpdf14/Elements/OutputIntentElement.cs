@@ -118,9 +118,9 @@ namespace WebAlvetor.ABCpdf14.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion baseVersion = base.GetEntryVersion(entry);
-            // A non-PDF10 version reported by the base class for an inherited entry takes
+            // A version reported by the base class for an inherited entry takes
             // precedence over this table.
-            if (baseVersion != PDFVersion.PDF10) return baseVersion;
+            if (baseVersion != PDFVersion.None) return baseVersion;
             switch (entry)
 			{
 			    case Singletons.S_Type:
@@ -146,7 +146,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 			    case Singletons.S_SpectralData:
 			        return PDFVersion.PDF10;
             }
-            return PDFVersion.PDF10;
+            return baseVersion;
         }
         #endregion
 

@@ -114,9 +114,9 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion result;
-			// Any version from the base class other than PDF10 is returned unchanged. The checks
-			// below only run when the base reports PDF10.
-			if ((result = base.GetEntryVersion(entry)) != PDFVersion.PDF10)
+			// Any version from the base class other than None is returned unchanged. The checks
+			// below only run when the base reports None.
+			if ((result = base.GetEntryVersion(entry)) != PDFVersion.None)
 			{
 				return result;
 			}

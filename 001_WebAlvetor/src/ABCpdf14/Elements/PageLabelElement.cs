@@ -91,14 +91,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion result;
-			// A base result other than PDF10 takes precedence. The entries of this dictionary
+			// A base result other than None takes precedence. The entries of this dictionary
 			// never raise the version above PDF10.
-			if ((result = base.GetEntryVersion(entry)) != PDFVersion.PDF10)
+			if ((result = base.GetEntryVersion(entry)) != PDFVersion.None)
 			{
 				return result;
 			}
-			// Each known entry maps to PDF10, which is the same value that an unknown entry keeps.
-			// This chain therefore never changes the result.
+			// Each known entry maps to PDF10; an unknown entry keeps None.
 			if (!(entry == StringTable.Get(1512978064)))
 			{
 				if (!(entry == StringTable.Get(1512988249)))

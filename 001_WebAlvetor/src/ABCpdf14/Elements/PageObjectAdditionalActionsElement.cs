@@ -90,13 +90,13 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion result;
-			// A base result other than PDF10 is returned as is. Otherwise the open and close
+			// A base result other than None is returned as is. Otherwise the open and close
 			// actions raise the minimum to PDF 1.2.
-			if ((result = base.GetEntryVersion(entry)) != PDFVersion.PDF10)
+			if ((result = base.GetEntryVersion(entry)) != PDFVersion.None)
 			{
 				return result;
 			}
-			// Entries other than these two keep the base result of PDF10.
+			// Entries other than these two keep the base result of None.
 			if (!(entry == StringTable.Get(1512994265)))
 			{
 				if (entry == StringTable.Get(1512994742))

@@ -129,10 +129,10 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// <returns>The PDF format version required.</returns>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
-			// The base class has the first say: any version above PDF 1.0 that it returns wins
+			// The base class has the first say: any version that it returns wins
 			// over the table below.
 			PDFVersion rval = base.GetEntryVersion(entry);
-			if (rval != PDFVersion.PDF10)
+			if (rval != PDFVersion.None)
 			{
 				return rval;
 			}
@@ -172,8 +172,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 				case "OutputIntents": return PDFVersion.PDF20;
 				case "DPart": return PDFVersion.PDF20;
 			}
-			// An entry missing from the table keeps the base result, which at this point is PDF
-			// 1.0.
+			// An entry missing from the table keeps the base result, which at this point is
+			// None.
 			return rval;
 		}
 

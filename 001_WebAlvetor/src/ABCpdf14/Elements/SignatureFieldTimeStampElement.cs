@@ -73,8 +73,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion current = base.GetEntryVersion(entry);
-			// URL and Ff add nothing beyond PDF10; a higher base version is kept.
-			if (current != PDFVersion.PDF10) return current;
+			// URL and Ff add nothing beyond PDF10; a version the base knows is kept.
+			if (current != PDFVersion.None) return current;
 
 			switch (entry)
 			{

@@ -73,7 +73,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion current = base.GetEntryVersion(entry);
-			if (current != PDFVersion.PDF10) return current;
+			if (current != PDFVersion.None) return current;
 
 			switch (entry)
 			{

@@ -109,15 +109,15 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		}
 		public override PDFVersion GetEntryVersion(string entry) {
 			// Version lookup order: the base class first, then the associated field, then this
-			// class's own table; the first answer above PDF10 wins.
+			// class's own table; the first answer other than None wins.
 			PDFVersion version = base.GetEntryVersion(entry);
-			if(version!=PDFVersion.PDF10) { return version; }
+			if(version!=PDFVersion.None) { return version; }
 			// A widget can be merged with its field dictionary, so field entries also count as
 			// widget entries when deciding the version.
 			FieldElement fld=FieldElement;
 			if(fld!=null) {
 				version=fld.GetEntryVersion(entry);
-				if(version!=PDFVersion.PDF10) { return version; }
+				if(version!=PDFVersion.None) { return version; }
 			}
 			switch(entry) {
 				case "MK": { return PDFVersion.PDF10; }
@@ -129,7 +129,7 @@ namespace WebAlvetor.ABCpdf14.Elements {
 				case "Subtype": { return PDFVersion.PDF10; }
 				case "Parent": { return PDFVersion.PDF10; }
 			}
-			return PDFVersion.PDF10;
+			return version;
 		}
 		/// <summary>
 		/// Verifies the integrity of the element.

@@ -96,16 +96,15 @@ namespace WebAlvetor.ABCpdf14.Elements {
 
 		public override PDFVersion GetEntryVersion(string entry) {
 			PDFVersion version=base.GetEntryVersion(entry);
-			// Every entry this class knows is PDF10, so the result differs from PDF10 only when
-			// the base class says so.
-			if(version!=PDFVersion.PDF10) { return version; }
+			// Every entry this class knows is PDF10; any other version comes from the base class.
+			if(version!=PDFVersion.None) { return version; }
 			switch(entry) {
 				case "F": { return PDFVersion.PDF10; }
 					case "D": { return PDFVersion.PDF10; }
 					case "O": { return PDFVersion.PDF10; }
 					case "P": { return PDFVersion.PDF10; }
 			}
-			return PDFVersion.PDF10;
+			return version;
 		}
 
 		/// <summary>
