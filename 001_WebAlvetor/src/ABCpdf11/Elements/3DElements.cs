@@ -62,9 +62,9 @@ namespace WebAlvetor.ABCpdf11.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion ret = base.GetEntryVersion(entry);
-            // Any version other than PDF10 from the base wins. Only entries the base treats as
-            // PDF10 can be raised here.
-            if (ret != PDFVersion.PDF10) return ret;
+            // Any version other than None from the base wins. Only entries the base leaves at
+            // None are versioned here.
+            if (ret != PDFVersion.None) return ret;
             if (entry == TextTable.Get(1512978064)
                 || entry == TextTable.Get(1512964490)
                 || entry == TextTable.Get(1512998862)
@@ -369,9 +369,9 @@ namespace WebAlvetor.ABCpdf11.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion ret = base.GetEntryVersion(entry);
-            // Inherited versions above PDF10 are kept. The last two listed entries alone raise the
+            // Inherited versions are kept. The last two listed entries alone raise the
             // requirement to PDF20.
-            if (ret != PDFVersion.PDF10) return ret;
+            if (ret != PDFVersion.None) return ret;
             if (entry == TextTable.Get(1512978064)
                 || entry == TextTable.Get(1512994742)
                 || entry == TextTable.Get(1512994265)
@@ -659,9 +659,9 @@ namespace WebAlvetor.ABCpdf11.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion ret = base.GetEntryVersion(entry);
-            // Any inherited version above PDF10 is returned unchanged. The assignment below keeps
-            // the result at PDF10 for Type and Subtype.
-            if (ret != PDFVersion.PDF10) return ret;
+            // Any inherited version is returned unchanged. The assignment below sets
+            // the result to PDF10 for Type and Subtype.
+            if (ret != PDFVersion.None) return ret;
             if (entry == TextTable.Get(1512978064)
                 || entry == TextTable.Get(1512964490))
                 ret = PDFVersion.PDF10;

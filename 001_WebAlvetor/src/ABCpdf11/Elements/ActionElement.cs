@@ -84,16 +84,16 @@ namespace WebAlvetor.ABCpdf11.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion entryVersion = base.GetEntryVersion(entry);
-            // A version above PDF10 from the base class takes precedence, so this class can only
+            // A version the base class knows takes precedence, so this class can only
             // add entries, never lower a version.
-            if (entryVersion != PDFVersion.PDF10) return entryVersion;
+            if (entryVersion != PDFVersion.None) return entryVersion;
             if (entry == am.bkj(1512978064) /*Type*/) return PDFVersion.PDF10;
             if (entry == am.bkj(1512988249) /*S*/) return PDFVersion.PDF10;
             // Next is the only entry here that raises the required version; an unknown entry falls
-            // through to PDF10.
+            // through to the base answer.
             if (entry == am.bkj(1512993277) /*Next*/) return PDFVersion.PDF12;
             //if entry does not exist or version information for this entry is not available, return default version
-            return PDFVersion.PDF10;
+            return entryVersion;
         }
 
         /// <summary>

@@ -83,14 +83,14 @@ namespace WebAlvetor.ABCpdf11.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion entryVersion = base.GetEntryVersion(entry);
-            // A version above PDF10 from the base class takes precedence over the entries below.
-            if (entryVersion != PDFVersion.PDF10) return entryVersion;
+            // A version the base class knows takes precedence over the entries below.
+            if (entryVersion != PDFVersion.None) return entryVersion;
             if (entry == am.bkj(1512994465) /*Image*/) return PDFVersion.PDF10;
             if (entry == am.bkj(1512994493) /*DefaultForPrinting*/) return PDFVersion.PDF10;
             // Only OC raises the version; Image and DefaultForPrinting date from PDF10.
             if (entry == am.bkj(1512994458) /*OC*/) return PDFVersion.PDF15;
             //if entry does not exist or version information for this entry is not available, return default version
-            return PDFVersion.PDF10;
+            return entryVersion;
         }
 
         /// <summary>

@@ -72,8 +72,8 @@ namespace WebAlvetor.ABCpdf11.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion entryVersion = base.GetEntryVersion(entry);
-            // A version above PDF10 from the base class takes precedence over the table below.
-            if (entryVersion != PDFVersion.PDF10) return entryVersion;
+            // A version the base class knows takes precedence over the table below.
+            if (entryVersion != PDFVersion.None) return entryVersion;
             // The cursor and focus triggers E, X, D, U, Fo and Bl require PDF12.
             if (entry == am.bkj(1512994373) /*E*/) return PDFVersion.PDF12;
             if (entry == am.bkj(1512994397) /*X*/) return PDFVersion.PDF12;
@@ -82,13 +82,13 @@ namespace WebAlvetor.ABCpdf11.Elements
             if (entry == am.bkj(1512994451) /*Fo*/) return PDFVersion.PDF12;
             if (entry == am.bkj(1512994408) /*Bl*/) return PDFVersion.PDF12;
             // The page triggers PO, PC, PV and PI require PDF15; any other entry falls back to
-            // PDF10.
+            // the base answer.
             if (entry == am.bkj(1512994401) /*PO*/) return PDFVersion.PDF15;
             if (entry == am.bkj(1512994430) /*PC*/) return PDFVersion.PDF15;
             if (entry == am.bkj(1512994423) /*PV*/) return PDFVersion.PDF15;
             if (entry == am.bkj(1512994380) /*PI*/) return PDFVersion.PDF15;
             //if entry does not exist or version information for this entry is not available, return default version
-            return PDFVersion.PDF10;
+            return entryVersion;
         }
 
         /// <summary>

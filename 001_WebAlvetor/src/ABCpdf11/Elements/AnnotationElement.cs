@@ -91,7 +91,7 @@ namespace WebAlvetor.ABCpdf11.Elements
         {
             // check in base first
             PDFVersion version = base.GetEntryVersion(entry);
-            if ( version != PDFVersion.PDF10 )
+            if ( version != PDFVersion.None )
                 return version;
             switch (entry)
             {
@@ -118,7 +118,7 @@ namespace WebAlvetor.ABCpdf11.Elements
                 case "BM": return PDFVersion.PDF20;
                 case "Lang": return PDFVersion.PDF20;
             }
-            return PDFVersion.PDF10;
+            return version;
         }
         public override void Validate(Validation validation)
         {

@@ -99,10 +99,10 @@ namespace WebAlvetor.ABCpdf11.Elements
 		/// <returns>Version</returns>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
-			// A non-PDF10 answer from the base class wins. Entries not listed fall through with
+			// An answer the base class knows wins. Entries not listed fall through with
 			// the base result.
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.PDF10)
+			if (version != PDFVersion.None)
 				return version;
 			switch (entry)
 			{

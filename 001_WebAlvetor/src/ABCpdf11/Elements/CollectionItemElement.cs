@@ -85,7 +85,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.PDF10)
+			if (version != PDFVersion.None)
 				return version;
 			switch (entry)
 			{

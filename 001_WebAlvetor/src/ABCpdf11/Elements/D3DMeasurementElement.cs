@@ -66,9 +66,9 @@ namespace WebAlvetor.ABCpdf11.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion version = base.GetEntryVersion(entry);
-            // A version already raised by the base wins. Type, Subtype and TRL otherwise need the
+            // A version the base already knows wins. Type, Subtype and TRL otherwise need the
             // 3D measurement extension level.
-            if (version != PDFVersion.PDF10)
+            if (version != PDFVersion.None)
                 return version;
             switch (entry ?? "")
             {

@@ -111,10 +111,10 @@ namespace WebAlvetor.ABCpdf11.Elements
         /// <returns>Lowest version required.</returns>
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // The base class answer takes priority. Only when it returns PDF10, meaning no special
-            // requirement, are this class's own entries considered.
+            // The base class answer takes priority. Only when it returns None, meaning it does not
+            // know the entry, are this class's own entries considered.
             PDFVersion version=base.GetEntryVersion(entry);
-            if(version!=PDFVersion.PDF10) {
+            if(version!=PDFVersion.None) {
                 return version; }
             switch(entry)
             {

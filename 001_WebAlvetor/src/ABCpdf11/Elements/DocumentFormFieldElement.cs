@@ -122,18 +122,18 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			var v = base.GetEntryVersion(entry);
-			// A version above the base one already decides the answer, so only entries the base
-			// reports as the lowest version are looked up further.
-			if (v != PDFVersion.PDF10) return v;
+			// A version the base knows already decides the answer, so only entries the base
+			// reports as None are looked up further.
+			if (v != PDFVersion.None) return v;
 
 			
 				// Entries shared with the widget annotation are checked next, so a widget entry
-				// with a higher version wins over the field's own table.
+				// with a known version wins over the field's own table.
 				var mySetOfAnnotationDerivedEntries = this.WidgetAnnotationElement;
 				if (mySetOfAnnotationDerivedEntries != null)
 				{
 					v = mySetOfAnnotationDerivedEntries.GetEntryVersion(entry);
-					if (v != PDFVersion.PDF10) return v;
+					if (v != PDFVersion.None) return v;
 				}
 			// Entries not listed here keep the version already found, which is the base version.
 			switch (entry)
@@ -845,7 +845,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			var v = base.GetEntryVersion(entry);
-			if (v != PDFVersion.PDF10) return v;
+			if (v != PDFVersion.None) return v;
 
 			switch (entry)
 			{

@@ -101,9 +101,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion entryVersion = base.GetEntryVersion(entry);
-			// A version already raised by the base class wins; only entries the base leaves at PDF
-			// 1.0 are checked here.
-			if (entryVersion != PDFVersion.PDF10)
+			// A version the base class knows wins; only entries the base leaves at
+			// None are checked here.
+			if (entryVersion != PDFVersion.None)
                 return entryVersion;
 		    switch (entry)
 		    {

@@ -75,11 +75,10 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion (string entry)
 		{
 			PDFVersion pdfVersion = base.GetEntryVersion (entry);
-			// A version above PDF 1.0 from the base class wins, so the switch below only applies
-			// when the base has no stricter answer.
-			if (pdfVersion != PDFVersion.PDF10) return pdfVersion;
-			// Every entry of this dictionary maps to PDF 1.0, so the result is always whatever the
-			// base class returned.
+			// A version the base class knows wins, so the switch below only applies
+			// when the base has no answer.
+			if (pdfVersion != PDFVersion.None) return pdfVersion;
+			// Every entry of this dictionary maps to PDF 1.0.
 			switch (entry)
 			{
 				case kR: pdfVersion = PDFVersion.PDF10; break;

@@ -69,8 +69,8 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion (string entry)
 		{
 			PDFVersion pdfVersion = base.GetEntryVersion (entry);
-			// A base version above PDF 1.0 wins; every entry listed here maps to PDF 1.0.
-			if (pdfVersion != PDFVersion.PDF10) return pdfVersion;
+			// A base version other than None wins; every entry listed here maps to PDF 1.0.
+			if (pdfVersion != PDFVersion.None) return pdfVersion;
 			switch (entry)
 			{
 				case kSubtype: pdfVersion = PDFVersion.PDF10; break;

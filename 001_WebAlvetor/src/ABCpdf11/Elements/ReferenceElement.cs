@@ -75,7 +75,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion (string entry)
 		{
 			PDFVersion pdfVersion = base.GetEntryVersion (entry);
-			if (pdfVersion != PDFVersion.PDF10) return pdfVersion;
+			if (pdfVersion != PDFVersion.None) return pdfVersion;
 			switch (entry)
 			{
 				case kF: pdfVersion = PDFVersion.PDF10; break;

@@ -74,9 +74,9 @@ namespace WebAlvetor.ABCpdf11.Elements {
     /// <inheritdoc/>
     public override PDFVersion GetEntryVersion(string entry) {
       var ver = base.GetEntryVersion(entry);
-      // A version above PDF10 from the base class wins; the switch below can only confirm PDF10
-      // and never raise it.
-      if (ver != PDFVersion.PDF10) return ver;
+      // A version the base class knows wins; the switch below gives PDF10 to the entries
+      // it lists.
+      if (ver != PDFVersion.None) return ver;
       switch (entry) {
         case kS:
         case kR:

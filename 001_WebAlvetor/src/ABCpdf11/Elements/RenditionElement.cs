@@ -71,8 +71,8 @@ namespace WebAlvetor.ABCpdf11.Elements {
     /// <inheritdoc/>
     public override PDFVersion GetEntryVersion(string entry) {
       var ver = base.GetEntryVersion(entry);
-      // A version the base class gives above PDF10 is returned unchanged.
-      if (ver != PDFVersion.PDF10) return ver;
+      // A version the base class gives is returned unchanged.
+      if (ver != PDFVersion.None) return ver;
       switch (entry) {
         case kType:
         case kS:

@@ -55,8 +55,8 @@ namespace WebAlvetor.ABCpdf11.Elements {
     /// <inheritdoc/>
     public override PDFVersion GetEntryVersion(string entry) {
       var ver = base.GetEntryVersion(entry);
-      if (ver != PDFVersion.PDF10) return ver;
-      // C counts as PDF10 unless the base class already gave a higher version.
+      if (ver != PDFVersion.None) return ver;
+      // C counts as PDF10 unless the base class already gave a version.
       if (entry == kC) ver = PDFVersion.PDF10;
       return ver;
     }

@@ -72,9 +72,9 @@ namespace WebAlvetor.ABCpdf11.Elements {
     /// <inheritdoc/>
     public override PDFVersion GetEntryVersion(string entry) {
       var ver = base.GetEntryVersion(entry);
-      // A version the base class gives above PDF10 is kept; otherwise V, Penalty and DigSig are
+      // A version the base class gives is kept; otherwise V, Penalty and DigSig are
       // raised to PDF20.
-      if (ver != PDFVersion.PDF10) return ver;
+      if (ver != PDFVersion.None) return ver;
       switch (entry) {
         case kType:
         case kS:

@@ -109,10 +109,10 @@ namespace WebAlvetor.ABCpdf11.Elements
         /// this entry as a PDFVersion</returns>
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // A version above PDF 1.0 from the base class wins. Only entries the base reports as
-            // PDF 1.0 are checked against the names below, and unknown names keep the base result.
+            // A version the base class knows wins. Only entries the base reports as
+            // None are checked against the names below, and unknown names keep the base result.
             var pdfVersion = base.GetEntryVersion(entry);
-            if (pdfVersion != PDFVersion.PDF10)
+            if (pdfVersion != PDFVersion.None)
             {
                 return pdfVersion;
             }
@@ -478,11 +478,11 @@ namespace WebAlvetor.ABCpdf11.Elements
         /// this entry as a PDFVersion</returns>
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // The base version wins if it is later than PDF 1.0. After that, Subtype, Process and
+            // The base version wins if it is known. After that, Subtype, Process and
             // MixingHints map to PDF 1.6, Colorants stays PDF 1.0, and unknown names keep the base
             // result.
             var pdfVersion = base.GetEntryVersion(entry);
-            if (pdfVersion != PDFVersion.PDF10)
+            if (pdfVersion != PDFVersion.None)
             {
                 return pdfVersion;
             }
@@ -773,10 +773,10 @@ namespace WebAlvetor.ABCpdf11.Elements
         /// this entry as a PDFVersion</returns>
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // Any entry the base class dates later than PDF 1.0 keeps that version. Every other
+            // Any entry the base class dates keeps that version. Every other
             // entry, named or not, is reported as PDF 1.3.
             var pdfVersion = base.GetEntryVersion(entry);
-            if (pdfVersion != PDFVersion.PDF10)
+            if (pdfVersion != PDFVersion.None)
             {
                 return pdfVersion;
             }
@@ -1117,10 +1117,10 @@ namespace WebAlvetor.ABCpdf11.Elements
         /// this entry as a PDFVersion</returns>
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // The base version wins if it is later than PDF 1.0. All three mixing-hint entries
-            // then report PDF 1.0, as does any unknown name.
+            // The base version wins if it is known. All three mixing-hint entries
+            // then report PDF 1.0; an unknown name keeps None.
             var pdfVersion = base.GetEntryVersion(entry);
-            if (pdfVersion != PDFVersion.PDF10)
+            if (pdfVersion != PDFVersion.None)
             {
                 return pdfVersion;
             }
@@ -1412,10 +1412,10 @@ namespace WebAlvetor.ABCpdf11.Elements
         /// this entry as a PDFVersion</returns>
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // The base version wins if it is later than PDF 1.0. ColorSpace and Components, like
-            // any other name, then report PDF 1.0.
+            // The base version wins if it is known. ColorSpace and Components
+            // then report PDF 1.0.
             var pdfVersion = base.GetEntryVersion(entry);
-            if (pdfVersion != PDFVersion.PDF10)
+            if (pdfVersion != PDFVersion.None)
             {
                 return pdfVersion;
             }

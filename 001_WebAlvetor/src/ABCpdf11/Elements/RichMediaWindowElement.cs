@@ -107,10 +107,10 @@ namespace WebAlvetor.ABCpdf11.Elements
 		/// <returns>PDF version where new entry <paramref name="entry"/> has been defined</returns>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
-			// A version other than PDF10 from the base means the base already knows the entry, and
+			// A version other than None from the base means the base already knows the entry, and
 			// that answer takes precedence.
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.PDF10)
+			if (version != PDFVersion.None)
 				return version;
 			// Type, Width, Height and Position are reported as PDF 1.7 extension level 3 entries;
 			// any other name keeps the base answer.

@@ -108,9 +108,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.PDF10)
+			if (version != PDFVersion.None)
 				return version;
-			// Subtype and Name report PDF10, which is the same value as the fall-through below.
+			// Subtype and Name report PDF10.
 			if (entry == DictionaryTokens.Subtype || entry == DictionaryTokens.Name)
 				return PDFVersion.PDF10;
 			// IT is the only entry here that needs PDF 2.0.

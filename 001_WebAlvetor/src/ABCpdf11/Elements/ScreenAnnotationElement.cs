@@ -106,10 +106,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.PDF10)
+			if (version != PDFVersion.None)
 				return version;
-			// A is PDF 1.1 and AA is PDF 1.2; Subtype, T and MK report PDF10, the same as the
-			// fall-through.
+			// A is PDF 1.1 and AA is PDF 1.2; Subtype, T and MK report PDF10.
 			if (entry == DictionaryTokens.Subtype || entry == DictionaryTokens.T || entry == DictionaryTokens.MK)
 				return PDFVersion.PDF10;
 			if (entry == DictionaryTokens.A)

@@ -103,10 +103,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.PDF10)
+			if (version != PDFVersion.None)
 				return version;
-			// All three entries report PDF10, the same as the fall-through; only the base can
-			// return a later version.
+			// All three entries report PDF10; a version the base knows is returned before them.
 			if (entry == DictionaryTokens.Type || entry == DictionaryTokens.S || entry == RichMediaTokens.R)
 				return PDFVersion.PDF10;
 			return version;

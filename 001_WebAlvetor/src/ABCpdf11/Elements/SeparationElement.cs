@@ -116,9 +116,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.PDF10)
+			if (version != PDFVersion.None)
 				return version;
-			// Pages, DeviceColorant and ColorSpace report PDF10, the same as the fall-through.
+			// Pages, DeviceColorant and ColorSpace report PDF10.
 			if (entry == PageTokens.SeparationPages || entry == PageTokens.SeparationDeviceColorant || entry == PageTokens.SeparationColorSpace)
 				return PDFVersion.PDF10;
 			return version;

@@ -90,9 +90,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion r= base.GetEntryVersion(entry);
-			// A non-PDF10 answer from the base class is kept; the table below only raises entries
-			// that the base leaves at PDF10.
-			if (r != PDFVersion.PDF10) return(r);
+			// A non-None answer from the base class is kept; the table below only versions entries
+			// that the base leaves at None.
+			if (r != PDFVersion.None) return(r);
 
 			// All four entries are required and all appeared in PDF 1.4.
 			if (entry == StringTable.Get(1512978064)) r= PDFVersion.PDF14;

@@ -93,9 +93,8 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion r= base.GetEntryVersion(entry);
-			// The base version takes priority; every entry here maps to PDF10, so unknown and
-			// known keys give the same result.
-			if (r != PDFVersion.PDF10) return(r);
+			// The base version takes priority; every entry here maps to PDF10.
+			if (r != PDFVersion.None) return(r);
 
 			if (entry == StringTable.Get(1512978064)) r= PDFVersion.PDF10;
 			else if (entry == StringTable.Get(1512988249)) r= PDFVersion.PDF10;

@@ -92,9 +92,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion r= base.GetEntryVersion(entry);
-			// The base version is returned if it is above PDF10; every key in this table stays at
+			// The base version is returned if it is not None; every key in this table is
 			// PDF10.
-			if (r != PDFVersion.PDF10) return(r);
+			if (r != PDFVersion.None) return(r);
 
 			if (entry == StringTable.Get(1512978064)) r= PDFVersion.PDF10;
 			else if (entry == StringTable.Get(1512994349)) r= PDFVersion.PDF10;

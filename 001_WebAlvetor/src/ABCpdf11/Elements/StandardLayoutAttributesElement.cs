@@ -120,9 +120,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion r = base.GetEntryVersion(entry);
-			// Any entry the base class already knows at a version above PDF10 keeps that answer.
-			// Only entries the base reports as PDF10 are looked up in the table below.
-			if (r != PDFVersion.PDF10) return r;
+			// Any entry the base class already knows keeps that answer.
+			// Only entries the base reports as None are looked up in the table below.
+			if (r != PDFVersion.None) return r;
 			// A null entry name keeps the base result rather than being compared against every
 			// name.
 			if (entry == null) return r;
@@ -159,10 +159,9 @@ namespace WebAlvetor.ABCpdf11.Elements
 			if (entry == am.bkj(1513017827)/*ColumnCount*/) return PDFVersion.PDF16;
 			if (entry == am.bkj(1513017447)/*ColumnGap*/) return PDFVersion.PDF16;
 			if (entry == am.bkj(1513017656)/*ColumnWidths*/) return PDFVersion.PDF16;
-			// Any name not listed here is reported as needing PDF10, the lowest version. An entry
-			// added to the properties below therefore needs a line here if it needs a higher
-			// version.
-			return PDFVersion.PDF10;
+			// Any name not listed here keeps the base answer, None. An entry
+			// added to the properties below therefore needs a line here.
+			return r;
 		}
 
 		/// <summary>

@@ -108,12 +108,12 @@ namespace WebAlvetor.ABCpdf11.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             // Precedence is base class first, then the merged field dictionary, then the widget's
-            // own table. A version above PDF10 from an earlier stage wins outright; for example,
+            // own table. A version other than None from an earlier stage wins outright; for example,
             // if the base reports PDF15 for a key, the widget table is never consulted.
             PDFVersion result = base.GetEntryVersion(entry);
-            // PDF10 doubles as "no opinion", so an entry that genuinely needs only PDF10 and an
-            // unknown entry both fall through to the next stage.
-            if (result != PDFVersion.PDF10)
+            // None means "no opinion", so only an entry unknown to the stage before falls through
+            // to the next stage.
+            if (result != PDFVersion.None)
             {
                 return result;
             }
@@ -123,12 +123,12 @@ namespace WebAlvetor.ABCpdf11.Elements
             if (field != null)
             {
                 result = field.GetEntryVersion(entry);
-                if (result != PDFVersion.PDF10)
+                if (result != PDFVersion.None)
                 {
                     return result;
                 }
             }
-            // Keys not listed here keep the PDF10 result from the stages above.
+            // Keys not listed here keep the None result from the stages above.
             switch (entry)
             {
                 case Language.Strings._1512964490:
@@ -584,7 +584,7 @@ namespace WebAlvetor.ABCpdf11.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion result = base.GetEntryVersion(entry);
-            if (result != PDFVersion.PDF10)
+            if (result != PDFVersion.None)
             {
                 return result;
             }
@@ -830,7 +830,7 @@ namespace WebAlvetor.ABCpdf11.Elements
         public override PDFVersion GetEntryVersion(string entry)
         {
             PDFVersion result = base.GetEntryVersion(entry);
-            if (result != PDFVersion.PDF10)
+            if (result != PDFVersion.None)
             {
                 return result;
             }
@@ -840,7 +840,7 @@ namespace WebAlvetor.ABCpdf11.Elements
             if (stream != null)
             {
                 result = stream.GetEntryVersion(entry);
-                if (result != PDFVersion.PDF10)
+                if (result != PDFVersion.None)
                 {
                     return result;
                 }
