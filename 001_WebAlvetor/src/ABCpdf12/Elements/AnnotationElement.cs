@@ -88,9 +88,9 @@ namespace WebAlvetor.ABCpdf12.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion entryVersion;
-			// A base result other than PDF10 means the base class already knows the entry, so it
-			// wins over this table; only PDF10 falls through to the annotation-specific entries.
-			if ((entryVersion = base.GetEntryVersion(entry)) != PDFVersion.PDF10)
+			// A base result other than None means the base class already knows the entry, so it
+			// wins over this table; only None falls through to the annotation-specific entries.
+			if ((entryVersion = base.GetEntryVersion(entry)) != PDFVersion.None)
 			{
 				return entryVersion;
 			}

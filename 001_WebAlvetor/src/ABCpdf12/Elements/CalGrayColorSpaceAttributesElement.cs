@@ -132,9 +132,9 @@ public class CalGrayColorSpaceAttributesElement : Element
 	public override PDFVersion GetEntryVersion(String entry)
 	{
 		PDFVersion result = base.GetEntryVersion(entry);
-		// An ancestor that already demands a later version wins, because nothing here lowers it;
-		// only when the base reports the floor does the entry name matter.
-		if (result != PDFVersion.PDF10) return result;
+		// A version an ancestor already knows wins, because nothing here lowers it;
+		// only when the base reports None does the entry name matter.
+		if (result != PDFVersion.None) return result;
 		if (entry == am.bkj(1512991701))
 		{
 			result = PDFVersion.PDF10;
@@ -147,8 +147,8 @@ public class CalGrayColorSpaceAttributesElement : Element
 		{
 			result = PDFVersion.PDF10;
 		}
-		// WhitePoint, BlackPoint and Gamma all need only the floor version, so any name, known or
-		// not, yields PDF10 here.
+		// WhitePoint, BlackPoint and Gamma all need only the floor version, PDF10; any other name
+		// keeps None.
 		return result;
 	}
 	#endregion GetEntryVersion

@@ -91,9 +91,9 @@ public class CalGrayColorSpaceElement : ColorSpaceElement
 	public override PDFVersion GetEntryVersion(String entry)
 	{
 		PDFVersion result = base.GetEntryVersion(entry);
-		// An ancestor that demands a later version wins, so the result never falls below what the
+		// A version an ancestor knows wins, so the result never falls below what the
 		// base reports.
-		if (result != PDFVersion.PDF10) return result;
+		if (result != PDFVersion.None) return result;
 		// Every entry of this colour space needs at least PDF 1.1, whatever its name.
 		return PDFVersion.PDF11;
 	}

@@ -130,9 +130,9 @@ public class CalRGBColorSpaceAttributesElement : Element
 	public override PDFVersion GetEntryVersion(String entry)
 	{
 		PDFVersion result = base.GetEntryVersion(entry);
-		// A stricter version from an ancestor is returned unchanged; only when the base reports
-		// the floor does the entry name matter.
-		if (result != PDFVersion.PDF10) return result;
+		// A version an ancestor knows is returned unchanged; only when the base reports
+		// None does the entry name matter.
+		if (result != PDFVersion.None) return result;
 		if (entry == am.bkj(1512991701))
 		{
 			result = PDFVersion.PDF10;
@@ -150,7 +150,7 @@ public class CalRGBColorSpaceAttributesElement : Element
 			result = PDFVersion.PDF10;
 		}
 		// All four entries, WhitePoint, BlackPoint, Gamma and Matrix, need only the floor version,
-		// so every name yields PDF10 here.
+		// PDF10; any other name keeps None.
 		return result;
 	}
 	#endregion GetEntryVersion

@@ -92,7 +92,7 @@ public class CalRGBColorSpaceElement : ColorSpaceElement
 		PDFVersion result = base.GetEntryVersion(entry);
 		// Whatever an ancestor demands is kept; otherwise this colour space adds no requirement
 		// beyond PDF 1.0.
-		if (result != PDFVersion.PDF10) return result;
+		if (result != PDFVersion.None) return result;
 		return PDFVersion.PDF10;
 	}
 	#endregion GetEntryVersion

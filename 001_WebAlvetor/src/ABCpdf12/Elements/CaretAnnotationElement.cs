@@ -117,9 +117,9 @@ public class CaretAnnotationElement : MarkupAnnotationElement
 	public override PDFVersion GetEntryVersion(String entry)
 	{
 		PDFVersion result = base.GetEntryVersion(entry);
-		// A stricter version from an ancestor is kept; only when the base reports the floor does
+		// A version an ancestor knows is kept; only when the base reports None does
 		// the entry name matter, so RD adds PDF 1.5 and IT adds PDF 1.6.
-		if (result != PDFVersion.PDF10) return result;
+		if (result != PDFVersion.None) return result;
 		if (entry == am.bkj(1512964490))
 		{
 			result = PDFVersion.PDF10;

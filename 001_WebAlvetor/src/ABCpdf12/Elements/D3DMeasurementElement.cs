@@ -87,9 +87,9 @@ namespace WebAlvetor.ABCpdf12.Elements {
 		///
 		public override PDFVersion GetEntryVersion(string entry) {
 			// Type, Subtype and TRL fall back to PDF17Extension3 only when the base class reports
-			// PDF10 for them.
+			// None for them.
 			var baseVersion = base.GetEntryVersion(entry);
-			if (baseVersion != PDFVersion.PDF10)
+			if (baseVersion != PDFVersion.None)
 				return baseVersion;
 			switch (entry) {
 			case var _ when entry == WebAlvetor.ABCpdf12.am.bkj(1512978064): // Type

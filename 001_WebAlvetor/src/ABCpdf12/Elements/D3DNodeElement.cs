@@ -115,10 +115,10 @@ namespace WebAlvetor.ABCpdf12.Elements {
 		/// </summary>
 		///
 		public override PDFVersion GetEntryVersion(string entry) {
-			// Type, N, O, V and M map to PDF10, the same as the base fallback, so only Instance,
+			// Type, N, O, V and M map to PDF10, so only Instance,
 			// Data and RM report a later version.
 			var baseVersion = base.GetEntryVersion(entry);
-			if (baseVersion != PDFVersion.PDF10)
+			if (baseVersion != PDFVersion.None)
 				return baseVersion;
 			switch (entry) {
 			case var _ when entry == WebAlvetor.ABCpdf12.am.bkj(1512978064): // Type

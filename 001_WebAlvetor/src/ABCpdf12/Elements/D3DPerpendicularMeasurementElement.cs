@@ -87,9 +87,9 @@ public class D3DPerpendicularMeasurementElement : D3DMeasurementElement
   public override PDFVersion GetEntryVersion(string entry)
     {
     PDFVersion ver = base.GetEntryVersion(entry);
-    // Only entries that the base class leaves at PDF 1.4 are refined here. A higher version
+    // Only entries that the base class leaves at None are refined here. A version
     // reported by the base class is returned unchanged.
-    if (ver != PDFVersion.PDF14)
+    if (ver != PDFVersion.None)
       return ver;
     if (entry==null)
       return ver;

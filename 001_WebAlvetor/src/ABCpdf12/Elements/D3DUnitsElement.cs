@@ -47,8 +47,8 @@ public override object Clone()
 public override PDFVersion GetEntryVersion(string entry)
 {
     PDFVersion version = base.GetEntryVersion(entry);
-    // The base answer wins if it is above PDF10.
-    if (version != PDFVersion.PDF10) return version;
+    // The base answer wins if it is not None.
+    if (version != PDFVersion.None) return version;
     switch (entry)
     {
         case var _ when (entry == XSTR.S(EntryNameStrings.Name_TSm)):

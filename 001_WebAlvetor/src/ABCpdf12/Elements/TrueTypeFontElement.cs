@@ -372,9 +372,9 @@ namespace WebAlvetor.ABCpdf12.Elements
 		public override PDFVersion GetEntryVersion( string entry )
 		{
 			PDFVersion ret = base.GetEntryVersion( entry );
-			// The base class answers first. Only an entry it places at PDF 1.0 is examined here,
-			// so a later version from the base is never lowered.
-			if ( ret != PDFVersion.PDF10 )
+			// The base class answers first. Only an entry it leaves at None is examined here,
+			// so a version from the base is never lowered.
+			if ( ret != PDFVersion.None )
 				return ret;
 
 			if ( entry == global::WebAlvetor.ABCpdf12.Internal.Utils1.GetString( global::WebAlvetor.ABCpdf12.Localization.XpsElementStrings.Type )

@@ -268,9 +268,9 @@ namespace WebAlvetor.ABCpdf12.Elements
 		public override PDFVersion GetEntryVersion( string entry )
 		{
 			PDFVersion ret = base.GetEntryVersion( entry );
-			// Only entries the base places at PDF 1.0 are looked up here, so a later version from
+			// Only entries the base leaves at None are looked up here, so a version from
 			// the base is kept.
-			if ( ret != PDFVersion.PDF10 )
+			if ( ret != PDFVersion.None )
 				return ret;
 
 			if ( entry == global::WebAlvetor.ABCpdf12.Internal.Utils1.GetString( global::WebAlvetor.ABCpdf12.Localization.XpsElementStrings.Type )

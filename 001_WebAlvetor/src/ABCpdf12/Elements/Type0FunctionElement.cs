@@ -169,17 +169,17 @@ namespace WebAlvetor.ABCpdf12.Elements
 		public override PDFVersion GetEntryVersion( string entry )
 		{
 			PDFVersion ret = base.GetEntryVersion( entry );
-			if ( ret != PDFVersion.PDF10 )
+			if ( ret != PDFVersion.None )
 				return ret;
 
 			// Stream-level entries are versioned by the stream element. This lookup runs only when
-			// the base has answered PDF 1.0, and any later version it returns is passed straight
+			// the base has answered None, and any version it returns is passed straight
 			// back.
 			StreamElement element = this.StreamElement;
 			if ( element != null )
 			{
 				ret = element.GetEntryVersion( entry );
-				if ( ret != PDFVersion.PDF10 )
+				if ( ret != PDFVersion.None )
 					return ret;
 			}
 

@@ -70,9 +70,9 @@ namespace WebAlvetor.ABCpdf12.Elements
         {
             // is our base supported?
             PDFVersion ver = base.GetEntryVersion(entry);
-            // A base answer above PDF10 wins outright; the local list only applies when the base
-            // reports the minimum.
-            if (ver != PDFVersion.PDF10) return ver;
+            // A base answer other than None wins outright; the local list only applies when the base
+            // reports None.
+            if (ver != PDFVersion.None) return ver;
 
             // supported by all PDF versions that can contain this type of object
             if (entry == am.bkj(1512978064)
@@ -87,8 +87,7 @@ namespace WebAlvetor.ABCpdf12.Elements
                 || entry == am.bkj(1513016353)
                 || entry == am.bkj(1513016323))
             {
-                // Every key listed here maps to PDF10, so an unlisted key also falls through as
-                // PDF10 from the base.
+                // Every key listed here maps to PDF10; an unlisted key keeps None from the base.
                 ver = PDFVersion.PDF10;
             }
 
