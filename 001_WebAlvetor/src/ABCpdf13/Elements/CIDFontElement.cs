@@ -107,10 +107,10 @@ namespace WebAlvetor.ABCpdf13.Elements
 		/// <returns>Returns a <see cref="PDFVersion"/> enumeration indicating the earliest version of the PDF specification that included the entry.</returns>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
-			// A non-PDF10 answer from the base class always wins. Otherwise the result stays
-			// PDF10, whether or not the key is one of those listed below.
+			// A non-None answer from the base class always wins. Otherwise the keys listed below
+			// give PDF10 and any other key stays None.
 			PDFVersion ver = base.GetEntryVersion(entry);
-			if (ver != PDFVersion.PDF10)
+			if (ver != PDFVersion.None)
 			{
 				return ver;
 			}

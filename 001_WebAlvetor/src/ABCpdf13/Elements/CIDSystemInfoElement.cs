@@ -115,9 +115,10 @@ namespace WebAlvetor.ABCpdf13.Elements
 		/// <returns>Returns a <see cref="PDFVersion"/> enumeration indicating the earliest version of the PDF specification that included the entry.</returns>
 		public override PDFVersion GetEntryVersion(string entry)
 		{
-			// A non-PDF10 answer from the base class always wins. Otherwise every key gives PDF10.
+			// A non-None answer from the base class always wins. Otherwise each listed key gives
+			// PDF10.
 			PDFVersion ver = base.GetEntryVersion(entry);
-			if (ver != PDFVersion.PDF10)
+			if (ver != PDFVersion.None)
 			{
 				return ver;
 			}

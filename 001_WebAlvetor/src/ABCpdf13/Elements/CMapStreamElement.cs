@@ -122,18 +122,18 @@ namespace WebAlvetor.ABCpdf13.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion ver = base.GetEntryVersion(entry);
-			if (ver != PDFVersion.PDF10)
+			if (ver != PDFVersion.None)
 			{
 				return ver;
 			}
 			// Keys belonging to the stream dictionary itself are checked against the stream
-			// element before this type's own list. A non-PDF10 answer from either source is
+			// element before this type's own list. A non-None answer from either source is
 			// returned.
 			StreamElement streamEle = StreamElement;
 			if (streamEle != null)
 			{
 				ver = streamEle.GetEntryVersion(entry);
-				if (ver != PDFVersion.PDF10)
+				if (ver != PDFVersion.None)
 				{
 					return ver;
 				}

@@ -46,13 +46,13 @@ internal override void GetRequiredEntries(System.Collections.Generic.List<string
 
 public override WebAlvetor.ABCpdf13.PDFVersion GetEntryVersion(string entry){
 	WebAlvetor.ABCpdf13.PDFVersion ret=base.GetEntryVersion(entry);
-	if (ret!=WebAlvetor.ABCpdf13.PDFVersion.PDF10) return ret;
+	if (ret!=WebAlvetor.ABCpdf13.PDFVersion.None) return ret;
 	if (entry==am.bkj(1512978064) // "Type"
 		|| entry==am.bkj(1512964490) // "Subtype"
 		|| entry==am.bkj(1512998362)) // "TRL"
 		return WebAlvetor.ABCpdf13.PDFVersion.PDF17Extension3;
-	// Entries not named above fall back to PDF10.
-	return WebAlvetor.ABCpdf13.PDFVersion.PDF10;
+	// Entries not named above keep the base answer.
+	return ret;
 }
 
 public override void Validate(WebAlvetor.ABCpdf13.Elements.Validation validation){

@@ -55,7 +55,7 @@ internal override void GetRequiredEntries(List<string> entries)
 public override WebAlvetor.ABCpdf13.PDFVersion GetEntryVersion(string entry){
 	WebAlvetor.ABCpdf13.PDFVersion ret=base.GetEntryVersion(entry);
 	// A version already set by the base class takes precedence over the lists below.
-	if (ret!=WebAlvetor.ABCpdf13.PDFVersion.PDF10) return ret;
+	if (ret!=WebAlvetor.ABCpdf13.PDFVersion.None) return ret;
 	if (entry==am.bkj(1512978064) // "Type"
 		|| entry==am.bkj(1512993842)) // "N"
 		return WebAlvetor.ABCpdf13.PDFVersion.PDF10;
@@ -65,14 +65,13 @@ public override WebAlvetor.ABCpdf13.PDFVersion GetEntryVersion(string entry){
 		|| entry==am.bkj(1512998334)) // "RM"
 		return WebAlvetor.ABCpdf13.PDFVersion.PDF17Extension3;
 
-	// These return the same PDF10 as the fallback; they are listed to record the entries, not to
-	// change the result.
+	// These return PDF10 as well; any other entry keeps the base answer.
 	if (entry==am.bkj(1512994265) // "O"
 		|| entry==am.bkj(1512991402) // "V"
 		|| entry==am.bkj(1512994750)) // "M"
 		return WebAlvetor.ABCpdf13.PDFVersion.PDF10;
 
-	return WebAlvetor.ABCpdf13.PDFVersion.PDF10;
+	return ret;
 }
 
 public override void Validate(WebAlvetor.ABCpdf13.Elements.Validation validation){

@@ -126,9 +126,9 @@ namespace WebAlvetor.ABCpdf13.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			var version = base.GetEntryVersion(entry);
-			// A version other than 1.0 from the base class wins. Only keys the base leaves at 1.0
-			// are refined here. For example, RV yields PDF15, while an unlisted key stays PDF10.
-			if (version != PDFVersion.PDF10) return version;
+			// A version other than None from the base class wins. Only keys the base leaves at None
+			// are refined here. For example, RV yields PDF15, while an unlisted key stays None.
+			if (version != PDFVersion.None) return version;
 
 			switch (entry)
 			{

@@ -105,13 +105,13 @@ namespace WebAlvetor.ABCpdf13.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			var version = base.GetEntryVersion(entry);
-			if (version != PDFVersion.PDF10) return version;
+			if (version != PDFVersion.None) return version;
 
 			switch (entry)
 			{
 				case ekBefore :
 				case ekAfter: version = PDFVersion.PDF10; break;
-				// AfterPermsReady is the only entry here needing more than 1.0. A non-1.0 result
+				// AfterPermsReady is the only entry here needing more than 1.0. A non-None result
 				// from the base class is returned before this switch is reached.
 				case ekAfterPermsReady: version = PDFVersion.PDF16; break;
 				case ekDoc : version = PDFVersion.PDF10; break;

@@ -151,13 +151,12 @@ namespace WebAlvetor.ABCpdf13.Elements
         /// <param name="entry">Key for dictionary.</param>
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // A version above PDF10 from the base class wins, so the switch below can only supply
-            // a version for entries the base leaves at PDF10.
+            // A version the base class knows wins, so the switch below can only supply
+            // a version for entries the base leaves at None.
             PDFVersion rc = base.GetEntryVersion(entry);
-            if (PDFVersion.PDF10 != rc)
+            if (PDFVersion.None != rc)
                 return rc;
-            // Every case yields PDF10, the same value rc already holds, so the switch currently
-            // changes nothing and only lists the known keys.
+            // Every case yields PDF10.
             switch (entry)
             {
                 case "Type":

@@ -125,10 +125,10 @@ namespace WebAlvetor.ABCpdf13.Elements
         /// <param name="entry">Key for dictionary.</param>
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // Only entries the base class leaves at PDF10 get a version from the switch below, and
+            // Only entries the base class leaves at None get a version from the switch below, and
             // every case there also yields PDF10.
             PDFVersion rc = base.GetEntryVersion(entry);
-            if (PDFVersion.PDF10 != rc)
+            if (PDFVersion.None != rc)
                 return rc;
             switch (entry)
             {

@@ -138,10 +138,10 @@ namespace WebAlvetor.ABCpdf13.Elements
         /// <param name="entry">Key for dictionary.</param>
         public override PDFVersion GetEntryVersion(string entry)
         {
-            // Only entries the base class leaves at PDF10 reach the switch, and every case in it
+            // Only entries the base class leaves at None reach the switch, and every case in it
             // yields PDF10.
             PDFVersion rc = base.GetEntryVersion(entry);
-            if (PDFVersion.PDF10 != rc)
+            if (PDFVersion.None != rc)
                 return rc;
             switch (entry)
             {

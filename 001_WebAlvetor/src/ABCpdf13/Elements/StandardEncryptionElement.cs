@@ -74,9 +74,9 @@ namespace WebAlvetor.ABCpdf13.Elements
     public override PDFVersion GetEntryVersion(string entry)
     {
       PDFVersion entryVersion = base.GetEntryVersion(entry);
-      // A version above PDF10 from the base class is kept as is; only entries the base rates at
-      // PDF10 are looked up here.
-      if (entryVersion != PDFVersion.PDF10)
+      // A version the base class knows is kept as is; only entries the base rates at
+      // None are looked up here.
+      if (entryVersion != PDFVersion.None)
       {
         return entryVersion;
       }

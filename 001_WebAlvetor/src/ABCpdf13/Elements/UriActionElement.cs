@@ -108,9 +108,9 @@ namespace WebAlvetor.ABCpdf13.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion result = base.GetEntryVersion(entry);
-			// A base answer other than PDF10 wins; the local table only confirms PDF10 for S, URI
-			// and IsMap and never raises it.
-			if ((result != PDFVersion.PDF10))
+			// A base answer other than None wins; the local table gives PDF10 for S, URI
+			// and IsMap.
+			if ((result != PDFVersion.None))
 			{
 				return result;
 			}

@@ -116,7 +116,7 @@ namespace WebAlvetor.ABCpdf13.Elements
 		public override PDFVersion GetEntryVersion(string entry)
 		{
 			PDFVersion result = base.GetEntryVersion(entry);
-			if ((result != PDFVersion.PDF10))
+			if ((result != PDFVersion.None))
 			{
 				return result;
 			}

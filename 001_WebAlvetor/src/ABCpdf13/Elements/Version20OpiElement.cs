@@ -77,8 +77,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 			// start by getting measurement for Element - works for all derived entries
 			var version = base.GetEntryVersion(entry);
 			// A version already set by the base for a shared entry takes precedence, so this
-			// switch only applies when the base answered PDF10.
-			if (version != PDFVersion.PDF10) return version;
+			// switch only applies when the base answered None.
+			if (version != PDFVersion.None) return version;
 			switch (entry) {
 				case NotableEntries.Element.Type:
 				case NotableEntries.OpiElement.Version:
@@ -90,8 +90,7 @@ namespace WebAlvetor.ABCpdf13.Elements {
 				case NotableEntries.Version20OpiElement.Overprint:
 				case NotableEntries.Version20OpiElement.Inks:
 				case NotableEntries.Version20OpiElement.IncludedImageDimensions:
-				// Every listed entry maps to PDF10, the same as the default, so this dictionary
-				// adds no version requirement beyond the base.
+				// Every listed entry maps to PDF10.
 				case NotableEntries.Version20OpiElement.IncludedImageQuality: version = PDFVersion.PDF10; break;
 			}
 			return version;
