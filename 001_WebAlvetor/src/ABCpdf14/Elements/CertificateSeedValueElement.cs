@@ -16,7 +16,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 		/// </summary>
 		static class ElementFactories
 		{
-			public static Element.Factory AutodetectFactory;
+			public static Element.Factory AutodetectFactory = new Element.Factory(WebAlvetor.ABCpdf14.Elements.ElementFactories.AutodetectFactory);
 		}
 		public CertificateSeedValueElement()
 		{
