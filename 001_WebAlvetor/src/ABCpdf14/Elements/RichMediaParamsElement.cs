@@ -113,7 +113,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				//
 				validation.Start(AuxCode.Local.LiteralEntryTypeA58C3D6225DA44DC9566C06EA42A1EF9);
 				string entryType = EntryType;
-				if (entryType != Codes.RichMediaParamsElement_EntryType.RichMedia && entryType != null)
+				if (entryType != am.bkj(1513009820) && entryType != null)
 					validation.ReportIncorrectEntryValue(entryType);
 
 				//
