@@ -135,7 +135,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				validation.Start(AuxCode.Local.LiteralEntryBinding7A6F10FCCC844BE9985C8201CB2C6CAF);
 				string entryBinding = EntryBinding;
 				// Binding accepts one of four names; an absent entry is not reported.
-				if (entryBinding != Codes.RichMediaParamsElement_EntryBinding.InPlace && entryBinding != Codes.RichMediaParamsElement_EntryBinding.OffDocument && entryBinding != Codes.RichMediaParamsElement_EntryBinding.OnActivation && entryBinding != Codes.RichMediaParamsElement_EntryBinding.OnInvocation && entryBinding != null)
+				if (entryBinding != am.bkj(1512991603) && entryBinding != am.bkj(1513020481) && entryBinding != am.bkj(1512992560) && entryBinding != am.bkj(1513020502) && entryBinding != null)
 					validation.ReportIncorrectEntryValue(entryBinding);
 
 				//
