@@ -897,5 +897,26 @@ namespace WebAlvetor.Tests
 				Assert.DoesNotContain(am.bkj(1512988249) + ": incorrect " + am.bkj(1513009194), validation.Reports);
 			}
 		}
+
+		[Fact]
+		public void RichMediaParamsAndPositionOfTheirOwnTypeHaveNoIncorrectValue()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				// The Type and Binding that RichMediaAnnotation writes, and the Type by which the
+				// element factory knows a position.
+				RichMediaParamsElement parameters = new RichMediaParamsElement(FirstPage(doc), CreationOptions.Direct);
+				parameters.EntryType = am.bkj(1513009820);
+				parameters.EntryBinding = am.bkj(1513020481);
+				RichMediaPositionElement position = new RichMediaPositionElement(FirstPage(doc), CreationOptions.Direct);
+				position.EntryType = am.bkj(1513012591);
+				RecordingValidation validation = new RecordingValidation();
+				parameters.Validate(validation);
+				position.Validate(validation);
+
+				Assert.DoesNotContain(validation.Reports, r => r.Contains(": incorrect "));
+			}
+		}
 	}
 }
