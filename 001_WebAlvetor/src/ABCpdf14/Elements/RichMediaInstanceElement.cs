@@ -124,7 +124,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				validation.Start(AuxCode.Local.LiteralEntryTypeA58C3D6225DA44DC9566C06EA42A1EF9);
 				string entryType = EntryType;
 				// An absent Type is accepted; only a present but different name is reported.
-				if (entryType != Codes.RichMediaInstanceElement_EntryType.Instance && entryType != null)
+				if (entryType != am.bkj(1513012599) && entryType != null)
 					validation.ReportIncorrectEntryValue(entryType);
 
 				//
@@ -135,7 +135,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				// A missing Subtype is reported, and the next check skips null so it is not
 				// reported twice.
 				if (entrySubtype == null) validation.ReportMissingRequiredEntry();
-				if (entrySubtype != Codes.RichMediaInstanceElement_EntrySubtype.P3D && entrySubtype != Codes.RichMediaInstanceElement_EntrySubtype.Sound && entrySubtype != Codes.RichMediaInstanceElement_EntrySubtype.Video && entrySubtype != Codes.RichMediaInstanceElement_EntrySubtype.Viewer3D && entrySubtype != null)
+				if (entrySubtype != am.bkj(1512998092) && entrySubtype != am.bkj(1513021202) && entrySubtype != am.bkj(1512993207) && entrySubtype != am.bkj(1513020654) && entrySubtype != null)
 					validation.ReportIncorrectEntryValue(entrySubtype);
 
 				//

@@ -108,9 +108,9 @@ namespace WebAlvetor.ABCpdf14.Elements
 				//
 				validation.Start(AuxCode.Local.LiteralEntryHAlign5B1495E272E045149F79452B10EF1CB8);
 				string entryHAlign = EntryHAlign;
-				// HAlign accepts Center, Left or Right; null is not reported even though it is
+				// HAlign accepts Near, Center or Far; null is not reported even though it is
 				// documented as required.
-				if (entryHAlign != Codes.RichMediaPositionElement_EntryAlign.Center && entryHAlign != Codes.RichMediaPositionElement_EntryAlign.Left && entryHAlign != Codes.RichMediaPositionElement_EntryAlign.Right && entryHAlign != null)
+				if (entryHAlign != am.bkj(1513020907) && entryHAlign != am.bkj(1513020902) && entryHAlign != am.bkj(1513020915) && entryHAlign != null)
 					validation.ReportIncorrectEntryValue(entryHAlign);
 
 				//
@@ -118,8 +118,8 @@ namespace WebAlvetor.ABCpdf14.Elements
 				//
 				validation.Start(AuxCode.Local.LiteralEntryVAlignDC9BA609E5404094965AF1765BD15713);
 				string entryVAlign = EntryVAlign;
-				// VAlign is checked against the same Center, Left and Right names as HAlign.
-				if (entryVAlign != Codes.RichMediaPositionElement_EntryAlign.Center && entryVAlign != Codes.RichMediaPositionElement_EntryAlign.Left && entryVAlign != Codes.RichMediaPositionElement_EntryAlign.Right && entryVAlign != null)
+				// VAlign is checked against the same Near, Center and Far names as HAlign.
+				if (entryVAlign != am.bkj(1513020907) && entryVAlign != am.bkj(1513020902) && entryVAlign != am.bkj(1513020915) && entryVAlign != null)
 					validation.ReportIncorrectEntryValue(entryVAlign);
 
 				//
@@ -163,7 +163,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 
 		///<summary>
 		///The /HAlign entry
-		///(String: Left, Center or Right, Required, PDF1.7)
+		///(String: Near, Center or Far, Required, PDF1.7)
 		///</summary>
 		public string EntryHAlign
 		{
@@ -173,7 +173,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 
 		///<summary>
 		///The /VAlign entry
-		///(String: Top, Center or Bottom, Required, PDF1.7)
+		///(String: Near, Center or Far, Required, PDF1.7)
 		///</summary>
 		public string EntryVAlign
 		{

@@ -108,7 +108,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				validation.Start(AuxCode.Local.LiteralEntryTypeA58C3D6225DA44DC9566C06EA42A1EF9);
 				string entryType = EntryType;
 				// An absent Type is accepted; only a different name is reported.
-				if (entryType != Codes.RichMediaPresentationElement_EntryType.Presentation && entryType != null)
+				if (entryType != am.bkj(1513009726) && entryType != null)
 					validation.ReportIncorrectEntryValue(entryType);
 
 				//
@@ -117,7 +117,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				validation.Start(AuxCode.Local.LiteralEntryStyle6832C364D5FC488C9E8C11B2DE227574);
 				string entryStyle = EntryStyle;
 				// Style must be Embedded or Windowed when present.
-				if (entryStyle != Codes.RichMediaPresentationElement_EntryStyle.Embedded && entryStyle != Codes.RichMediaPresentationElement_EntryStyle.Windowed && entryStyle != null)
+				if (entryStyle != am.bkj(1512998892) && entryStyle != am.bkj(1512998911) && entryStyle != null)
 					validation.ReportIncorrectEntryValue(entryStyle);
 
 				//

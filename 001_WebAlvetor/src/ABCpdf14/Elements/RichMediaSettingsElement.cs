@@ -96,7 +96,7 @@ namespace WebAlvetor.ABCpdf14.Elements
 				validation.Start(AuxCode.Local.LiteralEntryTypeA58C3D6225DA44DC9566C06EA42A1EF9);
 				string entryType = EntryType;
 				// An absent Type is accepted; only a different name is reported.
-				if (entryType != Codes.RichMediaSettingsElement_EntryType.Setting && entryType != null)
+				if (entryType != am.bkj(1513012615) && entryType != null)
 					validation.ReportIncorrectEntryValue(entryType);
 
 				//
