@@ -899,21 +899,34 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
-		public void RichMediaParamsAndPositionOfTheirOwnTypeHaveNoIncorrectValue()
+		public void RichMediaDictionariesOfTheirOwnNamesHaveNoIncorrectValue()
 		{
 			using (Doc doc = new Doc())
 			{
 				doc.Page = doc.AddPage();
-				// The Type and Binding that RichMediaAnnotation writes, and the Type by which the
-				// element factory knows a position.
+				// The names that RichMediaAnnotation writes, and those by which the element factory
+				// knows each kind.
 				RichMediaParamsElement parameters = new RichMediaParamsElement(FirstPage(doc), CreationOptions.Direct);
 				parameters.EntryType = am.bkj(1513009820);
 				parameters.EntryBinding = am.bkj(1513020481);
 				RichMediaPositionElement position = new RichMediaPositionElement(FirstPage(doc), CreationOptions.Direct);
 				position.EntryType = am.bkj(1513012591);
+				position.EntryHAlign = am.bkj(1513020907);
+				position.EntryVAlign = am.bkj(1513020902);
+				RichMediaInstanceElement instance = new RichMediaInstanceElement(FirstPage(doc), CreationOptions.Direct);
+				instance.EntryType = am.bkj(1513012599);
+				instance.EntrySubtype = am.bkj(1513021202);
+				RichMediaSettingsElement settings = new RichMediaSettingsElement(FirstPage(doc), CreationOptions.Direct);
+				settings.EntryType = am.bkj(1513012615);
+				RichMediaPresentationElement presentation = new RichMediaPresentationElement(FirstPage(doc), CreationOptions.Direct);
+				presentation.EntryType = am.bkj(1513009726);
+				presentation.EntryStyle = am.bkj(1512998892);
 				RecordingValidation validation = new RecordingValidation();
 				parameters.Validate(validation);
 				position.Validate(validation);
+				instance.Validate(validation);
+				settings.Validate(validation);
+				presentation.Validate(validation);
 
 				Assert.DoesNotContain(validation.Reports, r => r.Contains(": incorrect "));
 			}

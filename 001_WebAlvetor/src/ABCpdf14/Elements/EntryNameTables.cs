@@ -222,44 +222,6 @@ namespace WebAlvetor.ABCpdf14.Elements {
 		internal const string RD1_87D16F8886AC28CAD0DC976267BFD644 = "RS.RD1_87D16F8886AC28CAD0DC976267BFD644";
 		internal const string RD1_D4703C24E0F022F9ABE36FC93B3A7201 = "RS.RD1_D4703C24E0F022F9ABE36FC93B3A7201";
 	}
-	internal static class Codes {
-		internal static class RichMediaInstanceElement_EntrySubtype {
-			internal const string P3D = "Codes.RichMediaInstanceElement_EntrySubtype.P3D";
-			internal const string Sound = "Codes.RichMediaInstanceElement_EntrySubtype.Sound";
-			internal const string Video = "Codes.RichMediaInstanceElement_EntrySubtype.Video";
-			internal const string Viewer3D = "Codes.RichMediaInstanceElement_EntrySubtype.Viewer3D";
-		}
-		internal static class RichMediaInstanceElement_EntryType {
-			internal const string Instance = "Codes.RichMediaInstanceElement_EntryType.Instance";
-		}
-		internal static class RichMediaParamsElement_EntryBinding {
-			internal const string InPlace = "Codes.RichMediaParamsElement_EntryBinding.InPlace";
-			internal const string OffDocument = "Codes.RichMediaParamsElement_EntryBinding.OffDocument";
-			internal const string OnActivation = "Codes.RichMediaParamsElement_EntryBinding.OnActivation";
-			internal const string OnInvocation = "Codes.RichMediaParamsElement_EntryBinding.OnInvocation";
-		}
-		internal static class RichMediaParamsElement_EntryType {
-			internal const string RichMedia = "Codes.RichMediaParamsElement_EntryType.RichMedia";
-		}
-		internal static class RichMediaPositionElement_EntryAlign {
-			internal const string Center = "Codes.RichMediaPositionElement_EntryAlign.Center";
-			internal const string Left = "Codes.RichMediaPositionElement_EntryAlign.Left";
-			internal const string Right = "Codes.RichMediaPositionElement_EntryAlign.Right";
-		}
-		internal static class RichMediaPositionElement_EntryType {
-			internal const string Pos = "Codes.RichMediaPositionElement_EntryType.Pos";
-		}
-		internal static class RichMediaPresentationElement_EntryStyle {
-			internal const string Embedded = "Codes.RichMediaPresentationElement_EntryStyle.Embedded";
-			internal const string Windowed = "Codes.RichMediaPresentationElement_EntryStyle.Windowed";
-		}
-		internal static class RichMediaPresentationElement_EntryType {
-			internal const string Presentation = "Codes.RichMediaPresentationElement_EntryType.Presentation";
-		}
-		internal static class RichMediaSettingsElement_EntryType {
-			internal const string Setting = "Codes.RichMediaSettingsElement_EntryType.Setting";
-		}
-	}
 	internal static class AttributeEntries {
 		internal const string BE = "AttributeEntries.BE";
 		internal const string BS = "AttributeEntries.BS";
