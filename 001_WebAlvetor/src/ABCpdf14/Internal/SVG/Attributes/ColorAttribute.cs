@@ -325,6 +325,10 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Attributes
             {
                 throw new NotImplementedException(CSBAid.Get31078());
             }
+            else if (val.StartsWith(prefixes[5], StringComparison.OrdinalIgnoreCase) || val.StartsWith(prefixes[6], StringComparison.OrdinalIgnoreCase))
+            {
+                throw new NotImplementedException(val);
+            }
 
             // Colour names are compared case-insensitively; an unrecognised name leaves the
             // components untouched.
