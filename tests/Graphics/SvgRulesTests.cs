@@ -45,5 +45,17 @@ namespace WebAlvetor.Tests
 			Assert.True(read.Wait(5000), "the transform was still being read after five seconds");
 			Assert.True(read.Result.IsIdentity);
 		}
+
+		[Fact]
+		public void AColourBeforeAWideGamutColourIsUsedAsItsFallback()
+		{
+			foreach (string value in new[] { "#ff8000 color(display-p3 0 1 0)", "#ff8000 color(rec2020 0 1 0)" })
+			{
+				double[] fallback = new ColorAttribute(null, null, value, "fill").Components;
+				Assert.Equal(1, fallback[0], 9);
+				Assert.Equal(128 / 255.0, fallback[1], 9);
+				Assert.Equal(0, fallback[2], 9);
+			}
+		}
 	}
 }
