@@ -84,16 +84,16 @@ internal sealed class Path : Element {
 
         if (Stroke != null && Stroke.AddAsAttribute(Names.Stroke, resources, xmlWriter)) wroteStrokeAsAttribute = true;
 
-        // Child elements are written in the order opacity mask, clip, fill, stroke, data.
-        if (OpacityMask != null && !wroteOpacityMaskAsAttribute) {
-            xmlWriter.WriteStartElement(Names.OpacityMaskPath);
-            OpacityMask.Add(resources, xmlWriter);
-            xmlWriter.WriteEndElement();
-        }
-
+        // Child elements are written in the order clip, opacity mask, fill, stroke, data.
         if (Clip != null) {
             xmlWriter.WriteStartElement(Names.ClipPath);
             Clip.Add(resources, xmlWriter);
+            xmlWriter.WriteEndElement();
+        }
+
+        if (OpacityMask != null && !wroteOpacityMaskAsAttribute) {
+            xmlWriter.WriteStartElement(Names.OpacityMaskPath);
+            OpacityMask.Add(resources, xmlWriter);
             xmlWriter.WriteEndElement();
         }
 
