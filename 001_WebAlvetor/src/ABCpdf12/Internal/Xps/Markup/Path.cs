@@ -102,18 +102,18 @@ namespace WebAlvetor.ABCpdf12.Internal.Xps.Markup
 					strokeAsAttribute = true;
 			}
 
-			if (OpacityMask != null && !opacityMaskAsAttribute)
+			if (Clip != null)
 			{
-				// Property elements come in the order opacity mask, clip, fill, stroke, data.
-				writer.WriteStartElement("Path.OpacityMask");
-				OpacityMask.Add(resources, writer);
+				// Property elements come in the order clip, opacity mask, fill, stroke, data.
+				writer.WriteStartElement("Path.Clip");
+				Clip.Add(resources, writer);
 				writer.WriteEndElement();
 			}
 
-			if (Clip != null)
+			if (OpacityMask != null && !opacityMaskAsAttribute)
 			{
-				writer.WriteStartElement("Path.Clip");
-				Clip.Add(resources, writer);
+				writer.WriteStartElement("Path.OpacityMask");
+				OpacityMask.Add(resources, writer);
 				writer.WriteEndElement();
 			}
 
