@@ -274,11 +274,12 @@ namespace WebAlvetor.ABCpdf14.Internal
 			_position += count;
 		}
 
-		/// <summary>
-		/// Like the span Read, this skips the write access check.
-		/// </summary>
 		public override void Write(ReadOnlySpan<byte> buffer)
 		{
+			if ((_access & FileAccess.Write) == 0)
+			{
+				throw new NotSupportedException(am.bkj(1512571077));
+			}
 			if (buffer.Length > _length - _position)
 			{
 				throw new IOException(am.bkj(1512571302));
