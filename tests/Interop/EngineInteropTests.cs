@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using WebAlvetor.ABCpdf14.Internal;
 using Xunit;
 
@@ -54,6 +56,25 @@ namespace WebAlvetor.Tests
 			Assert.Equal("Times-Roman", FontUtils.FindBase14SubstituteFont("TimesNewRoman"));
 			Assert.Equal("Courier-Bold", FontUtils.FindBase14SubstituteFont("CourierNew-Bold"));
 			Assert.Null(FontUtils.FindBase14SubstituteFont("Wingdings"));
+		}
+
+		[Fact]
+		public void AReadOnlyPointerStreamRefusesASpanWrite()
+		{
+			IntPtr block = Marshal.AllocHGlobal(4);
+			try
+			{
+				Marshal.WriteInt32(block, 0x01020304);
+				using (PtrStream stream = SafeUtils.NewReadPtrStream(block, 4))
+				{
+					Assert.Throws<NotSupportedException>(() => stream.Write(new ReadOnlySpan<byte>(new byte[] { 9, 9 })));
+				}
+				Assert.Equal(0x01020304, Marshal.ReadInt32(block));
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(block);
+			}
 		}
 	}
 }
