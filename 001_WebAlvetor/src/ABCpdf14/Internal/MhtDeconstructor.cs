@@ -373,11 +373,11 @@ namespace WebAlvetor.ABCpdf14.Internal
               }
               else
               {
-                // This pattern needs the url(...) match to be followed directly by the full
-                // original location. Where that text is absent, the body is left unchanged.
+                // This pattern matches either a url(...) holding the location relative to the
+                // page or the full original location; the url( opener and its closing are kept.
                 body = Regex.Replace(body,
-                          "(url\\([\"']?)" + Regex.Escape(HttpUtils.HtmlEncode(partContentLocationOrigin, false)) + "([\"']?\\))" + Regex.Escape(HttpUtils.HtmlEncode(p.ContentLocationOrigin, false)),
-                          "${1}" + newLink.Replace("&amp;", "&") + "${1}",
+                          "(url\\([\"']?)" + Regex.Escape(HttpUtils.HtmlEncode(partContentLocationOrigin, false)) + "([\"']?\\))|" + Regex.Escape(HttpUtils.HtmlEncode(p.ContentLocationOrigin, false)),
+                          "${1}" + newLink.Replace("&amp;", "&") + "${2}",
                           RegexOptions.CultureInvariant);
               }
             }
