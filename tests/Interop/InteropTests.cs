@@ -86,5 +86,28 @@ namespace WebAlvetor.Tests
 		{
 			Assert.Equal("\"say \\\"hi\\\" now\"", Utilities.EscapeCommandLineArgWindows("say \"hi\" now", false));
 		}
+
+		[Fact]
+		public void AnArchivedPageTakesItsCssUrlToALocalPartWhole()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "mht-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				string mht = Path.Combine(dir, "page.mht");
+				File.WriteAllText(mht, "MIME-Version: 1.0\nContent-Type: multipart/related; boundary=\"B\"\n\n"
+					+ "--B\nContent-Type: text/html\nContent-Location: http://example.com/dir/page.htm\n\n"
+					+ "<html><head><style>body { background: url(\"img/bg.png\") }</style></head></html>\n"
+					+ "--B\nContent-Type: image/png\nContent-Location: http://example.com/dir/img/bg.png\n\nPNG\n--B--\n");
+				MhtDeconstructor mhtDeconstructor = new MhtDeconstructor();
+				mhtDeconstructor.Deconstruct(mht, Path.Combine(dir, "out.htm"), false, false);
+				string link = new Uri(Path.Combine(dir, "out_files")).ToString() + Path.DirectorySeparatorChar + "bg.png";
+				Assert.Contains("url(\"" + link + "\")", File.ReadAllText(mhtDeconstructor.HtmPath));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
 	}
 }
