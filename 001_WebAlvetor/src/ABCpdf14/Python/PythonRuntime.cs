@@ -45,9 +45,6 @@ namespace WebAlvetor.ABCpdf14.Python
 		/// </summary>
 		public void Dispose()
 		{
-			// The GIL is released first; the sink restoring below runs after it.
-			_gil?.Dispose();
-
 			// Bit 2 means the original core sinks were saved by AutoInitializeRuntime; the sinks
 			// are put back only when bit 1 is clear as well.
 			if ((_flags & 3) == 2)
@@ -60,6 +57,10 @@ namespace WebAlvetor.ABCpdf14.Python
 				if (_nullPythonCallbacks.StdErrSink != null)
 					_pythonCore.SetStdErr(_nullPythonCallbacks.StdErrSink, _stdErrSink);
 			}
+
+			// The GIL is released only once the sinks are restored, so no other thread runs Python
+			// code while they change.
+			_gil?.Dispose();
 
 			// Clearing bit 2 stops a second Dispose from restoring the saved sinks again.
 			_flags &= ~2;
