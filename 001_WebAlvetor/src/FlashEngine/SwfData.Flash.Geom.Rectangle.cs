@@ -21,13 +21,13 @@ namespace WebAlvetor.FlashEngine {
 			}
 
 			private bool ContainsRectangle(double x, double y, double width, double height) {
-				if(this.ww > 0) {
-					if(width > 0 && x >= this.xx && x + width <= this.xx + this.ww && !(this.hh > 0)) {
-						return !(height > 0) && y == this.yy;
-					}
-					return height > 0 && y >= this.yy && y + height <= this.yy + this.hh;
+				if(this.ww > 0 ? !(width > 0 && x >= this.xx && x + width <= this.xx + this.ww) : width > 0 || x != this.xx) {
+					return false;
 				}
-				return !(width > 0) && x == this.xx;
+				if(!(this.hh > 0)) {
+					return !(height > 0) && y == this.yy;
+				}
+				return height > 0 && y >= this.yy && y + height <= this.yy + this.hh;
 			}
 
 			private static bool SpansIntersect(double start1, double length1, double start2, double length2) {
