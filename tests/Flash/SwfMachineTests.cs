@@ -208,5 +208,37 @@ namespace WebAlvetor.Tests
 			Assert.Null(((SwfData)b.GetProperty("c")).ToDouble(machine.Context, out double c));
 			Assert.Equal(7.0, c);
 		}
+
+		static byte[] NewRectangle(string name, int x, int y, int width, int height)
+		{
+			// name = new flash.geom.Rectangle(x, y, width, height) (NewMethod on flash.geom)
+			return Concat(M.PushString(name), M.PushInt(height), M.PushInt(width), M.PushInt(y), M.PushInt(x), M.PushInt(4),
+				M.PushString("flash"), M.B(0x1C), M.PushString("geom"), M.B(0x4E), M.PushString("Rectangle"), M.B(0x53), M.B(0x1D));
+		}
+
+		static byte[] ContainsRectangle(string result, string outer, string inner)
+		{
+			// result = "" + outer.containsRectangle(inner) (CallMethod, the name read as the prototype sets it)
+			return Concat(M.PushString(result), M.PushString(""), M.PushString(inner), M.B(0x1C), M.PushInt(1),
+				M.PushString(outer), M.B(0x1C), M.PushString(ABCpdf14.am.bkj(1512680251)), M.B(0x52), M.B(0x47), M.B(0x1D));
+		}
+
+		[Fact]
+		public void ContainsRectangleChecksBothAxes()
+		{
+			byte[] swf = new M()
+				.DoAction(
+					NewRectangle("r", 0, 0, 10, 10), NewRectangle("inside", 2, 2, 5, 5), NewRectangle("beside", 20, 0, 5, 5),
+					NewRectangle("line", 0, 0, 0, 10), NewRectangle("below", 0, 20, 0, 5),
+					ContainsRectangle("a", "r", "inside"), ContainsRectangle("b", "r", "beside"), ContainsRectangle("c", "line", "below"))
+				.Tag(1)
+				.ToArray();
+
+			SwfMachine machine = RunFirstFrame(swf);
+
+			Assert.Equal("true", Text(machine, "a"));
+			Assert.Equal("false", Text(machine, "b"));
+			Assert.Equal("false", Text(machine, "c"));
+		}
 	}
 }
