@@ -78,7 +78,7 @@ namespace WebAlvetor.TaskGarden.Windows {
             } else {
                 throw new FileNotFoundException(path + " doesn't exist.");
             }
-            string shell = Environment.GetEnvironmentVariable("windir");
+            string shell = Environment.GetEnvironmentVariable("ComSpec");
 
             //
             // Check once whether the shell supports the timeout form
