@@ -251,5 +251,34 @@ namespace WebAlvetor.Tests
 			stream.Position = 0;
 			Assert.Equal(3, ((RpcRequest)((object[])RpcWorker.NewFormatter(cache).Deserialize(stream))[0]).TicketNumber);
 		}
+
+		// The delete command goes to the command shell that ComSpec names; windir names the
+		// Windows folder, as on Windows. The shell here is a script that writes down its arguments.
+		[Fact]
+		public void DeleteWithDelayHandsTheDeleteToTheCommandShell()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "tg-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			string file = Path.Combine(folder, "old.tmp");
+			File.WriteAllText(file, "");
+			string shell = Path.Combine(folder, "shell.sh");
+			string log = Path.Combine(folder, "shell.log");
+			File.WriteAllText(shell, "#!/bin/sh\necho \"$@\" >> \"" + log + "\"\n");
+			File.SetUnixFileMode(shell, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+			string comSpec = Environment.GetEnvironmentVariable("ComSpec");
+			string windir = Environment.GetEnvironmentVariable("windir");
+			Environment.SetEnvironmentVariable("ComSpec", shell);
+			Environment.SetEnvironmentVariable("windir", folder);
+			try {
+				WebAlvetor.TaskGarden.Windows.FileDeleter.DeleteWithDelay(file, 1);
+			} finally {
+				Environment.SetEnvironmentVariable("ComSpec", comSpec);
+				Environment.SetEnvironmentVariable("windir", windir);
+			}
+			for (int i = 0; i < 50 && !(File.Exists(log) && File.ReadAllText(log).Contains("del /q " + file)); i++)
+				System.Threading.Thread.Sleep(100);
+			Assert.Contains("del /q " + file, File.ReadAllText(log));
+			Directory.Delete(folder, true);
+		}
 	}
 }
