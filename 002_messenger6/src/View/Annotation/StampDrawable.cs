@@ -1,5 +1,6 @@
 using messenger_6.Common;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
@@ -187,8 +188,8 @@ namespace messenger_6.View.Annotation
                     UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged,
                 };
                 // Both decoration flags feed one TextDecorations value, and the order underline,
-                // strike-through is the order a converter would receive them in.
-                MultiBinding multiBinding = new MultiBinding();
+                // strike-through is the order StyleConverter receives them in.
+                MultiBinding multiBinding = new MultiBinding { Converter = new StyleConverter() };
 
                 multiBinding.Bindings.Add(underlineBinding);
                 multiBinding.Bindings.Add(strikeThroughBinding);
@@ -298,6 +299,32 @@ namespace messenger_6.View.Annotation
             }
         }
         #endregion overloads
+
+        #region converter
+
+        /// <summary>
+        /// Turns the annotation's style flags into the text's values: underline and
+        /// strike-through into one TextDecorations value.
+        /// </summary>
+        private sealed class StyleConverter : IMultiValueConverter
+        {
+            public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+            {
+                TextDecorationCollection decorations = new TextDecorationCollection();
+                if (values[0] is bool underline && underline)
+                    decorations.Add(TextDecorations.Underline);
+                if (values[1] is bool strikeThrough && strikeThrough)
+                    decorations.Add(TextDecorations.Strikethrough);
+                return decorations;
+            }
+
+            public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+            {
+                throw new NotSupportedException();
+            }
+        }
+
+        #endregion converter
     }
 
 }
