@@ -157,6 +157,7 @@ namespace messenger_6.View.Annotation
                     Path = new PropertyPath(nameof(Annotation.IsBold)),
                     NotifyOnSourceUpdated = true,
                     Mode = BindingMode.OneWay,
+                    Converter = new StyleConverter(),
                     ConverterParameter = "Bold",
                 };
                 textBlock.SetBinding(TextBlock.FontWeightProperty, fontWeightBinding);
@@ -167,6 +168,7 @@ namespace messenger_6.View.Annotation
                     Path = new PropertyPath(nameof(Annotation.IsItalic)),
                     NotifyOnSourceUpdated = true,
                     Mode = BindingMode.OneWay,
+                    Converter = new StyleConverter(),
                     ConverterParameter = "Italic",
                 };
                 textBlock.SetBinding(TextBlock.FontStyleProperty, fontStyleBinding);
@@ -303,11 +305,25 @@ namespace messenger_6.View.Annotation
         #region converter
 
         /// <summary>
-        /// Turns the annotation's style flags into the text's values: underline and
+        /// Turns the annotation's style flags into the text's values: IsBold (parameter "Bold")
+        /// into a FontWeight, IsItalic (parameter "Italic") into a FontStyle, and underline and
         /// strike-through into one TextDecorations value.
         /// </summary>
-        private sealed class StyleConverter : IMultiValueConverter
+        private sealed class StyleConverter : IValueConverter, IMultiValueConverter
         {
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                bool on = value is bool flag && flag;
+                if ("Italic".Equals(parameter))
+                    return on ? FontStyles.Italic : FontStyles.Normal;
+                return on ? FontWeights.Bold : FontWeights.Normal;
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                throw new NotSupportedException();
+            }
+
             public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
             {
                 TextDecorationCollection decorations = new TextDecorationCollection();
