@@ -931,5 +931,20 @@ namespace WebAlvetor.Tests
 				Assert.DoesNotContain(validation.Reports, r => r.Contains(": incorrect "));
 			}
 		}
+
+		[Fact]
+		public void AMixingHintsDictionaryWithoutAPrintingOrderIsReportedMissingIt()
+		{
+			using (Doc doc = new Doc())
+			{
+				doc.Page = doc.AddPage();
+				DeviceNMixingHintsElement hints = new DeviceNMixingHintsElement(FirstPage(doc), CreationOptions.Direct);
+				RecordingValidation validation = new RecordingValidation();
+				hints.Validate(validation);
+
+				// PrintingOrder is the one required entry; Solidities and DotGain are optional.
+				Assert.Equal("EntryPrintingOrder: missing", Assert.Single(validation.Reports));
+			}
+		}
 	}
 }

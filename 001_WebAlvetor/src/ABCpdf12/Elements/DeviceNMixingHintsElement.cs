@@ -46,6 +46,7 @@ namespace WebAlvetor.ABCpdf12.Elements {
 				if (solidities != null) solidities.Validate(validation);
 				validation.Start(am.bkj(1513011987));
 				IList<string> printorder = EntryPrintingOrder;
+				if (printorder == null) validation.ReportMissingRequiredEntry();
 				if (printorder != null) {
 					int printorder_count = printorder.Count;
 					try {

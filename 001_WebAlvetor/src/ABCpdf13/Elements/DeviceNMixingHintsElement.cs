@@ -54,8 +54,8 @@ namespace WebAlvetor.ABCpdf13.Elements {
 		}
 		internal override void GetRequiredEntries(List<string> entries) {
 			base.GetRequiredEntries(entries);
-			// The printing order is the only entry reported as required, but Validate does not
-			// report it when it is absent.
+			// The printing order is the only entry reported as required, and Validate reports it
+			// when it is absent.
 			entries.AddRange(new string[]{(am.bkj(1513011987))});
 		}
 		public override PDFVersion GetEntryVersion(string entry) {
@@ -78,6 +78,9 @@ namespace WebAlvetor.ABCpdf13.Elements {
 				}
 				validation.Start((am.bkj(1513011987)));
 				IList<string> EntryPrintingOrder = this.EntryPrintingOrder;
+				if (EntryPrintingOrder == null) {
+					validation.ReportMissingRequiredEntry();
+				}
 				if (EntryPrintingOrder != null) {
 					int n = EntryPrintingOrder.Count;
 					try {

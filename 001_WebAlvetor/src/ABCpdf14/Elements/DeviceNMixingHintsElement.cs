@@ -116,8 +116,7 @@ namespace WebAlvetor.ABCpdf14.Elements
         internal override void GetRequiredEntries(List<string> entries)
         {
             base.GetRequiredEntries(entries);
-            // Only PrintingOrder is listed as required, though Validate below does not report it
-            // as missing.
+            // Only PrintingOrder is listed as required, and Validate below reports it as missing.
             entries.AddRange(new string[]
             { 
                 "EntryPrintingOrder",
@@ -189,6 +188,9 @@ namespace WebAlvetor.ABCpdf14.Elements
                 #region Validate Entry : PrintingOrder
                 validation.Start("EntryPrintingOrder");
 			    IList<string> entryPrintingOrder = EntryPrintingOrder;
+			    if (entryPrintingOrder == null) {
+				    validation.ReportMissingRequiredEntry();
+				}
 			    if (entryPrintingOrder != null) {
 				    int entryPrintingOrderCount = entryPrintingOrder.Count;
                     // The try/finally ensures the array's own context is reset even if reading an
