@@ -65,8 +65,7 @@ namespace WebAlvetor.ABCpdf11.Elements
 		{
 			base.GetRequiredEntries(entries);
 			entries.AddRange(new string[] {
-				StringTable.Get(1513020606),
-				StringTable.Get(1513020548)
+				StringTable.Get(1512978064)
 			});
 		}
 

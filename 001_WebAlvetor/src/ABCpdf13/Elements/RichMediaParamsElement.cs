@@ -111,9 +111,8 @@ namespace WebAlvetor.ABCpdf13.Elements
 		internal override void GetRequiredEntries(List<string> entries)
 		{
 			base.GetRequiredEntries(entries);
-			// BindingMaterialName and Settings are reported as required entries, on top of those
-			// of the base class.
-			entries.AddRange(new string[] { Text.BindingMaterialName, Text.Settings });
+			// Type is reported as a required entry, on top of those of the base class.
+			entries.AddRange(new string[] { Text.Type });
 		}
 
 		public override PDFVersion GetEntryVersion(string entry)
