@@ -109,5 +109,25 @@ namespace WebAlvetor.Tests
 				Directory.Delete(dir, true);
 			}
 		}
+
+		[Fact]
+		public void AnArchivedStyleSheetWithARelativeLocationIsSaved()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "mht-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				string mht = Path.Combine(dir, "page.mht");
+				File.WriteAllText(mht, "MIME-Version: 1.0\nContent-Type: multipart/related; boundary=\"B\"\n\n"
+					+ "--B\nContent-Type: text/html\nContent-Location: page.htm\n\n<html><head><link href=\"style.css\" rel=\"stylesheet\"></head></html>\n"
+					+ "--B\nContent-Type: text/css\nContent-Location: style.css\n\np { color: red }\n--B--\n");
+				new MhtDeconstructor().Deconstruct(mht, Path.Combine(dir, "out.htm"), false, false);
+				Assert.Contains("p { color: red }", File.ReadAllText(Path.Combine(dir, "out_files", "style.css")));
+			}
+			finally
+			{
+				Directory.Delete(dir, true);
+			}
+		}
 	}
 }

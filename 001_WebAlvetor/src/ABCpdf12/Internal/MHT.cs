@@ -363,7 +363,7 @@ namespace WebAlvetor.ABCpdf12.Internal {
 									// no chopped path, used by when we detect <link href="bing/searchbox/search.css" /> which will have no leading / forward slash
 									// in which case did not cut the path and thus could not have detected it as a url
 									if(remnant_uri == potential_match.ContentLocationOrigin) part_data = part_data.Replace(HttpUtils.HtmlEncode(potential_match.ContentLocationOrigin, false), local_file);
-									else part_data = System.Text.RegularExpressions.Regex.Replace(part_data, HttpUtils.HttpHeaderSourceImagePrefixRegularExpression + System.Text.RegularExpressions.Regex.Escape(HttpUtils.HtmlEncode(remnant_uri, false)) + HttpUtils.HttpHeaderSourceImageSufixRegularExpression + System.Text.RegularExpressions.Regex.Escape(HttpUtils.HtmlEncode(potential_match.ContentLocationOrigin, false)), HttpUtils.HttpHeaderSourceImagePrefixCaptureGroupReassignment + local_file.Replace(HttpUtils.HttpHeaderMethodFolderSeperatorOutlook, HttpUtils.HttpHeaderMethodFolderSeperatorFileSystem) + HttpUtils.HttpHeaderSourceImagePrefixCaptureGroupReassignment, System.Text.RegularExpressions.RegexOptions.CultureInvariant);
+									else part_data = System.Text.RegularExpressions.Regex.Replace(part_data, HttpUtils.HttpHeaderSourceImagePrefixRegularExpression + System.Text.RegularExpressions.Regex.Escape(HttpUtils.HtmlEncode(remnant_uri, false)) + HttpUtils.HttpHeaderSourceImageSufixRegularExpression + "|" + System.Text.RegularExpressions.Regex.Escape(HttpUtils.HtmlEncode(potential_match.ContentLocationOrigin, false)), HttpUtils.HttpHeaderSourceImagePrefixCaptureGroupReassignment + local_file.Replace(HttpUtils.HttpHeaderMethodFolderSeperatorOutlook, HttpUtils.HttpHeaderMethodFolderSeperatorFileSystem) + "${2}", System.Text.RegularExpressions.RegexOptions.CultureInvariant);
 								}
 							}
 						}
@@ -507,10 +507,10 @@ namespace WebAlvetor.ABCpdf12.Internal {
 					site = new Uri(location);
 					references = local_references;
 				} catch(UriFormatException) {
-					// Building a Uri from an empty string throws UriFormatException, so this
-					// fallback throws again whenever the location is invalid. In that case
-					// references is never assigned.
-					site = new Uri(string.Empty);
+					// A location that is not an absolute URI, such as an empty or relative one,
+					// falls back to an empty relative Uri; the references are still assigned.
+					site = new Uri(string.Empty, UriKind.Relative);
+					references = local_references;
 				}
 			}
 		}

@@ -479,9 +479,10 @@ namespace WebAlvetor.ABCpdf14.Internal
         }
         catch (UriFormatException)
         {
-          // new Uri(string.Empty) itself throws UriFormatException, so a location that is not a
-          // valid URI makes this constructor throw.
-          _locationUri = new Uri(string.Empty);
+          // A location that is not an absolute URI, such as an empty or relative one, falls back
+          // to an empty relative URI; the new links are still kept.
+          _locationUri = new Uri(string.Empty, UriKind.Relative);
+          _newLinks = newLinks;
         }
 
       }
