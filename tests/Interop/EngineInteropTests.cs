@@ -76,5 +76,22 @@ namespace WebAlvetor.Tests
 				Marshal.FreeHGlobal(block);
 			}
 		}
+
+		[Fact]
+		public void AWriteOnlyPointerStreamRefusesASpanRead()
+		{
+			IntPtr block = Marshal.AllocHGlobal(4);
+			try
+			{
+				using (PtrStream stream = SafeUtils.NewWritePtrStream(block, 4))
+				{
+					Assert.Throws<NotSupportedException>(() => stream.Read(new Span<byte>(new byte[2])));
+				}
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(block);
+			}
+		}
 	}
 }

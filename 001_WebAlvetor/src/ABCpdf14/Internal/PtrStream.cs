@@ -205,11 +205,12 @@ namespace WebAlvetor.ABCpdf14.Internal
 			return count;
 		}
 
-		/// <summary>
-		/// Unlike the array overload, this does not check read access.
-		/// </summary>
 		public override int Read(Span<byte> buffer)
 		{
+			if ((_access & FileAccess.Read) == 0)
+			{
+				throw new NotSupportedException(am.bkj(1512571028));
+			}
 			int num = buffer.Length;
 			if (num > _length - _position)
 			{
