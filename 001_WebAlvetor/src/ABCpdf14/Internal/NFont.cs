@@ -248,8 +248,8 @@ namespace WebAlvetor.ABCpdf14.Internal
 				{
 					return false;
 				}
-				// Only these four names, matched with case ignored, count as ordinary; any other
-				// subfamily, such as "Bold Italic", makes the font exotic.
+				// Only these five names, matched with case ignored, count as ordinary; any other
+				// subfamily, such as "Black Italic", makes the font exotic.
 				if (subfamily.Equals("Bold", StringComparison.InvariantCultureIgnoreCase))
 				{
 					return false;
@@ -259,6 +259,10 @@ namespace WebAlvetor.ABCpdf14.Internal
 					return false;
 				}
 				if (subfamily.Equals("Italic", StringComparison.InvariantCultureIgnoreCase))
+				{
+					return false;
+				}
+				if (subfamily.Equals("Bold Italic", StringComparison.InvariantCultureIgnoreCase))
 				{
 					return false;
 				}
