@@ -104,10 +104,10 @@ namespace WebAlvetor.ABCpdf14.Internal.SVG.Elements
                     (strHeight != null) ? this.mHeight.ToPixels(defaultHeight) : defaultHeight);
             }
 
-            string strBG = this.mReader.GetAttribute("color");
+            string strBG = this.mReader.GetAttribute("background");
             if (strBG != null)
             {
-                this.mBackgroundColor = new ColorAttribute(this, null, strBG, "color");
+                this.mBackgroundColor = new ColorAttribute(this, null, strBG, "background");
             }
             
             string strOpacity = this.mReader.GetAttribute("opacity");
