@@ -558,7 +558,7 @@ namespace WebAlvetor.ABCpdf13.Internal {
 
 			var ctx = new List<int>();
 			pi.Root.ForAll(item => {
-				if (item.MCID > 0) {
+				if (item.MCID >= 0) {
 					StructureElementElement mcTag = new StructureElementElement(item.Dict);
 					ArrayElement<Element> kids = mcTag.EntryK;
 					kids.Add(new MarkedContentReferenceElement(kids, CreationOptions.Default, p, item.MCID));
