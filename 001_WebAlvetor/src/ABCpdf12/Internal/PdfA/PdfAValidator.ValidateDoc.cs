@@ -665,7 +665,7 @@ namespace WebAlvetor.ABCpdf12.Internal.PdfA {
             }
 
             _validationPass = 0;
-            if (glyphIds != null) {
+            if (_type3Fonts != null && (IsPdfAPart2Or3 || IsPdfAPart1)) {
                 for (int i = 0; i < _type3Fonts.Count; i++) {
                     Type3FontInfo fontInfo = _type3Fonts[i];
                     // A font is reported when its widths were inconsistent from the start, or when

@@ -636,7 +636,7 @@ namespace WebAlvetor.ABCpdf14.Internal.PdfA
 					}
 			}
 			contentStreamBalance=0;
-			if(glyphIds!=null)
+			if(type3Fonts!=null&&(IsPdfAPart2Or3||IsPdfAPart1))
 				for(int fontIndex=0;fontIndex<type3Fonts.Count;fontIndex++)
 				{
 					Type3FontInfo type3Font=type3Fonts[fontIndex];
