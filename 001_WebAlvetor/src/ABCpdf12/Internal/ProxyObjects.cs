@@ -542,8 +542,8 @@ namespace WebAlvetor.ABCpdf12.Internal {
 
                                     // If both components are within Epsilon of zero, the matrix
                                     // scales uniformly and no axis direction exists. The arc then
-                                    // keeps its cloned rotation and size, and only its end point
-                                    // and possibly its sweep are changed.
+                                    // keeps its cloned rotation, and only its size, end point and
+                                    // possibly its sweep are changed.
                                     if (d1 > double.Epsilon || d1 < -double.Epsilon || d2 > double.Epsilon || d2 < -double.Epsilon) {
                                         bool u;
                                         // A singular matrix would make the projection ratios below
@@ -598,6 +598,9 @@ namespace WebAlvetor.ABCpdf12.Internal {
                                             ev1 = dmm;
                                         }
                                         factory.SetSize(dstArc, new FlashEngine.SizeD(ev1, ev2));
+                                    } else { // equal eigenvalues: the arc stays a circle, of radius √ev1
+                                        ev1 = System.Math.Sqrt(System.Math.Abs(w == h ? ev1 * w * w : ev1));
+                                        factory.SetSize(dstArc, new FlashEngine.SizeD(ev1, ev1));
                                     }
                                 }
                                 dstSegment = factory.ToSegment(dstArc);

@@ -616,8 +616,8 @@ namespace WebAlvetor.ABCpdf14.Internal
 									}
 									double rot = 0;
 									// When the eigenvector is zero the matrix gives no direction
-									// (for example a pure uniform scale), so the rotation stays 0
-									// and the size is left unchanged.
+									// (for example a pure uniform scale), so the rotation is left
+									// unchanged and only the size is set, below.
 									if (x1 > double.Epsilon || x1 < -double.Epsilon || x1I > double.Epsilon || x1I < -double.Epsilon)
 									{
 										bool swap;
@@ -680,6 +680,11 @@ namespace WebAlvetor.ABCpdf14.Internal
 											w = a12;
 										}
 										fact.SetSize(iArcSegment, new SizeD(w, h));
+									}
+									else
+									{ // equal eigenvalues: the arc stays a circle, of radius √w
+										w = Math.Sqrt(Math.Abs(xMag == yMag ? w * xMag * xMag : w));
+										fact.SetSize(iArcSegment, new SizeD(w, w));
 									}
 								}
 								seg = fact.ToSegment(iArcSegment);
