@@ -72,5 +72,19 @@ namespace WebAlvetor.Tests
 			Assert.Equal(-10, bounds.Y, 9);
 			Assert.Equal(20, bounds.Height, 9);
 		}
+
+		[Fact]
+		public void AnArcScaledEvenlyTakesTheScaledRadius()
+		{
+			var arc = new MediaArcSegment(new PointD(20, 10), new SizeD(10, 10), 0, false, MediaSweepDirection.Clockwise, true);
+			var figure = new MediaFigure(new PointD(0, 10), new System.Collections.Generic.List<MediaSegment> { arc }, false);
+			var path = new MediaPath(new System.Collections.Generic.List<MediaFigure> { figure });
+			MediaPath scaled = new ProxyObjects.GeometryProxy<MediaProxyFactory, MediaPath>(path, new MatrixD(2, 0, 0, 2, 0, 0)).Geometry;
+
+			// A circle of radius 10 scaled by 2 both ways is a circle of radius 20.
+			SizeD size = ((MediaArcSegment)scaled.Figures[0].Segments[0]).Size;
+			Assert.Equal(20, size.Width, 9);
+			Assert.Equal(20, size.Height, 9);
+		}
 	}
 }
