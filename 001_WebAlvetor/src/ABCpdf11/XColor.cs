@@ -706,13 +706,9 @@ namespace WebAlvetor.ABCpdf11
 		[CategoryAttribute("Settings"), DescriptionAttribute("Set the color.")]
 		public virtual void SetColor(XColor color)
 		{
-			// The other color is copied rather than shared, so later edits to either color do not
-			// affect the other. The old native color is deleted if this color owned it, and this
-			// color then owns the copy.
-			NColor old = this.mColor;
-			this.mColor = color.mColor.Clone();
-			if (this.mOwner == null && !old.IsNull) old.Delete();
-			this.mOwner = null;
+			// The other color is copied into this color's own native color rather than shared, so
+			// later edits to either color do not affect the other and an owner sees the change.
+			NColor.CopyColor(this.mColor, color.mColor);
 			GC.KeepAlive(this);
 			GC.KeepAlive(color);
 

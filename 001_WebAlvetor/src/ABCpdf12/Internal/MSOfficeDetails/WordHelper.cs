@@ -141,11 +141,12 @@ namespace WebAlvetor.ABCpdf12.Internal.MSOfficeDetails
             float testLeft = GetRangeLeft(wdTestRange);
 
             // Width comes from the position just after the range start; if that lies left of the
-            // range start, a fallback value is tried, and if it is still left the rectangle is
-            // null.
+            // range start, the column width minus the column spacing is tried, and if it is still
+            // left the rectangle is null.
             if (testLeft < left)
             {
-                testLeft = (float)wdActiveWindow.GetPropValue("HorizontalPercentScrolled") - (float)wdActiveWindow.GetPropValue("VerticalPercentScrolled");
+                DispatcherObject wdColumns = range.GetProp("PageSetup").GetProp("TextColumns");
+                testLeft = (float)wdColumns.GetPropValue("Width") - (float)wdColumns.GetPropValue("Spacing");
                 if (testLeft < left)
                     return null;
             }

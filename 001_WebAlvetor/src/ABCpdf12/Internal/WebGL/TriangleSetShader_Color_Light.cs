@@ -134,7 +134,7 @@ namespace WebAlvetor.ABCpdf12.Internal.WebGL
             {
                 // Converts the 0 to 1 texel range to -1 to 1; for example 0.5 becomes 0.0 and 1.0
                 // becomes 1.0.
-                stringBuilder.Append(indent.String).Append("vec3 normalMapValue = 2.0 * texture2D(").Append(JS_UNIFORM_NORMAL_SAMPLER).Append(", vertexNormalMapCoord).rgb - 1.0;").Append(indent.LineDelimiter).Append(indent.String).Append("normal = normalize(normalMapValue.xyz);").Append(indent.LineDelimiter).Append(indent.LineDelimiter);
+                stringBuilder.Append(indent.String).Append("vec3 normalMapValue = 2.0 * texture2D(").Append(JS_UNIFORM_NORMAL_SAMPLER).Append(", vertexNormalMapCoord).rgb - 1.0;").Append(indent.LineDelimiter).Append(indent.String).Append("normal = normalize(tbnMatrix * normalMapValue.xyz);").Append(indent.LineDelimiter).Append(indent.LineDelimiter);
             }
             else
             {
