@@ -118,7 +118,7 @@ namespace messenger_6.ViewModel
 
         /// <summary>
         /// Runs only after the user confirms. The list always holds the single fax shown, and the
-        /// screen closes only if the service call completes without throwing.
+        /// screen closes only if the service call completes without throwing or an error message.
         /// </summary>
         private async void onOk(object sender, RoutedEventArgs e)
         {
@@ -129,7 +129,13 @@ namespace messenger_6.ViewModel
                 List<string> ids = new List<string> ();
                 ids.Add(_faxId);
 
-                await _faxService.DeleteFaxes(ids, _folderId, _serviceKey);
+                BaseResponseModel response = await _faxService.DeleteFaxes(ids, _folderId, _serviceKey);
+                if (!string.IsNullOrEmpty(response?.Message))
+                {
+                    WeakReferenceMessenger.Default.Send(new ChangeVisibilityOfProgressbar(new ProgressBarInfo { IsVisible = false, Message = Helper.GetLocalizeString("DeleteFax") }));
+                    MessageBoxService.Show(response.Message);
+                    return;
+                }
                 Close();
             }
             catch (Exception exc)

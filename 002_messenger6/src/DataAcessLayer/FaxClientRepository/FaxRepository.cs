@@ -1099,6 +1099,7 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                                      
                               }
                             ... on ApiError{
+                                      object_type
                                       code
                                       message
                             }
@@ -1108,17 +1109,17 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                 };
 
                 App.Current.LogHelper.WriteDebug(traceGUID + " API call start with " + ((GraphQLHttpClient)_client).Options.EndPoint?.ToString(), null, null, null);
-                // The result is read straight into BaseResponseModel, so only its shared fields
+                // The faxListDelete result is read into BaseResponseModel, so only its shared fields
                 // such as object_type and Message are used here. Deleted fax ids are not checked
                 // against the request.
-                var response = await _client.SendQueryAsync<BaseResponseModel>(request);
+                var response = await _client.SendQueryAsync<FaxListDeleteResponseModel>(request);
                 if (response.Data != null)
                 {
-                    if (response.Data.object_type == "API_ERROR")
+                    if (response.Data.faxListDelete?.object_type == "API_ERROR")
                     {
-                        App.Current.LogHelper.WriteError(traceGUID + response.Data.Message, ErrorSeverity.LOW, null, null, null);
+                        App.Current.LogHelper.WriteError(traceGUID + response.Data.faxListDelete.Message, ErrorSeverity.LOW, null, null, null);
                     }
-                    if (response.Data.Message == "ACCESS_TOKEN_EXPIRED")
+                    if (response.Data.faxListDelete?.Message == "ACCESS_TOKEN_EXPIRED")
                     {
                         _logHelper.WriteDebug(traceGUID + " Token expired.", null, null, null);
                         if (UserCredentials.IsSSOLogin)
@@ -1168,7 +1169,7 @@ namespace messenger_6.DataAcessLayer.FaxClientRepository
                 App.Current.LogHelper.WriteDebug(traceGUID + " completed successfully.", null, null, null);
                 // No IsSuccess flag is set on a normal delete. Callers judge the outcome by
                 // object_type and Message.
-                return response.Data;
+                return response.Data?.faxListDelete;
             }
             catch (Exception ex)
             {

@@ -292,7 +292,7 @@ namespace messenger_6.ViewModel.Common
         /// <summary>
         /// The button-state flags are raised before the list is reordered, so the arrow for the
         /// active column and direction becomes disabled. Each sort builds a new collection rather
-        /// than reordering the existing one in place.
+        /// than reordering the existing one in place, and raises the change so the view rebinds.
         /// </summary>
         private void SortSharedContacts()
         {
@@ -354,6 +354,7 @@ namespace messenger_6.ViewModel.Common
                 default:
                     break;
             }
+            OnPropertyChanged(nameof(AllSharedContacts));
         }
 
         /// <summary>
