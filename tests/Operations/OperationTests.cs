@@ -387,6 +387,24 @@ namespace WebAlvetor.Tests
 		}
 
 		[Fact]
+		public void ASimpleFontFindsAndUnembedsTheFileInItsDescriptor()
+		{
+			using (Doc doc = NewDocWithPage())
+			{
+				int file = doc.AddObject("<</Length 4>>stream\nabcd\nendstream");
+				int descriptor = doc.AddObject("<</Type/FontDescriptor>>");
+				int font = doc.AddObject("<</Type/Font/Subtype/TrueType/BaseFont/Example>>");
+				doc.SetInfo(font, "FontDescriptorID", descriptor);
+				doc.SetInfo(font, "Encoding", "WinAnsiEncoding");
+				doc.SetInfo(descriptor, "FontFile2", file);
+				WebAlvetor.ABCpdf14.Objects.FontObject fontObject = (WebAlvetor.ABCpdf14.Objects.FontObject)doc.ObjectSoup[font];
+				Assert.NotNull(fontObject.EmbeddedFont);
+				fontObject.UnembedFont();
+				Assert.Null(fontObject.EmbeddedFont);
+			}
+		}
+
+		[Fact]
 		public void TextInAGroupWithoutAClipPathIsRead()
 		{
 			using (Doc doc = NewDocWithPage())

@@ -1163,7 +1163,7 @@ namespace WebAlvetor.ABCpdf9
                 if (imageEvent != null) {
                     var op2 = (SwfImportOperation)sender;
                     if (!unmanaged2) {
-                        op2.RasterTransform = mPreserveTransparency ? (SwfVectorRasterHandling.DropBitmaps | SwfVectorRasterHandling.DropBitmapFilters) : (SwfVectorRasterHandling.DropBitmapAlphaMask | SwfVectorRasterHandling.DropBitmapFilters);
+                        op2.RasterTransform = mPreserveTransparency ? SwfVectorRasterHandling.DropBitmapFilters : (SwfVectorRasterHandling.DropBitmapAlphaMask | SwfVectorRasterHandling.DropBitmapFilters);
                     }
                     if (idx > 1) {
                         // Post-decrement: with idx 3, frames one and two are denied and the third

@@ -507,50 +507,56 @@ namespace WebAlvetor.ABCpdf10.Operations {
 				// comparisons. When none match, the search falls through to the logic below.
 				switch (name.Length) {
 					case 10:
-						switch (name[0]) {
-							case 'C':
-								if (name == "CourierNew") {
-									return "Courier";
-								}
-								break;
-							case 'A':
+						if (name == "CourierNew") {
+							return "Courier";
+						}
+						break;
+					case 14:
+						switch (name[5]) {
+							case 'U':
 								if (name == "ArialUnicodeMS") {
 									return "Courier";
 								}
 								break;
+							case 'M':
+								if (name == "ArialMT,Italic") {
+									return "Helvetica-Oblique";
+								}
+								break;
+							case 'e':
+								if (name == "CourierNewBold") {
+									return "Courier";
+								}
+								break;
 						}
 						break;
-					case 16:
+					case 18:
+						if (name == "TimesNewRoman,Bold") {
+							return "Times-Roman";
+						}
+						break;
+					case 24:
+						if (name == "TimesNewRoman,BoldItalic") {
+							return "Times-Roman";
+						}
+						break;
+					case 17:
 						switch (name[5]) {
-							case ',':
-								if (name == "TimesNewRoman,Bold") {
-									return "Times-Roman";
-								}
-								break;
-							case 'B':
-								if (name == "ArialBlack,Bold") {
-									return "Times-Roman";
-								}
-								break;
-						}
-						break;
-					case 20:
-						switch (name[0]) {
-							case 'T':
-								if (name == "TimesNewRoman,BoldItalic") {
-									return "Times-Roman";
-								}
-								break;
-							case 'A':
+							case 'U':
 								if (name == "ArialUnicode,Bold") {
 									return "Times-Roman";
 								}
 								break;
-						}
-						break;
-					case 17:
-						if (name == "ArialBlack,Italic") {
-							return "Helvetica";
+							case 'B':
+								if (name == "ArialBlack,Italic") {
+									return "Helvetica";
+								}
+								break;
+							case 'e':
+								if (name == "CourierNew,Italic") {
+									return "Courier-Oblique";
+								}
+								break;
 						}
 						break;
 					case 15:
@@ -558,7 +564,7 @@ namespace WebAlvetor.ABCpdf10.Operations {
 							return "Helvetica-Bold";
 						}
 						break;
-					case 21:
+					case 19:
 						if (name == "ArialUnicodeMS,Bold") {
 							return "Helvetica-Bold";
 						}
@@ -568,33 +574,18 @@ namespace WebAlvetor.ABCpdf10.Operations {
 							return "Helvetica";
 						}
 						break;
-					case 12:
+					case 11:
 						if (name == "CourierBold") {
 							return "Courier-Bold";
 						}
 						break;
-					case 13:
-						if (name == "ArialMT,Italic") {
-							return "Helvetica-Oblique";
-						}
-						break;
-					case 18:
-						if (name == "CourierNew,Italic") {
-							return "Courier-Oblique";
-						}
-						break;
-					case 24:
+					case 21:
 						if (name == "CourierNew,BoldItalic") {
 							return "Courier-BoldOblique";
 						}
 						break;
-					case 9:
+					case 7:
 						if (name == "Courier") {
-							return "Courier";
-						}
-						break;
-					case 14:
-						if (name == "CourierNewBold") {
 							return "Courier";
 						}
 						break;

@@ -700,7 +700,7 @@ namespace WebAlvetor.ABCpdf12.Operations
 			// fast path for non-problem fonts
 			switch (name != null ? name.Length : -1)
 			{
-				case 10:
+				case 7:
 					switch (name[0])
 					{
 						case 'C':
@@ -711,43 +711,46 @@ namespace WebAlvetor.ABCpdf12.Operations
 							if (name == "ArialMT")
 								return "LiberationSans";
 							break;
-					}
-					break;
-				case 16:
-					switch (name[5])
-					{
-						case ',':
-							if (name == "Arial,Bold")
-								return "LiberationSans";
-							break;
-						case 'B':
-							if (name == "Arial-BoldMT")
+						case 'G':
+							if (name == "Georgia")
 								return "LiberationSans";
 							break;
 					}
 					break;
-				case 20:
-					switch (name[0])
+				case 10:
+					if (name == "Arial,Bold")
+						return "LiberationSans";
+					break;
+				case 12:
+					if (name == "Arial-BoldMT")
+						return "LiberationSans";
+					break;
+				case 17:
+					if (name == "TimesNewRomanPSMT")
+						return "LiberationSerif";
+					break;
+				case 14:
+					switch (name[2])
 					{
-						case 'T':
-							if (name == "TimesNewRomanPSMT")
-								return "LiberationSerif";
-							break;
-						case 'A':
+						case 'i':
 							if (name == "Arial-ItalicMT")
 								return "LiberationSans";
 							break;
+						case 'l':
+							if (name == "Calibri,Italic")
+								return "Carlito-Regular";
+							break;
+						case 'm':
+							if (name == "Cambria,Italic")
+								return "Caladea-Regular";
+							break;
+						case 'o':
+							if (name == "Georgia,Italic")
+								return "LiberationSans";
+							break;
 					}
 					break;
-				case 17:
-					if (name == "Calibri,Italic")
-						return "Carlito-Regular";
-					break;
-				case 15:
-					if (name == "Cambria,Italic")
-						return "Caladea-Regular";
-					break;
-				case 21:
+				case 18:
 					if (name == "Arial-BoldItalicMT")
 						return "LiberationSans";
 					break;
@@ -755,7 +758,7 @@ namespace WebAlvetor.ABCpdf12.Operations
 					if (name == "Arial")
 						return "LiberationSans";
 					break;
-				case 12:
+				case 11:
 					if (name == "ArialNarrow")
 						return "LiberationSans";
 					break;
@@ -763,20 +766,12 @@ namespace WebAlvetor.ABCpdf12.Operations
 					if (name == "TimesNewRoman")
 						return "LiberationSerif";
 					break;
-				case 18:
+				case 19:
 					if (name == "Arial-ItalicMT,Bold")
 						return "LiberationSans";
 					break;
-				case 24:
+				case 25:
 					if (name == "Arial-ItalicMT,BoldItalic")
-						return "LiberationSans";
-					break;
-				case 9:
-					if (name == "Georgia")
-						return "LiberationSans";
-					break;
-				case 14:
-					if (name == "Georgia,Italic")
 						return "LiberationSans";
 					break;
 			}

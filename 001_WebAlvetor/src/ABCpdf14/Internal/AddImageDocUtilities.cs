@@ -587,7 +587,7 @@ namespace WebAlvetor.ABCpdf14.Internal
 						labTrans.String = ca.ToString();
 					}
 					labTrans.PostMultiply(trans);
-					Atom.SetItem(mk, "CA", Atom.FromString("<< /S /ResetForm >>"));
+					Atom.SetItem(mk, "CA", new StringAtom(labTrans.String));
 				}
 				if (scaled)
 				{

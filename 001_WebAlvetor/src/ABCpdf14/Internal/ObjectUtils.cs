@@ -924,9 +924,9 @@ namespace WebAlvetor.ABCpdf14.Internal
       public static int GetFontObjEmbeddedFont(NDoc doc, NIndirectObject obj)
       {
          int offset = GetFontObjDescendent(obj);
-         // fileId here is the ID read from the descendant's FontFile entry. The embedded stream is
-         // then looked up under FontFile, FontFile2 and FontFile3 in that order.
-         int fileId = offset == 0 ? 0 : doc.GetInfoInt(offset, "FontFile", null);
+         // fileId here is the ID of the descendant's font descriptor. The embedded stream is then
+         // looked up under FontFile, FontFile2 and FontFile3 in that order.
+         int fileId = offset == 0 ? 0 : doc.GetInfoInt(offset, "FontDescriptorID", null);
 
          if (fileId == 0)
             return 0;

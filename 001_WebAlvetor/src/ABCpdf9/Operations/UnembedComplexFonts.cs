@@ -124,7 +124,7 @@ namespace WebAlvetor.ABCpdf9.Operations {
                                 newWidthsSb.Append("]]");
 
                                 // create a new Type0 font with the same encoding
-                                doc.SetInfo(candidateFont.ID, Key.Type, TxtVal.XObject);
+                                doc.SetInfo(candidateFont.ID, Key.Type, TxtVal.Font);
                                 doc.SetInfo(candidateFont.ID, Key.Subtype, TxtVal.Type0);
                                 doc.SetInfo(candidateFont.ID, Key.Widths, newWidthsSb.ToString());
                                 if (!string.IsNullOrEmpty(tounicode)) {
