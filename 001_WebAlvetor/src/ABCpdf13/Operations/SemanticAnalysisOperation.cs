@@ -1712,7 +1712,7 @@ namespace WebAlvetor.ABCpdf13.Operations
 
                     if (rowRect != null)
                     {
-                        outlines.AppendLine(String.Format(@"<span option-set='{0}' style='position: absolute; left: {0}px; top: {1}px; width: {2}px; height: {3}px;'></span>", (int)rowRect.Left, (int)(mPageContents.Doc.CropBox.Height - rowRect.Top), (int)rowRect.Width, (int)rowRect.Height));
+                        outlines.AppendLine(String.Format(@"<span option-set='{0}' style='position: absolute; left: {1}px; top: {2}px; width: {3}px; height: {4}px;'></span>", "TR", (int)rowRect.Left, (int)(mPageContents.Doc.CropBox.Height - rowRect.Top), (int)rowRect.Width, (int)rowRect.Height));
                     }
 
                     XRect paraRect = para.Rect;

@@ -64,7 +64,8 @@ namespace WebAlvetor.ABCpdf12.Internal.Office
 
 				XmlElement run = xml.NewElement(mDocument, placeHolder, xml.NewParam("r"));
 				
-				XmlElement shape = xml.NewElementWithAttributes(mDocument, run, xml.NewParam("pict"), new OpenXmlFactory.XmlParam[] {
+				XmlElement pict = xml.NewElement(mDocument, run, xml.NewParam("pict"));
+				XmlElement shape = xml.NewElementWithAttributes(mDocument, pict, xml.NewParam("shape"), new OpenXmlFactory.XmlParam[] {
 					xml.NewParam("style", WordElementBuilder.StandardShapeStyle(Left, Top, Width, Height, WordElementBuilder.StandardZIndex(mPath.Id))),
 					xml.NewParam("filled", mPath.Filled ? "true" : "false"),
 					xml.NewParam("stroked", mPath.Stroked ? "true" : "false"),

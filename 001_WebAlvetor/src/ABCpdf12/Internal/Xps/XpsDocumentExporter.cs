@@ -1169,12 +1169,12 @@ namespace WebAlvetor.ABCpdf12.Internal.Xps
 					  }
 					}
 					else
-					{ alpha					= Math.Max(0.0, Math.Min(1.0, 1.0 - 2.0 * (lum + 1.0)));	// S undefined in (0.5, 1.0)
+					{ alpha					= Math.Max(0.0, Math.Min(1.0, 1.0 - 2.0 * (1.0 - lum)));	// S undefined in (0.5, 1.0)
 					  if (alpha > 0.0)
 					  { int i				= 1;
 						foreach (var c in channels)
-						{ var v				= -1.0 * (alpha / 2.0 + alpha * c + 2.0 * c + 2.0);	// S undefined in (0.0, 1.0)
-						  brushChannels[i++]= v <= 0.0 ? 0.0 : v / alpha; }
+						{ var v				= alpha - c;	// S undefined in (0.0, 1.0)
+						  brushChannels[i++]= v <= 0.0 ? 1.0 : 1.0 - v / (2.0 * alpha); }
 					  }
 					}
 					break;

@@ -1294,16 +1294,16 @@ namespace WebAlvetor.ABCpdf14.Internal.Xps
                     }
                     else
                     {
-                        // When l is above 0.5, 1 - 2*(l+1) is always negative, so retAlpha clamps
-                        // to 0 and the channel loop does not run.
-                        retAlpha = Math.Max(0, Math.Min(1, 1 - 2 * (l + 1)));
+                        // Above 0.5 the screen half mirrors the multiply half: opacity is
+                        // 1 - 2*(1-l), and a channel at or above that opacity becomes 1.
+                        retAlpha = Math.Max(0, Math.Min(1, 1 - 2 * (1 - l)));
                         if (retAlpha > 0)
                         {
                             int i = 1;
                             foreach (double d in rgb)
                             {
-                                double v = -(retAlpha / 2 + retAlpha * d + 2D * d + 2);
-                                c[i++] = (v <= 0) ? 0 : v / retAlpha;
+                                double v = retAlpha - d;
+                                c[i++] = (v <= 0) ? 1 : 1 - v / (2 * retAlpha);
                             }
                         }
                     }

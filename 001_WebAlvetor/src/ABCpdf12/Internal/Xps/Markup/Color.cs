@@ -50,19 +50,19 @@ internal sealed class Color : Element {
 		string color = String.Empty;
 		switch (_colorType) {
 			case TColorType.sRGB:
-				color = "sc#" + this.ChannelString;
+				color = "#" + this.ChannelString;
 				break;
 
 			case TColorType.scRGB:
-				color = "scRGB,1," + this.ChannelString;
+				color = "sc#" + this.ChannelString;
 				break;
 
 			case TColorType.CMYK:
 			case TColorType.NChannel:
 			case TColorType.NamedColor:
 				// Named and N-channel colors share the ContextColor form with CMYK, e.g.
-				// "ContextColor /p.icc,1,0.5,0,0,0".
-				color = "ContextColor " + profileName + ',' + this.ChannelString;
+				// "ContextColor /p.icc 1,0.5,0,0,0".
+				color = "ContextColor " + profileName + ' ' + this.ChannelString;
 				break;
 
 			default:
@@ -99,9 +99,9 @@ internal sealed class Color : Element {
 		if (ColorType == TColorType.sRGB) {
 			for (int i = 0; i < _channels.Length; i++) {
 				// An opaque four-channel sRGB color drops its alpha, e.g. 255,16,32,48 gives
-				// "102030" in hex-free D2 digits.
+				// "102030" in two hex digits each.
 				if (i > 0 || _channels.Length != 4 || _channels[i] < 255.0) {
-					builder.Append(((byte)_channels[i]).ToString("D2", formatInfo));
+					builder.Append(((byte)_channels[i]).ToString("X2", formatInfo));
 				}
 			}
 		}
