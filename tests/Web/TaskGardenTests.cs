@@ -280,5 +280,45 @@ namespace WebAlvetor.Tests
 			Assert.Contains("del /q " + file, File.ReadAllText(log));
 			Directory.Delete(folder, true);
 		}
+
+		// A folder is moved to a new name beside it before it is removed, so the move names the
+		// new place in full, whatever folder the shell starts in.
+		[Fact]
+		public void DeleteWithDelayMovesAFolderBesideItselfBeforeRemovingIt()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "tg-" + Guid.NewGuid().ToString("N"));
+			string old = Path.Combine(folder, "old");
+			Directory.CreateDirectory(old);
+			string shell = Path.Combine(folder, "shell.sh");
+			string log = Path.Combine(folder, "shell.log");
+			File.WriteAllText(shell, "#!/bin/sh\necho \"$@\" >> \"" + log + "\"\n");
+			File.SetUnixFileMode(shell, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+			string comSpec = Environment.GetEnvironmentVariable("ComSpec");
+			Environment.SetEnvironmentVariable("ComSpec", shell);
+			try {
+				WebAlvetor.TaskGarden.Windows.FileDeleter.DeleteWithDelay(old, 1);
+			} finally {
+				Environment.SetEnvironmentVariable("ComSpec", comSpec);
+			}
+			string moved = "move " + old + " " + folder + Path.DirectorySeparatorChar;
+			for (int i = 0; i < 50 && !(File.Exists(log) && File.ReadAllText(log).Contains("rd /s /q")); i++)
+				System.Threading.Thread.Sleep(100);
+			Assert.Contains(moved, File.ReadAllText(log));
+			Directory.Delete(folder, true);
+		}
+
+		// The load error option takes a value; without one the next option would be read as it.
+		[Fact]
+		public void AWebKitCommandLineGivesTheLoadErrorOptionItsValue()
+		{
+			using (WebAlvetor.ABCpdf14.Doc doc = new WebAlvetor.ABCpdf14.Doc())
+			{
+				var task = new WebAlvetor.ABCpdf14.Internal.WebKit.WebKitTask(doc.HtmlOptions.mOptions, 0, null, "fshield.log");
+				task.UrlOrFilepath = "http://localhost/";
+				string args = task.GetCommandlineArgs();
+				Assert.Contains(" --load-error-handling ignore", args);
+				Assert.DoesNotContain("--load-error-handling --", args);
+			}
+		}
 	}
 }

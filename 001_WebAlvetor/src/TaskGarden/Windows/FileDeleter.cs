@@ -61,7 +61,7 @@ namespace WebAlvetor.TaskGarden.Windows {
                     name = Guid.NewGuid().ToString();
                     final = Path.Combine(dir, name);
                 } while ((++num < 5) && (File.Exists(final) || Directory.Exists(final)));
-                command = string.Format(CultureInfo.InvariantCulture, @"(del /s /a >NUL) & (echo E | move ""{0}"" ""{1}"") & (rd /s /q ""{2}"")", path, name, final);
+                command = string.Format(CultureInfo.InvariantCulture, @"(del /s /a >NUL) & (echo E | move ""{0}"" ""{1}"") & (rd /s /q ""{2}"")", path, final, final);
 
                 path = Utils.GetFullPath(path);
                 string current = System.Environment.CurrentDirectory;

@@ -62,11 +62,11 @@ namespace WebAlvetor.ABCpdf14.Internal.WebKit
 			AddOption("--load-media-type", null);
 			if (options.Media == HtmlMedia.NHTML_MEDIA_EMAIL) 
 			{	
-				AddOption("--load-error-handling", null);
+				AddOption("--load-error-handling", "ignore");
 			}
 			else
 			{	
-				AddOption("--load-error-handling", null);
+				AddOption("--load-error-handling", "ignore");
 			}
 			   
 			if (!options.AddLinks) {
@@ -74,7 +74,7 @@ namespace WebAlvetor.ABCpdf14.Internal.WebKit
 				AddOption("--disable-internal-links", null);
 			}
 
-			AddGlobalOption("--load-error-handling", null);
+			AddGlobalOption("--load-error-handling", "ignore");
 
 			if (options.HideBackground) {
 				AddOption("--real-transparency", null);
