@@ -240,5 +240,34 @@ namespace WebAlvetor.Tests
 			Assert.Equal("false", Text(machine, "b"));
 			Assert.Equal("false", Text(machine, "c"));
 		}
+
+		static byte[] PlaceWithInitialize(int depth, string name)
+		{
+			// PlaceObject2 (character, name, clip actions) of sprite 1: on Initialize (event bit 9), v = 1.
+			byte[] actions = Concat(M.PushString("v"), M.PushInt(1), M.B(0x1D), M.B(0));
+			return Concat(M.B(0xA2), M.U16(depth), M.U16(1), M.Str(name), M.U16(0), System.BitConverter.GetBytes(1u << 9),
+				System.BitConverter.GetBytes(1u << 9), System.BitConverter.GetBytes((uint)actions.Length), actions, System.BitConverter.GetBytes(0u));
+		}
+
+		[Fact]
+		public void EachPlacedInstanceOfASpriteRunsItsInitializeActions()
+		{
+			// Sprite 1 (one empty frame), placed twice.
+			byte[] swf = new M()
+				.Tag(39, M.U16(1), M.U16(1), M.TagBytes(1), M.U16(0))
+				.Tag(26, PlaceWithInitialize(1, "s1"))
+				.Tag(26, PlaceWithInitialize(2, "s2"))
+				.Tag(1)
+				.ToArray();
+
+			SwfMachine machine = RunFirstFrame(swf);
+
+			foreach (string name in new[] { "s1", "s2" })
+			{
+				var clip = Assert.IsAssignableFrom<SwfData.Object>(Variable(machine, name));
+				Assert.Null(((SwfData)clip.GetProperty("v")).ToDouble(machine.Context, out double v));
+				Assert.Equal(1.0, v);
+			}
+		}
 	}
 }

@@ -693,12 +693,12 @@ namespace WebAlvetor.FlashEngine
         {
             if (ToDisplayObjectTag(context, actions) is SwfDisplayList.SpriteTag spriteTag)
             {
-                var symbol = spriteTag.Sprite.Symbol;
-                // The Initialized flag lives on the shared symbol, so onInitialize runs only once
-                // for all instances of a character.
-                if (!symbol.Initialized)
+                var sprite = spriteTag.Sprite;
+                // The Initialized flag lives on the instance, so each placed instance of a
+                // character runs its initialize actions and onInitialize once.
+                if (!sprite.Initialized)
                 {
-                    symbol.Initialized = true;
+                    sprite.Initialized = true;
                     DoSpriteTransition(context, actions, SwfEventType.Initialize, "onInitialize");
                 }
             }

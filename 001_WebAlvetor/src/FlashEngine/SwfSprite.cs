@@ -19,6 +19,7 @@ namespace WebAlvetor.FlashEngine
 		private int completedFrameIndex, currentFrameIndex; // exclusive and inclusive
 		private bool playing;
 		private bool isMask;
+		private bool initialized;
 
 		public SwfSprite(SwfPlaceObjectBaseTag placeTag, SwfDisplayContainerObject parent, SwfData.Object actionObj, SwfSpriteSymbol symbol)
 			: base(placeTag, parent, actionObj)
@@ -241,6 +242,18 @@ namespace WebAlvetor.FlashEngine
 			set
 			{
 				this.playing = value;
+			}
+		}
+
+		public bool Initialized
+		{
+			get
+			{
+				return this.initialized;
+			}
+			set
+			{
+				this.initialized = value;
 			}
 		}
 

@@ -23,18 +23,6 @@ namespace WebAlvetor.FlashEngine
 			}
 		}
 
-		public bool Initialized
-		{
-			get
-			{
-				return this.initialized;
-			}
-			set
-			{
-				this.initialized = value;
-			}
-		}
-
 		internal SwfFrameControlList FrameControlList
 		{
 			get
@@ -250,7 +238,6 @@ namespace WebAlvetor.FlashEngine
 		}
 
 		private SwfFrameControlList frameControlList;
-		private bool initialized;
 		private SwfDisplayList[] preCachedDisplayLists;
 		private int preCachedDisplayListsCount;
 		private KeyValueList<int, SwfDisplayList> displayListCache;

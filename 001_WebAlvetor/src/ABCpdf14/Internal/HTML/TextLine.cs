@@ -54,7 +54,7 @@ namespace WebAlvetor.ABCpdf14.Internal.HTML
       writer.WriteLine("function {0}()", mainFunction);
       writer.WriteLine('{');
       writer.WriteLine("doTextInit();");
-      writer.WriteLine("fs_useSetTimeout = {0};");
+      writer.WriteLine("fs_useSetTimeout = false;");
       writer.WriteLine("fs_useRect=false;");
       writer.WriteLine("}");
     }
@@ -85,6 +85,7 @@ namespace WebAlvetor.ABCpdf14.Internal.HTML
       foreach (KeyValuePair<uint,List<string>> pair in functions)
       {
         writer.WriteLine("function {0}()", GetFunctionForPage(pair.Key));
+        writer.WriteLine('{');
         List<string> strings = pair.Value;
         for (int i = 0; i < strings.Count; i++)
           writer.WriteLine("txt[{0}][INDEX_AVS]='visible';", strings[i]);
